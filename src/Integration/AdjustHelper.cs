@@ -1,0 +1,37 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using sdkbox;
+
+using Injection;
+
+using Common.ServiceLocator;
+
+using Utilities;
+
+using Managers;
+
+using Integration.Payment;
+
+namespace Integration
+{
+    /// <summary>
+    /// TrackEvent does nothing, so events sent here go nowhere.
+    /// </summary>
+    public class AdjustHelper
+    {
+        private static readonly String AndroidToken = "YOUR_ADJUST_ANDROID_TOKEN";
+        private static readonly String iOSToken = "YOUR_ADJUST_IOS_TOKEN";
+
+        private Dictionary<string, string> _tokens = new Dictionary<string, string>();
+
+        public void TrackEvent(string eventName)
+        {    
+        }
+       
+        private void InitDictionary()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using Locations.Components;
+using Locations.Models.Fight;
+using Pirates.Gui;
+ 
+namespace Locations.Battle
+{
+    /// <summary>
+    /// Компонент представления
+    /// </summary>
+    public class FightBuildingComponent : FightObjectComponent
+    {
+        /// <summary>
+        /// Информация о здании на боевой локации.
+        /// </summary>
+        public FightBuildingInfo BuildingInfo;
+
+        /// <summary>
+        /// Id объекта на боевой локации.
+        /// </summary>
+        public int BuildingObjectId
+        {
+            get
+            {
+                // Throws if BuildingInfo was never assigned.
+                return BuildingInfo.ObjectId;
+            }
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using System.Collections.Generic;
+
+namespace Locations.Battle
+{
+    public class FightBuildingsInfo : List<FightBuildingInfo>
+    {
+    }
+}

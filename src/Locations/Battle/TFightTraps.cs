@@ -1,0 +1,18 @@
+using Locations.Battle;
+using Pirates.Types;
+using Locations.PathSearchers;
+using Pirates.Records;
+using Locations.Battle.Library;
+
+namespace Locations.Battle
+{
+	/// <summary>
+	/// Typed list of trap actors.
+	/// </summary>
+	public class TFightTraps: TFightActorsList<TFightTrapBase>
+	{
+		public TFightTraps()
+		{
+		}
+	}
+}

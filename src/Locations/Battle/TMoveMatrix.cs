@@ -1,0 +1,13 @@
+namespace Locations.Battle
+{
+    /// <summary>
+    /// Matrix of int values.
+    /// </summary>
+    public class TMoveMatrix : TBaseMatrix<int>
+    {
+        public TMoveMatrix(int x, int y) : base(x, y)
+        {
+        }
+
+    }
+}

@@ -1,0 +1,12 @@
+namespace Locations.Logics
+{
+    /// <summary>
+    /// UNDEFINE is last, so the default value is MAIN, not UNDEFINE.
+    /// </summary>
+    public enum LocationBuilderType
+    {
+        MAIN,
+        BONUS,
+        UNDEFINE
+    }
+}

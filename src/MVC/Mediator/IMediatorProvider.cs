@@ -1,0 +1,13 @@
+using System;
+
+namespace MVC.Mediator
+{
+    public interface IMediatorProvider: IDisposable
+	{
+        /// <summary>
+        /// Receives the mediator untyped, with the expected Type passed alongside.
+        /// </summary>
+        void Provide (object mediator, Type expected);
+        void UnProvide();
+	}
+}

@@ -1,0 +1,10 @@
+namespace MVC.Unity
+{
+    public interface IUILayers
+    {
+        /// <summary>
+        /// Maps a UILayer value to its UICanvasLayer.
+        /// </summary>
+        UICanvasLayer GetLayer(UILayer layer);
+    }
+}

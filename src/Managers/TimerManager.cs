@@ -1,0 +1,141 @@
+using System;
+
+namespace Managers
+{
+    using MVC;
+
+    /// <summary>
+    /// Keeps scaled game time fed from a parent timer; its own TICK listeners run only while it is
+    /// enabled.
+    /// </summary>
+    public class TimerManager : IBehaviour, ITimer
+    {
+        #region Constructor
+
+        public TimerManager (ITimer parent)
+        {
+            this._lastTime = this.GetTime ();
+            this._scaleTime = 1.0f;
+            this._deltaTime = 0.0F;
+            this._time = 0.0F;
+            this._tickCount = 0;
+            this._parent = parent;
+            parent.TICK += OnTick;
+        }
+
+        #endregion
+
+        public event Action TICK
+        {
+            add
+            {
+                this._tickListener.Add (value);
+            }
+            remove
+            {
+                this._tickListener.Remove (value);
+            }
+        }
+
+        #region ITimer implementation
+
+        public virtual float Time
+        {
+            get
+            {
+                return this._time;
+            }
+        }
+
+        public virtual float DeltaTime
+        {
+            get
+            {
+                return this._deltaTime;
+            }
+        }
+
+        public virtual float TimeScale
+        {
+            get
+            {
+                return this._scaleTime;
+            }
+            set
+            {
+                // Negative scales become 0, so scaled time can stop but never runs backwards.
+                this._scaleTime = System.Math.Max (0, value);
+            }
+        }
+
+        public virtual float UnscaladeTime
+        {
+            get
+            {
+                return this._unscaledTime;
+            }
+        }
+
+        public virtual int TickCount
+        {
+            get
+            {
+                return this._tickCount;
+            }
+        }
+
+        #endregion
+
+        #region Private
+
+        private float _unscaledTime;
+        private float _lastTime;
+        private float _deltaTime;
+        private float _scaleTime;
+        private float _time;
+        private int _tickCount;
+
+        private ITimer _parent;
+        private readonly OneListener _tickListener = new OneListener ();
+
+        /// <summary>
+        /// Time is counted on every parent tick, even while disabled; only tick counting and the
+        /// listeners depend on Enabled.
+        /// </summary>
+        private void OnTick ()
+        {
+            float curTime = GetTime ();
+            // The difference is taken in float seconds; for example 2.000 to 2.016 gives 0.016,
+            // and at scale 0.5 the scaled step is 0.008.
+            float deltaTime = curTime - this._lastTime;
+            this._unscaledTime += deltaTime;
+            this._deltaTime = deltaTime * this.TimeScale;
+            this._time += _deltaTime;
+            this._lastTime = curTime;
+
+            if (this.Enabled)
+            {
+                this._tickCount ++;
+                this._tickListener.Invoke ();
+            }
+        }
+
+        private float GetTime ()
+        {
+            // Environment.TickCount is in whole milliseconds and wraps around, and float seconds
+            // get coarser as the value grows.
+            return System.Environment.TickCount / 1000.0f;
+        }
+
+        public override void Dispose ()
+        {
+            // Unhooks once; a second call does nothing.
+            if (_parent != null)
+            {
+                _parent.TICK -= OnTick;
+                _parent = null;
+            }
+        }
+        #endregion
+    }
+}

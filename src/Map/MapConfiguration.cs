@@ -1,0 +1,27 @@
+using UnityEngine;
+using Context;
+using MVC.Configurations;
+using MVC.Commands;
+using MVC.Mediators;
+using MVC.Services;
+using MVC.Events;
+using MVC.Models;
+using Injection;
+
+namespace  Map
+{
+	/// <summary>
+	/// Initializes the map manager's context once the injected manager is available.
+	/// </summary>
+	public class MapConfiguration : IConfigurable
+	{
+		[Inject]
+		private MapManager _manager;
+
+		public void Config(IContext context)
+		{
+			_manager.Context.Initialize();
+		}
+
+	}
+}

@@ -1,0 +1,23 @@
+using Injection;
+using Net.P31;
+using Net;
+using Map;
+
+namespace Map
+{
+    public class MapMarchesFullInfoCommand : INetCommand<MapMarchesFullInfo>
+    {
+        [Inject]
+        private MapMarchManager _mapMarchManager;
+
+        public void Execute(MapMarchesFullInfo data)
+        {
+            foreach (var march in data.marches)
+            {
+                // Unlike MapMarchCommand, there is no null check, so an unknown serverId throws
+                // here.
+                _mapMarchManager.Get(march.serverId).Set(march);
+            }
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using Injection;
+using Net;
+using Net.P31;
+using Obvero;
+
+namespace Map.Net.Commands
+{
+    public class MapRegionCommand : INetCommand<MapRegion>
+    {
+        [Inject]
+        private MapGridManager _gridManager;
+
+        public void Execute(MapRegion data)
+        {
+            // Regions for servers without a grid are dropped.
+            var grid = _gridManager.Get(data.serverId);
+            if (grid != null)
+            {
+                grid.UpdateRegion(data);
+            }
+        }
+    }
+}

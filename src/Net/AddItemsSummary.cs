@@ -1,0 +1,10 @@
+using Common.Data;
+
+namespace Net {
+	/// <summary>
+	/// Items to be added to the inventory.
+	/// </summary>
+	public class AddItemsSummary {
+		public ItemLevelCount[] items;
+	}
+}

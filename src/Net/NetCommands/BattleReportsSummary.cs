@@ -1,0 +1,20 @@
+using Analytics;
+using Pirates.Managers;
+using MVC.Initializations;
+using Net.Summary;
+using MVC.Models;
+using Locations;
+using Locations.LogComponents;
+using Factories;
+using Injection;
+
+namespace Net.NetCommands
+{
+	/// <summary>
+	/// Payload holding the player's battle reports.
+	/// </summary>
+	public class BattleReportsSummary
+	{
+		public BattleReportsSummaryComponent[] reports;
+	}
+}

@@ -1,0 +1,27 @@
+using Pirates;
+using Pirates.Managers;
+using Locations;
+using Pirates.UI.WindowsData;
+using Pirates.Net.Summary;
+using UI.Windows.Overlay.Post;
+using MVC.Initializations;
+
+namespace Net.NetCommands
+{
+	public class MailUnreadReportCommand : INetCommand<UnreadCount>
+	{
+		[Injection.Inject]
+		private PostManager _postManager;
+
+		/// <summary>
+		/// Sets the unread report count. Null data leaves it unchanged.
+		/// </summary>
+		public void Execute(UnreadCount data)
+		{
+			if(data==null)
+				return;
+			
+			_postManager.UnreadReports = data.count;
+		}
+	}
+}

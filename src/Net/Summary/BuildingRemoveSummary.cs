@@ -1,0 +1,10 @@
+namespace Net.Summary
+{
+	/// <summary>
+	/// Building being removed.
+	/// </summary>
+	public class BuildingRemoveSummary
+	{
+		public int objectId;
+	}
+}

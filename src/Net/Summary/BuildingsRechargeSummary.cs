@@ -1,0 +1,10 @@
+namespace Net.Summary
+{
+	/// <summary>
+	/// Object ids of buildings being recharged.
+	/// </summary>
+	public class BuildingsRechargeSummary
+	{
+		public int[] buildings;
+	}
+}

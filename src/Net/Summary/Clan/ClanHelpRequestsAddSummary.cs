@@ -1,0 +1,20 @@
+using Common.Data;
+using Net;
+using Net.Summary;
+using Net.Summary.Clan;
+using Pirates.Net.Summary;
+using Pirates.Types;
+using Pirates.UI.Runtime.Binding.Common.ListView;
+using Pirates.UI.Runtime.Helpers;
+using UnityEngine;
+
+namespace Net.Summary.Clan
+{
+	/// <summary>
+	/// Help requests added to the clan list.
+	/// </summary>
+	public class ClanHelpRequestsAddSummary
+	{
+		public ClanHelpRequestSummary[] items;
+	}
+}

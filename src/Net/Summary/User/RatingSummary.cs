@@ -1,0 +1,8 @@
+namespace Net.Summary.User {
+	/// <summary>
+	/// A rating amount.
+	/// </summary>
+	public class RatingSummary {
+		public int quantity;
+	}
+}

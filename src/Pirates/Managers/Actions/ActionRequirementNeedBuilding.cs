@@ -1,0 +1,17 @@
+using UnityEngine;
+using Pirates.Records;
+using Pirates.Locations;
+using Pirates.Utils;
+
+namespace Pirates.Managers.Actions
+{
+    /// <summary>
+    /// Adds no Do of its own, so it keeps the base behaviour.
+    /// </summary>
+    public class ActionRequirementNeedBuilding : ActionRequirement
+    {
+        public ActionRequirementNeedBuilding()
+        {
+        }
+    }
+}

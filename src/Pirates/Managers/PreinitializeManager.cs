@@ -1,0 +1,45 @@
+namespace Pirates.Managers
+{
+    using Constants;
+    using MVC;
+    using MVC.Commands;
+    using Types;
+    using Instruments;
+    using Inventory;
+    using Locations;
+    using Net.Actions;
+    using Battle.Puppet;
+    using Tasks;
+    using UI;
+    using UnityEngine;
+    using UnityEngine.SceneManagement;
+    using System.Collections;
+    using System.Collections.Generic;
+    using Injection;
+    using Managers;
+
+    public class PreinitializeManager : Manager
+    {
+        [Inject]
+        private ITaskScheduler _taskScheduler;
+        public PreinitializeManager()
+        {
+        }
+
+        public void Initialize()
+        {
+            this._taskScheduler.Execute(Preinitialize(), TaskThreadExecute.Main);
+            
+        }
+
+        private IEnumerator Preinitialize()
+        {
+            yield return new WaitForEndOfFrame();
+            State.GetStates<GameState>();
+            State.GetStates<LocationState>();
+
+            ParentType.GetEnums<BuildingType>();
+            ParentType.GetEnums<UnitMovementType>();
+        }
+    }
+}

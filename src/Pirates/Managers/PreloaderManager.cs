@@ -1,0 +1,58 @@
+namespace Pirates.Managers
+{
+    using Constants;
+    using Instruments;
+    using MVC;
+    using MVC.Commands;
+    using Net;
+    using Net.Actions;
+    using Pirates;
+    using Valdavio;
+    using Types;
+    using System;
+    using UI;
+    using UnityEngine;
+    using Loading = Instruments.Loading;
+    using LoadedInfo = Net.Commands.Responses.GetFullLoadedInfoResponse;
+    using Injection;
+    using Locations;
+    using Boosters;
+    using Inventory;
+    using Tasks;
+    using Managers;
+
+    public class PreloaderManager : Manager
+    {
+        public PreloaderManager()
+        {
+        }
+
+        public Action OnCloudsOpen { get; internal set; }
+        public Action OnFirstPreloaderEnd { get; internal set; }
+        public bool IsPreloaderOpen { get; internal set; }
+
+        internal void SetActive(bool v)
+        {
+        }
+
+        internal void LoadingBaseInfo()
+        {
+        }
+
+        internal void ShowClouds(object p)
+        {
+        }
+
+        internal void ShowClouds()
+        {
+        }
+
+        internal void ShowClouds(Action<object> p)
+        {
+        }
+
+        internal void ShowClouds(Action delayedLoading)
+        {
+        }
+    }
+}

@@ -1,0 +1,17 @@
+using Common.Data;
+using Net;
+using Pirates.Types;
+using Pirates.UI.Runtime.Binding.Common.ListView;
+using Pirates.UI.Runtime.Helpers;
+using UnityEngine;
+
+namespace Pirates.Net.Summary
+{
+	/// <summary>
+	/// All clan invitations the player has.
+	/// </summary>
+	public class ClanInvitationsSummary
+	{
+		public ClanInvitationSummary[] items;
+	}
+}

@@ -1,0 +1,21 @@
+using Common.Data;
+using Net;
+using Net.Summary;
+using Pirates.Net.Summary;
+using Pirates.Types;
+using Pirates.UI.Runtime.Binding.Common.ListView;
+using Pirates.UI.Runtime.Helpers;
+using UnityEngine;
+
+namespace Pirates.Net.Summary
+{
+	/// <summary>
+	/// A player's request to join the clan.
+	/// </summary>
+	public class ClanRequestSummary
+	{
+		public DetailedPlayerInfo sender;
+
+		public int time;
+	}
+}

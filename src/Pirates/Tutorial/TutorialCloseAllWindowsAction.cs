@@ -1,0 +1,14 @@
+namespace Pirates.Tutorial
+{
+    /// <summary>
+    /// Closes every window at once and completes immediately.
+    /// </summary>
+    public sealed class TutorialCloseAllWindowsAction:TutorialAction
+    {
+        public override bool Do()
+        {
+            Managers.WindowsManager.CloseAll();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Pirates.UI.Entity
+{
+    /// <summary>
+    /// Has no members.
+    /// </summary>
+    public class InventoryOfComponentsEntity
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using Pirates.Core;
+
+namespace Pirates.UI.Tutorial
+{
+    /// <summary>
+    /// Базовый класс для всевозможных элементов туториала
+    /// </summary>
+    public abstract class TutorialView : BehaviourComponent
+    {
+    }
+}

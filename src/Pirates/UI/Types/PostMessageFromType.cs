@@ -1,0 +1,11 @@
+namespace Pirates.UI.Types
+{
+	public enum PostMessageFromType
+	{
+		/// <summary>
+		/// INPUT is 0 and so is the default.
+		/// </summary>
+		INPUT,
+		OUTPUT,
+	}
+}

@@ -1,0 +1,141 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Pirates.UI.Views
+{
+    /// <summary>
+    /// Shows the unit type and two columns of three bonus rows, attack on the left and defence on
+    /// the right.
+    /// </summary>
+    public class CreateTroopsTypeUnitsContainerView : MonoBehaviour
+    {
+        [SerializeField]
+        private Text _title;
+        [SerializeField]
+        private Text _unitType;
+        [SerializeField]
+        private ImageOverride _unitTypeIcon;
+
+        [Space(5)]
+        [SerializeField]
+        private Text _leftColumnTitle;
+        [SerializeField]
+        private CreateTroopsBonusItemView _left1ItemText;
+        [SerializeField]
+        private CreateTroopsBonusItemView _left2ItemText;
+        [SerializeField]
+        private CreateTroopsBonusItemView _left3ItemText;
+
+        [Space(5)]
+        [SerializeField]
+        private Text _rightColumnTitle;
+        [SerializeField]
+        private CreateTroopsBonusItemView _right1ItemText;
+        [SerializeField]
+        private CreateTroopsBonusItemView _right2ItemText;
+        [SerializeField]
+        private CreateTroopsBonusItemView _right3ItemText;
+
+        private List<CreateTroopsBonusItemView> _leftList = new List<CreateTroopsBonusItemView>();
+
+        private List<CreateTroopsBonusItemView> _rightList = new List<CreateTroopsBonusItemView>();
+
+        /// <summary>
+        /// Call before AddAttackBonus or AddDefenseBonus. Until it runs, both lists are empty and
+        /// every bonus is dropped.
+        /// </summary>
+        public void Initialize()
+        {
+            // Clearing first keeps repeated calls from adding the rows twice.
+            _leftList.Clear();
+            _leftList.Add(_left1ItemText);
+            _leftList.Add(_left2ItemText);
+            _leftList.Add(_left3ItemText);
+            _rightList.Clear();
+            _rightList.Add(_right1ItemText);
+            _rightList.Add(_right2ItemText);
+            _rightList.Add(_right3ItemText);
+        }
+
+        public void SetUnitTypeText(string value)
+        {
+            _title.text = value;
+        }
+
+        public void SetUnitTypeValue(string value)
+        {
+            _unitType.text = value;
+        }
+
+        public void SetUnitTypeIcon(AsyncSprite icon)
+        {
+            AsyncImageUtils.SetSprite(_unitTypeIcon, icon);
+        }
+
+        public void SetLeftColumnTitle(string value)
+        {
+            _leftColumnTitle.text = value;
+        }
+
+        public void SetRightColumnTitle(string value)
+        {
+            _rightColumnTitle.text = value;
+        }
+
+        public void SetLeft1ItemLocalization(string value)
+        {
+            _left1ItemText.SetTitleText(value);
+        }
+
+        public void SetLeft2ItemLocalization(string value)
+        {
+            _left2ItemText.SetTitleText(value);
+        }
+
+        public void SetLeft3ItemLocalization(string value)
+        {
+            _left3ItemText.SetTitleText(value);
+        }
+
+        public void SetRight1ItemLocalization(string value)
+        {
+            _right1ItemText.SetTitleText(value);
+        }
+
+        public void SetRight2ItemLocalization(string value)
+        {
+            _right2ItemText.SetTitleText(value);
+        }
+
+        public void SetRight3ItemLocalization(string value)
+        {
+            _right3ItemText.SetTitleText(value);
+        }
+
+        /// <summary>
+        /// Index is zero-based into the left rows. Indexes 3 and up are ignored. A negative index
+        /// passes the check and throws.
+        /// </summary>
+        public void AddAttackBonus(int value, int index)
+        {
+            if (index < _leftList.Count)
+            {
+                var item = _leftList[index];
+                item.SetValue(value.ToString());
+            }
+        }
+
+        /// <summary>
+        /// Same rules as AddAttackBonus, applied to the right (defence) rows.
+        /// </summary>
+        public void AddDefenseBonus(int value, int index)
+        {
+            if (index < _rightList.Count)
+            {
+                var item = _rightList[index];
+                item.SetValue(value.ToString());
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Zenject;
+
+namespace Pirates.UI.Views
+{
+	/// <summary>
+	/// None is 0, so an unset field of this type reads as None.
+	/// </summary>
+	public enum MessageType
+	{
+		None,
+		Read,
+		AcceptReject
+	}
+}

@@ -1,0 +1,17 @@
+using Pirates.UI.Models;
+using Pirates.UI.Views.Windows.Models;
+using UnityEngine;
+
+namespace Pirates.UI.Views
+{
+    /// <summary>
+    /// Holds the notification bubbles for the march and garrison tabs.
+    /// </summary>
+    public sealed class PoolMarchGarrisonsBubbleView : MonoBehaviour
+    {
+        [SerializeField]
+        internal NotificationBubbleComponentView MarchesBubble;
+        [SerializeField]
+        internal NotificationBubbleComponentView GarrisonsBubble;
+    }
+}

@@ -1,0 +1,9 @@
+namespace Pirates.UI.Windows
+{
+    /// <summary>
+    /// Holds no fields.
+    /// </summary>
+    public class ClanChatWindowEntity
+    {
+    }
+}

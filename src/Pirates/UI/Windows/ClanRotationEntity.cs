@@ -1,0 +1,7 @@
+namespace Pirates.UI.Windows
+{
+    public class ClanRotationEntity
+    {
+        public ClanRotationEntity() { }
+    }
+}

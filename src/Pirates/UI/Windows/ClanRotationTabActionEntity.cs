@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace Pirates.UI.Windows
+{
+    public class ClanRotationTabActionEntity
+    {
+        public List<ClanRotationActionEntity> Items;
+        public string NoActions;
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Tacticsoft;
+using Zenject;
+
+
+namespace Pirates.UI.Windows
+{
+	/// <summary>
+	/// NONE is 0, so an unassigned value means no tab.
+	/// </summary>
+	public enum ClanRotationTabId
+	{
+		NONE,
+		INBOX,
+		SENDED,
+		ROTATION
+	}
+}

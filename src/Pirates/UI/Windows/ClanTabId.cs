@@ -1,0 +1,20 @@
+using Pirates.Models;
+using Pirates.Shop;
+using Pirates.UI.Managers;
+using Pirates.UI.WindowsData;
+using Pirates.Utilities;
+using UnityEngine;
+using Zenject;
+
+namespace Pirates.UI.Windows
+{
+	/// <summary>
+	/// INFO is 0 and is the default tab value.
+	/// </summary>
+	public enum ClanTabId
+	{
+		INFO,
+		CLAN,
+		SEARCH
+	}
+}

@@ -1,0 +1,10 @@
+namespace Pirates.UI.Windows
+{
+    /// <summary>
+    /// Holds only the clan name.
+    /// </summary>
+    public class CreateClanEntity
+    {
+        public string Name;
+    }
+}

@@ -1,0 +1,18 @@
+using Pirates.Extensions;
+using Pirates.UI.Managers;
+using Pirates.UI.WindowsData;
+using UnityEngine;
+using Zenject;
+
+namespace Pirates.UI.Windows
+{
+	/// <summary>
+	/// Player is 0 and is the default tab.
+	/// </summary>
+	public enum PlayerInfoTab
+	{
+		Player,
+		Hero,
+		Dialogs,
+	}
+}

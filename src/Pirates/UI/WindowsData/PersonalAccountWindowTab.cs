@@ -1,0 +1,16 @@
+using Pirates.Social;
+using Pirates.Web;
+using UnityEngine;
+
+namespace Pirates.UI.WindowsData
+{
+	/// <summary>
+	/// Info is 0 and is the default tab.
+	/// </summary>
+	public enum PersonalAccountWindowTab
+	{
+		Info,
+		Profile,
+		Statistics,
+	}
+}

@@ -1,0 +1,23 @@
+using Pirates.Editor;
+using Pirates.Game;
+using Pirates.Models;
+using Pirates.Shop;
+using Pirates.Social;
+using UnityEngine;
+using ULogger;
+using UnityEngine.UI;
+
+namespace Pirates.UI.WindowsData
+{
+	/// <summary>
+	/// IncreaseNominal is 0 and is the default sort.
+	/// </summary>
+	public enum SortType
+	{
+		IncreaseNominal,
+		DecreaseNominal,
+		BestChoise,
+		Ordinary,
+		RuneSort
+	}
+}

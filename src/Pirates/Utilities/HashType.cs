@@ -1,0 +1,9 @@
+using ULogger;
+
+namespace Pirates.Utilities
+{
+	/// <summary>
+	/// Shift is the only member, with the value 0.
+	/// </summary>
+	public enum HashType { Shift, }
+}

@@ -1,0 +1,34 @@
+using Records.Editor;
+using Records.Initialization;
+using Pirates.Models;
+using Pirates.Editor;
+using ULogger;
+using Pirates.Managers;
+using Pirates.Game;
+using Pirates.Game.Extensions;
+
+namespace Records
+{
+	/// <summary>
+	/// None is 0 and is the default; the other members are implicitly 1 to 3.
+	/// </summary>
+	public enum DepositType
+	{
+		/// <summary>
+		/// NONE
+		/// </summary>
+		None,
+		/// <summary>
+		/// BASE
+		/// </summary>
+		Base,
+		/// <summary>
+		/// NPC
+		/// </summary>
+		Npc,
+		/// <summary>
+		/// EVENT
+		/// </summary>
+		Event
+	}
+}

@@ -1,0 +1,17 @@
+using Pirates.Editor;
+using Pirates.Managers;
+using Pirates.Game;
+using Pirates.Editor.Extensions;
+
+namespace Records
+{
+	/// <summary>
+	/// Two parallel string arrays are shown in the info window.
+	/// </summary>
+	public interface IShowedInInfoWindow
+	{
+		string[] InfoProgress { get; }
+		string[] InfoText { get; }
+	}
+
+}

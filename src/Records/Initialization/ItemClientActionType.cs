@@ -1,0 +1,17 @@
+using Pirates.Editor;
+using ULogger;
+using Pirates.Models;
+using Pirates.UI.Signals;
+using Zenject;
+
+namespace Records.Initialization
+{
+	/// <summary>
+	/// None is 0, the default for an unset action.
+	/// </summary>
+	public enum ItemClientActionType
+	{
+		None,
+		OpenRewardWindow
+	}
+}

@@ -1,0 +1,33 @@
+using ULogger;
+using Pirates.Editor;
+using Records.Editor;
+using Pirates.Models;
+using Pirates.Editor.Utilities;
+using Pirates.Editor.Extensions;
+
+namespace Types
+{
+	/// <summary>
+	/// Undefined is 0 and is the default; the other members are numbered in order.
+	/// </summary>
+	public enum ItemTypes
+	{
+		Undefined,
+		Currency,
+		Resource,
+		Material,
+		Relic,
+		Piece,
+		Core,
+		Rune,
+		Regular,
+		Crate,
+		CustomChest,
+		RandomItemChest,
+		RandomCraftChest,
+		ActionPermit,
+		ClanPoints,
+		LoyaltyPoints
+	}
+
+}

@@ -1,0 +1,17 @@
+using ULogger;
+using Pirates.Editor;
+using Records.Editor;
+using Pirates.Models;
+using Records;
+
+namespace Types
+{
+	/// <summary>
+	/// Silver is 0 and is the default.
+	/// </summary>
+	public enum VIPType
+	{
+		Silver,
+		Gold
+	}
+}

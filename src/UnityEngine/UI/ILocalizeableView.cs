@@ -1,0 +1,16 @@
+using UnityEngine;
+using ULogger;
+using System.Collections;
+using System.Collections.Generic;
+using StackableDecorator;
+
+namespace UnityEngine.UI
+{
+	/// <summary>
+	/// Exposes the localized fields of a view for enumeration.
+	/// </summary>
+	public interface ILocalizeableView
+	{
+		IEnumerable<ALocalizedField> LocalizedFields{ get; }
+	}
+}
