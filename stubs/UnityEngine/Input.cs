@@ -1,0 +1,188 @@
+// Stand-in for the Unity engine: Input, fed by the driver (EngineLoop) instead of a device.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum TouchPhase
+    {
+        Began = 0,
+        Moved = 1,
+        Stationary = 2,
+        Ended = 3,
+        Canceled = 4
+    }
+
+    public enum TouchType
+    {
+        Direct = 0,
+        Indirect = 1,
+        Stylus = 2
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public TouchType type { get; set; }
+    }
+
+    public enum TouchScreenKeyboardType
+    {
+        Default = 0,
+        ASCIICapable = 1,
+        NumbersAndPunctuation = 2,
+        URL = 3,
+        NumberPad = 4,
+        PhonePad = 5,
+        NamePhonePad = 6,
+        EmailAddress = 7
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Clear = 12,
+        Return = 13,
+        Pause = 19,
+        Escape = 27,
+        Space = 32,
+        BackQuote = 96,
+        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
+        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
+        Delete = 127,
+        Keypad0 = 256, Keypad1, Keypad2, Keypad3, Keypad4, Keypad5, Keypad6, Keypad7, Keypad8, Keypad9,
+        KeypadPeriod = 266,
+        KeypadDivide = 267,
+        KeypadMultiply = 268,
+        KeypadMinus = 269,
+        KeypadPlus = 270,
+        KeypadEnter = 271,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        Insert = 277,
+        Home = 278,
+        End = 279,
+        PageUp = 280,
+        PageDown = 281,
+        F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
+        Numlock = 300,
+        CapsLock = 301,
+        ScrollLock = 302,
+        RightShift = 303,
+        LeftShift = 304,
+        RightControl = 305,
+        LeftControl = 306,
+        RightAlt = 307,
+        LeftAlt = 308,
+        Menu = 319,
+        Mouse0 = 323, Mouse1, Mouse2, Mouse3, Mouse4, Mouse5, Mouse6
+    }
+
+    public static class Input
+    {
+        // What the driver has set, applied at the start of the next frame.
+        private static readonly HashSet<KeyCode> PendingHeld = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
+        private static Touch[] _pendingTouches = new Touch[0];
+        private static Touch[] _touches = new Touch[0];
+        private static Vector3 _pendingMouse;
+
+        public static Vector3 mousePosition { get; private set; }
+        public static Vector2 mouseScrollDelta { get; set; }
+        public static Vector3 acceleration { get { return Vector3.zero; } }
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool simulateMouseWithTouches { get; set; }
+        public static bool mousePresent { get { return true; } }
+        public static bool touchSupported { get { return false; } }
+        public static int touchCount { get { return _touches.Length; } }
+        public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
+        public static bool anyKey { get { return Held.Count > 0; } }
+        public static bool anyKeyDown { get { return Down.Count > 0; } }
+        public static string inputString { get { return ""; } }
+        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
+
+        public static Touch GetTouch(int index) { return _touches[index]; }
+        public static bool GetKey(KeyCode key) { return Held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return Down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return Up.Contains(key); }
+        public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
+        public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
+        public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
+        public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+        public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
+        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
+        public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
+        public static bool GetButtonDown(string buttonName) { return GetAxis(buttonName) != 0f; }
+        public static bool GetButtonUp(string buttonName) { return false; }
+        public static void ResetInputAxes() { Axes.Clear(); }
+
+        private static KeyCode ParseKey(string name)
+        {
+            KeyCode k;
+            return Enum.TryParse(name, true, out k) ? k : KeyCode.None;
+        }
+
+        // ---- the driver's side ----
+
+        public static void SetKey(KeyCode key, bool down)
+        {
+            if (down) PendingHeld.Add(key);
+            else PendingHeld.Remove(key);
+        }
+
+        public static void SetMouse(Vector3 position, int button, bool down)
+        {
+            _pendingMouse = position;
+            if (button >= 0) SetKey(KeyCode.Mouse0 + button, down);
+        }
+
+        public static void SetTouches(params Touch[] touches) { _pendingTouches = touches ?? new Touch[0]; }
+
+        public static void SetAxis(string name, float value) { Axes[name] = value; }
+
+        // Start of a frame: keys pressed since the last frame are "down" for this frame only.
+        internal static void NextFrame()
+        {
+            Down.Clear();
+            Up.Clear();
+            foreach (var k in PendingHeld) if (!Held.Contains(k)) Down.Add(k);
+            foreach (var k in Held) if (!PendingHeld.Contains(k)) Up.Add(k);
+            Held.Clear();
+            Held.UnionWith(PendingHeld);
+            mousePosition = _pendingMouse;
+            _touches = _pendingTouches;
+            // A touch that began or ended is seen for one frame; after that it stays where it is.
+            _pendingTouches = _pendingTouches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+                .Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();
+        }
+
+        internal static void Reset()
+        {
+            PendingHeld.Clear();
+            Held.Clear();
+            Down.Clear();
+            Up.Clear();
+            Axes.Clear();
+            _pendingTouches = _touches = new Touch[0];
+            _pendingMouse = Vector3.zero;
+            mousePosition = Vector3.zero;
+            mouseScrollDelta = Vector2.zero;
+        }
+    }
+}
