@@ -176,6 +176,8 @@ namespace UnityEngine
 
     public sealed class ParticleSystemRenderer : Renderer
     {
+        public float velocityScale { get; set; }
+        public float lengthScale { get; set; } = 2f;
     }
 
     public sealed class Light : Behaviour

@@ -33,12 +33,14 @@ namespace UnityEngine
         }
 
         // Runs frames until done() is true (checked before each frame); false if maxFrames ran out first.
+        // Each frame waits a millisecond of real time, so replies from sockets and web requests can come in.
         public static bool RunUntil(Func<bool> done, int maxFrames)
         {
             for (var i = 0; i < maxFrames; i++)
             {
                 if (done()) return true;
                 RunFrame();
+                System.Threading.Thread.Sleep(1);
             }
             return done();
         }

@@ -15,6 +15,9 @@ namespace UnityEngine
         private static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
 
+        // The engine's own controls keep their defaults, except the parts a control is never built without.
+        private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText" };
+
         internal static void Clear() { Assets.Clear(); }
 
         internal static string ResourcesRoot { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
@@ -74,7 +77,18 @@ namespace UnityEngine
             }
             if (type.IsAbstract) type = type == typeof(Texture) ? typeof(Texture2D) : null;
             if (type == null) return null;
-            var o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
+            return NewAsset(type, name);
+        }
+
+        // A blank asset of a non-component type, named as asked.
+        internal static Object NewAsset(Type type, string name)
+        {
+            Object o;
+            if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            else if (type == typeof(Material)) o = new Material((Shader)null);
+            else if (type == typeof(Texture2D)) o = new Texture2D(2, 2);
+            else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) o = (Object)Activator.CreateInstance(type, true);
+            else return null;
             o.name = name;
             return o;
         }
@@ -106,6 +120,7 @@ namespace UnityEngine
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
                 if (f.IsDefined(typeof(HideInInspector), false)) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !EngineFieldsFilled.Contains(f.Name)) continue;
                 var ft = f.FieldType;
                 var current = f.GetValue(c);
                 if (current is Object o && Object.IsAlive(o)) continue;
@@ -131,9 +146,7 @@ namespace UnityEngine
                 return Scene.AddComponent(go, type);
             }
             if (type.IsAbstract) return type == typeof(Texture) ? new Texture2D(2, 2) { name = fieldName } : null;
-            var o = typeof(ScriptableObject).IsAssignableFrom(type) ? ScriptableObject.CreateInstance(type) : (Object)Activator.CreateInstance(type, true);
-            o.name = fieldName;
-            return o;
+            return NewAsset(type, fieldName);
         }
 
         // What the engine's deserializer leaves in a serialized field it has no data for.
