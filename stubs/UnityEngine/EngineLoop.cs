@@ -16,6 +16,7 @@ namespace UnityEngine
         // One frame: input, Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroy queue, Time.
         public static void RunFrame()
         {
+            Application.MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Input.NextFrame();
             Scene.RunStarts();
             Scene.Broadcast("Update", null, true);

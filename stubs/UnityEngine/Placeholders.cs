@@ -198,15 +198,57 @@ namespace UnityEngine
                         Debug.LogError("Prefab " + name + ": no type " + typeName);
                         continue;
                     }
-                    var c = Scene.AddComponent(go, type);
-                    foreach (var f in Cloner.SerializedFields(type))
-                    {
-                        if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType)) f.SetValue(c, EmptyValue(f.FieldType));
-                    }
+                    Scene.AddComponent(go, type);
                 }
             }
-            if (root != null) root.name = name;
+            if (root == null) return null;
+            root.name = name;
+            foreach (var go in Scene.Subtree(root).ToList())
+            {
+                foreach (var c in go._components.ToArray())
+                {
+                    if (!(c is Transform)) Wire(c, root);
+                }
+            }
             return root;
+        }
+
+        // A shipped prefab's component gets its serialized engine-object fields from the prefab itself: the object
+        // named after the field, else (for a component type) the first such component in the prefab, else a blank.
+        private static void Wire(Component c, GameObject root)
+        {
+            foreach (var f in Cloner.SerializedFields(c.GetType()))
+            {
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly || f.GetValue(c) is Object o && Object.IsAlive(o)) continue;
+                var ft = f.FieldType;
+                if (!typeof(Object).IsAssignableFrom(ft))
+                {
+                    if (f.GetValue(c) == null) f.SetValue(c, EmptyValue(ft));
+                    continue;
+                }
+                var bare = f.Name.TrimStart('_');
+                if (bare.StartsWith("m_")) bare = bare.Substring(2);
+                var named = Scene.Subtree(root).FirstOrDefault(g => g != c.gameObject && string.Equals(g.name.TrimStart('_'), bare, StringComparison.OrdinalIgnoreCase));
+                Object value = null;
+                if (named != null)
+                {
+                    if (ft == typeof(GameObject)) value = named;
+                    else if (typeof(Component).IsAssignableFrom(ft)) value = named.GetComponent(ft) ?? (ft.IsAbstract ? null : Scene.AddComponent(named, ft));
+                }
+                else if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform) && ft != typeof(RectTransform))
+                {
+                    value = root.GetComponentInChildren(ft, true);
+                }
+                if (value == null && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)))
+                {
+                    value = BlankFor(f.Name, ft, c.transform, 1);
+                }
+                else if (value == null)
+                {
+                    value = ft.IsAbstract ? null : NewAsset(ft, f.Name);
+                }
+                f.SetValue(c, value);
+            }
         }
 
         internal static Type FindType(string fullName)

@@ -178,11 +178,17 @@ namespace UnityEngine
         public static void RegisterLogCallback(LogCallback handler) { _registeredLogCallback = handler; }
         public static void RegisterLogCallbackThreaded(LogCallback handler) { _registeredLogCallback = handler; }
 
+        // The thread the player loop runs on; logMessageReceived is raised only there, as the engine does.
+        internal static int MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+            if (System.Threading.Thread.CurrentThread.ManagedThreadId == MainThreadId)
+            {
+                logMessageReceived?.Invoke(condition, stackTrace, type);
+                _registeredLogCallback?.Invoke(condition, stackTrace, type);
+            }
             logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-            _registeredLogCallback?.Invoke(condition, stackTrace, type);
         }
 
         public static void Quit()
