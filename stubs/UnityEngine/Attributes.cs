@@ -114,6 +114,8 @@ namespace UnityEngine.Assertions
 
 namespace UnityEngine.SceneManagement
 {
+    using System.Collections.Generic;
+
     public enum LoadSceneMode
     {
         Single = 0,
@@ -127,26 +129,53 @@ namespace UnityEngine.SceneManagement
         public bool isLoaded { get { return true; } }
     }
 
-    // No scenes are shipped: loading one clears the scene of everything not kept by DontDestroyOnLoad.
+    // No scenes are shipped: loading one (at the end of the frame, as the engine does) clears the scene of everything
+    // not kept by DontDestroyOnLoad, then raises sceneLoaded, where the program builds what that scene would hold.
     public static class SceneManager
     {
         private static Scene _active = new Scene { name = "Main", buildIndex = 0 };
+        private static readonly System.Collections.Generic.List<KeyValuePair<string, LoadSceneMode>> Pending = new System.Collections.Generic.List<KeyValuePair<string, LoadSceneMode>>();
+
+        public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static Scene GetActiveScene() { return _active; }
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString(), LoadSceneMode.Single); }
         public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex.ToString(), mode); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { Pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
 
-        public static void LoadScene(string sceneName, LoadSceneMode mode)
+        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new SceneLoad(sceneName); }
+        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new SceneLoad(sceneBuildIndex.ToString()); }
+        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { LoadScene(sceneName, mode); return new SceneLoad(sceneName); }
+
+        private sealed class SceneLoad : AsyncOperation
         {
-            if (mode == LoadSceneMode.Single) UnityEngine.Scene.UnloadScene();
-            _active = new Scene { name = sceneName };
+            private readonly string _name;
+
+            public SceneLoad(string name) { _name = name; }
+
+            public override bool isDone { get { return !Pending.Exists(p => p.Key == _name); } }
         }
 
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { LoadScene(sceneName, mode); return new AsyncOperation(); }
+        internal static void RunPending()
+        {
+            while (Pending.Count > 0)
+            {
+                var next = Pending[0];
+                Pending.RemoveAt(0);
+                if (next.Value == LoadSceneMode.Single) UnityEngine.Scene.UnloadScene();
+                var scene = new Scene { name = next.Key };
+                if (next.Value == LoadSceneMode.Single) _active = scene;
+                sceneLoaded?.Invoke(scene, next.Value);
+            }
+        }
+
+        internal static void Reset()
+        {
+            Pending.Clear();
+            _active = new Scene { name = "Main", buildIndex = 0 };
+        }
     }
 }
 

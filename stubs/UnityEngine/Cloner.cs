@@ -43,7 +43,7 @@ namespace UnityEngine
             {
                 if (pair.Key is Component c && !(c is Transform)) CopyFields(c, (Component)pair.Value, map);
             }
-            if (clone.activeInHierarchy)
+            if (clone.IsRunning)
             {
                 foreach (var g in Scene.Subtree(clone).ToList())
                 {

@@ -13,18 +13,21 @@ namespace UnityEngine
         // Seconds one frame advances Time.
         public static float FrameTime = 1f / 30f;
 
-        // One frame: input, Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroy queue, Time.
+        // One frame: input, Start, FixedUpdate, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroy queue,
+        // scene loads, Time.
         public static void RunFrame()
         {
             Application.MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Input.NextFrame();
             Scene.RunStarts();
+            Scene.Broadcast("FixedUpdate", null, true);
             Scene.Broadcast("Update", null, true);
             Coroutines.RunTimers();
             Coroutines.Run(false);
             Scene.Broadcast("LateUpdate", null, true);
             Coroutines.Run(true);
             Scene.RunDestroyQueue();
+            SceneManagement.SceneManager.RunPending();
             Time.Advance(FrameTime);
         }
 
@@ -50,6 +53,7 @@ namespace UnityEngine
         public static void Reset()
         {
             Scene.Reset();
+            SceneManagement.SceneManager.Reset();
             Placeholders.Clear();
             Input.Reset();
             Time.Reset();

@@ -153,7 +153,7 @@ namespace UnityEngine
             {
                 return null;
             }
-            if (!owner.gameObject.activeInHierarchy)
+            if (!owner.gameObject.IsRunning)
             {
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
@@ -249,7 +249,7 @@ namespace UnityEngine
             foreach (var c in Running.ToArray())
             {
                 if (c._done || !Ready(c, endOfFrame)) continue;
-                if (!Object.IsAlive(c._owner) || !c._owner.gameObject.activeInHierarchy)
+                if (!Object.IsAlive(c._owner) || !c._owner.gameObject.IsRunning)
                 {
                     Finish(c);
                     continue;

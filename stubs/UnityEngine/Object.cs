@@ -206,14 +206,17 @@ namespace UnityEngine
             {
                 if (!_activeSelf || _destroyed) return false;
                 var parent = _transform._parent;
-                return parent != null ? parent._gameObject.activeInHierarchy : !_isAsset;
+                return parent == null || parent._gameObject.activeInHierarchy;
             }
         }
+
+        // Active in the scene, so its behaviours run (a prefab template held as an asset never does).
+        internal bool IsRunning { get { return activeInHierarchy && !_transform.root._gameObject._isAsset; } }
 
         public void SetActive(bool value)
         {
             if (_activeSelf == value) return;
-            var wasActive = activeInHierarchy;
+            var wasActive = IsRunning;
             _activeSelf = value;
             Scene.ActiveChanged(this, wasActive);
         }
@@ -270,7 +273,7 @@ namespace UnityEngine
         {
             foreach (var go in Scene.Subtree(this))
             {
-                if (!includeInactive && !go.activeInHierarchy && go != this) continue;
+                if (!includeInactive && !go.activeInHierarchy) continue;
                 foreach (var c in go._components)
                 {
                     if (IsAlive(c) && type.IsInstanceOfType(c)) return c;
@@ -296,8 +299,7 @@ namespace UnityEngine
             var result = new List<Component>();
             foreach (var go in Scene.Subtree(this))
             {
-                if (!includeInactive && !go.activeInHierarchy && go != this) continue;
-                if (!includeInactive && go == this && !go.activeInHierarchy && !_isAsset) continue;
+                if (!includeInactive && !go.activeInHierarchy) continue;
                 result.AddRange(go._components.Where(c => IsAlive(c) && type.IsInstanceOfType(c)));
             }
             return result.ToArray();
@@ -309,7 +311,7 @@ namespace UnityEngine
         {
             for (var t = _transform; t != null; t = t._parent)
             {
-                if (!t._gameObject.activeInHierarchy && !_isAsset) continue;
+                if (!t._gameObject.activeInHierarchy) continue;
                 foreach (var c in t._gameObject._components)
                 {
                     if (IsAlive(c) && type.IsInstanceOfType(c)) return c;

@@ -86,7 +86,7 @@ namespace UnityEngine
             var c = Construct(type, go);
             go._components.Add(c);
             if (go._isPlaceholder) Placeholders.Fill(c, go._placeholderDepth);
-            if (go.activeInHierarchy) Activate(c);
+            if (go.IsRunning) Activate(c);
             return c;
         }
 
@@ -173,7 +173,7 @@ namespace UnityEngine
                 mb._awoken = true;
                 CallMessage(mb, "Awake", null);
             }
-            if (mb.enabled && !mb._enableCalled && Object.IsAlive(mb) && mb.gameObject.activeInHierarchy)
+            if (mb.enabled && !mb._enableCalled && Object.IsAlive(mb) && mb.gameObject.IsRunning)
             {
                 mb._enableCalled = true;
                 CallMessage(mb, "OnEnable", null);
@@ -194,7 +194,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b.gameObject == null || !b.gameObject.activeInHierarchy) return;
+            if (b.gameObject == null || !b.gameObject.IsRunning) return;
             if (b.enabled) Activate(b);
             else Deactivate(b, false);
         }
@@ -202,7 +202,7 @@ namespace UnityEngine
         // Runs the activation messages of the part of the tree whose activeInHierarchy changed.
         internal static void ActiveChanged(GameObject go, bool wasActive)
         {
-            var nowActive = go.activeInHierarchy;
+            var nowActive = go.IsRunning;
             if (wasActive == nowActive) return;
             foreach (var g in Subtree(go))
             {
@@ -213,7 +213,7 @@ namespace UnityEngine
                     if (!Object.IsAlive(c)) continue;
                     if (nowActive)
                     {
-                        if (g.activeInHierarchy) Activate(c);
+                        if (g.IsRunning) Activate(c);
                     }
                     else
                     {

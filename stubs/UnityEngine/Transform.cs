@@ -115,7 +115,7 @@ namespace UnityEngine
                 rot = rotation;
                 scale = lossyScale;
             }
-            var wasActive = _gameObject.activeInHierarchy;
+            var wasActive = _gameObject.IsRunning;
             if (_parent != null) _parent._children.Remove(this);
             _parent = p;
             if (p != null) p._children.Add(this);
