@@ -49,7 +49,8 @@ namespace UnityEngine
             return done();
         }
 
-        // Destroys every object and clears Time, Input, PlayerPrefs' cache and loaded assets (between tests).
+        // Destroys every object and clears Time, Input, PlayerPrefs' cache, loaded assets and the log handlers the
+        // game registered (between tests).
         public static void Reset()
         {
             Scene.Reset();
@@ -59,6 +60,7 @@ namespace UnityEngine
             Time.Reset();
             PlayerPrefs.ClearCache();
             Application.isQuitting = false;
+            Application.ResetLogHandlers();
             EventSystem.current = null;
         }
 
@@ -110,7 +112,7 @@ namespace UnityEngine
         public static bool Click(string pathOrName)
         {
             var go = Find(pathOrName);
-            if (go == null || !go.activeInHierarchy) return false;
+            if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go };
             var handled = false;
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
@@ -119,11 +121,26 @@ namespace UnityEngine
             return handled;
         }
 
+        // As the EventSystem sees it: some event system is on (when the scene has one), and no CanvasGroup above the
+        // object stops raycasts.
+        private static bool Reachable(GameObject go)
+        {
+            var systems = Scene.LiveObjects().SelectMany(g => g._components.OfType<EventSystem>()).Where(Object.IsAlive).ToList();
+            if (systems.Count > 0 && !systems.Any(e => e.isActiveAndEnabled)) return false;
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToList();
+                if (groups.Any(g => !g.blocksRaycasts)) return false;
+                if (groups.Any(g => g.ignoreParentGroups)) break;
+            }
+            return true;
+        }
+
         // Text typed into an InputField and confirmed: onValueChanged, then onEndEdit.
         public static bool Type(string pathOrName, string text)
         {
             var go = Find(pathOrName);
-            if (go == null || !go.activeInHierarchy) return false;
+            if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var field = go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>();
             if (field == null || !field.IsInteractable()) return false;
             field.text = text;

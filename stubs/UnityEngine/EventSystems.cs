@@ -78,6 +78,9 @@ namespace UnityEngine.EventSystems
         protected virtual void OnRectTransformDimensionsChange() { }
         protected virtual void OnTransformParentChanged() { }
         protected virtual void OnCanvasGroupChanged() { }
+        protected virtual void OnCanvasHierarchyChanged() { }
+        protected virtual void OnBeforeTransformParentChanged() { }
+        protected virtual void OnDidApplyAnimationProperties() { }
 
         public virtual bool IsActive() { return isActiveAndEnabled; }
         public bool IsDestroyed() { return _destroyed; }
@@ -107,9 +110,17 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer) { currentSelectedGameObject = selected; }
 
-        // No pointer is ever over the UI here: the driver delivers clicks by name.
-        public bool IsPointerOverGameObject() { return false; }
-        public bool IsPointerOverGameObject(int pointerId) { return false; }
+        // Asked of the active input module, as the engine does; no pointer is over the UI unless a module says so.
+        public bool IsPointerOverGameObject() { return IsPointerOverGameObject(PointerInputModule.kMouseLeftId); }
+
+        public bool IsPointerOverGameObject(int pointerId)
+        {
+            foreach (var module in GetComponents<BaseInputModule>())
+            {
+                if (module.isActiveAndEnabled) return module.IsPointerOverGameObject(pointerId);
+            }
+            return false;
+        }
 
         public void UpdateModules() { }
     }
@@ -137,7 +148,11 @@ namespace UnityEngine.EventSystems
             return data;
         }
 
-        public override bool IsPointerOverGameObject(int pointerId) { return false; }
+        public override bool IsPointerOverGameObject(int pointerId)
+        {
+            var last = GetLastPointerEventData(pointerId);
+            return last != null && last.pointerEnter != null;
+        }
     }
 
     public class StandaloneInputModule : PointerInputModule

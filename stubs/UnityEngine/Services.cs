@@ -175,6 +175,13 @@ namespace UnityEngine
         public static string dataPath { get { return Beside("app"); } }
         public static string streamingAssetsPath { get { return Beside("StreamingAssets"); } }
 
+        internal static void ResetLogHandlers()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            _registeredLogCallback = null;
+        }
+
         public static void RegisterLogCallback(LogCallback handler) { _registeredLogCallback = handler; }
         public static void RegisterLogCallbackThreaded(LogCallback handler) { _registeredLogCallback = handler; }
 
