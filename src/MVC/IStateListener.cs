@@ -1,3 +1,5 @@
+using Common.Events;
+
 namespace MVC
 {
     /// <summary>

@@ -6,7 +6,7 @@ namespace Tasks
 	{
 		public FuncTask(Func<T> func)
 		{
-			_enumerator = new TaskThreadFuncWrapper<T>(func);
+			_enumerator = new TaskThreadFuncWrapper<T>(func, this);
 		}
 		
 		/// <summary>

@@ -44,7 +44,7 @@ namespace Tasks
 		public T Dequeue() { lock(_root) { return _queue.Dequeue(); } }
 		public IEnumerator GetEnumerator() { lock(_root) { return _queue.GetEnumerator(); } }
 		public T Peek() { lock(_root) { return _queue.Peek(); } }
-		public bool Remove(T task) { lock(_root) { return _queue.Remove(task); } }
+		public bool Remove(T task) { lock(_root) { if (!_queue.Contains(task)) return false; _queue.Remove(task); return true; } }
 		
 	}
 }

@@ -53,7 +53,7 @@ namespace Tasks
                    }
    
                    // Если это назначенная задача, мы проверяем, нужно ли нам приостановить поток. Для того, чтобы другие процессы потоков были задействованы.
-                   if (task.State == TaskState.Sheduled)
+                   if (task.State == TaskState.Running)
                    {
                        // An exception from Current comes back as the exception object. It matches
                        // neither TaskWait nor TaskMainThread, so the loop just goes on.

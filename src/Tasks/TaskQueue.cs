@@ -11,7 +11,7 @@ namespace Tasks
     {
         #region Public
 
-        public TaskQueue (IEnumerable<ITask> tasks)
+        public TaskQueue (params ITask[] tasks)
         {
             _queue = new LinkedQueue<ITask> ();
 

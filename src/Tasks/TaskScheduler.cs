@@ -115,7 +115,7 @@ namespace Tasks
             Task<T> task = new Task<T> () {
                 Logger = _logger
             };
-            IEnumerator enumerator = new TaskThreadFuncWrapper<T> (function);
+            IEnumerator enumerator = new TaskThreadFuncWrapper<T> (function, task);
 
             if (execute == TaskThreadExecute.Background)
             {

@@ -99,9 +99,10 @@ namespace Tasks
             _task = task;
         }
         
-        public TaskThreadFuncWrapper (Func<T> func)
+        public TaskThreadFuncWrapper (Func<T> func, Task<T> task)
         {
             _func = func;
+            _task = task;
         }
 
         #endregion
@@ -124,8 +125,6 @@ namespace Tasks
             }
             else if (_func != null)
             {
-                // The Func<T> constructor sets no task, so _task is null on this path; the
-                // scheduler reaches the result through the Task<T> it made.
                 _task.Result = _func ();
             }
             return false;

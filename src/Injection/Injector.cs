@@ -1,0 +1,192 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace Injection
+{
+    /// <summary>
+    /// Maps types to providers and fills [Inject] fields from them. A type it does not map is
+    /// looked up in Parent; a type mapped nowhere resolves to null.
+    /// </summary>
+    public class Injector : IInjector
+    {
+        private readonly Dictionary<Type, IProvider> _providers = new Dictionary<Type, IProvider>();
+        private IInjector _parent;
+        private DescriptionProvider _descriptionProvider;
+
+        public Injector()
+        {
+        }
+
+        public Injector(IInjector parent)
+        {
+            _parent = parent;
+        }
+
+        public IInjector Parent
+        {
+            get { return _parent; }
+            set { _parent = value; }
+        }
+
+        /// <summary>
+        /// Shared with the parent, so a chain of injectors describes each type once.
+        /// </summary>
+        public DescriptionProvider DescriptionProvider
+        {
+            get
+            {
+                if (_parent != null) return _parent.DescriptionProvider;
+                return _descriptionProvider ?? (_descriptionProvider = new DescriptionProvider());
+            }
+        }
+
+        public InjectionBinding Map<T>()
+        {
+            return Map(typeof(T));
+        }
+
+        public InjectionBinding Map(Type type)
+        {
+            return new InjectionBinding(this, type);
+        }
+
+        public void Unmap<T>()
+        {
+            Unmap(typeof(T));
+        }
+
+        public void Unmap(Type type)
+        {
+            lock (_providers)
+            {
+                _providers.Remove(type);
+            }
+        }
+
+        public T Get<T>()
+        {
+            var result = Get(typeof(T));
+            return result == null ? default(T) : (T)result;
+        }
+
+        public object Get(Type type)
+        {
+            var provider = GetProvider(type);
+            if (provider != null) return provider.Apply(this, type);
+            return _parent == null ? null : _parent.Get(type);
+        }
+
+        public IProvider GetProvider(Type type)
+        {
+            lock (_providers)
+            {
+                IProvider provider;
+                return _providers.TryGetValue(type, out provider) ? provider : null;
+            }
+        }
+
+        public void Inject(object target)
+        {
+            if (target == null) return;
+            var description = DescriptionProvider.GetProvider(target.GetType());
+            foreach (var member in description.GetByAttribute<Inject>(true))
+            {
+                var field = member.MemberInfo as FieldInfo;
+                if (field == null) continue;
+                var value = Get(field.FieldType);
+                if (value != null) field.SetValue(field.IsStatic ? null : target, value);
+            }
+            foreach (var member in description.GetByAttribute<PostInject>(true))
+            {
+                var method = member.MemberInfo as MethodInfo;
+                if (method != null && method.GetParameters().Length == 0) method.Invoke(method.IsStatic ? null : target, null);
+            }
+        }
+
+        public void Dispose()
+        {
+            IProvider[] providers;
+            lock (_providers)
+            {
+                providers = new IProvider[_providers.Count];
+                _providers.Values.CopyTo(providers, 0);
+                _providers.Clear();
+            }
+            var disposed = new HashSet<IProvider>();
+            foreach (var provider in providers)
+            {
+                var disposable = provider as IDisposable;
+                if (disposable != null && disposed.Add(provider)) disposable.Dispose();
+            }
+            _parent = null;
+        }
+
+        /// <summary>
+        /// Builds type through its public constructor with the most parameters that the mappings
+        /// (or the parameters' defaults) can fill.
+        /// </summary>
+        internal object Create(Type type)
+        {
+            ConstructorInfo best = null;
+            ParameterInfo[] bestParameters = null;
+            foreach (var constructor in type.GetConstructors())
+            {
+                var parameters = constructor.GetParameters();
+                if (best != null && parameters.Length <= bestParameters.Length) continue;
+                if (Array.TrueForAll(parameters, p => p.HasDefaultValue || Has(p.ParameterType)))
+                {
+                    best = constructor;
+                    bestParameters = parameters;
+                }
+            }
+            if (best == null)
+            {
+                if (type.IsValueType) return Activator.CreateInstance(type);
+                throw new InvalidOperationException("No constructor of " + type + " can be filled from the mappings");
+            }
+            var arguments = new object[bestParameters.Length];
+            for (var i = 0; i < arguments.Length; i++)
+            {
+                var parameter = bestParameters[i];
+                arguments[i] = Has(parameter.ParameterType) ? Get(parameter.ParameterType) : parameter.DefaultValue;
+            }
+            return best.Invoke(arguments);
+        }
+
+        internal void SetProvider(Type type, IProvider provider)
+        {
+            lock (_providers)
+            {
+                _providers[type] = provider;
+            }
+        }
+
+        /// <summary>
+        /// The provider that already gives this injector's instance of type: the mapping of type
+        /// itself, else a shared singleton of type made for another mapping.
+        /// </summary>
+        internal IProvider FindInstanceProvider(Type type)
+        {
+            lock (_providers)
+            {
+                IProvider provider;
+                if (_providers.TryGetValue(type, out provider)) return provider;
+                foreach (var item in _providers.Values)
+                {
+                    var singleton = item as SingletonProvider;
+                    if (singleton != null && singleton.OneInstance && singleton.Type == type) return singleton;
+                }
+                return null;
+            }
+        }
+
+        private bool Has(Type type)
+        {
+            if (GetProvider(type) != null) return true;
+            var parent = _parent as Injector;
+            if (parent != null) return parent.Has(type);
+            return _parent != null && _parent.Get(type) != null;
+        }
+    }
+}
