@@ -1,5 +1,3 @@
-using ULogger;
-
 namespace Tasks
 {
 	/// <summary>

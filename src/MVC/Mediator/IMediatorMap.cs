@@ -17,4 +17,8 @@ namespace MVC.Mediator
         IMediatorTarget ToProvider(IProvider provider);
         IMediatorTarget AsSingleton();
 	}
+
+    public interface IMediatorMap<T> : IMediatorMap, IMediatorTarget<T> where T : class
+    {
+    }
 }

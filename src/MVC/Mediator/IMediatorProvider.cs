@@ -10,4 +10,11 @@ namespace MVC.Mediator
         void Provide (object mediator, Type expected);
         void UnProvide();
 	}
+
+    /// <summary>
+    /// A provider for targets of type T.
+    /// </summary>
+    public interface IMediatorProvider<T> : IMediatorProvider
+    {
+    }
 }
