@@ -1,5 +1,4 @@
 using System;
-using ULogger;
 
 namespace Utilities
 {
