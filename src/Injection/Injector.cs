@@ -13,6 +13,8 @@ namespace Injection
         private readonly Dictionary<Type, IProvider> _providers = new Dictionary<Type, IProvider>();
         private IInjector _parent;
         private DescriptionProvider _descriptionProvider;
+        private int _resolvingArguments;
+        private readonly List<object> _injectLater = new List<object>();
 
         public Injector()
         {
@@ -86,9 +88,30 @@ namespace Injection
             }
         }
 
+        /// <summary>
+        /// While constructor arguments are being resolved, objects built for them are injected
+        /// only once the outer object is built, so a field leading back to the object being built
+        /// gets that object.
+        /// </summary>
         public void Inject(object target)
         {
             if (target == null) return;
+            if (_resolvingArguments > 0)
+            {
+                _injectLater.Add(target);
+                return;
+            }
+            InjectFields(target);
+            while (_injectLater.Count != 0)
+            {
+                var later = _injectLater[0];
+                _injectLater.RemoveAt(0);
+                InjectFields(later);
+            }
+        }
+
+        private void InjectFields(object target)
+        {
             var description = DescriptionProvider.GetProvider(target.GetType());
             foreach (var member in description.GetByAttribute<Inject>(true))
             {
@@ -146,10 +169,18 @@ namespace Injection
                 throw new InvalidOperationException("No constructor of " + type + " can be filled from the mappings");
             }
             var arguments = new object[bestParameters.Length];
-            for (var i = 0; i < arguments.Length; i++)
+            _resolvingArguments++;
+            try
             {
-                var parameter = bestParameters[i];
-                arguments[i] = Has(parameter.ParameterType) ? Get(parameter.ParameterType) : parameter.DefaultValue;
+                for (var i = 0; i < arguments.Length; i++)
+                {
+                    var parameter = bestParameters[i];
+                    arguments[i] = Has(parameter.ParameterType) ? Get(parameter.ParameterType) : parameter.DefaultValue;
+                }
+            }
+            finally
+            {
+                _resolvingArguments--;
             }
             return best.Invoke(arguments);
         }

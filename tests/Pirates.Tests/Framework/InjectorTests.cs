@@ -33,6 +33,20 @@ namespace Pirates.Tests.Framework
             public Service Missing { get { return _missing; } }
         }
 
+        public class Log { [Inject] public Scheduler Scheduler; }
+        public class Scheduler { public readonly Log Log; public Scheduler(Log log) { Log = log; } }
+
+        [Fact]
+        public void FieldLeadingBackToTheObjectBeingBuiltGetsThatObject()
+        {
+            var injector = new Injector();
+            injector.Map<Scheduler>().AsSingleton();
+            injector.Map<Log>().AsSingleton();
+
+            var scheduler = injector.Get<Scheduler>();
+            Assert.Same(scheduler, scheduler.Log.Scheduler);
+        }
+
         [Fact]
         public void SingletonValueAndFactoryBindings()
         {
