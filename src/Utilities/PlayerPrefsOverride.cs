@@ -137,7 +137,7 @@ namespace Utilities
       if (type == typeof (int))
         return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
         {
-          Result = (T) (ValueType) PlayerPrefs.GetInt(key)
+          Result = (T) (object) PlayerPrefs.GetInt(key)
         };
       if (type == typeof (string))
         return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
@@ -147,12 +147,12 @@ namespace Utilities
       if (type == typeof (bool))
         return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
         {
-          Result = (T) (ValueType) (PlayerPrefs.GetInt(key) != 0)
+          Result = (T) (object) (PlayerPrefs.GetInt(key) != 0)
         };
       if (type == typeof (float))
         return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
         {
-          Result = (T) (ValueType) PlayerPrefs.GetFloat(key)
+          Result = (T) (object) PlayerPrefs.GetFloat(key)
         };
       PlayerPrefsOverride.AsyncResult<T> async = new PlayerPrefsOverride.AsyncResult<T>();
       // The read starts on the main thread because Unity's PlayerPrefs calls belong there.

@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using Common.View.Lazy;
-using Common.Pooling;
 using MVC;
 using MVC.Unity;
 using UnityEngine;

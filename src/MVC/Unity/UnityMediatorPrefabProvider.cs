@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using Injection;
 using MVC.Mediator;
-using MVC.Tasks;
+using Tasks;
 using UnityEngine;
 
 namespace MVC.Unity
