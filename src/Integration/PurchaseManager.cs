@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using P31.UniBillAPI;
 
 using Injection;
 

@@ -10,7 +10,6 @@ using Pirates.Managers;
 
 using Net;
 
-using P31.ServiceAPI;
 
 namespace Integration
 {

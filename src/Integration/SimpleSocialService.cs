@@ -1,4 +1,3 @@
-using SA.Foundation.Save;
 using ObjectModel;
 using Injection;
 using UnityEngine;

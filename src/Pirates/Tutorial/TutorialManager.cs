@@ -22,7 +22,6 @@ using Injection;
 using Net;
 using Net.Wrappers;
 
-using JsonFx.Json;
 
 using MVC;
 using MVC.Configurations;
