@@ -27,7 +27,7 @@ namespace UnityEngine
             SetSprite(image, sprite);
         }
 
-        public static void SetSprite(UnityEngine.UI.Image image, AsyncSprite sprite)
+        public static void SetSprite(this UnityEngine.UI.Image image, AsyncSprite sprite)
         {
             // A null target returns silently only in a player build. In the editor execution
             // continues to GetComponent, so the error surfaces there.
@@ -43,7 +43,7 @@ namespace UnityEngine
             async.Sprite = sprite;
         }
 
-        public static void SetSprite(UnityEngine.UI.ImageOverride image, AsyncSprite sprite)
+        public static void SetSprite(this UnityEngine.UI.ImageOverride image, AsyncSprite sprite)
         {
             if (image == null && !Application.isEditor)
             {
@@ -158,7 +158,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static AsyncSprite GetSprite(UnityEngine.UI.Image image)
+        public static AsyncSprite GetSprite(this UnityEngine.UI.Image image)
         {
             var async = image.GetComponent<AsyncImage> ();
             if (async != null)
@@ -168,7 +168,7 @@ namespace UnityEngine
             return null;
         }
 
-        public static AsyncSprite GetSprite(UnityEngine.UI.ImageOverride image)
+        public static AsyncSprite GetSprite(this UnityEngine.UI.ImageOverride image)
         {
             var async = image.GetComponent<AsyncImage> ();
             if (async != null)

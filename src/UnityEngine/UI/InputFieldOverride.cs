@@ -1,0 +1,9 @@
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// The project's InputField component.
+    /// </summary>
+    public class InputFieldOverride : InputField
+    {
+    }
+}

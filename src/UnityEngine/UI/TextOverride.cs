@@ -1,0 +1,9 @@
+namespace UnityEngine.UI
+{
+    /// <summary>
+    /// The project's Text component.
+    /// </summary>
+    public class TextOverride : Text
+    {
+    }
+}
