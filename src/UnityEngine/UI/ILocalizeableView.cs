@@ -2,7 +2,6 @@ using UnityEngine;
 using ULogger;
 using System.Collections;
 using System.Collections.Generic;
-using StackableDecorator;
 
 namespace UnityEngine.UI
 {

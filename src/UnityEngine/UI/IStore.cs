@@ -1,4 +1,3 @@
-using StackableDecorator;
 using ULogger;
 
 namespace UnityEngine.UI
