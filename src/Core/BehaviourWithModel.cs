@@ -49,8 +49,6 @@ namespace Core
 
         protected virtual void OnDisable()
         {
-            // A hidden view stops observing its model.
-            Model = null;
         }
     }
 }

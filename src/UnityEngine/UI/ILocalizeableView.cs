@@ -1,5 +1,4 @@
 using UnityEngine;
-using ULogger;
 using System.Collections;
 using System.Collections.Generic;
 
