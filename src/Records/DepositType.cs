@@ -1,11 +1,5 @@
-using Records.Editor;
 using Records.Initialization;
-using Pirates.Models;
-using Pirates.Editor;
-using ULogger;
 using Pirates.Managers;
-using Pirates.Game;
-using Pirates.Game.Extensions;
 
 namespace Records
 {

@@ -1,7 +1,4 @@
-using Pirates.Editor;
 using Pirates.Managers;
-using Pirates.Game;
-using Pirates.Editor.Extensions;
 
 namespace Records
 {

@@ -1,5 +1,4 @@
 using Common.Data;
-using Locations.Controllers;
 
 namespace Records 
 {

@@ -1,15 +1,4 @@
-using ULogger;
-using Pirates.Game;
-using Pirates.Editor;
-using Pirates.Models;
-using Assets.Scripts.Pirates.Game;
 using Pirates;
-using Pirates.Core;
-using Pirates.Editor.Extensions;
-using Pirates.Game.Extensions;
-using Pirates.Report;
-using Records.Editor;
-using Records.Extensions;
 using Records.Initialization;
 
 namespace Types

@@ -1,11 +1,3 @@
-using ULogger;
-using Pirates.Editor;
-using Records.Editor;
-using Pirates.Models;
-using Pirates.Editor.Utilities;
-using Pirates.Editor.Extensions;
-using Records.Extensions;
-using Pirates.Core;
 using Pirates.Managers;
 
 namespace Types

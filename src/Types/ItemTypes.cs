@@ -1,9 +1,3 @@
-using ULogger;
-using Pirates.Editor;
-using Records.Editor;
-using Pirates.Models;
-using Pirates.Editor.Utilities;
-using Pirates.Editor.Extensions;
 
 namespace Types
 {

@@ -1,7 +1,3 @@
-using ULogger;
-using Pirates.Editor;
-using Records.Editor;
-using Pirates.Models;
 using Records;
 
 namespace Types

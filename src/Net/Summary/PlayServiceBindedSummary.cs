@@ -1,4 +1,3 @@
-using Assets.Scripts.Types;
 
 namespace Net.Summary
 {

@@ -1,6 +1,5 @@
 using Injection;
 using Net.Summary;
-using Utility;
 
 namespace Pirates.Managers
 {

@@ -1,7 +1,6 @@
 using Injection;
 using Net;
 using Net.Summary;
-using Utility;
 
 namespace Pirates.Managers
 {

@@ -1,10 +1,8 @@
 using Injection;
-using Instances;
 using P31;
 using Pirates.Actions;
 using Pirates.Managers.Actions;
 using UnityEngine;
-using Utility;
 using Net;
 
 namespace Pirates.Managers

@@ -1,5 +1,4 @@
 using System;
-using Extensions;
 using Injection;
 using Managers;
 using Pirates.Managers.Actions;

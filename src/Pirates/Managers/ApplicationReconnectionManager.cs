@@ -1,4 +1,3 @@
-using Common.Alert;
 using Common.Utilities;
 using Injection;
 using Managers;
@@ -6,9 +5,7 @@ using MVC.Applications;
 using MVC.Commands;
 using Net;
 using Pirates;
-using Pirates.Alert;
 using Pirates.Mediators;
-using Pirates.Mediators.Connection;
 using Pirates.UI.WindowsData;
 using Processors;
 using UnityEngine;

@@ -1,7 +1,6 @@
 namespace Pirates.Managers
 {
 	using UnityEngine;
-	using Pirates.Utils;
 
 	/// <summary>
 	/// One audio clip loading in the background, with the time its load began.

@@ -3,7 +3,6 @@ using Common.Utilities;
 using Injection;
 using Managers;
 using MVC.Events;
-using Pirates.Events;
 using UnityEngine;
 
 namespace Pirates.Managers

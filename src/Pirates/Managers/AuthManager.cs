@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 
 using Injection;
-using Common.Security;
 
 namespace Pirates.Managers {
 	/// <summary>

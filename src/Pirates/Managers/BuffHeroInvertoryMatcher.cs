@@ -2,7 +2,6 @@ using Common.Data;
 using System;
 using Injection;
 using Pirates.Records;
-using Pirates.Server.API;
 using Pirates.Types;
 using Pirates.Utilities;
 using System.Collections.Generic;

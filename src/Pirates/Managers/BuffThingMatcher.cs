@@ -1,7 +1,6 @@
 using Common.Data;
 using Injection;
 using Pirates.Records;
-using Pirates.Server.API;
 using Pirates.Types;
 using Pirates.Utilities;
 using System.Collections.Generic;

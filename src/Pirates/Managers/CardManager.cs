@@ -4,7 +4,6 @@ using Managers;
 using MVC;
 using Net;
 using Pirates.Records;
-using Pirates.Server.API;
 using Pirates.Types;
 using Pirates.Utilities;
 using System;

@@ -1,4 +1,3 @@
-using Instances;
 using Managers;
 using P31;
 using System;

@@ -10,7 +10,6 @@ using Locations.Components;
 using Pirates.Types;
 using Pirates.Net.NetCommands;
 using Pirates.Net.Summary;
-using Pirates.Constants;
 
 namespace Pirates.Managers
 {

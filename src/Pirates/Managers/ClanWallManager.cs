@@ -4,7 +4,6 @@ using Net;
 using Pirates.Net.Summary;
 using System;
 using System.Collections.Generic;
-using ServerClientCommon;
 using Constants;
 
 

@@ -8,7 +8,6 @@ using Locations.Logics;
 using Managers;
 using MVC.Initializations;
 using Net;
-using Net.Competition;
 using Net.Summary;
 using Pirates.Net.Competition;
 using Pirates.Records;

@@ -2,19 +2,12 @@ using System;
 using System.Collections.Generic;
 using Common.Data;
 using Injection;
-using Pirates.ApplicationTable;
 using Pirates.Records;
 using Pirates.UI.WindowsData;
 using UnityEngine;
 using Logger = Common.Utilities.Logger;
 using Math = System.Math;
-using Pirates.Locations;
-using Pirates.Locations.Common;
-using Pirates.Locations.Components;
-using Pirates.Locations.Managers;
-using Pirates.Locations.Requests;
 using Pirates.Net.Summary;
-using Pirates.Contracts;
 using Pirates.Types;
 namespace Pirates.Managers
 {

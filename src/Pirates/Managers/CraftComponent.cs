@@ -1,4 +1,3 @@
-using Pirates.Locations.Components;
 namespace Pirates.Managers
 {
 	/// <summary>

@@ -9,7 +9,6 @@ using Locations.Logics;
 using Managers;
 using Net;
 using Net.Summary;
-using Object;
 using Pirates.Managers.Actions;
 using Pirates.Net.Summary;
 using Pirates.Types;

@@ -1,8 +1,6 @@
 using System;
 using ArabicSupport;
-using Common.Extentions;
 using Managers;
-using Services.Web.Localizator;
 using Random = UnityEngine.Random;
 
 namespace Pirates.Managers

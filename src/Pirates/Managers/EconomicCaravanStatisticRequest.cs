@@ -1,7 +1,6 @@
 using Locations;
 using Locations.Logics;
 using Locations.Managers;
-using Pirates.Common;
 using Injection;
 using Pirates.Types;
 

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Locations;
 using Locations.Logics;
-using Pirates.Common;
 using Pirates.Records;
 using Pirates.Types;
 

@@ -25,15 +25,9 @@ using UnityEngine;
 using Utilities;
 using Locations;
 using Pirates.Types;
-using Pirates.Locations.Parser;
 
 using Utilities.ExtensionsMethods;
-using Pirates.Locations.Managers;
-using Pirates.Locations.Logics.Train;
-using Pirates.Locations.Buildings;
-using Pirates.Locations.Logics;
 using Map;
-using Pirates.Integration;
 using Locations.Managers;
 using Locations.Logics;
 using Pirates.Records;

@@ -10,8 +10,6 @@ using MVC.Mediator;
 using Pirates.Types;
 using Pirates.UI;
 using Pirates.UI.Models;
-using Pirates.UI.Screen;
-using Pirates.UI.Windows.Common;
 using UnityEngine;
 using Utilities;
 using Object = UnityEngine.Object;

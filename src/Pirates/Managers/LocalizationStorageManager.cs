@@ -3,13 +3,7 @@ using Injection;
 using MVC.Initializations;
 using Net;
 using Net.Summary;
-using Quests;
-using Services.Analytics.Constants;
-using Services.Authentication;
-using Services.Impl.API;
-using Services.Web;
 using UI;
-using Extensions;
 using UnityEngine;
 using Utilities;
 

@@ -1,7 +1,6 @@
 using Context;
 using MVC;
 using MVC.Notification;
-using Notification;
 using Pirates.Types;
 using UnityEngine;
 using Log = MVC.Log;

@@ -4,7 +4,6 @@ using Common.Utilities;
 using Injection;
 using Locations;
 using Locations.Managers;
-using Locations.Missions;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;

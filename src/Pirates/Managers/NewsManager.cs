@@ -1,14 +1,10 @@
 using System.Collections.Generic;
 using System.Linq;
-using Data;
 using Locations;
 using Locations.Logics;
-using Locations.Windows._Common.BList;
 using Managers;
-using Models;
 using Net;
 using NGUI;
-using Pirates.Models;
 using Pirates.Types;
 using UnityEngine;
 using Utilities;

@@ -1,7 +1,5 @@
 using Context;
-using Data;
 using Locations;
-using Models;
 using MVC;
 using MVC.Notification;
 using Pirates.Notification;

@@ -5,7 +5,6 @@ using Pirates.Types;
 using Pirates.UI;
 using Pirates.UI.WindowsData;
 using Pirates.Net.Summary.Shop;
-using Pirates.Integration;
 using UnityEngine;
 using Locations.Logics;
 using Locations.Managers;

@@ -5,7 +5,6 @@ using MVC.Initializations;
 using Injection;
 using Utilities;
 using Utilities.ExtensionsMethods;
-using Models.Messages;
 using Common.Data;
 using Map;
 using Pirates.Records;

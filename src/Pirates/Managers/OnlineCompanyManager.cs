@@ -10,12 +10,8 @@ using Injection;
 using System.Collections.Generic;
 using Pirates;
 using Pirates.Records;
-using Sound;
-using Package;
 using Locations.Components;
 using Locations.Logics;
-using Locations.Models;
-using Package.PackageModels;
 
 namespace Pirates.Managers
 {

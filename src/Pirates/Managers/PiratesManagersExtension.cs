@@ -1,25 +1,14 @@
 using System;
 using UnityEngine;
-using System.Contracts;
-using Cloud;
-using Common.Cloud;
 using MVC;
 using MVC.Services;
-using Common.Cloud;
-using Common.Environment;
-using Common.Utilities.Json;
 using Common.Utilities;
-using Pirates.Station;
-using Phantom;
 using Pirates.Managers;
 using UnityEngine.UI;
-using Guards;
 using Injection;
 using Processors;
 using Utilities;
 using Pirates;
-using Utilities.Cloud;
-using ServerClient;
 
 namespace Pirates.Managers
 {

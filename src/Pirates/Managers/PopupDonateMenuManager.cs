@@ -2,13 +2,9 @@ using DG.Tweening;
 using Injection;
 using Records.Initialization;
 using Locations;
-using Windows;
-using Utility;
 using SRF;
-using Pirates.Windows;
 using Records;
 using Locations.Components;
-using Locations.Point;
 using UI;
 using Pirates;
 

@@ -5,12 +5,8 @@ namespace Pirates.Managers
     using MVC.Commands;
     using Injection;
     using Managers.Actions;
-    using Instruments;
     using Locations;
     using Net;
-    using Net.Actions;
-    using Net.Commands.Responses;
-    using Net.Json;
     using Net.Summary;
     using RestKit;
     using UI;

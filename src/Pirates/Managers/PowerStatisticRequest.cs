@@ -1,7 +1,6 @@
 using Common.Data;
 using Injection;
 using Locations;
-using Locations.Core;
 using Locations.Logics;
 using Pirates.Managers;
 using Pirates.Records;

@@ -4,11 +4,7 @@ namespace Pirates.Managers
     using MVC;
     using MVC.Commands;
     using Types;
-    using Instruments;
-    using Inventory;
     using Locations;
-    using Net.Actions;
-    using Battle.Puppet;
     using Tasks;
     using UI;
     using UnityEngine;

@@ -1,13 +1,10 @@
 namespace Pirates.Managers
 {
     using Constants;
-    using Instruments;
     using MVC;
     using MVC.Commands;
     using Net;
-    using Net.Actions;
     using Pirates;
-    using Valdavio;
     using Types;
     using System;
     using UI;
@@ -16,8 +13,6 @@ namespace Pirates.Managers
     using LoadedInfo = Net.Commands.Responses.GetFullLoadedInfoResponse;
     using Injection;
     using Locations;
-    using Boosters;
-    using Inventory;
     using Tasks;
     using Managers;
 

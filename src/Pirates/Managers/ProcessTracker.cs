@@ -5,7 +5,6 @@ using Locations;
 using Net;
 using Tasks;
 using UnityEngine;
-using ObjectModel;
 
 namespace Pirates.Managers
 {

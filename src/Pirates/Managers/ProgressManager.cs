@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Locations;
 using Managers;
 using Pirates.UI.ProgressPanel;
-using UI.ProgressPanel;
 using UnityEngine;
 using Injection;
 using Utilities.ExtensionsMethods;

@@ -5,7 +5,6 @@ namespace Pirates.Managers
 	using System.Linq;
 
 	using Common.Data;
-	using Common.Managers;
 
 	using Injection;
 
@@ -17,7 +16,6 @@ namespace Pirates.Managers
 
 	using Net.Summary;
 
-	using Pirates.Scripts.MusicModule.ModuleModel;
 	using Pirates.UI.WindowsData;
 
 	using Records;
@@ -31,7 +29,7 @@ namespace Pirates.Managers
 	using UnityEngine;
 
 	using Utilities;
-	using Utilities.ExtensionsMethods;
+	using global::Utilities.ExtensionsMethods;
 
 	/// <summary>
 	/// Keeps the client copy of the timed quests in step with server data pushed through

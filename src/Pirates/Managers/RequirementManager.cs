@@ -2,7 +2,6 @@ namespace Pirates.Managers
 {
 	using System;
 
-	using Common.Managers;
 
 	using Constants;
 

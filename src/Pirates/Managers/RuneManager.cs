@@ -11,7 +11,7 @@ namespace Pirates.Managers
 	using UnityEngine;
 	using UnityEngine.UI;
 
-	using Utilities.ExtensionsMethods;
+	using global::Utilities.ExtensionsMethods;
 
 	using Object = System.Object;
 

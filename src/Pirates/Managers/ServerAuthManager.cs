@@ -6,14 +6,8 @@ using Pirates.Types;
 using Injection;
 using Common;
 using Processors;
-using Common.Logger;
 using Net;
-using Platforms;
-using Platforms.Models;
 using Debug = UnityEngine.Debug;
-using Pirates.Platforms;
-using Pirates.Integration;
-using Pirates.Common;
 using Net.Summary;
 
 namespace Pirates.Managers {

@@ -1,7 +1,5 @@
 using Common;
 using Injection;
-using Loaders.Localization;
-using Pirates.Common.Constants;
 using Pirates.Records;
 using UnityEngine;
 

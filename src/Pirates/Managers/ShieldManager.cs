@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
-using Pirates.Common;
-using Pirates.Common.Constants;
 using Pirates.Records;
 using UnityEngine;
 using Injection;
 using Net.Summary.Shield;
 using Locations.Logics;
-using Common.Logger;
 using Common.Utilities;
 using Records.Initialization;
 using Logger = Common.Utilities.Logger;

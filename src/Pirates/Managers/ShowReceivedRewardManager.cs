@@ -1,6 +1,5 @@
 using Common.Data;
 using Injection;
-using Pirates.Common;
 using Pirates.Records;
 using Pirates.UI;
 using Pirates.UI.WindowsData;

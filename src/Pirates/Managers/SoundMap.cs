@@ -2,7 +2,6 @@ using Common;
 using Injection;
 using Pirates.Types;
 using UnityEngine;
-using Pirates.Common;
 
 namespace Pirates.Managers
 {

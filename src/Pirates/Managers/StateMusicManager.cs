@@ -1,11 +1,8 @@
 using Common;
-using Common.Logger;
 using Injection;
 
 using MVC;
 
-using Pirates.Common;
-using Pirates.Common.Logger;
 using Pirates.Types;
 
 using UnityEngine;

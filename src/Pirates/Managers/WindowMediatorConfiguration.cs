@@ -1,27 +1,12 @@
-using PirateShip.Core.Context;
-using PirateShip.Core.Controller;
-using PirateShip.Core.HUD;
 using Pirates.UI.Windows.ClanChangeNamePopup;
 using Pirates.UI.Windows.ClanSelectRegionPopup;
-using Pirates.UI.Windows.NeverHappenedPopup;
-using PirateShip.Core.Interfaces;
-using PirateShip.Core.View;
 using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.Mediator;
 using Pirates.UI.Mediators;
 using Pirates.UI.Views;
-using PirateShip.Core.Model;
-using Pirates.Controls;
 using Pirates.View;
 using Pirates.Components;
-using PirateShip.Core.CameraSupport;
-using PirateShip.Core.Managers;
-using Pirates.LifeMap.Components;
-using PirateShip.Core.Tween;
-using PirateShip.Core.Tween.TweenFuncions;
-using Pirates.LifeMap;
-using PirateShip.Grab;
 
 
 

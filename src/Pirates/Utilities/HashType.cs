@@ -1,4 +1,3 @@
-using ULogger;
 
 namespace Pirates.Utilities
 {

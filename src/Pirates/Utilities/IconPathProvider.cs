@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Injection;
 using System.Collections.Generic;
 using Context;
 

@@ -1,5 +1,4 @@
 using Common.Utilities;
-using Common.Managers;
 using Pirates.Records;
 using Locations;
 using Injection;

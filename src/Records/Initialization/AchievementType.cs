@@ -1,11 +1,6 @@
-using Pirates.Database;
-using Pirates.Editor;
-using Pirates.Social;
 using Pirates.UI;
 using Pirates.UI.Entity;
 using Pirates.Utilities;
-using Records.Editor;
-using ULogger;
 using UnityEngine.Analytics;
 using Facebook.Unity;
 

@@ -1,7 +1,6 @@
 namespace Records.Initialization
 {
 	using System.Linq;
-	using Data;
 	using Pirates;
 	using Utilities;
 	

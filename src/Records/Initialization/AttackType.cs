@@ -1,4 +1,3 @@
-using ULogger;
 using UnityEngine;
 
 namespace Records.Initialization

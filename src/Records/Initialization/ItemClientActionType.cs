@@ -1,8 +1,3 @@
-using Pirates.Editor;
-using ULogger;
-using Pirates.Models;
-using Pirates.UI.Signals;
-using Zenject;
 
 namespace Records.Initialization
 {

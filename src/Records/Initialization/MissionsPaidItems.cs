@@ -1,6 +1,5 @@
 using System.Runtime.CompilerServices;
 using Common.Data;
-using Data.Json;
 using SimpleJSON;
 
 namespace Records.Initialization

@@ -1,4 +1,3 @@
-using Assets.Scripts.Types;
 using Pirates;
 using Types;
 

@@ -1,4 +1,3 @@
-using Records.Editor;
 
 namespace Records.Initialization
 {

@@ -4,8 +4,6 @@ using Net.Summary;
 using Net.Summary.Clan;
 using Pirates.Net.Summary;
 using Pirates.Types;
-using Pirates.UI.Runtime.Binding.Common.ListView;
-using Pirates.UI.Runtime.Helpers;
 using UnityEngine;
 
 namespace Net.Summary.Clan

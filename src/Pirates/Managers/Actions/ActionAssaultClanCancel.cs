@@ -1,6 +1,5 @@
 using System;
 using Injection;
-using Pirates.Map;
 using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.WindowsData;

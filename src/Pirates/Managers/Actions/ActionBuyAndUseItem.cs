@@ -1,6 +1,5 @@
 using Injection;
 using MVC;
-using Pirates.Managers.UI;
 using Pirates.Records;
 using Pirates.Types;
 using Pirates.UI;

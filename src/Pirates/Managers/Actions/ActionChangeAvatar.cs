@@ -1,10 +1,8 @@
 using System;
 using Injection;
-using ModulesFramework;
 using Pirates.Records;
 using Records;
 using Records.Initialization;
-using Records.Serializable;
 using Pirates.Types;
 
 

@@ -6,7 +6,6 @@ using Pirates.Records;
 using Pirates.UI.WindowsData;
 using Records;
 using Records.Initialization;
-using Records.Serializable;
 using Types;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using ClientServices.Clan;
 using Common.Data;
 using Injection;
 using Net;

@@ -1,6 +1,5 @@
 using System;
 using Injection;
-using Models;
 using Pirates.UI.WindowsData;
 using Records.Initialization;
 using Types;

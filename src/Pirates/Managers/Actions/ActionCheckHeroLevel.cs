@@ -1,5 +1,4 @@
 using Injection;
-using ModulesFramework;
 using Pirates.Managers.Actions;
 namespace Pirates.Managers.Actions
 {

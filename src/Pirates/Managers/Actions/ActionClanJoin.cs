@@ -1,4 +1,3 @@
-using ClientServices.Clan;
 using Injection;
 using Managers;
 using Net;

@@ -1,5 +1,4 @@
 using Injection;
-using Pirates.Locations.Logics;
 using Pirates.Types;
 
 namespace Pirates.Managers.Actions

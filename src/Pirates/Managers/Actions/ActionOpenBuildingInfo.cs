@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Injection;
-using Pirates.Locations;
-using Pirates.Locations.Managers;
 using Pirates.UI;
 using Pirates.UI.WindowsData;
 using Pirates.UI.Windows;

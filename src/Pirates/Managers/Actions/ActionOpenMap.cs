@@ -1,5 +1,4 @@
 using Common.Data;
-using Pirates.Map;
 using Records;
 using Types;
 

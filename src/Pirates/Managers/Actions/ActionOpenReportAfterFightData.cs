@@ -7,7 +7,6 @@ using System.Linq;
 using ReportAfterFight.Data;
 using Types;
 using Utilities.ExtensionsMethods;
-using Locations.Models.Summary;
 
 namespace Pirates.Managers.Actions
 {

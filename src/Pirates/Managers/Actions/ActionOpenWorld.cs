@@ -1,4 +1,3 @@
-using Pirates.Map;
 using Records;
 using Types;
 using UnityEngine;

@@ -3,7 +3,6 @@ using Locations;
 using Pirates;
 using Locations.Logics;
 using Locations.Managers;
-using Pirates.Map;
 
 namespace Pirates.Managers.Actions
 {

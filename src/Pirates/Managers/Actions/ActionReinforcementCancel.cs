@@ -1,5 +1,4 @@
 using Injection;
-using Pirates.Map;
 using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.WindowsData;

@@ -1,7 +1,5 @@
 using UnityEngine;
 using Pirates.Records;
-using Pirates.Locations;
-using Pirates.Utils;
 
 namespace Pirates.Managers.Actions
 {

@@ -1,4 +1,3 @@
-using Pirates.Map;
 using UnityEngine;
 
 namespace Pirates.Managers.Actions

@@ -1,6 +1,5 @@
 using System.Linq;
 using Common.Data;
-using Pirates.Map;
 using Records;
 using Types;
 using Records.Initialization;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Pirates.Cloud;
 using Pirates.Records;
 
 namespace Pirates.Managers.Actions

@@ -1,4 +1,3 @@
-using Pirates.Locations;
 using Pirates.UI.WindowsData;
 
 namespace Pirates.Managers.Actions

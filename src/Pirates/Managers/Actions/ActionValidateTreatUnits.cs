@@ -2,8 +2,6 @@ using UnityEngine;
 using Pirates.UI.WindowsData;
 using MVC.Commands;
 using Net;
-using Pirates.Locations;
-using Pirates.Utils;
 
 namespace Pirates.Managers.Actions
 {

@@ -1,4 +1,3 @@
-using Pirates.Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -3,8 +3,6 @@ using Pirates.Managers.Actions;
 
 using UnityEngine;
 using Pirates.Records;
-using Pirates.Locations;
-using Pirates.Utils;
 using Injection;
 
 namespace Pirates.Managers.RequirementActions
