@@ -1,3 +1,4 @@
+using Assets.Scripts.Types;
 
 namespace Net.Summary
 {

@@ -29,7 +29,7 @@ namespace Pirates.Managers
 			context.Install(new PlayerProfile());
 			context.Install(new PlayerInfo());
 			context.Install(new PreloaderTrackerManager());
-			context.Install(new Managers.ServerData());
+			context.Install(new global::ServerData());
 			context.Install(new AudioManager());
 			context.Install(new LocationStateHandler());
 			context.Install(new StateMusicManager());

@@ -1,3 +1,4 @@
+using Assets.Scripts.Types;
 using Pirates;
 using Types;
 
