@@ -1,6 +1,5 @@
 using Locations;
 using Locations.Components;
-using Locations.Components.Managers;
 using Locations.Managers;
 using Locations.Logics;
 using UnityEngine;

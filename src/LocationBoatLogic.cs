@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Common.Managers;
 using Injection;
 using Locations;
 using Locations.Managers;

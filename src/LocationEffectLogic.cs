@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using Common.Utilities;
 using Locations;
-using Locations.Components.Actions;
-using Locations.Items;
 using Locations.Logics;
 using UnityEngine;
 using Utilities.ExtensionsMethods;

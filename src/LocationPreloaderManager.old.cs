@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using Locations;
 using CameraController.Logic;
-using Pirates.Loaders;
 using Injection;
 using Pirates.Managers;
 using MVC.Unity;

@@ -1,7 +1,6 @@
 using System.Collections;
 using Locations;
 using Locations.Logics;
-using Locations.UI;
 using UnityEngine;
 
 /// <summary>

@@ -1,5 +1,3 @@
-using Common.Managers.Sounds;
-using Locations.Scenes;
 using UnityEngine;
 
 public class SeaGullReleaseComponent : MonoBehaviour {

@@ -3,7 +3,6 @@ using System.Collections;
 using Locations.Logics;
 using System.Collections.Generic;
 using Common.Utilities;
-using Locations.Scenes;
 
 /// <summary>
 /// Copies the parent wall's _Color onto this renderer while selected, so the selection overlay

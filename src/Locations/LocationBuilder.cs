@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Locations.Managers;
 using Pirates;
-using Types = Pirates.Types;
 
 namespace Locations
 {
+	using Types = Pirates.Types;
 	/// <summary>
 	/// Worker unit that keeps walking between random edge points of the building it is assigned to,
 	/// until StopBuild.

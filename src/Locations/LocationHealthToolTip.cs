@@ -1,7 +1,6 @@
 using UnityEngine;
 using Locations;
 using Pirates;
-using UI.Managers;
 using Utilities;
 
 namespace Locations

@@ -3,6 +3,7 @@ using InputSystem;
 using Locations.Managers;
 
 using UnityEngine;
+using Touch = InputSystem.Touch;
 
 namespace Locations
 {

@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using Common.Views;	
 using Locations.Data;
-using Locations.Models;
-using Locations.Pirates.Records;
 
 namespace Locations
 {

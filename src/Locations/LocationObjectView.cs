@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Locations.Scenes;
 using Common.Utilities;
 using System.Linq;
 using DG.Tweening;

@@ -1,12 +1,9 @@
 using System;
 using Pirates;
-using Pirates.Assets;
-using Pirates.AI;
 using Pirates.Records;
 using Common;
 using UnityEngine;
 using Injection;
-using Pirates.Assets.Models;
 using Records.Initialization;
 namespace Locations 
 {

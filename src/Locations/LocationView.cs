@@ -1,5 +1,4 @@
 using UnityEngine;
-using Locations.Scenes;
 
 namespace Locations
 {

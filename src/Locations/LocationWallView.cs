@@ -1,5 +1,4 @@
 using UnityEngine;
-using Locations.Scenes;
 using Common.Utilities;
 using DG.Tweening;
 

@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Managers;
 using Common.Utilities;
 using Injection;
 using Injection.Manager;

@@ -1,4 +1,3 @@
-using Common.Table;
 using Pirates.Records;
 
 namespace Map

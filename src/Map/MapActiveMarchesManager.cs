@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Injection;
 using Locations.Logics;
-using Location.Logics;
 using Pirates.Managers;
-using Network;
 
 namespace Map {
 	

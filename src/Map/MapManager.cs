@@ -5,7 +5,6 @@ using BitBenderGames;
 using Common.Data;
 using Constants;
 using Context;
-using Debug;
 using Facebook.MiniJSON;
 using Injection;
 using Managers;
@@ -16,7 +15,6 @@ using Pirates;
 using Pirates.Managers;
 using Pirates.Types;
 using UnityEngine;
-using Obvero;
 
 namespace Map
 {

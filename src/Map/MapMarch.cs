@@ -2,7 +2,6 @@ using System.Linq;
 using Common.Data;
 using Injection;
 using Pirates.Managers;
-using Pirates.Managers.Buff;
 using Pirates.Records;
 using UnityEngine;
 using System;

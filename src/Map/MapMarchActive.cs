@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Locations.Logics;
-using Location.Logics;
 using UnityEngine;
 
 namespace Map {

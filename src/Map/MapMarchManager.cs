@@ -2,11 +2,8 @@ using System;
 using System.Collections.Generic;
 using Pirates.Types;
 using Locations.Logics;
-using Web;
-using Location.Logics;
 using Common.Data;
 using Injection;
-using Network;
 using Pirates.Managers;
 
 namespace Map {

@@ -1,8 +1,6 @@
 using Injection;
 using Locations;
-using Locations.Logics.RaidableBonus;
 using Managers;
-using Pirates.Helpers;
 using Pirates.Types;
 using Records;
 using System.Linq;

@@ -4,7 +4,6 @@ using Locations.Managers;
 using Pirates;
 using Pirates.Types;
 using Pirates.UI;
-using Locations.Logics.RaidableBonus;
 
 namespace Map
 {

@@ -1,5 +1,4 @@
 using System.Linq;
-using Common.Table;
 using MVC.Initializations;
 using Pirates.Managers;
 using Pirates.Managers.Data;
@@ -7,7 +6,6 @@ using Locations.Logics;
 using Pirates.Records;
 using Records;
 using Records.Initialization;
-using Prefs.Game;
 using System;
 using Injection;
 

@@ -5,7 +5,6 @@ using Pirates.Managers.Data;
 using Locations.Logics;
 using Pirates.Records;
 using Pirates.Types;
-using Common.Table;
 using Injection;
 using Records.Initialization;
 using System;

@@ -1,7 +1,6 @@
 using System.Globalization;
 using Locations;
 using Pirates;
-using Pirates.Helpers;
 using Records;
 using Records.Initialization;
 using Common.Data;

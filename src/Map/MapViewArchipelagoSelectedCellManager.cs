@@ -3,10 +3,8 @@ using UnityEngine;
 using Injection;
 using Managers;
 using Pirates.Managers.Actions;
-using Pirates.Managers.Actions.Mapper;
 using Pirates.Managers;
 using MVC.Unity;
-using Pirates.Transitions;
 
 namespace Map
 {

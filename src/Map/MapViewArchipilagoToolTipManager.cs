@@ -3,11 +3,8 @@ using Injection;
 using MVC.Initializations;
 using Pirates;
 using Pirates.Managers;
-using Pirates.Net.Messages.Parsers;
 using Pirates.Net.Summary;
-using UI.Controllers;
 using UnityEngine;
-using UtilitiesPirates;
 
 namespace Map
 {

@@ -2,7 +2,6 @@ using Injection;
 using Map;
 using Net;
 using Net.P31;
-using Debug;
 
 namespace Map
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using BitBenderGames;
 using Locations;
-using Locations.Views;
 using Pirates;
 using Pirates.Managers;
 using UnityEngine;

@@ -10,7 +10,6 @@ using Locations;
 using Locations.Managers;
 using MVC;
 using Pirates.Types;
-using Ports.UI;
 using UnityEngine;
 using Utilities.ExtensionsMethods;
 using Logger = Common.Utilities.Logger;

@@ -1,6 +1,5 @@
 using Common.Utilities;
 
-using INPUT.Base.Logic;
 
 using System;
 

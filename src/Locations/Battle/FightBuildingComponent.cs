@@ -1,6 +1,4 @@
 using Locations.Components;
-using Locations.Models.Fight;
-using Pirates.Gui;
  
 namespace Locations.Battle
 {

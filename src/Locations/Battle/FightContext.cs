@@ -1,5 +1,4 @@
 using System;
-using Pirates.Battle.Input;
 using Injection;
 using Locations.Battle;
 using Locations.Battle.Mediator;

@@ -1,5 +1,4 @@
 using Locations.Components;
-using Locations.Models.Fight;
 
 namespace Locations.Battle
 {

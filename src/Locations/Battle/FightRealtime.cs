@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Locations.Battle.Mediator;
-using Locations.Helpers;
 using Locations.Logics;
 using Locations.PathSearchers;
 using Pirates;

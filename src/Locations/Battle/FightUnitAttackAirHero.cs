@@ -1,6 +1,5 @@
 using System;
 using Pirates.Records.Initialization;
-using Pirates.Records.Buildings;
 using Pirates.Types;
 
 namespace Locations.Battle

@@ -1,7 +1,6 @@
 using Locations.PathSearchers;
 using Pirates;
 using Pirates.Records.Initialization;
-using Pirates.Records.Buildings;
 using Pirates.Types;
 
 namespace Locations.Battle

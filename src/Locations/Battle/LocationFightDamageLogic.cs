@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common.Data;
 using Common.Utilities;
 using Locations.Battle;
-using Locations.Battle.Data;
 using Locations.Battle.Mediator;
 using Locations.Logics;
 using UnityEngine;

@@ -1,7 +1,4 @@
 using System.Linq;
-using Common.Battle.Models.Helpers;
-using Pirates.Models;
-using Pirates.Models.Armies;
 using Pirates.Records;
 
 namespace Locations.Battle

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Locations.Battle;
 using Pirates.Records;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
-using NewMapObjects;
 
 namespace Locations.Battle
 {

@@ -1,6 +1,5 @@
 using Locations.Battle;
 using Pirates.Records;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
 using Locations.PathSearchers;
 using Pirates.Types;

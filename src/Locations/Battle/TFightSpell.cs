@@ -1,7 +1,6 @@
 using Injection;
 using Locations.Battle;
 using Pirates.Records;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
 using System;
 

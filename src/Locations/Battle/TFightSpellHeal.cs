@@ -1,6 +1,5 @@
 using Locations.Battle;
 using Pirates.Records;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
 
 namespace Locations.Battle

@@ -4,7 +4,6 @@ using System.Linq;
 using Locations.Battle;
 using Locations.PathSearchers;
 using Pirates.Records;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
 
 namespace Locations.Battle

@@ -1,6 +1,5 @@
 using Locations.Battle;
 using Pirates.Records;
-using Locations.Battle.Library;
 
 namespace Locations.Battle
 {

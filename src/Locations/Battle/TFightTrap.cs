@@ -1,4 +1,3 @@
-using Locations.Battle.Library;
 using Locations.Battle;
 using Pirates.Types;
 using Locations.PathSearchers;

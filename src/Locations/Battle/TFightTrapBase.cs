@@ -5,7 +5,6 @@ using Locations.PathSearchers;
 using Pirates.Records;
 using BFInf = Pirates.Records.BuildingRecord;
 using BFInfLvl = Pirates.Records.BuildingLevelRecord;
-using Locations.Battle.Library;
 using Locations.Battle.Mediator;
 using Injection;
 

@@ -2,7 +2,6 @@ using Locations.Battle;
 using Pirates.Types;
 using Locations.PathSearchers;
 using Pirates.Records;
-using Movement;
 
 namespace Locations.Battle
 {

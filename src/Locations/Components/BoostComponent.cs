@@ -1,6 +1,5 @@
 using Common.Utilities;
 using Injection;
-using Locations.AdditionalProperties;
 using UnityEngine;
 using Logger = Common.Utilities.Logger;
 

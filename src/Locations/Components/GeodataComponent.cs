@@ -1,4 +1,3 @@
-using Locations.Models;
 
 namespace Locations.Components
 {

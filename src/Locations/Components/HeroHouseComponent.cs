@@ -3,7 +3,6 @@ using System.Linq;
 using Locations.Logics;
 using MVC;
 using Net.Summary;
-using Pirates.Locations;
 using Pirates.Managers;
 using Pirates.Records;
 using UnityEngine;

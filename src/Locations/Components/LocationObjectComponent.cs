@@ -1,5 +1,4 @@
 using System;
-using Locations.Views;
 using UnityEngine;
 
 namespace Locations.Components

@@ -1,4 +1,3 @@
-using Locations.Views;
 
 namespace Locations.Components
 {

@@ -1,7 +1,6 @@
 using System;
 using Utilities.ExtensionsMethods;
 using System.Collections.Generic;
-using Locations.Views;
 using UnityEngine;
 using Utilities;
 using Locations.Managers;

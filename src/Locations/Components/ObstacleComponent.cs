@@ -1,4 +1,3 @@
-using Locations.Views;
 using Records.Initialization;
 using UnityEngine;
 using Utilities;

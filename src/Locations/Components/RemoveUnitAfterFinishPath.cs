@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Locations.Components;
 using Locations.Managers;
-using Locations.Views;
 using UnityEngine;
 using Utilities;
 using Injection;

@@ -1,9 +1,7 @@
 using System;
-using Common.Managers;
 using Common.Utilities;
 using Locations.Logics;
 using Locations.Managers;
-using NoSignal;
 using Pirates;
 using Pirates.Managers;
 using Pirates.Records;

@@ -1,16 +1,12 @@
-using Common.Managers;
 using Common.Utilities;
 using Locations.Managers;
 using Locations.Logics;
 using Pirates;
 using Pirates.Managers;
-using Pirates.States;
 using Pirates.Types;
 using UnityEngine;
 using Utilities.Extensions;
 using Injection;
-using Pirates.Tutorials;
-using Common.UI;
 using Animations;
 
 namespace Locations.Components

@@ -5,8 +5,6 @@ using Pirates.Records;
 using Pirates.Types;
 using Records.Initialization;
 using UnityEngine;
-using Common.Data.Select;
-using Pirates.Records.Select;
 using Utilities;
 using Injection;
 

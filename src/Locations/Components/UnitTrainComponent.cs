@@ -4,16 +4,12 @@ namespace Locations.Components
 {
     using Common.Data;
     using Locations.Context;
-    using Logics;
     using Pirates.Managers;
     using Pirates.Types;
     using Records;
     using Records.Initialization;
     using UnityEngine;
     using Utilities;
-    using Pirates.Records.Master;
-    using Pirates.Records.MasterStorage;
-    using Pirates.Records.Select;
 
     /// <summary>
     /// Training queue for units, timed from each unit's Recover action record at its research

@@ -1,9 +1,6 @@
 using System.Collections.Generic;
 using JetBrains.Annotations;
 using Locations.Battle;
-using Pirates.Meta;
-using Pirates.Systems;
-using Pirates.Tables;
 using Pirates.Types;
 using UnityEngine;
 

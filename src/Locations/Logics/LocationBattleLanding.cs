@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using BattleServerAPI;
-using Loaders;
 using Locations.Battle;
 using Locations.Battle.Mediator;
 using Locations.Managers;

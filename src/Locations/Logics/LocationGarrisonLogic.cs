@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Common.Data.Unit;
 using Injection;
 using Locations.Components;
 using Locations.Logics.Train;
 using Locations.Managers;
-using Locations.Model;
 using Net;
 using Net.Summary;
-using Pirates.Constants;
-using Pirates.Mediators.Hero.Upgrades;
 using Pirates.Records.Initialization;
 using Pirates.Types;
 using UnityEngine;
-using Views.Controllers;
 using Log = MVC.Log;
 using Random = UnityEngine.Random;
 

@@ -6,7 +6,6 @@ using Locations.Managers;
 using Net;
 using Net.Summary;
 using Pirates.Managers;
-using Pirates.Mediators.Hero.Upgrades;
 using Pirates.Records;
 using UnityEngine;
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Locations.Components;
 using Locations.Managers;
 using Pirates.Types;
-using UI.MenuBuildings;
 using UnityEngine;
 
 namespace Locations.Logics

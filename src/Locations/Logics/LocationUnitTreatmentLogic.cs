@@ -10,7 +10,6 @@ using Pirates.Managers.Actions;
 using Pirates.Managers;
 using Pirates.UI.WindowsData;
 using Locations.Logics.Train;
-using Biomes;
 using Pirates;
 using Pirates.Records;
 

@@ -14,9 +14,6 @@ using Common;
 using Common.Utilities;
 using Injection;
 
-using Pirates.Managers.Requests.BuildRequests;
-using Pirates.Managers.Requests;
-using Pirates.Managers.Requests.Assemble;
 using Pirates.Records;
 using Pirates.UI.Views;
 

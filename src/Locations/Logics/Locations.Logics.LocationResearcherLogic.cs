@@ -1,4 +1,3 @@
-using Common.Managers;
 using Common.Utilities;
 using Injection;
 using Locations.Managers;

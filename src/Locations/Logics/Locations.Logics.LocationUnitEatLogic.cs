@@ -1,5 +1,4 @@
 using Common.Data;
-using Common.Managers;
 using Injection;
 using Locations.Managers;
 using Pirates.Managers;

@@ -1,10 +1,10 @@
 using Pirates;
 using Pirates.Records;
 using Records.Initialization;
-using Types = Pirates.Types;
 
 namespace Locations.Managers
 {
+	using Types = Pirates.Types;
 	public class HeroItemResearchLevelController : ResearchLevelController
 	{
 		[Injection.Inject]

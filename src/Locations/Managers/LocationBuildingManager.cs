@@ -5,7 +5,6 @@ using System.Linq;
 using Injection;
 using Locations.Data;
 using Locations.Supports;
-using Locations.Types;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;

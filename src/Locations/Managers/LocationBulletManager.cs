@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common.Data;
-using Common.Managers;
 using Locations.Battle;
 using Locations.Logics;
 using Locations.PathSearchers;

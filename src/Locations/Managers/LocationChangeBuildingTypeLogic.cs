@@ -4,7 +4,6 @@ using System.Linq;
 using Injection;
 using Locations.Components;
 using Locations.Logics;
-using Locations.Types;
 using Managers;
 using Net;
 using Pirates.Managers;

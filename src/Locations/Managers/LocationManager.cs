@@ -1,8 +1,6 @@
 using System;
-using Game.Helpers;
 using Injection;
 using UnityEngine;
-using LocationState = Game.States.GameLocationState;
 
 namespace Locations.Managers {
     /// <summary>

@@ -6,7 +6,6 @@ using Pirates.Records;
 using UnityEngine;
 using Common.Utilities;
 using Locations.PathSearchers;
-using Pirates.Loaders;
 using Injection;
 
 using Random = Locations.PathSearchers.Random;

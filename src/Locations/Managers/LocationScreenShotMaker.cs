@@ -1,4 +1,3 @@
-using Locations.Objects.Controllers;
 
 using UnityEngine;
 

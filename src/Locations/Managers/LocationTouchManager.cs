@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common.Utilities;
 using Injection;
 using InputSystem;
-using Locations.Logics.Players.ControllPlayer;
 using UnityEngine;
 using Utilities.ExtensionsMethods;
 

@@ -1,18 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Locations;
-using Common.Database;
 using Pirates;
-using Focus.Core;
-using Huml;
-using Welvovan;
-using Task;
-using Store;
 using UnityEngine;
 using Locations.Supports;
-using Locations.Controllers;
 using Injection;
-using Locations.Behaviours;
 using System.Linq;
 using Pirates.Types;
 

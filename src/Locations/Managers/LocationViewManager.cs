@@ -3,7 +3,6 @@ using Common.Utilities;
 using Injection;
 using Pirates;
 using UnityEngine;
-using VavilichevGD.Utils;
 using Utilities.ExtensionsMethods;
 using PointF = Pirates.PointF;
 using Logger = Common.Utilities.Logger;

@@ -1,15 +1,8 @@
 using System;
 using Locations;
 using Locations.Components;
-using Common.Database;
 using Pirates;
-using Focus.Core;
-using Focus.Geodata;
-using Welvovan.Focus;
-using Welvovan;
-using Locations.Controllers;
 using Common.Utilities;
-using Locations.Modes;
 using Locations.Supports;
 using Pirates.Types;
 

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using Locations;
-using Common.Display;
-using Common.Managers;
 using Welvovan.Extensions;
 using Injection;
-using Locations.Behaviours;
 using Locations.Components;
 using Pirates;
 using Pirates.Types;

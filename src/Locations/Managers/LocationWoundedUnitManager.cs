@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Common.Database;
 using Pirates;
 using Pirates.Utilities;
 using Common.Data;

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Pirates;
-using Types = Pirates.Types;
 
 namespace Locations.Managers
 {
+	using Types = Pirates.Types;
 	/// <summary>
 	/// Stores a research level per id. Subclasses supply times, icons and their research type.
 	/// </summary>

@@ -2,7 +2,6 @@ using System;
 using Constants;
 using Injection;
 using Locations.Logics;
-using Logic;
 using Pirates;
 using Records.Initialization;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using Constants;
 using Injection;
 using Locations.Logics;
-using Logic;
 using Pirates;
 using UnityEngine;
 using Locations.Battle.Mediator;

@@ -5,7 +5,6 @@ using Pirates.Records;
 using Pirates.Managers;
 using Locations;
 using Locations.Battle;
-using Locations.Balance;
 using Locations.Battle.Stats;
 using Locations.Components;
 using Locations.Logics;

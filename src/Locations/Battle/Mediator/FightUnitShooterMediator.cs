@@ -5,14 +5,10 @@ using Records.Initialization;
 using Pirates.Records;
 using Locations;
 using Locations.Battle;
-using Locations.Balance;
 using Locations.Logics;
 using Locations.Managers;
 using Locations.Components;
 using Locations.Battle.Stats;
-using Locations.Services;
-using Locations.Services.Bullets;
-using Locations.Views;
 using Pirates;
 
 namespace Locations.Battle.Mediator 

@@ -4,7 +4,6 @@ namespace Locations.Logics.Train
 
 	using Common.Data;
 
-	using Locations.Controllers;
 
 	/// <summary>
 	/// Ordering helpers for train queues by queue position and for buildings by id.

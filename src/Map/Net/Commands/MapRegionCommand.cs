@@ -1,7 +1,6 @@
 using Injection;
 using Net;
 using Net.P31;
-using Obvero;
 
 namespace Map.Net.Commands
 {
