@@ -76,7 +76,7 @@ namespace Pirates.GuiMenu
             // A value that is not a T yields null and the next line then throws, so Mediate must
             // receive the matching view.
             _target = value as T;
-            _target.OnCLICK += ClickHandler;
+            _target.CLICK += ClickHandler;
         }
         public T Target { get { return _target; } set { _target = value; } }
 

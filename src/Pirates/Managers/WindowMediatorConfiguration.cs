@@ -1,27 +1,12 @@
-using PirateShip.Core.Context;
-using PirateShip.Core.Controller;
-using PirateShip.Core.HUD;
 using Pirates.UI.Windows.ClanChangeNamePopup;
 using Pirates.UI.Windows.ClanSelectRegionPopup;
-using Pirates.UI.Windows.NeverHappenedPopup;
-using PirateShip.Core.Interfaces;
-using PirateShip.Core.View;
 using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.Mediator;
 using Pirates.UI.Mediators;
 using Pirates.UI.Views;
-using PirateShip.Core.Model;
-using Pirates.Controls;
 using Pirates.View;
 using Pirates.Components;
-using PirateShip.Core.CameraSupport;
-using PirateShip.Core.Managers;
-using Pirates.LifeMap.Components;
-using PirateShip.Core.Tween;
-using PirateShip.Core.Tween.TweenFuncions;
-using Pirates.LifeMap;
-using PirateShip.Grab;
 
 
 
@@ -37,7 +22,7 @@ namespace Pirates.Managers
         /// <summary>
         ///  Method setting dependency injects between windows and mediation views
         /// </summary>
-        override public void Config(PirateShip.Core.Context.IContext context)
+        override public void Config(Context.IContext context)
         {
             // The prefab path must match the asset location exactly, folder and numbered file name
             // included. Moving or renaming a prefab without updating its string here breaks only
@@ -62,9 +47,7 @@ namespace Pirates.Managers
             Map<SelectCraftWindowMediator, SelectCraftWindowView>(WindowId.SELECT_CRAFT_WINDOW, WindowType.WINDOW, "GUI/Prefabs/SelectCraftWindow/15.SelectCraftWindow");
             Map<CraftWindowMediator, CraftWindowView>(WindowId.CRAFT_WINDOW, WindowType.WINDOW, "GUI/Prefabs/SelectThingsForCraft/16.SelectThingsForCraft");
 
-            // This is the only entry that sets popUpOver by name. The other entries pass trailing
-            // flags by position, so do not assume a positional false here means popUpOver.
-            Map<BuyAndUseObjectMediator, BuyAndUseObjectView>(WindowId.BUY_AND_USE_OBJECT, WindowType.WINDOW, "GUI/Prefabs/BuyUseObjectWindow/13.BuyUseObjectWindow", popUpOver: false);
+            Map<BuyAndUseObjectMediator, BuyAndUseObjectView>(WindowId.BUY_AND_USE_OBJECT, WindowType.WINDOW, "GUI/Prefabs/BuyUseObjectWindow/13.BuyUseObjectWindow");
             Map<ThingsCraftWindowMediator, ThingsCraftWindowView>(WindowId.THING_CRAFT_WINDOW, WindowType.WINDOW, "GUI/Prefabs/ClothesCraftWindow/17.ClothesCraftWindow");
             // Faq Blob
             Map<FaqWindowMediator, FaqWindowView>(WindowId.FAQ, WindowType.WINDOW, "GUI/Prefabs/FAQWindow/18.FAQWindow");
@@ -363,6 +346,15 @@ namespace Pirates.Managers
             // time would bind it to more than one mediator and view.
             Map<TrainingQuestListWindowMediator, TrainingQuestListWindowView>(WindowId.GUIDE_LIST, WindowType.WINDOW, "GUI/Prefabs/TrainingQuestInfoWindow/TrainingQuestListWindow");
             Map<TrainingQuestInfoWindowMediator, TrainingQuestInfoWindowView>(WindowId.GUIDE_INFO, WindowType.WINDOW, "GUI/Prefabs/TrainingQuestInfoWindow/TrainingQuestInfoWindow");
+        }
+
+        /// <summary>
+        /// The entries above leave out the flags where they keep the default: a window is full
+        /// screen, and every window is unloaded when it leaves the stack.
+        /// </summary>
+        private new void Map<TMediator, TView>(WindowId windowId, WindowType windowType, string prefabPath, bool isFullScreen = true, bool isNeedToUnload = true) where TMediator : BaseWindowMediator, IWindowMediator<TView> where TView : class
+        {
+            base.Map<TMediator, TView>(windowId, windowType, prefabPath, isFullScreen, isNeedToUnload);
         }
     }
 }

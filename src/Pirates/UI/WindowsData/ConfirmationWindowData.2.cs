@@ -1,7 +1,0 @@
-namespace Pirates.UI.WindowsData
-{
-	/// <summary>
-	/// Takes no arguments and returns nothing.
-	/// </summary>
-	public delegate void ConfirmationWindowCallback();
-}
