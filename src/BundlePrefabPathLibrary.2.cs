@@ -1,16 +1,25 @@
+using System;
 using System.Collections.Generic;
 using Pirates;
 using UnityEngine;
 
 public partial class BundlePrefabPathLibrary
 {
-	private int _version;
-
 	private Dictionary<string, string>[,] _map;
 
 	private readonly BuildTarget _buildTarget;
 
 	private readonly MobileTextureSubtarget _mobileTexture;
+
+	/// <summary>
+	/// One table per build target and texture format; this runtime's pair is the one read.
+	/// </summary>
+	public BundlePrefabPathLibrary()
+	{
+		_buildTarget = BundleRuntimeUtils.BuildTarget;
+		_mobileTexture = BundleRuntimeUtils.TextureTarget;
+		_map = new Dictionary<string, string>[(int)_buildTarget + 1, Enum.GetValues(typeof(MobileTextureSubtarget)).Length];
+	}
 
 	/// <summary>
 	/// Lazily creates the table for a target and texture pair on first access, so an indexer read

@@ -166,9 +166,8 @@ namespace Net
                 // The old socket is dropped before the new attempt, so ConnectInternal always
                 // builds fresh sockets.
                 CloseSocket();
-				// Runs ConnectInternal on a thread-pool thread; delegate BeginInvoke needs a
-				// runtime that supports it, as Mono does.
-				_asyncConnect.BeginInvoke(host, port, OnAsyncConnectCallback, _asyncConnect);
+				// Runs ConnectInternal on a thread-pool thread.
+				System.Threading.Tasks.Task.Run(() => _asyncConnect(host, port)).ContinueWith(OnAsyncConnectCallback);
             }
             catch (Exception exception)
             {
@@ -176,13 +175,13 @@ namespace Net
             }
         }
 
-        private void OnAsyncConnectCallback(IAsyncResult result)
+        private void OnAsyncConnectCallback(System.Threading.Tasks.Task result)
         {
             try
             {
-                // EndInvoke rethrows anything ConnectInternal threw, and it is reported through
+                // GetResult rethrows anything ConnectInternal threw, and it is reported through
                 // ERROR.
-                _asyncConnect.EndInvoke(result);
+                result.GetAwaiter().GetResult();
                 if (_socket != null)
                 {
                     OnConnect();

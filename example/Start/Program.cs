@@ -1,0 +1,150 @@
+// The engine's part at start, as the engine would do it: the start scene's object with the components the start code
+// looks up, PiratesStartBehaviour added last, then the frame loop (~30 frames a second) with the input typed on
+// stdin: `tree`, `click <name>`, `type <name> <text>`, `key <KeyCode>`, `frames N`, `quit`.
+// `dotnet run --project example/Start -- --port N` (the game server stand-in on 127.0.0.1:N).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using Constants;
+using Net;
+using Pirates;
+using Pirates.UI;
+using UnityEngine;
+
+namespace Start
+{
+	public static class Program
+	{
+		public static int Main(string[] args)
+		{
+			var host = "127.0.0.1";
+			var port = 8080;
+			for (var i = 0; i < args.Length - 1; i++)
+			{
+				if (args[i] == "--port")
+				{
+					port = int.Parse(args[i + 1]);
+				}
+				else if (args[i] == "--host")
+				{
+					host = args[i + 1];
+				}
+			}
+
+			var root = CreateStartObject(host, port);
+
+			var lines = new BlockingCollection<string>();
+			new Thread(() =>
+			{
+				string line;
+				while ((line = Console.ReadLine()) != null)
+				{
+					lines.Add(line);
+				}
+			}) { IsBackground = true }.Start();
+
+			var clock = Stopwatch.StartNew();
+			var frames = 0L;
+			while (true)
+			{
+				string line;
+				while (lines.TryTake(out line))
+				{
+					if (!Command(line.Trim()))
+					{
+						EngineLoop.Quit();
+						return 0;
+					}
+				}
+
+				EngineLoop.RunFrame();
+				frames++;
+				var wait = (int)(frames * 1000 * EngineLoop.FrameTime - clock.ElapsedMilliseconds);
+				if (wait > 0)
+				{
+					Thread.Sleep(wait);
+				}
+			}
+		}
+
+		/// <summary>
+		/// The start scene's object: what its serialized fields would hold in the scene, then PiratesStartBehaviour,
+		/// whose Awake builds the game's context.
+		/// </summary>
+		public static GameObject CreateStartObject(string host, int port)
+		{
+			// A development build: the game server's address comes from the settings provider.
+			Utilities.Defines.PRODUCTION = false;
+
+			var root = new GameObject("Start");
+			root.AddComponent<PiratesUILayers>();
+			root.AddComponent<GameConfiguration>();
+			var settings = root.AddComponent<PiratesNetConnectionSettingsProvider>();
+			SetField(settings, "_host", host);
+			SetField(settings, "_port", port);
+			SetField(settings, "_autoConnect", true);
+			SetField(settings, "_developerId", "1");
+			var ping = root.AddComponent<NetPing>();
+			SetField(ping, "_pingAddress", host);
+			root.AddComponent<GlobalInputController>();
+			root.AddComponent<Pirates.Managers.LoadSpritesManager>();
+			root.AddComponent<Locations.Managers.LocationCarpetModel>();
+			root.AddComponent<Pirates.Managers.BubbleManager>();
+			root.AddComponent<PiratesStartBehaviour>();
+			return root;
+		}
+
+		private static void SetField(object target, string name, object value)
+		{
+			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		}
+
+		/// <summary>One typed line; false on quit.</summary>
+		private static bool Command(string line)
+		{
+			var parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0)
+			{
+				return true;
+			}
+
+			switch (parts[0])
+			{
+				case "quit":
+					return false;
+				case "tree":
+					Console.WriteLine(EngineLoop.Tree());
+					break;
+				case "click":
+					Console.WriteLine(parts.Length > 1 && EngineLoop.Click(line.Substring(6).Trim()) ? "clicked" : "no such object");
+					break;
+				case "type":
+					Console.WriteLine(parts.Length > 2 && EngineLoop.Type(parts[1], parts[2]) ? "typed" : "no such input field");
+					break;
+				case "key":
+					KeyCode key;
+					if (parts.Length > 1 && Enum.TryParse(parts[1], true, out key))
+					{
+						Input.SetKey(key, true);
+						EngineLoop.RunFrame();
+						Input.SetKey(key, false);
+					}
+					else
+					{
+						Console.WriteLine("no such key");
+					}
+					break;
+				case "frames":
+					int count;
+					EngineLoop.RunFrames(parts.Length > 1 && int.TryParse(parts[1], out count) ? count : 1);
+					break;
+				default:
+					Console.WriteLine("commands: tree, click <name>, type <name> <text>, key <KeyCode>, frames N, quit");
+					break;
+			}
+			return true;
+		}
+	}
+}
