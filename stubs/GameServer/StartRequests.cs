@@ -130,5 +130,12 @@ namespace GameServer
 			}
 			session.SendError("getLocation", "no location " + args["id"]);
 		}
+
+		/// <summary>Sent after an error reply (ErrorRebootLocationCommand): the location as the server holds it.</summary>
+		[Request("reloadLocation")]
+		private void ReloadLocation(Session session, JToken args)
+		{
+			session.Send("location", Player["location"]);
+		}
 	}
 }
