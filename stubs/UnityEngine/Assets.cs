@@ -26,7 +26,13 @@ namespace UnityEngine
         Alpha8 = 1,
         RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5
+        ARGB32 = 5,
+        DXT1 = 10,
+        DXT5 = 12,
+        PVRTC_RGB4 = 32,
+        ATC_RGB4 = 35,
+        ETC2_RGB = 45,
+        ASTC_RGB_4x4 = 48
     }
 
     public class ScriptableObject : Object

@@ -53,7 +53,7 @@ namespace UnityEngine
         {
             if (path == null) return null;
             var basePath = Path.Combine(ResourcesRoot, path.Replace('\\', '/'));
-            if (File.Exists(basePath + ".prefab")) return ReadPrefab(Path.GetFileName(path), File.ReadAllLines(basePath + ".prefab"));
+            if (File.Exists(basePath + ".prefab")) return PrefabText.Read(Path.GetFileName(path), File.ReadAllLines(basePath + ".prefab"));
             foreach (var ext in new[] { ".txt", ".json", ".bytes", ".xml", ".csv" })
             {
                 if (File.Exists(basePath + ext))
@@ -119,19 +119,18 @@ namespace UnityEngine
         {
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
-                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly && !EngineFieldsFilled.Contains(f.Name)) continue;
                 var ft = f.FieldType;
                 var current = f.GetValue(c);
                 if (current is Object o && Object.IsAlive(o)) continue;
-                if (current != null && !(current is Object)) continue;
                 if (typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (depth >= MaxDepth) continue;
+                    if (depth >= MaxDepth || f.IsDefined(typeof(HideInInspector), false)) continue;
                     f.SetValue(c, BlankFor(f.Name, ft, c.transform, depth + 1));
                     continue;
                 }
-                f.SetValue(c, EmptyValue(ft));
+                var filled = EmptyValue(ft, current, 0);
+                if (filled != null && (current == null || ft.IsValueType)) f.SetValue(c, filled);
             }
         }
 
@@ -149,73 +148,44 @@ namespace UnityEngine
             return NewAsset(type, fieldName);
         }
 
-        // What the engine's deserializer leaves in a serialized field it has no data for.
-        private static object EmptyValue(Type ft)
+        // What the engine's deserializer leaves in a serialized field it has no data for: "" for a string, an empty
+        // array or list, a constructed [Serializable] class; the same inside serialized classes and structs.
+        internal static object EmptyValue(Type ft) { return EmptyValue(ft, null, 0); }
+
+        private static object EmptyValue(Type ft, object current, int depth)
         {
+            if (current != null && !IsSerializableData(ft)) return current;
             if (ft == typeof(string)) return "";
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
-            if (ft.IsClass && !ft.IsAbstract && (ft.IsDefined(typeof(SerializableAttribute), false) || typeof(Events.UnityEventBase).IsAssignableFrom(ft)) && ft.GetConstructor(Type.EmptyTypes) != null)
-            {
-                return Activator.CreateInstance(ft);
-            }
-            return null;
+            if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(ft);
+            if (!IsSerializableData(ft) || depth > 6) return current;
+            var value = current ?? (ft.IsValueType ? Activator.CreateInstance(ft) : ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(ft, true) : null);
+            if (value != null) Normalize(value, depth + 1);
+            return value;
         }
 
-        // The plain-text prefab: one object a line, two spaces of indent a level, "Name: Full.Type, Other.Type".
-        private static GameObject ReadPrefab(string name, string[] lines)
+        private static bool IsSerializableData(Type t)
         {
-            GameObject root = null;
-            var stack = new List<GameObject>();
-            foreach (var raw in lines)
+            return !t.IsAbstract && !t.IsGenericType && !t.IsPrimitive && !t.IsEnum && t.Namespace != "UnityEngine" && t.IsDefined(typeof(SerializableAttribute), false)
+                && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t) && !typeof(Events.UnityEventBase).IsAssignableFrom(t);
+        }
+
+        // Fills the empty serialized data fields of an object (a component or a serialized class/struct, boxed).
+        internal static void Normalize(object target, int depth)
+        {
+            foreach (var f in Cloner.SerializedFields(target.GetType()))
             {
-                if (raw.Trim().Length == 0 || raw.TrimStart().StartsWith("#")) continue;
-                var level = (raw.Length - raw.TrimStart(' ').Length) / 2;
-                var text = raw.Trim();
-                var colon = text.IndexOf(':');
-                var objName = colon >= 0 ? text.Substring(0, colon).Trim() : text;
-                var go = new GameObject(objName, true, true);
-                if (level == 0 || stack.Count == 0)
-                {
-                    root = root ?? go;
-                    stack.Clear();
-                }
-                else
-                {
-                    while (stack.Count > level) stack.RemoveAt(stack.Count - 1);
-                    var parent = stack[stack.Count - 1].transform;
-                    go._isAsset = false;
-                    go.transform._parent = parent;
-                    parent._children.Add(go.transform);
-                }
-                stack.Add(go);
-                if (colon < 0) continue;
-                foreach (var typeName in text.Substring(colon + 1).Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
-                {
-                    var type = FindType(typeName);
-                    if (type == null)
-                    {
-                        Debug.LogError("Prefab " + name + ": no type " + typeName);
-                        continue;
-                    }
-                    Scene.AddComponent(go, type);
-                }
+                if (typeof(Object).IsAssignableFrom(f.FieldType)) continue;
+                var current = f.GetValue(target);
+                var filled = EmptyValue(f.FieldType, current, depth);
+                if (filled != null && (current == null || f.FieldType.IsValueType)) f.SetValue(target, filled);
             }
-            if (root == null) return null;
-            root.name = name;
-            foreach (var go in Scene.Subtree(root).ToList())
-            {
-                foreach (var c in go._components.ToArray())
-                {
-                    if (!(c is Transform)) Wire(c, root);
-                }
-            }
-            return root;
         }
 
         // A shipped prefab's component gets its serialized engine-object fields from the prefab itself: the object
         // named after the field, else (for a component type) the first such component in the prefab, else a blank.
-        private static void Wire(Component c, GameObject root)
+        internal static void Wire(Component c, GameObject root)
         {
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
@@ -223,9 +193,12 @@ namespace UnityEngine
                 var ft = f.FieldType;
                 if (!typeof(Object).IsAssignableFrom(ft))
                 {
-                    if (f.GetValue(c) == null) f.SetValue(c, EmptyValue(ft));
+                    var current = f.GetValue(c);
+                    var filled = EmptyValue(ft, current, 0);
+                    if (filled != null && (current == null || ft.IsValueType)) f.SetValue(c, filled);
                     continue;
                 }
+                if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 var bare = f.Name.TrimStart('_');
                 if (bare.StartsWith("m_")) bare = bare.Substring(2);
                 var named = Scene.Subtree(root).FirstOrDefault(g => g != c.gameObject && string.Equals(g.name.TrimStart('_'), bare, StringComparison.OrdinalIgnoreCase));

@@ -378,6 +378,12 @@ namespace UnityEngine
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static bool supportsVibration { get { return false; } }
+
+        // Nothing is drawn here: only the plain (uncompressed) formats count as supported.
+        public static bool SupportsTextureFormat(TextureFormat format)
+        {
+            return format == TextureFormat.Alpha8 || format == TextureFormat.RGB24 || format == TextureFormat.RGBA32 || format == TextureFormat.ARGB32;
+        }
     }
 
     public static class QualitySettings
