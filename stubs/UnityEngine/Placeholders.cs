@@ -16,7 +16,7 @@ namespace UnityEngine
         private static Type[] _allTypes;
 
         // The engine's own controls keep their defaults, except the parts a control is never built without.
-        private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText" };
+        private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText", "m_Sprite" };
 
         internal static void Clear() { Assets.Clear(); }
 
@@ -117,6 +117,10 @@ namespace UnityEngine
         // A component on a placeholder gets its serialized engine-object fields filled with blank children.
         internal static void Fill(Component c, int depth)
         {
+            if (c is UI.Selectable selectable && selectable.targetGraphic == null && !(c is UI.InputField))
+            {
+                selectable.targetGraphic = c.GetComponent<UI.Image>() ?? Scene.AddComponent(c.gameObject, typeof(UI.Image)) as UI.Image;
+            }
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
                 if (f.DeclaringType.Assembly == typeof(Object).Assembly && !EngineFieldsFilled.Contains(f.Name)) continue;

@@ -234,7 +234,11 @@ namespace UnityEngine.UI
             if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
-        public virtual void OnPointerDown(PointerEventData eventData) { }
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (IsActive() && IsInteractable()) Select();
+        }
+
         public virtual void OnPointerUp(PointerEventData eventData) { }
     }
 
