@@ -109,6 +109,23 @@ namespace UnityEngine
 
         // ---- messages ----
 
+        // The engine's messages and the parameters they take; any other name (Invoke, SendMessage, StartCoroutine by
+        // name) may take none or one.
+        private static readonly Dictionary<string, Type> MessageSignatures = new Dictionary<string, Type>
+        {
+            { "Awake", null }, { "Start", null }, { "Update", null }, { "LateUpdate", null }, { "FixedUpdate", null },
+            { "OnEnable", null }, { "OnDisable", null }, { "OnDestroy", null }, { "OnApplicationQuit", null },
+            { "OnApplicationPause", typeof(bool) }, { "OnApplicationFocus", typeof(bool) }
+        };
+
+        private static bool Fits(MethodInfo m, string name)
+        {
+            var ps = m.GetParameters();
+            Type only;
+            if (!MessageSignatures.TryGetValue(name, out only)) return ps.Length <= 1;
+            return only == null ? ps.Length == 0 : ps.Length == 0 || (ps.Length == 1 && ps[0].ParameterType == only);
+        }
+
         internal static MethodInfo FindMethod(Type type, string name)
         {
             Dictionary<string, MethodInfo> byName;
@@ -126,7 +143,7 @@ namespace UnityEngine
                 for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
                 {
                     found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+                        .Where(m => m.Name == name && Fits(m, name) && !m.IsGenericMethodDefinition)
                         .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 }
                 byName[name] = found;
