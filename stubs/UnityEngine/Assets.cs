@@ -8,19 +8,6 @@ using System.Text;
 
 namespace UnityEngine
 {
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
-    }
-
     public enum TextureFormat
     {
         Alpha8 = 1,
@@ -73,9 +60,6 @@ namespace UnityEngine
     {
         public virtual int width { get; set; } = 2;
         public virtual int height { get; set; } = 2;
-        public FilterMode filterMode { get; set; }
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; }
     }
 
     public sealed class Texture2D : Texture
@@ -88,17 +72,9 @@ namespace UnityEngine
 
         public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 
-        public TextureFormat format { get { return TextureFormat.RGBA32; } }
-
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
-        public void SetPixel(int x, int y, Color color) { }
-        public Color GetPixel(int x, int y) { return Color.clear; }
-        public Color[] GetPixels() { return new Color[width * height]; }
-        public void SetPixels(Color[] colors) { }
-        public bool Resize(int w, int h) { width = w; height = h; return true; }
-        public byte[] EncodeToPNG() { return new byte[0]; }
     }
 
     public sealed class RenderTexture : Texture
@@ -111,22 +87,15 @@ namespace UnityEngine
         }
 
         public int depth { get; set; }
-        public static RenderTexture active { get; set; }
         public bool Create() { return true; }
         public void Release() { }
-        public bool IsCreated() { return true; }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
-        public Vector4 border { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-        public bool packed { get { return false; } }
 
         public Sprite()
         {
@@ -138,37 +107,13 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
         {
-            return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+            return new Sprite { texture = texture, rect = rect, pivot = pivot, name = texture != null ? texture.name : "" };
         }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
-        {
-            var s = Create(texture, rect, pivot, pixelsPerUnit);
-            s.border = border;
-            return s;
-        }
-    }
-
-    public enum SpriteMeshType
-    {
-        FullRect = 0,
-        Tight = 1
     }
 
     public sealed class Shader : Object
     {
-        private static readonly Dictionary<string, int> Ids = new Dictionary<string, int>();
-
         public static Shader Find(string name) { return new Shader { name = name }; }
-
-        public static int PropertyToID(string name)
-        {
-            int id;
-            if (!Ids.TryGetValue(name, out id)) Ids[name] = id = Ids.Count + 1;
-            return id;
-        }
-
-        public bool isSupported { get { return true; } }
     }
 
     // Keeps the properties it is given, so what the code sets it reads back.
@@ -186,11 +131,9 @@ namespace UnityEngine
         }
 
         public Shader shader { get; set; }
-        public int renderQueue { get; set; } = 2000;
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
         public Vector2 mainTextureScale { get { return GetVector("_MainTex_ST"); } set { SetVector("_MainTex_ST", value); } }
-        public Vector2 mainTextureOffset { get { return GetVector("_MainTex_Offset"); } set { SetVector("_MainTex_Offset", value); } }
 
         private T Get<T>(string name, T fallback) { object v; return _properties.TryGetValue(name, out v) && v is T t ? t : fallback; }
 
@@ -199,14 +142,10 @@ namespace UnityEngine
         public Color GetColor(string name) { return Get(name, Color.white); }
         public void SetFloat(string name, float value) { _properties[name] = value; }
         public float GetFloat(string name) { return Get(name, 0f); }
-        public void SetInt(string name, int value) { _properties[name] = value; }
-        public int GetInt(string name) { return Get(name, 0); }
         public void SetTexture(string name, Texture value) { _properties[name] = value; }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
         public void SetVector(string name, Vector4 value) { _properties[name] = value; }
         public Vector4 GetVector(string name) { return Get(name, new Vector4(1, 1, 0, 0)); }
-        public void EnableKeyword(string keyword) { _properties["keyword:" + keyword] = true; }
-        public void DisableKeyword(string keyword) { _properties.Remove("keyword:" + keyword); }
     }
 
     public sealed class Font : Object
@@ -216,9 +155,6 @@ namespace UnityEngine
     public sealed class AudioClip : Object
     {
         public float length { get { return 1f; } }
-        public int samples { get { return 44100; } }
-        public int channels { get { return 1; } }
-        public int frequency { get { return 44100; } }
     }
 
     public sealed class ResourceRequest : AsyncOperation
@@ -262,7 +198,6 @@ namespace UnityEngine
         internal Object _asset;
 
         public Object asset { get { return _asset; } }
-        public Object[] allAssets { get { return _asset != null ? new[] { _asset } : new Object[0]; } }
     }
 
     public sealed class AssetBundleCreateRequest : AsyncOperation
@@ -279,13 +214,9 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path) { return Named(Path.GetFileName(path)); }
         public static AssetBundle LoadFromFile(string path, uint crc) { return LoadFromFile(path); }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { _bundle = LoadFromFile(path) }; }
         public static AssetBundle LoadFromMemory(byte[] binary) { return Named("memory"); }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary) { return new AssetBundleCreateRequest { _bundle = LoadFromMemory(binary) }; }
         public static AssetBundleCreateRequest LoadFromMemoryAsync(byte[] binary, uint crc) { return LoadFromMemoryAsync(binary); }
-
-        public bool Contains(string name) { return true; }
-        public string[] GetAllAssetNames() { return new string[0]; }
 
         public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
         public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
@@ -293,16 +224,12 @@ namespace UnityEngine
         public AssetBundleRequest LoadAssetAsync(string name) { return LoadAssetAsync(name, typeof(Object)); }
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return LoadAssetAsync(name, typeof(T)); }
         public AssetBundleRequest LoadAssetAsync(string name, Type type) { return new AssetBundleRequest { _asset = LoadAsset(name, type) }; }
-        public Object[] LoadAllAssets() { return new Object[0]; }
-        public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
         public void Unload(bool unloadAllLoadedObjects) { _destroyed = true; }
     }
 
     public static class Caching
     {
         public static bool ready { get { return true; } }
-        public static bool enabled { get { return true; } }
         public static bool CleanCache() { return true; }
-        public static bool IsVersionCached(string url, int version) { return false; }
     }
 }

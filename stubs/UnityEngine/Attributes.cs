@@ -14,7 +14,6 @@ namespace UnityEngine
 
     public abstract class PropertyAttribute : Attribute
     {
-        public int order { get; set; }
     }
 
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
@@ -105,10 +104,6 @@ namespace UnityEngine.Assertions
 
         public static void IsTrue(bool condition) { if (!condition) Fail("Value was False", null); }
         public static void IsTrue(bool condition, string message) { if (!condition) Fail("Value was False", message); }
-        public static void IsFalse(bool condition) { if (condition) Fail("Value was True", null); }
-        public static void IsFalse(bool condition, string message) { if (condition) Fail("Value was True", message); }
-        public static void IsNotNull(object value) { if (value == null || (value is Object o && o == null)) Fail("Value was Null", null); }
-        public static void IsNotNull(object value, string message) { if (value == null || (value is Object o && o == null)) Fail("Value was Null", message); }
     }
 }
 
@@ -125,29 +120,20 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-        public bool isLoaded { get { return true; } }
     }
 
     // No scenes are shipped: loading one (at the end of the frame, as the engine does) clears the scene of everything
     // not kept by DontDestroyOnLoad, then raises sceneLoaded, where the program builds what that scene would hold.
     public static class SceneManager
     {
-        private static Scene _active = new Scene { name = "Main", buildIndex = 0 };
-        private static readonly System.Collections.Generic.List<KeyValuePair<string, LoadSceneMode>> Pending = new System.Collections.Generic.List<KeyValuePair<string, LoadSceneMode>>();
+        private static readonly List<KeyValuePair<string, LoadSceneMode>> Pending = new List<KeyValuePair<string, LoadSceneMode>>();
 
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return _active; }
-
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex) { LoadScene(sceneBuildIndex.ToString(), LoadSceneMode.Single); }
-        public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex.ToString(), mode); }
         public static void LoadScene(string sceneName, LoadSceneMode mode) { Pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new SceneLoad(sceneName); }
-        public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new SceneLoad(sceneBuildIndex.ToString()); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode) { LoadScene(sceneName, mode); return new SceneLoad(sceneName); }
 
         private sealed class SceneLoad : AsyncOperation
         {
@@ -166,7 +152,6 @@ namespace UnityEngine.SceneManagement
                 Pending.RemoveAt(0);
                 if (next.Value == LoadSceneMode.Single) UnityEngine.Scene.UnloadScene();
                 var scene = new Scene { name = next.Key };
-                if (next.Value == LoadSceneMode.Single) _active = scene;
                 sceneLoaded?.Invoke(scene, next.Value);
             }
         }
@@ -174,7 +159,6 @@ namespace UnityEngine.SceneManagement
         internal static void Reset()
         {
             Pending.Clear();
-            _active = new Scene { name = "Main", buildIndex = 0 };
         }
     }
 }
@@ -193,7 +177,6 @@ namespace UnityEngine.Profiling
     {
         public static void BeginSample(string name) { }
         public static void EndSample() { }
-        public static long GetTotalAllocatedMemoryLong() { return GC.GetTotalMemory(false); }
     }
 }
 
@@ -201,7 +184,6 @@ namespace UnityEngine.Analytics
 {
     public static class Analytics
     {
-        public static bool enabled { get; set; }
     }
 }
 

@@ -18,21 +18,6 @@ namespace UnityEngine
         Quad = 5
     }
 
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
-    public enum RenderMode
-    {
-        ScreenSpaceOverlay = 0,
-        ScreenSpaceCamera = 1,
-        WorldSpace = 2
-    }
-
     public enum LightShadows
     {
         None = 0,
@@ -68,12 +53,7 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = Color.black;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
         public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
         public int pixelWidth { get { return targetTexture != null ? targetTexture.width : Screen.width; } }
         public int pixelHeight { get { return targetTexture != null ? targetTexture.height : Screen.height; } }
         public Rect pixelRect { get { return new Rect(0, 0, pixelWidth, pixelHeight); } }
@@ -84,12 +64,11 @@ namespace UnityEngine
             get
             {
                 var cams = allCameras;
-                return cams.FirstOrDefault(c => c.CompareTag("MainCamera")) ?? cams.FirstOrDefault();
+                return cams.FirstOrDefault(c => c.tag == "MainCamera") ?? cams.FirstOrDefault();
             }
         }
 
         public static Camera[] allCameras { get { return Object.FindObjectsOfType<Camera>(); } }
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public void Render() { }
 
@@ -121,13 +100,7 @@ namespace UnityEngine
             return transform.position + transform.rotation * local;
         }
 
-        public Vector3 ScreenToWorldPoint(Vector3 position)
-        {
-            return ViewportToWorldPoint(new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z));
-        }
-
         public Vector3 ScreenToViewportPoint(Vector3 position) { return new Vector3(position.x / pixelWidth, position.y / pixelHeight, position.z); }
-        public Vector3 ViewportToScreenPoint(Vector3 position) { return new Vector3(position.x * pixelWidth, position.y * pixelHeight, position.z); }
 
         public Ray ViewportPointToRay(Vector3 position)
         {
@@ -153,11 +126,8 @@ namespace UnityEngine
         public Material sharedMaterial { get { return _material; } set { _material = value; } }
         public Material material { get { return _material ?? (_material = new Material((Shader)null) { name = name }); } set { _material = value; } }
         public Material[] materials { get { return _materials ?? new[] { material }; } set { _materials = value; } }
-        public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
         public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
         public bool receiveShadows { get; set; } = true;
         public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
     }
@@ -170,8 +140,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class ParticleSystemRenderer : Renderer
@@ -184,7 +152,6 @@ namespace UnityEngine
     {
         public LightShadows shadows { get; set; }
         public Color color { get; set; } = Color.white;
-        public float intensity { get; set; } = 1f;
     }
 
     public class Collider : Component
@@ -296,16 +263,9 @@ namespace UnityEngine
 
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; }
-        public Camera worldCamera { get; set; }
         public float scaleFactor { get; set; } = 1f;
-        public float planeDistance { get; set; } = 100f;
         public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public bool pixelPerfect { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
         public Rect pixelRect { get { return new Rect(0, 0, Screen.width, Screen.height); } }
-        public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 
         public Canvas rootCanvas
         {
@@ -320,8 +280,6 @@ namespace UnityEngine
                 return c;
             }
         }
-
-        public static void ForceUpdateCanvases() { }
     }
 
     public sealed class CanvasGroup : Behaviour
@@ -338,25 +296,8 @@ namespace UnityEngine
         public float length { get; set; } = 1f;
         public float speed { get; set; } = 1f;
         public float time { get; set; }
-        public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
         public bool enabled { get; set; }
         public float weight { get; set; }
-        public WrapMode wrapMode { get; set; }
-    }
-
-    public enum WrapMode
-    {
-        Default = 0,
-        Once = 1,
-        Loop = 2,
-        PingPong = 4,
-        ClampForever = 8
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer = 0,
-        StopAll = 4
     }
 
     // Keeps the named states it was told to play; no clip data is ever loaded here.
@@ -365,8 +306,6 @@ namespace UnityEngine
         private readonly Dictionary<string, AnimationState> _states = new Dictionary<string, AnimationState>();
         private string _playing;
 
-        public bool playAutomatically { get; set; } = true;
-        public WrapMode wrapMode { get; set; }
         public bool isPlaying { get { return _playing != null; } }
 
         public AnimationState this[string name]
@@ -381,21 +320,12 @@ namespace UnityEngine
 
         public bool Play() { _playing = "default"; return true; }
         public bool Play(string animation) { _playing = this[animation].name; return true; }
-        public bool Play(PlayMode mode) { return Play(); }
-        public bool Play(string animation, PlayMode mode) { return Play(animation); }
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation); }
         public void Stop() { _playing = null; }
         public void Stop(string name) { if (_playing == name) _playing = null; }
         public bool IsPlaying(string name) { return _playing == name; }
-        public void Rewind() { foreach (var s in _states.Values) s.time = 0f; }
-        public void Sample() { }
         public IEnumerator GetEnumerator() { return _states.Values.ToList().GetEnumerator(); }
-    }
-
-    public class RuntimeAnimatorController : Object
-    {
     }
 
     // Keeps its parameters and the state it was told to play; no state machine runs here.
@@ -404,20 +334,14 @@ namespace UnityEngine
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
         public bool isInitialized { get { return isActiveAndEnabled; } }
-        public bool applyRootMotion { get; set; }
         public string currentState { get; private set; }
 
         public void SetTrigger(string name) { _parameters[name] = true; }
-        public void SetTrigger(int id) { SetTrigger(id.ToString()); }
-        public void ResetTrigger(string name) { _parameters.Remove(name); }
         public void SetBool(string name, bool value) { _parameters[name] = value; }
         public bool GetBool(string name) { object v; return _parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { object v; return _parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
-        public void SetInteger(string name, int value) { _parameters[name] = value; }
-        public int GetInteger(string name) { object v; return _parameters.TryGetValue(name, out v) && v is int i ? i : 0; }
         public void Play(string stateName) { currentState = stateName; }
         public void Play(string stateName, int layer) { currentState = stateName; }
         public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
@@ -426,10 +350,7 @@ namespace UnityEngine
         public void StartPlayback() { }
         public void StopPlayback() { }
         public void Stop() { }
-        public void Rebind() { _parameters.Clear(); }
         public void Update(float deltaTime) { }
-
-        public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
     }
 
     public sealed class ParticleSystem : Component
@@ -440,16 +361,8 @@ namespace UnityEngine
         public int maxParticles { get; set; } = 1000;
         public float startSize { get; set; } = 1f;
         public float startRotation { get; set; }
-        public float startLifetime { get; set; } = 5f;
-        public float startSpeed { get; set; } = 5f;
-        public Color startColor { get; set; } = Color.white;
         public float duration { get; set; } = 5f;
-        public float playbackSpeed { get; set; } = 1f;
-        public bool playOnAwake { get; set; } = true;
-        public int particleCount { get { return 0; } }
         public bool isPlaying { get { return _playing; } }
-        public bool isStopped { get { return !_playing; } }
-        public bool isPaused { get { return false; } }
         public float time { get; set; }
 
         public void Play() { Play(true); }
@@ -460,7 +373,6 @@ namespace UnityEngine
         public void Pause(bool withChildren) { ForEach(withChildren, p => p._playing = false); }
         public void Clear() { Clear(true); }
         public void Clear(bool withChildren) { ForEach(withChildren, p => p.time = 0f); }
-        public void Simulate(float t) { time += t; }
         public bool IsAlive() { return _playing; }
         public bool IsAlive(bool withChildren) { return _playing; }
 
@@ -485,22 +397,12 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public float time { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public bool isPlaying { get { return _playing && clip != null && isActiveAndEnabled; } }
 
         public void Play() { _playing = true; time = 0f; }
         public void Play(ulong delay) { Play(); }
         public void Stop() { _playing = false; }
         public void Pause() { _playing = false; }
-        public void UnPause() { _playing = true; }
-        public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
-    }
-
-    public sealed class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 
     public sealed class TextMesh : Component
@@ -508,8 +410,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public Color color { get; set; } = Color.white;
         public int fontSize { get; set; }
-        public float characterSize { get; set; } = 1f;
-        public Font font { get; set; }
     }
 
     public sealed class GUIText : Behaviour
@@ -526,10 +426,6 @@ namespace UnityEngine
 
         public static void DrawLine(Vector3 from, Vector3 to) { }
         public static void DrawRay(Vector3 from, Vector3 direction) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
     }
 
     public static class RectTransformUtility
@@ -578,48 +474,11 @@ namespace UnityEngine
         }
     }
 
-    public enum FontStyle
-    {
-        Normal = 0,
-        Bold = 1,
-        Italic = 2,
-        BoldAndItalic = 3
-    }
-
-    public enum TextAnchor
-    {
-        UpperLeft = 0, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight
-    }
-
-    public enum HorizontalWrapMode
-    {
-        Wrap = 0,
-        Overflow = 1
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate = 0,
-        Overflow = 1
-    }
-
     public struct TextGenerationSettings
     {
-        public Font font;
-        public Color color;
         public int fontSize;
-        public float lineSpacing;
-        public bool richText;
         public float scaleFactor;
-        public FontStyle fontStyle;
-        public TextAnchor textAnchor;
-        public bool resizeTextForBestFit;
-        public bool updateBounds;
-        public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public Vector2 generationExtents;
-        public Vector2 pivot;
-        public bool generateOutOfBounds;
     }
 
     // Measures text as a fixed-width font would: half the font size a character, lines wrapped to the width.
@@ -629,12 +488,11 @@ namespace UnityEngine
         public TextGenerator(int initialCapacity) { }
 
         public int lineCount { get; private set; }
-        public int characterCount { get; private set; }
 
         private static int Lines(string text, TextGenerationSettings s)
         {
             var charWidth = Math.Max(1f, s.fontSize * 0.5f);
-            var perLine = s.horizontalOverflow == HorizontalWrapMode.Wrap && s.generationExtents.x > 0 ? Math.Max(1, (int)(s.generationExtents.x / charWidth)) : int.MaxValue;
+            var perLine = s.generationExtents.x > 0 ? Math.Max(1, (int)(s.generationExtents.x / charWidth)) : int.MaxValue;
             var lines = 0;
             foreach (var line in (text ?? "").Split('\n'))
             {
@@ -646,20 +504,13 @@ namespace UnityEngine
         public float GetPreferredHeight(string str, TextGenerationSettings settings)
         {
             lineCount = Lines(str, settings);
-            return lineCount * Math.Max(1, settings.fontSize) * (settings.lineSpacing > 0 ? settings.lineSpacing : 1f) * Math.Max(settings.scaleFactor, 1e-3f);
+            return lineCount * Math.Max(1, settings.fontSize) * Math.Max(settings.scaleFactor, 1e-3f);
         }
 
         public float GetPreferredWidth(string str, TextGenerationSettings settings)
         {
             var longest = (str ?? "").Split('\n').Max(l => l.Length);
             return longest * Math.Max(1, settings.fontSize) * 0.5f * Math.Max(settings.scaleFactor, 1e-3f);
-        }
-
-        public bool Populate(string str, TextGenerationSettings settings)
-        {
-            characterCount = (str ?? "").Length;
-            lineCount = Lines(str, settings);
-            return true;
         }
 
         public void Invalidate() { }

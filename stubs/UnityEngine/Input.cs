@@ -14,23 +14,12 @@ namespace UnityEngine
         Canceled = 4
     }
 
-    public enum TouchType
-    {
-        Direct = 0,
-        Indirect = 1,
-        Stylus = 2
-    }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
-        public TouchType type { get; set; }
     }
 
     public enum TouchScreenKeyboardType
@@ -104,16 +93,9 @@ namespace UnityEngine
         public static Vector3 mousePosition { get; private set; }
         public static Vector2 mouseScrollDelta { get; set; }
         public static Vector3 acceleration { get { return Vector3.zero; } }
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool simulateMouseWithTouches { get; set; }
-        public static bool mousePresent { get { return true; } }
-        public static bool touchSupported { get { return false; } }
         public static int touchCount { get { return _touches.Length; } }
         public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
         public static bool anyKey { get { return Held.Count > 0; } }
-        public static bool anyKeyDown { get { return Down.Count > 0; } }
-        public static string inputString { get { return ""; } }
-        public static DeviceOrientation deviceOrientation { get { return DeviceOrientation.Unknown; } }
 
         public static Touch GetTouch(int index) { return _touches[index]; }
         public static bool GetKey(KeyCode key) { return Held.Contains(key); }
@@ -126,11 +108,6 @@ namespace UnityEngine
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
-        public static float GetAxisRaw(string axisName) { return GetAxis(axisName); }
-        public static bool GetButton(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonDown(string buttonName) { return GetAxis(buttonName) != 0f; }
-        public static bool GetButtonUp(string buttonName) { return false; }
-        public static void ResetInputAxes() { Axes.Clear(); }
 
         private static KeyCode ParseKey(string name)
         {

@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool _enableCalled;
         internal bool _started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -36,12 +34,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c._methodName == methodName); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time); }
         public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Coroutines.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -63,10 +58,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -94,37 +85,12 @@ namespace UnityEngine
         public override bool keepWaiting { get { return Time.unscaledTime < _until; } }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting { get { return _predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private bool _isDone = true;
 
         public virtual bool isDone { get { return _isDone; } internal set { _isDone = value; } }
         public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { value(this); }
-            remove { }
-        }
     }
 
     // The coroutine scheduler and Invoke timers, driven by EngineLoop.
@@ -138,7 +104,6 @@ namespace UnityEngine
             public MonoBehaviour Owner;
             public string Method;
             public float At;
-            public float Repeat;
         }
 
         internal static void Clear()
@@ -258,19 +223,14 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            Timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
+            Timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
             Timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return Timers.Exists(t => t.Owner == (object)owner && (method == null || t.Method == method));
         }
 
         internal static void RunTimers()
@@ -283,8 +243,7 @@ namespace UnityEngine
                     Timers.Remove(t);
                     continue;
                 }
-                if (t.Repeat > 0f) t.At += t.Repeat;
-                else Timers.Remove(t);
+                Timers.Remove(t);
                 Scene.CallMessage(t.Owner, t.Method, null);
             }
         }

@@ -136,7 +136,6 @@ namespace UnityEngine
         public Component GetComponentInParent(Type type) { return _gameObject.GetComponentInParent(type); }
         public T[] GetComponentsInParent<T>() { return _gameObject.GetComponentsInParent<T>(false); }
         public T[] GetComponentsInParent<T>(bool includeInactive) { return _gameObject.GetComponentsInParent<T>(includeInactive); }
-        public bool CompareTag(string tag) { return _gameObject.tag == tag; }
         public void SendMessage(string methodName) { _gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { _gameObject.SendMessage(methodName, value); }
     }
@@ -196,7 +195,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
-        public bool isStatic { get; set; }
         public bool activeSelf { get { return _activeSelf; } }
         public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
@@ -220,8 +218,6 @@ namespace UnityEngine
             _activeSelf = value;
             Scene.ActiveChanged(this, wasActive);
         }
-
-        public bool CompareTag(string tag) { return this.tag == tag; }
 
         public static GameObject Find(string name)
         {

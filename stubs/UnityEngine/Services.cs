@@ -94,17 +94,14 @@ namespace UnityEngine
         internal static int _frameCount;
 
         public static float time { get { return _time; } }
-        public static float timeSinceLevelLoad { get { return _time; } }
         public static float deltaTime { get { return _deltaTime; } }
         public static float smoothDeltaTime { get { return _deltaTime; } }
         public static float unscaledTime { get { return _unscaledTime; } }
         public static float unscaledDeltaTime { get { return _unscaledDeltaTime; } }
         public static float realtimeSinceStartup { get { return _unscaledTime; } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime { get { return _time; } }
         public static int frameCount { get { return _frameCount; } }
         public static float timeScale { get; set; } = 1f;
-        public static float maximumDeltaTime { get; set; } = 0.333f;
 
         internal static void Advance(float frameTime)
         {
@@ -136,16 +133,11 @@ namespace UnityEngine
         public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
         public static bool isEditor { get { return false; } }
         public static bool isMobilePlatform { get { return false; } }
-        public static bool isConsolePlatform { get { return false; } }
         public static bool isPlaying { get { return true; } }
         public static bool isFocused { get { return true; } }
-        public static bool runInBackground { get; set; }
         public static string version { get { return "1.0"; } }
-        public static string unityVersion { get { return "5.6.0f3"; } }
         public static string productName { get { return "Pirates"; } }
-        public static string companyName { get { return ""; } }
         public static string identifier { get { return "com.company.pirates"; } }
-        public static string bundleIdentifier { get { return identifier; } }
         public static int targetFrameRate { get; set; } = -1;
         public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
@@ -183,7 +175,6 @@ namespace UnityEngine
         }
 
         public static void RegisterLogCallback(LogCallback handler) { _registeredLogCallback = handler; }
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { _registeredLogCallback = handler; }
 
         // The thread the player loop runs on; logMessageReceived is raised only there, as the engine does.
         internal static int MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
@@ -208,14 +199,11 @@ namespace UnityEngine
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
         public static AsyncOperation LoadLevelAsync(string name) { return SceneManagement.SceneManager.LoadSceneAsync(name); }
-        public static AsyncOperation LoadLevelAsync(int index) { return SceneManagement.SceneManager.LoadSceneAsync(index); }
-        public static void LoadLevel(string name) { SceneManagement.SceneManager.LoadScene(name); }
     }
 
     public static class Debug
     {
         public static bool isDebugBuild { get { return false; } }
-        public static bool developerConsoleVisible { get; set; }
 
         private static void Write(LogType type, object message)
         {
@@ -235,7 +223,6 @@ namespace UnityEngine
         public static void LogFormat(Object context, string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
         public static void LogWarning(object message) { Write(LogType.Warning, message); }
         public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-        public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
         public static void LogError(object message) { Write(LogType.Error, message); }
         public static void LogError(object message, Object context) { Write(LogType.Error, message); }
         public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
@@ -254,8 +241,6 @@ namespace UnityEngine
             Application.RaiseLog(text, exception.StackTrace ?? "", LogType.Exception);
         }
 
-        public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
@@ -265,12 +250,10 @@ namespace UnityEngine
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration, bool depthTest) { }
         public static void ClearDeveloperConsole() { }
-        public static void Break() { }
     }
 
     public static class StackTraceUtility
     {
-        public static string ExtractStackTrace() { return new StackTrace(1, true).ToString(); }
         public static string ExtractStringFromException(object exception) { return exception == null ? "" : exception.ToString(); }
     }
 
@@ -337,34 +320,15 @@ namespace UnityEngine
         internal static void ClearCache() { _values = null; }
     }
 
-    public struct Resolution
-    {
-        public int width;
-        public int height;
-        public int refreshRate;
-    }
-
     public static class Screen
     {
-        public static int width { get; internal set; } = 1280;
-        public static int height { get; internal set; } = 720;
+        public static int width { get { return 1280; } }
+        public static int height { get { return 720; } }
         public static float dpi { get { return 96f; } }
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
         public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
         public static bool autorotateToLandscapeLeft { get; set; }
         public static bool autorotateToLandscapeRight { get; set; }
-        public static bool autorotateToPortrait { get; set; }
-        public static bool autorotateToPortraitUpsideDown { get; set; }
-        public static bool fullScreen { get; set; }
-        public static Resolution currentResolution { get { return new Resolution { width = width, height = height, refreshRate = 60 }; } }
-        public static Resolution[] resolutions { get { return new[] { currentResolution }; } }
-
-        public static void SetResolution(int w, int h, bool fullscreen)
-        {
-            width = w;
-            height = h;
-            fullScreen = fullscreen;
-        }
     }
 
     public static class SystemInfo
@@ -373,11 +337,7 @@ namespace UnityEngine
         public static int graphicsMemorySize { get { return 1024; } }
         public static string graphicsDeviceName { get { return "Headless"; } }
         public static string deviceModel { get { return "Headless PC"; } }
-        public static string deviceName { get { return Environment.MachineName; } }
-        public static string deviceUniqueIdentifier { get { return "headless-" + Environment.MachineName; } }
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static bool supportsVibration { get { return false; } }
 
         // Nothing is drawn here: only the plain (uncompressed) formats count as supported.
         public static bool SupportsTextureFormat(TextureFormat format)
@@ -393,15 +353,11 @@ namespace UnityEngine
         public static string[] names { get { return new[] { "Low", "Medium", "High" }; } }
         public static int masterTextureLimit { get; set; }
         public static int vSyncCount { get; set; }
-        public static int antiAliasing { get; set; }
 
         public static int GetQualityLevel() { return _level; }
         public static void SetQualityLevel(int index) { _level = Mathf.Clamp(index, 0, names.Length - 1); }
-        public static void SetQualityLevel(int index, bool applyExpensiveChanges) { SetQualityLevel(index); }
-        public static void IncreaseLevel() { SetQualityLevel(_level + 1); }
-        public static void IncreaseLevel(bool applyExpensiveChanges) { IncreaseLevel(); }
-        public static void DecreaseLevel() { SetQualityLevel(_level - 1); }
-        public static void DecreaseLevel(bool applyExpensiveChanges) { DecreaseLevel(); }
+        public static void IncreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(_level + 1); }
+        public static void DecreaseLevel(bool applyExpensiveChanges) { SetQualityLevel(_level - 1); }
     }
 
     // The old UnityEngine.Profiler: the managed heap figures of this process.
@@ -411,7 +367,5 @@ namespace UnityEngine
         public static uint GetTotalAllocatedMemory() { return usedHeapSize; }
         public static uint GetTotalReservedMemory() { return (uint)Math.Min(Process.GetCurrentProcess().WorkingSet64, uint.MaxValue); }
         public static uint GetTotalUnusedReservedMemory() { return GetTotalReservedMemory() - Math.Min(GetTotalReservedMemory(), usedHeapSize); }
-        public static void BeginSample(string name) { }
-        public static void EndSample() { }
     }
 }

@@ -84,8 +84,6 @@ namespace UnityEngine
             return _parent != null ? _parent.TransformPoint(v) : v;
         }
 
-        public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var v = _parent != null ? _parent.InverseTransformPoint(p) : p;
@@ -93,12 +91,7 @@ namespace UnityEngine
             return new Vector3(Div(v.x, _localScale.x), Div(v.y, _localScale.y), Div(v.z, _localScale.z));
         }
 
-        public Vector3 InverseTransformPoint(float x, float y, float z) { return InverseTransformPoint(new Vector3(x, y, z)); }
-
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-        public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-        public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-        public Vector3 InverseTransformVector(Vector3 v) { return InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero); }
 
         private static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -128,12 +121,6 @@ namespace UnityEngine
             }
             hasChanged = true;
             Scene.ActiveChanged(_gameObject, wasActive);
-        }
-
-        public void SetPositionAndRotation(Vector3 position, Quaternion rotation)
-        {
-            this.position = position;
-            this.rotation = rotation;
         }
 
         public Transform GetChild(int index) { return _children[index]; }
@@ -172,20 +159,6 @@ namespace UnityEngine
 
         public Transform FindChild(string n) { return Find(n); }
 
-        public bool IsChildOf(Transform p)
-        {
-            for (var t = this; t != null; t = t._parent)
-            {
-                if (t == p) return true;
-            }
-            return false;
-        }
-
-        public void DetachChildren()
-        {
-            foreach (var c in _children.ToArray()) c.SetParent(null, true);
-        }
-
         public void Translate(Vector3 translation) { Translate(translation, Space.Self); }
 
         public void Translate(Vector3 translation, Space relativeTo)
@@ -195,10 +168,6 @@ namespace UnityEngine
 
         public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
         public void Translate(float x, float y, float z, Space relativeTo) { Translate(new Vector3(x, y, z), relativeTo); }
-        public void Translate(Vector3 translation, Transform relativeTo)
-        {
-            position += relativeTo != null ? relativeTo.TransformDirection(translation) : translation;
-        }
 
         public void Rotate(Vector3 eulers) { Rotate(eulers, Space.Self); }
 
@@ -225,10 +194,6 @@ namespace UnityEngine
             rotation = q * rotation;
         }
 
-        public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-        public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp) { rotation = Quaternion.LookRotation(worldPosition - position, worldUp); }
-
         public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
     }
 
@@ -238,14 +203,6 @@ namespace UnityEngine
         {
             Horizontal = 0,
             Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
         }
 
         internal Vector2 _anchorMin = new Vector2(0.5f, 0.5f);
@@ -322,20 +279,6 @@ namespace UnityEngine
             var s = _sizeDelta;
             s[i] = size - pr.size[i] * (_anchorMax[i] - _anchorMin[i]);
             _sizeDelta = s;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            var axis = edge == Edge.Top || edge == Edge.Bottom ? 1 : 0;
-            var end = edge == Edge.Top || edge == Edge.Right;
-            var aMin = _anchorMin; var aMax = _anchorMax;
-            aMin[axis] = end ? 1f : 0f;
-            aMax[axis] = end ? 1f : 0f;
-            _anchorMin = aMin; _anchorMax = aMax;
-            var s = _sizeDelta; s[axis] = size; _sizeDelta = s;
-            var p = anchoredPosition;
-            p[axis] = end ? -inset - size * (1f - _pivot[axis]) : inset + size * _pivot[axis];
-            anchoredPosition = p;
         }
 
         public void GetLocalCorners(Vector3[] corners)

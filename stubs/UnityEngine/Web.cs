@@ -86,12 +86,10 @@ namespace UnityEngine
         public string url { get; private set; }
         public bool isDone { get { return _isDone; } }
         public float progress { get { return _isDone ? 1f : 0f; } }
-        public float uploadProgress { get { return _isDone ? 1f : 0f; } }
         public string error { get { return _isDone ? _error : null; } }
         public byte[] bytes { get { return _isDone ? _bytes : new byte[0]; } }
         public string text { get { return _isDone ? Encoding.UTF8.GetString(_bytes) : ""; } }
         public string data { get { return text; } }
-        public int bytesDownloaded { get { return bytes.Length; } }
         public Dictionary<string, string> responseHeaders { get; private set; }
         public ThreadPriority threadPriority { get; set; } = ThreadPriority.Normal;
         public Texture2D texture { get { return new Texture2D(2, 2) { name = url }; } }
@@ -105,7 +103,6 @@ namespace UnityEngine
         public void Dispose() { }
 
         public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? "").Replace("%20", "+"); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString((s ?? "").Replace("+", " ")); }
 
         public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
         public static WWW LoadFromCacheOrDownload(string url, int version, uint crc) { return new WWW(url); }
@@ -125,7 +122,6 @@ namespace UnityEngine
     public struct NetworkPlayer
     {
         public string ipAddress { get { return "127.0.0.1"; } }
-        public string externalIP { get { return "127.0.0.1"; } }
     }
 
     public static class Network
@@ -141,13 +137,8 @@ namespace UnityEngine
         protected string ClassName { get; private set; }
 
         public void Call(string methodName, params object[] args) { }
-        public T Call<T>(string methodName, params object[] args) { return default(T); }
         public void CallStatic(string methodName, params object[] args) { }
         public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-        public T Get<T>(string fieldName) { return default(T); }
-        public void Set<T>(string fieldName, T val) { }
-        public T GetStatic<T>(string fieldName) { return default(T); }
-        public void SetStatic<T>(string fieldName, T val) { }
         public void Dispose() { }
     }
 
