@@ -138,8 +138,12 @@ namespace UnityEngine
             }
         }
 
+        // A field named as a prefab or template refers to an asset, not to a part of the object: its blank stays out
+        // of the scene, as a prefab template does.
         private static Object BlankFor(string fieldName, Type type, Transform parent, int depth)
         {
+            var lower = fieldName.ToLowerInvariant();
+            if (lower.Contains("prefab") || lower.Contains("template")) parent = null;
             if (type == typeof(GameObject)) return NewPlaceholder(fieldName, parent, depth);
             if (type == typeof(Transform) || type == typeof(RectTransform)) return NewPlaceholder(fieldName, parent, depth).transform;
             if (typeof(Component).IsAssignableFrom(type))
