@@ -143,8 +143,15 @@ namespace UnityEngine
             if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var field = go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>();
             if (field == null || !field.IsInteractable()) return false;
-            field.text = text;
-            field.onEndEdit.Invoke(field.text);
+            try
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             return true;
         }
 

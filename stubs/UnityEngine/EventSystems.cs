@@ -125,7 +125,8 @@ namespace UnityEngine.EventSystems
 
     public static class ExecuteEvents
     {
-        // Delivers to the first object from target up the hierarchy that has an enabled handler.
+        // Delivers to the first object from target up the hierarchy that has an enabled handler; what a handler throws
+        // is logged, as the engine's event system does.
         internal static bool ExecuteHierarchy<T>(GameObject target, Action<T> action) where T : IEventSystemHandler
         {
             for (var t = target.transform; t != null; t = t.parent)
@@ -135,7 +136,14 @@ namespace UnityEngine.EventSystems
                 foreach (var h in handlers)
                 {
                     if (h is Behaviour b && !b.isActiveAndEnabled) continue;
-                    action(h);
+                    try
+                    {
+                        action(h);
+                    }
+                    catch (Exception e)
+                    {
+                        Debug.LogException(e);
+                    }
                     any = true;
                 }
                 if (any) return true;
