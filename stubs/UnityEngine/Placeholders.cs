@@ -14,6 +14,7 @@ namespace UnityEngine
         private const int MaxDepth = 3;
         private static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
+        [ThreadStatic] private static int _assetDepth;
 
         // The engine's own controls keep their defaults, except the parts a control is never built without.
         private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText", "m_Sprite" };
@@ -80,11 +81,30 @@ namespace UnityEngine
             return NewAsset(type, name);
         }
 
-        // A blank asset of a non-component type, named as asked.
+        // A blank asset of a non-component type, named as asked; a ScriptableObject's serialized data and asset
+        // fields are filled as for a placeholder component.
         internal static Object NewAsset(Type type, string name)
         {
             Object o;
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                o = ScriptableObject.CreateInstance(type);
+                Normalize(o, 0);
+                _assetDepth++;
+                try
+                {
+                    foreach (var f in Cloner.SerializedFields(type))
+                    {
+                        if (_assetDepth > MaxDepth || !typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(o) != null) continue;
+                        var isObject = typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject);
+                        f.SetValue(o, isObject ? BlankFor(f.Name + "Prefab", f.FieldType, null, 1) : NewAsset(f.FieldType, f.Name));
+                    }
+                }
+                finally
+                {
+                    _assetDepth--;
+                }
+            }
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(Texture2D)) o = new Texture2D(2, 2);
             else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) o = (Object)Activator.CreateInstance(type, true);
