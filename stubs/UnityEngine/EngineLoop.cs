@@ -53,6 +53,7 @@ namespace UnityEngine
         // game registered (between tests).
         public static void Reset()
         {
+            Application.MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Scene.Reset();
             SceneManagement.SceneManager.Reset();
             Placeholders.Clear();
