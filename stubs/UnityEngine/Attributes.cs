@@ -126,12 +126,12 @@ namespace UnityEngine.SceneManagement
     // not kept by DontDestroyOnLoad, then raises sceneLoaded, where the program builds what that scene would hold.
     public static class SceneManager
     {
-        private static readonly List<KeyValuePair<string, LoadSceneMode>> Pending = new List<KeyValuePair<string, LoadSceneMode>>();
+        private static readonly List<KeyValuePair<string, LoadSceneMode>> _pending = new List<KeyValuePair<string, LoadSceneMode>>();
 
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
-        public static void LoadScene(string sceneName, LoadSceneMode mode) { Pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
+        public static void LoadScene(string sceneName, LoadSceneMode mode) { _pending.Add(new KeyValuePair<string, LoadSceneMode>(sceneName, mode)); }
 
         public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new SceneLoad(sceneName); }
 
@@ -141,15 +141,15 @@ namespace UnityEngine.SceneManagement
 
             public SceneLoad(string name) { _name = name; }
 
-            public override bool isDone { get { return !Pending.Exists(p => p.Key == _name); } }
+            public override bool isDone { get { return !_pending.Exists(p => p.Key == _name); } }
         }
 
         internal static void RunPending()
         {
-            while (Pending.Count > 0)
+            while (_pending.Count > 0)
             {
-                var next = Pending[0];
-                Pending.RemoveAt(0);
+                var next = _pending[0];
+                _pending.RemoveAt(0);
                 if (next.Value == LoadSceneMode.Single) UnityEngine.Scene.UnloadScene();
                 var scene = new Scene { name = next.Key };
                 sceneLoaded?.Invoke(scene, next.Value);
@@ -158,7 +158,7 @@ namespace UnityEngine.SceneManagement
 
         internal static void Reset()
         {
-            Pending.Clear();
+            _pending.Clear();
         }
     }
 }

@@ -81,11 +81,11 @@ namespace UnityEngine
     public static class Input
     {
         // What the driver has set, applied at the start of the next frame.
-        private static readonly HashSet<KeyCode> PendingHeld = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> Held = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> Down = new HashSet<KeyCode>();
-        private static readonly HashSet<KeyCode> Up = new HashSet<KeyCode>();
-        private static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
+        private static readonly HashSet<KeyCode> _pendingHeld = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _held = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _down = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> _up = new HashSet<KeyCode>();
+        private static readonly Dictionary<string, float> _axes = new Dictionary<string, float>();
         private static Touch[] _pendingTouches = new Touch[0];
         private static Touch[] _touches = new Touch[0];
         private static Vector3 _pendingMouse;
@@ -95,19 +95,19 @@ namespace UnityEngine
         public static Vector3 acceleration { get { return Vector3.zero; } }
         public static int touchCount { get { return _touches.Length; } }
         public static Touch[] touches { get { return (Touch[])_touches.Clone(); } }
-        public static bool anyKey { get { return Held.Count > 0; } }
+        public static bool anyKey { get { return _held.Count > 0; } }
 
         public static Touch GetTouch(int index) { return _touches[index]; }
-        public static bool GetKey(KeyCode key) { return Held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return Down.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return Up.Contains(key); }
+        public static bool GetKey(KeyCode key) { return _held.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return _down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return _up.Contains(key); }
         public static bool GetKey(string name) { return GetKey(ParseKey(name)); }
         public static bool GetKeyDown(string name) { return GetKeyDown(ParseKey(name)); }
         public static bool GetKeyUp(string name) { return GetKeyUp(ParseKey(name)); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-        public static float GetAxis(string axisName) { float v; return Axes.TryGetValue(axisName, out v) ? v : 0f; }
+        public static float GetAxis(string axisName) { float v; return _axes.TryGetValue(axisName, out v) ? v : 0f; }
 
         private static KeyCode ParseKey(string name)
         {
@@ -119,8 +119,8 @@ namespace UnityEngine
 
         public static void SetKey(KeyCode key, bool down)
         {
-            if (down) PendingHeld.Add(key);
-            else PendingHeld.Remove(key);
+            if (down) _pendingHeld.Add(key);
+            else _pendingHeld.Remove(key);
         }
 
         public static void SetMouse(Vector3 position, int button, bool down)
@@ -131,17 +131,17 @@ namespace UnityEngine
 
         public static void SetTouches(params Touch[] touches) { _pendingTouches = touches ?? new Touch[0]; }
 
-        public static void SetAxis(string name, float value) { Axes[name] = value; }
+        public static void SetAxis(string name, float value) { _axes[name] = value; }
 
         // Start of a frame: keys pressed since the last frame are "down" for this frame only.
         internal static void NextFrame()
         {
-            Down.Clear();
-            Up.Clear();
-            foreach (var k in PendingHeld) if (!Held.Contains(k)) Down.Add(k);
-            foreach (var k in Held) if (!PendingHeld.Contains(k)) Up.Add(k);
-            Held.Clear();
-            Held.UnionWith(PendingHeld);
+            _down.Clear();
+            _up.Clear();
+            foreach (var k in _pendingHeld) if (!_held.Contains(k)) _down.Add(k);
+            foreach (var k in _held) if (!_pendingHeld.Contains(k)) _up.Add(k);
+            _held.Clear();
+            _held.UnionWith(_pendingHeld);
             mousePosition = _pendingMouse;
             _touches = _pendingTouches;
             // A touch that began or ended is seen for one frame; after that it stays where it is.
@@ -151,11 +151,11 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            PendingHeld.Clear();
-            Held.Clear();
-            Down.Clear();
-            Up.Clear();
-            Axes.Clear();
+            _pendingHeld.Clear();
+            _held.Clear();
+            _down.Clear();
+            _up.Clear();
+            _axes.Clear();
             _pendingTouches = _touches = new Touch[0];
             _pendingMouse = Vector3.zero;
             mousePosition = Vector3.zero;

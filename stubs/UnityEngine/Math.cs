@@ -782,9 +782,9 @@ namespace UnityEngine
         public static implicit operator int(LayerMask mask) { return mask._mask; }
         public static implicit operator LayerMask(int intVal) { return new LayerMask { _mask = intVal }; }
 
-        private static readonly string[] Names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
+        private static readonly string[] _names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 
-        public static int NameToLayer(string layerName) { return Array.IndexOf(Names, layerName); }
+        public static int NameToLayer(string layerName) { return Array.IndexOf(_names, layerName); }
     }
 
     public struct Keyframe

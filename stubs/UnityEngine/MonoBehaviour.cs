@@ -96,8 +96,8 @@ namespace UnityEngine
     // The coroutine scheduler and Invoke timers, driven by EngineLoop.
     internal static class Coroutines
     {
-        private static readonly List<Coroutine> Running = new List<Coroutine>();
-        private static readonly List<InvokeTimer> Timers = new List<InvokeTimer>();
+        private static readonly List<Coroutine> _running = new List<Coroutine>();
+        private static readonly List<InvokeTimer> _timers = new List<InvokeTimer>();
 
         private sealed class InvokeTimer
         {
@@ -108,8 +108,8 @@ namespace UnityEngine
 
         internal static void Clear()
         {
-            Running.Clear();
-            Timers.Clear();
+            _running.Clear();
+            _timers.Clear();
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -125,24 +125,24 @@ namespace UnityEngine
             }
             var c = new Coroutine { _owner = owner, _routine = routine, _methodName = methodName };
             c._stack.Push(routine);
-            Running.Add(c);
+            _running.Add(c);
             Step(c);
             return c;
         }
 
         internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
         {
-            foreach (var c in Running)
+            foreach (var c in _running)
             {
                 if (c._owner == (object)owner && match(c)) c._done = true;
             }
-            Running.RemoveAll(c => c._done);
+            _running.RemoveAll(c => c._done);
         }
 
         internal static void StopOwner(MonoBehaviour owner)
         {
             Stop(owner, c => true);
-            Timers.RemoveAll(t => t.Owner == (object)owner);
+            _timers.RemoveAll(t => t.Owner == (object)owner);
         }
 
         // Runs the coroutine until its next yield, entering nested enumerators as the engine does.
@@ -183,18 +183,18 @@ namespace UnityEngine
                 {
                     c._resumeAt = Time.time + w._seconds;
                 }
-                c._waitingOn = y ?? NextFrame;
+                c._waitingOn = y ?? _nextFrame;
                 c._yieldFrame = Time.frameCount;
                 return;
             }
         }
 
-        private static readonly object NextFrame = new object();
+        private static readonly object _nextFrame = new object();
 
         private static void Finish(Coroutine c)
         {
             c._done = true;
-            Running.Remove(c);
+            _running.Remove(c);
         }
 
         private static bool Ready(Coroutine c, bool endOfFrame)
@@ -211,7 +211,7 @@ namespace UnityEngine
         // One pass over the coroutines waiting for this point of the frame.
         internal static void Run(bool endOfFrame)
         {
-            foreach (var c in Running.ToArray())
+            foreach (var c in _running.ToArray())
             {
                 if (c._done || !Ready(c, endOfFrame)) continue;
                 if (!Object.IsAlive(c._owner) || !c._owner.gameObject.IsRunning)
@@ -225,25 +225,25 @@ namespace UnityEngine
 
         internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            Timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time });
+            _timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            Timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
+            _timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
         }
 
         internal static void RunTimers()
         {
-            foreach (var t in Timers.ToArray())
+            foreach (var t in _timers.ToArray())
             {
-                if (Time.time < t.At || !Timers.Contains(t)) continue;
+                if (Time.time < t.At || !_timers.Contains(t)) continue;
                 if (!Object.IsAlive(t.Owner))
                 {
-                    Timers.Remove(t);
+                    _timers.Remove(t);
                     continue;
                 }
-                Timers.Remove(t);
+                _timers.Remove(t);
                 Scene.CallMessage(t.Owner, t.Method, null);
             }
         }

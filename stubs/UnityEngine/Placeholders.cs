@@ -12,14 +12,14 @@ namespace UnityEngine
     internal static class Placeholders
     {
         private const int MaxDepth = 3;
-        private static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
         [ThreadStatic] private static int _assetDepth;
 
         // The engine's own controls keep their defaults, except the parts a control is never built without.
-        private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText", "m_Sprite" };
+        private static readonly HashSet<string> _engineFieldsFilled = new HashSet<string> { "_content", "_viewport", "_textComponent", "_fillRect", "_handleRect", "_captionText", "_sprite" };
 
-        internal static void Clear() { Assets.Clear(); }
+        internal static void Clear() { _assets.Clear(); }
 
         internal static string ResourcesRoot { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -28,11 +28,11 @@ namespace UnityEngine
         {
             type = type ?? typeof(Object);
             Object asset;
-            if (!Assets.TryGetValue(key, out asset) || !Object.IsAlive(asset))
+            if (!_assets.TryGetValue(key, out asset) || !Object.IsAlive(asset))
             {
                 asset = LoadShipped(path) ?? MakeBlank(path, type);
                 if (asset == null) return null;
-                Assets[key] = asset;
+                _assets[key] = asset;
             }
             return Fit(asset, path, type);
         }
@@ -143,7 +143,7 @@ namespace UnityEngine
             }
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !EngineFieldsFilled.Contains(f.Name)) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !_engineFieldsFilled.Contains(f.Name)) continue;
                 var ft = f.FieldType;
                 var current = f.GetValue(c);
                 if (current is Object o && Object.IsAlive(o)) continue;

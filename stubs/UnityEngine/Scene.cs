@@ -9,17 +9,17 @@ namespace UnityEngine
 {
     internal static class Scene
     {
-        private static readonly List<GameObject> Objects = new List<GameObject>();
-        private static readonly List<Object> DestroyQueue = new List<Object>();
-        private static readonly List<KeyValuePair<float, Object>> DelayedDestroys = new List<KeyValuePair<float, Object>>();
-        private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> Messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
+        private static readonly List<GameObject> _objects = new List<GameObject>();
+        private static readonly List<Object> _destroyQueue = new List<Object>();
+        private static readonly List<KeyValuePair<float, Object>> _delayedDestroys = new List<KeyValuePair<float, Object>>();
+        private static readonly Dictionary<Type, Dictionary<string, MethodInfo>> _messages = new Dictionary<Type, Dictionary<string, MethodInfo>>();
 
-        internal static void Register(GameObject go) { Objects.Add(go); }
+        internal static void Register(GameObject go) { _objects.Add(go); }
 
         // Every live GameObject of the scene (prefab templates left out), in creation order.
         internal static IEnumerable<GameObject> LiveObjects()
         {
-            return Objects.Where(go => !go._destroyed && !go.transform.root.gameObject._isAsset).ToList();
+            return _objects.Where(go => !go._destroyed && !go.transform.root.gameObject._isAsset).ToList();
         }
 
         internal static IEnumerable<GameObject> Roots() { return LiveObjects().Where(go => go.transform.parent == null); }
@@ -111,7 +111,7 @@ namespace UnityEngine
 
         // The engine's messages and the parameters they take; any other name (Invoke, SendMessage, StartCoroutine by
         // name) may take none or one.
-        private static readonly Dictionary<string, Type> MessageSignatures = new Dictionary<string, Type>
+        private static readonly Dictionary<string, Type> _messageSignatures = new Dictionary<string, Type>
         {
             { "Awake", null }, { "Start", null }, { "Update", null }, { "LateUpdate", null }, { "FixedUpdate", null },
             { "OnEnable", null }, { "OnDisable", null }, { "OnDestroy", null }, { "OnApplicationQuit", null },
@@ -122,18 +122,18 @@ namespace UnityEngine
         {
             var ps = m.GetParameters();
             Type only;
-            if (!MessageSignatures.TryGetValue(name, out only)) return ps.Length <= 1;
+            if (!_messageSignatures.TryGetValue(name, out only)) return ps.Length <= 1;
             return only == null ? ps.Length == 0 : ps.Length == 0 || (ps.Length == 1 && ps[0].ParameterType == only);
         }
 
         internal static MethodInfo FindMethod(Type type, string name)
         {
             Dictionary<string, MethodInfo> byName;
-            lock (Messages)
+            lock (_messages)
             {
-                if (!Messages.TryGetValue(type, out byName))
+                if (!_messages.TryGetValue(type, out byName))
                 {
-                    Messages[type] = byName = new Dictionary<string, MethodInfo>();
+                    _messages[type] = byName = new Dictionary<string, MethodInfo>();
                 }
             }
             lock (byName)
@@ -289,23 +289,23 @@ namespace UnityEngine
             if (!Object.IsAlive(obj)) return;
             if (delay > 0f)
             {
-                DelayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
+                _delayedDestroys.Add(new KeyValuePair<float, Object>(Time.time + delay, obj));
                 return;
             }
-            if (!DestroyQueue.Contains(obj)) DestroyQueue.Add(obj);
+            if (!_destroyQueue.Contains(obj)) _destroyQueue.Add(obj);
         }
 
         internal static void RunDestroyQueue()
         {
-            foreach (var pair in DelayedDestroys.Where(p => p.Key <= Time.time).ToList())
+            foreach (var pair in _delayedDestroys.Where(p => p.Key <= Time.time).ToList())
             {
-                DelayedDestroys.Remove(pair);
+                _delayedDestroys.Remove(pair);
                 Destroy(pair.Value, 0f);
             }
-            while (DestroyQueue.Count > 0)
+            while (_destroyQueue.Count > 0)
             {
-                var obj = DestroyQueue[0];
-                DestroyQueue.RemoveAt(0);
+                var obj = _destroyQueue[0];
+                _destroyQueue.RemoveAt(0);
                 DestroyNow(obj);
             }
         }
@@ -326,7 +326,7 @@ namespace UnityEngine
                 foreach (var g in Subtree(go).Reverse().ToList())
                 {
                     g._destroyed = true;
-                    Objects.Remove(g);
+                    _objects.Remove(g);
                 }
                 if (go.transform._parent != null) go.transform._parent._children.Remove(go.transform);
                 return;
@@ -370,10 +370,10 @@ namespace UnityEngine
         internal static void Reset()
         {
             foreach (var root in Roots().ToList()) DestroyNow(root);
-            foreach (var go in Objects.ToList()) go._destroyed = true;
-            Objects.Clear();
-            DestroyQueue.Clear();
-            DelayedDestroys.Clear();
+            foreach (var go in _objects.ToList()) go._destroyed = true;
+            _objects.Clear();
+            _destroyQueue.Clear();
+            _delayedDestroys.Clear();
             Coroutines.Clear();
         }
     }

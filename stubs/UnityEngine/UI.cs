@@ -9,14 +9,14 @@ namespace UnityEngine.UI
 {
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private Material m_Material;
-        [SerializeField] private bool m_RaycastTarget = true;
+        [SerializeField] private Color _color = Color.white;
+        [SerializeField] private Material _material;
+        [SerializeField] private bool _raycastTarget = true;
 
-        public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-        public virtual Material material { get { return m_Material; } set { m_Material = value; } }
+        public virtual Color color { get { return _color; } set { _color = value; } }
+        public virtual Material material { get { return _material; } set { _material = value; } }
         public virtual Texture mainTexture { get { return null; } }
-        public bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
+        public bool raycastTarget { get { return _raycastTarget; } set { _raycastTarget = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
         public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 
@@ -31,31 +31,31 @@ namespace UnityEngine.UI
 
     public class Text : MaskableGraphic
     {
-        [SerializeField] private string m_Text = "";
-        [SerializeField] private int m_FontSize = 14;
+        [SerializeField] private string _text = "";
+        [SerializeField] private int _fontSize = 14;
         private TextGenerator _generator;
 
         public virtual string text
         {
-            get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            get { return _text; }
+            set { _text = value ?? ""; }
         }
 
         public TextGenerator cachedTextGenerator { get { return _generator ?? (_generator = new TextGenerator()); } }
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents)
         {
-            return new TextGenerationSettings { fontSize = m_FontSize, scaleFactor = 1f, generationExtents = extents };
+            return new TextGenerationSettings { fontSize = _fontSize, scaleFactor = 1f, generationExtents = extents };
         }
 
-        public virtual float preferredWidth { get { return new TextGenerator().GetPreferredWidth(m_Text, GetGenerationSettings(Vector2.zero)); } }
+        public virtual float preferredWidth { get { return new TextGenerator().GetPreferredWidth(_text, GetGenerationSettings(Vector2.zero)); } }
 
         public virtual float preferredHeight
         {
             get
             {
                 var width = rectTransform != null ? rectTransform.rect.width : 0f;
-                return new TextGenerator().GetPreferredHeight(m_Text, GetGenerationSettings(new Vector2(width, 0f)));
+                return new TextGenerator().GetPreferredHeight(_text, GetGenerationSettings(new Vector2(width, 0f)));
             }
         }
     }
@@ -71,21 +71,21 @@ namespace UnityEngine.UI
         }
 
 
-        [SerializeField] private Sprite m_Sprite;
-        [SerializeField] private Type m_Type;
-        [SerializeField] private float m_FillAmount = 1f;
-        [SerializeField] private bool m_PreserveAspect;
+        [SerializeField] private Sprite _sprite;
+        [SerializeField] private Type _type;
+        [SerializeField] private float _fillAmount = 1f;
+        [SerializeField] private bool _preserveAspect;
         private Sprite _m_Sprite;
 
-        public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-        public Type type { get { return m_Type; } set { m_Type = value; } }
-        public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
-        public bool preserveAspect { get { return m_PreserveAspect; } set { m_PreserveAspect = value; } }
-        public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : null; } }
+        public Sprite sprite { get { return _sprite; } set { _sprite = value; } }
+        public Type type { get { return _type; } set { _type = value; } }
+        public float fillAmount { get { return _fillAmount; } set { _fillAmount = Mathf.Clamp01(value); } }
+        public bool preserveAspect { get { return _preserveAspect; } set { _preserveAspect = value; } }
+        public override Texture mainTexture { get { return _sprite != null ? _sprite.texture : null; } }
 
         public override void SetNativeSize()
         {
-            if (m_Sprite != null && rectTransform != null) rectTransform.sizeDelta = m_Sprite.rect.size;
+            if (_sprite != null && rectTransform != null) rectTransform.sizeDelta = _sprite.rect.size;
         }
 
         public virtual bool IsRaycastLocationValid(Vector2 screenPoint, Camera eventCamera) { return true; }
@@ -93,28 +93,28 @@ namespace UnityEngine.UI
 
     public class RawImage : MaskableGraphic
     {
-        [SerializeField] private Texture m_Texture;
-        [SerializeField] private Rect m_UVRect = new Rect(0f, 0f, 1f, 1f);
+        [SerializeField] private Texture _texture;
+        [SerializeField] private Rect _uVRect = new Rect(0f, 0f, 1f, 1f);
 
-        public Texture texture { get { return m_Texture; } set { m_Texture = value; } }
-        public Rect uvRect { get { return m_UVRect; } set { m_UVRect = value; } }
-        public override Texture mainTexture { get { return m_Texture; } }
+        public Texture texture { get { return _texture; } set { _texture = value; } }
+        public Rect uvRect { get { return _uVRect; } set { _uVRect = value; } }
+        public override Texture mainTexture { get { return _texture; } }
     }
 
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler
     {
-        [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Graphic m_TargetGraphic;
+        [SerializeField] private bool _interactable = true;
+        [SerializeField] private Graphic _targetGraphic;
 
-        public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-        public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
-        public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
+        public bool interactable { get { return _interactable; } set { _interactable = value; } }
+        public Graphic targetGraphic { get { return _targetGraphic; } set { _targetGraphic = value; } }
+        public Image image { get { return _targetGraphic as Image; } set { _targetGraphic = value; } }
         public Animator animator { get { return GetComponent<Animator>(); } }
 
         // Interactable, and no CanvasGroup above it says otherwise.
         public virtual bool IsInteractable()
         {
-            if (!m_Interactable) return false;
+            if (!_interactable) return false;
             for (var t = transform; t != null; t = t.parent)
             {
                 var groups = t.GetComponents<CanvasGroup>();
@@ -147,14 +147,14 @@ namespace UnityEngine.UI
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        private ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (!IsActive() || !IsInteractable()) return;
-            m_OnClick.Invoke();
+            _onClick.Invoke();
         }
 
         public virtual void OnSubmit(BaseEventData eventData) { OnPointerClick(null); }
@@ -167,52 +167,52 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private bool m_IsOn;
-        [SerializeField] private ToggleGroup m_Group;
+        [SerializeField] private bool _isOn;
+        [SerializeField] private ToggleGroup _group;
         public Graphic graphic;
         public ToggleEvent onValueChanged = new ToggleEvent();
 
         public ToggleGroup group
         {
-            get { return m_Group; }
+            get { return _group; }
             set
             {
-                if (m_Group != null) m_Group.UnregisterToggle(this);
-                m_Group = value;
-                if (m_Group != null && IsActive()) m_Group.RegisterToggle(this);
-                if (m_Group != null && m_IsOn && IsActive()) m_Group.NotifyToggleOn(this);
+                if (_group != null) _group.UnregisterToggle(this);
+                _group = value;
+                if (_group != null && IsActive()) _group.RegisterToggle(this);
+                if (_group != null && _isOn && IsActive()) _group.NotifyToggleOn(this);
             }
         }
 
         public bool isOn
         {
-            get { return m_IsOn; }
+            get { return _isOn; }
             set { Set(value, true); }
         }
 
         internal void Set(bool value, bool sendCallback)
         {
-            if (m_IsOn == value) return;
-            m_IsOn = value;
-            if (m_Group != null && IsActive())
+            if (_isOn == value) return;
+            _isOn = value;
+            if (_group != null && IsActive())
             {
-                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff))
+                if (_isOn || (!_group.AnyTogglesOn() && !_group.allowSwitchOff))
                 {
-                    m_IsOn = true;
-                    m_Group.NotifyToggleOn(this);
+                    _isOn = true;
+                    _group.NotifyToggleOn(this);
                 }
             }
-            if (sendCallback && m_IsOn == value) onValueChanged.Invoke(m_IsOn);
+            if (sendCallback && _isOn == value) onValueChanged.Invoke(_isOn);
         }
 
         protected override void OnEnable()
         {
-            if (m_Group != null) m_Group.RegisterToggle(this);
+            if (_group != null) _group.RegisterToggle(this);
         }
 
         protected override void OnDisable()
         {
-            if (m_Group != null) m_Group.UnregisterToggle(this);
+            if (_group != null) _group.UnregisterToggle(this);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -224,10 +224,10 @@ namespace UnityEngine.UI
 
     public class ToggleGroup : UIBehaviour
     {
-        [SerializeField] private bool m_AllowSwitchOff;
+        [SerializeField] private bool _allowSwitchOff;
         private readonly List<Toggle> _toggles = new List<Toggle>();
 
-        public bool allowSwitchOff { get { return m_AllowSwitchOff; } set { m_AllowSwitchOff = value; } }
+        public bool allowSwitchOff { get { return _allowSwitchOff; } set { _allowSwitchOff = value; } }
 
         public void RegisterToggle(Toggle toggle) { if (!_toggles.Contains(toggle)) _toggles.Add(toggle); }
         public void UnregisterToggle(Toggle toggle) { _toggles.Remove(toggle); }
@@ -245,10 +245,10 @@ namespace UnityEngine.UI
 
         public void SetAllTogglesOff()
         {
-            var old = m_AllowSwitchOff;
-            m_AllowSwitchOff = true;
+            var old = _allowSwitchOff;
+            _allowSwitchOff = true;
             foreach (var t in _toggles.ToArray()) t.isOn = false;
-            m_AllowSwitchOff = old;
+            _allowSwitchOff = old;
         }
     }
 
@@ -267,36 +267,36 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float m_MinValue;
-        [SerializeField] private float m_MaxValue = 1f;
-        [SerializeField] private bool m_WholeNumbers;
-        [SerializeField] protected float m_Value;
-        [SerializeField] private Direction m_Direction;
-        [SerializeField] private RectTransform m_FillRect;
-        [SerializeField] private RectTransform m_HandleRect;
-        private SliderEvent m_OnValueChanged = new SliderEvent();
+        [SerializeField] private float _minValue;
+        [SerializeField] private float _maxValue = 1f;
+        [SerializeField] private bool _wholeNumbers;
+        [SerializeField] private float _value;
+        [SerializeField] private Direction _direction;
+        [SerializeField] private RectTransform _fillRect;
+        [SerializeField] private RectTransform _handleRect;
+        private SliderEvent _onValueChanged = new SliderEvent();
 
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value, false); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value, false); } }
-        public bool wholeNumbers { get { return m_WholeNumbers; } set { m_WholeNumbers = value; Set(m_Value, false); } }
-        public Direction direction { get { return m_Direction; } set { m_Direction = value; } }
-        public RectTransform fillRect { get { return m_FillRect; } set { m_FillRect = value; } }
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public float minValue { get { return _minValue; } set { _minValue = value; Set(_value, false); } }
+        public float maxValue { get { return _maxValue; } set { _maxValue = value; Set(_value, false); } }
+        public bool wholeNumbers { get { return _wholeNumbers; } set { _wholeNumbers = value; Set(_value, false); } }
+        public Direction direction { get { return _direction; } set { _direction = value; } }
+        public RectTransform fillRect { get { return _fillRect; } set { _fillRect = value; } }
+        public RectTransform handleRect { get { return _handleRect; } set { _handleRect = value; } }
+        public SliderEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 
         public virtual float value
         {
-            get { return m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; }
+            get { return _wholeNumbers ? Mathf.Round(_value) : _value; }
             set { Set(value, true); }
         }
 
         protected virtual void Set(float input, bool sendCallback)
         {
-            var v = m_MinValue <= m_MaxValue ? Mathf.Clamp(input, m_MinValue, m_MaxValue) : Mathf.Clamp(input, m_MaxValue, m_MinValue);
-            if (m_WholeNumbers) v = Mathf.Round(v);
-            if (m_Value == v) return;
-            m_Value = v;
-            if (sendCallback) m_OnValueChanged.Invoke(v);
+            var v = _minValue <= _maxValue ? Mathf.Clamp(input, _minValue, _maxValue) : Mathf.Clamp(input, _maxValue, _minValue);
+            if (_wholeNumbers) v = Mathf.Round(v);
+            if (_value == v) return;
+            _value = v;
+            if (sendCallback) _onValueChanged.Invoke(v);
         }
 
         public virtual void OnDrag(PointerEventData eventData) { }
@@ -317,24 +317,24 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float m_Value;
-        [SerializeField] private float m_Size = 0.2f;
-        [SerializeField] private RectTransform m_HandleRect;
-        private ScrollEvent m_OnValueChanged = new ScrollEvent();
+        [SerializeField] private float _value;
+        [SerializeField] private float _size = 0.2f;
+        [SerializeField] private RectTransform _handleRect;
+        private ScrollEvent _onValueChanged = new ScrollEvent();
 
-        public RectTransform handleRect { get { return m_HandleRect; } set { m_HandleRect = value; } }
-        public float size { get { return m_Size; } set { m_Size = Mathf.Clamp01(value); } }
-        public ScrollEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public RectTransform handleRect { get { return _handleRect; } set { _handleRect = value; } }
+        public float size { get { return _size; } set { _size = Mathf.Clamp01(value); } }
+        public ScrollEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 
         public float value
         {
-            get { return m_Value; }
+            get { return _value; }
             set
             {
                 var v = Mathf.Clamp01(value);
-                if (m_Value == v) return;
-                m_Value = v;
-                m_OnValueChanged.Invoke(v);
+                if (_value == v) return;
+                _value = v;
+                _onValueChanged.Invoke(v);
             }
         }
     }
@@ -347,34 +347,34 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private RectTransform m_Content;
-        [SerializeField] private RectTransform m_Viewport;
-        [SerializeField] private Vector2 m_NormalizedPosition = new Vector2(0f, 1f);
-        private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
+        [SerializeField] private RectTransform _content;
+        [SerializeField] private RectTransform _viewport;
+        [SerializeField] private Vector2 _normalizedPosition = new Vector2(0f, 1f);
+        private ScrollRectEvent _onValueChanged = new ScrollRectEvent();
 
-        public RectTransform content { get { return m_Content; } set { m_Content = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
+        public RectTransform content { get { return _content; } set { _content = value; } }
+        public RectTransform viewport { get { return _viewport; } set { _viewport = value; } }
         public bool horizontal { get; set; } = true;
         public bool vertical { get; set; } = true;
         public bool inertia { get; set; } = true;
         public Vector2 velocity { get; set; }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public ScrollRectEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 
         public Vector2 normalizedPosition
         {
-            get { return m_NormalizedPosition; }
+            get { return _normalizedPosition; }
             set
             {
-                if (m_NormalizedPosition == value) return;
-                m_NormalizedPosition = value;
-                m_OnValueChanged.Invoke(value);
+                if (_normalizedPosition == value) return;
+                _normalizedPosition = value;
+                _onValueChanged.Invoke(value);
             }
         }
 
         public float verticalNormalizedPosition
         {
-            get { return m_NormalizedPosition.y; }
-            set { normalizedPosition = new Vector2(m_NormalizedPosition.x, value); }
+            get { return _normalizedPosition.y; }
+            set { normalizedPosition = new Vector2(_normalizedPosition.x, value); }
         }
     }
 
@@ -401,32 +401,32 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private string m_Text = "";
-        [SerializeField] private Text m_TextComponent;
-        [SerializeField] private int m_CharacterLimit;
-        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
+        [SerializeField] private string _text = "";
+        [SerializeField] private Text _textComponent;
+        [SerializeField] private int _characterLimit;
+        private OnChangeEvent _onValueChanged = new OnChangeEvent();
+        private SubmitEvent _onEndEdit = new SubmitEvent();
 
-        public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
+        public int characterLimit { get { return _characterLimit; } set { _characterLimit = value; } }
         public LineType lineType { get; set; }
         public TouchScreenKeyboardType keyboardType { get; set; }
         public bool isFocused { get; private set; }
         public int caretPosition { get; set; }
-        public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
+        public OnChangeEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
+        public SubmitEvent onEndEdit { get { return _onEndEdit; } set { _onEndEdit = value; } }
 
         public string text
         {
-            get { return m_Text; }
+            get { return _text; }
             set
             {
                 var v = value ?? "";
-                if (m_CharacterLimit > 0 && v.Length > m_CharacterLimit) v = v.Substring(0, m_CharacterLimit);
-                if (m_Text == v) return;
-                m_Text = v;
+                if (_characterLimit > 0 && v.Length > _characterLimit) v = v.Substring(0, _characterLimit);
+                if (_text == v) return;
+                _text = v;
                 caretPosition = v.Length;
-                if (m_TextComponent != null) m_TextComponent.text = v;
-                m_OnValueChanged.Invoke(v);
+                if (_textComponent != null) _textComponent.text = v;
+                _onValueChanged.Invoke(v);
             }
         }
 
@@ -464,31 +464,31 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private Text m_CaptionText;
-        [SerializeField] private int m_Value;
-        private List<OptionData> m_Options = new List<OptionData>();
-        private DropdownEvent m_OnValueChanged = new DropdownEvent();
+        [SerializeField] private Text _captionText;
+        [SerializeField] private int _value;
+        private List<OptionData> _options = new List<OptionData>();
+        private DropdownEvent _onValueChanged = new DropdownEvent();
 
-        public Text captionText { get { return m_CaptionText; } set { m_CaptionText = value; RefreshShownValue(); } }
-        public List<OptionData> options { get { return m_Options; } set { m_Options = value; RefreshShownValue(); } }
-        public DropdownEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
+        public Text captionText { get { return _captionText; } set { _captionText = value; RefreshShownValue(); } }
+        public List<OptionData> options { get { return _options; } set { _options = value; RefreshShownValue(); } }
+        public DropdownEvent onValueChanged { get { return _onValueChanged; } set { _onValueChanged = value; } }
 
         public int value
         {
-            get { return m_Value; }
+            get { return _value; }
             set
             {
-                var v = Mathf.Clamp(value, 0, Math.Max(0, m_Options.Count - 1));
-                if (m_Value == v) return;
-                m_Value = v;
+                var v = Mathf.Clamp(value, 0, Math.Max(0, _options.Count - 1));
+                if (_value == v) return;
+                _value = v;
                 RefreshShownValue();
-                m_OnValueChanged.Invoke(v);
+                _onValueChanged.Invoke(v);
             }
         }
 
         public void RefreshShownValue()
         {
-            if (m_CaptionText != null) m_CaptionText.text = m_Value < m_Options.Count ? m_Options[m_Value].text ?? "" : "";
+            if (_captionText != null) _captionText.text = _value < _options.Count ? _options[_value].text ?? "" : "";
         }
 
         public void Show() { }
@@ -549,9 +549,9 @@ namespace UnityEngine.UI
     // Layout groups are plain components here: they keep their settings and report the sizes their children ask for.
     public abstract class LayoutGroup : UIBehaviour
     {
-        [SerializeField] protected RectOffset m_Padding = new RectOffset();
+        [SerializeField] private RectOffset _padding = new RectOffset();
 
-        public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
+        public RectOffset padding { get { return _padding; } set { _padding = value; } }
         public RectTransform rectTransform { get { return transform as RectTransform; } }
 
         protected IEnumerable<RectTransform> LayoutChildren

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public class WWW : CustomYieldInstruction, IDisposable
     {
-        private static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
+        private static readonly HttpClient _client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private readonly Task _request;
         private byte[] _bytes = new byte[0];
         private string _error;
@@ -64,7 +64,7 @@ namespace UnityEngine
                             }
                         }
                     }
-                    using (var response = await Client.SendAsync(message))
+                    using (var response = await _client.SendAsync(message))
                     {
                         _bytes = await response.Content.ReadAsByteArrayAsync();
                         foreach (var h in response.Headers) responseHeaders[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
