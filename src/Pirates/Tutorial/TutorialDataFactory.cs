@@ -14,7 +14,6 @@ using Pirates.Types;
 using Pirates.UI.Tutorial;
 using UnityEngine;
 using Utilities.ExtensionsMethods;
-using Point = Utilities.Point;
 
 namespace Pirates.Tutorial
 {
