@@ -1,5 +1,4 @@
 using System;
-using Common.Serializer;
 using Net;
 using Utilities;
 using Injection;

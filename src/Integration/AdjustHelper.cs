@@ -4,13 +4,11 @@ using UnityEngine;
 
 using Injection;
 
-using Common.ServiceLocator;
 
 using Utilities;
 
 using Managers;
 
-using Integration.Payment;
 
 namespace Integration
 {

@@ -1,4 +1,3 @@
-using Common.ObjectManager;
 using Common.Utilities;
 using Injection;
 using Managers;

@@ -1,8 +1,6 @@
-using Guards;
 using Pirates;
 using System;
 using System.Collections.Generic;
-using System.Contracts;
 using System.Security.Cryptography.X509Certificates;
 using Injection;
 using Pirates.Managers;

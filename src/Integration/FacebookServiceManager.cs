@@ -1,9 +1,6 @@
 using UnityEngine;
 using Facebook.Unity;
-using Pirates.Services;
-using Pirates.Services.Handlers;
 using Pirates.Types;
-using Pirates.Settings;
 using Pirates.Managers;
 using Integration;
 using Injection;

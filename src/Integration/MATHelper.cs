@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using Common.ObjectManager;
 
 using Managers;
 
@@ -13,16 +12,13 @@ using Injection;
 using Pirates;
 using Pirates.Managers;
 
-using Integration.Payment;
 
 using Common.Utilities;
 
 using Utilities;
 
 using Pirates.Types;
-using Pirates.Missions;
 
-using Pirates.User;
 
 namespace Integration
 {

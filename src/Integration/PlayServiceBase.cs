@@ -10,7 +10,6 @@ using Pirates.Actions.Auth;
 using Pirates.UI.Windows;
 using Locations;
 using Map;
-using Assets.Scripts.Types;
 
 namespace Integration
 {

@@ -6,19 +6,15 @@ using Injection;
 
 using Managers;
 
-using Bank;
 
 using UnityEngine;
 
-using ObjectModel;
 
-using Integration.Payment;
 
 using Integration;
 
 using SimpleJSON;
 
-using Common.ObjectManager;
 
 using Records;
 

@@ -5,6 +5,7 @@ using Managers;
 using UnityEngine;
 
 using MVC;
+using MVC.Logger;
 
 using Pirates.Managers;
 

@@ -1,7 +1,5 @@
-using ObjectModel;
 using Injection;
 using UnityEngine;
-using Integration.Payment;
 
 namespace Integration
 {

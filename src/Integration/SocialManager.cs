@@ -4,7 +4,6 @@ using System.Linq;
 using Injection;
 using UnityEngine;
 using Common.Utilities;
-using Integration.Payment;
 
 using Net;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Common.Managers;
 using System.Collections.Generic;
 using System.Linq;
 

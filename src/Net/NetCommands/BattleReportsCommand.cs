@@ -5,10 +5,7 @@ using Analytics;
 using Pirates.Managers;
 using MVC.Initializations;
 using Net.Summary;
-using MVC.Models;
 using Locations;
-using Locations.LogComponents;
-using Factories;
 using Injection;
 
 namespace Net.NetCommands

@@ -1,7 +1,6 @@
 using Pirates;
 using Pirates.Managers;
 using Pirates.Net.Summary;
-using UI.Windows.Overlay.Post;
 using UnityEngine;
 
 namespace Net.NetCommands

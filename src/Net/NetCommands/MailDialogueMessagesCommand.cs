@@ -1,6 +1,5 @@
 using Pirates.Managers;
 using Pirates.Net.Summary;
-using UI.Windows.Overlay.Post;
 using UnityEngine;
 using UI.Windows;
 

@@ -1,6 +1,5 @@
 using Pirates.Managers;
 using Pirates.Net.Summary;
-using UI.Windows.Overlay.Post;
 using UnityEngine;
 using Pirates;
 using Pirates.UI.Components;
@@ -10,7 +9,6 @@ using Pirates.UI;
 using Pirates.UI.WindowsData;
 using Locations.Logics;
 
-using Pirates.Managers.Sound;
 
 namespace Net.NetCommands
 {

@@ -3,7 +3,6 @@ using Pirates.Managers;
 using Locations;
 using Pirates.UI.WindowsData;
 using Pirates.Net.Summary;
-using UI.Windows.Overlay.Post;
 using MVC.Initializations;
 
 namespace Net.NetCommands

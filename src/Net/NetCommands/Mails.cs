@@ -1,7 +1,6 @@
 using Managers;
 using Net.Summary;
 using Pirates.Managers;
-using UI.Windows.Overlay.Post;
 using UnityEngine;
 
 namespace Net.NetCommands

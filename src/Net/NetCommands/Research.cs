@@ -4,7 +4,6 @@ using Pirates.Managers;
 using Pirates.Types;
 using Locations;
 using Locations.Logics;
-using Locations.Buildings.Vfx;
 using Pirates.Records;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Geometry;
 using Injection;
 using JetBrains.Annotations;
 using Locations;

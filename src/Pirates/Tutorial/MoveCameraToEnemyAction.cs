@@ -1,8 +1,6 @@
 using DG.Tweening;
 using Injection;
 using JetBrains.Annotations;
-using Logic;
-using Logic.World;
 using Managers;
 using Map;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using UI.Managers;
 using UnityEngine;
 
 namespace Pirates.Tutorial {

@@ -1,6 +1,5 @@
 using Injection;
 using Locations;
-using Model;
 using UnityEngine;
 
 namespace Pirates.Tutorial

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Geometry;
 using Injection;
 using JetBrains.Annotations;
 using Locations.Battle;

@@ -9,9 +9,6 @@ using Locations;
 using Locations.Battle;
 
 using Managers;
-using Managers.Actions;
-using Managers.Analytics;
-using Managers.Analytics.Trackers;
 
 using Context;
 
@@ -20,7 +17,6 @@ using DG.Tweening;
 using Injection;
 
 using Net;
-using Net.Wrappers;
 
 
 using MVC;
@@ -32,7 +28,6 @@ using MVC.Notification;
 using Pirates.UI.Tutorial;
 using Processors;
 using Pirates.Managers;
-using Pirates.Management;
 using Pirates.Net.Summary;
 using Pirates.Net.Summary.Shop;
 using Pirates.Records;

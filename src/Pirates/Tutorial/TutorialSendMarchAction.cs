@@ -1,7 +1,6 @@
 using DG.Tweening;
 using Injection;
 using JetBrains.Annotations;
-using Logic.World;
 using Managers;
 using Map;
 using Pirates.Managers;

@@ -1,4 +1,3 @@
-using Pirates.Battle;
 using Pirates.Managers;
 using Tasks;
 using UnityEngine;
