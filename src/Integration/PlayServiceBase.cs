@@ -10,6 +10,7 @@ using Pirates.Actions.Auth;
 using Pirates.UI.Windows;
 using Locations;
 using Map;
+using Assets.Scripts.Types;
 
 namespace Integration
 {
