@@ -7,7 +7,6 @@ using Pirates;
 using System;
 using System.Diagnostics;
 using System.IO;
-using Managers;
 
 namespace Net.Logs
 {
