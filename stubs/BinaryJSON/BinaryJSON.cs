@@ -3,6 +3,7 @@
 // must be a document, so the value is kept under one key; public fields and read/write properties are written.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -57,7 +58,8 @@ namespace BinaryJSON
 					}
 				}
 				members.AddRange(objectType.GetFields(BindingFlags.Public | BindingFlags.Instance));
-				return members;
+				// A member hidden by one of the same name in a derived class is written once, as the derived one.
+				return members.GroupBy(member => member.Name).Select(group => group.First()).ToList();
 			}
 		}
 	}

@@ -1,6 +1,7 @@
 // Part of the JsonFx stand-in: the Newtonsoft.Json settings that make it read and write as JsonFx does.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.Reflection;
 using Newtonsoft.Json;
@@ -48,7 +49,8 @@ namespace JsonFx
 					}
 				}
 				members.AddRange(objectType.GetFields(BindingFlags.Public | BindingFlags.Instance));
-				return members;
+				// A member hidden by one of the same name in a derived class is written once, as the derived one.
+				return members.GroupBy(member => member.Name).Select(group => group.First()).ToList();
 			}
 		}
 
