@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-namespace Pirates.Utilities
+namespace Utilities
 {
     /// <summary>
     /// Builds the rows of a list from one prefab under its own object and reuses them. A refill
