@@ -89,17 +89,17 @@ namespace Supports
             days = Math.Floor(timeInSeconds / SECOND_PER_DAY);
 
             temp = temp * 24;
-            hours = Math.Floor(temp);
+            hours = Math.Floor(timeInSeconds % SECOND_PER_DAY / SECOND_PER_HOUR);
             temp = temp - Math.Floor(temp);
 
             temp = temp * 60;
-            minutes = Math.Floor(temp);
+            minutes = Math.Floor(timeInSeconds % SECOND_PER_HOUR / SECOND_PER_MINUTE);
             temp = temp - Math.Floor(temp);
 
             temp = temp * 60;
 
-            // Under a minute, seconds come straight from the input, which avoids float drift from
-            // the chained fractions.
+            // Each part is taken from the remainder of the input itself, so no float drift from
+            // chained fractions turns 3725 s into 1h 2m 4s.
             if (days == 0 && hours == 0 && minutes == 0)
             {
                 temp = Math.Floor(timeInSeconds);
@@ -107,7 +107,7 @@ namespace Supports
             }
             else
             {
-                seconds = Math.Floor(temp);
+                seconds = Math.Floor(timeInSeconds % SECOND_PER_MINUTE);
                 temp = temp - Math.Floor(temp);
             }
 
@@ -218,15 +218,15 @@ namespace Supports
             days = Math.Floor(timeInSeconds / SECOND_PER_DAY);
 
             temp = temp * 24;
-            hours = Math.Floor(temp);
+            hours = Math.Floor(timeInSeconds % SECOND_PER_DAY / SECOND_PER_HOUR);
             temp = temp - Math.Floor(temp);
 
             temp = temp * 60;
-            minutes = Math.Floor(temp);
+            minutes = Math.Floor(timeInSeconds % SECOND_PER_HOUR / SECOND_PER_MINUTE);
             temp = temp - Math.Floor(temp);
 
             temp = temp * 60;
-            seconds = Math.Floor(temp);
+            seconds = Math.Floor(timeInSeconds % SECOND_PER_MINUTE);
             temp = temp - Math.Floor(temp);
 
 
