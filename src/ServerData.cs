@@ -1,5 +1,3 @@
-using Common.Serializer;
-using Common.Serializer.CrossSerialization;
 
 /// <summary>
 /// Server-provided support details and server key; Reset clears all of them.

@@ -2,7 +2,6 @@ using Net;
 using Records;
 using Managers;
 using UnityEngine;
-using Common.Data.Fight;
 using Common.Locations;
 
 namespace Net

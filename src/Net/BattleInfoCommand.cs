@@ -1,10 +1,7 @@
-using Locations.LogComponents;
 using Locations.Logics;
-using MVC.Models;
 using Injection;
 using Analytics;
 using Locations.Battle;
-using Locations.Battle.Records;
 using Locations.Components;
 using Locations;
 

@@ -1,6 +1,4 @@
 using Analytics;
-using Assets.Scripts.Controllers.Managers;
-using Chats.Commands;
 using Net.Summary;
 using Pirates.Managers;
 using Injection;

@@ -1,4 +1,3 @@
-using Audio;
 using Locations.Battle;
 using Locations.Logics;
 using Managers;

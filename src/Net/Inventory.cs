@@ -3,7 +3,6 @@ using Locations;
 using UnityEngine;
 using Net.Summary.Items;
 using Pirates;
-using UI.Windows.Notifications;
 using Common.Data;
 
 namespace Net

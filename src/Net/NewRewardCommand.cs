@@ -1,4 +1,3 @@
-using Connection;
 using Locations;
 using MVC;
 using Pirates.Managers;

@@ -1,4 +1,3 @@
-using Pirates.Managers.Api;
 using UnityEngine;
 
 namespace Net

@@ -1,12 +1,9 @@
 using Locations;
-using Locations.BuildingEntities;
 using Locations.Logics;
 using Pirates;
 using Pirates.Managers;
 using Pirates.UI.WindowsData;
 using UnityEngine;
-using UI.Windows.ResourcesMalitary;
-using UI.Windows.Menue.Page;
 using Net.Summary.Items;
 using Records.Initialization;
 

@@ -1,4 +1,3 @@
-using System.Contracts;
 using Tasks;
 using UnityEngine;
 

@@ -14,7 +14,7 @@ namespace Pirates
 		/// Sums bonuses from every registered matcher. GetBuffValue overloads that take plain
 		/// parameters reuse one shared filter instead of allocating a new one per call.
 		/// </summary>
-		public class BuffManager : Manager
+		public class BuffManager : global::Managers.Manager
 		{
 			[Inject]
 			private IInject _inject;

@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Contracts;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Xml.Linq;

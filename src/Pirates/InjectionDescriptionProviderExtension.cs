@@ -1,8 +1,6 @@
-using Guards;
 using Injection;
 using MVC;
 using System.Collections;
-using System.Contracts;
 
 namespace Pirates
 {

@@ -2,7 +2,6 @@ using Net;
 using Net.Summary;
 using Injection;
 using Integration;
-using Assets.Scripts.Types;
 
 namespace Net.Auth
 {

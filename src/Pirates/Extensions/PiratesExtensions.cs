@@ -1,5 +1,3 @@
-using System.Contracts;
-using Guards;
 using Injection;
 using Pirates.GuiMenu;
 using Pirates.Managers;

@@ -1,10 +1,6 @@
 using System;
-using System.Contracts;
 using Context;
-using Common.Debug;
 using MVC;
-using MVC.Services;
-using Guards;
 using Injection;
 using Pirates.Managers;
 using UnityEngine;

@@ -1,5 +1,3 @@
-using System.Contracts;
-using Guards;
 using Injection;
 using MVC.HUD;
 using Pirates.Managers;

@@ -1,5 +1,4 @@
 using Context;
-using Guards;
 using Injection;
 using Pirates.Managers;
 using UnityEngine;

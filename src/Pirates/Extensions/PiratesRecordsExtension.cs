@@ -1,5 +1,4 @@
 using Context;
-using Guards;
 using Injection;
 using Records;
 using Pirates.Records;

@@ -1,4 +1,3 @@
-using Assets.src.Net;
 using UnityEngine;
 
 

@@ -1,6 +1,5 @@
 using Net;
 using Net.Summary;
-using Net.Types;
 using Injection;
 using Pirates.Managers;
 

@@ -2,7 +2,6 @@ using Net;
 using Pirates.Managers;
 using Pirates.UI;
 using Pirates.Utilities;
-using Records.Notifications;
 using UnityEngine;
 
 namespace Pirates.Net.NetCommands

@@ -3,8 +3,6 @@ using Net;
 using Net.Summary;
 using Pirates.Net.Summary;
 using Pirates.Types;
-using Pirates.UI.Runtime.Binding.Common.ListView;
-using Pirates.UI.Runtime.Helpers;
 using UnityEngine;
 
 namespace Pirates.Net.Summary
