@@ -34,41 +34,41 @@ namespace Pirates.Managers
 
             // Keys come from Int3HashCode with Shift; two triples hashing alike would make Add
             // throw during Initialize.
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Create, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.Produce, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Create, (int)RequirementType.ItemMajor, HashType.Shift), new ValidatiorBuildingLevel());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.Produce, (int)RequirementType.Building, HashType.Shift), new ValidatiorBuildingLevel());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Consume, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Consume, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeType, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeType, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Construct, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Construct, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeLevel, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeLevel, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Construct, (int)RequirementType.ItemMajor, HashType.Shift), new ValidatiorBuildingLevel());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeLevel, (int)RequirementType.Building, HashType.Shift), new ValidatiorBuildingLevel());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Player, (int)GameActionType.Construct, (int)RequirementType.ItemMinor, HashType.Shift), new ValidatorCard());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Card, (int)GameActionType.ChangeLevel, (int)RequirementType.Card, HashType.Shift), new ValidatorCard());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Player, (int)GameActionType.Construct, (int)RequirementType.ItemMajor, HashType.Shift), new ValidatiorBuildingLevel());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Card, (int)GameActionType.ChangeLevel, (int)RequirementType.Building, HashType.Shift), new ValidatiorBuildingLevel());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Player, (int)GameActionType.Construct, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Player, (int)GameActionType.Construct, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Card, (int)GameActionType.ChangeLevel, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Card, (int)GameActionType.ChangeLevel, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Player, (int)GameActionType.Construct, (int)RequirementType.Building, HashType.Shift), new ValidatorResearcher());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Card, (int)GameActionType.ChangeLevel, (int)RequirementType.Researcher, HashType.Shift), new ValidatorResearcher());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Research, (int)GameActionType.Start, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Unit, (int)GameActionType.Produce, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Quest, (int)GameActionType.Complete, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.TimeQuest, (int)GameActionType.Complete, (int)RequirementType.Resource, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Dock, (int)GameActionType.Create, (int)RequirementType.Resource, HashType.Shift), new ValidatorMaterialValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Dock, (int)GameActionType.Create, (int)RequirementType.Task, HashType.Shift), new ValidatorHeroLevel());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Dock, (int)GameActionType.Create, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.HeroItem, (int)GameActionType.Produce, (int)RequirementType.Resource, HashType.Shift), new ValidatorMaterialValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.HeroItem, (int)GameActionType.Produce, (int)RequirementType.Hero, HashType.Shift), new ValidatorHeroLevel());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.HeroItem, (int)GameActionType.Produce, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.Create, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.Create, (int)RequirementType.ItemMinor, HashType.Shift), new ValidatorCard());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.LevelUp, (int)RequirementType.Cash, HashType.Shift), new ValidatorItemValue());
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.LevelUp, (int)RequirementType.ItemMinor, HashType.Shift), new ValidatorCard());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.Produce, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.Produce, (int)RequirementType.Card, HashType.Shift), new ValidatorCard());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.ChangeLevel, (int)RequirementType.Item, HashType.Shift), new ValidatorItemValue());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Hero, (int)GameActionType.ChangeLevel, (int)RequirementType.Card, HashType.Shift), new ValidatorCard());
 
-            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Island, (int)GameActionType.Construct, (int)RequirementType.Builder, HashType.Shift), new ValidationBuilder());
+            _validator.Add(Int3HashCode.GetHashCode((int)GameObjectType.Building, (int)GameActionType.ChangeLevel, (int)RequirementType.Builder, HashType.Shift), new ValidationBuilder());
 
             // Validators are created with new, so their fields are filled by injection here, after
             // all are registered.

@@ -13,6 +13,8 @@ namespace Pirates.Types
         /// Смена имени
         /// </summary>
         public const int ChangeClanName = 145;
+        public const int E_GERB = ChangeClanGerb;
+        public const int CLAN_RENAME = ChangeClanName;
         /// <summary>
         /// Очки доблести
         /// </summary>

@@ -23,7 +23,7 @@ namespace Pirates.Managers.Actions
         public override bool Do()
         {
             // Sent to the server regardless of which location is current.
-            _serverRequest.actionCancel((int)GameObjectType.Unit, (int)GameActionType.Train, 0);
+            _serverRequest.actionCancel((int)GameObjectType.Unit, (int)GameActionType.Produce, 0);
             Location location = _locationModel.Current;
             if (location.IsSelf)
             {
