@@ -14,8 +14,8 @@ public class ButtonsPopupData : WindowData
 	/// <summary>
 	/// Neither constructor sets these callbacks, so they stay null unless assigned afterwards.
 	/// </summary>
-	public WindowsData.ConfirmationWindowCallback CallAction;
-	public WindowsData.ConfirmationWindowCallback CloseCallback;
+	public Pirates.UI.WindowsData.ConfirmationWindowCallback CallAction;
+	public Pirates.UI.WindowsData.ConfirmationWindowCallback CloseCallback;
 	
 	/// <summary>
 	/// Leaves every key null.

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Common.Serializer;
 using Injection;
 using Pirates.Managers;
 using Pirates.UI;

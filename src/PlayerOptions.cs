@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using Common.Serializer;
-using Common.Serializer.CrossSerialization;
 using UnityEngine;
 
 /// <summary>

@@ -1,18 +1,12 @@
 using System;
 using System.Collections.Generic;
-using Common.Serializer;
-using Common.Serializer.CrossSerialization;
-using Junk;
 using MVC;
 using Net;
 using Pirates.Managers;
-using Pirates.Unity.PiratesContextMenu.Implementation;
-using Pirates.Unity.PiratesConstants;
 using UnityEngine;
 using Utilities;
 using Injection;
 using Pirates.UI;
-using P31RestKit;
 
 /// <summary>
 /// Holds the player's data objects and applies the server's authorization response.

@@ -1,5 +1,4 @@
 using System;
-using Common.Serializer;
 
 /// <summary>
 /// Social network ids linked to the player; Reset clears all of them.

@@ -4,7 +4,7 @@ using System.Linq;
 using Injection;
 using MVC.Logger;
 using Records.Initialization;
-using Utilities.ExtensionsMethods.ExtensionsMethods;
+using Utilities.ExtensionsMethods;
 
 #endregion
 

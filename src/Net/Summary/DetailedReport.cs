@@ -1,5 +1,6 @@
 using Common.Data;
 using Pirates.Net.Summary;
+using Pirates.Types;
 
 namespace Net.Summary {
 	/// <summary>

@@ -1,5 +1,4 @@
 using Injection;
-using P31;
 using Pirates.Actions;
 using Pirates.Managers.Actions;
 using UnityEngine;

@@ -2,7 +2,6 @@ using System;
 using Injection;
 using Managers;
 using Pirates.Managers.Actions;
-using RSG;
 
 namespace Pirates.Managers
 {

@@ -2,7 +2,6 @@ using Common.Utilities;
 using Injection;
 using Managers;
 using MVC.Applications;
-using MVC.Commands;
 using Net;
 using Pirates;
 using Pirates.Mediators;

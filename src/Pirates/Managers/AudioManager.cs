@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Common.Utilities;
 using Injection;
 using Managers;
-using MVC.Events;
 using UnityEngine;
 
 namespace Pirates.Managers

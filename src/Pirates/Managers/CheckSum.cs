@@ -1,5 +1,4 @@
 using Managers;
-using P31;
 using System;
 using UnityEngine;
 

@@ -9,6 +9,8 @@ using Logger = Common.Utilities.Logger;
 using Math = System.Math;
 using Pirates.Net.Summary;
 using Pirates.Types;
+using Locations;
+using Locations.Managers;
 namespace Pirates.Managers
 {
     /// <summary>

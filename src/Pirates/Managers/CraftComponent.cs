@@ -1,3 +1,4 @@
+using Locations.Components;
 namespace Pirates.Managers
 {
 	/// <summary>

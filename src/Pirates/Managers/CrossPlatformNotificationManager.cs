@@ -6,7 +6,6 @@ using Injection;
 using Map;
 
 using MVC.Applications;
-using MVC.Interface;
 
 using Records;
 using Records.Initialization;

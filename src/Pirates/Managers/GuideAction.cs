@@ -69,7 +69,7 @@ namespace Pirates.Managers {
         }
 
         protected T GetCurrentOpenedMediator<T>() where T : BaseWindowMediator {
-            if (WindowId.NONE == _windowsManager.CurrentWindow) {
+            if (WindowId.UNDEFINED == _windowsManager.CurrentWindow) {
                 return null;
             }
             // Relies on the windows manager being the concrete WindowsManager.
@@ -77,7 +77,7 @@ namespace Pirates.Managers {
         }
 
         protected T GetCurrentOpenedView<T>() where T : BaseWindowView {
-            if (WindowId.NONE == _windowsManager.CurrentWindow) {
+            if (WindowId.UNDEFINED == _windowsManager.CurrentWindow) {
                 return null;
             }
             // Returns null when no window is open or when the view is not of type T.

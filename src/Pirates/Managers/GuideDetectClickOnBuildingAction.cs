@@ -3,8 +3,6 @@ using Injection;
 using Locations;
 using Locations.Managers;
 using Managers;
-using MVC.Popups;
-using MVC.States;
 using Pirates.Records;
 using Pirates.Tutorial;
 using Pirates.UI.Tutorial;

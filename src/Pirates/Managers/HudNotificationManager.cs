@@ -34,6 +34,7 @@ using Pirates.Records;
 using Pirates.Net.Summary;
 using System.ComponentModel;
 using Locations.Logics.Train;
+using Integration;
 
 #endregion
 

@@ -14,6 +14,7 @@ using UnityEngine;
 using Utilities;
 using Object = UnityEngine.Object;
 using ExtensionsMethods = Utilities.ExtensionsMethods.ExtensionsMethods;
+using Managers;
 
 namespace Pirates.Managers
 {

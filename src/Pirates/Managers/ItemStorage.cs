@@ -7,7 +7,6 @@ using MVC;
 using Types;
 using System.Collections.Generic;
 using System.Linq;
-using SimpleJson;
 
 namespace Pirates.Managers
 {

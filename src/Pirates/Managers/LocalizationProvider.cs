@@ -5,7 +5,6 @@ using Injection;
 using Locations.Logics.Train;
 using Managers;
 using Pirates.Managers;
-using RSG;
 using UI;
 using Tasks;
 using Utilities;

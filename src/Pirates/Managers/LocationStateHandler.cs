@@ -6,6 +6,7 @@ using Locations.Logics;
 using MVC;
 using Pirates.Types;
 using UnityEngine;
+using Managers;
 
 namespace Pirates.Managers
 {
@@ -22,7 +23,7 @@ namespace Pirates.Managers
         private LocationModel _locationModel;
 
         [Inject]
-        private Net.NetConnection _netConnection;
+        private global::Net.NetConnection _netConnection;
         
         protected override void Initialize()
         {

@@ -4,6 +4,7 @@ using MVC.Notification;
 using Pirates.Types;
 using UnityEngine;
 using Log = MVC.Log;
+using Managers;
 
 namespace Pirates.Managers
 {

@@ -21,7 +21,7 @@ namespace Pirates.Managers
         private PlayerProfile _playerProfile;
 
         [Injection.Inject]
-        public Net.ServerRequestManager _serverRequestManager;
+        public global::Net.ServerRequestManager _serverRequestManager;
 
         private List<MailSummary> _collection;
 

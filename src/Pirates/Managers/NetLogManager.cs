@@ -2,7 +2,6 @@ using UnityEngine;
 using Common;
 using Injection;
 using Pirates.UI;
-using MVC.Windows;
 
 namespace Pirates.Managers {
     /// <summary>

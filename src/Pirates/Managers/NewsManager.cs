@@ -4,12 +4,10 @@ using Locations;
 using Locations.Logics;
 using Managers;
 using Net;
-using NGUI;
 using Pirates.Types;
 using UnityEngine;
 using Utilities;
 using Utilities.ExtensionsMethods;
-using Action = Pirates.UI.Action;
 
 namespace Pirates.Managers
 {

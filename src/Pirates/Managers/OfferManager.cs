@@ -9,6 +9,7 @@ using UnityEngine;
 using Locations.Logics;
 using Locations.Managers;
 using Locations;
+using Integration;
 
 namespace Pirates.Managers
 {
@@ -20,7 +21,7 @@ namespace Pirates.Managers
 		[Inject] private PlayerProfile _playerProfile;
 		[Inject] private PreloaderTrackerManager _preloaderTrackerManager;
 		[Inject] private PurchaseManager _purchaseManager;
-		[Inject] private Records.Initialization.LotRecordMap _lotRecordMap;
+		[Inject] private global::Records.Initialization.LotRecordMap _lotRecordMap;
 		[Inject] private LocationModel _locationModel;
 		public static string SHOP_ICON_PREFIX = "shop_crystal_0";
 		bool _showedAction = false;

@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using MVC;
-using MVC.Services;
 using Common.Utilities;
 using Pirates.Managers;
 using UnityEngine.UI;

@@ -1,8 +1,6 @@
-using DG.Tweening;
 using Injection;
 using Records.Initialization;
 using Locations;
-using SRF;
 using Records;
 using Locations.Components;
 using UI;

@@ -2,13 +2,12 @@ namespace Pirates.Managers
 {
     using Constants;
     using MVC;
-    using MVC.Commands;
     using Injection;
     using Managers.Actions;
     using Locations;
     using Net;
+    using global::Net;
     using Net.Summary;
-    using RestKit;
     using UI;
     using UI.WindowsData;
     using UnityEngine;
@@ -16,6 +15,7 @@ namespace Pirates.Managers
     using System.Linq;
     using System.Collections.Generic;
     using Managers;
+    using global::Managers;
 
     public class PostManager : Manager
     {

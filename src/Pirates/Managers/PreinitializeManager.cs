@@ -2,7 +2,6 @@ namespace Pirates.Managers
 {
     using Constants;
     using MVC;
-    using MVC.Commands;
     using Types;
     using Locations;
     using Tasks;
@@ -13,6 +12,7 @@ namespace Pirates.Managers
     using System.Collections.Generic;
     using Injection;
     using Managers;
+    using global::Managers;
 
     public class PreinitializeManager : Manager
     {

@@ -2,19 +2,17 @@ namespace Pirates.Managers
 {
     using Constants;
     using MVC;
-    using MVC.Commands;
     using Net;
     using Pirates;
     using Types;
     using System;
     using UI;
     using UnityEngine;
-    using Loading = Instruments.Loading;
-    using LoadedInfo = Net.Commands.Responses.GetFullLoadedInfoResponse;
     using Injection;
     using Locations;
     using Tasks;
     using Managers;
+    using global::Managers;
 
     public class PreloaderManager : Manager
     {

@@ -11,6 +11,7 @@ namespace Pirates.Managers
 	using Locations.Logics;
 
 	using Managers;
+	using global::Managers;
 
 	using Net;
 
@@ -19,7 +20,9 @@ namespace Pirates.Managers
 	using Pirates.UI.WindowsData;
 
 	using Records;
+	using global::Records;
 	using Records.Initialization;
+	using global::Records.Initialization;
 	using Records.VIP;
 
 	using Types;
@@ -29,6 +32,7 @@ namespace Pirates.Managers
 	using UnityEngine;
 
 	using Utilities;
+	using global::Utilities;
 	using global::Utilities.ExtensionsMethods;
 
 	/// <summary>

@@ -5,8 +5,10 @@ namespace Pirates.Managers
 	using Locations.Logics;
 
 	using Managers;
+	using global::Managers;
 
 	using Records.Initialization;
+	using global::Records.Initialization;
 
 	using UnityEngine;
 

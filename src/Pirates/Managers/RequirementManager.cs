@@ -11,6 +11,7 @@ namespace Pirates.Managers
 
 	using Records;
 	using Records.Initialization;
+	using global::Records.Initialization;
 
 	using Types;
 

@@ -1,3 +1,4 @@
+using Managers;
 namespace Pirates.Managers
 {
 	using System;
@@ -5,6 +6,7 @@ namespace Pirates.Managers
 	using Net.Summary;
 
 	using Records;
+	using global::Records;
 
 	using Types;
 

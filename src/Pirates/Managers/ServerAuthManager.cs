@@ -9,6 +9,7 @@ using Processors;
 using Net;
 using Debug = UnityEngine.Debug;
 using Net.Summary;
+using Integration;
 
 namespace Pirates.Managers {
 	/// <summary>

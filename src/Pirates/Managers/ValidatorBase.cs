@@ -56,7 +56,7 @@ namespace Pirates.Managers
         /// </summary>
         protected abstract RequirementItemRecord GetCurrentItem();
 
-        public virtual void Dispose()
+        public override void Dispose()
         {
         }
     }

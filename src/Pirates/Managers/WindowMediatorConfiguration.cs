@@ -1,3 +1,4 @@
+using MVC.UI;
 using Pirates.UI.Windows.ClanChangeNamePopup;
 using Pirates.UI.Windows.ClanSelectRegionPopup;
 using Pirates.UI;

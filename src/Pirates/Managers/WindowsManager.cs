@@ -329,7 +329,7 @@ namespace Pirates.Managers
         public BaseWindowMediator CurrentWindowMediator
         {
             // The NULL guard skips the layer lookup when no window is shown.
-            get { return CurrentWindow == WindowId.NULL ? null : GetLayerControllerById(CurrentWindow).CurrentWindow; }
+            get { return CurrentWindow == WindowId.UNDEFINED ? null : GetLayerControllerById(CurrentWindow).CurrentWindow; }
         }
 
         /// <summary>

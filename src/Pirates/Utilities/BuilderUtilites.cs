@@ -1,13 +1,9 @@
 using Constants;
-using Facebook.MiniJSON;
 using Injection;
 using Locations;
 using Locations.Logics;
 using Locations.Managers;
 using Net;
-using P31RestKit.Formatters;
-using P31RestKit.Mappings;
-using P31RestKit.Network;
 using Pirates;
 using Pirates.Extensions;
 using Pirates.Managers;
@@ -18,8 +14,6 @@ using Pirates.View;
 using System;
 using Utilities;
 using Common.Utilities;
-using DateTimeExtensions = Pirates.Extensions.DateTimeExtensions;
-using File = Lib.File;
 
 namespace Pirates.Utilities
 {

@@ -3,6 +3,7 @@ using MVC;
 using Pirates;
 using Pirates.Records;
 using Pirates.Types;
+using Common.Data;
 
 namespace Records.Initialization
 {

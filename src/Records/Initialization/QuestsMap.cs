@@ -3,7 +3,7 @@
 using Common.Data;
 using Injection;
 using MVC.Logger;
-using Utilities.ExtensionsMethods.ExtensionsMethods;
+using Utilities.ExtensionsMethods;
 
 #endregion
 

@@ -3,6 +3,7 @@ using Injection;
 using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.WindowsData;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -1,6 +1,7 @@
 using Injection;
 using Pirates.UI;
 using Pirates.UI.WindowsData;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

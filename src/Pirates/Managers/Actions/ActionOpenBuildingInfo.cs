@@ -6,6 +6,7 @@ using Pirates.UI.WindowsData;
 using Pirates.UI.Windows;
 using Pirates.Types;
 using PersonalAccountWindowTab = Pirates.UI.WindowsData.PersonalAccountWindowTab;
+using Locations;
 
 namespace Pirates.Managers.Actions
 {
@@ -82,10 +83,10 @@ namespace Pirates.Managers.Actions
                 // The first building's type decides the window. Bastion and Marquee each have
                 // their own upgrade window.
                 windowId = (building.BuildingInfo.type == (ParentType) BuildingType.Bastion)
-                    ? WindowId.BASTION_UPGRADE
+                    ? WindowId.PERSONAL_ACCOUNT
                     : windowId;
                 windowId = (building.BuildingInfo.type == (ParentType) BuildingType.Marquee)
-                    ? WindowId.MARQUEE_UPGRADE_WINDOW
+                    ? WindowId.MARQUEE_INFO
                     : windowId;
 
                 // Whether another window is already open is passed on to the windows manager.

@@ -1,6 +1,7 @@
 using Common.Data;
 using Records;
 using Types;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

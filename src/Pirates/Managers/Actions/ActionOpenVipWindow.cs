@@ -8,10 +8,10 @@ namespace Pirates.Managers.Actions
     public class ActionOpenVipWindow : Actions.ActionBase
     {
         [Injection.Inject]
-        private Pirates.VIPManager _vipManager;
+        private VIPManager _vipManager;
 
         [Injection.Inject]
-        private Pirates.IWindowsManager _windowManager;
+        private IWindowsManager _windowManager;
 
         public ActionOpenVipWindow() : base()
         {

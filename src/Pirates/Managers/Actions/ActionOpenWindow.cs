@@ -26,8 +26,8 @@ namespace Pirates.Managers.Actions
 
         public override bool Do()
         {
-            // WindowId.NONE is skipped, so the action then does nothing and still completes.
-            if (_windowId != WindowId.NONE)
+            // WindowId.UNDEFINED is skipped, so the action then does nothing and still completes.
+            if (_windowId != WindowId.UNDEFINED)
                 _windowsManager.Open(_windowId, _windowData);
             return base.Do();
         }

@@ -1,6 +1,7 @@
 using Records;
 using Types;
 using UnityEngine;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -3,6 +3,7 @@ using Locations;
 using Pirates;
 using Locations.Logics;
 using Locations.Managers;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -19,7 +19,7 @@ namespace Pirates.Managers.Actions
 		[Injection.Inject]
 		private CardManager _cardManager;
 
-		private Pirates.PathWindow _windowPath;
+		private PathWindow _windowPath;
 
 		public ActionResetSkill(PathWindow path = null) : base()
 		{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

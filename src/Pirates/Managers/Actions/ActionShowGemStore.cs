@@ -14,7 +14,7 @@ namespace Pirates.Managers.Actions
 	public class ActionShowGemStore : ActionBase
 	{
 		[Injection.Inject]
-		private Pirates.PlayerProfile _playerProfile;
+		private PlayerProfile _playerProfile;
 
 		[Injection.Inject]
 		private ItemManager _itemManager;
@@ -23,7 +23,7 @@ namespace Pirates.Managers.Actions
 		private LocalizationManager _localizationManager;
 
 		[Injection.Inject]
-		private Pirates.IWindowsManager _windowsManager;
+		private IWindowsManager _windowsManager;
 
 		private System.Action _enoughHandler;
 		private System.Action _notEnoughHandler;

@@ -3,6 +3,7 @@ using Pirates.UI;
 using Pirates.UI.Windows;
 using Pirates.UI.WindowsData;
 using Utilities;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -3,6 +3,7 @@ using Common.Data;
 using Records;
 using Types;
 using Records.Initialization;
+using Map;
 
 namespace Pirates.Managers.Actions
 {

@@ -1,4 +1,5 @@
 using Pirates.UI.WindowsData;
+using Locations;
 
 namespace Pirates.Managers.Actions
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Pirates.UI.WindowsData;
-using MVC.Commands;
 using Net;
+using Locations;
 
 namespace Pirates.Managers.Actions
 {

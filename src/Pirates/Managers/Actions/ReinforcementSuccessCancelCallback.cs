@@ -1,3 +1,4 @@
+using Map;
 
 namespace Pirates.Managers.Actions
 {
