@@ -13,7 +13,7 @@ public class BonusItemView : MonoBehaviour
 	[SerializeField]
 	private Text _value;
 
-	public void SetData(WindowsData.BonusDescription bonus)
+	public void SetData(Pirates.UI.WindowsData.BonusDescription bonus)
 	{
 		// An empty bonus leaves the row showing its previous values.
 		if (!bonus)

@@ -1,4 +1,3 @@
-using General.UI;
 
 namespace IncreasingVIPLevelPopup.Data
 {

@@ -1,4 +1,3 @@
-using Common.Abstract;
 using Common.Data;
 using Injection;
 using Locations;
@@ -7,8 +6,6 @@ using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Mediators;
 using Pirates.Records;
-using Pirates.Records.Builder;
-using Pirates.Records.World.CityHall;
 using Pirates.Types;
 using Pirates.UI;
 using Pirates.Utilities;

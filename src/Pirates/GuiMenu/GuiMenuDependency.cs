@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using MVC;
-using Pirates.Locations;
+using Locations;
 using MVC.Mediator;
 namespace Pirates.GuiMenu
 {

@@ -1,9 +1,9 @@
 using System;
 using Injection;
 using MVC.Mediator;
-using Pirates.Locations;
-using Pirates.Locations.Logics;
-using Pirates.Locations.Managers;
+using Locations;
+using Locations.Logics;
+using Locations.Managers;
 using Pirates.Managers;
 using Pirates.UI;
 using Pirates.UI.GuiMenu;

@@ -5,7 +5,6 @@ using Locations.Managers;
 using MVC;
 using MVC.Initializations;
 using MVC.Unity;
-using Pirates.Buildings.Logics;
 using Pirates.Managers;
 using Pirates.Types;
 using Pirates.UI.Mediators;

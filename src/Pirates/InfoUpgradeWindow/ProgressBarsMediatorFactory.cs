@@ -6,6 +6,7 @@ using Pirates.Records;
 using Pirates.Mediators;
 using Pirates.UI.Mediators;
 using Pirates.Types;
+using Pirates.Managers;
 
 namespace Pirates.InfoUpgradeWindow
 {

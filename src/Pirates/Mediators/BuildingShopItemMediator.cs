@@ -5,7 +5,6 @@ using Locations.Battle;
 using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Records;
-using Pirates.Records.World.CityHall;
 using Pirates.Types;
 using Pirates.UI;
 using Pirates.Utilities;

@@ -1,11 +1,9 @@
-using General.UI;
 using Injection;
 using Pirates;
 using Pirates.Records;
 using Pirates.UI.Views;
 using UnityEngine;
 using Utilities;
-using Utilities.Extensions;
 
 namespace Pirates.Mediators
 {

@@ -1,3 +1,5 @@
+using Net;
+using Pirates.Types;
 namespace Pirates.UI
 {
 	using System.Collections.Generic;

@@ -1,6 +1,5 @@
 using Common;
 using Common.Data;
-using Data;
 using Pirates.Managers;
 using System.Collections.Generic;
 

@@ -1,5 +1,4 @@
 using System;
-using Engine.UI;
 using Map;
 using Pirates.Managers;
 using Pirates.UI.WindowsData;

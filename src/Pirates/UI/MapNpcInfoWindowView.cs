@@ -1,9 +1,6 @@
 using System;
-using P31RestKit;
-using Pirates.Common.Loaders;
-using Pirates.Locations.PathSearchers;
+using Locations.PathSearchers;
 using Pirates.Managers;
-using Pirates.UI.Lists;
 using Pirates.UI.Mediators;
 using Pirates.UI.Views;
 using Pirates.Utilities;

@@ -1,7 +1,6 @@
 using Map;
 using Pirates.Managers;
 using UnityEngine;
-using Point = Map.Point;
 
 
 namespace Pirates.UI

@@ -223,7 +223,7 @@ namespace Pirates.UI
                 item.RefreshData();
             }
         }
-        public void ClanHelpManagerHelp(Net.Summary.ActionSummary data)
+        public void ClanHelpManagerHelp(global::Net.Summary.ActionSummary data)
         {
             if (data == null)
             {

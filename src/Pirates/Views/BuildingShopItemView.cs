@@ -1,8 +1,6 @@
-using Assets.Scripts.Managers.Properties;
 using Injection;
 using Pirates.Managers;
 using Pirates.Records;
-using Pirates.Resources;
 using Pirates.UI;
 using Pirates.UI.Views;
 using System.Collections.Generic;

@@ -21,7 +21,7 @@ namespace Pirates.UI.Components
 	    [Inject] private CardManager _cardManager;
         [Inject] private LocalizationManager _localizationManager;
         [Inject] private ValidationManager _validationManager;
-        [Inject] private Utilities.ISpriteManager _spriteManager;
+        [Inject] private global::Utilities.ISpriteManager _spriteManager;
         [Inject] private Locations.LocationModel _locationModel;
 
 		private Dictionary<string, Dictionary<int, LevelData>> _itemsByCathegory = new Dictionary<string, Dictionary<int, LevelData>>();

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UI.Newsfeed.Entities;
 using UnityEngine;
 
 namespace Pirates.UI.Entity

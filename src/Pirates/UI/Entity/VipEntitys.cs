@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Pirates.Helpers;
 
 using Types;
 using Pirates.UI.Entity;

@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using UnityEngine.Events;
 using Pirates.UI.Models;
 using Core;
-using Utilities.Extensions;
 using System.Collections.Generic;
 
 namespace Pirates.UI.Items

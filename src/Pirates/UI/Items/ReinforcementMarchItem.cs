@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Core;
 using Pirates.UI.Models;
-using Utilities.Extensions;
 using UnityEngine.Events;
 
 namespace Pirates.UI.Items
@@ -17,7 +16,7 @@ namespace Pirates.UI.Items
         // Inspector fields can be here
         [SerializeField] private Text _txtTotalTroops;
         [SerializeField] private Text _txtTroops;
-        [SerializeField] private Utilities.ComponentPoolFactory _troopsFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _troopsFactory;
         #endregion
 
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Core;
 using Pirates.UI.Models;
-using Utilities.Extensions;
 using UnityEngine.Events;
 
 namespace Pirates.UI.Items

@@ -1,9 +1,6 @@
-using Assets.Scripts.Records.Initialization;
 using Common.Data;
 using Injection;
 using Pirates.Managers;
-using Pirates.Managers.ServerManagers.Data;
-using Pirates.Managers.ServerManagers.ServiceEntries;
 using Pirates.Records;
 using Pirates.Records.Initialization;
 using Pirates.Types;

@@ -14,7 +14,6 @@ namespace Pirates.UI.Mediators
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Managers.Entities.Icons;
 	using UI;
 	using UI.Entity;
 	using UI.Models;

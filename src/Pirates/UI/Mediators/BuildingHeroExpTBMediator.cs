@@ -1,6 +1,5 @@
 using Locations;
 using Locations.Managers;
-using UI.Views.InfoUpgrade;
 using UnityEngine;
 
 namespace Pirates.UI.Mediators

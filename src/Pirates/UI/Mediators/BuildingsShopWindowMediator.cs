@@ -1,6 +1,3 @@
-using Assets.Scripts.Managers.Properties;
-using Assets.Scripts.Models.ServerModel;
-using Com.Valdavio;
 using Common.Data;
 using Injection;
 using Pirates.BuildingsShop;

@@ -2,7 +2,6 @@ using Pirates.Managers;
 using Pirates.UI.Views;
 using UnityEngine;
 using Injection;
-using Utils;
 
 namespace Pirates.UI.Mediators
 {

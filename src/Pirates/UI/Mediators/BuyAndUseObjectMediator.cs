@@ -1,11 +1,11 @@
+using Records.Initialization;
+using Types;
 namespace Pirates.UI.Mediators
 {
     using System;
     using System.Collections.Generic;
     using Common.Data;
-    using Hints;
     using Injection;
-    using Localization;
     using Managers;
     using Records.Initialization;
     using Types;

@@ -10,7 +10,6 @@ using Pirates.UI.WindowsData;
 using Records;
 using Records.Initialization;
 using System.Linq;
-using UI.Managers.SomeTimer;
 using Utilities;
 
 namespace Pirates.UI.Mediators
@@ -100,7 +99,7 @@ namespace Pirates.UI.Mediators
 		/// <summary>
 		/// An empty name means failure, so the window stays open.
 		/// </summary>
-		private void OnNameChanged(string newName, Net.ChangeNameType type)
+		private void OnNameChanged(string newName, global::Net.ChangeNameType type)
 		{
 			if (string.IsNullOrEmpty(newName)) return;
 			Close(false);

@@ -4,9 +4,7 @@ using System.Linq;
 using Common.Data;
 using Common.Utilities;
 using Injection;
-using Interfaces;
 using Managers;
-using Managers.Catalog;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Records;
@@ -22,7 +20,6 @@ using UI;
 using UnityEngine;
 using Utilities;
 using Logger = Common.Utilities.Logger;
-using Module = Injection.Module;
 
 namespace Pirates.UI.Mediators {
     /// <summary>

@@ -1,13 +1,10 @@
 using Common.Data;
 using Common.Utilities;
-using Events.Global;
 using DG.Tweening;
 using Managers;
 using Records;
 using Records.Initialization;
-using Transitions;
 using Pirates.Managers.Actions;
-using Loaders;
 using Locations.Logics;
 using Types;
 using Pirates.UI.Components;
@@ -55,7 +52,7 @@ namespace Pirates.UI.Mediators
         private CombineObjectsConfigurator _combineObjectsConfigurator;
 
         [Inject]
-        private Net.ServerRequest _serverRequest;
+        private global::Net.ServerRequest _serverRequest;
 
         [Inject]
         private INotificationManager _notificationManager;

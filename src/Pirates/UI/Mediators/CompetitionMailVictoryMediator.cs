@@ -494,7 +494,7 @@ namespace Pirates.UI.Mediators
         /// Null when the window data is not CompetitionMailVictoryWindowData. In that case the
         /// getters that depend on it return -1, UNKNOWN or empty values.
         /// </summary>
-        private SystemMessage Record
+        private Pirates.Net.Summary.SystemMessage Record
         {
             get
             {

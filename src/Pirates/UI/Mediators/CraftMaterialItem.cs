@@ -2,17 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using Pirates.UI.Views;
-using Pirates.Database.Entity;
-using Pirates.Database.Entity.New;
-using Pirates.Database.Managers;
-using Pirates.Inventory.Entity;
-using Pirates.Models;
 using Pirates.Managers;
 using Pirates.UI.WindowsData;
-using Pirates.Utilis;
 using Pirates.UI.Entity;
-using Pirates.UI.MediatorData;
-using Pirates.UI.ViewData;
 
 namespace Pirates.UI.Mediators
 {

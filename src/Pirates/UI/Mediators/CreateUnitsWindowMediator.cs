@@ -17,6 +17,7 @@ using Pirates.Records;
 using Pirates.Types;
 using Net;
 using Pirates.UI;
+using Pirates.UI.Views;
 
 namespace Pirates.UI.Mediators
 {

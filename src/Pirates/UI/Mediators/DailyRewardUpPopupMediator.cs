@@ -1,4 +1,3 @@
-using Common.Managers;
 using Net.Summary;
 using Pirates.Managers;
 using Pirates.UI.Models;

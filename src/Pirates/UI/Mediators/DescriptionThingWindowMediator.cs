@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using Common.Managers;
 using Common.Data;
 
 using Injection;
@@ -10,7 +9,6 @@ using Injection;
 using MVC;
 
 using Pirates.Managers;
-using Pirates.Managers.Locking;
 using Pirates.Records;
 using Pirates.Types;
 using Pirates.UI.Components;

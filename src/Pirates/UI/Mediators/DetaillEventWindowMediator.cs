@@ -44,7 +44,7 @@ namespace Pirates.UI.Mediators
         Map.MapWorldManager _mapWorldManager;
 
         [Inject]
-        Records.Initialization.RegionRecordMap _regionRecordMap;
+        global::Records.Initialization.RegionRecordMap _regionRecordMap;
 
         private EventsWindowLogic _logic;
         private CompetitionItemModel _competitionModel;
@@ -282,7 +282,7 @@ namespace Pirates.UI.Mediators
             return competitionsMedals.ContainsKey(position) ? _spriteManager.GetSprite(competitionsMedals[position]) : null;
         }
 
-        private LeagueRatingItemModel ConvertLeagueRatingItem(Net.Summary.TopUserSummary data, System.Collections.Generic.Dictionary<int, int> rewardsMap)
+        private LeagueRatingItemModel ConvertLeagueRatingItem(global::Net.Summary.TopUserSummary data, System.Collections.Generic.Dictionary<int, int> rewardsMap)
         {
             var model = new LeagueRatingItemModel
             {
@@ -309,7 +309,7 @@ namespace Pirates.UI.Mediators
             return model;
         }
         
-        private LeagueRatingItemModel ConvertLeagueRatingItem(Net.Summary.TopClanSummary data, System.Collections.Generic.Dictionary<int, int> rewardsMap)
+        private LeagueRatingItemModel ConvertLeagueRatingItem(global::Net.Summary.TopClanSummary data, System.Collections.Generic.Dictionary<int, int> rewardsMap)
         {
             return new LeagueRatingItemModel()
             {
@@ -328,7 +328,7 @@ namespace Pirates.UI.Mediators
             };
         }
 
-        private void TopManagerOnTopClansUpdate(Net.Summary.TopClanSummary[] topClanSummaries, string key)
+        private void TopManagerOnTopClansUpdate(global::Net.Summary.TopClanSummary[] topClanSummaries, string key)
         {
             // Replies for any league other than the one being viewed are dropped. The Key is empty
             // while no request is pending.
@@ -343,7 +343,7 @@ namespace Pirates.UI.Mediators
             }
         }
 
-        private void TopManagerOnTopPlayerUpdate(Net.Summary.TopUserSummary[] topUserSummaries, string key)
+        private void TopManagerOnTopPlayerUpdate(global::Net.Summary.TopUserSummary[] topUserSummaries, string key)
         {
             if (!_ratingsModel.Key.Equals(key))
             {

@@ -1,6 +1,5 @@
 using Core;
 using Injection;
-using Logic;
 using Map;
 using Pirates.Managers;
 using Pirates.Managers.Actions;

@@ -8,6 +8,7 @@ using Pirates.Managers;
 using Pirates.UI.Views;
 using Pirates.Utilities;
 using UnityEngine;
+using Utilities;
 
 namespace Pirates.UI.Mediators
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Data;
 using Injection;
 using Locations;
 using Locations.Battle;
@@ -10,7 +9,6 @@ using Locations.Logics;
 using Managers;
 using MVC.HUD;
 using MVC.Mediator;
-using Pirates.Builds;
 using Pirates.Components;
 using Pirates.Managers;
 using Pirates.Records;

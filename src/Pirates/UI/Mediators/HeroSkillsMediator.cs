@@ -6,7 +6,6 @@ using Pirates.Records;
 using Pirates.UI.Views;
 using Types;
 using Utilities;
-using Pirates.Ifaces;
 using Pirates.UI.Components;
 using Pirates.UI.WindowsData;
 using Pirates.Managers;

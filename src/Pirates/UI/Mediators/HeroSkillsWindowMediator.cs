@@ -11,27 +11,17 @@ using System.Linq;
 using Facebook.MiniJSON;
 using Injection;
 using Locations;
-using Locations.Objects;
-using Locations.Objects.LootGenerator;
-using Locations.Objects.Resource;
-using Locations.Objects.Ship;
-using Locations.Objects.Units;
-using Locations.Objects.Units.Behaviour;
-using Locations.Objects.Units.Model;
 using Managers;
 using MVC;
 using Net;
 using Pirates.Managers.Actions;
-using Pirates.Network;
-using P31RestKit.Request;
-using Pirates.Concrete;
 using Records;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Debug = UnityEngine.Debug;
 using System;
-using Pirates.Commands;
+using Commands;
 
 namespace Pirates.UI.Mediators
 {

@@ -11,7 +11,6 @@ using Pirates.UI.Types;
 using Locations;
 using MVC;
 using Net;
-using Subscribes;
 
 namespace Pirates.UI.Mediators
 {

@@ -1,4 +1,3 @@
-using General.UI;
 using Injection;
 using Managers;
 using Pirates.Managers;

@@ -1,4 +1,3 @@
-using General.UI;
 using Injection;
 using Pirates.Managers;
 using Pirates.UI.InfoBonusData;

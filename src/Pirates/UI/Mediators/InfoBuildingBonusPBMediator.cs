@@ -3,6 +3,7 @@ using Pirates.Mediators;
 using Pirates.Records;
 using UnityEngine;
 using Utilities;
+using Pirates.Managers;
 
 namespace Pirates.UI.Mediators
 {

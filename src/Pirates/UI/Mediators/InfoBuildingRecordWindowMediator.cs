@@ -1,5 +1,4 @@
 using Common;
-using General.UI;
 using Injection;
 using MVC;
 using Pirates;

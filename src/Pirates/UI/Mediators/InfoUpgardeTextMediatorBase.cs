@@ -3,7 +3,6 @@ using Injection;
 using Locations;
 using Pirates.Managers;
 using Pirates.UI.Views;
-using UI.Utils;
 using Utilities;
 
 namespace Pirates.UI.Mediators

@@ -1,12 +1,10 @@
 using System.Linq;
 using Injection;
-using Pirates.Locations;
-using Pirates.Locations.Components;
-using Pirates.Locations.Logics;
-using Pirates.Locations.Logics.Train;
-using Pirates.Locations.Managers;
-using Pirates.Locations.Views;
-using Pirates.Locations.Views.Components.Train;
+using Locations;
+using Locations.Components;
+using Locations.Logics;
+using Locations.Logics.Train;
+using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;

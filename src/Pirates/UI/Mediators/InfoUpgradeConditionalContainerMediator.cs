@@ -17,7 +17,6 @@ using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using UnityEngine;
 using Utilities;
-using Utilities.General;
 using ActionManager = Managers.ActionManager;
 using Records.Initialization;
 

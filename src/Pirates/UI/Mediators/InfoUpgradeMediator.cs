@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Collections;
 using Injection;
 using Locations;
 using Locations.Components;
@@ -16,7 +15,6 @@ using Records.Initialization;
 using Tasks;
 using UnityEngine;
 using Utilities;
-using WarshipParts;
 
 namespace Pirates.UI.Mediators
 {

@@ -5,7 +5,6 @@ using Locations;
 using Pirates.InfoUpgradeWindow;
 using Pirates.Managers;
 using Pirates.UI.Views;
-using Pirates.WindowProxy;
 using UnityEngine;
 
 namespace Pirates.UI.Mediators

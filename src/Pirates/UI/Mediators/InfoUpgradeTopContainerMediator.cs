@@ -2,10 +2,8 @@ using Injection;
 using Locations;
 using Pirates.Managers;
 using Pirates.UI.Views;
-using Pirates.WindowProxy;
 using UnityEngine;
 using Utilities;
-using Screens;
 
 namespace Pirates.UI.Mediators
 {

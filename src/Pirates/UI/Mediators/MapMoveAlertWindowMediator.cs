@@ -1,6 +1,5 @@
 using Pirates.Managers;
 using Pirates.UI.Views;
-using Common.Managers.Lang;
 using UnityEngine;
 using UI.Windows;
 using ArabicSupport;

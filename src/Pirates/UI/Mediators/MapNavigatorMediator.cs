@@ -5,7 +5,6 @@ using DG.Tweening;
 using Core;
 using Injection;
 using Locations.Components;
-using Locations.Info;
 using Managers;
 using Map;
 using MVC;

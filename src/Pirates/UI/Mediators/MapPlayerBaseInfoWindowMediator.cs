@@ -13,7 +13,6 @@ using Pirates.UI.WindowsData;
 using Records;
 using UnityEngine;
 using Utilities;
-using Point = Map.Point;
 
 namespace Pirates.UI.Mediators
 {

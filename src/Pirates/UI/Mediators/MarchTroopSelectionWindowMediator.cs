@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Common.Data;
-using Common.Managers.Lang;
 using Injection;
 using Map;
 using Pirates.Managers;

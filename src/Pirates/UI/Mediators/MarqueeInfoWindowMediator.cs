@@ -1,11 +1,9 @@
 using Injection;
 using Locations;
-using Locations.Info;
 using Pirates.Managers;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using UnityEngine;
-using EventType = Pirates.UI.Views.EventType;
 
 namespace Pirates.UI.Mediators
 {
@@ -127,7 +125,7 @@ namespace Pirates.UI.Mediators
 
         private void SetBuildingName(LocationBuilding building)
         {
-            Target.SetBuildingNameAndLevel(_localizationManager.Get(building.BuildingInfo.name), EventType.None);
+            Target.SetBuildingNameAndLevel(_localizationManager.Get(building.BuildingInfo.name));
         }
 
         /// <summary>

@@ -1,19 +1,14 @@
 using System;
 using System.Collections.Generic;
-using Common.ServerResponses;
 using Locations;
 using Locations.Managers;
-using Locations.Services.CommandProviders;
 using Managers;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Types;
 using Pirates.UI.Views;
-using Storage;
-using Storage.ObjectManagers;
 using UnityEngine;
 using Utilities;
-using BuildingStorage = Pirates.Managers.BuildingStorage;
 using WindowId = Pirates.Managers.WindowId;
 
 namespace Pirates.UI.Mediators

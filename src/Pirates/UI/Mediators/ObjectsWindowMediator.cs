@@ -6,10 +6,6 @@ using System.Linq;
 using Locations;
 using Locations.Logics;
 using Locations.Managers;
-using Locations.Views;
-using Payments;
-using Payments.Configs;
-using Payments.Data;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Records;
@@ -22,8 +18,8 @@ using Records.Initialization;
 using Types;
 using UnityEngine;
 using Utilities;
-using Debug = Utilities.Debug;
 using  Utilities.ExtensionsMethods;
+using Managers;
 
 namespace Pirates.UI.Mediators
 {

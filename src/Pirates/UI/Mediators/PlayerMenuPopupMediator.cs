@@ -9,11 +9,9 @@ using Core.StateMachine;
 using Map;
 using Locations;
 using Locations.Managers;
-using Locations.Shared.Sails;
 
 using Net;
 using Types;
-using Types.Requests;
 
 using Pirates.Net;
 using Pirates.UI.Models;
@@ -50,7 +48,7 @@ namespace Pirates.UI.Mediators
         private PlayerInfo _playerInfo;
         
         [Inject]
-        private Utilities.ISpriteManager _spriteManager;
+        private global::Utilities.ISpriteManager _spriteManager;
         
         [Inject]
         private ClanManager _clanManager;

@@ -16,7 +16,6 @@ using Pirates.UI.Views;
 using Pirates.Managers;
 using Pirates.UI.Windows;
 using Pirates.UI.WindowsData;
-using Pirates.UI.Localization;
 using Pirates.Types;
 
 namespace Pirates.UI.Mediators

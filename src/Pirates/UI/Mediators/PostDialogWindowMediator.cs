@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Core;
-using Extentions;
 using Injection;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Net;
-using Pirates.Net.Commands;
 using Pirates.Net.Summary;
 using Pirates.UI.Entity;
 using Pirates.UI.Views;

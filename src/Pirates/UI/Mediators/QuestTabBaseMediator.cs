@@ -39,7 +39,7 @@ namespace Pirates.UI.Mediators
 		private ITimer _timer;
 
 		[Inject]
-		private Net.ServerRequest _serverRequest;
+		private global::Net.ServerRequest _serverRequest;
 
 		[Inject]
 		private QuestManager _questManager;

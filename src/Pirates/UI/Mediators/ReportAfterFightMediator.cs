@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
-using Assets.Utility;
-using Assets.Utility.ExtensionsMethods;
 using Common;
 using Common.Data;
-using Common.Player;
-using FSM;
 using Locations;
-using Locations.Enum;
-using Locations.Locations.View;
 using Pirates;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
@@ -19,7 +13,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
 using Utilities.ExtensionsMethods;
-using Assets.Utility.Extensions;
 
 namespace Pirates.UI.Mediators
 {

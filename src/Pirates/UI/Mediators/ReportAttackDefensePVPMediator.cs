@@ -1,3 +1,6 @@
+using Managers;
+using Records;
+using Utilities;
 namespace Pirates.UI.Mediators
 {
 	using System;
@@ -7,7 +10,6 @@ namespace Pirates.UI.Mediators
 
 	using Common.Data;
 
-	using Gui.Slider;
 
 	using Injection;
 
@@ -21,7 +23,6 @@ namespace Pirates.UI.Mediators
 	using Pirates.Types;
 	using Pirates.UI.Components;
 	using Pirates.UI.Entity;
-	using Pirates.UI.Resourses;
 	using Pirates.UI.Views;
 	using Pirates.UI.Windows;
 	using Pirates.Utilities;
@@ -54,7 +55,7 @@ namespace Pirates.UI.Mediators
 		#pragma warning disable 0649
 		[Inject] private TimeFormat _timeFormat;
 		[Inject] private ServerTimeManager _serverTimeManager;
-		[Inject] public Net.ServerRequestManager _serverRequestManager;
+		[Inject] public global::Net.ServerRequestManager _serverRequestManager;
 		[Inject] private ActionManager _actionManager;
 		[Inject] private ISpriteManager _spriteManager;
 		#pragma warning restore 0649

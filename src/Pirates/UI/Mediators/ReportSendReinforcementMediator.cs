@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using DG.Tweening.Plugins;
 using Injection;
-using Pirates.Formatters;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Net.Summary;
@@ -17,7 +15,6 @@ using Pirates.Types;
 using Pirates.UI.Components;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
-using Pirates.UI.WindowsView;
 using Pirates.Utilities;
 
 namespace Pirates.UI.Mediators

@@ -1,22 +1,18 @@
 using System;
 using System.Collections.Generic;
-using Data.Servers.Requests;
 using Injection;
 using Locations;
 using MVC;
-using UI.IWindows;
 using UnityEngine;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Records;
-using Pirates.Records.Items;
 using Pirates.Types;
 using Pirates.UI.Entity;
 using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using Utilities;
 using Pirates.UI.Views;
-using XsdReadingSystem;
 
 namespace Pirates.UI.Mediators
 {

@@ -1,11 +1,8 @@
-using Common.Numerical;
 using Injection;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;
 using Common.Data;
-using Excel;
-using Pirates.UI.Buttons;
 using Pirates.UI.Views;
 using System;
 using System.Collections.Generic;

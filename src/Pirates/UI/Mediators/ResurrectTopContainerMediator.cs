@@ -1,22 +1,19 @@
 using System;
 using Common.Data;
 using System.Collections.Generic;
-using Common.Numerical;
 using Injection;
 using Locations.PathSearchers;
 using Pirates.Extensions;
-using Pirates.Locations;
+using Locations;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.Records;
 using Pirates.Types;
-using Pirates.UI.Buttons;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using UnityEngine.Events;
 using Utilities;
-using Pirates.Records.Configs;
 
 
 namespace Pirates.UI.Mediators

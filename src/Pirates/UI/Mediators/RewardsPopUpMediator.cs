@@ -2,14 +2,11 @@ using Pirates.Managers;
 using Pirates.UI.Views;
 using UnityEngine;
 using Pirates.UI.WindowsData;
-using Data.Servers.Requests;
 using Locations;
 using MVC;
-using UI.IWindows;
 using Pirates.UI.Entity;
 using Pirates.Utilities;
 using Utilities;
-using Pirates.UI.Infrastructure;
 
 namespace Pirates.UI.Mediators
 {

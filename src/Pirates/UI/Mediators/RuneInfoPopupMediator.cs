@@ -6,7 +6,6 @@ using Types;
 using Common.Data;
 using Pirates.Managers;
 using Pirates.Records;
-using Pirates.Spec;
 using Pirates.Types;
 using Records;
 using Records.Initialization;

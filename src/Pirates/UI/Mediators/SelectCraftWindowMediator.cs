@@ -16,7 +16,6 @@ using Types;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
-using UtilitiesWP7;
 using ItemsMap=Records.ItemsMap;
 using ITimeForActionsRecordMap=Records.Initialization.TimeForActionsRecordMap;
 

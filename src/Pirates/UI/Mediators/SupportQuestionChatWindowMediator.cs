@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Injection;
-using Pirates.Helpers;
 using Pirates.Managers;
 using Pirates.UI.Views;
 using Pirates.Views;

@@ -4,13 +4,11 @@ using System.Collections.Generic;
 using Pirates.Records;
 using MVC;
 using Injection;
-using Pirates.Logger;
 using Pirates.Types;
 using Records;
 using Managers;
 using Pirates.UI.Entity;
 using Utilities;
-using Pirates.Util;
 using Pirates.Utilities;
 using Pirates.UI.Views;
 using Pirates.Managers;
@@ -260,7 +258,7 @@ namespace Pirates.UI.Mediators
 		/// <summary>
 		/// Ignored while no view is attached, rather than logged as Add would.
 		/// </summary>
-		void OnAdd(SystemMessage item)
+		void OnAdd(Pirates.Net.Summary.SystemMessage item)
 		{
 			if(View == null)
 			{
@@ -269,7 +267,7 @@ namespace Pirates.UI.Mediators
 			Add(item);
 		}
 
-		void Add(SystemMessage item)
+		void Add(Pirates.Net.Summary.SystemMessage item)
 		{
 			if (View == null)
 			{

@@ -5,7 +5,6 @@ using Pirates.Managers;
 using Pirates.Types;
 using Pirates.UI.Components;
 using Pirates.UI.Entity;
-using Pirates.UI.Services;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using Records;

@@ -6,21 +6,16 @@ using Pirates.Managers;
 using Records;
 using Pirates.Records;
 using Pirates.Types;
-using Orders;
 using System.Linq;
-using Pirates.Provider;
 using Common.Data;
 using Pirates.Records.Initialization;
-using Pirates.Core;
-using SignInRewardComponents;
-using Pirates.Helpers;
+using Core;
 using Injection;
 using Utilities;
 
 
 namespace Pirates.UI.Mediators
 {
-    using ModelComponents;
 
     /// <summary>
     /// Shows a tutorial quest's icon, text and rewards, and runs or claims the quest on button

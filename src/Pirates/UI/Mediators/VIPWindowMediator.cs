@@ -1,4 +1,3 @@
-using Assets.Scripts.Utilities.ExtensionsMethods;
 using Injection;
 using Managers;
 using Net;
@@ -14,12 +13,9 @@ using Pirates.Utilities;
 using System;
 using System.Collections.Generic;
 using Types;
-using UI.Views;
 using UnityEngine;
 using Utilities;
-using Utilities.Diagnostics.Debug;
 using Utilities.ExtensionsMethods;
-using Views.Hero.HUD;
 
 namespace Pirates.UI.Mediators {
 

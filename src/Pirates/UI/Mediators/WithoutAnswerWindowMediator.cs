@@ -20,7 +20,7 @@ namespace Pirates.UI.Mediators
         protected MailChainManager _mailChainManager;
 
         [Inject]
-        protected Net.ServerRequest _serverRequest;
+        protected global::Net.ServerRequest _serverRequest;
         [Inject]
         protected TimeFormat _timeFormat;
         

@@ -1,10 +1,7 @@
 using System.Collections.Generic;
-using Common.Models;
 using Core;
 using Pirates;
 using Pirates.Managers;
-using UI.Views.SubViews;
-using UI.WindowsData;
 using UnityEngine;
 
 namespace Pirates.UI.Models

@@ -1,7 +1,5 @@
 using Core;
 using Core.Types;
-using Logic;
-using Bootstrap;
 using UnityEngine;
 
 namespace Pirates.UI.Models

@@ -8,9 +8,9 @@ namespace Pirates.UI.Models
     /// </summary>
     public sealed class PointsClanMemberItemModel : Observable
     {
-        public readonly Net.Summary.TopUserSummary Info;
+        public readonly global::Net.Summary.TopUserSummary Info;
 
-        public PointsClanMemberItemModel(Net.Summary.TopUserSummary info)
+        public PointsClanMemberItemModel(global::Net.Summary.TopUserSummary info)
         {
             Info = info;
         }

@@ -41,7 +41,7 @@ namespace Pirates.UI.Models
     {
         public AvatarNameModel AvatarModel;
         public int Level;
-        public Managers.ExperienceInfo Experience;
+        public Pirates.ExperienceInfo Experience;
     }
 
     public class ClanAccountDataModel

@@ -1,5 +1,4 @@
 using Common.Data;
-using I2.Loc;
 using Injection;
 using Managers;
 using MVC;

@@ -26,7 +26,7 @@ namespace Pirates.UI.Strategies
 		/// Returns true only for a non-empty BaseName reply. isError flags an empty name, whatever
 		/// the type.
 		/// </summary>
-		public override bool OnNameChanged(Net.ChangeNameType type, string newName, out bool isError)
+		public override bool OnNameChanged(global::Net.ChangeNameType type, string newName, out bool isError)
 		{
 			isError = string.IsNullOrEmpty(newName);
 			if (type != ChangeNameType.BaseName || isError) return false;

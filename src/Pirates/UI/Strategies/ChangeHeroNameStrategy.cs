@@ -26,7 +26,7 @@ namespace Pirates.UI.Strategies
 		/// Updates HeroManager only for a non-empty HeroName reply. Other types return false
 		/// without an error.
 		/// </summary>
-		public override bool OnNameChanged(Net.ChangeNameType type, string newName, out bool isError)
+		public override bool OnNameChanged(global::Net.ChangeNameType type, string newName, out bool isError)
 		{
 			isError = string.IsNullOrEmpty(newName);
 			if (type != ChangeNameType.HeroName || isError) return false;

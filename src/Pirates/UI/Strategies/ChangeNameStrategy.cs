@@ -21,6 +21,6 @@ namespace Pirates.UI.Strategies
 		/// <summary>
 		/// The return value means the name was applied. isError means the reply name was empty.
 		/// </summary>
-		public abstract bool OnNameChanged(Net.ChangeNameType type, string newName, out bool isError);
+		public abstract bool OnNameChanged(global::Net.ChangeNameType type, string newName, out bool isError);
 	}
 }

@@ -23,7 +23,7 @@ namespace Pirates.UI.Strategies
 		/// <summary>
 		/// Stores the new name on ChangeNameManager, which CurrentName also reads.
 		/// </summary>
-		public override bool OnNameChanged(Net.ChangeNameType type, string newName, out bool isError)
+		public override bool OnNameChanged(global::Net.ChangeNameType type, string newName, out bool isError)
 		{
 			isError = string.IsNullOrEmpty(newName);
 			if (type != Net.ChangeNameType.UserName || isError) return false;

@@ -1,4 +1,3 @@
-using I2.Loc;
 using Pirates.Managers;
 using Pirates.Managers.Actions;
 using Pirates.UI.WindowsData;

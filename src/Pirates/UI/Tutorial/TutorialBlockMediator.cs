@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Pirates.DataStore;
-using Pirates.Helpers;
 using Pirates.Managers;
 using Pirates.UI;
 

@@ -1,4 +1,4 @@
-using Pirates.Core;
+using Core;
 
 namespace Pirates.UI.Tutorial
 {

@@ -35,7 +35,7 @@ namespace Pirates.UI.Views
             remove { _onBtnCloseClickListener.Remove(value); }
         }
         
-        [SerializeField] private Utilities.ComponentPoolFactory _gridRewardsPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _gridRewardsPoolFactory;
         [SerializeField] private Text _txtTimer;
         [SerializeField] private ButtonBehaviour _btnGetReward;
         [SerializeField] private ButtonBehaviour _btnClose;

@@ -12,7 +12,7 @@ namespace Pirates.UI.Views
     public sealed class CategoryContainerStatisticsView : BehaviourWithModel<CategoryContainerStatisticsValue>, ILocalizeableContainer
     {
         [SerializeField] private Text _txtName;
-        [SerializeField] private Utilities.ComponentPoolFactory _itemsPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _itemsPoolFactory;
 
         private System.Action<Component> _localeazableCreated;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Pirates.Records;
-using UI.Views;
 using Pirates.Views;
 using System.Linq;
 

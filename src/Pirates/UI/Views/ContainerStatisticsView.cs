@@ -16,7 +16,7 @@ namespace Pirates.UI.Views
         [SerializeField] private Text _txtName;
         [SerializeField] private Text _txtValue;
         [SerializeField] private Outline _outline;
-        [SerializeField] private Utilities.ComponentPoolFactory _itemsPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _itemsPoolFactory;
 
         public System.Action<Component> LocaleazableCreated
         {

@@ -41,8 +41,8 @@ namespace Pirates.UI.Views
             set { _localeazableCreated = value; }
         }
 
-        [SerializeField] private Utilities.ComponentPoolFactory _topPoolFactory;
-        [SerializeField] private Utilities.ComponentPoolFactory _bottomPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _topPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _bottomPoolFactory;
         [SerializeField] private ButtonBehaviour _btnShowTotalValues;
         [SerializeField] private ButtonBehaviour _btnShowCaravans;
 

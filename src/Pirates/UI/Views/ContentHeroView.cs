@@ -13,8 +13,8 @@ namespace Pirates.UI.Views
     {
         private System.Action<Component> _localeazableCreated;
 
-        [SerializeField] private Utilities.ComponentPoolFactory _generalItemsPool;
-        [SerializeField] private Utilities.ComponentPoolFactory _itemsPool;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _generalItemsPool;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _itemsPool;
 
         [SerializeField] private Text _txtExperience;
         [SerializeField] private Text _txtLevel;

@@ -26,8 +26,8 @@ namespace Pirates.UI.Views
         
         private OneListener<ContainerStatisticsValue> _onBtnMilitaryInfoClickListener = new OneListener<ContainerStatisticsValue>();
         
-        [SerializeField] private Utilities.ComponentPoolFactory _topPoolFactory;
-        [SerializeField] private Utilities.ComponentPoolFactory _bottomPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _topPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _bottomPoolFactory;
 
         public Action<Component> LocaleazableCreated
         {

@@ -13,7 +13,7 @@ namespace Pirates.UI.Views
     {
         private System.Action<Component> _localeazableCreated;
 
-        [SerializeField] private Utilities.ComponentPoolFactory _contentPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _contentPoolFactory;
         [SerializeField] private Text _txtTotalPower;
 
         public System.Action<Component> LocaleazableCreated

@@ -4,7 +4,6 @@ using Common.Data;
 using UI.Windows;
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 
 namespace Pirates.UI.Views
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Utils;
 using Pirates.Utilities;
 
 namespace Pirates.UI.Views

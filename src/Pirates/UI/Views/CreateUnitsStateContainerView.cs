@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Utils;
 using Pirates.Managers;
 
 namespace Pirates.UI.Views

@@ -18,7 +18,7 @@ namespace Pirates.UI.Views
             remove { _onBtnGetRewardClickListener.Remove(value); }
         }
         
-        [SerializeField] private Utilities.ComponentPoolFactory _gridRewardsPoolFactory;
+        [SerializeField] private global::Utilities.ComponentPoolFactory _gridRewardsPoolFactory;
         [SerializeField] private Text _txtRewardHeader;
         [SerializeField] private ButtonBehaviour _btnGetReward;
         

@@ -1,4 +1,3 @@
-using Monetization;
 using System;
 using System.Collections;
 using System.Collections.Generic;

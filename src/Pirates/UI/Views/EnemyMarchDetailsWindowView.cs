@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using Core;
-using Logic;
-using Markers;
 using Map;
 using Pirates.UI.Items;
 using Pirates.UI.Models;

@@ -1,10 +1,6 @@
 using System.Collections.Generic;
-using Bootstrap;
 using Core;
 using Core.Types;
-using Logic;
-using Markers;
-using Pirates.Logic;
 using Pirates.UI.Items;
 using Pirates.UI.Models;
 using Pirates.UI.WindowsData;

@@ -10,6 +10,7 @@ using Locations.Logics;
 using Pirates.Utilities;
 
 using Common.Data;
+using Utilities;
 
 namespace Pirates.UI.Views
 {

@@ -1,4 +1,3 @@
-using Pirates.Builds;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,6 +1,7 @@
 using System;
 using UnityEngine.UI;
 using Pirates.UI.Entity;
+using UnityEngine;
 
 namespace Pirates.UI.Views
 {

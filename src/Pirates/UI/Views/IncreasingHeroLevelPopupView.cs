@@ -1,4 +1,3 @@
-using General.UI;
 using Pirates.UI.IncreaseHeroLevel.Data;
 using System;
 using UnityEngine;

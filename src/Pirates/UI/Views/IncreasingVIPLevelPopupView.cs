@@ -1,4 +1,3 @@
-using General.UI;
 using IncreasingVIPLevelPopup.Data;
 using System;
 using UnityEngine;

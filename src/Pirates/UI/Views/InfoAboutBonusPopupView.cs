@@ -1,4 +1,3 @@
-using General.UI;
 using Pirates.UI.Entity;
 using Pirates.UI.InfoBonusData;
 using System;

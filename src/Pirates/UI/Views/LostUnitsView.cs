@@ -1,8 +1,6 @@
 using UnityEngine;
 using Common;
 using Common.Data;
-using Common.Player;
-using FSM;
 using Pirates;
 using Pirates.Managers;
 using ReportAfterFight.Data;
@@ -10,7 +8,6 @@ using Pirates.UI.Entity;
 using Pirates.Utilities;
 using UnityEngine.UI;
 using Utilities.ExtensionsMethods;
-using Assets.Utility.ExtensionsMethods;
 namespace Pirates.UI.Views
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Pirates.UI.Mediators;
 namespace Pirates.UI.Views
 {
 	using System;

@@ -1,5 +1,4 @@
 using System;
-using Pirates.Common.Loaders;
 using Pirates.Managers;
 using Pirates.Utilities;
 using UnityEngine;

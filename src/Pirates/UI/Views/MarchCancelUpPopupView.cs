@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Pirates.UI.Models;
 using Core;
-using Utilities.Extensions;
 using UnityEngine.Events;
 using Pirates.UI.Model;
 

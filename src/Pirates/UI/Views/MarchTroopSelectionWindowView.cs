@@ -4,6 +4,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Utilities;
+using Common.Data;
 using Slider = UnityEngine.UI.Slider;
 using Text = UnityEngine.UI.Text;
 

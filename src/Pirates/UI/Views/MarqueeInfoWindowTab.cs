@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 using Pirates.Managers;
 using Pirates.Utilities;
 

@@ -1,3 +1,4 @@
+using Utilities;
 namespace Pirates.UI.Views
 {
 	using Core;

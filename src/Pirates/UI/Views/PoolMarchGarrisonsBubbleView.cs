@@ -1,5 +1,4 @@
 using Pirates.UI.Models;
-using Pirates.UI.Views.Windows.Models;
 using UnityEngine;
 
 namespace Pirates.UI.Views

@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using Pirates.UI.Models;
 using Pirates.UI.Items;
 using Core;
-using Extentions;
-using Pirates.UI.Signals;
 
 namespace Pirates.UI.Views
 {

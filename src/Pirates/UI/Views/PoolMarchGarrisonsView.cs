@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using Pirates.UI.Models;
 using Pirates.Managers;
 using Core;
-using Extentions;
 
 namespace Pirates.UI.Views
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using MVC;
-using Injection.Utils;
 using Pirates.UI.Entity;
 
 namespace Pirates.UI.Views

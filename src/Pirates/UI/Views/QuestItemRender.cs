@@ -1,4 +1,3 @@
-using Common.BusinessTest;
 using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using Supports;

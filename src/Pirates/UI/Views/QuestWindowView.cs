@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Common.BusinessTest;
 using Pirates.UI.WindowsData;
 using Injection;
 using Utilities.ExtensionsMethods;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Assets.Utility.ExtensionsMethods;
 using ReportAfterFight.Data;
 using UnityEngine;
 using UnityEngine.UI;

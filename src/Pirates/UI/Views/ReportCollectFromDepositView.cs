@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Constants;
-using Pirates.Cache;
 using Pirates.UI.Entity;
 using UI;
 using UnityEngine;

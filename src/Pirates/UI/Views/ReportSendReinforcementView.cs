@@ -6,7 +6,6 @@ using System.Collections;
 using Pirates.Components;
 using MVC;
 using Pirates.UI.Entity;
-using Pirates.MVC.AbstractViews;
 
 namespace Pirates.UI.Views
 {

@@ -2,7 +2,6 @@ using System;
 using Pirates.UI.Entity;
 using UnityEngine;
 using UnityEngine.UI;
-using _Extentions;
 
 namespace Pirates.UI.Views
 {

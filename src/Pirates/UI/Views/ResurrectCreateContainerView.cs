@@ -1,7 +1,5 @@
-using Pirates.UI.ScrollerControl;
 using UnityEngine;
 using UnityEngine.UI;
-using UI.ScrollerControl;
 
 namespace Pirates.UI.Views
 {

@@ -1,5 +1,4 @@
 using System;
-using Pirates.UI.Controllers;
 using Pirates.Types;
 using UI.Windows;
 using UnityEngine;

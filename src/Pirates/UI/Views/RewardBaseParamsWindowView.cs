@@ -5,7 +5,6 @@ using Common.Data;
 using MVC;
 
 using Pirates.Records;
-using Pirates.Records.Interface;
 using Pirates.Types;
 using Pirates.UI.Entity;
 

@@ -3,7 +3,6 @@ using Pirates.UI.Entity;
 using Types;
 using UnityEngine;
 using UnityEngine.UI;
-using UtilitiesWP7;
 
 namespace Pirates.UI.Views
 {

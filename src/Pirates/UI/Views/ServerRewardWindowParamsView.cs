@@ -4,7 +4,6 @@ using MVC;
 
 using Pirates.Managers;
 using Pirates.Records;
-using Pirates.Records.Interface;
 using Pirates.Types;
 using Pirates.UI.Entity;
 using Pirates.UI.Mediators;

@@ -11,7 +11,7 @@ namespace Pirates.UI.Views
 	public sealed class StatisticsAccountTabView : AccountTabView
 	{
 		[SerializeField]
-		private Utilities.ComponentPoolFactory _statisticsPoolFactory;
+		private global::Utilities.ComponentPoolFactory _statisticsPoolFactory;
 
 		protected override void OnEnable()
 		{

@@ -5,10 +5,7 @@ using System.Collections.Generic;
 using System.Xml.Linq;
 
 using Pirates.Managers;
-using Pirates.Database.Entity;
-using Pirates.Database.Managers;
 using Pirates.UI.Entity;
-using Pirates.Utilis;
 
 namespace Pirates.UI.Views
 {

@@ -7,7 +7,7 @@ namespace Pirates.UI.Views
     using UnityEngine.UI;
     using Pirates.UI.Models;
     using Pirates.UI.Windows;
-    using Pirates.Core;
+    using Core;
 
     /// <summary>
     /// Table cell for one clan row in the leaderboard. The window also places one instance outside

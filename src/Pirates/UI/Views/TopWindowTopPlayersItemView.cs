@@ -7,7 +7,7 @@ namespace Pirates.UI.Views
     using UnityEngine.UI;
     using Pirates.UI.Models;
     using Pirates.UI.Windows;
-    using Pirates.Core;
+    using Core;
 
     /// <summary>
     /// Table cell for one player row. The window also uses one instance outside the table for the

@@ -2,13 +2,9 @@ using System;
 using System.Collections.Generic;
 using Pirates.UI.Entity;
 using Pirates.UI.Windows;
-using Storage.Meta;
 using Types;
-using UI.Helpers;
-using UI.Views.Core;
 using UnityEngine;
 using UnityEngine.UI;
-using Utilities.CustomDebug;
 using Utilities.ExtensionsMethods;
 
 namespace Pirates.UI.Views

@@ -6,7 +6,6 @@ using Locations;
 using Pirates.Types;
 using Pirates.Utilities;
 using Utilities;
-using Assets.Scripts.Types;
 using Integration;
 using Net.Summary;
 using MVC.Applications;

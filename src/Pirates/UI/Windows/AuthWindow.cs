@@ -1,9 +1,5 @@
 using Integration;
-using P31.Localization;
 using Pirates.Managers;
-using Pirates.Net.Common.Data;
-using Pirates.Net.Cs.Bindings;
-using Pirates.Net.P31.Net.Cs.Common.Bindings;
 using Pirates.Net.Summary;
 using Pirates.Types;
 using Pirates.UI.Views;

@@ -1,4 +1,3 @@
-using Common.Managers;
 using Pirates.Managers;
 
 namespace Pirates.UI.Windows

@@ -3,7 +3,6 @@ using Pirates.Managers;
 using Records.Initialization;
 using Injection;
 using Pirates.Managers.Actions;
-using Pirates.Endpoints;
 using Pirates.UI.Windows.Elements;
 using UnityEngine.UI;
 using Pirates.Records;

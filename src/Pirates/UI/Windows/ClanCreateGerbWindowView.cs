@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Pirates.UI.Views;
 using System;
-using Pirates.Helpers;
 using Pirates.UI.Windows.Elements;
 
 /* Generated code */

@@ -1,8 +1,6 @@
-using Pirates.Social;
 using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 namespace Pirates.UI.Windows
 {

@@ -1,8 +1,6 @@
-using Pirates.Models;
 using Pirates.UI.WindowsData;
 using UnityEngine;
 using UnityEngine.UI;
-using Zenject;
 
 namespace Pirates.UI.Windows
 {

@@ -1,8 +1,4 @@
-using Pirates.Social;
-using Pirates.UI.Signals;
 using UnityEngine;
-using Zenject;
-using Pirates.UI.Managers;
 using Pirates.Managers;
 using Pirates.Utilities;
 using Pirates.UI.WindowsData;

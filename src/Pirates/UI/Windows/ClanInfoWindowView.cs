@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Pirates.UI.Entities;
 using Pirates.UI.Views;
 
 namespace Pirates.UI.Windows

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common.Data;
 using DG.Tweening;
 using Pirates.Managers;
-using Pirates.Size;
 using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,10 +1,6 @@
-using Pirates.Models;
-using Pirates.Shop;
-using Pirates.UI.Managers;
 using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using UnityEngine;
-using Zenject;
 
 namespace Pirates.UI.Windows
 {

@@ -2,7 +2,6 @@ using Integration;
 using Map;
 using Net.Summary;
 using Pirates.Managers;
-using Pirates.Net.Common.Data;
 using Pirates.Types;
 using Pirates.Utilities;
 using UnityEngine;

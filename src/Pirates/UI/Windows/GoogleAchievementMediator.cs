@@ -1,7 +1,6 @@
 using Integration;
 using Managers;
 using MVC.Applications;
-using MVC.Commands;
 using PlayService;
 using Pirates;
 using Pirates.Managers;

@@ -3,11 +3,9 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Assets.Scripts.UI.Common;
 using Locations;
 using Locations.Components;
 using Locations.Logics;
-using Locations.Views;
 using Managers;
 using Pirates;
 using Pirates.Managers;
@@ -17,11 +15,8 @@ using Pirates.Records;
 using Pirates.Types;
 using Pirates.UI.Windows;
 using Pirates.UI.Windows.Elements;
-using Pirates.Ships;
 using Records.Initialization;
-using Storage;
 using UI.Windows;
-using Utils;
 using Net;
 
 namespace Pirates.UI.Windows

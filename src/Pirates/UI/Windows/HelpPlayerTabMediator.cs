@@ -3,7 +3,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using Assets.Scripts.UI.Common;
 using Managers;
 using Pirates;
 using Pirates.Managers;
@@ -11,9 +10,7 @@ using Pirates.Net.Summary;
 using Pirates.Records;
 using Pirates.UI.Windows;
 using Pirates.UI.Windows.Elements;
-using Storage;
 using Records.Initialization;
-using Utils;
 using Net;
 
 namespace Pirates.UI.Windows

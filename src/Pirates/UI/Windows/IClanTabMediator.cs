@@ -1,10 +1,5 @@
-using Pirates.Social;
-using Pirates.UI.Managers;
-using Pirates.UI.Signals;
 using UnityEngine;
-using Zenject;
 using Pirates.Utilities;
-using Pirates.Editor;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 

@@ -1,8 +1,6 @@
 using Pirates.Extensions;
-using Pirates.UI.Managers;
 using Pirates.UI.WindowsData;
 using UnityEngine;
-using Zenject;
 
 namespace Pirates.UI.Windows
 {

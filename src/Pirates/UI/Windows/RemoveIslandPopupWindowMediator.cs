@@ -1,7 +1,6 @@
 using Pirates.Managers;
 using UnityEngine;
 using Injection;
-using TownHallPirateType = Pirates.Locations.Types.TownHallPirate.TownHallPirateType;
 using Pirates.UI.WindowsData;
 
 namespace Pirates.UI.Windows

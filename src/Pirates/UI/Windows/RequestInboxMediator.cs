@@ -1,4 +1,3 @@
-using Common.Managers;
 using Common.Utilities;
 using Injection;
 using Managers;
@@ -8,6 +7,7 @@ using Pirates.Net.Summary;
 using Pirates.Utilities;
 using Records.Initialization;
 using Utilities;
+using UnityEngine;
 
 namespace Pirates.UI.Windows
 {

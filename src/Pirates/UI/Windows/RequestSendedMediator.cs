@@ -1,4 +1,3 @@
-using Common.Managers;
 using Injection;
 using Managers;
 using Pirates.Managers;

@@ -1,5 +1,4 @@
 using System;
-using Common.Managers;
 using Common.Utilities;
 using UnityEngine;
 using UnityEngine.UI;

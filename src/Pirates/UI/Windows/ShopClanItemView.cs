@@ -1,6 +1,5 @@
 using System;
 using Common.Data;
-using Pirates.Size;
 using UnityEngine;
 using UnityEngine.UI;
 

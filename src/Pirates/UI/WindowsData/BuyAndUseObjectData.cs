@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using Pirates.Managers;
-using P31RestKit;
 using Types;
 
 namespace Pirates.UI.WindowsData

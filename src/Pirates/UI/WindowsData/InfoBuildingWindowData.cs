@@ -1,10 +1,8 @@
 using Pirates.Managers;
 using Pirates.Records;
-using UIComponent.UpgradeBuildingScreen;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
-using Utilities.Extensions;
 
 namespace Pirates.UI.WindowsData
 {

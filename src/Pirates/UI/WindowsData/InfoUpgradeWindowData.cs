@@ -1,5 +1,5 @@
 using System.Linq;
-using Pirates.Locations;
+using Locations;
 using Pirates.Managers;
 
 namespace Pirates.UI.WindowsData

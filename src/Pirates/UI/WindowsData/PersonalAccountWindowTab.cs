@@ -1,5 +1,3 @@
-using Pirates.Social;
-using Pirates.Web;
 using UnityEngine;
 
 namespace Pirates.UI.WindowsData

@@ -1,7 +1,6 @@
 using Pirates.Managers;
 using Pirates.Tutorial;
 using Pirates.UI.Views;
-using Pirates.Locations.Types.TownHallPirate;
 
 namespace Pirates.UI.WindowsData
 {

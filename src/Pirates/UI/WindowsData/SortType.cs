@@ -1,10 +1,4 @@
-using Pirates.Editor;
-using Pirates.Game;
-using Pirates.Models;
-using Pirates.Shop;
-using Pirates.Social;
 using UnityEngine;
-using ULogger;
 using UnityEngine.UI;
 
 namespace Pirates.UI.WindowsData

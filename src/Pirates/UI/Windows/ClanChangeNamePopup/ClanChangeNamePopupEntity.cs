@@ -7,7 +7,7 @@ using UnityEngine;
 using Utilities;
 using ItemRecord = Records.Initialization.ItemRecord;
 using ItemsMap = Records.ItemsMap;
-using Pirates.Constants;
+using Constants;
 
 namespace Pirates.UI.Windows.ClanChangeNamePopup
 {

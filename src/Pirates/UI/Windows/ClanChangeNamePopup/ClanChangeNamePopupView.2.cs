@@ -1,4 +1,4 @@
-using Pirates.Constants;
+using Constants;
 using System;
 using System.Linq;
 using UnityEngine;
