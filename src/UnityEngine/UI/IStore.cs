@@ -1,5 +1,3 @@
-using StackableDecorator;
-using ULogger;
 
 namespace UnityEngine.UI
 {
