@@ -135,7 +135,7 @@ namespace Pirates.UI.Mediators
 			result.Progress = Mathf.Clamp01(((float)time) / result.Info.DurationTime);
 			// Remaining time is not clamped, so it goes negative once the march duration has
 			// passed.
-			result.LabelRemainingTime = _timeFormat.BuildFormat(result.Info.DurationTime - (float)time, showDays: false, showHours: true, showMinutes: true,showSeconds: true);
+			result.LabelRemainingTime = _timeFormat.BuildFormat(result.Info.DurationTime - (float)time, false, true, true, true, true);
 
 			// An empty caption keeps the progress bar visible; any text replaces the bar with the
 			// waiting caption in the slot view.

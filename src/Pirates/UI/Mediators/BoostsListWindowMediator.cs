@@ -155,7 +155,7 @@ namespace Pirates.UI.Mediators
                 if (item == null || item.ActiveBoost == null)
                     continue;
 
-                item.FormatedTime = _timeFormat.BuildFormat(item.ActiveBoost.RemainingTime, false, hh: true, mm: true, ss: true);
+                item.FormatedTime = _timeFormat.BuildFormat(item.ActiveBoost.RemainingTime, false, true, true, true);
             }
 
             if (Target != null)
@@ -206,7 +206,7 @@ namespace Pirates.UI.Mediators
                     item.ActiveIcon = _spriteManager.GetSprite(activeItemDescr.icon);
                     item.ActiveDescription = _localizationManager.Get(activeItemDescr.name);
                     if (_timeFormat != null)
-                        item.FormatedTime = _timeFormat.BuildFormat(item.ActiveBoost.RemainingTime, false, hh: true, mm: true, ss: true);
+                        item.FormatedTime = _timeFormat.BuildFormat(item.ActiveBoost.RemainingTime, false, true, true, true);
                 }
                 // All boosts of one category share the same title, description and icon, so the
                 // first one supplies them.

@@ -8,7 +8,6 @@ using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using System.Collections.Generic;
 using System.Linq;
-using Facebook.MiniJSON;
 using Injection;
 using Locations;
 using Managers;

@@ -387,11 +387,11 @@ namespace Pirates.UI.Mediators
             {
                 if (item == false) continue;
                 item.MaxQuestValueFormatted =
-                    _timeFormat.BuildFormat(item.MaxQuestValue, needToReturnIfZero: false, needToAddSeconds: true,
-                        needToAddMinutes: true, needToAddHours: true);
+                    _timeFormat.BuildFormat(item.MaxQuestValue, false, true,
+                        true, true, true);
                 item.RemainingTimeFormatted =
-                    _timeFormat.BuildFormat(item.RemainingTime, needToReturnIfZero: false, needToAddSeconds: true,
-                        needToAddMinutes: true, needToAddHours: true);
+                    _timeFormat.BuildFormat(item.RemainingTime, false, true,
+                        true, true, true);
             }
         }
 

@@ -359,7 +359,7 @@ namespace Pirates.UI.Views
         public void SpeedUpMode()
         {
             if (_progressTimer)
-                _progressTimer.text = TimeFormat.Format(_data.RemainingTime);
+                _progressTimer.text = Pirates.Utilities.TimeFormat.Format(_data.RemainingTime);
 
             if (_performTimer && _performTimer.transform.parent)
                 _performTimer.transform.parent.gameObject.SetActive(false);
