@@ -14,7 +14,6 @@ namespace Pirates.UI.Mediators
 	using System;
 	using System.Collections.Generic;
 	using System.Linq;
-	using Managers.Entities.Icons;
 	using UI;
 	using UI.Entity;
 	using UI.Models;
@@ -136,7 +135,7 @@ namespace Pirates.UI.Mediators
 			result.Progress = Mathf.Clamp01(((float)time) / result.Info.DurationTime);
 			// Remaining time is not clamped, so it goes negative once the march duration has
 			// passed.
-			result.LabelRemainingTime = _timeFormat.BuildFormat(result.Info.DurationTime - (float)time, showDays: false, showHours: true, showMinutes: true,showSeconds: true);
+			result.LabelRemainingTime = _timeFormat.BuildFormat(result.Info.DurationTime - (float)time, false, true, true, true, true);
 
 			// An empty caption keeps the progress bar visible; any text replaces the bar with the
 			// waiting caption in the slot view.
