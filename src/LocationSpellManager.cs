@@ -5,7 +5,6 @@ using Locations;
 using Locations.Managers;
 using Pirates.Types;
 using UnityEngine;
-using Utilities.Extensions;
 
 /// <summary>
 /// Caches spell effect instances per SpellType on stacks so effects can be reused instead of

@@ -12,9 +12,7 @@ using Locations.Managers;
 using Locations.Supports;
 using MVC;
 using MVC.Unity;
-using PackageUtilities;
 using Pirates.Managers;
-using UnityExtensions;
 using Logger = Common.Utilities.Logger;
 
 namespace Locations

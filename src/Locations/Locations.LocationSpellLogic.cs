@@ -1,7 +1,6 @@
 using Common.Data;
 using Common.Utilities;
 using Injection;
-using Injection.Manager;
 using Locations.Logics;
 using Locations.Supports;
 using Pirates.Managers;

@@ -15,11 +15,11 @@ namespace Map
         [Inject] private Pirates.Managers.ThingsManager _thingsManager;
         
         private readonly int _itemId;
-        private readonly Common.Data.Point _coords;
+        private readonly Point _coords;
         private readonly int _serverId;
         private readonly Common.Data.ItemLevelCount _item;
 
-        public ActionMapChangeCoords(int itemId, Common.Data.Point coords, int serverId)
+        public ActionMapChangeCoords(int itemId, Point coords, int serverId)
         {
             _itemId = itemId;
             _coords = coords;

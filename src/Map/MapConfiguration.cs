@@ -1,11 +1,6 @@
 using UnityEngine;
 using Context;
 using MVC.Configurations;
-using MVC.Commands;
-using MVC.Mediators;
-using MVC.Services;
-using MVC.Events;
-using MVC.Models;
 using Injection;
 
 namespace  Map

@@ -1,7 +1,6 @@
 using Injection;
 using Map;
 using Net;
-using Net.P31;
 
 namespace Map
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Net.P31;
 using UnityEngine;
 using Map;
 

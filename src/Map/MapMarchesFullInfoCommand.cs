@@ -1,5 +1,4 @@
 using Injection;
-using Net.P31;
 using Net;
 using Map;
 

@@ -4,6 +4,7 @@ using UnityEngine;
 using Pirates;
 using Pirates.Types;
 using Records.Initialization;
+using Pirates.Managers;
 
 namespace Map
 {

@@ -1,6 +1,5 @@
 using Injection;
 using Net;
-using Net.P31;
 
 namespace Map
 {

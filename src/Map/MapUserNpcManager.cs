@@ -3,6 +3,7 @@ using Pirates;
 using Records;
 using Records.Initialization;
 using Pirates.Types;
+using Pirates.Managers;
 
 namespace Map
 {

@@ -5,6 +5,7 @@ using Records;
 using Records.Initialization;
 using Common.Data;
 using Pirates.Types;
+using Pirates.Managers;
 
 namespace Map
 {

@@ -5,6 +5,7 @@ using Pirates;
 using Injection;
 using Pirates.Managers;
 using Pirates.Types;
+using Managers;
 
 
 namespace Map

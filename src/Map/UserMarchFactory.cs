@@ -34,7 +34,7 @@ namespace Map
         [Inject]
         private MapUserManager _mapUserManager;
         [Inject]
-        private DesignationsRecordMap _designationsRecordMap;
+        private Records.Initialization.DesignationsRecordMap _designationsRecordMap;
         [Inject]
         private HeroManager _heroManager;
         [Inject]

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using Common.Utilities;
 using CameraController.Data;
 using CameraController.View;
-using Extensions;
-using I2.Loc;
 using Locations;
 using Locations.Managers;
 using MVC;

@@ -7,7 +7,6 @@ using Locations.Logics;
 using Locations.PathSearchers;
 using Pirates.Records;
 using Pirates.Records.Initialization;
-using Point = Locations.Helpers.Point;
 using Random = Locations.PathSearchers.Random;
 
 namespace Locations.Battle
@@ -35,7 +34,7 @@ namespace Locations.Battle
     private BuildingRecordMap _buildingRecordMap;
 
     [Inject]
-    protected DesignationsRecordMap _designationsRecordMap;
+    protected Records.Initialization.DesignationsRecordMap _designationsRecordMap;
 
     protected int FStartStep;
     protected int FEndStep;

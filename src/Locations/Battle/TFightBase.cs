@@ -5,7 +5,6 @@ using Locations.Logics;
 using Locations.PathSearchers;
 using Pirates;
 using Logger = Common.Utilities.Logger;
-using Point = Locations.Helpers.Point;
 using Random = Locations.PathSearchers.Random;
 
 namespace Locations.Battle

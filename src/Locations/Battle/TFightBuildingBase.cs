@@ -3,7 +3,6 @@ using Locations.Battle.Mediator;
 using Locations.PathSearchers;
 using Pirates.Records;
 using Pirates.Types;
-using Point = Locations.Helpers.Point;
 
 namespace Locations.Battle
 {

@@ -23,9 +23,9 @@ namespace Locations.Battle
     public const int SPEED_MULTIPLIER = 100;
 
     [Injection.Inject]
-    Records.UnitRecordMap _unitRecordMap;
+    Pirates.Records.UnitRecordMap _unitRecordMap;
 
-    protected Records.UnitRecord FInfo;
+    protected Pirates.Records.UnitRecord FInfo;
     protected UnitLevelRecord FInfoLevel;
 
     protected FightItemInfo FItem;
@@ -72,9 +72,9 @@ namespace Locations.Battle
       int count, TFightActors fightActors, TFightContext fightContext)
       : base(
         actorType, unitInfo.Id, unitInfo.Level,
-        fightContext.Get<Records.UnitRecordMap>().GetById(unitInfo.Id).GetLevelInfo(unitInfo.Level).damageTypeId, coords)
+        fightContext.Get<Pirates.Records.UnitRecordMap>().GetById(unitInfo.Id).GetLevelInfo(unitInfo.Level).damageTypeId, coords)
     {
-      FInfo = fightContext.Get<Records.UnitRecordMap>().GetById(FActorId);
+      FInfo = fightContext.Get<Pirates.Records.UnitRecordMap>().GetById(FActorId);
       FInfoLevel = FInfo.GetLevelInfo(FActorLevel);
       FItem = unitInfo;
       FFightInfo = fightContext;
@@ -560,7 +560,7 @@ namespace Locations.Battle
     {
     }
 
-    public override void RemoveByTrap(DamageRecord damageInfo)
+    public override void RemoveByTrap(Records.Initialization.DamageRecord damageInfo)
     {
       FNeedRemove = true;
     }

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using Common.Utilities;
-using Common.Utilities.ExtensionsMethods;
 using Injection;
 using Locations.Managers;
 using Pirates.Types;

@@ -8,7 +8,6 @@ using Pirates.Records;
 using Pirates.Types;
 using UnityEngine;
 using Utilities;
-using Utilities.Extensions;
 using Injection;
 
 namespace Locations.Components

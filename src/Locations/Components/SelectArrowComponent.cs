@@ -5,7 +5,6 @@ using Locations.Managers;
 using Injection;
 using Pirates;
 using UnityEngine;
-using Debug = Common.Utilities.Debug;
 using Locations.Logics;
 
 namespace Locations.Components

@@ -5,7 +5,6 @@ using Pirates;
 using Pirates.Managers;
 using Pirates.Types;
 using UnityEngine;
-using Utilities.Extensions;
 using Injection;
 using Animations;
 

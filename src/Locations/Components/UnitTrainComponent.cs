@@ -4,6 +4,7 @@ namespace Locations.Components
 {
     using Common.Data;
     using Locations.Context;
+    using Logics;
     using Pirates.Managers;
     using Pirates.Types;
     using Records;

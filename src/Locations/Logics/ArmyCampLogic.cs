@@ -6,7 +6,6 @@ using Injection;
 using Locations.Components;
 using Locations.Logics;
 using Locations.Managers;
-using MVC.Events;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Locations.Battle;
 using Locations.Battle.Mediator;
 using Locations.Managers;
-using NGUI.Meshing;
 using Pirates.Managers;
 using Pirates.Types;
 using Locations.Battle;
@@ -24,7 +23,6 @@ using Pirates.Managers.Actions;
 using Pirates.Types;
 using Utilities;
 using Net;
-using NGUI.Meshing;
 
 namespace Locations.Logics
 {

@@ -9,7 +9,6 @@ using Locations.Supports;
 using MVC;
 using Pirates;
 using Supports;
-using Supports.Pools;
 using UnityEngine;
 using Utilities.ExtensionsMethods;
 using Touch = InputSystem.Touch;

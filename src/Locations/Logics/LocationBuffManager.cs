@@ -9,7 +9,7 @@ using UnityEngine.Assertions;
 using UnityEngine.Profiling;
 using UnityEngine.Scripting;
 using Injection;
-using ObjectPool.ListPools;
+using Pirates.Managers;
 using Time = UnityEngine.Time;
 
 namespace Locations.Logics

@@ -4,7 +4,6 @@ using Common;
 using Injection;
 using MVC;
 using UnityEngine;
-using Utils;
 
 namespace Locations.Logics
 {

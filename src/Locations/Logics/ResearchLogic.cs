@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Common.Data;
 using Locations.Components;
 using Locations.Managers;
-using MVC.Utils;
 using Net;
 using Pirates;
 using Pirates.Managers;

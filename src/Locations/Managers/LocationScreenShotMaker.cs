@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityStandardAssets.ImageEffects;
 
 using Common.Utilities;
-using Extensions;
 using Injection;
 using Locations.Managers;
 using Logger = Common.Utilities.Logger;

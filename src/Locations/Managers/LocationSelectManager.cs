@@ -6,7 +6,6 @@ using Locations.Components;
 using Pirates.Managers;
 using Pirates.Types;
 using UnityEngine;
-using Utilities.Collections;
 
 namespace Locations.Managers
 {

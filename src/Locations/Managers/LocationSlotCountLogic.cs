@@ -3,7 +3,6 @@ using Injection;
 using Locations.Logics;
 using Locations.Logics.Train;
 using Records.Initialization;
-using Utilities.Extensions;
 
 namespace Locations.Managers
 {

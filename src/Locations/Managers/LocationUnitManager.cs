@@ -66,7 +66,7 @@ namespace Locations.Managers
             return AddInternal<LocationUnit>(_objectId, unitId, level, position.x, position.y);
         }
 
-        public LocationUnit Add(int unitId, int level, Pirates.Point position)
+        public LocationUnit Add(int unitId, int level, Point position)
         {
             _objectId++;
             return AddInternal<LocationUnit>(_objectId, unitId, level, position.x, position.y);
@@ -82,7 +82,7 @@ namespace Locations.Managers
             return AddInternal<LocationUnit>(objectId, unitId, level, position.x, position.y, actorType);
         }
 
-        public LocationUnit Add(int objectId, int unitId, int level, Pirates.Point position)
+        public LocationUnit Add(int objectId, int unitId, int level, Point position)
         {
             return AddInternal<LocationUnit>(objectId, unitId, level, position.x, position.y);
         }

@@ -4,7 +4,6 @@ using Injection;
 using Pirates;
 using UnityEngine;
 using Utilities.ExtensionsMethods;
-using PointF = Pirates.PointF;
 using Logger = Common.Utilities.Logger;
 
 namespace Locations.Managers

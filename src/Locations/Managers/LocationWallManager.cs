@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Locations;
-using Welvovan.Extensions;
 using Injection;
 using Locations.Components;
 using Pirates;
 using Pirates.Types;
-using LocationBuilding = Locations.Components.LocationBuilding;
 using System.Linq;
 
 namespace Locations.Managers

@@ -2,6 +2,7 @@ using Pirates;
 
 namespace Locations.Managers
 {
+	using Types = Pirates.Types;
 	/// <summary>
 	/// Only the Mode research type and the level floor of 1 differ from the base class.
 	/// </summary>

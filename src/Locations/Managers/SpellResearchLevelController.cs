@@ -4,6 +4,7 @@ using Records.Initialization;
 
 namespace Locations.Managers
 {
+	using Types = Pirates.Types;
 	public class SpellResearchLevelController : ResearchLevelController
 	{
 		[Injection.Inject]
