@@ -7,6 +7,7 @@ using Locations.Components;
 using Pirates;
 using Pirates.Managers;
 using Pirates.UI.WindowsData;
+using Utilities;
 using Debug = UnityEngine.Debug;
 
 namespace Locations

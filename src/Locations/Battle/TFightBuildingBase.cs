@@ -23,7 +23,7 @@ namespace Locations.Battle
 
     protected double Count;
 
-    protected Helpers.Point FGeodataPoint;
+    protected Point FGeodataPoint;
 
     protected bool FIsInvisible;
 

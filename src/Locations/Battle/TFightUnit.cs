@@ -6,6 +6,7 @@ using Pirates;
 using Pirates.Records;
 using Pirates.Records.Initialization;
 using Pirates.Types;
+using Locations.Battle.Stats;
 
 namespace Locations.Battle
 {
