@@ -39,8 +39,8 @@ namespace InputSystem
 
             if (Input.touchCount > 0)
             {
-                Touch[] touches = Input.touches;
-                foreach (Touch touch in touches)
+                UnityEngine.Touch[] touches = Input.touches;
+                foreach (UnityEngine.Touch touch in touches)
                 {
                     // Finger input needs no remembered state, since Unity supplies the previous
                     // position via deltaPosition.

@@ -24,6 +24,14 @@ namespace Locations
     [Serializable]
     public class Location : ViewLoader, System.IDisposable
     {
+        /// <summary>
+        /// The fight's and the path search's grid: SIZE cells a side, each split into SQUARE_SIZE
+        /// coordinates, so COORDS_SIZE coordinates a side.
+        /// </summary>
+        public const int SIZE = PathSearchers.PathSearchConstants.MaxGeodataSize;
+        public const int SQUARE_SIZE = PathSearchers.PathSearchConstants.SquareSize;
+        public const int COORDS_SIZE = SIZE * SQUARE_SIZE;
+
         public event Action<Location> Unload
         {
             // Subscribers are held in a OneListener and cleared on Dispose, so pooled reuse starts

@@ -57,7 +57,7 @@ namespace Locations {
                 ) {
 
                 // if we have b. hut than width is 1
-                int width = LocationBuilding.BuildingId == (int)BuildingType.TownHall ? 1 : LocationBuilding.Size.width;
+                int width = LocationBuilding.BuildingId == (int)BuildingType.Bastion ? 1 : LocationBuilding.Size.width;
 
                 _fireEffect = _locationEffectLogic.GetFireBuildingEffect(width);
                 if (!_fireEffect) {

@@ -43,7 +43,7 @@ namespace Map
                     }, () =>
                     {
                         return;
-                    }, new ActionBuyAndUseItem(_itemId, _itemLevel));
+                    }, new ActionBuyAndUseItem(_itemId, _itemLevel, (int)WindowId.UNDEFINED));
                 }
                 else
                 {

@@ -898,7 +898,7 @@ namespace Map
 
 		public void ForceSetState(MVC.State state)
 		{
-			Get<MapMediatorManager>().ChangeState(state, forced: true);
+			Get<MapMediatorManager>().ChangeState(state, force: true);
 		}
 
 		public bool MediatorRequested<T>() where T : MVC.Mediator.IMediator

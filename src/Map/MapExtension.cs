@@ -16,7 +16,7 @@ namespace Map
                 new MapConverter(),
                 new BaseInFireManager(),
                 typeof(MapGridManager),
-                new Net.MapNetListener(),
+                new global::Net.MapNetListener(),
                 new MapServerRequest(),
                 new MapFavoriteManager(),
                 new Link(new MapLinearPathFinder(), typeof(IMapPathFinder)),

@@ -10,6 +10,7 @@ using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Records;
 using Pirates.Types;
+using Pirates.Managers.Actions;
 
 
 namespace Map
@@ -197,14 +198,14 @@ namespace Map
                         case MarchType.Assault:
                         {
                             var requirements = _itemsMap
-                                .GetByActionType(ItemActionType.CancelAssaultMarch, ListPool<int>.Pop());
+                                .GetByActionType(global::Types.ItemActionType.CancelAssaultMarch, ListPool<int>.Pop());
                             MarchCancelEnough(requirements);
                             break;
                         }
                         default:
                         {
                             var requirements = _itemsMap
-                                .GetByActionType(ItemActionType.CancelMarch, ListPool<int>.Pop());
+                                .GetByActionType(global::Types.ItemActionType.CancelMarch, ListPool<int>.Pop());
                             MarchCancelEnough(requirements);
                             break;
                         }
@@ -241,8 +242,8 @@ namespace Map
                         if (has <= 0)
                         {
                             // Passes the calling window and its data to the purchase action. With
-                            // no path, WindowId.None is used.
-                            int pathId = (int) (path?.Id ?? WindowId.None);
+                            // no path, WindowId.UNDEFINED is used.
+                            int pathId = (int) (path?.Id ?? WindowId.UNDEFINED);
                             var pathData = path?.data;
                             _actionManager.AddAction(remove, () => { },
                                 new ActionBuyAndUseItem(requirement, 1, pathId, pathData));

@@ -21,6 +21,9 @@ namespace Map
 		DefenceUnits = 6,
 		Fight = 7,
         Assault = 8,
+		GroupFight = 9,
+		ResourcesTransfer = Resources,
+		Caravan = Resources,
 	}
 
 	public enum MarchStatus
@@ -50,6 +53,7 @@ namespace Map
 		Monster = 6,
 		Monster_Base = 7,
 		Gem = 8,
+		Base = Player,
 	}
 	
 	/// <summary>

@@ -110,7 +110,7 @@ namespace Locations.Battle
         return AddActionError.AddActionAfterAvailableTime;
       }
 
-      var ret = AddActionError.InvalidAction;
+      AddActionResult ret = AddActionError.InvalidAction;
       switch (type)
       {
         case TUserActionType.uatUnitLanding:

@@ -1,6 +1,7 @@
 using System;
 using Pirates.Records.Initialization;
 using Pirates.Types;
+using Locations.PathSearchers;
 
 namespace Locations.Battle
 {

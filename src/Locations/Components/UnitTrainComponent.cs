@@ -48,7 +48,7 @@ namespace Locations.Components
             base.Initialize();
         }
 
-        private void LocationBuilding_VIEW_UPDATED(LocationObject obj)
+        private void LocationBuilding_VIEW_UPDATED(Locations.LocationObject obj)
         {
             if (!LocationBuilding || !LocationBuilding.EffectComponent)
             {

@@ -241,7 +241,7 @@ namespace Locations.Logics
                         treatmentComponent.RemainingTime = 0;
                         // The server is told before local state changes, so a later local failure
                         // does not stop the request.
-                        _serverRequestManager.heroRecoverFinished(buildingId:objectId);
+                        _serverRequestManager.heroRecoverFinished(objectId:objectId);
                         Finish(objectId);
                     }                   
 

@@ -7,6 +7,9 @@ namespace Locations.Logics
     {
         MAIN,
         BONUS,
-        UNDEFINE
+        UNDEFINE,
+        BASE = MAIN,
+        Main = MAIN,
+        Additional = BONUS,
     }
 }

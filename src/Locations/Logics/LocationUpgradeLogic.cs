@@ -254,7 +254,7 @@ namespace Locations.Logics
 						}
 						_collection.Add(upgradeComponent);
 
-						ProcessStartHandler(objectId, building.Level == 0 ? Pirates.Types.ProcessType.Build : Pirates.Types.ProcessType.Upgrade, upgradeComponent);
+						ProcessStartHandler(objectId, building.Level == 0 ? Pirates.Types.ProcessType.BldngConstruction : Pirates.Types.ProcessType.BldngUpgrade, upgradeComponent);
 
 						// The entry must be registered before the instant Finish below, since
 						// Finish looks it up in _objectIds.

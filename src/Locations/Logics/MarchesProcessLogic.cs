@@ -63,7 +63,7 @@ namespace Locations.Logics
 				}
 
 				_addedMarchSet.Add(key);
-				var processType = march.IsReturned ? Pirates.Types.ProcessType.MarchAdvansingReturn : Pirates.Types.ProcessType.MarchAdvansing;
+				var processType = march.IsReturned ? Pirates.Types.ProcessType.ReturnedMarch : Pirates.Types.ProcessType.March;
 				var marchProgressLogic = new MarchProgressLogic(march, true);
 				_inject.Inject(marchProgressLogic);
 				ProcessStartHandler(march.Id, processType, marchProgressLogic);

@@ -153,7 +153,7 @@ namespace Locations.Logics
             double foodLoss = this._eatLogic.TotalFoodConsumption; 
 
             if (includeConsumption)
-                _hourRateByResources[(int) ItemType.Food] -= foodLoss;
+                _hourRateByResources[(int) global::Types.Static.Food] -= foodLoss;
 
             ListPool<LocationBuilding>.Push(buildings);
         }
@@ -224,7 +224,7 @@ namespace Locations.Logics
 
             // Reports whether food production covers consumption, using the net food rate just
             // computed.
-            this._eatLogic.SetConsumptionPerPerfomance(_hourRateByResources[(int) ItemType.Food] >= 0);
+            this._eatLogic.SetConsumptionPerPerfomance(_hourRateByResources[(int) global::Types.Static.Food] >= 0);
         }
 
         private bool GetProduceRate(LocationBuilding building, out int resourceId, out double rate)

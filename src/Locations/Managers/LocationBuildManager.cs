@@ -326,7 +326,7 @@ namespace Locations.Managers
 
                 _audioManager.Play("sound_building_placed_" + target.BuildingId);
                 // The object id is increased before each request, so every build sends a fresh id.
-                _serverRequestManager.buildingBuild(buildingId, position, IncreaseLastObjectId());
+                _serverRequestManager.buildingBuild(buildingId, position, IncreaseLastObjectId(), false, 1);
 
                 // With async requests, walls and bombs start the next piece at once, up to the
                 // count limit for the current command-centre level.
@@ -350,7 +350,7 @@ namespace Locations.Managers
             {
                 if (_tempBuild.Type == (ParentType)BuildingType.Wall || _tempBuild.Type == (ParentType)BuildingType.Bomb)
                 {
-                    _serverRequestManager.buildingBuild(_tempBuild.BuildingId, _tempBuild.Position, IncreaseLastObjectId(), purchaseResource: true);
+                    _serverRequestManager.buildingBuild(_tempBuild.BuildingId, _tempBuild.Position, IncreaseLastObjectId(), false, 1);
                     if (CanBuildBuildingById(_tempBuild.BuildingId))
                     {
                         Build(_tempBuild.BuildingId, 0);

@@ -212,6 +212,27 @@ namespace Locations.Managers
 		}
 
 		/// <summary>
+		/// The counterpart of Remove: the building takes its record and cell, joins the indexes, and
+		/// the flags decide whether its cells are taken and whether ADD fires.
+		/// </summary>
+		private T AddInternal<T>(int objectId, int buildingId, int level, int x, int y, BuildingFlag flag) where T : LocationBuilding
+		{
+			T building = _factory.Instantiate<T>();
+			building.SetContent(objectId, buildingId, level);
+			building.Position = new Point(x, y);
+			AddToCollection(building);
+			if ((flag & BuildingFlag.Geodata) == BuildingFlag.Geodata)
+			{
+				_geodata.Map(building);
+			}
+			if ((flag & BuildingFlag.Event) == BuildingFlag.Event)
+			{
+				OnAdd(building);
+			}
+			return building;
+		}
+
+		/// <summary>
 		/// Flags decide whether the cells are freed and whether REMOVE fires. The building leaves
 		/// the indexes and is disposed whatever the flags. An unknown id does nothing.
 		/// </summary>

@@ -299,7 +299,7 @@ namespace Locations.Managers
                 var position = target.PositionF;
                 localPoint.x -= position.x;
                 localPoint.y -= position.y;
-                if (target.HitTest(localPoint, skipHitTest: skipHitTest))
+                if (target.HitTest(localPoint, skip: skipHitTest))
                 {
                     // The local point now belongs to the result and is returned to its pool by
                     // Dispose; points that missed are pushed back below.

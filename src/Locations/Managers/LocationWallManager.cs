@@ -321,7 +321,7 @@ namespace Locations.Managers
             LocationBuilding[] collection = _selectManager.Collection;
             // A copy of the pivot, taken so moving the pivot piece itself does not shift the pivot
             // point.
-            Point planePoint = new Point(building.Position);
+            Point planePoint = building.Position;
 
             // Select is called both before and after the positions change, around the move.
             _dragManager.Select(collection);

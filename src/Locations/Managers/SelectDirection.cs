@@ -17,5 +17,6 @@ namespace Locations.Managers
 		/// Вертикальное выделение
 		/// </summary>
 		Vertical, 		
+		None,
 	}
 }

@@ -150,7 +150,7 @@ namespace Locations.PathSearchers
                     if ((_moveSquaresMatrix[dataCoords.x, dataCoords.y] & searchSquare.Mask) == 0)
                         continue;
                     FDirections[dataCoords.x, dataCoords.y] = 0;
-                    FWeights[dataCoords.x, dataCoords.y] = FWallsMask[dataCoords.x, dataCoords.y] ? FWallWeight : 0;
+                    FWeights[dataCoords.x, dataCoords.y] = FWallsMask[dataCoords.x, dataCoords.y] ? FWallWeight : (byte)0;
                     if (searchSquare.IsBoundary)
                     {
                         FCellsQueue.AddEntry(0, dataCoords);

@@ -33,7 +33,7 @@ namespace Locations.Battle.Mediator
 		{
 			if ((bool)_view)
 			{
-				_animation.Attack(actor.Mediator.LocationObject);
+				_animation.Attack(actor.Mediator.LocationObject, -1, -1);
 			}
 			// Shows the throw animation only while the view exists. The timing below is computed
 			// either way.
