@@ -4,6 +4,7 @@ namespace Locations.Components
 {
     using Common.Data;
     using Locations.Context;
+    using Logics;
     using Pirates.Managers;
     using Pirates.Types;
     using Records;
@@ -47,7 +48,7 @@ namespace Locations.Components
             base.Initialize();
         }
 
-        private void LocationBuilding_VIEW_UPDATED(LocationObject obj)
+        private void LocationBuilding_VIEW_UPDATED(Locations.LocationObject obj)
         {
             if (!LocationBuilding || !LocationBuilding.EffectComponent)
             {

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using Locations;
-using Welvovan.Extensions;
 using Injection;
 using Locations.Components;
 using Pirates;
 using Pirates.Types;
-using LocationBuilding = Locations.Components.LocationBuilding;
 using System.Linq;
 
 namespace Locations.Managers
@@ -323,7 +321,7 @@ namespace Locations.Managers
             LocationBuilding[] collection = _selectManager.Collection;
             // A copy of the pivot, taken so moving the pivot piece itself does not shift the pivot
             // point.
-            Point planePoint = new Point(building.Position);
+            Point planePoint = building.Position;
 
             // Select is called both before and after the positions change, around the move.
             _dragManager.Select(collection);
