@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using DynamicShapeMaterial.Scripts.Utility;
-using GameServices.Player;
 using Injection;
 using Pirates.Managers;
 using UnityEngine;

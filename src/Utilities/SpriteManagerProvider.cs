@@ -1,4 +1,3 @@
-using GameServices.Player;
 using Injection;
 using UnityEngine;
 using Pirates;

@@ -49,7 +49,7 @@ namespace Utilities
             return value;
         }
 
-        public static string GetBuffValue(Records.BuffRecord buff)
+        public static string GetBuffValue(Pirates.Records.BuffRecord buff)
         {
             string percentMark = buff.valueType == BuffMathType.PERCENT || buff.valueType == BuffMathType.MULT_PERCENT
                 ? "{0}%"

@@ -24,6 +24,7 @@ namespace Utilities
         private bool _loaded;
         private Transform _transform;
         private bool _destroyCurrent;
+        private bool _callEvent = true;
         private bool _collectAssets;
         private PrefabResult _previousAsset;
 
@@ -64,21 +65,23 @@ namespace Utilities
             get { return _verbose; }
             set { _verbose = value; }
         }
-        public virtual void LoadView(string prefabName, bool destroyCurrent=false)
+        public virtual void LoadView(string prefabName, bool destroyCurrent=false, bool reloading=false, bool callEvent=true)
         {
-            // Asking again for the current name does nothing, even after an error. RemoveView
-            // clears the name, so UnloadView lets the same name load again.
-            if (_prefabName != prefabName)
+            // Asking again for the current name does nothing, even after an error, unless
+            // reloading is set. RemoveView clears the name, so UnloadView lets the same name load
+            // again. Without callEvent the new view comes with no VIEW_UPDATED.
+            if (_prefabName != prefabName || reloading)
             {
                 _destroyCurrent = destroyCurrent;
+                _callEvent = callEvent;
                 // Keep the outgoing result so RemoveView can collect it when destroyCurrent is
                 // set.
                 _previousAsset = _assetResult;
                 _prefabName = prefabName;
                 var result = _prefabManager.Get(_prefabName);
-                // Reload when the manager returns a different result, or when it returns the same
-                // one but the view is gone.
-                if (result != _assetResult || (_assetView == null && _assetResult != null))
+                // Reload when asked to, when the manager returns a different result, or when it
+                // returns the same one but the view is gone.
+                if (reloading || result != _assetResult || (_assetView == null && _assetResult != null))
                 {
                     _assetResult = result;
                     // A result that has already finished is handled at once, so VIEW_UPDATED or
@@ -239,7 +242,7 @@ namespace Utilities
             else
             {
                 GameObject view = assetResult.Instantiate();
-                SetView(view, true);
+                SetView(view, _callEvent);
             }
             // Loaded becomes true after an error as well as after a success.
             _loaded = true;
