@@ -86,7 +86,7 @@ namespace UnityEngine
             var c = Construct(type, go);
             go._components.Add(c);
             if (go._isPlaceholder) Placeholders.Fill(c, go._placeholderDepth);
-            if (go.activeInHierarchy) Activate(c);
+            if (go.IsRunning) Activate(c);
             return c;
         }
 
@@ -109,6 +109,23 @@ namespace UnityEngine
 
         // ---- messages ----
 
+        // The engine's messages and the parameters they take; any other name (Invoke, SendMessage, StartCoroutine by
+        // name) may take none or one.
+        private static readonly Dictionary<string, Type> MessageSignatures = new Dictionary<string, Type>
+        {
+            { "Awake", null }, { "Start", null }, { "Update", null }, { "LateUpdate", null }, { "FixedUpdate", null },
+            { "OnEnable", null }, { "OnDisable", null }, { "OnDestroy", null }, { "OnApplicationQuit", null },
+            { "OnApplicationPause", typeof(bool) }, { "OnApplicationFocus", typeof(bool) }
+        };
+
+        private static bool Fits(MethodInfo m, string name)
+        {
+            var ps = m.GetParameters();
+            Type only;
+            if (!MessageSignatures.TryGetValue(name, out only)) return ps.Length <= 1;
+            return only == null ? ps.Length == 0 : ps.Length == 0 || (ps.Length == 1 && ps[0].ParameterType == only);
+        }
+
         internal static MethodInfo FindMethod(Type type, string name)
         {
             Dictionary<string, MethodInfo> byName;
@@ -126,7 +143,7 @@ namespace UnityEngine
                 for (var t = type; t != null && t != typeof(MonoBehaviour) && found == null; t = t.BaseType)
                 {
                     found = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(m => m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
+                        .Where(m => m.Name == name && Fits(m, name) && !m.IsGenericMethodDefinition)
                         .OrderBy(m => m.GetParameters().Length).FirstOrDefault();
                 }
                 byName[name] = found;
@@ -173,7 +190,7 @@ namespace UnityEngine
                 mb._awoken = true;
                 CallMessage(mb, "Awake", null);
             }
-            if (mb.enabled && !mb._enableCalled && Object.IsAlive(mb) && mb.gameObject.activeInHierarchy)
+            if (mb.enabled && !mb._enableCalled && Object.IsAlive(mb) && mb.gameObject.IsRunning)
             {
                 mb._enableCalled = true;
                 CallMessage(mb, "OnEnable", null);
@@ -194,7 +211,7 @@ namespace UnityEngine
 
         internal static void EnabledChanged(Behaviour b)
         {
-            if (b.gameObject == null || !b.gameObject.activeInHierarchy) return;
+            if (b.gameObject == null || !b.gameObject.IsRunning) return;
             if (b.enabled) Activate(b);
             else Deactivate(b, false);
         }
@@ -202,7 +219,7 @@ namespace UnityEngine
         // Runs the activation messages of the part of the tree whose activeInHierarchy changed.
         internal static void ActiveChanged(GameObject go, bool wasActive)
         {
-            var nowActive = go.activeInHierarchy;
+            var nowActive = go.IsRunning;
             if (wasActive == nowActive) return;
             foreach (var g in Subtree(go))
             {
@@ -213,7 +230,7 @@ namespace UnityEngine
                     if (!Object.IsAlive(c)) continue;
                     if (nowActive)
                     {
-                        if (g.activeInHierarchy) Activate(c);
+                        if (g.IsRunning) Activate(c);
                     }
                     else
                     {
