@@ -17,6 +17,10 @@ public struct Point
         this.y = y;
     }
 
+    public Point(Point point) : this(point.x, point.y)
+    {
+    }
+
     public int Hash
     {
         get { return x + y; }
@@ -25,6 +29,11 @@ public struct Point
     public int SqrLength
     {
         get { return x * x + y * y; }
+    }
+
+    public float Length
+    {
+        get { return (float)Math.Sqrt(SqrLength); }
     }
 
     public Point Copy()
@@ -45,7 +54,7 @@ public struct Point
 
     public static float Distance(Point a, Point b)
     {
-        return (float)Math.Sqrt((a - b).SqrLength);
+        return (a - b).Length;
     }
 
     public static float Distance(ref Point a, ref Point b)
@@ -124,7 +133,7 @@ public struct Point
         return !(a == b);
     }
 
-    public static explicit operator Point(PointF p)
+    public static implicit operator Point(PointF p)
     {
         return new Point((int)p.x, (int)p.y);
     }
@@ -134,7 +143,7 @@ public struct Point
         return new Point((int)v.x, (int)v.y);
     }
 
-    public static explicit operator Vector2(Point p)
+    public static implicit operator Vector2(Point p)
     {
         return new Vector2(p.x, p.y);
     }

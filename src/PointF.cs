@@ -114,6 +114,11 @@ public class PointF
         return "(" + x + ", " + y + ")";
     }
 
+    public static PointF operator +(PointF a, PointF b)
+    {
+        return new PointF(a.x + b.x, a.y + b.y);
+    }
+
     public static PointF operator *(PointF a, int k)
     {
         return new PointF(a.x * k, a.y * k);
@@ -152,7 +157,7 @@ public class PointF
         return !(a == b);
     }
 
-    public static explicit operator PointF(Point point)
+    public static implicit operator PointF(Point point)
     {
         return new PointF(point.x, point.y);
     }
