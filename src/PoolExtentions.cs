@@ -6,12 +6,12 @@ using UnityEngine;
 /// </summary>
 public static class PoolExtentions
 {
-    public static T GetInstance<T>(T prefab) where T : Component
+    public static T GetInstance<T>(this T prefab) where T : Component
     {
         return ComponentPool.Instance.GetClone(prefab);
     }
 
-    public static void PutInPool(Component instance)
+    public static void PutInPool(this Component instance)
     {
         instance.gameObject.SetActive(false);
     }

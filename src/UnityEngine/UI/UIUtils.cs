@@ -42,6 +42,11 @@ namespace Pirates.UI
             AddClickListener(button, listener);
         }
 
+        public static void AddClickListener(this Component owner, ButtonBehaviour button, OneListener listener)
+        {
+            AddClickListener(button, listener);
+        }
+
         public static void RemoveClickListener(this Button button, UnityAction action)
         {
             if (button != null)
@@ -69,6 +74,11 @@ namespace Pirates.UI
         }
 
         public static void RemoveClickListener(this Component owner, Button button, OneListener listener)
+        {
+            RemoveClickListener(button, listener);
+        }
+
+        public static void RemoveClickListener(this Component owner, ButtonBehaviour button, OneListener listener)
         {
             RemoveClickListener(button, listener);
         }
