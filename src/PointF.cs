@@ -8,7 +8,13 @@ using UnityEngine;
 /// </summary>
 public class PointF
 {
-    public static readonly PointF Zero = new PointF(0f, 0f);
+    /// <summary>
+    /// A new zero point each time, as callers may change the one they get.
+    /// </summary>
+    public static PointF Zero
+    {
+        get { return new PointF(0f, 0f); }
+    }
 
     private static readonly Stack<PointF> Pool = new Stack<PointF>();
 
