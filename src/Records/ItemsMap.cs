@@ -45,7 +45,7 @@ namespace Records
             TryToInit();
             var result = new List<ItemRecord>();
             // Returns every level of every item in the set whose level equals the given one.
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (heroSetId == item.heroSetId && level == item.level)
                 {
@@ -58,7 +58,7 @@ namespace Records
         {
             TryToInit();
             var result = new List<ItemRecord>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (type == item.type && actionType == item.actionType)
                 {
@@ -76,7 +76,7 @@ namespace Records
             TryToInit();
             if(result == null)
                 result = new List<int>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if ( actionType == item.actionType)
                 {
@@ -89,7 +89,7 @@ namespace Records
         {
             TryToInit();
             var result = new List<ItemRecord>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (type == item.type)
                 {
@@ -102,7 +102,7 @@ namespace Records
         {
             TryToInit();
             var result = new List<int>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (type == (int)item.type && actionType == item.actionType)
                 {
@@ -120,7 +120,7 @@ namespace Records
         {
             TryToInit();
             var result = new List<int>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (type == (int)item.type)
                 {
@@ -141,7 +141,7 @@ namespace Records
         {
             TryToInit();
             var result = new List<int>();
-            foreach (var item in _collection.Enumerator())
+            foreach (var item in EnumerablePool.Enumerator(_collection))
             {
                 if (types.Contains((int)item.type))//если совпадает тип  (enum to int.)
                 {

@@ -10,7 +10,7 @@ namespace Types
 	/// </summary>
 	public enum PurchaseStatus
 	{
-		Succes,
+		Success,
 		AlreadyProcessed,
 		ErrorProcessing,
 		FailSignature

@@ -488,7 +488,7 @@ namespace Pirates.Managers
                 _invalidCache = false;
             }
 
-            var enumerator = match.Instant ? _cacheInstantRecords.Enumerator<BuffRecord>() : _cacheRecords.Enumerator<BuffRecord>();
+            var enumerator = match.Instant ? EnumerablePool.Enumerator(_cacheInstantRecords) : EnumerablePool.Enumerator(_cacheRecords);
             foreach (var record in enumerator)
             {
                 if (match.Match(record))
@@ -506,7 +506,7 @@ namespace Pirates.Managers
                 result = new List<BuffRecord>();
             }
             
-            var enumerator = match.Instant ? _cacheInstantRecords.Enumerator<BuffRecord>() : _cacheRecords.Enumerator<BuffRecord>();
+            var enumerator = match.Instant ? EnumerablePool.Enumerator(_cacheInstantRecords) : EnumerablePool.Enumerator(_cacheRecords);
             foreach (var record in enumerator)
             {
                 if (match.Match(record))
@@ -646,7 +646,7 @@ namespace Pirates.Managers
             // and build only once.
             InitializeCache();
 
-            var enumerator = match.Instant ? _cacheInstantRecords.Enumerator<BuffRecord>() : _cacheRecords.Enumerator<BuffRecord>();
+            var enumerator = match.Instant ? EnumerablePool.Enumerator(_cacheInstantRecords) : EnumerablePool.Enumerator(_cacheRecords);
             foreach (var record in enumerator)
             {
                 if (match.Match(record))
@@ -664,7 +664,7 @@ namespace Pirates.Managers
                 result = new List<BuffRecord>();
             }
             InitializeCache();
-            var enumerator = match.Instant ? _cacheInstantRecords.Enumerator<BuffRecord>() : _cacheRecords.Enumerator<BuffRecord>();
+            var enumerator = match.Instant ? EnumerablePool.Enumerator(_cacheInstantRecords) : EnumerablePool.Enumerator(_cacheRecords);
             foreach (var record in enumerator)
             {
                 if (match.Match(record))
@@ -757,7 +757,7 @@ namespace Pirates.Managers
             // A pooled list is borrowed to avoid allocation and is returned after the loop. An
             // exception in between would leave it unreturned.
             var activeEvents = _competitionManager.GetAllActiveEvents(ListPool<EventItemData>.Pop());
-            foreach (var eventData in activeEvents.Enumerator<EventItemData>())
+            foreach (var eventData in EnumerablePool.Enumerator(activeEvents))
             {
                 var buffs = eventData.Buffs;
                 if (buffs != null)
@@ -785,7 +785,7 @@ namespace Pirates.Managers
                 result = new List<BuffRecord>();
             }
             var activeEvents = _competitionManager.GetAllActiveEvents(ListPool<EventItemData>.Pop());
-            foreach (var eventData in activeEvents.Enumerator<EventItemData>())
+            foreach (var eventData in EnumerablePool.Enumerator(activeEvents))
             {
                 var buffs = eventData.Buffs;
                 if (buffs != null)

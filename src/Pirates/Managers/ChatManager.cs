@@ -127,7 +127,7 @@ namespace Pirates.Managers
 
 			// The saved channel is read as an int and cast back; with nothing stored it falls back
 			// to channel value zero.
-			_lastChannel = (Pirates.Types.ChatChannel)_storageDataManager.Get< int >(Pirates.Constants.StorageDataKeys.ChatChannel, 0);
+			_lastChannel = (Pirates.Types.ChatChannel)_storageDataManager.Get< int >(global::Constants.StorageDataKeys.ChatChannel, 0);
 		}
 
 		public void ParseClanMessage(ChatMessageSummary data)
@@ -239,7 +239,7 @@ namespace Pirates.Managers
 		{
 			_lastChannel = channel;
 			
-			_storageDataManager.Set(Pirates.Constants.StorageDataKeys.ChatChannel, (int)channel);
+			_storageDataManager.Set(global::Constants.StorageDataKeys.ChatChannel, (int)channel);
 
 			_channelListener.Invoke(channel);
 		}

@@ -11,6 +11,7 @@ using Pirates.Net.Summary;
 using Pirates.Types;
 using Locations;
 using Locations.Managers;
+using Locations.Components;
 namespace Pirates.Managers
 {
     /// <summary>

@@ -49,7 +49,7 @@ namespace Pirates.Managers
 
             GroupMode mode = CalculateState(notification.Group, delay);
 
-            if (mode != GroupMode.DISABLE && _notificationPlatform != null)
+            if (mode != GroupMode.OFF && _notificationPlatform != null)
             {
                 // The float delay is cut down to whole seconds, so 899.9 becomes 899.
                 _notificationPlatform.SendNotification(notification.Id, (long) delay, title, message, NeedSound(mode)); //id, delay, title, message
@@ -68,7 +68,7 @@ namespace Pirates.Managers
             GroupMode mode = CalculateState(notification.Group, delay);
             // Unlike the overload with an out parameter, this one returns nothing about what was
             // scheduled, so callers cannot cancel by reference.
-            if (mode != GroupMode.DISABLE)
+            if (mode != GroupMode.OFF)
             {
                 MVC.Log.Info(Channel.Notifications, "LNT: SEND: " + notification.Id + " " + title + " " + message + " delay:" + delay + " needSound: " + NeedSound(mode) + " isNight: " + IsNightNotification(delay));
                 if (_notificationPlatform != null)

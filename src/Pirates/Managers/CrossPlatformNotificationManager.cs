@@ -411,7 +411,7 @@ namespace Pirates.Managers
 
                     // Shield items are left out here because CheckShield covers them under
                     // SHIELD_ENDED.
-                    if (record.actionType != Types.ItemActionType.Shield)
+                    if (record.actionType != global::Types.ItemActionType.Shield)
                     {
                         if (diff > 0)
                         {

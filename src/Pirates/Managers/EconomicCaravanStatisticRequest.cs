@@ -3,6 +3,7 @@ using Locations.Logics;
 using Locations.Managers;
 using Injection;
 using Pirates.Types;
+using Map;
 
 namespace Pirates.Managers {
     /// <summary>
@@ -61,7 +62,7 @@ namespace Pirates.Managers {
 
                 _data = new EconomicCaravanStatisticData {
                     Market = new EconomicCaravanStatisticData.MarketStatistics {
-                        CaravansSpeedBonus = _buffManager.GetBuffValue(GameObjectType.March, GameActionType.Move, BuffType.Speed, (int)MarchType.Caravan, false).Percent,
+                        CaravansSpeedBonus = _buffManager.GetBuffValue(GameObjectType.March, GameActionType.Move, BuffType.Speed, (int)MarchType.Resources, false).Percent,
                         Tax = tax,
                         Capacity = capacity
                     }

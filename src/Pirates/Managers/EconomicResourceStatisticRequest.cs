@@ -106,7 +106,7 @@ namespace Pirates.Managers
 				list.Add(new UnitStatistic
 				{
 					Name = _unitRecordMap.GetById(statistic.id).GetLevelInfo(statistic.level).name,
-					Consumption = statistic.upkeepBuffed,
+					Consumption = (float)statistic.upkeepBuffed,
 					Quantity = statistic.count
 				});
 			}

@@ -189,7 +189,7 @@ namespace Pirates.Managers
 			
 			// DecreaseResources is given a negative amount, which adds the day's crystals to
 			// money.
-			_actionManager.AddAction( new DecreaseResources( ResourcesType.Money, -GetCurrentDailyData().crystals ) );
+			_actionManager.AddAction( new DecreaseResources( (int)Pirates.Types.ResourceType.CRYSTAL, -GetCurrentDailyData().crystals ) );
 
 			ProcessDailyGift();
 
@@ -329,7 +329,7 @@ namespace Pirates.Managers
 
 			if( itemRecord.actionType == global::Types.ItemActionType.AddCrates )
 			{
-				_thingsManager.UseItem( new global::Types.Item { ID = Item.id, Level = Item.level, Quantity = Item.count } );
+				_thingsManager.UseItem( new Item { ID = Item.id, Level = Item.level, Quantity = Item.count } );
 				return;
 			}
 

@@ -16,6 +16,8 @@ namespace Pirates.Managers {
         [Injection.Inject]
         protected TimerManager _timerManager;
 
+        protected TimerManager TimerManager { get { return _timerManager; } }
+
         protected Button _btnAction;
         protected readonly UILinkKey _key;
         protected Component _component;

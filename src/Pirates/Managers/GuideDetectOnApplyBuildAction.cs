@@ -2,6 +2,7 @@ using Injection;
 using Pirates.Tutorial;
 using Pirates.UI.Tutorial;
 using UnityEngine;
+using Utilities;
 
 namespace Pirates.Managers
 {

@@ -234,7 +234,7 @@ namespace Pirates.Managers
                     // The record stores a per-minute rate, so 30 per minute becomes 0.5 per second
                     // before the recharge-rate buff applies.
                     float value = unitLevelInfo.recoverySpeedEnergyPerMin / 60f;
-                    value = _buffManager.GetBuffValue( GameObjectType.Hero, GameActionType.Recharge, BuffType.Rate ).Calculate( value );
+                    value = _buffManager.GetBuffValue( GameObjectType.Hero, GameActionType.Recharge, BuffType.Rate, false ).Calculate( value );
                     return value;
                 }
 
@@ -251,7 +251,7 @@ namespace Pirates.Managers
                 var unitLevelInfo = UnitLevel;
 
                 if( unitLevelInfo != null )
-                    return _buffManager.GetBuffValue( GameObjectType.Hero, GameActionType.Undefined, BuffType.EnergyLimit ).CalculateToInt(unitLevelInfo.energy);
+                    return _buffManager.GetBuffValue( GameObjectType.Hero, GameActionType.Undefined, BuffType.EnergyLimit, false ).CalculateToInt(unitLevelInfo.energy);
 
                 return 0;
             }

@@ -1371,7 +1371,7 @@ namespace Pirates.Managers
 
 		private void PurchaseProcessed(PurchaseStatus status)
 		{
-			if (status != PurchaseStatus.SUCCESS)
+			if (status != PurchaseStatus.Success)
 			{
 				return;
 			}
@@ -1644,7 +1644,7 @@ namespace Pirates.Managers
 
 			if (report.type == ReportType.Defense)
 			{
-				if (report.state == ActionState.Won)
+				if (report.state == ReportStateType.Successfull)
 				{
 					ShowMessage(new HudMessage
 					{
@@ -1662,7 +1662,7 @@ namespace Pirates.Managers
 			}
 			else if (report.type == ReportType.ScoutAttack)
 			{
-				if (report.state == ActionState.Won)
+				if (report.state == ReportStateType.Successfull)
 				{
 					ShowMessage(new HudMessage
 					{
@@ -2018,7 +2018,7 @@ namespace Pirates.Managers
 				return;
 			}
 
-			BuffRecord[] buffs = _buffRecordMap.GetBuffs(GameObjectType.Item, message.ItemInfo.id, message.ItemInfo.level);
+			BuffRecord[] buffs = _buffRecordMap.GetBuffs(GameObjectType.Item, message.ItemInfo.id, message.ItemInfo.level, false);
 			if (buffs == null)
 			{
 				return;

@@ -33,6 +33,7 @@ namespace Pirates.Managers
         VIP_STATUS,
         HERO_ENERGY,
         BOOST_AND_SHIELD,
-        PLAYER_OFFLINE
+        PLAYER_OFFLINE,
+        ALL
     }
 }

@@ -225,8 +225,8 @@ namespace Pirates.Managers
 		/// </summary>
 		int SortOffers (OfferSummary a, OfferSummary b)
 		{
-			Records.Initialization.LotRecord lotA = _lotRecordMap.GetItemById (a.lotId);
-			Records.Initialization.LotRecord lotB = _lotRecordMap.GetItemById (b.lotId);
+			global::Records.Initialization.LotRecord lotA = _lotRecordMap.GetItemById (a.lotId);
+			global::Records.Initialization.LotRecord lotB = _lotRecordMap.GetItemById (b.lotId);
 			if (lotA.benefit == lotB.benefit)
 			{
 				int typeA = _lotTypesSort [lotA.type];
@@ -263,7 +263,7 @@ namespace Pirates.Managers
 			for (int i = 0; i < _collection.Count; i++)
 			{
 				Int32 lotId = _collection [i].lotId;
-				Records.Initialization.LotRecord lotRecord = _lotRecordMap.GetItemById (lotId);
+				global::Records.Initialization.LotRecord lotRecord = _lotRecordMap.GetItemById (lotId);
 				// A missing lot record ends the search with null rather than skipping to later
 				// offers.
 				if (lotRecord == null)

@@ -449,7 +449,7 @@ namespace Pirates.Managers
             var competition = new CompetitionRecord();
             competition.icon = MathUtil.RandomBool ? "icon_research_craft" : "icon_research_defence";
             competition.description = "Test name";
-            competition.type = MathUtil.RandomBool ? CompetitionType.Raid : CompetitionType.Loot;
+            competition.type = MathUtil.RandomBool ? CompetitionType.Private : CompetitionType.Clan;
                 
             // _id++ passes the current value and then increments, so the second argument is one
             // higher than the first. Each competition therefore uses up one id, and its second

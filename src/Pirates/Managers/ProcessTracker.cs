@@ -67,7 +67,7 @@ namespace Pirates.Managers
         [Inject]
         private ITaskScheduler _taskScheduler;
         private bool _started;
-        private Task _coroutine;
+        private ITask _coroutine;
 
         public NetProcessTracker(Tracker id) : base(id, TrackerQueue.Net)
         {

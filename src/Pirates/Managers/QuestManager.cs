@@ -26,6 +26,7 @@ namespace Pirates.Managers
 	using Records.VIP;
 
 	using Types;
+	using global::Types;
 
 	using UI;
 

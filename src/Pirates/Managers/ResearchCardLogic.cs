@@ -436,7 +436,7 @@ namespace Pirates.Managers
                 DesignationsRecord record = _designationsRecordMap.GetDesignationById("action_finish_free_time");
 
                 BuffValue buff = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.Complete, info.ObjectId, curLevel,
-                                                         BuffType.Time);
+                                                         BuffType.Time, false);
 
                 float value = int.Parse(record.value);
 
@@ -513,9 +513,9 @@ namespace Pirates.Managers
 
             int value = timeForAction != null ? timeForAction.time : 0;
 
-            BuffValue speedBuff = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Speed);
+            BuffValue speedBuff = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Speed, false);
 
-            BuffValue timeBuff = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Time);
+            BuffValue timeBuff = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Time, false);
 
             value = speedBuff.CalculateTime(value);
 

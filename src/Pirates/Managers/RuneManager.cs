@@ -4,6 +4,7 @@ namespace Pirates.Managers
 	using System;
 
 	using Net.Summary;
+	using global::Net.Summary;
 
 	using Records;
 	using global::Records;

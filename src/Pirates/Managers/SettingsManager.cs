@@ -1,4 +1,5 @@
 using Common;
+using Constants;
 using Injection;
 using Pirates.Records;
 using UnityEngine;

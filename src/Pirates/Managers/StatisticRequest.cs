@@ -52,7 +52,7 @@ namespace Pirates.Managers
             // Card buffs split into skills and research by the researches record map; anything
             // unmatched below falls back to Bns.
             if (buff.gameObject == GameObjectType.Card)
-                return _researchesRecordMap.IsSkill(buff.gameObjectId) ? BonusType.Skill : BonusType.Research;
+                return _researchesRecordMap.IsSkill(buff.gameObjectId) ? BonusType.Skill : BonusType.Researches;
 
             switch (buff.gameObject)
             {

@@ -526,7 +526,7 @@ namespace Pirates.Managers
                 
                 // After this request, control falls through to the removal and the local action
                 // below, the same as for every other item kind.
-                this._serverRequest.openChests(item.id, item.level);
+                this._serverRequest.openChests(item.id, item.level, 0, 0);
             }
             else if (item.actionType == ItemActionType.AccelerationPercent)
             {
@@ -1192,7 +1192,7 @@ namespace Pirates.Managers
                         // crate's contents.
                         if (this._serverRequest != null)
                         {
-                            this._serverRequest.openChests(record.id, record.level);
+                            this._serverRequest.openChests(record.id, record.level, 0, 0);
                         }
                         this.RemoveItemFromUser(record.id, record.level, 1);
                         this.DoItemAction(new Item()
@@ -1356,7 +1356,7 @@ namespace Pirates.Managers
 
             // The item's base param is scaled by the player's item time buff before it is applied
             // as a speed-up.
-            var value = this._buffManager.GetBuffValue(GameObjectType.Item, GameActionType.Undefined, BuffType.Time).CalculateToInt(item.param);
+            var value = this._buffManager.GetBuffValue(GameObjectType.Item, GameActionType.Undefined, BuffType.Time, false).CalculateToInt(item.param);
 
 	        switch (Item.AcceleratedItem.objType)
 	        {

@@ -8,6 +8,7 @@ using Pirates.UI.Mediators;
 using Pirates.UI.Views;
 using Pirates.View;
 using Pirates.Components;
+using Pirates.UI.Views.Mediators;
 
 
 

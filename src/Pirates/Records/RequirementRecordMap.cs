@@ -187,7 +187,7 @@ namespace Pirates.Records
             return records;
         }
 
-        public RequirementActorRecord Get(GameObjectType actorType, GameActionType actionType, int id, int level, bool instant)
+        public RequirementActorRecord Get(GameObjectType actorType, GameActionType actionType, int id, int level, bool instant = false)
         {
             TryToInit();
 

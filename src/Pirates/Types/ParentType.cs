@@ -235,5 +235,10 @@ namespace Pirates.Types
 
             return !s2.Equals(s1);
         }
+
+        public static explicit operator int(ParentType type)
+        {
+            return type._value;
+        }
     }
 }

@@ -57,7 +57,7 @@ namespace Pirates.Managers.Actions
 			}
 			// Cancelling only makes sense while gathering. Closing the window here also ends this
 			// action through the window's close path.
-			if(data.Status != MarchStatus.GATHERING)
+			if(data.Status != AssaultStatus.GatheringForces)
 			{
 				_windowsManager.Close(WindowId.CONFIRMATION_WINDOW, false);
 			}

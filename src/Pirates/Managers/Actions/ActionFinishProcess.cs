@@ -1,5 +1,6 @@
 using Injection;
 using Pirates.Types;
+using Locations.Logics;
 
 namespace Pirates.Managers.Actions
 {

@@ -7,6 +7,7 @@ using Pirates.UI.Windows;
 using Pirates.Types;
 using PersonalAccountWindowTab = Pirates.UI.WindowsData.PersonalAccountWindowTab;
 using Locations;
+using Locations.Managers;
 
 namespace Pirates.Managers.Actions
 {

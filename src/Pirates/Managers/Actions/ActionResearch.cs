@@ -85,8 +85,8 @@ namespace Pirates.Managers.Actions
             var tfa = _timeForActionRecordMap.GetTimeForAction(_cardId, level + 1, GameObjectType.Card, GameActionType.ChangeLevel);
             var rUpgradeTime = tfa != null ? tfa.time : 0;
 
-                var b1 = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Speed);
-                var b2 = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Time);
+                var b1 = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Speed, false);
+                var b2 = _buffManager.GetBuffValue(GameObjectType.Card, GameActionType.ChangeLevel, BuffType.Time, false);
 
                 rUpgradeTime = b1.CalculateTime(rUpgradeTime);
                 rUpgradeTime = b2.CalculateToInt(rUpgradeTime);

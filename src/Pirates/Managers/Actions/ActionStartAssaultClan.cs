@@ -46,8 +46,8 @@ namespace Pirates.Managers.Actions
 		    // For example, 12 and 20 troops give the force-start text, then a line like "12 <from>
 		    // 20".
 		    string desc = string.Format("{0}:\n{1} {2} {3}", _localizationManager.Get("storm_force_start"),
-		        _countTroops.GetCountableText(), _localizationManager.Get(UIText.From),
-		        _totalCountTroops.GetCountableText());
+		        TextsUtilites.GetCountableText(_countTroops), _localizationManager.Get(UIText.From),
+		        TextsUtilites.GetCountableText(_totalCountTroops));
 
 			_windowsManager.Open(WindowId.CONFIRMATION_WINDOW, new ConfirmationWindowData(_localizationManager.Get(title), desc, SuccessHandler, CloseHandler, false));
 
@@ -60,7 +60,7 @@ namespace Pirates.Managers.Actions
 			{
 				return;
 			}
-			if(data.Status != MarchStatus.GATHERING)
+			if(data.Status != AssaultStatus.GatheringForces)
 			{
 				_windowsManager.Close(WindowId.CONFIRMATION_WINDOW, false);
 			}

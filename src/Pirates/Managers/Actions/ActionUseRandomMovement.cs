@@ -38,7 +38,7 @@ namespace Pirates.Managers.Actions
 			else
 			{
 				var itemRecord = _itemsMap.GetItemByIdAndLevel(_item.id, _item.level);
-				_actionManager.AddAction(new ActionBase[] { new ActionMapOpenMoveBaseCondition(itemRecord, randomPoint, _mapManager.UserServerId) });
+				_actionManager.AddAction(new ActionBase[] { new ActionMapOpenMoveBaseCondition(itemRecord, randomPoint, _mapManager.UserServerId, null) });
 			}
 			return true;
 		}

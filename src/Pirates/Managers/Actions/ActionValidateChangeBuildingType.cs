@@ -40,7 +40,7 @@ namespace Pirates.Managers.Actions
 
                     // The change is always paid in soft currency here.
                     _actionManager.AddAction(new ActionBase[]{
-                new ActionChangeBuildingType(_actionData.Building, _actionData.ToBuildingId, _actionData.Instant, CostSourceType.SoftCurrency)
+                new ActionChangeBuildingType(_actionData.Building, _actionData.ToBuildingId, _actionData.Instant)
             });
 
                     // Opens the upgrade info window only when it is not already open, so it is not

@@ -84,7 +84,7 @@ namespace Pirates.Managers.Proxy {
 
 			var troopsArray = troopsList.ToArray();
 
-			System.Array.Sort<TroopsData>( array: troopsArray, comparer: new Map.ComparerTrainPosition<TroopsData>( unitRecordMap: _unitRecordMap ) );
+			System.Array.Sort<TroopsData>( array: troopsArray, comparer: new Map.ComparerTrainPosition<TroopsData>( recordMap: _unitRecordMap ) );
 
 			return troopsArray;
 		}
