@@ -350,7 +350,7 @@ namespace Pirates.Managers
             }
         }
 
-        public void Play(string id, AudioClipChannel channel, float volume = 1f, bool loop = false)
+        public void Play(string id, AudioClipChannel channel = AudioClipChannel.Sound, float volume = 1f, bool loop = false)
         {
             Play(new AudioClipInfo() { ID = id, Channel = channel, Volume = volume, Loop = loop });
         }

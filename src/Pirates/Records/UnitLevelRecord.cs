@@ -12,7 +12,7 @@ namespace Pirates.Records
         public int    defense;
         public int    speed;
         public double upkeep;
-        public double capacity;
+        public float  capacity;
         public double marchSpeed;
         public int    recoverySpeedHpPerMin;
         public int    ratingPoints;
