@@ -13,17 +13,21 @@ namespace UnityEngine
         // Seconds one frame advances Time.
         public static float FrameTime = 1f / 30f;
 
-        // One frame: input, Start, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroy queue, Time.
+        // One frame: input, Start, FixedUpdate, Update, Invoke timers, coroutines, LateUpdate, end of frame, destroy queue,
+        // scene loads, Time.
         public static void RunFrame()
         {
+            Application.MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Input.NextFrame();
             Scene.RunStarts();
+            Scene.Broadcast("FixedUpdate", null, true);
             Scene.Broadcast("Update", null, true);
             Coroutines.RunTimers();
             Coroutines.Run(false);
             Scene.Broadcast("LateUpdate", null, true);
             Coroutines.Run(true);
             Scene.RunDestroyQueue();
+            SceneManagement.SceneManager.RunPending();
             Time.Advance(FrameTime);
         }
 
@@ -45,15 +49,18 @@ namespace UnityEngine
             return done();
         }
 
-        // Destroys every object and clears Time, Input, PlayerPrefs' cache and loaded assets (between tests).
+        // Destroys every object and clears Time, Input, PlayerPrefs' cache, loaded assets and the log handlers the
+        // game registered (between tests).
         public static void Reset()
         {
             Scene.Reset();
+            SceneManagement.SceneManager.Reset();
             Placeholders.Clear();
             Input.Reset();
             Time.Reset();
             PlayerPrefs.ClearCache();
             Application.isQuitting = false;
+            Application.ResetLogHandlers();
             EventSystem.current = null;
         }
 
@@ -105,7 +112,7 @@ namespace UnityEngine
         public static bool Click(string pathOrName)
         {
             var go = Find(pathOrName);
-            if (go == null || !go.activeInHierarchy) return false;
+            if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go };
             var handled = false;
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
@@ -114,11 +121,26 @@ namespace UnityEngine
             return handled;
         }
 
+        // As the EventSystem sees it: some event system is on (when the scene has one), and no CanvasGroup above the
+        // object stops raycasts.
+        private static bool Reachable(GameObject go)
+        {
+            var systems = Scene.LiveObjects().SelectMany(g => g._components.OfType<EventSystem>()).Where(Object.IsAlive).ToList();
+            if (systems.Count > 0 && !systems.Any(e => e.isActiveAndEnabled)) return false;
+            for (var t = go.transform; t != null; t = t.parent)
+            {
+                var groups = t.GetComponents<CanvasGroup>().Where(g => g.enabled).ToList();
+                if (groups.Any(g => !g.blocksRaycasts)) return false;
+                if (groups.Any(g => g.ignoreParentGroups)) break;
+            }
+            return true;
+        }
+
         // Text typed into an InputField and confirmed: onValueChanged, then onEndEdit.
         public static bool Type(string pathOrName, string text)
         {
             var go = Find(pathOrName);
-            if (go == null || !go.activeInHierarchy) return false;
+            if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var field = go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>();
             if (field == null || !field.IsInteractable()) return false;
             field.text = text;
