@@ -175,14 +175,27 @@ namespace UnityEngine
         public static string dataPath { get { return Beside("app"); } }
         public static string streamingAssetsPath { get { return Beside("StreamingAssets"); } }
 
+        internal static void ResetLogHandlers()
+        {
+            logMessageReceived = null;
+            logMessageReceivedThreaded = null;
+            _registeredLogCallback = null;
+        }
+
         public static void RegisterLogCallback(LogCallback handler) { _registeredLogCallback = handler; }
         public static void RegisterLogCallbackThreaded(LogCallback handler) { _registeredLogCallback = handler; }
 
+        // The thread the player loop runs on; logMessageReceived is raised only there, as the engine does.
+        internal static int MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
+
         internal static void RaiseLog(string condition, string stackTrace, LogType type)
         {
-            logMessageReceived?.Invoke(condition, stackTrace, type);
+            if (System.Threading.Thread.CurrentThread.ManagedThreadId == MainThreadId)
+            {
+                logMessageReceived?.Invoke(condition, stackTrace, type);
+                _registeredLogCallback?.Invoke(condition, stackTrace, type);
+            }
             logMessageReceivedThreaded?.Invoke(condition, stackTrace, type);
-            _registeredLogCallback?.Invoke(condition, stackTrace, type);
         }
 
         public static void Quit()
@@ -365,6 +378,12 @@ namespace UnityEngine
         public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
         public static bool supportsVibration { get { return false; } }
+
+        // Nothing is drawn here: only the plain (uncompressed) formats count as supported.
+        public static bool SupportsTextureFormat(TextureFormat format)
+        {
+            return format == TextureFormat.Alpha8 || format == TextureFormat.RGB24 || format == TextureFormat.RGBA32 || format == TextureFormat.ARGB32;
+        }
     }
 
     public static class QualitySettings
