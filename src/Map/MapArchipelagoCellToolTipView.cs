@@ -459,10 +459,10 @@ namespace Map
 			LoadDefaultView();
 		}
 		
-		public override void LoadView(string prefabName, bool destroyCurrent = false)
+		public override void LoadView(string prefabName, bool destroyCurrent = false, bool reloading = false, bool callEvent = true)
 		{
 			_prefabName = prefabName;
-			base.LoadView(prefabName, destroyCurrent);
+			base.LoadView(prefabName, destroyCurrent, reloading, callEvent);
 		}
 		
 		/// <summary>

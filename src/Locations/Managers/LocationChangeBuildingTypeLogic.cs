@@ -175,7 +175,7 @@ namespace Locations.Managers
 			}
 			if (_windowsManager != null)
 			{
-				_windowsManager.Open(WindowId.INFO_UPGRADE, new InfoUpgradeWindowData(locationBuilding, isFreeSpeed: false));
+				_windowsManager.Open(WindowId.INFO_UPGRADE, new InfoUpgradeWindowData(locationBuilding));
 			}
 		}
 
