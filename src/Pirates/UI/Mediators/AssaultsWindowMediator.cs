@@ -2,7 +2,6 @@ namespace Pirates.UI.Mediators
 {
 	using Common.Data;
 	using Core;
-	using Core.Extentions;
 	using Injection;
 	using Locations;
 	using Locations.Logics;

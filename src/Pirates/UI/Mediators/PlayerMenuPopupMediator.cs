@@ -4,7 +4,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using Core.StateMachine;
 
 using Map;
 using Locations;

@@ -1,5 +1,4 @@
 using Core;
-using Core.Types;
 using UnityEngine;
 
 namespace Pirates.UI.Models

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Core;
-using Core.Types;
 using Pirates.UI.Items;
 using Pirates.UI.Models;
 using Pirates.UI.WindowsData;

@@ -1,7 +1,6 @@
 namespace Pirates.UI.Views
 {
 	using Core;
-	using Core.Extentions;
 	using UI.Models;
 	using UI.Items;
 	using UnityEngine;

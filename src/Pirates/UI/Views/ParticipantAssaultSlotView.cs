@@ -2,7 +2,6 @@ using Utilities;
 namespace Pirates.UI.Views
 {
 	using Core;
-	using Core.Extentions;
 	using System;
 	using UI.Models;
 	using UI.Items;

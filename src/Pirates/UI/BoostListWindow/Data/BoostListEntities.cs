@@ -1,4 +1,3 @@
-using Core.Other;
 
 namespace Pirates.UI.BoostListWindow.Data
 {
