@@ -334,9 +334,9 @@ namespace Pirates.Managers
 
             // google achievement
             Map<GoogleAchievementMediator, GoogleAchievementView>(WindowId.GOOGLE_ACHIEVEMENT, WindowType.WINDOW, "GUI/Prefabs/AchievementsWindows/AchievementsAccountWindow");
-            // The view type here is nested in GoogleAchievementErrorPopup, which is why it is
+            // The view type is in the GoogleAchievementErrorPopup namespace, which is why it is
             // written with a qualifier.
-            Map<GoogleAchievementErrorMediator, GoogleAchievementErrorPopup.GoogleAchievementErrorView>(WindowId.GOOGLE_ACHIEVEMENT_ERROR, WindowType.POPUP, "GUI/Prefabs/AchievementsWindows/AchievementsAccountErrorPopup", false);
+            Map<GoogleAchievementErrorMediator, Pirates.UI.Windows.GoogleAchievementErrorPopup.GoogleAchievementErrorView>(WindowId.GOOGLE_ACHIEVEMENT_ERROR, WindowType.POPUP, "GUI/Prefabs/AchievementsWindows/AchievementsAccountErrorPopup", false);
 
             // ERROR and CONNECTION_ERROR are separate entries with their own prefabs. Showing one
             // does not register or load the other.

@@ -26,7 +26,7 @@ namespace Pirates.UI.Strategies
 		public override bool OnNameChanged(global::Net.ChangeNameType type, string newName, out bool isError)
 		{
 			isError = string.IsNullOrEmpty(newName);
-			if (type != Net.ChangeNameType.UserName || isError) return false;
+			if (type != global::Net.ChangeNameType.UserName || isError) return false;
 			_changeNameManager.UserName = newName;
 			return true;
 		}
