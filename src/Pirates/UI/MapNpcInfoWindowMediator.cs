@@ -280,12 +280,12 @@ namespace Pirates.UI
 
         private void TargetOnHeroInfo()
         {
-            App.UI.Open(WindowId.HERO_WINDOW, null, this);
+            _windowManager.Open(WindowId.HERO_WINDOW, null, this);
         }
 
         private void TargetOnInfo()
         {
-            App.UI.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(WindowData.Coords, WindowData.ServerId), this);
+            _windowManager.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(WindowData.Coords, WindowData.ServerId), this);
         }
 
         private void TargetOnUpgradeSkill()
@@ -296,7 +296,7 @@ namespace Pirates.UI
                 int requirementId;
                 // No card requirement for this level only logs, and no window opens.
                 if (_mapHeroManager.TryGetIdNpcCardRequirement(npc.level, out requirementId))
-                    App.UI.Open(WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(requirementId, string.Empty, null), this);
+                    _windowManager.Open(WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(requirementId, string.Empty, null), this);
                 else
                 {
                     MVC.Log.Info(Channel.Log, "requirement not found");
@@ -395,7 +395,7 @@ namespace Pirates.UI
 
         private void TargetOnFavourite()
         {
-            App.UI.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
+            _windowManager.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
         }
 
         /// <summary>

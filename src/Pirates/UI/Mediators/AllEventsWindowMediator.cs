@@ -179,13 +179,13 @@ namespace Pirates.UI.Mediators {
                 ? WindowId.EVENT_BONUSE_MONSTER_INFO
                 : WindowId.EVENT_BONUSE_INFO;
 
-            WindowOpener.Open(windowType, new EventBonusInfoWindowData(model));
+            _windowManager.Open(windowType, new EventBonusInfoWindowData(model));
         }
 
         private void OnInfoCompetitionClick(CompetitionItemModel model) {
             // Only the competition's ObjectId is passed, so the details window must look the
             // competition up itself.
-            WindowOpener.Open(true, WindowId.EVENT_DETAILS, new DetailEventWindowData(model.Info.ObjectId));
+            _windowManager.Open(true, WindowId.EVENT_DETAILS, new DetailEventWindowData(model.Info.ObjectId));
         }
     }
 }

@@ -65,13 +65,13 @@ namespace Pirates.UI.Mediators
             DescriptionThingEntity entity = new DescriptionThingEntity()
             {
                 Id = builder.ItemId,
-                Title = itemRecord.name.Get(),
+                Title = _localizationManager.Get(itemRecord.name),
                 BreakButtonEnable = false,
                 WearButtonEnable = false,
                 RemoveButtonEnable = false,
                 RunesEnable = runes.Count > 0,
                 BonusesEnable = bonuses.Count > 0,
-                BonusesTitleText = "bonuses".Get(),
+                BonusesTitleText = _localizationManager.Get("bonuses"),
                 IconSprite = _spriteManager.GetSprite(itemRecord.icon),
                 BackgroundSprite = color.sprite,
                 WearButtonGrey = false,
@@ -93,19 +93,19 @@ namespace Pirates.UI.Mediators
             AsyncSprite icon = _spriteManager.GetSprite(iconTitle);
             parameters.Add(new DescriptionThingParamEntity()
             {
-                Title = "hero_lvl".Get() + ":",
+                Title = _localizationManager.Get("hero_lvl") + ":",
                 Value = heroLevel.ToString(),
                 IconSprite = icon
             });
             parameters.Add(new DescriptionThingParamEntity()
             {
-                Title = "runes_quantity".Get() + ":",
+                Title = _localizationManager.Get("runes_quantity") + ":",
                 Value = _cellLevel.GetCellsMapByLevel(builder.Level).Values.Count(temp => temp.state == CellState.Active).ToString(),
                 IconSprite = null
             });
             parameters.Add(new DescriptionThingParamEntity()
             {
-                Title = "max_rune_lvl".Get() + ":",
+                Title = _localizationManager.Get("max_rune_lvl") + ":",
                 Value = builder.Level.ToString(),
                 IconSprite = null
             });
@@ -114,7 +114,7 @@ namespace Pirates.UI.Mediators
             // the id is unknown, and GetParams is only reached after that check.
             var heroSetRecord = _heroSetsRecordMap.GetById(itemRecord.heroSetId);
             // An item with no matching hero set still gets a row, with an empty title.
-            string heroSetName = heroSetRecord != null ? heroSetRecord.name.Get() : string.Empty;
+            string heroSetName = heroSetRecord != null ? _localizationManager.Get(heroSetRecord.name) : string.Empty;
             parameters.Add(new DescriptionThingParamEntity()
             {
                 Title = heroSetName,
@@ -145,7 +145,7 @@ namespace Pirates.UI.Mediators
             {
                 bonuses.Add(new DescriptionThingParamEntity()
                 {
-                    Title = buff.name.Get(),
+                    Title = _localizationManager.Get(buff.name),
                     Value = (buff.valueType == BuffMathType.PERCENT
                             || buff.valueType == BuffMathType.MULT_PERCENT) ? (Math.Abs(buff.value) + "%") : (Math.Abs(buff.value).ToString()),
                     IconSprite = _spriteManager.GetSprite(buff.icon),
@@ -189,16 +189,16 @@ namespace Pirates.UI.Mediators
                 bool locked = info.state == CellState.Closed || info.state == CellState.UnActive;
                 // The title is a localization key at this point, either "insert", "unavailable" or
                 // the record name, and is localized only once here.
-                title = title.Get();
+                title = _localizationManager.Get(title);
 
                 switch (info.state)
                 {
                     case CellState.Active:
-                        buttonText = (isCompositeItem ? "extract" : "encrust").Get();
+                        buttonText = _localizationManager.Get((isCompositeItem ? "extract" : "encrust"));
                         color = ColorConstants.LIGHT_YELLOW_TEXT;
                         break;
                     case CellState.UnActive:
-                        buttonText = UIText.Info.Get();
+                        buttonText = _localizationManager.Get(UIText.Info);
                         color = ColorConstants.RED_TEXT;
                         // UnActive slots replace the level-based background with a grey one.
                         background = _spriteManager.GetSprite("object_back_sq_gray");

@@ -128,7 +128,7 @@ namespace Pirates.UI.Mediators
 
         private void OnItemClicked(AssaultClanModel clanModel)
         {
-            _windowsManager.Open(true, Pirates.Managers.WindowId.ASSAULTS, new AssaultsWindowData(clanModel));
+            _windowManager.Open(true, Pirates.Managers.WindowId.ASSAULTS, new AssaultsWindowData(clanModel));
         }
         
         private void OnBtnInfoClicked(int userId)

@@ -143,7 +143,7 @@ namespace Pirates.UI.Mediators
 			// the gathering stage.
 			if (result.Progress >= 1f || _model.Assault.Info.Status != AssaultStatus.GatheringForces)
 			{
-				result.TitleTroopsWaiting = _model.Assault.Info.Status == AssaultStatus.GatheringForces ? Localization.Get("storm_slot_hint_1") : Localization.Get("storm_slot_hint_2");
+				result.TitleTroopsWaiting = _model.Assault.Info.Status == AssaultStatus.GatheringForces ? _localizationManager.Get("storm_slot_hint_1") : _localizationManager.Get("storm_slot_hint_2");
 			}
 
 		
@@ -166,7 +166,7 @@ namespace Pirates.UI.Mediators
 			// A cancelled assault closes every window rather than only this one.
 			if (data.Status == AssaultStatus.Cancelled)
 			{ 
-				WindowsController.CloseAll();
+				_windowManager.CloseAll();
 				return;
 
 			}
@@ -252,9 +252,9 @@ namespace Pirates.UI.Mediators
 			var me = model.Info.UserId.Equals(_playerInfo.UserId);
 			if (_model.IsInitiator && !me)
 			{
-				model.HintName = Localization.Get("storm_slot_kick_player_hint");
+				model.HintName = _localizationManager.Get("storm_slot_kick_player_hint");
 				model.Button1Action = AssaultsWindowActionType.KickPlayer;
-				model.Button1Name = Localization.Get(LocalizableString.Kick);
+				model.Button1Name = _localizationManager.Get(LocalizableString.Kick);
 			}
 			else if (!_model.IsInitiator && me)
 			{
@@ -262,17 +262,17 @@ namespace Pirates.UI.Mediators
 				// instead.
 				if (model.Progress >= 1f)
 				{
-					model.HintName = Localization.Get("storm_slot_self_kick_hint");
+					model.HintName = _localizationManager.Get("storm_slot_self_kick_hint");
 					model.Button1Action = AssaultsWindowActionType.KickSelf;
-					model.Button1Name = Localization.Get("withdraw");
+					model.Button1Name = _localizationManager.Get("withdraw");
 				}
 				else
 				{
 					model.Button1Action = AssaultsWindowActionType.SpeedUp;
 					model.Button2Action = AssaultsWindowActionType.CancelMarch;
 
-					model.Button1Name = Localization.Get("speed_up");
-					model.Button2Name = Localization.Get(LocalizableString.Cancel);
+					model.Button1Name = _localizationManager.Get("speed_up");
+					model.Button2Name = _localizationManager.Get(LocalizableString.Cancel);
 				}
 			}
 		}
@@ -310,14 +310,14 @@ namespace Pirates.UI.Mediators
 			model.Troops.Clear();
 			var hero = new TroopsData(player.UserId, player.Hero.Icon, player.Hero.Name, player.Hero.Level, 1/*compability*/);
 			var heroModel = new TroopModel(hero);
-			heroModel.Name = Localization.Get(hero.Name);
+			heroModel.Name = _localizationManager.Get(hero.Name);
 			heroModel.Icon = _spriteManager.GetSprite(hero.Icon);
-			heroModel.CountName = string.Format("{0}: {1}", Localization.Get(LocalizableString.Lvl), hero.Level);
+			heroModel.CountName = string.Format("{0}: {1}", _localizationManager.Get(LocalizableString.Lvl), hero.Level);
 			model.Troops.Add(heroModel);
 			foreach (var v in player.Troops)
 			{
 				var m = new TroopModel(v);
-				m.Name = Localization.Get(v.Name);
+				m.Name = _localizationManager.Get(v.Name);
 				m.Icon = _spriteManager.GetSprite(v.Icon);
 				m.CountName = global::Utilities.TextsUtilites.GetCountableText(v.Count);
 				model.Troops.Add(m);
@@ -335,11 +335,11 @@ namespace Pirates.UI.Mediators
 				// Troops still missing for force start; for example target 1000 and 150 gathered
 				// gives 250 - 150 = 100.
 				var notEnough = (_model.Assault.Info.TotalCountTroops/4f) - _model.Assault.CountTroops;
-				_model.HintName = string.Format("{0} {1:N0}", Localization.Get("storm_units_required_to_force_start"), notEnough);
+				_model.HintName = string.Format("{0} {1:N0}", _localizationManager.Get("storm_units_required_to_force_start"), notEnough);
 			}
 			else
 			{
-				_model.HintName = Localization.Get("storm_force_start_availlable");
+				_model.HintName = _localizationManager.Get("storm_force_start_availlable");
 			}
 
 			// Once the full target is gathered, no hint is shown at all.
@@ -351,9 +351,9 @@ namespace Pirates.UI.Mediators
 			// starting.
 			_model.Button1Action = showForceStart ? AssaultsWindowActionType.StartError : AssaultsWindowActionType.Start;
 			_model.Button2Action = AssaultsWindowActionType.CancelGathering;
-			Target.BtnStormAction.text = Localization.Get("start");
+			Target.BtnStormAction.text = _localizationManager.Get("start");
 			Target.BtnStormAction.GetComponent<ShaderSwitcher>().Switch(showForceStart);
-			Target.BtnStormCancel.text = Localization.Get(LocalizableString.Cancel);
+			Target.BtnStormCancel.text = _localizationManager.Get(LocalizableString.Cancel);
 		}
 	
 		void ProcessGoesToTarget()
@@ -363,8 +363,8 @@ namespace Pirates.UI.Mediators
 
 			_model.Button1Action = AssaultsWindowActionType.SpeedUp;
 			_model.Button2Action = AssaultsWindowActionType.CancelMarch;
-			Target.BtnStormAction.text = Localization.Get("speed_up");
-			Target.BtnStormCancel.text = Localization.Get(LocalizableString.Cancel);
+			Target.BtnStormAction.text = _localizationManager.Get("speed_up");
+			Target.BtnStormCancel.text = _localizationManager.Get(LocalizableString.Cancel);
 		}
 
 		/// <summary>
@@ -419,7 +419,7 @@ namespace Pirates.UI.Mediators
 
 		bool OnStartErrorHandler(object arg)
 		{
-			_notificationManager.NotifyError(Localization.Get("err_storm_units_required_to_force_start"));
+			_notificationManager.NotifyError(_localizationManager.Get("err_storm_units_required_to_force_start"));
 			return true;
 		}
 
@@ -438,19 +438,19 @@ namespace Pirates.UI.Mediators
 			var buyPopupEntity = new BuyPopupEntity
 			{
 				TargetAction = global::Types.ItemActionType.CancelAssaultMarch,
-				TitleText = Localization.Get("march_slot_unlock_up"),
-				CountTitleText = Localization.Get(LocalizableString.Available),
-				BuyButtonText = Localization.Get(LocalizableString.BuyAndUse),
-				ApplyButtonText = Localization.Get(LocalizableString.Apply),
+				TitleText = _localizationManager.Get("march_slot_unlock_up"),
+				CountTitleText = _localizationManager.Get(LocalizableString.Available),
+				BuyButtonText = _localizationManager.Get(LocalizableString.BuyAndUse),
+				ApplyButtonText = _localizationManager.Get(LocalizableString.Apply),
 				ShowNotAvaible = true,
 				ShowChange = true,
 
-				NotAvaibleText = Localization.Get("not_available"),
-				ChangeText = Localization.Get("change"),
+				NotAvaibleText = _localizationManager.Get("not_available"),
+				ChangeText = _localizationManager.Get("change"),
 
 				OnComplete = null
 			};
-			WindowsController.Open(WindowId.BUY_POPUP, buyPopupEntity);
+			_windowManager.Open(WindowId.BUY_POPUP, buyPopupEntity);
 			return true;
 		}
 	

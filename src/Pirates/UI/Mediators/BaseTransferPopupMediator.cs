@@ -50,8 +50,8 @@ namespace Pirates.UI.Mediators
             return new BaseTransferPopupModel
             {
                 ConfirmationText =
-                    string.Format(Localization.Get("arch_change"),
-                        Localization.Get(((BaseTransferPopupWindowData) Data).ArchipelagoName))
+                    string.Format(_localizationManager.Get("arch_change"),
+                        _localizationManager.Get(((BaseTransferPopupWindowData) Data).ArchipelagoName))
             };
         }
 
@@ -76,7 +76,7 @@ namespace Pirates.UI.Mediators
             string archipelagoName = ((BaseTransferPopupWindowData) Data).ArchipelagoName;
 
             Close();
-            WindowManager.Open(WindowId.MAP_TRANSFER_BASE_CONDITION, new MapTransferBaseConditionWindowData(archipelagoName));
+            _windowManager.Open(WindowId.MAP_TRANSFER_BASE_CONDITION, new MapTransferBaseConditionWindowData(archipelagoName));
         }
     }
 }

@@ -373,8 +373,8 @@ namespace Pirates.UI.Mediators
 
             // Skips opening when the dialog is already current, so a double click does not stack
             // it; the path lets the dialog return to this window.
-            if (wnd.CurrentWindow != WindowId.BUY_AND_USE_OBJECT)
-                wnd.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
+            if (_windowManager.CurrentWindow != WindowId.BUY_AND_USE_OBJECT)
+                _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
         }
 
         /// <summary>

@@ -143,7 +143,7 @@ namespace Pirates.UI.Mediators
 
 		private void OnInfoButtonClick(BuildingRecord buildingRecord)
 		{
-			Holder.uiManager.Open(WindowId.INFO_BUILDING_RECORD, new InfoBuildingWindowData(buildingRecord), new PathWindow(base.Id, base.Data));
+			_windowManager.Open(WindowId.INFO_BUILDING_RECORD, new InfoBuildingWindowData(buildingRecord), new PathWindow(base.Id, base.Data));
 		}
 
 		private void OnNeedFocusOnItem(int id)
@@ -153,7 +153,7 @@ namespace Pirates.UI.Mediators
 
 		private void OnNeedUpgardeBuilding(global::Locations.LocationBuilding building)
 		{
-			Holder.uiManager.Open(WindowId.INFO_UPGRADE, new InfoUpgradeWindowData(building, false), new PathWindow(base.Id, base.Data));
+			_windowManager.Open(WindowId.INFO_UPGRADE, new InfoUpgradeWindowData(building, false), new PathWindow(base.Id, base.Data));
 		}
 
 		private void OnCardResearchComplete(int cardId)

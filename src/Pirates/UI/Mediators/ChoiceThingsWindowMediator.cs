@@ -116,14 +116,14 @@ namespace Pirates.UI.Mediators {
 
         private void OnClickHandler(int id, int objectId) {
             var windowData = Data as ChoiceThingsWindowData;
-            m_windowsManager.Open(WindowId.DESCRIPTION_THING,
+            _windowManager.Open(WindowId.DESCRIPTION_THING,
                 new DescriptionThingWindowData(id, objectId, windowData.SlotType, windowData.SlotId),
                 new PathWindow { Id = Id, data = Data });
         }
 
         private void OnInfoClickHandler(int id, int objectId) {
             var itemRecord = _itemsMap.GetItemById(id);
-            m_windowsManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(itemRecord.heroSetId),
+            _windowManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(itemRecord.heroSetId),
                 new PathWindow { Id = Id, data = Data });
         }
 
@@ -137,10 +137,10 @@ namespace Pirates.UI.Mediators {
             // SlotType None means no slot was picked, so crafting opens the merge window instead
             // of the craft window for that slot.
             if(windowData.SlotType == HeroSlotType.None) {
-                m_windowsManager.Open(WindowId.CRAFT_MERGE_WINDOW, null,
+                _windowManager.Open(WindowId.CRAFT_MERGE_WINDOW, null,
                     new PathWindow { Id = Id, data = Data });
             }else {
-                m_windowsManager.Open(WindowId.CRAFT_WINDOW, new SelectCraftWindowData(windowData.SlotType, windowData.SlotId),
+                _windowManager.Open(WindowId.CRAFT_WINDOW, new SelectCraftWindowData(windowData.SlotType, windowData.SlotId),
                     new PathWindow { Id = Id, data = Data });
             }
         }

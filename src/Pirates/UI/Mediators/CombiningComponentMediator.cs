@@ -444,7 +444,7 @@ namespace Pirates.UI.Mediators
         {
             var tab = _combineObjectsConfigurator.GetTab(SelectedTab);
 
-            _windowsManager.Open(WindowId.MATERIALS, new MaterialsPopupWindowData
+            _windowManager.Open(WindowId.MATERIALS, new MaterialsPopupWindowData
             {
                 WindowId = Id,
                 WindowData = Data,
@@ -495,7 +495,7 @@ namespace Pirates.UI.Mediators
                 if (!EnoughItems)
                 {
                     var tab = _combineObjectsConfigurator.GetTab(SelectedTab);
-                    _windowsManager.Open(WindowId.MATERIALS, new MaterialsPopupWindowData
+                    _windowManager.Open(WindowId.MATERIALS, new MaterialsPopupWindowData
                     {
                         WindowId = Id,
                         WindowData = Data,
@@ -531,7 +531,7 @@ namespace Pirates.UI.Mediators
             // Иначе делаем action.
             if (CanCombineAll)
             {
-                _windowsManager.Open(WindowId.COMBINE_ALL_POPUP, new ToCombineAllPopupWindowData
+                _windowManager.Open(WindowId.COMBINE_ALL_POPUP, new ToCombineAllPopupWindowData
                 {
                     WindowId = Id,
                     WindowData = Data,

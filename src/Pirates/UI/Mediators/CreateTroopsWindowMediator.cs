@@ -179,7 +179,7 @@ namespace Pirates.UI.Mediators
                     data.WindowData = _data;
                     data.ActionType = GameActionType.Produce;
                     data.Count = element.count;
-                    _window.Open(WindowId.PARALLEL_PROCESS, data);
+                    _windowManager.Open(WindowId.PARALLEL_PROCESS, data);
                 }
             }
         }
@@ -204,7 +204,7 @@ namespace Pirates.UI.Mediators
         private void OnCancelClick()
         {
             ConfirmationWindowData data = new ConfirmationWindowData("cancel_process_up", "cancel_process", OnCancelConfirm, null, false);
-            _window.Open(WindowId.CONFIRMATION_WINDOW, data);
+            _windowManager.Open(WindowId.CONFIRMATION_WINDOW, data);
         }
 
         /// <summary>
@@ -217,7 +217,7 @@ namespace Pirates.UI.Mediators
             {
                 BonusUpgradeWindowData data = new BonusUpgradeWindowData(cause.RequirementItemRecord.id, string.Empty, null);
                 data.SetActionChainData(new ActionChainWindowItemData(cause.RequirementItemRecord.id, cause.RequirementItemRecord.value, 0, GameObjectType.Card));
-                _window.Open(true, WindowId.BONUS_UPGRADE_WINDOW, data);
+                _windowManager.Open(true, WindowId.BONUS_UPGRADE_WINDOW, data);
             }
         }
 

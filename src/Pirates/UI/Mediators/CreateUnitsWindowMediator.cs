@@ -187,7 +187,7 @@ namespace Pirates.UI.Mediators
 
 		void OnCancelClick()
 		{
-			Manager<WindowsManager>.Instance.Open(WindowId.CONFIRMATION_WINDOW, new ConfirmationWindowData("cancel_process_up", "cancel_process", OnCancelConfirm));
+			_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new ConfirmationWindowData("cancel_process_up", "cancel_process", OnCancelConfirm));
 		}
 
 		void OnCancelConfirm()
@@ -232,7 +232,7 @@ namespace Pirates.UI.Mediators
 
 		void OnBuyCrystalClick()
 		{
-			Manager<WindowsManager>.Instance.Open(true, WindowId.SHOP_GEMS);
+			_windowManager.Open(true, WindowId.SHOP_GEMS);
 		}
 
 		void OnTrainLogicStart()
@@ -262,7 +262,7 @@ namespace Pirates.UI.Mediators
 		{
 			if (cause.RequirementItemRecord.type == RequirementType.Card)
 			{
-				Manager<WindowsManager>.Instance.Open(true, WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(cause.RequirementItemRecord.id, string.Empty));
+				_windowManager.Open(true, WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(cause.RequirementItemRecord.id, string.Empty));
 			}
 		}
 

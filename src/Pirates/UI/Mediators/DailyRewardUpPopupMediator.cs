@@ -49,7 +49,7 @@ namespace Pirates.UI.Mediators
 
             // Header is "<daily_reward_day> <day> <day>", e.g. day 3 gives the two localized words
             // around "3".
-            model.RewardHeaderName = string.Format("{0} {1} {2}", LocalizationHelper.Get("daily_reward_day"), data.day, LocalizationHelper.Get("day"));
+            model.RewardHeaderName = string.Format("{0} {1} {2}", _localizationManager.Get("daily_reward_day"), data.day, _localizationManager.Get("day"));
             var itemPoints = new ItemDailyRewardModel();
             itemPoints.CountName = Utilities.TextsUtilites.GetCountableText(data.points);
             itemPoints.Icon = _spriteManager.GetSprite("item_7");

@@ -87,7 +87,7 @@ namespace Pirates.UI.Mediators
             // Subscribed only while shown so equipment changes made elsewhere redraw this window;
             // HideStart removes it.
             _inventoryManager.OnEquipmentChange += OnEquipmentChange;
-            Target.TitleLabel = _heroSlotsRecordMap.NameByType(SlotType).Get();
+            Target.TitleLabel = _heroSlotsRecordMap.NameByType_localizationManager.Get((SlotType));
             SetData();
         }
 
@@ -213,7 +213,7 @@ namespace Pirates.UI.Mediators
                 return;
             }
 
-            WindowOpener.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(item.heroSetId), new PathWindow() { Id = Id, data = Data });
+            _windowManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(item.heroSetId), new PathWindow() { Id = Id, data = Data });
         }
 
         private void OnBreakClickHandler()
@@ -229,7 +229,7 @@ namespace Pirates.UI.Mediators
                 SortType = SortType.RuneSort,
             };
 
-            WindowOpener.Open(WindowId.BUY_AND_USE_OBJECT, data, this);
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, this);
         }
 
         private void OnWearClickHandler()
@@ -250,7 +250,7 @@ namespace Pirates.UI.Mediators
             // item.
             if(!ValidHeroLevel)
             {
-                _notificationManager.NotifyError("err_helo_lvl".Get());
+                _notificationManager.NotifyError(_localizationManager.Get("err_helo_lvl"));
                 Log.Warning(Channel.DescriptionThing, "hero level is not valid!!!");
                 return;
             }
@@ -259,7 +259,7 @@ namespace Pirates.UI.Mediators
             // is actually dressed in.
             _inventoryManager.AddItemToPreset(SlotId, _heroManager.ActivePreset, ObjectId);
             Close(true);
-            WindowOpener.Open(WindowId.HERO_WINDOW, null);
+            _windowManager.Open(WindowId.HERO_WINDOW, null);
         }
 
         private void OnRemoveClickHandler()
@@ -282,7 +282,7 @@ namespace Pirates.UI.Mediators
             _inventoryManager.RemoveItemFromPreset(DressedSlotId, _heroManager.ActivePreset, ObjectId);
 
             Close(true);
-            WindowOpener.Open(WindowId.HERO_WINDOW, null);
+            _windowManager.Open(WindowId.HERO_WINDOW, null);
         }
 
         private void OnRuneClickHandler(DescriptionThingRuneEntity rune)
@@ -335,7 +335,7 @@ namespace Pirates.UI.Mediators
             var count = runeUser != null ? runeUser.count : 0;
             data.Quntity = TextsUtilites.GetCountableText(count);
 
-            WindowOpener.Open(WindowId.RUNE_INFO_POPUP, data);
+            _windowManager.Open(WindowId.RUNE_INFO_POPUP, data);
         }
 
         private void ProcessExtractRune(DescriptionThingRuneEntity rune)
@@ -348,17 +348,17 @@ namespace Pirates.UI.Mediators
             data.SortType = SortType.RuneSort;
             var itemRune = _heroInventoryManager.GetCompositeItem(ObjectId, rune.Id);
             data.RuneItem = new RuneItem(ObjectId, rune.Id, rune.SlotId, itemRune.level);
-            WindowOpener.Open(WindowId.BUY_AND_USE_OBJECT, data, this);
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, this);
         }
 
         private void ProcessInsertRune(DescriptionThingRuneEntity rune)
         {
-            WindowOpener.Open(true, WindowId.SELECT_RUNE, new SelectRuneWindowWindowData(rune.SlotId, ObjectId));
+            _windowManager.Open(true, WindowId.SELECT_RUNE, new SelectRuneWindowWindowData(rune.SlotId, ObjectId));
         }
 
         private void ProcessLockedRune(DescriptionThingRuneEntity rune)
         {
-            _notificationManager.NotifyError("rune_slot_unavailable".Get());
+            _notificationManager.NotifyError(_localizationManager.Get("rune_slot_unavailable"));
         }
         #endregion
 
@@ -383,7 +383,7 @@ namespace Pirates.UI.Mediators
             var data = new DescriptionThingEntity()
             {
                 Id = ItemId,
-                Title = item.name.Get(),
+                Title = _localizationManager.Get(item.name),
                 BreakButtonEnable = false,
                 WearButtonEnable = InventoryObject && !IsDressed,
                 RemoveButtonEnable = InventoryObject && IsDressed,
@@ -391,10 +391,10 @@ namespace Pirates.UI.Mediators
                 RunesEnable = runes.Count > 0,
                 BonusesEnable = objects.Count > 0,
 
-                BreakButtonText = ("brake").Get(),
-                WearButtonText = ("equip").Get(),
-                RemoveButtonText = UIText.Remove.Get(),
-                BonusesTitleText = ("bonuses").Get(),
+                BreakButtonText = _localizationManager.Get(("brake")),
+                WearButtonText = _localizationManager.Get(("equip")),
+                RemoveButtonText = _localizationManager.Get(UIText.Remove),
+                BonusesTitleText = _localizationManager.Get(("bonuses")),
 
                 IconSprite = _spriteManager.GetSprite(item.icon),
                 BackgroundSprite = colorInfo.sprite,
@@ -421,20 +421,20 @@ namespace Pirates.UI.Mediators
                 // name; the view shows them in this order.
                 var reqLevel = GetHeroLevel(ItemId);
                 var iconParam = !ValidHeroLevel ? "icon_cross" : "icon_check";
-                result.Add(new DescriptionThingParamEntity() { Title = "hero_lvl".Get(), Value = reqLevel.ToString(), IconSprite = _spriteManager.GetSprite(iconParam) });
+                result.Add(new DescriptionThingParamEntity() { Title = _localizationManager.Get("hero_lvl"), Value = reqLevel.ToString(), IconSprite = _spriteManager.GetSprite(iconParam) });
 
                 var curLevel = Level;
-                result.Add(new DescriptionThingParamEntity() { Title = "runes_quantity".Get() + ":",
+                result.Add(new DescriptionThingParamEntity() { Title = _localizationManager.Get("runes_quantity") + ":",
                     Value = _cellLevel.GetCellsMapByLevel(curLevel).Values
                         .Count(temp => temp.state == CellState.Active).ToString(),
                     IconSprite = null});
                 // Max rune level shown equals the item's own level.
-                result.Add(new DescriptionThingParamEntity() { Title = "max_rune_lvl".Get() + ":", Value = curLevel.ToString(), IconSprite = null });
+                result.Add(new DescriptionThingParamEntity() { Title = _localizationManager.Get("max_rune_lvl") + ":", Value = curLevel.ToString(), IconSprite = null });
 
                 var item = _itemsMap.GetItemById(ItemId);
                 var heroSet = _heroSetsRecordMap.GetById(item.heroSetId);
                 // Items with no set get an empty title row rather than no row.
-                var titleSet = heroSet != null ? heroSet.name.Get() : string.Empty;
+                var titleSet = heroSet != null ? _localizationManager.Get(heroSet.name) : string.Empty;
                 result.Add(new DescriptionThingParamEntity() { Title = titleSet, Value = string.Empty, IconSprite = null });
 
                 return result;
@@ -478,7 +478,7 @@ namespace Pirates.UI.Mediators
 
                     result.Add(new DescriptionThingParamEntity()
                     {
-                        Title = buffActorRecord.name.Get(),
+                        Title = _localizationManager.Get(buffActorRecord.name),
                         Value = value + strValue,
                         IconSprite = _spriteManager.GetSprite(buffActorRecord.icon),
                     });
@@ -520,17 +520,17 @@ namespace Pirates.UI.Mediators
                     // the rune view.
                     var isLocked = cell.state == CellState.Closed || cell.state == CellState.UnActive;
                     //titel
-                    nameId = nameId.Get();
+                    nameId = _localizationManager.Get(nameId);
                     // Closed cells keep the empty button text and white title because no case
                     // handles them.
                     switch(cell.state)
                     {
                         case CellState.Active:
-                            buttonTextColor = (hasRune ? "extract" : "encrust").Get();
+                            buttonTextColor = _localizationManager.Get((hasRune ? "extract" : "encrust"));
                             titleColor = ColorConstants.LIGHT_YELLOW_TEXT;
                             break;
                         case CellState.UnActive:
-                            buttonTextColor =  UIText.Info.Get();
+                            buttonTextColor =  _localizationManager.Get(UIText.Info);
                             titleColor = ColorConstants.RED_TEXT;
                             backgroundSprite = _spriteManager.GetSprite("object_back_sq_gray");
                             break;

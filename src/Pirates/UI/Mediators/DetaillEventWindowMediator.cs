@@ -125,7 +125,7 @@ namespace Pirates.UI.Mediators
             var model = new DetailRatingsEventTabModel();
             if (_competitionModel.Info.Type == CompetitionType.Clan)
             {
-                model.WarningText = Locale.Get("event_no_clan");
+                model.WarningText = _localizationManager.Get("event_no_clan");
             }
             else
             {
@@ -145,7 +145,7 @@ namespace Pirates.UI.Mediators
             model.IsNeedClanWarning = model.IsClan;
             if (model.IsClan)
             {
-                model.Warning = _playerInfo.HasClan ? string.Empty : Locale.Get("event_no_clan");
+                model.Warning = _playerInfo.HasClan ? string.Empty : _localizationManager.Get("event_no_clan");
             }
             else
             {
@@ -153,12 +153,12 @@ namespace Pirates.UI.Mediators
             }
             model.Achivements = leagueInfoData.Achivements;
             model.AchivementTitle = model.IsClan ? "achievements_clan" : "achievements";
-            model.AchivementTitle = Locale.Get(model.AchivementTitle);
-            model.AchivementDescription = model.IsClan ? Locale.Get("event_points_descr_clan") : Locale.Get("event_points_descr_personal");
+            model.AchivementTitle = _localizationManager.Get(model.AchivementTitle);
+            model.AchivementDescription = model.IsClan ? _localizationManager.Get("event_points_descr_clan") : _localizationManager.Get("event_points_descr_personal");
             model.LeagueIcon = GetLeagueIcon(model.LeagueIndex);
             model.LeagueName = GetLeagueName(model.LeagueIndex);
             model.PointsName = model.IsClan ? "event_points_clan" : "event_points";
-            model.PointsName = Locale.Get(model.PointsName) + ":";
+            model.PointsName = _localizationManager.Get(model.PointsName) + ":";
 
             var currentValue = (float) _competitionModel.Info.Rating;
             var previousValue = 0f;
@@ -227,9 +227,9 @@ namespace Pirates.UI.Mediators
             var names = new[]{"event_league_1", "event_league_2", "event_league_3", "event_league_4", "event_league_5", "event_league_6"};
             if (index >= 0 && index < names.Length)
             {
-                return Locale.Get(names[index]);
+                return _localizationManager.Get(names[index]);
             }
-            return Locale.Get("event_league_1");
+            return _localizationManager.Get("event_league_1");
         }
 
         private AsyncSprite GetLeagueIcon(int index)
@@ -245,14 +245,14 @@ namespace Pirates.UI.Mediators
 
         private TaskInfoEventItemModel ConvertTask(TaskInfoEventItemData task)
         {
-            return new TaskInfoEventItemModel(task) {Name = Locale.Get(task.Name)};
+            return new TaskInfoEventItemModel(task) {Name = _localizationManager.Get(task.Name)};
         }
 
         private RewardContainerInfoEventItemModel ConvertRewardContainer(RewardInfoContainerEventItemData rewardContainer, float remainPoints)
         {
             var model = new RewardContainerInfoEventItemModel
                         {
-                            PointsName = string.Format("{0:N0} {1}", rewardContainer.Points, Locale.Get("event_points")),
+                            PointsName = string.Format("{0:N0} {1}", rewardContainer.Points, _localizationManager.Get("event_points")),
                             Completed = remainPoints >= rewardContainer.Points
                         };
 
@@ -265,7 +265,7 @@ namespace Pirates.UI.Mediators
             return new RewardInfoEventItemModel(reward)
                    {
                        Icon = _spriteManager.GetSprite(reward.Icon + kSmallPostfix),
-                       Name = Locale.Get(reward.Name)
+                       Name = _localizationManager.Get(reward.Name)
                    };
         }
 
@@ -379,7 +379,7 @@ namespace Pirates.UI.Mediators
             
             if (!_playerInfo.HasClan && _competitionModel.Info.Type == CompetitionType.Clan)
             {
-                _ratingsModel.WarningText = Locale.Get("event_no_clan");    
+                _ratingsModel.WarningText = _localizationManager.Get("event_no_clan");    
             }
             else
             {
@@ -389,7 +389,7 @@ namespace Pirates.UI.Mediators
                 _ratingsModel.WarningText = _ratingsModel.Ratings.Count > 0 || !_ratingsModel.HasStarted ? "event_is_not_started" : "event_league_no_players";
             }
             
-            _ratingsModel.WarningText = Locale.Get(_ratingsModel.WarningText);
+            _ratingsModel.WarningText = _localizationManager.Get(_ratingsModel.WarningText);
             _ratingsModel.SetChanged();
         }
 

@@ -102,7 +102,7 @@ namespace Pirates.UI.Mediators
             // The hint key depends on whether hero bonuses are visible, then the key is replaced
             // by its localized text.
             model.ConditionUpgradeWarningText = model.March.AccessLevel.HasFlag(EnemyMarchDetailType.HeroBonuses) ? "enemy_march_hint_4" : "enemy_march_hint";
-            model.ConditionUpgradeWarningText = Localization.Get(model.ConditionUpgradeWarningText);
+            model.ConditionUpgradeWarningText = _localizationManager.Get(model.ConditionUpgradeWarningText);
 
             return model;
         }

@@ -48,7 +48,7 @@ namespace Pirates.UI.Mediators
 
             Target.Model = WindowData.Event;
             // An event with no buff is titled as a monster event.
-            Target.TitleLabel = WindowData.Event.Info.Buff == null ? S.Get("monsters") : S.Get("bns");
+            Target.TitleLabel = WindowData.Event.Info.Buff == null ? _localizationManager.Get("monsters") : _localizationManager.Get("bns");
 
             // Subscribed on show and removed on hide, so ticks reach only a popup that is visible.
             _timer.TICK += OnTimerTick;
@@ -81,13 +81,13 @@ namespace Pirates.UI.Mediators
             switch (eventItemType)
             {
                 case EventItemType.Researches:
-                    Window.Open(true, WindowId.RESEARCH_WINDOW, null);
+                    _windowManager.Open(true, WindowId.RESEARCH_WINDOW, null);
                     break;
                 case EventItemType.CreateUnits:
-                    Window.Open(true, WindowId.SELECT_FOR_CREATE_TROOPS, null);
+                    _windowManager.Open(true, WindowId.SELECT_FOR_CREATE_TROOPS, null);
                     break;
                 case EventItemType.ResurrectUnits:
-                    Window.Open(true, WindowId.TREAT_RESURRECTION, new TreatResurrectionWindowData(TreatResurrestionTab.RESURRECTION));
+                    _windowManager.Open(true, WindowId.TREAT_RESURRECTION, new TreatResurrectionWindowData(TreatResurrestionTab.RESURRECTION));
                     break;
             }
         }

@@ -51,7 +51,7 @@ namespace Pirates.UI.Mediators
         {
             // The question text itself is passed as the id, because FaqQuestionItemView raises
             // QUESTION_CLICK with data.question.
-            manager.Open<FaqAnswerWindowView>(true, WindowId.FAQ_ANSWER, new FaqAnswerWindowData(id));
+            _windowManager.Open(true, WindowId.FAQ_ANSWER, new FaqAnswerWindowData(id));
         }
     }
 }

@@ -249,11 +249,11 @@ namespace Pirates.UI.Mediators
 		
 			if(_data.WasOpenedFromGarrisonWindow)
 			{
-				ahx.Back(Id);
+				_windowManager.Back(Id);
 			}
 			else
 			{
-				ahx.Open(WindowId.GARRISON, new GarrisonWindowData(_data.GarrisonComponent), true);	
+				_windowManager.Open(WindowId.GARRISON, new GarrisonWindowData(_data.GarrisonComponent), true);	
 			}
 		}
 
@@ -263,7 +263,7 @@ namespace Pirates.UI.Mediators
 			// from outside, when slots already exist.
 			if(_data.GarrisonComponent.SlotsCount > 0 && !_data.WasOpenedFromGarrisonWindow && _data.SlotId == -1 && _currentCount <= 0)
 			{
-				ahx.Open(WindowId.GARRISON, new GarrisonWindowData(_data.GarrisonComponent), true);
+				_windowManager.Open(WindowId.GARRISON, new GarrisonWindowData(_data.GarrisonComponent), true);
 			}
 			else
 			{

@@ -135,7 +135,7 @@ namespace Pirates.UI.Mediators
 
         private void OnChangeNameClick(string name)
         {
-            IM.Open(WindowId.CHANGE_NAME, WindowsData.ChangeNameWindowData.ChangeHeroName);
+            _windowManager.Open(WindowId.CHANGE_NAME, WindowsData.ChangeNameWindowData.ChangeHeroName);
         }
 
         private void UpdateData()

@@ -499,14 +499,14 @@ namespace Pirates.UI.Mediators
                         case (int)MailsType.MAIL_CLAN_LEAD:
                             // A clan leadership notice opens the read-only thread window. Every
                             // other type opens the chat.
-                            ApplicationFacade.Instance.Open(WindowId.WITH_OUT_ANSWER_MESSAGE_WINDOW,
+                            _windowManager.Open(WindowId.WITH_OUT_ANSWER_MESSAGE_WINDOW,
                                 GetWithOutAnswerMessageWindowData(chainId), pw);
                             break;
                         case (int)MailsType.MAIL_CLAN_INFO:
                             Common.Utilities.Logger.LogException(new NotImplementedException());
                             break;
                         default:
-                            ApplicationFacade.Instance.Open(WindowId.CHAT_WINDOW, GetChatWindowData(chainId), pw);
+                            _windowManager.Open(WindowId.CHAT_WINDOW, GetChatWindowData(chainId), pw);
                             break;
                     }
                     

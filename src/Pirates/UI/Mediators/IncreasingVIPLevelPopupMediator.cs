@@ -127,7 +127,7 @@ namespace Pirates.UI.Mediators
         private void OnInfoButtonClick()
         {
             // All windows close before the VIP window opens, so this popup does not stay under it.
-            WindowHelper.CloseAll();
+            _windowManager.CloseAll();
 
             if(_actionManager)
             {

@@ -318,7 +318,7 @@ namespace Pirates.UI.Mediators
             var data = _craftManager.GetCraftInfo(id);
             // Passes this window's id and data as the return path, so the craft window can come
             // back to this set.
-            _windowsManager.Open(WindowId.thing_craft, new ThingCraftWindowData()
+            _windowManager.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData()
             {
                 Data = data
             }, new PathWindow() { Id = Id, data = Data });

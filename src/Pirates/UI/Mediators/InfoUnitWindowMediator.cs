@@ -199,7 +199,7 @@ namespace Pirates.UI.Mediators
             
             // The confirm dialog gets a new item carrying the slider count, and the action runs
             // only from its callback.
-            WindowManager.Open(WindowId.TROOPS_DISBAND, new TroopsDisbandWindowData(new Common.Data.ItemLevelCount(_data.UnitId, _data.UnitLevel, _removeUnitCount), OnRemoveConfirm));
+            _windowManager.Open(WindowId.TROOPS_DISBAND, new TroopsDisbandWindowData(new Common.Data.ItemLevelCount(_data.UnitId, _data.UnitLevel, _removeUnitCount), OnRemoveConfirm));
         }
 
         private void OnRemoveConfirm()

@@ -96,7 +96,7 @@ namespace Pirates.UI.Mediators
             // The "All" entry is added last and carries SlotType None and SlotId -1;
             // OnItemClickHandler gives it the "artif_all" title.
             var allItem = new InventoryThingsItemModel();
-            allItem.Name = L.Get(UIText.All);
+            allItem.Name = _localizationManager.Get(UIText.All);
             allItem.SlotType = HeroSlotType.None;
             allItem.SlotId = -1;
 
@@ -109,7 +109,7 @@ namespace Pirates.UI.Mediators
         {
             return new InventoryThingsItemModel
             {
-                Name = L.Get(string.Format(L.Get("slot_type_" + (int)slotType))),
+                Name = _localizationManager.Get(string.Format(_localizationManager.Get("slot_type_" + (int)slotType))),
                 Count = records.Count((x) => x.heroSlotType == slotType),
                 SlotType = slotType,
                 SlotId = _inventoryManager.GetAvaliableSlotId(slotType)
@@ -125,10 +125,10 @@ namespace Pirates.UI.Mediators
         {
             var type = item.SlotType;
             var name = type == HeroSlotType.None
-                ? L.Get("artif_all")
-                : L.Get("choose") + " " + L.Get("slot_type_" + (int)type);
+                ? _localizationManager.Get("artif_all")
+                : _localizationManager.Get("choose") + " " + _localizationManager.Get("slot_type_" + (int)type);
             var data = new ChoiceThingsWindowData(item.SlotId, type, name);
-            _window.Open(showHideScreen: true, WindowId.CHOICE_THINGS_WINDOW, data);
+            _windowManager.Open(true, WindowId.CHOICE_THINGS_WINDOW, data);
         }
 
         private void OnExtendInventoryClick()

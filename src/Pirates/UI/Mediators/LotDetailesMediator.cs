@@ -381,7 +381,7 @@ namespace Pirates.UI.Mediators
 			
 			data.Bonuses = bonuses.ToArray();
 			
-			WindowManager.Open(Pirates.Managers.WindowId.MATERIAL_INFO_POPUP, data);
+			_windowManager.Open(Pirates.Managers.WindowId.MATERIAL_INFO_POPUP, data);
 		}
         
         /// <summary>

@@ -190,7 +190,7 @@ namespace Pirates.UI.Mediators
         private void TargetOnEdit(Point point)
         {
             // Opens the edit window with this mediator passed as the last argument.
-            WindowUtils.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(point, _mapManager.UserServerId), this);
+            _windowManager.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(point, _mapManager.UserServerId), this);
         }
 
         private void TargetOnMove(Point point)

@@ -127,16 +127,16 @@ namespace Pirates.UI.Mediators
 			switch (type)
 			{
 				case MapMoveConditionType.NoGarrison:
-					_windowsManager.Open(true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData(PoolMarchGarrisonsTab.Garrison));
+					_windowManager.Open(true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData(PoolMarchGarrisonsTab.Garrison));
 					break;
 				case MapMoveConditionType.NoMarch:
-					_windowsManager.Open(true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData(PoolMarchGarrisonsTab.March));
+					_windowManager.Open(true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData(PoolMarchGarrisonsTab.March));
 					break;
 				case MapMoveConditionType.NoStorm:
 					_actionManager.AddAction(new ActionOpenMyAssaultWindow());
 					break;
 				case MapMoveConditionType.NoSupport:
-					_windowsManager.Open(true, WindowId.REINFORCEMENT, null);
+					_windowManager.Open(true, WindowId.REINFORCEMENT, null);
 					break;
 			}
 		}

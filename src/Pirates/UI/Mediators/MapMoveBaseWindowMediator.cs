@@ -405,7 +405,7 @@ namespace Pirates.UI.Mediators
         {
             var coords = WindowData.Coords;
             var serverId = WindowData.ServerId;
-            _window.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(coords, serverId), this);
+            _windowManager.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(coords, serverId), this);
         }
 
         private void TargetOnClose()

@@ -106,7 +106,7 @@ namespace Pirates.UI.Mediators
             }
 
             var title = ((_model.MapCampaignModel is MarchModel) ? "march_detail" : "garrison_detail");
-            Target.TitleLabel = title.Get();
+            Target.TitleLabel = _localizationManager.Get(title);
 
             if (_model.MapCampaignModel is MarchModel)
             {
@@ -347,7 +347,7 @@ namespace Pirates.UI.Mediators
 
         private void OnHeroClick()
         {
-            WindowsManagerExtentions.Open(true, WindowId.HERO_WINDOW, null);
+            _windowManager.Open(true, WindowId.HERO_WINDOW, null);
         }
 
         private void OnCoordinatesClick(Point point)
@@ -357,13 +357,13 @@ namespace Pirates.UI.Mediators
 
         private bool ShowNpcInfo(MarchModel model)
         {
-            WindowsManagerExtentions.Open(true, WindowId.MAP_NPC_INFO, new MapNpcInfoWindowData(model.MarchInfo.Coordinates, model.MarchInfo.ServerId));
+            _windowManager.Open(true, WindowId.MAP_NPC_INFO, new MapNpcInfoWindowData(model.MarchInfo.Coordinates, model.MarchInfo.ServerId));
             return true;
         }
 
         private bool ShowDepositInfo(MarchModel model)
         {
-            WindowsManagerExtentions.Open(true, WindowId.MAP_DEPOSIT_ABOUT, null);
+            _windowManager.Open(true, WindowId.MAP_DEPOSIT_ABOUT, null);
             return true;
         }
 
@@ -392,7 +392,7 @@ namespace Pirates.UI.Mediators
 
         private void OnMarchCancelClick(MarchModel model)
         {
-            WindowsManagerExtentions.Open(WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData(model.Id));
+            _windowManager.Open(WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData(model.Id));
         }
 
         private void OnGarrisonCancelClick(GarrisonModel model)

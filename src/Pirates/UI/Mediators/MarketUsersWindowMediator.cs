@@ -234,7 +234,7 @@ namespace Pirates.UI.Mediators
 
         private void OnHelpClick(int userId, Point coords)
         { 
-            LayerManager.Open(
+            _windowManager.Open(
                 true, 
                 WindowId.SEND_RESOURCE, 
                 new SendResourceWindowData(userId, coords)

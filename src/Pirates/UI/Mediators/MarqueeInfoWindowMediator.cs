@@ -94,7 +94,7 @@ namespace Pirates.UI.Mediators
 
         private void OnMoreInfoClick()
         {
-            _windowsManager.Open(true, WindowId.NAVIGATOR_BONUSES, null);
+            _windowManager.Open(true, WindowId.NAVIGATOR_BONUSES, null);
         }
 
         private void OnUpgradeInfoClick()

@@ -134,7 +134,7 @@ namespace Pirates.UI.Mediators
 			if( item != null )
 			{
 				data.RuneItem = new RuneItem(this._data.ObjectId, this._data.ItemRecord.id, this._data.SlotId, item.level);
-				_manager.Open(true, WindowId.BUY_AND_USE_OBJECT, data);
+				_windowManager.Open(true, WindowId.BUY_AND_USE_OBJECT, data);
 			}
 		}
 	}

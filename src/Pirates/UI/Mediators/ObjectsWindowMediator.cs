@@ -287,33 +287,33 @@ namespace Pirates.UI.Mediators
 
                 // Each special action type opens its own flow and returns, so the generic UseItem
                 // call below never sees it.
-                if (Window != null && itemRecord.actionType == global::Types.ItemActionType.ChangeHeroName)
+                if (_windowManager != null && itemRecord.actionType == global::Types.ItemActionType.ChangeHeroName)
                 {
-                    Window.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeHeroName);
+                    _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeHeroName);
                     return;
                 }
 
-                if (Window  != null && itemRecord.actionType == global::Types.ItemActionType.ChangeUserName)
+                if (_windowManager  != null && itemRecord.actionType == global::Types.ItemActionType.ChangeUserName)
                 {
-                    Window.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
+                    _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
                     return;
                 }
 
-                if (Window != null && itemRecord.actionType == global::Types.ItemActionType.ChangeUserIcon)
+                if (_windowManager != null && itemRecord.actionType == global::Types.ItemActionType.ChangeUserIcon)
                 {
-                    Window.Open(isExternal: true, wID: WindowId.PLAYER_AVATAR);
+                    _windowManager.Open(true, WindowId.PLAYER_AVATAR, null);
                     return;
                 }
 
-                if (Window != null && itemRecord.actionType == global::Types.ItemActionType.ChangeBaseName)
+                if (_windowManager != null && itemRecord.actionType == global::Types.ItemActionType.ChangeBaseName)
                 {
-                    Window.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
+                    _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
                     return;
                 }
 
-                if (Window != null && itemRecord.actionType == global::Types.ItemActionType.ChangeHeroImage)
+                if (_windowManager != null && itemRecord.actionType == global::Types.ItemActionType.ChangeHeroImage)
                 {
-                    Window.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, pth: new PathWindow(WindowId.OBJECTS_WINDOW));
+                    _windowManager.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, null, new PathWindow(WindowId.OBJECTS_WINDOW));
                     return;
                 }
 

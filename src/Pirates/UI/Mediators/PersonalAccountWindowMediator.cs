@@ -258,7 +258,7 @@ namespace Pirates.UI.Mediators
         private void OnHeroInfoClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.HERO_WINDOW,null,this);
+            _windowManager.Open(WindowId.HERO_WINDOW,null,this);
         }
 
         private void OnClanInfoClicked()
@@ -310,7 +310,7 @@ namespace Pirates.UI.Mediators
 
             _buyAndUseData.CategoryName = boostType.ToString();
 
-            _windowsManager.Open(WindowId.BUY_AND_USE_OBJECT, _buyAndUseData, new PathWindow(Id, Data));
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, _buyAndUseData, new PathWindow(Id, Data));
         }
 
 
@@ -351,19 +351,19 @@ namespace Pirates.UI.Mediators
         private void OnChangeNameClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
+            _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
         }
 
         private void OnChangeTownNameClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
+            _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
         }
 
         private void OnChangeAvatarClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(true, WindowId.PLAYER_AVATAR, null);
+            _windowManager.Open(true, WindowId.PLAYER_AVATAR, null);
         }
     }
 }

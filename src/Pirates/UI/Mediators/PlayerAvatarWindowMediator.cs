@@ -80,7 +80,7 @@ namespace Pirates.UI.Mediators
 			// Applying the avatar already in use is refused, so no item is spent for nothing.
 			if (_playerProfile.PlayerInfo.UserAvatar.Equals(ImageById(imageId)))
 			{
-				_notificationManager.NotifyError(_localizations.Get("err_change_player_avatar"));
+				_notificationManager.NotifyError(_localizationManager.Get("err_change_player_avatar"));
 				return;
 			}
 			// The local profile is updated before the server call, so the screen shows the new
@@ -105,7 +105,7 @@ namespace Pirates.UI.Mediators
 			// before buying.
 			if (imageId == -1 || _playerProfile.PlayerInfo.UserAvatar.Equals(ImageById(imageId)))
 			{
-				_notificationManager.NotifyError(_localizations.Get("err_change_player_avatar"));
+				_notificationManager.NotifyError(_localizationManager.Get("err_change_player_avatar"));
 				return;
 			}
 			// The purchase runs as a queued action; the local profile and inventory change only in
@@ -135,11 +135,11 @@ namespace Pirates.UI.Mediators
 		{
 			var data = new HeroAvatarEntity()
 			{
-				BuyAndUse = _localizations.Get(UIText.BuyAndUse),
-				AvaibleText = _localizations.Get(UIText.Available),
-				NotAvaible = _localizations.Get("not_available"),
-				ApplyText = _localizations.Get(UIText.Apply),
-				ChangeText = _localizations.Get("change")
+				BuyAndUse = _localizationManager.Get(UIText.BuyAndUse),
+				AvaibleText = _localizationManager.Get(UIText.Available),
+				NotAvaible = _localizationManager.Get("not_available"),
+				ApplyText = _localizationManager.Get(UIText.Apply),
+				ChangeText = _localizationManager.Get("change")
 			};
 			// Keys match icon-list indices, which the item views use as their ids.
 			for (int i = 0; i < _playerProfile.UserIcons.Count; i++)
@@ -199,9 +199,9 @@ namespace Pirates.UI.Mediators
 			// Reads the _item field, not the parameter; both are the same object at every call
 			// site here.
 			var record = _itemsMap.GetItemByIdAndLevel(_item.id, _item.level);
-			if (record != null && _localizations != null && _spriteManager != null)
+			if (record != null && _localizationManager != null && _spriteManager != null)
 			{
-				data.ItemDescription = _localizations.Get(record.description);
+				data.ItemDescription = _localizationManager.Get(record.description);
 				data.HeroAvatarIcon = _spriteManager.GetSprite(record.image);
 			}
 		}

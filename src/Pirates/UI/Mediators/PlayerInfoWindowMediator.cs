@@ -216,7 +216,7 @@ namespace Pirates.UI.Mediators
             PlayerInfoWindowModel data = new PlayerInfoWindowModel(
                 _userProfileManager.GetById(UserId));
 
-            App.Context.GetContext<AppContext>().Open(true, WindowId.ANOTHER_DESCRIPTION_THING,
+            _windowManager.Open(true, WindowId.ANOTHER_DESCRIPTION_THING,
                 new AnotherDescriptionThingWindowData(item, data.Hero, data.HeroItems));
         }
 
@@ -233,7 +233,7 @@ namespace Pirates.UI.Mediators
             PlayerInfoWindowModel data = new PlayerInfoWindowModel(
                 _userProfileManager.GetById(UserId));
 
-            App.Context.GetContext<AppContext>().Open(true, WindowId.ANOTHER_DESCRIPTION_THING,
+            _windowManager.Open(true, WindowId.ANOTHER_DESCRIPTION_THING,
                 new AnotherDescriptionThingWindowData(item, data.Hero, data.HeroItems));
         }
 
@@ -281,7 +281,7 @@ namespace Pirates.UI.Mediators
 
                 data.Add(
                     "coordinates",
-                    string.Format("{0}:{1} {2}:{3}", "х".Get(), user.sectorInfo.coords.x, "y".Get(), user.sectorInfo.coords.y));
+                    string.Format("{0}:{1} {2}:{3}", _localizationManager.Get("х"), user.sectorInfo.coords.x, _localizationManager.Get("y"), user.sectorInfo.coords.y));
 
                 data.Remove("acrh");
 
@@ -290,10 +290,10 @@ namespace Pirates.UI.Mediators
 
             // 1. VIP Status
             var vipState = (user.premiumId != 0) ? "active" : "inactive";
-            data.Add("vip_status", vipState.Get());
+            data.Add("vip_status", _localizationManager.Get(vipState));
 
             // 2. Clan
-            var clanName = (user.clanInfo != null) ? user.clanInfo.name : "no".Get();
+            var clanName = (user.clanInfo != null) ? user.clanInfo.name : _localizationManager.Get("no");
             data.Add(UIText.Clan, clanName);
 
             var avatar = _spriteManager.GetSprite(user.icon);
@@ -346,7 +346,7 @@ namespace Pirates.UI.Mediators
                 nextLevel = null;
             }
 
-            string maximumName = "maximum".Get();
+            string maximumName = _localizationManager.Get("maximum");
 
             Target.SetHeroData(
                 hero.name,

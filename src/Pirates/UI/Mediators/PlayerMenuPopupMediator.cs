@@ -137,11 +137,11 @@ namespace Pirates.UI.Mediators
             // A ClanId of -1 means no clan. The short PlayerMenuPopupData constructor sets it to
             // -1.
             data.HasClan = _windowData.ClanId > -1;
-            data.ClanName = data.HasClan ? _windowData.ClanName : Localization.Get(UIText.NO);
+            data.ClanName = data.HasClan ? _windowData.ClanName : _localizationManager.Get(UIText.NO);
             // Produces text such as "Clan: Name". When there is no clan, the localized "no" text
             // fills the name slot instead.
-            data.ClanName = string.Format("{0}: {1}", Localization.Get(UIText.Clan), data.ClanName);
-            data.ClanRank = Localization.Get(ClanMemberStatus.GetStatusText(_windowData.ClanRank));
+            data.ClanName = string.Format("{0}: {1}", _localizationManager.Get(UIText.Clan), data.ClanName);
+            data.ClanRank = _localizationManager.Get(ClanMemberStatus.GetStatusText(_windowData.ClanRank));
 
             GenerateElements(data.Elements);
 
@@ -183,7 +183,7 @@ namespace Pirates.UI.Mediators
 
         private void GenerateSimpleState(List<PlayerMenuPopupElementModel> elements)
         {
-            elements.Add(new PlayerMenuPopupElementModel(Localization.Get(UIText.Message), _spriteManager.GetSprite(kMessageIcon)));
+            elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get(UIText.Message), _spriteManager.GetSprite(kMessageIcon)));
         }
 
         private void GenerateExtendedSimpleState(List<PlayerMenuPopupElementModel> elements)
@@ -198,7 +198,7 @@ namespace Pirates.UI.Mediators
             // target gets it. Once it is missing, OnUserInvitationReceived cannot find it.
             if (isAvailable)
             {
-                elements.Add(new PlayerMenuPopupElementModel(Localization.Get("clan_invite"), _spriteManager.GetSprite(kClanInviteIcon), isAvailable));
+                elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get("clan_invite"), _spriteManager.GetSprite(kClanInviteIcon), isAvailable));
             }
         }
 
@@ -206,10 +206,10 @@ namespace Pirates.UI.Mediators
         {
             if (IsAvailableToSendResources())
             {
-                elements.Add(new PlayerMenuPopupElementModel(Localization.Get("resources"), _spriteManager.GetSprite(kResourcesIcon)));
+                elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get("resources"), _spriteManager.GetSprite(kResourcesIcon)));
             }
 
-            elements.Add(new PlayerMenuPopupElementModel(Localization.Get(UIText.REINFORCEMENT), _spriteManager.GetSprite(kReinforcementIcon)));
+            elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get(UIText.REINFORCEMENT), _spriteManager.GetSprite(kReinforcementIcon)));
         }
 
         private void GenerateExtendedClanState(List<PlayerMenuPopupElementModel> elements)
@@ -217,12 +217,12 @@ namespace Pirates.UI.Mediators
             // Promote and exclude are enabled only for members ranked below the local player.
             // Exclude reuses the promote condition.
             var callPromoteAvailable = _windowData.ClanRank < _playerInfo.ClanStatus;
-            elements.Add(new PlayerMenuPopupElementModel(Localization.Get(UIText.ClanPromote), _spriteManager.GetSprite(kClanPromoteIcon), callPromoteAvailable));
+            elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get(UIText.ClanPromote), _spriteManager.GetSprite(kClanPromoteIcon), callPromoteAvailable));
 
             // Demote is also disabled at rank 1, so a member is never demoted below rank 1.
             var callDemoteAvailable = _windowData.ClanRank < _playerInfo.ClanStatus && !(_windowData.ClanRank == 1);
-            elements.Add(new PlayerMenuPopupElementModel(Localization.Get(UIText.ClanDemote), _spriteManager.GetSprite(kClanDemoteIcon), callDemoteAvailable));
-            elements.Add(new PlayerMenuPopupElementModel(Localization.Get("clan_exclude"), _spriteManager.GetSprite(kClanExcludeIcon), callPromoteAvailable));
+            elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get(UIText.ClanDemote), _spriteManager.GetSprite(kClanDemoteIcon), callDemoteAvailable));
+            elements.Add(new PlayerMenuPopupElementModel(_localizationManager.Get("clan_exclude"), _spriteManager.GetSprite(kClanExcludeIcon), callPromoteAvailable));
         }
 
         private void OnPlayerInfoClicked()
@@ -236,7 +236,7 @@ namespace Pirates.UI.Mediators
         {
             // Elements are matched by their localized display text. The same strings key the click
             // dispatch, so two entries must never share a localized name.
-            var element = _elements.FirstOrDefault(temp => temp.Name.Equals(Localization.Get("clan_invite")));
+            var element = _elements.FirstOrDefault(temp => temp.Name.Equals(_localizationManager.Get("clan_invite")));
             var isUserInClan = _windowData.ClanId != _playerInfo.ClanId && _windowData.ClanId > -1;
             var isInvitationSended = _clanManager.IsInvitationSended(_windowData.UserId);
 
@@ -251,13 +251,13 @@ namespace Pirates.UI.Mediators
             // throw on lookup.
             var actions = new Dictionary<string, Func<bool, bool>>()
             {
-                {Localization.Get(UIText.Message), OnMessageItemClick},
-                {Localization.Get("clan_invite"), OnClanInviteItemClick},
-                {Localization.Get("resources"), OnResourcesItemClick},
-                {Localization.Get(UIText.REINFORCEMENT), OnReinforcementItemClick},
-                {Localization.Get(UIText.ClanPromote), OnClanPromoteItemClick},
-                {Localization.Get(UIText.ClanDemote), OnClanDemoteItemClick},
-                {Localization.Get("clan_exclude"), OnClanExcludeItemClick},
+                {_localizationManager.Get(UIText.Message), OnMessageItemClick},
+                {_localizationManager.Get("clan_invite"), OnClanInviteItemClick},
+                {_localizationManager.Get("resources"), OnResourcesItemClick},
+                {_localizationManager.Get(UIText.REINFORCEMENT), OnReinforcementItemClick},
+                {_localizationManager.Get(UIText.ClanPromote), OnClanPromoteItemClick},
+                {_localizationManager.Get(UIText.ClanDemote), OnClanDemoteItemClick},
+                {_localizationManager.Get("clan_exclude"), OnClanExcludeItemClick},
             };
 
             actions[element.Name].Invoke(element.IsActive);
@@ -301,13 +301,13 @@ namespace Pirates.UI.Mediators
 
             if (isUserInClan)
             {
-                _notificationManager.NotifyError(Localization.Get("err_clan_invite_1"));
+                _notificationManager.NotifyError(_localizationManager.Get("err_clan_invite_1"));
                 return false;
             }
 
             if (isInvitationSended)
             {
-                _notificationManager.NotifyError(Localization.Get("err_clan_invite_2"));
+                _notificationManager.NotifyError(_localizationManager.Get("err_clan_invite_2"));
             }
 
             return true;
@@ -320,7 +320,7 @@ namespace Pirates.UI.Mediators
             // The march-limit check only shows an error. The send window still opens afterwards.
             AssertAvailableToSendMarch("err_market_march_limit");
 
-            PopupManager.Open(true, WindowId.SEND_RESOURCE, new SendResourceWindowData(_windowData.UserId, _windowData.Coords));
+            _windowManager.Open(true, WindowId.SEND_RESOURCE, new SendResourceWindowData(_windowData.UserId, _windowData.Coords));
             return true;
         }
 
@@ -359,7 +359,7 @@ namespace Pirates.UI.Mediators
             if(_mapUserMarchManager.Available > 0)
                 return;
             
-            _notificationManager.NotifyError(Localization.Get(warningKey));
+            _notificationManager.NotifyError(_localizationManager.Get(warningKey));
         }
     }
 }

@@ -99,7 +99,7 @@ namespace Pirates.UI.Mediators
             return new PointsClanMemberItemModel(data)
             {
                 Avatar = _spriteManager.GetSprite(data.icon),
-                ClanStatus = S.Get(ClanMemberStatus.GetStatusText(data.status)),
+                ClanStatus = _localizationManager.Get(ClanMemberStatus.GetStatusText(data.status)),
             };
         }
 

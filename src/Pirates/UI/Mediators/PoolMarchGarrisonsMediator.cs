@@ -189,8 +189,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdatePoolData ()
 		{
-			_poolModel.GeneralNumbersLabel = string.Format ( "{0}:", Localizer.Get ( "troops_all" ) );
-			_poolModel.Hint = Localizer.Get ( "your_troops_hint" );
+			_poolModel.GeneralNumbersLabel = string.Format ( "{0}:", _localizationManager.Get ( "troops_all" ) );
+			_poolModel.Hint = _localizationManager.Get ( "your_troops_hint" );
 
 			// troops on base
 			_poolModel.Troops.Clear ();
@@ -259,8 +259,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdateMarchesData ()
 		{
-			_marchesModel.GeneralNumbersLabel = string.Format ( "{0}:", Localizer.Get ( "troops_march" ) );
-			_marchesModel.Hint = Localizer.Get ( "marches_hint" );
+			_marchesModel.GeneralNumbersLabel = string.Format ( "{0}:", _localizationManager.Get ( "troops_march" ) );
+			_marchesModel.Hint = _localizationManager.Get ( "marches_hint" );
 
 			// marches
 			_marchesModel.Marches.Clear ();
@@ -420,8 +420,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdateGarrisonsData ()
 		{
-			_garrisonsModel.GeneralNumbersLabel = Localizer.Get ( "troops_garrisons" );
-			_garrisonsModel.Hint = Localizer.Get ( "garrisons_hint" );
+			_garrisonsModel.GeneralNumbersLabel = _localizationManager.Get ( "troops_garrisons" );
+			_garrisonsModel.Hint = _localizationManager.Get ( "garrisons_hint" );
 
 			// garrisons
 			_garrisonsModel.Garrisons.Clear ();

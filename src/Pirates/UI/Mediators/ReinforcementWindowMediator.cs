@@ -154,7 +154,7 @@ namespace Pirates.UI.Mediators
 		{
 			// Opens the details window for the clicked group, handing the model over through
 			// ReinforcementWindowData.
-			WindowManager.Open(true, WindowId.REINFORCEMENT_DETAIL, new ReinforcementWindowData(reinforcementModel));
+			_windowManager.Open(true, WindowId.REINFORCEMENT_DETAIL, new ReinforcementWindowData(reinforcementModel));
 		}
 
 		#region Injections

@@ -204,7 +204,7 @@ namespace Pirates.UI.Mediators
 			// afterwards.
 			if(ownerId == _playerProfile.PlayerInfo.UserId)
 			{
-				WindowManager.Instance.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
+				_windowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
 			}
 			else
 			{

@@ -203,10 +203,10 @@ namespace Pirates.UI.Mediators {
             Target.ShowInfoBubble(itemName, rect);
         }
         private void TargetOnOnMonserInfoClick() {
-            WindowManager.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(Location.coords, Location.serverId), this);
+            _windowManager.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(Location.coords, Location.serverId), this);
         }
         private void TargetOnOnHeroAvatarClick() {
-            WindowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
+            _windowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
         }
         /// <summary>
         /// Jumps to the clicked player's sector. If the id is not among the report players, it
@@ -238,9 +238,9 @@ namespace Pirates.UI.Mediators {
             if (value == NpcId) {
                 MapCell cell = _gridManager.Get(Location.serverId).Get(Location.coords);
                 if (cell == null) {
-                    WindowManager.Open(WindowId.CONFIRMATION_WINDOW, new ConfirmationWindowData(_localizationManager.Get("warning"), _localizationManager.Get("monster_destroyed"), _localizationManager.Get(UIText.Close), () => {}, null, false));
+                    _windowManager.Open(WindowId.CONFIRMATION_WINDOW, new ConfirmationWindowData(_localizationManager.Get("warning"), _localizationManager.Get("monster_destroyed"), _localizationManager.Get(UIText.Close), () => {}, null, false));
                 } else {
-                    WindowManager.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(Location.coords, Location.serverId), this);
+                    _windowManager.Open(WindowId.MAP_NPC_ABOUT, new MapNpcAboutWindowData(Location.coords, Location.serverId), this);
                 }
             } else {
                 _actionManager.AddAction(new ActionOpenPlayerInfo(value));

@@ -174,7 +174,7 @@ namespace Pirates.UI.Mediators
         {
             if (ownerId == _playerProfile.PlayerInfo.UserId)
             {
-                WindowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
+                _windowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
                 return;
             }
 

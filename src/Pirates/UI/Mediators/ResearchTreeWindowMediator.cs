@@ -233,7 +233,7 @@ namespace Pirates.UI.Mediators
             {
                 // PathWindow records this window and its data so the upgrade window can return to
                 // the same category.
-                WindowManager.Open(WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(id, data.Cathegory, null),
+                _windowManager.Open(WindowId.BONUS_UPGRADE_WINDOW, new BonusUpgradeWindowData(id, data.Cathegory, null),
                     new PathWindow {Id = Id, data = Data}
                 );
             }

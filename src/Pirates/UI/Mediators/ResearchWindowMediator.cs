@@ -278,7 +278,7 @@ namespace Pirates.UI.Mediators
 			var data = new ResearchWindowTreeData(value);
             // The current window is passed along as the path so the tree window can lead back
             // here.
-            WindowManager.Open(WindowId.RESEARCH_THREE_WINDOW, data, new PathWindow { Id = Id, data = Data });
+            _windowManager.Open(WindowId.RESEARCH_THREE_WINDOW, data, new PathWindow { Id = Id, data = Data });
 		}
 
         /// <summary>

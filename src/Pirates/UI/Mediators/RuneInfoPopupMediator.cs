@@ -143,7 +143,7 @@ namespace Pirates.UI.Mediators
             if (composite != null)
             {
                 inputData.RuneItem = new RuneItem(_data.ObjectId, _data.ItemRecord.id, _data.SlotId, composite.level);
-                App.WindowManager.Open(true, WindowId.BUY_AND_USE_OBJECT, inputData);
+                _windowManager.Open(true, WindowId.BUY_AND_USE_OBJECT, inputData);
             }
         }
     }

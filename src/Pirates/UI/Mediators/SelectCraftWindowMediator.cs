@@ -189,7 +189,7 @@ namespace Pirates.UI.Mediators
                 data = Data
             };
             var windowData = new SelectCraftWindowData(type);
-            WindowHelper.Open(Managers.WindowId.CRAFT_WINDOW, windowData, window);
+            _windowManager.Open(Managers.WindowId.CRAFT_WINDOW, windowData, window);
         }
 
         private void ItemActionLinkHandler()
@@ -198,7 +198,7 @@ namespace Pirates.UI.Mediators
             // Reads CraftComponent.ObjectId without a null check, so the link is expected to be
             // reachable only while a craft exists.
             var data = new ThingCraftWindowData {Data = _craftManager.GetCraftInfo(CraftComponent.ObjectId)};
-            WindowHelper.Open(Managers.WindowId.THING_CRAFT_WINDOW, data, window);
+            _windowManager.Open(Managers.WindowId.THING_CRAFT_WINDOW, data, window);
         }
 
         private void TargetOnOnSpeedUpClick()

@@ -66,7 +66,7 @@ namespace Pirates.UI.Mediators
             var entity = new SelectRuneWindowEntity
                              {
                                  Id = -1, 
-                                 Description = Localization.Get("rune_in_help_1"),
+                                 Description = _localizationManager.Get("rune_in_help_1"),
                                  BackgroundSprite = _colorLevelItemConfigurator.GetInfo(1).rectItemSprite
                              };
             return entity;
@@ -76,7 +76,7 @@ namespace Pirates.UI.Mediators
         {            
             if(_selectedRune == null)
             {
-                _notificationManager.NotifyError(Localization.Get("rune_in_err"));
+                _notificationManager.NotifyError(_localizationManager.Get("rune_in_err"));
                 return;
             }
             // Data is expected to be SelectRuneWindowWindowData; any other type makes the cast
@@ -88,7 +88,7 @@ namespace Pirates.UI.Mediators
             var resultEncrust = _runeManager.InsertRune(objectId,_selectedRune.Id,_selectedRune.Level,slotId);
             if(!resultEncrust)
             {
-                _notificationManager.NotifyError(Localization.Get("err_encrust"));
+                _notificationManager.NotifyError(_localizationManager.Get("err_encrust"));
                 return;
             }
             Close(false);
@@ -108,7 +108,7 @@ namespace Pirates.UI.Mediators
             buffs.SortBy((temp) => { return temp.buffId; });
             for (int i = 0; i < buffs.Count; i++) {
                 result[i] = new BonusDescription(_spriteManager.GetSprite(buffs[i].icon),
-                                                   Localization.Get(buffs[i].name),
+                                                   _localizationManager.Get(buffs[i].name),
                                                    TextsUtilites.GetBuffValue(buffs[i]));
             }
             return result;
@@ -139,8 +139,8 @@ namespace Pirates.UI.Mediators
                 var entity = new SelectRuneWindowEntity
                             {
                                 Id = record.id,
-                                Title = Localization.Get(record.name),
-                                Description = Localization.Get(record.description),
+                                Title = _localizationManager.Get(record.name),
+                                Description = _localizationManager.Get(record.description),
                                 Count = resultItem.count,
                                 IconSprite = _spriteManager.GetSprite(record.icon),
                                 BackgroundSprite = _colorLevelItemConfigurator.GetInfo(record.level).rectItemSprite,

@@ -252,21 +252,21 @@ namespace Pirates.UI.Mediators
 		{
 			bool BaseUnderAttack = _activeFightsManager.BaseUnderAttack;
 
-			Target.TitleLabel = UIText.Craft.Get ();
-			Target.OverlayTitle = UIText.Craft.Get ();
+			Target.TitleLabel = _localizationManager.Get(UIText.Craft);
+			Target.OverlayTitle = _localizationManager.Get(UIText.Craft);
 			Target.CraftThingTitle = ItemName;
 			Target.CraftThingImage = ItemIcon;
-			Target.AccelerateButtonText = "speed_up".Get ();
-			Target.CancelButtonText = UIText.Cancel.Get ();
-			Target.UpgradeTimeTitle = "create_for_resources".Get ();
+			Target.AccelerateButtonText = _localizationManager.Get("speed_up");
+			Target.CancelButtonText = _localizationManager.Get(UIText.Cancel);
+			Target.UpgradeTimeTitle = _localizationManager.Get("create_for_resources");
 			Target.UpgradeTimeText = _timeFormat.BuildFormat (CraftLogic.GetTotalTime (ItemId), false, true, true, true, true);
 			Target.CreateButtonGrayscaled =  BaseUnderAttack;
-			Target.CreateButtonText = "create".Get ();
-			Target.InstantUpgradeButtonText = "create".Get ();
-			Target.InstantUpgradeTitle = "create_instant".Get ();
+			Target.CreateButtonText = _localizationManager.Get("create");
+			Target.InstantUpgradeButtonText = _localizationManager.Get("create");
+			Target.InstantUpgradeTitle = _localizationManager.Get("create_instant");
 			Target.InstantUpgradeText = InstantPrice.ToString ();
-			Target.SelectTitleLabel = "craft_mat_help1".Get ();
-			Target.SelectDescriptionLabel = "craft_mat_help2".Get ();
+			Target.SelectTitleLabel = _localizationManager.Get("craft_mat_help1");
+			Target.SelectDescriptionLabel = _localizationManager.Get("craft_mat_help2");
 
 			// Grayed only while the base is under attack and the button still means speed-up; once
 			// the craft can be collected the button stays active.
@@ -327,7 +327,7 @@ namespace Pirates.UI.Mediators
                 var time = _timeFormat.BuildFormat(CraftComponent.RemainingTime, false, true, true, true, true);
 				Target.SetProgress (0, CraftComponent.TotalTime, CraftComponent.RemainingTime, time);
 
-				Target.AccelerateButtonText = CraftComponent.LocalizationKey.Get ();
+				Target.AccelerateButtonText = _localizationManager.Get(CraftComponent.LocalizationKey);
 				Target.AccelerateButtonSprite = _spriteManager.GetSprite (GetButtonSprite (CraftComponent));
 				Target.AccelerateButtonGrayscaled = BaseUnderAttack && IsAccelerateButton (CraftComponent);
 			}
@@ -344,13 +344,13 @@ namespace Pirates.UI.Mediators
 					WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 						WindowId = Id,
 						WindowData = Data,
-						TitleLabel = "materials".Get (),
-						BuyTitleLabel = "buy_resources".Get (),
-						ChestsButtonText = "chests".Get (),
-						QuestsButtonText = "quests".Get (),
-						CloseButtonText = UIText.Close.Get (),
-						ChestsDescription = "info_popup_materials_chests".Get (),
-						QuestsDescription = "info_popup_materials_quests".Get (),
+						TitleLabel = _localizationManager.Get("materials"),
+						BuyTitleLabel = _localizationManager.Get("buy_resources"),
+						ChestsButtonText = _localizationManager.Get("chests"),
+						QuestsButtonText = _localizationManager.Get("quests"),
+						CloseButtonText = _localizationManager.Get(UIText.Close),
+						ChestsDescription = _localizationManager.Get("info_popup_materials_chests"),
+						QuestsDescription = _localizationManager.Get("info_popup_materials_quests"),
 						ShowQuests = true,
 						ShowChests = true,
 						Type = ItemTypes.Material
@@ -591,7 +591,7 @@ namespace Pirates.UI.Mediators
 				var time = _timeFormat.BuildFormat (CraftComponent.RemainingTime, false, true, true, true, true);
 				var itemRecord = _itemsMap.GetItemById (CraftComponent.ObjectId);
 				Target.SetProgress (0, CraftComponent.TotalTime, CraftComponent.RemainingTime, time);
-				Target.ProgressTitle = UIText.CraftItem.Get () + " " + itemRecord.name.Get ();
+				Target.ProgressTitle = _localizationManager.Get(UIText.CraftItem) + " " + _localizationManager.Get(itemRecord.name);
 			}
 		}
 
@@ -609,7 +609,7 @@ namespace Pirates.UI.Mediators
 					Level = slot.level,
 					Count = slot.count,
 					Slot = i,
-					Name = (level > 0 ? itemRecord.name : string.Empty).Get (),
+					Name = _localizationManager.Get((level > 0 ? itemRecord.name : string.Empty)),
 					Icon = _spriteManager.GetSprite(level > 0 ? itemRecord.icon : null),
 					Back = level > 0 ? _colorLevelItemConfigurator.GetInfo(level).sprite : _spriteManager.GetSprite("back_none_material"),
 					ShowIcon = level > 0
@@ -623,13 +623,13 @@ namespace Pirates.UI.Mediators
 			WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 				WindowId = Id,
 				WindowData = Data,
-				TitleLabel = "materials".Get (),
-				BuyTitleLabel = "buy_resources".Get (),
-				ChestsButtonText = "chests".Get (),
-				QuestsButtonText = "quests".Get (),
-				CloseButtonText = UIText.Close.Get (),
-				ChestsDescription = "info_popup_materials_chests".Get (),
-				QuestsDescription = "info_popup_materials_quests".Get (),
+				TitleLabel = _localizationManager.Get("materials"),
+				BuyTitleLabel = _localizationManager.Get("buy_resources"),
+				ChestsButtonText = _localizationManager.Get("chests"),
+				QuestsButtonText = _localizationManager.Get("quests"),
+				CloseButtonText = _localizationManager.Get(UIText.Close),
+				ChestsDescription = _localizationManager.Get("info_popup_materials_chests"),
+				QuestsDescription = _localizationManager.Get("info_popup_materials_quests"),
 				ShowQuests = true,
 				ShowChests = true,
 				Type = ItemTypes.Material
@@ -660,9 +660,9 @@ namespace Pirates.UI.Mediators
 		void OnCancelButtonClick ()
 		{
 			var data = new ConfirmationWindowData () {
-				Title = "cancel_process_up".Get (),
-				Message = "cancel_process".Get (),
-				OkButtonText = UIText.OK.Get (),
+				Title = _localizationManager.Get("cancel_process_up"),
+				Message = _localizationManager.Get("cancel_process"),
+				OkButtonText = _localizationManager.Get(UIText.OK),
 				State = ConfirmationWindowData.ConfirmationState.YES_NO,
 				CallAction = () => {
 					_actionManager.AddAction (new ActionCancelCraft (ItemId));
@@ -683,8 +683,8 @@ namespace Pirates.UI.Mediators
 				// falls short, the buy-gems prompt opens and nothing is crafted.
 				var gem = _itemManager.UserStorage.GetItemValue (1, 1);
 				if (InstantPrice > gem) {
-					var title = "not_enough_gems_up".Get ();
-					var desc = "not_enough_gems".Get ();
+					var title = _localizationManager.Get("not_enough_gems_up");
+					var desc = _localizationManager.Get("not_enough_gems");
 					WindowsManager.Open (WindowId.CONFIRMATION_WINDOW, 
                         new ConfirmationWindowData(title, desc, OnConfirmBuyGems), new PathWindow(){Id = Id, data = Data });
 					DoNotUpdateRequirements = true;
@@ -771,13 +771,13 @@ namespace Pirates.UI.Mediators
 					WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 						WindowId = Id,
 						WindowData = Data,
-						TitleLabel = "materials".Get (),
-						BuyTitleLabel = "buy_resources".Get (),
-						ChestsButtonText = "chests".Get (),
-						QuestsButtonText = "quests".Get (),
-						CloseButtonText = UIText.Close.Get (),
-						ChestsDescription = "info_popup_materials_chests".Get (),
-						QuestsDescription = "info_popup_materials_quests".Get (),
+						TitleLabel = _localizationManager.Get("materials"),
+						BuyTitleLabel = _localizationManager.Get("buy_resources"),
+						ChestsButtonText = _localizationManager.Get("chests"),
+						QuestsButtonText = _localizationManager.Get("quests"),
+						CloseButtonText = _localizationManager.Get(UIText.Close),
+						ChestsDescription = _localizationManager.Get("info_popup_materials_chests"),
+						QuestsDescription = _localizationManager.Get("info_popup_materials_quests"),
 						ShowQuests = true,
 						ShowChests = true,
 						Type = ItemTypes.Material

@@ -27,7 +27,7 @@ namespace Pirates.UI.Mediators
             // caller gets back.
             for (var i = 0; i < WindowData.Values.Length; i++)
             {
-                _model.ScrollViews.Add(new ItemListFilterModel(i, ValueLocalization.Get(WindowData.Values[i])));
+                _model.ScrollViews.Add(new ItemListFilterModel(i, _localizationManager.Get(WindowData.Values[i])));
             }
             // Marks only the row matching the starting index; an index outside Values leaves every
             // row unselected.

@@ -144,7 +144,7 @@ namespace Pirates.UI.Mediators
             // Players without a guild get an empty guild name, a guild id of -1 and no coat of
             // arms.
             var clanName = temp.clanInfo == null ? string.Empty : string.Format("{0}: {1}",
-                ValueLocalization.Get(UIText.Clan), temp.clanInfo.name);
+                _localizationManager.Get(UIText.Clan), temp.clanInfo.name);
 
             var clanId = temp.clanInfo == null ? -1 : temp.clanInfo.id;
             var gerbModel = temp.clanInfo != null ? _gerbManager.GetGerb(temp.clanInfo.icon) : null;

@@ -175,7 +175,7 @@ namespace Pirates.UI.Mediators
                 {
                     _guideManager.Run(_data.Id);
                     // Running the quest closes every window so the player can carry out the task.
-                    WindowsController.CloseAll();
+                    _windowManager.CloseAll();
                 }
             }
 

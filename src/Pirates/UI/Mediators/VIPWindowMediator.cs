@@ -229,7 +229,7 @@ namespace Pirates.UI.Mediators {
             PathWindow data = new PathWindow();
             data.Id = this.Id;
             data.data = Data;
-            ahx.Open(WindowId.BUY_STATUS_WINDOW, null, data);
+            _windowManager.Open(WindowId.BUY_STATUS_WINDOW, null, data);
         }
 
         protected void ExtendHandler() {
@@ -249,8 +249,8 @@ namespace Pirates.UI.Mediators {
             }
             data.ProgressAction = () => _vipManager.RemainingTime;
 
-            if (ahx != null) {
-                ahx.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
+            if (_windowManager != null) {
+                _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
             }
         }
 
@@ -297,7 +297,7 @@ namespace Pirates.UI.Mediators {
                 data.TargetValue = _vipManager.NextLevelPoints - _vipManager.Points;
             }
             
-            ahx.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
         }
 
         protected void ActivateHandler() {
@@ -309,7 +309,7 @@ namespace Pirates.UI.Mediators {
             // No upper limit is placed on the activation target.
             data.TargetValue = float.MaxValue;
             _viewState = data.State;
-            ahx.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new PathWindow(Id, Data));
         }
 
         protected void ToggleHandler(int level) {
@@ -453,14 +453,14 @@ namespace Pirates.UI.Mediators {
         /// spend.
         /// </summary>
         private void ShowBuyGoldVipHandler() {
-            if (ahx != null && _localizationManager != null) {
+            if (_windowManager != null && _localizationManager != null) {
                 ConfirmationWindowData data = new ConfirmationWindowData(
                                                 _localizationManager.Get("vip_gold_purchase_up"), 
                                                 _localizationManager.Get("vip_gold_purchase"), 
                                                 GetGoldStatusTransitionCost(), 
                                                 false, 
                                                 () => ConfirmationSpendResource());
-                ahx.Open(WindowId.CONFIRMATION_WINDOW, data);
+                _windowManager.Open(WindowId.CONFIRMATION_WINDOW, data);
             }
         }
 
@@ -478,11 +478,11 @@ namespace Pirates.UI.Mediators {
         /// closing it without animation.
         /// </summary>
         void ACTIVATE() {
-            if (ahx == null || _viewState != ViewState.Vip) {
+            if (_windowManager == null || _viewState != ViewState.Vip) {
                 return;
             }
-            if (ahx.CurrentWindow == WindowId.BUY_AND_USE_OBJECT) {
-                ahx.Close(WindowId.BUY_AND_USE_OBJECT, false);//don't anmiite close
+            if (_windowManager.CurrentWindow == WindowId.BUY_AND_USE_OBJECT) {
+                _windowManager.Close(WindowId.BUY_AND_USE_OBJECT, false);//don't anmiite close
             }
             ExtendHandler();
         }

@@ -73,7 +73,7 @@ namespace Pirates.UI.Views
                 var windowData = new WindowsData.ResearchWindowTreeData(UIText.Education);
                 // The current window and its data are passed as the return path for the research
                 // window.
-                _windowsManager.Open(WindowId.RESEARCH_THREE_WINDOW, windowData, new PathWindow { Id = Id, data = Data });
+                _windowManager.Open(WindowId.RESEARCH_THREE_WINDOW, windowData, new PathWindow { Id = Id, data = Data });
             }
         }
     }

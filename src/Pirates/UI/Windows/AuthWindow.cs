@@ -297,17 +297,17 @@ namespace Pirates.UI.Windows
             if (id == SAVE)
             {
                 // The PathWindow points back to this link/recovery window.
-                WindowNavigator.Open(WindowId.AUTH_SELECT_SERVICE, null, new PathWindow(WindowId.AUTH_LINK_RECOVERY, null));
+                _windowManager.Open(WindowId.AUTH_SELECT_SERVICE, null, new PathWindow(WindowId.AUTH_LINK_RECOVERY, null));
             }
             else if (id == RECOVERY)
             {
-                WindowNavigator.Open(WindowId.AUTH_RECOVERY_SELECT_SERVICE, null, new PathWindow(WindowId.AUTH_LINK_RECOVERY, null));
+                _windowManager.Open(WindowId.AUTH_RECOVERY_SELECT_SERVICE, null, new PathWindow(WindowId.AUTH_LINK_RECOVERY, null));
             }
             else if (id == GOOGLEPLAY)
             {
                 // Unlike the other two options, this passes the mediator itself as the third
                 // argument instead of a PathWindow.
-                WindowNavigator.Open(WindowId.GOOGLE_ACHIEVEMENT, null, this);
+                _windowManager.Open(WindowId.GOOGLE_ACHIEVEMENT, null, this);
             }
         }
     }

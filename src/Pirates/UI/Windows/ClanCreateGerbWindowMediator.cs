@@ -183,7 +183,7 @@ namespace Pirates.UI.Windows
 		{
 			// Writes into the create window's data rather than this window's own data, so that
 			// window picks up the key when it reappears.
-			var clanCreateData = (ClanCreateWindowData)WindowManager.GetWindowData(WindowId.CLAN_CREATE);
+			var clanCreateData = (ClanCreateWindowData)_windowManager.GetWindowData(WindowId.CLAN_CREATE);
 			if (clanCreateData != null) {
 				clanCreateData.GerbKey = _gerbMediator.GetGerbKey();
 			} else {

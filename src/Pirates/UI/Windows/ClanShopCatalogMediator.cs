@@ -201,7 +201,7 @@ namespace Pirates.UI.Windows
                 return;
             }
 
-            Instance.Open(WindowId.CLAN_PURCHASE_POPUP, new ClanPurchasePopupData(item));
+            _windowManager.Open(WindowId.CLAN_PURCHASE_POPUP, new ClanPurchasePopupData(item));
         }
 
         private void ShopHanlder()
@@ -250,7 +250,7 @@ namespace Pirates.UI.Windows
 
         private void InfoHandler()
         {
-            Instance.Open(WindowId.CLAN_SHOP_INFO_POPUP, new ClanShopInfoPopupData("clan_shop_cat",
+            _windowManager.Open(WindowId.CLAN_SHOP_INFO_POPUP, new ClanShopInfoPopupData("clan_shop_cat",
                                                                                     UIText.ClanShopCatHelp1,
                                                                                     UIText.ClanShopCatHelp2,
                                                                                     UIText.Close));

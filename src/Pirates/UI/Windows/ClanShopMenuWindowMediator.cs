@@ -58,17 +58,17 @@ namespace Pirates.UI.Windows
 		/// </summary>
 		private void ShopHandler()
 		{
-			ahx.Open(true, WindowId.CLAN_SHOP, null);
+			_windowManager.Open(true, WindowId.CLAN_SHOP, null);
 		}
 		
 		private void CatalogeHandler()
 		{
-			ahx.Open(true, WindowId.CLAN_SHOP_CATALOG, null);
+			_windowManager.Open(true, WindowId.CLAN_SHOP_CATALOG, null);
 		}
 		
 		private void HistoryHandler()
 		{
-			ahx.Open(true, WindowId.CLAN_SHOP_HISTORY, null);
+			_windowManager.Open(true, WindowId.CLAN_SHOP_HISTORY, null);
 		}
 	}
 }

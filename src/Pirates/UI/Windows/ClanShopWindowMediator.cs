@@ -268,7 +268,7 @@ namespace Pirates.UI.Windows
 
         private void BuyHandler(ItemLevelCount item)
         {
-            Instance.Open(WindowId.CLAN_BUY_POPUP, new ClanPurchasePopupData(item));
+            _windowManager.Open(WindowId.CLAN_BUY_POPUP, new ClanPurchasePopupData(item));
         }
 
         private void ShopHanlder()
@@ -284,7 +284,7 @@ namespace Pirates.UI.Windows
 
         private void InfoHandler()
         {
-            Instance.Open(WindowId.CLAN_SHOP_INFO_POPUP, new ClanShopInfoPopupData("clan_shop",
+            _windowManager.Open(WindowId.CLAN_SHOP_INFO_POPUP, new ClanShopInfoPopupData("clan_shop",
                                                                                     UIText.ClanShopHelp1,
                                                                                     UIText.ClanShopHelp2,
                                                                                     UIText.Close));

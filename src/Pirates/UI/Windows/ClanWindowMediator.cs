@@ -130,7 +130,7 @@ namespace Pirates.UI.Windows
             {
                 Close(true);
                 _notification.NotifyError("player_excluded_from_clan");
-                ApplicationFacade.Instance.Open(WindowId.CLAN_CREATE, new ClanCreateWindowData(ClanCreateTabId.SEARCH));
+                _windowManager.Open(WindowId.CLAN_CREATE, new ClanCreateWindowData(ClanCreateTabId.SEARCH));
             }
         }
 
@@ -138,7 +138,7 @@ namespace Pirates.UI.Windows
         {
             // Refreshes only for the clan being shown, and only while this window is the current
             // one.
-            if (summary.id == _data.ClanId && ApplicationFacade.Instance.CurrentWindow == WindowId.CLAN)
+            if (summary.id == _data.ClanId && _windowManager.CurrentWindow == WindowId.CLAN)
                 Open();
         }
 

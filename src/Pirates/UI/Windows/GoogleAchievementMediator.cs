@@ -88,7 +88,7 @@ namespace Pirates.UI.Windows
             windowData.ShowNoButton = true;
             windowData.NoButtonText = _localization.Get(UIText.Close);
             windowData.OkButtonText = _localization.Get("disconnect");
-            WindowOpener.Open(true, WindowId.CONFIRMATION_WINDOW, windowData);
+            _windowManager.Open(true, WindowId.CONFIRMATION_WINDOW, windowData);
         }
         
         private void ConfirmDisconnect()
@@ -107,7 +107,7 @@ namespace Pirates.UI.Windows
             // In the editor the error window is always opened.
             if (Application.isEditor)
             {
-                WindowOpener.Open(WindowId.GOOGLE_ACHIEVEMENT_ERROR);
+                _windowManager.Open(WindowId.GOOGLE_ACHIEVEMENT_ERROR);
             }
         }
 
@@ -123,7 +123,7 @@ namespace Pirates.UI.Windows
 
         private void AuthErrorHandler()
         {
-            WindowOpener.Open(WindowId.GOOGLE_ACHIEVEMENT_ERROR);	
+            _windowManager.Open(WindowId.GOOGLE_ACHIEVEMENT_ERROR);	
             _playServiceManager.AUTHENTICATE_ERROR -= AuthErrorHandler;
             _playServiceManager.AUTHENTICATE_CHANGE -= AuthChangeHandler;
             SetContent();

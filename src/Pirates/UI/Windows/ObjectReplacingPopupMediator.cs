@@ -68,7 +68,7 @@ namespace Pirates.UI.Windows
             // OnConfirmClick both guard against null data.
             if(_data == null)
             {
-                Window.Close(Id, false);
+                _windowManager.Close(Id, false);
             }
 
             if(_timer != null)

@@ -31,7 +31,7 @@ namespace Pirates.UI.Windows.ClanSelectRegionPopup
             // In create mode the choice is also written into the open clan-create window's data.
             if(Data is ClanSelectRegionForCreateData)
             {
-                var windowData = (ClanCreateWindowData)WindowManager.GetWindowData(WindowId.CLAN_CREATE);
+                var windowData = (ClanCreateWindowData)_windowManager.GetWindowData(WindowId.CLAN_CREATE);
                 if(windowData != null)
                 {
                     windowData.RegionKey = key;
