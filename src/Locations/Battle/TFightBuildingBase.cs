@@ -3,7 +3,6 @@ using Locations.Battle.Mediator;
 using Locations.PathSearchers;
 using Pirates.Records;
 using Pirates.Types;
-using Point = Locations.Helpers.Point;
 
 namespace Locations.Battle
 {
@@ -24,7 +23,7 @@ namespace Locations.Battle
 
     protected double Count;
 
-    protected Helpers.Point FGeodataPoint;
+    protected Point FGeodataPoint;
 
     protected bool FIsInvisible;
 
