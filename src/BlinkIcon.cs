@@ -45,11 +45,11 @@ public class BlinkIcon : MonoBehaviour
     private void OnDisable()
     {
             
-        if (_resourceId == (int)Pirates.Types.SeaResource.COIN)
+        if (_resourceId == (int)Pirates.Types.ResourceType.GOLD)
         {
             if (MainCoinBlinker == this) MainCoinBlinker = null;
         }
-        else if (_resourceId == (int)Pirates.Types.SeaResource.WOOD)
+        else if (_resourceId == (int)Pirates.Types.ResourceType.WOOD)
         {
             if (MainWoodBlinker == this) MainWoodBlinker = null;
         }
@@ -100,7 +100,7 @@ public class BlinkIcon : MonoBehaviour
         var direction = true;
         while (true)
         {
-            if (_resourceId == (int)Pirates.Types.SeaResource.COIN)
+            if (_resourceId == (int)Pirates.Types.ResourceType.GOLD)
             {
                 // If the leader was disabled or destroyed, the first follower to notice takes
                 // over, so the group keeps pulsing.
@@ -115,7 +115,7 @@ public class BlinkIcon : MonoBehaviour
                     yield return null;
                 }
             }
-            else if (_resourceId == (int)Pirates.Types.SeaResource.WOOD)
+            else if (_resourceId == (int)Pirates.Types.ResourceType.WOOD)
             {
                 if (!MainWoodBlinker) MainWoodBlinker = this;
 
@@ -190,11 +190,11 @@ public class BlinkIcon : MonoBehaviour
         // Stopping first prevents two coroutines on one icon and resets the blend to zero.
         StopBlink();
 
-        if (_resourceId == (int)Pirates.Types.SeaResource.COIN)
+        if (_resourceId == (int)Pirates.Types.ResourceType.GOLD)
         {
             if (!MainCoinBlinker) MainCoinBlinker = this;
         }
-        else if (_resourceId == (int)Pirates.Types.SeaResource.WOOD)
+        else if (_resourceId == (int)Pirates.Types.ResourceType.WOOD)
         {
             if (!MainWoodBlinker) MainWoodBlinker = this;
         }
@@ -211,11 +211,11 @@ public class BlinkIcon : MonoBehaviour
         SetBlend(_iconMaterials, 0f);
         _isBlinked = false;
 
-        if (_resourceId == (int)Pirates.Types.SeaResource.COIN)
+        if (_resourceId == (int)Pirates.Types.ResourceType.GOLD)
         {
             if (MainCoinBlinker == this) MainCoinBlinker = null;
         }
-        else if (_resourceId == (int)Pirates.Types.SeaResource.WOOD)
+        else if (_resourceId == (int)Pirates.Types.ResourceType.WOOD)
         {
             if (MainWoodBlinker == this) MainWoodBlinker = null;
         }

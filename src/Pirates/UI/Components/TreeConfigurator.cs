@@ -166,7 +166,7 @@ namespace Pirates.UI.Components
 			foreach (var requirement in requirements)
 			{
 				var requirementItemRecord = requirement.RequirementItemRecord;
-				if (requirementItemRecord.type != Types.RequirementType.Card)
+				if (requirementItemRecord.type != Pirates.Types.RequirementType.Card)
 					continue;
 				// An unmet requirement disables the card and draws no line for it, so lines appear
 				// only once the required card is satisfied.
@@ -296,7 +296,7 @@ namespace Pirates.UI.Components
         private List<ValidationResult> Validate(int id, int level)
         {
             List<ValidationResult> requirements;
-            _validationManager.Validate(Types.GameObjectType.Card, Types.GameActionType.ChangeLevel, id, level, false, RequirementItemFilter.Empty, out requirements);
+            _validationManager.Validate(Pirates.Types.GameObjectType.Card, Pirates.Types.GameActionType.ChangeLevel, id, level, false, RequirementItemFilter.Empty, out requirements);
             return requirements;
         }
 

@@ -51,11 +51,11 @@ namespace Pirates.UI.Mediators
             // around "3".
             model.RewardHeaderName = string.Format("{0} {1} {2}", _localizationManager.Get("daily_reward_day"), data.day, _localizationManager.Get("day"));
             var itemPoints = new ItemDailyRewardModel();
-            itemPoints.CountName = Utilities.TextsUtilites.GetCountableText(data.points);
+            itemPoints.CountName = global::Utilities.TextsUtilites.GetCountableText(data.points);
             itemPoints.Icon = _spriteManager.GetSprite("item_7");
             
             var itemCrystal = new ItemDailyRewardModel();
-            itemCrystal.CountName = Utilities.TextsUtilites.GetCountableText(data.crystals);
+            itemCrystal.CountName = global::Utilities.TextsUtilites.GetCountableText(data.crystals);
             itemCrystal.Icon = _spriteManager.GetSprite("crystal_06");
             
             // Points are added before crystals, which fixes their order in the grid.

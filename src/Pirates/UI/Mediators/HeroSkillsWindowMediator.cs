@@ -427,7 +427,7 @@ namespace Pirates.UI.Mediators
 			string errorText = _localizationManager.Get(isMaxLevel ? UIText.SkillUpgraded : UIText.SkillPointNo);
 			// Uses CardId rather than id; the two are equal when this is called from
 			// ShowSkillInfo. Level 0 is raised to 1 so that an unlearned card still has a name.
-			string cardName = _buffRecordMap.GetBuffName(Types.GameObjectType.Card, CardId, (level > 0 ? level : 1));
+			string cardName = _buffRecordMap.GetBuffName(Pirates.Types.GameObjectType.Card, CardId, (level > 0 ? level : 1));
 			string levelTitle = isMaxLevel ? _localizationManager.Get(UIText.UpgradeMaxLvl) : _localizationManager.Get(UIText.UpgradeSkill) + " " + (level + 1);
 			// GetBuff already returns absolute values. The text shows "%" for PERCENT and
 			// MULT_PERCENT buffs.
@@ -548,7 +548,7 @@ namespace Pirates.UI.Mediators
 		/// </summary>
 		private BuffOnlyResult GetBuff(int id, int level)
 		{
-			BuffRecord[] recordArray = _buffRecordMap.GetBuffs(Types.GameObjectType.Card, id, level);
+			BuffRecord[] recordArray = _buffRecordMap.GetBuffs(Pirates.Types.GameObjectType.Card, id, level);
 
 			if(recordArray != null && recordArray.Length > 0)
 			{

@@ -67,7 +67,7 @@ namespace Pirates.UI.Mediators
 			var data = this.Data as MaterialsPopupWindowData;
 			if (data != null)
 			{
-				this._manager.Open(
+				this._windowManager.Open(
 					Managers.WindowId.BUY_AND_USE_OBJECT,
 					new BuyAndUseObjectData
 					{
@@ -84,7 +84,7 @@ namespace Pirates.UI.Mediators
 			}
 			else
 			{
-				this._manager.Open(Managers.WindowId.OBJECTS_WINDOW);
+				this._windowManager.Open(Managers.WindowId.OBJECTS_WINDOW);
 				this.Close();
 			}
 		}
@@ -95,12 +95,12 @@ namespace Pirates.UI.Mediators
 			if (data != null)
 			{
 				// Quest window gets no data of its own, only the path back to the calling window.
-				this._manager.Open(Managers.WindowId.QUEST, null, new PathWindow { Id = data.WindowId, data = data.WindowData });
+				this._windowManager.Open(Managers.WindowId.QUEST, null, new PathWindow { Id = data.WindowId, data = data.WindowData });
 				this.Close();
 			}
 			else
 			{
-				this._manager.Open(Managers.WindowId.QUEST);
+				this._windowManager.Open(Managers.WindowId.QUEST);
 				this.Close();
 			}
 		}

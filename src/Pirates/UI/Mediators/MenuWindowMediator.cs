@@ -78,25 +78,25 @@ namespace Pirates.UI.Mediators
 		{
 			// Windows opened with this mediator as the third argument, unlike those opened with
 			// true first.
-			this._manager.Open( WindowId.FAQ, null, this );
+			this._windowManager.Open( WindowId.FAQ, null, this );
 			return true;
 		}
 
 		private Boolean OnHelpButton()
 		{
-			this._manager.Open( WindowId.SUPPORT_WINDOW, null, this );
+			this._windowManager.Open( WindowId.SUPPORT_WINDOW, null, this );
 			return true;
 		}
 
 		private Boolean OnNewsButton()
 		{
-			this._manager.Open( WindowId.NEWS_LIST_WINDOW, null, this );
+			this._windowManager.Open( WindowId.NEWS_LIST_WINDOW, null, this );
 			return true;
 		}
 
 		private Boolean OnSettingsButton()
 		{
-			this._manager.Open( WindowId.SETTINGS, null, this );
+			this._windowManager.Open( WindowId.SETTINGS, null, this );
 			return true;
 		}
 
@@ -110,37 +110,37 @@ namespace Pirates.UI.Mediators
 
 		private Boolean OnTopRatingsButton()
 		{
-			this._manager.Open( true, WindowId.TOP_WINDOW );
+			this._windowManager.Open( true, WindowId.TOP_WINDOW );
 			return true;
 		}
 
 		private Boolean OnMarchesButton()
 		{
-			this._manager.Open( true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData( PoolMarchGarrisonsTab.March ) );
+			this._windowManager.Open( true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData( PoolMarchGarrisonsTab.March ) );
 			return true;
 		}
 
 		private Boolean OnResearchesButton()
 		{
-			this._manager.Open( true, WindowId.RESEARCH_WINDOW );
+			this._windowManager.Open( true, WindowId.RESEARCH_WINDOW );
 			return true;
 		}
 
 		private Boolean OnForgeButton()
 		{
-			this._manager.Open( true, WindowId.SMITHY_WINDOW );
+			this._windowManager.Open( true, WindowId.SMITHY_WINDOW );
 			return true;
 		}
 
 		private Boolean OnHeroButton()
 		{
-			this._manager.Open( true, WindowId.HERO_WINDOW );
+			this._windowManager.Open( true, WindowId.HERO_WINDOW );
 			return true;
 		}
 
 		private Boolean OnMarksButton()
 		{
-			this._manager.Open( true, WindowId.MAP_FAVOURITES );
+			this._windowManager.Open( true, WindowId.MAP_FAVOURITES );
 			return true;
 		}
 
@@ -153,7 +153,7 @@ namespace Pirates.UI.Mediators
 
 		private Boolean OnTroopsButton()
 		{
-			this._manager.Open( true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData( PoolMarchGarrisonsTab.Pool ) );
+			this._windowManager.Open( true, WindowId.POOL_MARCH_GARRISON, new PoolMarchGarrisonsWindowData( PoolMarchGarrisonsTab.Pool ) );
 			return true;
 		}
 
@@ -163,31 +163,31 @@ namespace Pirates.UI.Mediators
 			// the heal window is skipped.
 			if(this.AssertNeedBuilding(12))
 				return false;
-			this._manager.Open( true, WindowId.TREAT_RESURRECTION );
+			this._windowManager.Open( true, WindowId.TREAT_RESURRECTION );
 			return true;
 		}
 
 		private Boolean OnQuestsButton()
 		{
-			this._manager.Open( true, WindowId.QUEST );
+			this._windowManager.Open( true, WindowId.QUEST );
 			return true;
 		}
 
 		private Boolean OnAccountButton()
 		{
-			this._manager.Open( WindowId.AUTH_LINK_RECOVERY, null, this );
+			this._windowManager.Open( WindowId.AUTH_LINK_RECOVERY, null, this );
 			return true;
 		}
 
 		private Boolean OnStatisticButton()
 		{
-			this._manager.Open( WindowId.STATISTICS_WINDOW, null, this );
+			this._windowManager.Open( WindowId.STATISTICS_WINDOW, null, this );
 			return true;
 		}
 
 		private Boolean OnGooglePlayButton()
 		{
-			this._manager.Open( WindowId.GOOGLE_ACHIEVEMENT, null, this );
+			this._windowManager.Open( WindowId.GOOGLE_ACHIEVEMENT, null, this );
 			return true;
 		}
 
@@ -204,7 +204,7 @@ namespace Pirates.UI.Mediators
 			// Zero count means unbuilt; the shop opens pre-set to that building id.
 			if(0 == lbm.GetCountByBuildingId(buildingId))
 			{
-				this._manager.Open( true, WindowId.BUILDING_SHOP, new BuildingsShopWindowData( buildingId ) );
+				this._windowManager.Open( true, WindowId.BUILDING_SHOP, new BuildingsShopWindowData( buildingId ) );
 				return true;
 			}
 

@@ -43,7 +43,7 @@ namespace Pirates.UI.Mediators
                         kRangeFormat,
                         GetLevel(index),
                         GetLevel(index) + 1),
-                    Info = Pirates.LocalizationTool.Get(string.Format(kBonusKLocalizationFormat, index + 1)),
+                    Info = _localizationManager.Get(string.Format(kBonusKLocalizationFormat, index + 1)),
                 });
             }
             // The last tier has no upper bound, so it shows only its start level, "21".

@@ -477,7 +477,7 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		void OnPoolInfoClick ( TroopModel model )
@@ -489,14 +489,14 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		private void OnEnemyMarchDetailsClick ( EnemyMarchModel model )
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.ENEMY_MARCH_DETAIL, new EnemyMarchDetailsWindowData ( model ) );
+			_windowManager.Open ( true, WindowId.ENEMY_MARCH_DETAIL, new EnemyMarchDetailsWindowData ( model ) );
 		}
 
 		private void OnMarchAccelerateClick ( MarchModel model )
@@ -516,17 +516,17 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData ( model.Id ) );
+			_windowManager.Open ( WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData ( model.Id ) );
 		}
 
 		private void OnAutoAttackClick ( MarchModel model )
 		{
 			// The flag is flipped locally first so the view updates at once. Then the matching
-			// fight mode, Long for auto-attack and Short otherwise, is sent to the manager.
+			// fight mode, Fast for auto-attack and WithUser otherwise, is sent to the manager.
 			model.MarchInfo.IsAutoAttack = !model.IsAutoAttack;
 			model.SetChanged ();
 
-			MarchFightMode mode = model.IsAutoAttack ? MarchFightMode.Long : MarchFightMode.Short;
+			MarchFightMode mode = model.IsAutoAttack ? MarchFightMode.Fast : MarchFightMode.WithUser;
 			_mapUserMarchManager.ChangeFightMode ( model.Id, mode );
 		}
 
@@ -534,7 +534,7 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.Garrison;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		private void OnGarrisonCancelClick ( GarrisonModel model )

@@ -99,7 +99,7 @@ namespace Pirates.UI.Mediators
             // The per-unit price is the Revive requirement whose item id is the Resources group.
             // If there is none, _instantPrice keeps its earlier value, which is 0 on a new
             // mediator.
-            var modifierValue = _requirementRecordMap.Get(GameObjectType.Unit, GameActionType.Revive, _id, _level).GetFirst(x => x.id == (int)ItemGroupsType.Resources && x.type == RequirementType.Item);
+            var modifierValue = _requirementRecordMap.Get(GameObjectType.Unit, GameActionType.Revive, _id, _level).GetFirst(x => x.id == (int)Pirates.Types.ResourceType.CRYSTAL && x.type == RequirementType.Item);
             if (modifierValue != null)
             {
                 _instantPrice = modifierValue.value;

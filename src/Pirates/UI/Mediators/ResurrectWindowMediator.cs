@@ -166,7 +166,7 @@ namespace Pirates.UI.Mediators
             // chosen units for the revive tab, and ClearAfterResurrect runs as the completion
             // callback.
             _actionManager.AddAction(ClearAfterResurrect, null, 
-                new ActionSpendResource((int) ItemGroupsType.Resources, _instantPrice, new PathWindow(WindowId.TREAT_RESURRECTION,
+                new ActionSpendResource((int)Pirates.Types.ResourceType.CRYSTAL, _instantPrice, new PathWindow(WindowId.TREAT_RESURRECTION,
                     new TreatResurrectionWindowData(units, TreatResurrestionTab.RESURRECTION))),
                 new ActionResurrectUnits(units)
             );
@@ -290,7 +290,7 @@ namespace Pirates.UI.Mediators
                     var requirementItemRecords = requirementRecord.Get(RequirementType.Item);
                     foreach (var requirementItemRecord in requirementItemRecords)
                     {
-                        if(requirementItemRecord.id != (int) ItemGroupsType.Resources)
+                        if(requirementItemRecord.id != (int)Pirates.Types.ResourceType.CRYSTAL)
                             continue;
                         
                         // The buff is applied per requirement before multiplying, e.g. 2.5 after

@@ -104,11 +104,11 @@ namespace Pirates.UI.Mediators
 
             // Resource icons are keyed by the integer value of the order type, and AddResource ids
             // are expected to use the same values.
-            _view.ResourceContainer.SetResourceIcon((int)ProductionOrderData.TypeEnum.Food, _spriteManager.GetSprite("icon_resource_food"));
-            _view.ResourceContainer.SetResourceIcon((int)ProductionOrderData.TypeEnum.Wood, _spriteManager.GetSprite("icon_resource_wood"));
-            _view.ResourceContainer.SetResourceIcon((int)ProductionOrderData.TypeEnum.Iron, _spriteManager.GetSprite("icon_resource_iron"));
-            _view.ResourceContainer.SetResourceIcon((int)ProductionOrderData.TypeEnum.Money, _spriteManager.GetSprite("icon_resource_gold"));
-            _view.ResourceContainer.SetResourceIcon((int)ProductionOrderData.TypeEnum.Stone, _spriteManager.GetSprite("icon_resource_stone"));
+            _view.ResourceContainer.SetResourceIcon((int)Pirates.Types.ResourceType.FOOD, _spriteManager.GetSprite("icon_resource_food"));
+            _view.ResourceContainer.SetResourceIcon((int)Pirates.Types.ResourceType.WOOD, _spriteManager.GetSprite("icon_resource_wood"));
+            _view.ResourceContainer.SetResourceIcon((int)Pirates.Types.ResourceType.IRON, _spriteManager.GetSprite("icon_resource_iron"));
+            _view.ResourceContainer.SetResourceIcon((int)Pirates.Types.ResourceType.GOLD, _spriteManager.GetSprite("icon_resource_gold"));
+            _view.ResourceContainer.SetResourceIcon((int)Pirates.Types.ResourceType.STONE, _spriteManager.GetSprite("icon_resource_stone"));
 
             _view.TreatContainerView.TREAT_CLICK += _onCerateClick.Invoke;
             _view.TreatContainerView.INSTANT_TREAT_CLICK += _onInstantCreateClick.Invoke;

@@ -212,7 +212,7 @@ namespace Pirates.UI.Mediators {
         /// </summary>
         protected void SetEnteranceData(VIPWindowEntity entity) {
             if (_giftManager) {
-                Net.Summary.ConnectionSeriesInfoSummary summary = _giftManager.GetCurrentDailyData();
+                global::Net.Summary.ConnectionSeriesInfoSummary summary = _giftManager.GetCurrentDailyData();
                 if (summary != null) {
                     entity.currentDaySession = string.Format("{0} {1}", summary.day, _localizationManager.Get("days"));
                 } else {

@@ -152,25 +152,25 @@ namespace Pirates.UI.ProgressPanel
 
                 switch (_process.ProcessType)
                 {
-                    case Types.ProcessType.ArtifCreation:
+                    case Pirates.Types.ProcessType.ArtifCreation:
                         return ProgressPanelEntities.ArtifCreation;
-                    case Types.ProcessType.BldngChType:
+                    case Pirates.Types.ProcessType.BldngChType:
                         return ProgressPanelEntities.BldngChType;
-                    case Types.ProcessType.BldngConstruction:
+                    case Pirates.Types.ProcessType.BldngConstruction:
                         return ProgressPanelEntities.BldngConstruction;
-                    case Types.ProcessType.BldngUpgrade:
+                    case Pirates.Types.ProcessType.BldngUpgrade:
                         return ProgressPanelEntities.BldngUpgrade;
-                    case Types.ProcessType.ClanHelp:
+                    case Pirates.Types.ProcessType.ClanHelp:
                         return ProgressPanelEntities.ClanHelp;
-                    case Types.ProcessType.ResearchUpgrade:
+                    case Pirates.Types.ProcessType.ResearchUpgrade:
                         return ProgressPanelEntities.ResearchUpgrade;
-                    case Types.ProcessType.UnitCreation:
+                    case Pirates.Types.ProcessType.UnitCreation:
                         return ProgressPanelEntities.UnitCreation;
-                    case Types.ProcessType.UnitHeal:
+                    case Pirates.Types.ProcessType.UnitHeal:
                         return ProgressPanelEntities.UnitHeal;
-                    case Types.ProcessType.March:
+                    case Pirates.Types.ProcessType.March:
                         return ProgressPanelEntities.March;
-                    case Types.ProcessType.ReturnedMarch:
+                    case Pirates.Types.ProcessType.ReturnedMarch:
                         return ProgressPanelEntities.ReturnedMarch;
                     default:
                         return null;
@@ -193,13 +193,13 @@ namespace Pirates.UI.ProgressPanel
 
                 switch (_process.Condition)
                 {
-                    case Types.ProcessCondition.ClanHelp:
+                    case Pirates.Types.ProcessCondition.ClanHelp:
                         // Depends on the background order set by the mediator: green is free, blue
                         // is clan help, orange is speed up.
                         return ProgressPanelEntities.ButtonBackgrounds[1];
-                    case Types.ProcessCondition.FreeFinish:
+                    case Pirates.Types.ProcessCondition.FreeFinish:
                         return ProgressPanelEntities.ButtonBackgrounds[0];
-                    case Types.ProcessCondition.SpeedUp:
+                    case Pirates.Types.ProcessCondition.SpeedUp:
                         return ProgressPanelEntities.ButtonBackgrounds[2];
                     default:
                         return null;
@@ -226,25 +226,25 @@ namespace Pirates.UI.ProgressPanel
                 // directions share icon 6. GetSprite returns null when the array is too short.
                 switch (_process.ProcessType)
                 {
-                    case Types.ProcessType.ResearchUpgrade:
+                    case Pirates.Types.ProcessType.ResearchUpgrade:
                         return GetSprite(0);
-                    case Types.ProcessType.BldngConstruction:
+                    case Pirates.Types.ProcessType.BldngConstruction:
                         return GetSprite(1);
-                    case Types.ProcessType.BldngUpgrade:
+                    case Pirates.Types.ProcessType.BldngUpgrade:
                         return GetSprite(1);
-                    case Types.ProcessType.BldngChType:
+                    case Pirates.Types.ProcessType.BldngChType:
                         return GetSprite(1);
-                    case Types.ProcessType.UnitCreation:
+                    case Pirates.Types.ProcessType.UnitCreation:
                         return GetSprite(2);
-                    case Types.ProcessType.ArtifCreation:
+                    case Pirates.Types.ProcessType.ArtifCreation:
                         return GetSprite(3);
-                    case Types.ProcessType.UnitHeal:
+                    case Pirates.Types.ProcessType.UnitHeal:
                         return GetSprite(4);
-                    case Types.ProcessType.ClanHelp:
+                    case Pirates.Types.ProcessType.ClanHelp:
                         return GetSprite(5);
-                    case Types.ProcessType.ReturnedMarch:
+                    case Pirates.Types.ProcessType.ReturnedMarch:
                         return GetSprite(6);
-                    case Types.ProcessType.March:
+                    case Pirates.Types.ProcessType.March:
                         return GetSprite(6);
                     default:
                         return null;
@@ -272,22 +272,22 @@ namespace Pirates.UI.ProgressPanel
                 // allowed, and speed up otherwise.
                 if (CanBeFree)
                 {
-                    _process.Condition = Types.ProcessCondition.FreeFinish;
+                    _process.Condition = Pirates.Types.ProcessCondition.FreeFinish;
                     return ProgressPanelEntities.Free;
                 }
 
                 if (_isButtonWasPresses)
                 {
-                    _process.Condition = Types.ProcessCondition.SpeedUp;
+                    _process.Condition = Pirates.Types.ProcessCondition.SpeedUp;
                     return ProgressPanelEntities.SpeedUp;
                 }
 
                 if (AbleToClanHelp)
                 {
-                    _process.Condition = Types.ProcessCondition.ClanHelp;
+                    _process.Condition = Pirates.Types.ProcessCondition.ClanHelp;
                     return ProgressPanelEntities.ClanHelp;
                 }
-                _process.Condition = Types.ProcessCondition.SpeedUp;
+                _process.Condition = Pirates.Types.ProcessCondition.SpeedUp;
                 return ProgressPanelEntities.SpeedUp;
             }
         }
@@ -304,9 +304,9 @@ namespace Pirates.UI.ProgressPanel
                 // only while in a clan, and only if help has not already been requested.
                 return _process == null ?
                     false :
-                    (_process.ProcessType == Types.ProcessType.UnitCreation ||
-                        _process.ProcessType == Types.ProcessType.BldngUpgrade ||
-                        _process.ProcessType == Types.ProcessType.BldngConstruction) &&
+                    (_process.ProcessType == Pirates.Types.ProcessType.UnitCreation ||
+                        _process.ProcessType == Pirates.Types.ProcessType.BldngUpgrade ||
+                        _process.ProcessType == Pirates.Types.ProcessType.BldngConstruction) &&
                             _process.IsInClan &&
                             !_process.IsHelpRequested;
             }
@@ -444,7 +444,7 @@ namespace Pirates.UI.ProgressPanel
 
             // The button is greyed only when the offered action is SpeedUp and the base is under
             // attack. With no process it stays enabled.
-            IsAbleToUse = !(_process && _process.Condition == Types.ProcessCondition.SpeedUp && _process.IsUnderAttack);
+            IsAbleToUse = !(_process && _process.Condition == Pirates.Types.ProcessCondition.SpeedUp && _process.IsUnderAttack);
         }
 
         void UpdateIcon()

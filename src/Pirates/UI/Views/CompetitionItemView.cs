@@ -63,10 +63,10 @@ namespace Pirates.UI.Views {
             }
 
             // Only Clan and Private competitions get a type icon; any other type hides it.
-            if (model.Info.Type == Records.Initialization.CompetitionType.Clan) {
+            if (model.Info.Type == global::Records.Initialization.CompetitionType.Clan) {
                 _iconType.enabled = true;
                 AsyncImageUtils.Set(_iconType,model.CompetitionClanIcon);
-            } else if(model.Info.Type == Records.Initialization.CompetitionType.Private) {
+            } else if(model.Info.Type == global::Records.Initialization.CompetitionType.Private) {
                 _iconType.enabled = true;
                 AsyncImageUtils.Set(_iconType, model.CompetitionPersonalIcon);
             } else {

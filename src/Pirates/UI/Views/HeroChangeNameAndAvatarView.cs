@@ -193,7 +193,7 @@ namespace Pirates.UI.Views
 
             if (_countText)
             {
-                _countText.text = Utilities.TextsUtilites.GetCountableText(data.AvaibleQuantity);
+                _countText.text = global::Utilities.TextsUtilites.GetCountableText(data.AvaibleQuantity);
             }
 
             if (_itemCostText)

@@ -1,3 +1,4 @@
+using Assets.Scripts.Types;
 using System;
 using System.Collections.Generic;
 using Pirates.Managers;

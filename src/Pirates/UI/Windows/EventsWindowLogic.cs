@@ -68,21 +68,21 @@ namespace Pirates.UI.Windows
 
             // A buff maps to an action type only when its action and actor types both match;
             // resurrection also needs a cost buff.
-            if (buff.actionType == Types.GameActionType.ChangeLevel
-                && buff.actorType == Types.GameObjectType.Card)
+            if (buff.actionType == Pirates.Types.GameActionType.ChangeLevel
+                && buff.actorType == Pirates.Types.GameObjectType.Card)
             {
                 return EventItemType.Researches;
             }
 
-            if (buff.actionType == Types.GameActionType.Produce
-                && buff.actorType == Types.GameObjectType.Unit)
+            if (buff.actionType == Pirates.Types.GameActionType.Produce
+                && buff.actorType == Pirates.Types.GameObjectType.Unit)
             {
                 return EventItemType.CreateUnits;
             }
 
-            if (buff.actionType == Types.GameActionType.Revive
-                && buff.actorType == Types.GameObjectType.Unit
-                && buff.buffType == Types.BuffType.Cost)
+            if (buff.actionType == Pirates.Types.GameActionType.Revive
+                && buff.actorType == Pirates.Types.GameObjectType.Unit
+                && buff.buffType == Pirates.Types.BuffType.Cost)
             {
                 return EventItemType.ResurrectUnits;
             }

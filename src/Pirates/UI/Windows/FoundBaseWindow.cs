@@ -1,3 +1,4 @@
+using Assets.Scripts.Types;
 using Integration;
 using Map;
 using Net.Summary;

@@ -103,7 +103,7 @@ namespace Pirates.UI.Windows
             // Subscribed before Authenticate so a synchronous result still reaches the handlers.
             _playServiceManager.AUTHENTICATE_ERROR += AuthErrorHandler;
             _playServiceManager.AUTHENTICATE_CHANGE += AuthChangeHandler;
-            _playServiceManager.Authenticate(Types.AuthTargetType.ACHIEVEMENT);
+            _playServiceManager.Authenticate(Pirates.Types.AuthTargetType.ACHIEVEMENT);
             // In the editor the error window is always opened.
             if (Application.isEditor)
             {

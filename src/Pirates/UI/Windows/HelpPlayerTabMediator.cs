@@ -158,13 +158,13 @@ namespace Pirates.UI.Windows
             item.UserId = summary.userId;
             item.Name = summary.name;
 
-            if (summary.action.actionType == Types.GameActionType.ChangeLevel)
+            if (summary.action.actionType == Pirates.Types.GameActionType.ChangeLevel)
             {
-                if (summary.action.objectType == Types.GameObjectType.Building)
+                if (summary.action.objectType == Pirates.Types.GameObjectType.Building)
                 {
                     item.Description = _localization.Get("clan_help_bldng") + " " + GetBuildingName(summary.param);
                 }
-                else if (summary.action.objectType == Types.GameObjectType.Card)
+                else if (summary.action.objectType == Pirates.Types.GameObjectType.Card)
                 {
                     item.Description = _localization.Get("clan_help_knowlage") + " " + GetCardName(summary.param);
                 }

@@ -71,8 +71,8 @@ namespace Pirates.UI.Windows.ClanChangeNamePopup
 
             // The count of owned items is read before the item record is found, so a missing
             // record still leaves the popup blank.
-            var count = _itemManager.UserStorage.GetItemValue((int)ItemType.ClearClanNameOne);
-            var item = _itemsMap.GetItemById((int)ItemType.ClearClanNameOne);
+            var count = _itemManager.UserStorage.GetItemValue(Pirates.Types.ItemId.ChangeClanName);
+            var item = _itemsMap.GetItemById(Pirates.Types.ItemId.ChangeClanName);
             // Without the item record or a price the popup stays without content.
             if (item == null)
             {
@@ -149,7 +149,7 @@ namespace Pirates.UI.Windows.ClanChangeNamePopup
         {
             // The price for buying one rename item; only the first requirement is shown.
             var price = _requirementRecordMap.Get(GameObjectType.Item, GameActionType.Buy,
-                (int) Pirates.ItemType.ClearClanNameOne,
+                Pirates.Types.ItemId.ChangeClanName,
                 1);
             return price.GetFirst();
         }
