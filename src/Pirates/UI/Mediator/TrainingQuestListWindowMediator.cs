@@ -251,7 +251,7 @@ namespace Pirates.UI.Mediator
 
         private void OnQuestInfoClick(int id)
         {
-            this.WindowController.Open(true, WindowId.GUIDE_INFO, new TrainingQuestInfoWindowData(id));
+            this._windowManager.Open(true, WindowId.GUIDE_INFO, new TrainingQuestInfoWindowData(id));
         }
 
         /// <summary>

@@ -1,3 +1,4 @@
+using Utilities;
 namespace Pirates.UI.Mediators {
     using System.Linq;
     using Injection;

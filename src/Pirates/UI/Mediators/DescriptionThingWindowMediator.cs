@@ -87,7 +87,7 @@ namespace Pirates.UI.Mediators
             // Subscribed only while shown so equipment changes made elsewhere redraw this window;
             // HideStart removes it.
             _inventoryManager.OnEquipmentChange += OnEquipmentChange;
-            Target.TitleLabel = _heroSlotsRecordMap.NameByType_localizationManager.Get((SlotType));
+            Target.TitleLabel = _localizationManager.Get(_heroSlotsRecordMap.NameByType(SlotType));
             SetData();
         }
 

@@ -119,7 +119,7 @@ namespace Pirates.UI.Mediators
 				MapMarch march = _mapMarchManager.Get(WindowData.ServerId).GetMarchesOnCoord(_playerInfo.UserId, WindowData.Coords).FirstOrDefault(m => m.To == WindowData.Coords && m.IsMarchStatus);
 				if (march != null)
 				{
-					this.Open(WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData(march.MarchId));
+					this._windowManager.Open(WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData(march.MarchId));
 				}
 			}
 			else
@@ -132,7 +132,7 @@ namespace Pirates.UI.Mediators
 		{
 			if (IsUserServer)
 			{
-				this.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
+				this._windowManager.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
 			}
 			else
 			{
@@ -204,7 +204,7 @@ namespace Pirates.UI.Mediators
 
 		private void TargetOnInfo()
 		{
-			this.Open(WindowId.MAP_DEPOSIT_ABOUT, null, this);
+			this._windowManager.Open(WindowId.MAP_DEPOSIT_ABOUT, null, this);
 		}
 
 		public override void ShowStart()

@@ -217,7 +217,7 @@ namespace Pirates.UI.Mediators
         {
             if (MapUser != null)
             {
-                this.Open(WindowId.SEND_RESOURCE, new SendResourceWindowData(MapUser.id, MapUser.coords), this);
+                this._windowManager.Open(WindowId.SEND_RESOURCE, new SendResourceWindowData(MapUser.id, MapUser.coords), this);
             }
         }
 
@@ -390,7 +390,7 @@ namespace Pirates.UI.Mediators
         
         private void TargetOnClickFavourite()
         {
-            this.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
+            this._windowManager.Open(WindowId.MAP_EDIT_FAVOURITE, new EditorFavouriteWindowData(WindowData.Coords, WindowData.ServerId), this);
         }
     }
 }

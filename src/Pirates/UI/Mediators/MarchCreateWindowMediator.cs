@@ -349,7 +349,7 @@ namespace Pirates.UI.Mediators
 
         private void TargetOnEditSquad(int slotIndex)
         {
-            this.Open(WindowId.MARCH_TROOP_SELECTION, new MarchTroopSelectionWindowData(MarchTroopSelectionMode.Edit, Factory, slotIndex), this);
+            this._windowManager.Open(WindowId.MARCH_TROOP_SELECTION, new MarchTroopSelectionWindowData(MarchTroopSelectionMode.Edit, Factory, slotIndex), this);
         }
 
         /// <summary>

@@ -82,7 +82,7 @@ namespace Pirates.UI.Mediators
 
             // Opening a single news item hides this list while the item window is current. The
             // sprites are kept here because that window shares the same data.
-            if (this.WindowManager != null && this.WindowManager.CurrentWindow == WindowId.NEWS_WINDOW)
+            if (this._windowManager != null && this._windowManager.CurrentWindow == WindowId.NEWS_WINDOW)
             {
                 return;
             }
@@ -120,7 +120,7 @@ namespace Pirates.UI.Mediators
 			}
 
 			this._data.IdSelectedNews = id;
-            this.WindowManager.Open(WindowId.NEWS_WINDOW
+            this._windowManager.Open(WindowId.NEWS_WINDOW
                               , this._data
                               , new PathWindow()
                               {

@@ -324,7 +324,7 @@ namespace Pirates.UI.Mediators
                 return null;
             }
 
-            for(int i = 0; i < _boostsManager.ActiveBoosts.Length; ++i)
+            for(int i = 0; i < _boostsManager.ActiveBoosts.Count; ++i)
             {
                 var item = _boostsManager.ActiveBoosts[i];
                 if (item == null)

@@ -156,10 +156,9 @@ namespace Pirates.UI.Windows
                 status = CompetitionStatus.Completed;
                 // Turns the end moment from the game clock into wall-clock time by taking the
                 // elapsed clock off the current time and adding the end offset.
-                var date = System.DateTime.Now
+                var date = (int)DateTimeUtils.ConvertToUnixTime(System.DateTime.Now
                     .Subtract(System.TimeSpan.FromSeconds(currentTime))
-                    .AddSeconds(result.Info.StartTime + result.Info.Duration)
-                    .TotalSeconds()
+                    .AddSeconds(result.Info.StartTime + result.Info.Duration))
                     ;
 
                 result.LabelRemainingTime = _timeFormat.DateFormat(date, "HH:mm dd/MM/yyyy");
