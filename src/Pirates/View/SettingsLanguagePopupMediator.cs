@@ -26,10 +26,10 @@ namespace Pirates.View
 		public override void ShowStart()
 		{
 			base.ShowStart();
-			string language = _settingsManager.Language;
+			string language = _settingsManager.CurrentSettings.language;
 			// Items are rebuilt on every show and cleared on HideStart, so the list never holds
 			// duplicates.
-			foreach (Language item in from temp in _settingsManager.Languages
+			foreach (Language item in from temp in _localizationManager.Languages
 				orderby temp.orderId
 				select temp)
 			{

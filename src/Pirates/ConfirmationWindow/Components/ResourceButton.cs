@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
+using Pirates.Types;
 
 namespace Pirates.ConfirmationWindow.Components
 {

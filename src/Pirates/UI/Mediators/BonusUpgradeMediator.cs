@@ -11,6 +11,7 @@ using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using Pirates.Utilities;
 using UnityEngine;
+using MVC;
 using LocationModel = Locations.LocationModel;
 
 namespace Pirates.UI.Mediators

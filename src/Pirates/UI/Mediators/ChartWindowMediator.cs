@@ -217,7 +217,7 @@ namespace Pirates.UI.Mediators
         {
             try
             {
-                Interfaces.Open(WindowId.INFO_POP_UP, null);
+                _windowManager.Open(WindowId.INFO_POP_UP, null);
             }
             catch (Exception exception)
             {

@@ -6,6 +6,7 @@ using Pirates.Records;
 using Pirates.UI.Views;
 using UnityEngine;
 using Utilities;
+using Pirates.Utilities;
 
 namespace Pirates.UI.Mediators
 {

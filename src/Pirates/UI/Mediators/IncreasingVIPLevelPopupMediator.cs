@@ -129,7 +129,7 @@ namespace Pirates.UI.Mediators
             // All windows close before the VIP window opens, so this popup does not stay under it.
             _windowManager.CloseAll();
 
-            if(_actionManager)
+            if(_actionManager != null)
             {
                 _actionManager.AddAction(new ActionOpenVipWindow());
             }

@@ -1,6 +1,7 @@
 using Managers;
 using Records;
 using Utilities;
+using Types;
 namespace Pirates.UI.Mediators
 {
 	using System;
@@ -772,7 +773,7 @@ namespace Pirates.UI.Mediators
 				foreach(PlayerReportData playerReportData in RightPlayers)
 				{
 					ShortClanInfo clanInfo = playerReportData.user.clanInfo;
-					Point crd = playerReportData.user.sectorInfo.coords;
+					global::Point crd = playerReportData.user.sectorInfo.coords;
 					ReportPlayerEntity entity = new ReportPlayerEntity
 					{
 						Id = playerReportData.user.id,
@@ -808,7 +809,7 @@ namespace Pirates.UI.Mediators
 				foreach(PlayerReportData playerReportData in LeftPlayers)
 				{
 					ShortClanInfo clanInfo = playerReportData.user.clanInfo;
-					Point crd = playerReportData.user.sectorInfo.coords;
+					global::Point crd = playerReportData.user.sectorInfo.coords;
 					ReportPlayerEntity entity = new ReportPlayerEntity
 					{
 						Id = playerReportData.user.id,
@@ -1466,7 +1467,7 @@ namespace Pirates.UI.Mediators
 				{
 					return string.Empty;
 				}
-				Point c = rightSideData.user.sectorInfo.coords;
+				global::Point c = rightSideData.user.sectorInfo.coords;
 				return "x:" + c.x.ToString() + ", y:" + c.y.ToString();
 			}
 		}
@@ -1480,7 +1481,7 @@ namespace Pirates.UI.Mediators
 				{
 					return string.Empty;
 				}
-				Point c = leftSideData.user.sectorInfo.coords;
+				global::Point c = leftSideData.user.sectorInfo.coords;
 				return "x:" + c.x.ToString() + ", y:" + c.y.ToString();
 			}
 		}

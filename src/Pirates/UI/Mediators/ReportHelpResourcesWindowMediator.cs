@@ -595,7 +595,7 @@ namespace Pirates.UI.Mediators
                 // The label comes from the player's own side in the report. An Attacker is shown
                 // as the sender and every other side as the receiver, whichever half of the screen
                 // they are on.
-                return _localizationManager.Get(player.side == ReportIncidentSide.Attacker ? "recource_sender" : "recource_receiver");
+                return _localizationManager.Get(player.side == ReportSideType.Initiator ? "recource_sender" : "recource_receiver");
             }
         }
 
@@ -606,7 +606,7 @@ namespace Pirates.UI.Mediators
                 PlayerReportData player = LeftSideData;
                 if (player == null || player.user == null) return string.Empty;
 
-                return _localizationManager.Get(player.side == ReportIncidentSide.Attacker ? "recource_sender" : "recource_receiver");
+                return _localizationManager.Get(player.side == ReportSideType.Initiator ? "recource_sender" : "recource_receiver");
             }
         }
 

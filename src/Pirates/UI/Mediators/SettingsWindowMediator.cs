@@ -52,7 +52,7 @@ namespace Pirates.UI.Mediators
 			base.UpdateLocalizedValues ();
 			// Finds the entry whose language matches the saved setting; if none matches, the
 			// language button keeps whatever it showed before.
-			global::Net.Summary.Language language = LanguagesConfig.Languages.FirstOrDefault(temp=>temp.language.Equals(_settingsManager.CurrentSettings.language));
+			global::Net.Summary.Language language = _localizationManager.Languages.FirstOrDefault(temp=>temp.language.Equals(_settingsManager.CurrentSettings.language));
 			if(language != null)
 			{
 				Target.LanguageButton.SetLanguage (language,_spriteManager.GetSprite (language.icon));

@@ -7,6 +7,7 @@ using Injection;
 using System.Linq;
 using Pirates.UI.Models;
 using Utilities;
+using Pirates.Types;
 using Observable = Core.Observable;
 
 namespace Pirates.UI.Mediators

@@ -244,6 +244,15 @@ namespace Pirates.UI.Mediators
 
         private void TargetOnOnSlotClickEvent(int currentSlot, bool value) {}
 
+        /// <summary>
+        /// A click on an owned level of the material selects that level.
+        /// </summary>
+        private void OnItemClick(int id, int level)
+        {
+            ((ThingCraftItemsWindowData) Data).SelectedLevel = level;
+            Target.SetData(WindowEntity);
+        }
+
         #endregion
 
         /// <summary>
@@ -251,7 +260,7 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void OnGetButtonClick()
         {
-            Owner.Open(WindowId.MATERIALS, new MaterialsPopupWindowData()
+            _windowManager.Open(WindowId.MATERIALS, new MaterialsPopupWindowData()
             {
                 WindowId = this.Id,
                 WindowData = Data,

@@ -43,7 +43,7 @@ namespace Pirates.UI.Strategies
             //Проверяем предметы игрока
             if (!_thingsManager.UserItems.IsNullOrEmpty() && _itemsMap != null)
             {
-                userItems = _thingsManager.UserItems;
+                userItems = _thingsManager.UserItems.ToArray();
                 foreach (var record in userItems)
                 {
                     if (record == null) continue;

@@ -89,7 +89,7 @@ namespace Pirates.UI.Strategies
                 if (itemLevelCount == null) continue;
                 var record = _itemsMap.GetItemByIdAndLevel(itemLevelCount.id, itemLevelCount.level);
                 if (record == null || record.actionType != actionType) continue;
-                if (itemType != ItemTypes.None)
+                if (itemType != ItemTypes.Undefined)
                 {
                     if (itemType != record.type) continue;
                 }
@@ -135,7 +135,7 @@ namespace Pirates.UI.Strategies
                     if (record == null || record.actionType != actionType || !record.forSale) continue;
                     if (resourceId == -1 && record.items != null && record.items.Length == 0)
                     {
-                        if (itemType == ItemTypes.None)
+                        if (itemType == ItemTypes.Undefined)
                         {
                             var obj = CreateObjDataByItemRecord(target, userItems);
                             if (obj)
@@ -164,7 +164,7 @@ namespace Pirates.UI.Strategies
                             var tempRec = _itemsMap.GetItemByIdAndLevel(item.id, item.level);
                             // With a type filter, the granted item's own type is checked, not the
                             // shop item's type.
-                            if (tempRec == null || (itemType != ItemTypes.None && itemType != tempRec.type)) continue;
+                            if (tempRec == null || (itemType != ItemTypes.Undefined && itemType != tempRec.type)) continue;
                             // Returns null when the player already owns this id and level, so
                             // owned items appear only in the first pass.
                             var obj = CreateObjDataByItemRecord(target, userItems);

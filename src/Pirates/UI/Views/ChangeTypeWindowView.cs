@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Pirates.Records;
 using Pirates.Views;
 using System.Linq;
+using Pirates.Types;
 
 namespace Pirates.UI.Views
 {

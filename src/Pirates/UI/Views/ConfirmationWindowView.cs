@@ -6,6 +6,7 @@ using Pirates.UI.WindowsData;
 using UnityEngine;
 using UnityEngine.UI;
 using Utilities;
+using Pirates.Types;
 
 namespace Pirates.UI.Views
 {
