@@ -335,7 +335,7 @@ namespace Pirates.UI.Components
 					return info.failedKey;
 				}
 
-				return state == ReportStateType.Success ? info.successfulKey : info.unsuccessfulKey;
+				return state == ReportStateType.Successfull ? info.successfulKey : info.unsuccessfulKey;
 			}
 
 			return string.Empty;
@@ -354,7 +354,7 @@ namespace Pirates.UI.Components
 					return info.failedBanner;
 				}
 
-				return state == ReportStateType.Success ? info.successfulBanner : info.unsuccessfulBanner;
+				return state == ReportStateType.Successfull ? info.successfulBanner : info.unsuccessfulBanner;
 			}
 
 			return string.Empty;
@@ -388,7 +388,7 @@ namespace Pirates.UI.Components
 		{
 			var info = GetInfo (type, state);
 			if (info != null) {
-				return state == ReportStateType.Success ? info.successfulIcon : info.unsuccessfulIcon;
+				return state == ReportStateType.Successfull ? info.successfulIcon : info.unsuccessfulIcon;
 			}
 
 			return string.Empty;

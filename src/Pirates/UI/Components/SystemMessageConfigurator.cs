@@ -68,7 +68,7 @@ namespace Pirates.UI.Components
 				action = typeof(Managers.Actions.ActionOpenClanSearch),
 			});
 
-			Register(SystemMessageType.CLAN_WALL_POST, new SystemMessageInfo() { 
+			Register(SystemMessageType.CLAN_WALL_RECORD, new SystemMessageInfo() { 
 				iconKey = "event_new_message_on_wall",
 				localizationKey = "clan_new_wall_record", needLabel = false, 
 				action = typeof(Managers.Actions.ActionOpenClanWall),
@@ -86,7 +86,7 @@ namespace Pirates.UI.Components
 				action = typeof(Managers.Actions.ActionOpenTournament),
 			});
 
-			Register(SystemMessageType.PLACE_OF_POWER, new SystemMessageInfo() { 
+			Register(SystemMessageType.CLAN_PLACE_OF_POWER, new SystemMessageInfo() { 
 				iconKey = "event_seized_power_spot",
 				localizationKey = "clan_grab_place_of_power", localizationSecondKey = "grab_place_of_power", localizationArgumentType = SystemMessageArgumentType.WithoutArgument, needLabel = false, 
 				action = typeof(Managers.Actions.ActionOpenMapPlaceOfPower),

@@ -177,8 +177,8 @@ namespace Pirates.UI.Mediators {
         private void OnInfoEventClick(EventItemModel model) {
             // Monster events open their own info window; every other type shares one.
             var windowType = model.Type == EventItemType.Monster
-                ? WindowId.EVENT_BONUSE_MONSTER_INFO
-                : WindowId.EVENT_BONUSE_INFO;
+                ? WindowId.EVENT_BONUS_MONSTER_INFO
+                : WindowId.EVENT_BONUS_INFO;
 
             _windowManager.Open(windowType, new EventBonusInfoWindowData(model));
         }

@@ -131,7 +131,7 @@ namespace Pirates.UI.Mediators
 			var time = (currentTime - result.Info.CreatedTime);
 			// Progress is elapsed over duration, clamped to 0..1; for example 30 s elapsed of a
 			// 120 s march gives 0.25.
-			result.Progress = Mathf.Clamp01(((float)time) / result.Info.DurationTime);
+			result.Progress = Mathf.Clamp01((float)(time / result.Info.DurationTime));
 			// Remaining time is not clamped, so it goes negative once the march duration has
 			// passed.
 			result.LabelRemainingTime = _timeFormat.BuildFormat(result.Info.DurationTime - (float)time, false, true, true, true, true);

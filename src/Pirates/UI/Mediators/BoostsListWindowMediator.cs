@@ -350,7 +350,7 @@ namespace Pirates.UI.Mediators
             data.Title = type;
             data.ActionType = ItemActionType.Boost;
             var boost = GetActiveBoost(type);
-            data.State = boost == null ? ViewState.CheckCategory : ViewState.ActiveBoost;
+            data.State = boost == null ? ViewState.Boosts : ViewState.ProgressBar;
             if (boost != null)
             {
                 data.Boost = boost;

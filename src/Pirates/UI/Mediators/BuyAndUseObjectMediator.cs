@@ -49,7 +49,7 @@ namespace Pirates.UI.Mediators
         private ObjectData                                                            _selectedItem;
         private ItemRecord                                                            _nextItemRecord;
 
-        private bool IsProgressView => _data && (_data.State == ViewState.ProgressView || _data.State == ViewState.HeroEnergy
+        private bool IsProgressView => _data && (_data.State == ViewState.ProgressBar || _data.State == ViewState.HeroEnergy
                                                 || _data.State == ViewState.Boosts || _data.State == ViewState.Vip
                                                 || _data.State == ViewState.HeroHP);
 

@@ -137,7 +137,7 @@ namespace Pirates.UI.Mediators {
             // SlotType None means no slot was picked, so crafting opens the merge window instead
             // of the craft window for that slot.
             if(windowData.SlotType == HeroSlotType.None) {
-                _windowManager.Open(WindowId.CRAFT_MERGE_WINDOW, null,
+                _windowManager.Open(WindowId.COMBINING_COMPONENTS, null,
                     new PathWindow { Id = Id, data = Data });
             }else {
                 _windowManager.Open(WindowId.CRAFT_WINDOW, new SelectCraftWindowData(windowData.SlotType, windowData.SlotId),

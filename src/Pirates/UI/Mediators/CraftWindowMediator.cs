@@ -305,7 +305,7 @@ namespace Pirates.UI.Mediators
 
         private void CloseButtonClick()
         {
-            WindowsManager.Close(WindowId.CRAFT_WINDOW, false);
+            _windowManager.Close(WindowId.CRAFT_WINDOW, false);
         }
 
         private void ChangeTypeHandler(int type)
@@ -321,12 +321,12 @@ namespace Pirates.UI.Mediators
             
             // The current window id and data go along as the return path, so closing the opened
             // window can come back here.
-            WindowsManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(item.heroSetId),new PathWindow{Id = Id, data = Data});
+            _windowManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, new InfoComplectWindowData(item.heroSetId),new PathWindow{Id = Id, data = Data});
         }
         
         private void ClickCreationHandler(CraftItemInfo value)
         {
-            WindowsManager.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = value},new PathWindow{Id = Id, data = Data});
+            _windowManager.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = value},new PathWindow{Id = Id, data = Data});
         }
 
         private void ClickCharacteristicInfoHandler(int value)

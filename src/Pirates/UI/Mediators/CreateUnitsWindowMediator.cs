@@ -232,7 +232,7 @@ namespace Pirates.UI.Mediators
 
 		void OnBuyCrystalClick()
 		{
-			_windowManager.Open(true, WindowId.SHOP_GEMS);
+			_windowManager.Open(true, WindowId.SHOP_GEMS, null);
 		}
 
 		void OnTrainLogicStart()

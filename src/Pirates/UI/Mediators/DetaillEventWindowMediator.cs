@@ -428,7 +428,7 @@ namespace Pirates.UI.Mediators
             // the warning text.
             if (_competitionModel.Status != CompetitionStatus.Waiting)
             {
-                var targetType = _competitionModel.Info.Type == CompetitionType.Clan ? TopPlayersType.Clan : TopPlayersType.Player;
+                var targetType = _competitionModel.Info.Type == CompetitionType.Clan ? TopPlayersType.Clans : TopPlayersType.Players;
                 _ratingsModel.Key = TopManager.GetKey(targetType, TopType.Competition, _competitionModel.Info.ObjectId, leagueIndex + 1);
                 _topManager.UpdateCompetitionsTop(targetType, _competitionModel.Info.ObjectId, leagueIndex + 1);
             }
@@ -453,7 +453,7 @@ namespace Pirates.UI.Mediators
             {
                 return;
             }
-            WindowsManager.Open(true, WindowId.POINTS_CLAN_MEMBER_INFO, new PointsClanMemberWindowData(_competitionModel.Info.ObjectId, _competitionModel.Info.Id, _playerInfo.ClanId));
+            _windowManager.Open(true, WindowId.POINTS_CLAN_MEMBER_INFO, new PointsClanMemberWindowData(_competitionModel.Info.ObjectId, _competitionModel.Info.Id, _playerInfo.ClanId));
         }
 
         private void OnUserInfoClick(int id, bool isClan)

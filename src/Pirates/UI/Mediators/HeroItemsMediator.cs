@@ -360,14 +360,14 @@ namespace Pirates.UI.Mediators
 											_localizationManager.Get("choose") + " " + _localizationManager.Get("slot_type_" + (int)type));
 
 			// The path back to HERO_WINDOW makes closing the chooser return to the hero window.
-			_windowManager.Open(WindowId.CHOICE_THINGS_WINDOW, data, new Managers.PathWindow(WindowId.HERO_WINDOW));
+			_windowManager.Open(WindowId.CHOICE_THINGS_WINDOW, data, new Managers.PathWindow(WindowId.HERO_WINDOW, null));
 		}
 
 		private void OnItemInfoClick(HeroSlotEntity item)
 		{
 			InfoComplectWindowData data = new InfoComplectWindowData( item.HeroSetId );
 
-			_windowManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, data, new Managers.PathWindow(WindowId.HERO_WINDOW));
+			_windowManager.Open(WindowId.INFO_COMPLEMENT_WINDOW, data, new Managers.PathWindow(WindowId.HERO_WINDOW, null));
 		}
 	
 		private void OnItemsTypeClick(int type)
@@ -402,10 +402,10 @@ namespace Pirates.UI.Mediators
 				MaxProgressValue = _heroManager.MaxHPValue,
 				CurrentPoints = Mathf.Clamp((int)_heroManager.HP, 0, (int)_heroManager.MaxHPValue),
 				TargetValue = _heroManager.MaxHPValue - _heroManager.HP,
-				SortType = _heroManager.IsMaxHpValue ? SortType.DISABLE : SortType.NONE,
+				SortType = SortType.Ordinary,
 			};
 
-			_windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new Managers.PathWindow(WindowId.HERO_WINDOW));
+			_windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new Managers.PathWindow(WindowId.HERO_WINDOW, null));
 		}
 	
 		private void OnEnergyClickHandler()
@@ -422,9 +422,9 @@ namespace Pirates.UI.Mediators
 				MaxProgressValue = _heroManager.MaxEnergyLevel,
 				CurrentPoints = (int)_heroManager.Energy,
 				TargetValue = _heroManager.MaxEnergyLevel - _heroManager.Energy,
-				SortType = _heroManager.IsMaxEnergyLevel ? SortType.DISABLE : SortType.NONE,
+				SortType = SortType.Ordinary,
 			};
-			_windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new Managers.PathWindow(WindowId.HERO_WINDOW));
+			_windowManager.Open(WindowId.BUY_AND_USE_OBJECT, data, new Managers.PathWindow(WindowId.HERO_WINDOW, null));
 		}
 		
 		private void OnHitPointOldHander()
@@ -474,7 +474,7 @@ namespace Pirates.UI.Mediators
 
 		private void OnChangeNameClick()
 		{
-			_windowManager.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, null, new Managers.PathWindow(WindowId.HERO_WINDOW));
+			_windowManager.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, null, new Managers.PathWindow(WindowId.HERO_WINDOW, null));
 		}
 
 		/// <summary>

@@ -322,7 +322,7 @@ namespace Pirates.UI.Mediators
 
             if (buildingToPass != null)
             {
-                var wId = buildingToPass.BuildingId == TownhallBuildingId ? WindowId.PERSONAL_ACCOUNT : WindowId.UPGRADE_INFO;
+                var wId = buildingToPass.BuildingId == TownhallBuildingId ? WindowId.PERSONAL_ACCOUNT : WindowId.INFO_UPGRADE;
                 _windowsManager.Open(
                     true,
                     wId,

@@ -120,7 +120,7 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void CloseButtonClick()
         {
-            Close(WindowId.INVENTORY_OF_COMPONENTS);
+            Close();
         }
 
         private void OnToggleSelectHendler(int index)

@@ -30,7 +30,7 @@ namespace Pirates.UI.Mediators
         {
             base.ShowStart();
 
-            Target.TitleLabel = LocalizationManager.Get(WindowData.Title);
+            Target.TitleLabel = _localizationManager.Get(WindowData.Title);
             WindowData.Strategy.Initialize(WindowData);
             Target.SetData(WindowData.Strategy.GetElements());
         }

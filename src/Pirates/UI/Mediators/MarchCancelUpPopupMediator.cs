@@ -40,7 +40,7 @@ namespace Pirates.UI.Mediators
             var thing = new MarchCancelThingModel();
             
             // Assault marches need the storm recall item and all others the attack recall item.
-            var actionType = _model.Type == MarchType.Assault ? ItemActionType.StormRecall : ItemActionType.AttackRecall;
+            var actionType = _model.Type == MarchType.Assault ? ItemActionType.CancelAssaultMarch : ItemActionType.CancelMarch;
             var itemLevelCountsUser = _thingsManager.GetUserItemsByActionType(actionType);
             var itemLevelCountsShop = _thingsManager.GetShopItemsByActionType(actionType);
             // Takes the first shop item of this action type; an empty shop list throws here.

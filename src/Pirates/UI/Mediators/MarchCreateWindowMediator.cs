@@ -400,7 +400,7 @@ namespace Pirates.UI.Mediators
 
 				if (_shieldManager.ShieldTime > 0f && Factory.IsFightMarch)
 				{
-					_actionManager.AddAction(new ActionMapPeaceTreaty(ClearShieldAndApply));
+					_actionManager.AddAction(new ActionMapPeaceTreaty(ClearShieldAndApply, null));
 					return;
 				}
 

@@ -84,7 +84,7 @@ namespace Pirates.UI.Mediators
 			Target.TitleLabel = _localizationManager.Get(UIText.MARCH_UNIT_SELECTION);
 			Target.SetSlider(0, 1, 1);
 			Target.UpdateUnits(GetSlots());
-			if (Data.Mode == MarchTroopSelectionMode.Create)
+			if (Data.Mode == MarchTroopSelectionMode.Add)
 			{
 				Target.ButtonCreate = _localizationManager.Get(UIText.CREATE_SQUAD);
 				Unselect();

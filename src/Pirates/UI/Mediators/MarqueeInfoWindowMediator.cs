@@ -99,7 +99,7 @@ namespace Pirates.UI.Mediators
 
         private void OnUpgradeInfoClick()
         {
-            Target.TabBar.SelectedTabIndex = (int) PersonalAccountWindowTab.INFO_UPGRADE;
+            Target.TabBar.SelectedTabIndex = (int) MarqueeInfoWindowTab.Info;
         }
 
         private void OnDataUpdated(LocationBuilding building)
@@ -135,7 +135,7 @@ namespace Pirates.UI.Mediators
         private void OnTabChangedEvent(int tab)
         {
             _windowData.Tab = (PersonalAccountWindowTab) tab;
-            if (tab == (int) PersonalAccountWindowTab.MAP_NAVIGATOR)
+            if (tab == (int) MarqueeInfoWindowTab.Navigator)
                 _mapNavigatorMediator.ShowStart();
         }
     }

@@ -110,7 +110,7 @@ namespace Pirates.UI.Mediators
 
 		private Boolean OnTopRatingsButton()
 		{
-			this._windowManager.Open( true, WindowId.TOP_WINDOW );
+			this._windowManager.Open( true, WindowId.TOP_WINDOW, null );
 			return true;
 		}
 
@@ -122,25 +122,25 @@ namespace Pirates.UI.Mediators
 
 		private Boolean OnResearchesButton()
 		{
-			this._windowManager.Open( true, WindowId.RESEARCH_WINDOW );
+			this._windowManager.Open( true, WindowId.RESEARCH_WINDOW, null );
 			return true;
 		}
 
 		private Boolean OnForgeButton()
 		{
-			this._windowManager.Open( true, WindowId.SMITHY_WINDOW );
+			this._windowManager.Open( true, WindowId.SMITHY_WINDOW, null );
 			return true;
 		}
 
 		private Boolean OnHeroButton()
 		{
-			this._windowManager.Open( true, WindowId.HERO_WINDOW );
+			this._windowManager.Open( true, WindowId.HERO_WINDOW, null );
 			return true;
 		}
 
 		private Boolean OnMarksButton()
 		{
-			this._windowManager.Open( true, WindowId.MAP_FAVOURITES );
+			this._windowManager.Open( true, WindowId.MAP_FAVOURITES, null );
 			return true;
 		}
 
@@ -163,13 +163,13 @@ namespace Pirates.UI.Mediators
 			// the heal window is skipped.
 			if(this.AssertNeedBuilding(12))
 				return false;
-			this._windowManager.Open( true, WindowId.TREAT_RESURRECTION );
+			this._windowManager.Open( true, WindowId.TREAT_RESURRECTION, null );
 			return true;
 		}
 
 		private Boolean OnQuestsButton()
 		{
-			this._windowManager.Open( true, WindowId.QUEST );
+			this._windowManager.Open( true, WindowId.QUEST, null );
 			return true;
 		}
 

@@ -313,7 +313,7 @@ namespace Pirates.UI.Mediators
 
                 if (_windowManager != null && itemRecord.actionType == global::Types.ItemActionType.ChangeHeroImage)
                 {
-                    _windowManager.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, null, new PathWindow(WindowId.OBJECTS_WINDOW));
+                    _windowManager.Open(WindowId.HERO_CHANGE_AVATAR_AND_NAME, null, new PathWindow(WindowId.OBJECTS_WINDOW, null));
                     return;
                 }
 

@@ -290,7 +290,7 @@ namespace Pirates.UI.Mediators
 
             // Buy mode when no town-skin boost is active, use mode otherwise.
             BoostItem boost = GetActiveBoost(boostType);
-            _buyAndUseData.State = boost == null ? ViewState.Buy : ViewState.Use;
+            _buyAndUseData.State = boost == null ? ViewState.Boosts : ViewState.ProgressBar;
 
             if(boost != null)
             {

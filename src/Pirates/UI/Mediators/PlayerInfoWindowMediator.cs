@@ -169,13 +169,13 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void TabBarOnTabChangedEvent(int index)
         {
-            if (index == (int)PlayerInfoTab.Dialog)
+            if (index == (int)PlayerInfoTab.Dialogs)
             {
                 _dialogMediator.UserId = UserId;
                 _dialogMediator.ShowStart();
             }
 
-            if (_previousIndex == (int)PlayerInfoTab.Dialog)
+            if (_previousIndex == (int)PlayerInfoTab.Dialogs)
             {
                 _dialogMediator.HideStart();
             }

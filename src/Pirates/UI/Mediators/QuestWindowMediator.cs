@@ -401,7 +401,7 @@ namespace Pirates.UI.Mediators
         private void CloseQuestRewardWrappers()
         {
             if (_mediatorViewCollection.IsNullOrEmpty()
-                || WindowsManager.CurrentWindow == WindowId.BUY_AND_USE_OBJECT)
+                || _windowManager.CurrentWindow == WindowId.BUY_AND_USE_OBJECT)
                 return;
 
             if (_data.IsNullOrEmpty())

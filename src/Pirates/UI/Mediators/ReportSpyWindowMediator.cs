@@ -161,7 +161,7 @@ namespace Pirates.UI.Mediators {
             if (ownerId == _playerProfile.PlayerInfo.UserId) {
                 WindowId id = WindowId.HERO_WINDOW;
                 PathWindow pathWindow = new PathWindow(Id, Data);
-                WindowsManager.Instance.Open(id, null, pathWindow);
+                _windowManager.Open(id, null, pathWindow);
             } else {
                 _actionManager.AddAction(new Managers.Actions.ActionOpenPlayerInfo(ownerId, PlayerInfoTab.Hero, new PathWindow(Id, Data)));
             }

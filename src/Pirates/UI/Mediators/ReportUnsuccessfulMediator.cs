@@ -286,7 +286,7 @@ namespace Pirates.UI.Mediators
         {
             if (InitiatorId == _playerProfile.PlayerInfo.UserId)
             {
-                WindowsManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
+                _windowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
             }
             else
             {

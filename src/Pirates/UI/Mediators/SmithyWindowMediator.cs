@@ -269,7 +269,7 @@ namespace Pirates.UI.Mediators
 
         private void CloseButtonClick()
         {
-            WindowsManager.Close(WindowId.SMITHY_WINDOW, false);
+            _windowManager.Close(WindowId.SMITHY_WINDOW, false);
         }
 
         private void ItemClickHandler(int value, SmithyWindowType type)
@@ -279,16 +279,16 @@ namespace Pirates.UI.Mediators
                 case SmithyWindowType.CRAFT:
                     // Each section opens its own window. The path records this window so it can be
                     // returned to.
-                    WindowsManager.Open(WindowId.CRAFT_ITEMS_WINDOW, null, new PathWindow(Id, Data));
+                    WindowsManager.Open(WindowId.SELECT_CRAFT_WINDOW, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.COMBINE:
-                    WindowsManager.Open(WindowId.COMBINE_ITEMS_WINDOW, null, new PathWindow(Id, Data));
+                    WindowsManager.Open(WindowId.COMBINING_COMPONENTS, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.ARTIFACT_INVENTORY:
-                    WindowsManager.Open(WindowId.ARTIFACT_INVENTORY_WINDOW, null, new PathWindow(Id, Data));
+                    WindowsManager.Open(WindowId.INVENTORY_THINGS, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.COMPONENT_INVENTORY:
-                    WindowsManager.Open(WindowId.COMPONENT_INVENTORY_WINDOW, null, new PathWindow(Id, Data));
+                    WindowsManager.Open(WindowId.INVENTORY_OF_COMPONENTS, null, new PathWindow(Id, Data));
                     break;
             }
         }
@@ -297,7 +297,7 @@ namespace Pirates.UI.Mediators
 	    {
 	        // Opens the detail window for the crafting info looked up by the entry Id. That Id is
 	        // the crafted object id, or -1 when nothing is being crafted.
-	        WindowsManager.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData
+	        _windowManager.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData
 	        {
 	            Data = _craftManager.GetCraftInfo(value)
 	        }, new PathWindow(Id, Data));

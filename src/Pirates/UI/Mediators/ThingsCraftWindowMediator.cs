@@ -341,7 +341,7 @@ namespace Pirates.UI.Mediators
 			var slot = _slots.ElementAtOrDefault (_selectedSlotIndex);
 			if (slot != null) {
 				if (slot.count <= 0) {
-					WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
+					_windowManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 						WindowId = Id,
 						WindowData = Data,
 						TitleLabel = _localizationManager.Get("materials"),
@@ -620,7 +620,7 @@ namespace Pirates.UI.Mediators
 
 		void OnGetButtonClick ()
 		{
-			WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
+			_windowManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 				WindowId = Id,
 				WindowData = Data,
 				TitleLabel = _localizationManager.Get("materials"),
@@ -668,7 +668,7 @@ namespace Pirates.UI.Mediators
 					_actionManager.AddAction (new ActionCancelCraft (ItemId));
 				}
 			};
-			WindowsManager.Open (WindowId.CONFIRMATION_WINDOW, data);
+			_windowManager.Open (WindowId.CONFIRMATION_WINDOW, data);
 			// Set even if the confirmation is then declined.
 			DoNotUpdateRequirements = true;
 		}
@@ -685,7 +685,7 @@ namespace Pirates.UI.Mediators
 				if (InstantPrice > gem) {
 					var title = _localizationManager.Get("not_enough_gems_up");
 					var desc = _localizationManager.Get("not_enough_gems");
-					WindowsManager.Open (WindowId.CONFIRMATION_WINDOW, 
+					_windowManager.Open (WindowId.CONFIRMATION_WINDOW, 
                         new ConfirmationWindowData(title, desc, OnConfirmBuyGems), new PathWindow(){Id = Id, data = Data });
 					DoNotUpdateRequirements = true;
 				} else {
@@ -713,7 +713,7 @@ namespace Pirates.UI.Mediators
 
 		void OnConfirmBuyGems ()
 		{
-            WindowsManager.Open(WindowId.SHOP_RESOURCE, null, new PathWindow() {Id = Id, data= Data});
+            WindowsManager.Open(WindowId.SHOP_GEMS, null, new PathWindow() {Id = Id, data= Data});
 		}
 
 		/// <summary>
@@ -729,7 +729,7 @@ namespace Pirates.UI.Mediators
 			}
 
 			if (CraftLogic.HasCraft) {
-				WindowsManager.Open (WindowId.PARALLEL_PROCESS, new ParallelProcessWindowData {
+				_windowManager.Open (WindowId.PARALLEL_PROCESS, new ParallelProcessWindowData {
 					ObjectId = ItemId, Id = ItemId,
 					ObjectType = GameObjectType.HeroItem, ActionType = GameActionType.Produce,
 					WindowId = Id, WindowData = Data}, new PathWindow () {Id = Id, data = Data});
@@ -768,7 +768,7 @@ namespace Pirates.UI.Mediators
 						DoNotUpdateRequirements = true;
 						return false;
 					}
-					WindowsManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
+					_windowManager.Open (WindowId.MATERIALS, new MaterialsPopupWindowData () {
 						WindowId = Id,
 						WindowData = Data,
 						TitleLabel = _localizationManager.Get("materials"),

@@ -229,7 +229,7 @@ namespace Pirates.UI.Mediators {
             PathWindow data = new PathWindow();
             data.Id = this.Id;
             data.data = Data;
-            _windowManager.Open(WindowId.BUY_STATUS_WINDOW, null, data);
+            _windowManager.Open(WindowId.VIP_GOLD_WINDOW, null, data);
         }
 
         protected void ExtendHandler() {

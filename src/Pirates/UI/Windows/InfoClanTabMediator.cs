@@ -86,22 +86,22 @@ namespace Pirates.UI.Windows
 
 		private void WallHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_WALL);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_WALL, null);
 		}
 
 		private void StatisticHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_STATISIC);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_STATISIC, null);
 		}
 
 		private void RotationHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_ROTATION);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_ROTATION, null);
 		}
 
 		private void BattleHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_BATTLE_HISTORY);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_BATTLE_HISTORY, null);
 		}
 
 		/// <summary>
@@ -109,17 +109,17 @@ namespace Pirates.UI.Windows
 		/// </summary>
 		private void HelpBattle()
 		{
-			_windowManager.Open(Pirates.Managers.WindowId.CLAN_HELP, null, new PathWindow(Pirates.Managers.WindowId.CLAN));
+			_windowManager.Open(Pirates.Managers.WindowId.CLAN_HELP, null, new PathWindow(Pirates.Managers.WindowId.CLAN, null));
 		}
 
 		private void ShopHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_SHOP_MENU);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_SHOP_MENU, null);
 		}
 
 		private void AssaultHandler()
 		{
-			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_ASSAULTS);
+			_windowManager.Open(true, Pirates.Managers.WindowId.CLAN_ASSAULTS, null);
 		}
 
 		private void ExitHandler()
