@@ -1,5 +1,6 @@
 using Injection;
 using Pirates.Managers;
+using Pirates.UI;
 using Pirates.UI.Views;
 using Pirates.UI.WindowsData;
 using Pirates.UI.GuiMenu;

@@ -203,7 +203,7 @@ namespace Pirates.ObjectsWindow {
                 }
 
                 obj.OnItemClick -= OnItemClick;
-                obj.gameObject.SetParent(transform);
+                obj.gameObject.SetParent(gameObject);
             }
         }
         private void ClearContent () {

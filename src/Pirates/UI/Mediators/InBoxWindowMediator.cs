@@ -148,7 +148,7 @@ namespace Pirates.UI.Mediators
 
         // sysyem messages
 
-        private void OnSystemMailUpdateHandler(MailSummary[] obj)
+        private void OnSystemMailUpdateHandler()
         {
             UpdateSystemMessages();
         }
@@ -158,7 +158,7 @@ namespace Pirates.UI.Mediators
             UpdateSystemMessages();
         }
 
-        private void OnSystemMailChangeHandler(MailSummary[] obj)
+        private void OnSystemMailChangeHandler()
         {
             UpdateSystemMessages();
         }

@@ -2,6 +2,7 @@ using Managers;
 using Records;
 using Utilities;
 using Types;
+using Records.Initialization;
 namespace Pirates.UI.Mediators
 {
 	using System;

@@ -299,7 +299,7 @@ namespace Pirates.UI.Mediators
             {
                 // Subscribed before OpenReport so an answer raised during the call is not missed.
                 _postManager.ADD_REPORT += PostManagerOnAddReport;
-                _postManager.OpenReport(report.id, info.windowId);
+                _postManager.OpenReport(report.id, info.windowId, null);
             }
         }
 

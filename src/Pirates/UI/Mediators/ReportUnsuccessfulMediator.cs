@@ -452,7 +452,7 @@ namespace Pirates.UI.Mediators
                 // The subscription is added before OpenReport, so a reply raised during that call
                 // is not missed.
                 _postManager.ADD_REPORT += PostManagerOnAddReport;
-                _postManager.OpenReport(report.id, reportInfo.windowId);
+                _postManager.OpenReport(report.id, reportInfo.windowId, null);
             }
         }
 

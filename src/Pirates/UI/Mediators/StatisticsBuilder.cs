@@ -35,6 +35,14 @@ namespace Pirates.UI.Mediators
 
 		protected abstract T1 BuildModel(T data);
 
+		/// <summary>
+		/// For a builder whose view is handed over later, by Build(view).
+		/// </summary>
+		public StatisticsBuilder(IStatisticRequest<T> request)
+			: this(request, null)
+		{
+		}
+
 		public StatisticsBuilder(IStatisticRequest<T> request, IBehaviourWithModel<T1> view)
 		{
 			_request = request;

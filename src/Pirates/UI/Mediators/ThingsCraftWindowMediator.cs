@@ -17,6 +17,7 @@ using Types;
 using Pirates.Managers.Actions;
 using System.Collections.Generic;
 using Pirates.Utilities;
+using Pirates.Managers.ActionData;
 
 namespace Pirates.UI.Mediators
 {

@@ -173,7 +173,7 @@ namespace Pirates.UI.Views
 			foreach (var item in _useLessItems)
 			{
 				if(!item) continue;
-				item.gameObject.SetParent(transform);
+				item.gameObject.SetParent(gameObject);
 			}
 		}
 		public void ClearContent()

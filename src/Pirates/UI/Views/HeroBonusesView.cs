@@ -142,7 +142,7 @@ namespace Pirates.UI.Views
 			}
 
 			result.gameObject.SetActive(true);
-			result.gameObject.SetParent(_categoryWrapper);
+			result.gameObject.SetParent(_categoryWrapper.gameObject);
 			result.transform.localScale = Vector3.one;
 			result.Name = category;
 			result.OnClickGroup += OnClickGroup;

@@ -135,7 +135,7 @@ namespace Pirates.UI.Views
 			this.AddClickListener(_btnChangeTownName, _changeTownNameEventListener);
 			this.AddClickListener(_btnGotoCoordinates, _gotoCoordinatesEventListener);
 			
-			this.AddClickListener(_btnClanInfo, _clanInfoEventListener);
+			_btnClanInfo.AddClickListener(_clanInfoEventListener);
 			this.AddClickListener(_btnHeroInfo, _heroInfoEventListener);
 		}
 
@@ -148,7 +148,7 @@ namespace Pirates.UI.Views
 			this.RemoveClickListener(_btnChangeTownName, _changeTownNameEventListener);
 			this.RemoveClickListener(_btnGotoCoordinates, _gotoCoordinatesEventListener);
 
-			this.RemoveClickListener(_btnClanInfo, _clanInfoEventListener);
+			_btnClanInfo.RemoveClickListener(_clanInfoEventListener);
 			this.RemoveClickListener(_btnHeroInfo, _heroInfoEventListener);
 		}
 
