@@ -96,7 +96,7 @@ namespace Pirates.UI
         private RequirementItemRecord[] GetRequirementItems(int id)
         {
             // Looked up under GameActionType.Undefined.
-            return _requirementRecordMap.Get(GameObjectType.HeroItem, GameActionType.Undefined, id).items;
+            return _requirementRecordMap.Get(GameObjectType.HeroItem, GameActionType.Undefined, id, Level).items;
         }
 
         private IdLevelObjectId GetInventoryItem(int objectId)

@@ -564,7 +564,7 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private int GetHeroLevel(int id)
         {
-            var reqRecord = _requirementRecordMap.Get(GameObjectType.HeroItem, GameActionType.Undefined, id);
+            var reqRecord = _requirementRecordMap.Get(GameObjectType.HeroItem, GameActionType.Undefined, id, Level);
             if(reqRecord == null)
             {
                 return 0;

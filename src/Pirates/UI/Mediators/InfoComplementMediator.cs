@@ -117,7 +117,7 @@ namespace Pirates.UI.Mediators
         private List<InfoCompleventEntity> GetData(InfoComplectWindowData data)
         {
             var result = new List<InfoCompleventEntity>();
-            var itemsInSet = _itemsMap.GetBySetId(data.SetId);
+            var itemsInSet = _itemsMap.GetBySetId(data.SetId, 1);
             
             itemsInSet.Sort(Compare);
             

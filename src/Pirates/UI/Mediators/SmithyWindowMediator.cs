@@ -279,16 +279,16 @@ namespace Pirates.UI.Mediators
                 case SmithyWindowType.CRAFT:
                     // Each section opens its own window. The path records this window so it can be
                     // returned to.
-                    WindowsManager.Open(WindowId.SELECT_CRAFT_WINDOW, null, new PathWindow(Id, Data));
+                    _windowManager.Open(WindowId.SELECT_CRAFT_WINDOW, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.COMBINE:
-                    WindowsManager.Open(WindowId.COMBINING_COMPONENTS, null, new PathWindow(Id, Data));
+                    _windowManager.Open(WindowId.COMBINING_COMPONENTS, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.ARTIFACT_INVENTORY:
-                    WindowsManager.Open(WindowId.INVENTORY_THINGS, null, new PathWindow(Id, Data));
+                    _windowManager.Open(WindowId.INVENTORY_THINGS, null, new PathWindow(Id, Data));
                     break;
                 case SmithyWindowType.COMPONENT_INVENTORY:
-                    WindowsManager.Open(WindowId.INVENTORY_OF_COMPONENTS, null, new PathWindow(Id, Data));
+                    _windowManager.Open(WindowId.INVENTORY_OF_COMPONENTS, null, new PathWindow(Id, Data));
                     break;
             }
         }

@@ -714,7 +714,7 @@ namespace Pirates.UI.Mediators
 
 		void OnConfirmBuyGems ()
 		{
-            WindowsManager.Open(WindowId.SHOP_GEMS, null, new PathWindow() {Id = Id, data= Data});
+            _windowManager.Open(WindowId.SHOP_GEMS, null, new PathWindow() {Id = Id, data= Data});
 		}
 
 		/// <summary>

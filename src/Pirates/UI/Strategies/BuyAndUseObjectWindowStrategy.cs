@@ -231,7 +231,7 @@ namespace Pirates.UI.Strategies
                 data.NotActive = _localizationManager.Get("nonactivated");
             }
 
-            if (data.State == ViewState.Default)
+            if (data.State == ViewState.None)
             {
                 data.ProgressTitle = _localizationManager.Get(data.ProgressTitle);
                 data.ProgressName = _localizationManager.Get(data.ProgressName);

@@ -102,7 +102,7 @@ namespace Pirates.UI.Views
 					_heroEnergyWrapper.SetContent(data);
 				}
 			}
-			if(data.State == ViewState.Progress && _progressWrapper)
+			if(data.State == ViewState.ProgressBar && _progressWrapper)
 			{
 				_progressWrapper.SetContent(data, _data);
 			}		
@@ -140,7 +140,7 @@ namespace Pirates.UI.Views
 			// Timer ticks only touch the panel that matches the stored state, and only when a
 			// ProgressAction exists.
 			if(!_data) return;
-			if (_data.State == ViewState.Progress && _progressWrapper)
+			if (_data.State == ViewState.ProgressBar && _progressWrapper)
 			{
 				if(_data.ProgressAction != null)
 				_progressWrapper.UpdateTimer(time, timeFormatted);

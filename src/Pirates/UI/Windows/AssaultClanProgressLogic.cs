@@ -38,7 +38,7 @@ namespace Pirates.UI.Windows
 		{
 			get
 			{
-				return _march.DurationTime;
+				return (float)_march.DurationTime;
 			}
 		}
 

@@ -63,7 +63,7 @@ namespace Pirates.UI.Windows
 			
 			// Fraction of the assault's duration already elapsed, clamped to 0..1; e.g. 30 s
 			// elapsed of 120 s gives 0.25.
-			result.Progress = Mathf.Clamp01(progressDifference / result.Info.DurationTime);
+			result.Progress = Mathf.Clamp01((float)(progressDifference / result.Info.DurationTime));
 
 			// Инвертируем вид прогресс бара:
 			if (result.Info.Status == Map.AssaultStatus.GatheringForces)
