@@ -47,7 +47,7 @@ namespace Pirates.UI.WindowsData
 		/// Yes/no dialog with the OK key for the confirm button; NoButtonText stays null and the
 		/// mediator fills it in with "no".
 		/// </summary>
-		public ConfirmationWindowData(string titleText, string message, ConfirmationWindowCallback callbackAction, ConfirmationWindowCallback closeCallback = null, bool closeAsBack = false)
+		public ConfirmationWindowData(string titleText, string message, ConfirmationWindowCallback callbackAction = null, ConfirmationWindowCallback closeCallback = null, bool closeAsBack = false)
 		{
 			Title = titleText;
 			CallAction = callbackAction;
