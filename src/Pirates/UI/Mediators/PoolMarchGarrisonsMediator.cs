@@ -189,8 +189,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdatePoolData ()
 		{
-			_poolModel.GeneralNumbersLabel = string.Format ( "{0}:", Localizer.Get ( "troops_all" ) );
-			_poolModel.Hint = Localizer.Get ( "your_troops_hint" );
+			_poolModel.GeneralNumbersLabel = string.Format ( "{0}:", _localizationManager.Get ( "troops_all" ) );
+			_poolModel.Hint = _localizationManager.Get ( "your_troops_hint" );
 
 			// troops on base
 			_poolModel.Troops.Clear ();
@@ -259,8 +259,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdateMarchesData ()
 		{
-			_marchesModel.GeneralNumbersLabel = string.Format ( "{0}:", Localizer.Get ( "troops_march" ) );
-			_marchesModel.Hint = Localizer.Get ( "marches_hint" );
+			_marchesModel.GeneralNumbersLabel = string.Format ( "{0}:", _localizationManager.Get ( "troops_march" ) );
+			_marchesModel.Hint = _localizationManager.Get ( "marches_hint" );
 
 			// marches
 			_marchesModel.Marches.Clear ();
@@ -420,8 +420,8 @@ namespace Pirates.UI.Mediators
 
 		private PoolMarchGarrisonModel UpdateGarrisonsData ()
 		{
-			_garrisonsModel.GeneralNumbersLabel = Localizer.Get ( "troops_garrisons" );
-			_garrisonsModel.Hint = Localizer.Get ( "garrisons_hint" );
+			_garrisonsModel.GeneralNumbersLabel = _localizationManager.Get ( "troops_garrisons" );
+			_garrisonsModel.Hint = _localizationManager.Get ( "garrisons_hint" );
 
 			// garrisons
 			_garrisonsModel.Garrisons.Clear ();
@@ -477,7 +477,7 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		void OnPoolInfoClick ( TroopModel model )
@@ -489,14 +489,14 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		private void OnEnemyMarchDetailsClick ( EnemyMarchModel model )
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( true, WindowId.ENEMY_MARCH_DETAIL, new EnemyMarchDetailsWindowData ( model ) );
+			_windowManager.Open ( true, WindowId.ENEMY_MARCH_DETAIL, new EnemyMarchDetailsWindowData ( model ) );
 		}
 
 		private void OnMarchAccelerateClick ( MarchModel model )
@@ -516,17 +516,17 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.March;
 
-			ChangingWindowData.Open ( WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData ( model.Id ) );
+			_windowManager.Open ( WindowId.MARCH_CANCEL, new MarchCancelUpPopupWindowData ( model.Id ) );
 		}
 
 		private void OnAutoAttackClick ( MarchModel model )
 		{
 			// The flag is flipped locally first so the view updates at once. Then the matching
-			// fight mode, Long for auto-attack and Short otherwise, is sent to the manager.
+			// fight mode, Fast for auto-attack and WithUser otherwise, is sent to the manager.
 			model.MarchInfo.IsAutoAttack = !model.IsAutoAttack;
 			model.SetChanged ();
 
-			MarchFightMode mode = model.IsAutoAttack ? MarchFightMode.Long : MarchFightMode.Short;
+			MarchFightMode mode = model.IsAutoAttack ? MarchFightMode.Fast : MarchFightMode.WithUser;
 			_mapUserMarchManager.ChangeFightMode ( model.Id, mode );
 		}
 
@@ -534,7 +534,7 @@ namespace Pirates.UI.Mediators
 		{
 			WindowData.SelectedTab = PoolMarchGarrisonsTab.Garrison;
 
-			ChangingWindowData.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
+			_windowManager.Open ( true, WindowId.MARCH_GARRISON_DETAIL, new MarchGarrisonsDetailsWindowData ( model.Id ) );
 		}
 
 		private void OnGarrisonCancelClick ( GarrisonModel model )
