@@ -49,7 +49,7 @@ namespace Utilities
             return value;
         }
 
-        public static string GetBuffValue(Pirates.Records.BuffRecord buff)
+        public static string GetBuffValue(this Pirates.Records.BuffRecord buff)
         {
             string percentMark = buff.valueType == BuffMathType.PERCENT || buff.valueType == BuffMathType.MULT_PERCENT
                 ? "{0}%"
@@ -102,7 +102,7 @@ namespace Utilities
             return stringBuilder.ToString();
         }
 
-        public static string GetCountableText(object count)
+        public static string GetCountableText(this object count)
         {
             return string.Format("{0}", count);
         }
@@ -112,13 +112,13 @@ namespace Utilities
             return string.Format("x:{0}, y:{1}", point.x, point.y);
         }
 
-        public static string GetNumberText(int value)
+        public static string GetNumberText(this int value)
         {
             // "N0" groups thousands with the current culture's separator, e.g. "1,234".
             return value.ToString("N0");
         }
 
-        public static string GetNumberText(long value)
+        public static string GetNumberText(this long value)
         {
             return value.ToString("N0");
         }
