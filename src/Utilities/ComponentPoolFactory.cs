@@ -29,7 +29,6 @@ namespace Utilities
                 instance.transform.SetParent(transform, false);
                 _instances.Add(instance);
             }
-            instance.transform.SetSiblingIndex(_used);
             _used++;
             instance.SetActive(true);
 
@@ -38,6 +37,17 @@ namespace Utilities
             {
                 component = instance.AddComponent<T>();
             }
+            return component;
+        }
+
+        /// <summary>
+        /// As Get, with the instance placed at the given sibling index among its parent's
+        /// children, which may hold other rows before the pooled ones.
+        /// </summary>
+        public T Get<T>(int siblingIndex) where T : Component
+        {
+            T component = Get<T>();
+            component.transform.SetSiblingIndex(siblingIndex);
             return component;
         }
 
