@@ -1,14 +1,18 @@
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
     /// <summary>
     /// Greys out a control: while disabled, every graphic of the object and its children is drawn
-    /// with the disabled material. The control stays clickable.
+    /// with the disabled material, and enabling gives each graphic its own material back. The
+    /// control stays clickable.
     /// </summary>
     public class ShaderSwitcher : MonoBehaviour
     {
         [SerializeField]
         private Material _disabledMaterial;
 
+        private readonly Dictionary<UI.Graphic, Material> _materials = new Dictionary<UI.Graphic, Material>();
         private bool _isDisable;
 
         public bool IsDisable
@@ -28,7 +32,23 @@ namespace UnityEngine
             _isDisable = disable;
             foreach (UI.Graphic graphic in GetComponentsInChildren<UI.Graphic>(true))
             {
-                graphic.material = disable ? _disabledMaterial : null;
+                if (disable)
+                {
+                    if (!_materials.ContainsKey(graphic))
+                    {
+                        _materials[graphic] = graphic.material;
+                    }
+                    graphic.material = _disabledMaterial;
+                }
+                else
+                {
+                    Material material;
+                    if (_materials.TryGetValue(graphic, out material))
+                    {
+                        graphic.material = material;
+                        _materials.Remove(graphic);
+                    }
+                }
             }
         }
     }
