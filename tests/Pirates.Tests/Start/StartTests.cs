@@ -28,7 +28,7 @@ namespace Pirates.Tests.Start
 			Root = global::Start.Program.CreateStartObject("127.0.0.1", Server.Port);
 		}
 
-		public T Get<T>()
+		public T Get<T>() where T : class
 		{
 			return Root.GetComponent<PiratesStartBehaviour>().Context.Get<T>();
 		}
