@@ -12,13 +12,14 @@ namespace UnityEngine
     internal static class Placeholders
     {
         private const int MaxDepth = 3;
-        private static readonly Dictionary<string, Object> Assets = new Dictionary<string, Object>();
+        private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
+        [ThreadStatic] private static int _assetDepth;
 
         // The engine's own controls keep their defaults, except the parts a control is never built without.
-        private static readonly HashSet<string> EngineFieldsFilled = new HashSet<string> { "m_Content", "m_Viewport", "m_TextComponent", "m_FillRect", "m_HandleRect", "m_CaptionText", "m_Sprite" };
+        private static readonly HashSet<string> _engineFieldsFilled = new HashSet<string> { "_content", "_viewport", "_textComponent", "_fillRect", "_handleRect", "_captionText", "_sprite" };
 
-        internal static void Clear() { Assets.Clear(); }
+        internal static void Clear() { _assets.Clear(); }
 
         internal static string ResourcesRoot { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
@@ -27,11 +28,11 @@ namespace UnityEngine
         {
             type = type ?? typeof(Object);
             Object asset;
-            if (!Assets.TryGetValue(key, out asset) || !Object.IsAlive(asset))
+            if (!_assets.TryGetValue(key, out asset) || !Object.IsAlive(asset))
             {
                 asset = LoadShipped(path) ?? MakeBlank(path, type);
                 if (asset == null) return null;
-                Assets[key] = asset;
+                _assets[key] = asset;
             }
             return Fit(asset, path, type);
         }
@@ -80,11 +81,30 @@ namespace UnityEngine
             return NewAsset(type, name);
         }
 
-        // A blank asset of a non-component type, named as asked.
+        // A blank asset of a non-component type, named as asked; a ScriptableObject's serialized data and asset
+        // fields are filled as for a placeholder component.
         internal static Object NewAsset(Type type, string name)
         {
             Object o;
-            if (typeof(ScriptableObject).IsAssignableFrom(type)) o = ScriptableObject.CreateInstance(type);
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
+            {
+                o = ScriptableObject.CreateInstance(type);
+                Normalize(o, 0);
+                _assetDepth++;
+                try
+                {
+                    foreach (var f in Cloner.SerializedFields(type))
+                    {
+                        if (_assetDepth > MaxDepth || !typeof(Object).IsAssignableFrom(f.FieldType) || f.FieldType.IsAbstract || f.GetValue(o) != null) continue;
+                        var isObject = typeof(Component).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(GameObject);
+                        f.SetValue(o, isObject ? BlankFor(f.Name + "Prefab", f.FieldType, null, 1) : NewAsset(f.FieldType, f.Name));
+                    }
+                }
+                finally
+                {
+                    _assetDepth--;
+                }
+            }
             else if (type == typeof(Material)) o = new Material((Shader)null);
             else if (type == typeof(Texture2D)) o = new Texture2D(2, 2);
             else if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null) o = (Object)Activator.CreateInstance(type, true);
@@ -123,7 +143,7 @@ namespace UnityEngine
             }
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !EngineFieldsFilled.Contains(f.Name)) continue;
+                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !_engineFieldsFilled.Contains(f.Name)) continue;
                 var ft = f.FieldType;
                 var current = f.GetValue(c);
                 if (current is Object o && Object.IsAlive(o)) continue;
@@ -138,8 +158,12 @@ namespace UnityEngine
             }
         }
 
+        // A field named as a prefab or template refers to an asset, not to a part of the object: its blank stays out
+        // of the scene, as a prefab template does.
         private static Object BlankFor(string fieldName, Type type, Transform parent, int depth)
         {
+            var lower = fieldName.ToLowerInvariant();
+            if (lower.Contains("prefab") || lower.Contains("template")) parent = null;
             if (type == typeof(GameObject)) return NewPlaceholder(fieldName, parent, depth);
             if (type == typeof(Transform) || type == typeof(RectTransform)) return NewPlaceholder(fieldName, parent, depth).transform;
             if (typeof(Component).IsAssignableFrom(type))

@@ -1,3 +1,4 @@
+using Utilities;
 namespace Pirates.UI.Mediators {
     using System.Linq;
     using Injection;
@@ -176,16 +177,16 @@ namespace Pirates.UI.Mediators {
         private void OnInfoEventClick(EventItemModel model) {
             // Monster events open their own info window; every other type shares one.
             var windowType = model.Type == EventItemType.Monster
-                ? WindowId.EVENT_BONUSE_MONSTER_INFO
-                : WindowId.EVENT_BONUSE_INFO;
+                ? WindowId.EVENT_BONUS_MONSTER_INFO
+                : WindowId.EVENT_BONUS_INFO;
 
-            WindowOpener.Open(windowType, new EventBonusInfoWindowData(model));
+            _windowManager.Open(windowType, new EventBonusInfoWindowData(model));
         }
 
         private void OnInfoCompetitionClick(CompetitionItemModel model) {
             // Only the competition's ObjectId is passed, so the details window must look the
             // competition up itself.
-            WindowOpener.Open(true, WindowId.EVENT_DETAILS, new DetailEventWindowData(model.Info.ObjectId));
+            _windowManager.Open(true, WindowId.EVENT_DETAILS, new DetailEventWindowData(model.Info.ObjectId));
         }
     }
 }
