@@ -87,12 +87,12 @@ namespace Pirates
 				return result;
 			}
 
-			public BuffValue GetBuffValue(Types.GameObjectType actorType, Types.GameActionType actionType, Types.BuffType buffType, bool instant)
+			public BuffValue GetBuffValue(Types.GameObjectType actorType, Types.GameActionType actionType, Types.BuffType buffType, bool instant = false)
 			{
 				return GetBuffValueInternal(_filter.Set(actorType, actionType, buffType, instant));
 			}
 
-			public BuffValue GetBuffValue(Types.GameObjectType actorType, Types.GameActionType actionType, Types.BuffType buffType, int actorId, bool instant)
+			public BuffValue GetBuffValue(Types.GameObjectType actorType, Types.GameActionType actionType, Types.BuffType buffType, int actorId, bool instant = false)
 			{
 				return GetBuffValueInternal(_filter.Set(actorType, actionType, buffType, actorId, instant));
 			}
@@ -100,7 +100,7 @@ namespace Pirates
 			public BuffValue GetBuffValue(
 				bool includeHero, Types.GameObjectType actorType,
 				Types.GameActionType actionType, Types.BuffType buffType,
-				int actorId, bool instant)
+				int actorId = 0, bool instant = false)
 			{
 				return GetBuffValueInternal(_filter.Set(includeHero, actorType, actionType, buffType, actorId, instant));
 			}
