@@ -2018,7 +2018,7 @@ namespace Pirates.Managers
 				return;
 			}
 
-			BuffRecord[] buffs = _buffRecordMap.GetBuffs(GameObjectType.Item, message.ItemInfo.id, message.ItemInfo.level, false);
+			BuffRecord[] buffs = _buffRecordMap.GetBuffs(GameObjectType.Item, message.ItemInfo.id, message.ItemInfo.level);
 			if (buffs == null)
 			{
 				return;

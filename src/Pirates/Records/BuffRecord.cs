@@ -162,7 +162,7 @@ namespace Pirates.Records
         /// <summary>
         /// Each GetBuffs returns null, not an empty array, when no group has the key.
         /// </summary>
-        public BuffRecord[] GetBuffs(GameObjectType gameObjectType, GameActionType gameActionType, BuffType buffType, int gameObjectId, bool instant)
+        public BuffRecord[] GetBuffs(GameObjectType gameObjectType, GameActionType gameActionType, BuffType buffType, int gameObjectId, bool instant = false)
         {
             BuffRecord[] buffs;
 
@@ -171,7 +171,7 @@ namespace Pirates.Records
             return buffs;
         }
 
-        public BuffRecord[] GetBuffs(GameObjectType gameObject, int gameObjectId, int gameObjectParam, bool instant)
+        public BuffRecord[] GetBuffs(GameObjectType gameObject, int gameObjectId, int gameObjectParam, bool instant = false)
         {
             BuffRecord[] buffs;
 
@@ -180,7 +180,7 @@ namespace Pirates.Records
             return buffs;
         }
 
-        public BuffRecord[] GetBuffs(GameObjectType gameObject, int gameObjectId, bool instant)
+        public BuffRecord[] GetBuffs(GameObjectType gameObject, int gameObjectId, bool instant = false)
         {
             BuffRecord[] buffs;
 
@@ -207,7 +207,7 @@ namespace Pirates.Records
         /// <summary>
         /// Name of the first record for the key, or an empty string when none match.
         /// </summary>
-        public string GetBuffName(GameObjectType gameObject, int gameObjectId, int gameObjectParam, bool instant)
+        public string GetBuffName(GameObjectType gameObject, int gameObjectId, int gameObjectParam, bool instant = false)
         {
             var buffs = GetBuffs(gameObject, gameObjectId, gameObjectParam, instant);
             if(buffs?.Length > 0)

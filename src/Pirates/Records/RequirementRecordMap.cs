@@ -178,7 +178,7 @@ namespace Pirates.Records
         /// Null when no record shares this actor, action and instant. Both getters first ask the
         /// initialization manager to load data.
         /// </summary>
-        public RequirementActorRecord[] Get(GameObjectType actor, GameActionType action, bool instant)
+        public RequirementActorRecord[] Get(GameObjectType actor, GameActionType action, bool instant = false)
         {
             TryToInit();
 

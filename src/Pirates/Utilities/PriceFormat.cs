@@ -3,14 +3,14 @@ using UnityEngine;
 
 namespace Pirates.Utilities
 {
-    public class PriceFormat
+    public static class PriceFormat
     {
         /// <summary>
         /// Negative values are made positive first so the sign lands before the trimmed groups,
         /// e.g. -1234 gives "-1 234". int.MinValue has no positive int, so Mathf.Abs cannot make it
         /// positive.
         /// </summary>
-        public static string FormatWhite(int val)
+        public static string FormatWhite(this int val)
         {
             string numberSign = string.Empty;
             if (val < 0)
@@ -24,7 +24,7 @@ namespace Pirates.Utilities
             return string.Format("{0}{1}", numberSign, number.TrimStart(' '));
         }
 
-        public static string FormatWhite(long val)
+        public static string FormatWhite(this long val)
         {
             
             string numberSign = string.Empty;
