@@ -8,7 +8,13 @@ using UnityEngine;
 /// </summary>
 public class PointF
 {
-    public static readonly PointF Zero = new PointF(0f, 0f);
+    /// <summary>
+    /// A new zero point each time, as callers may change the one they get.
+    /// </summary>
+    public static PointF Zero
+    {
+        get { return new PointF(0f, 0f); }
+    }
 
     private static readonly Stack<PointF> Pool = new Stack<PointF>();
 
@@ -114,6 +120,11 @@ public class PointF
         return "(" + x + ", " + y + ")";
     }
 
+    public static PointF operator +(PointF a, PointF b)
+    {
+        return new PointF(a.x + b.x, a.y + b.y);
+    }
+
     public static PointF operator *(PointF a, int k)
     {
         return new PointF(a.x * k, a.y * k);
@@ -152,7 +163,7 @@ public class PointF
         return !(a == b);
     }
 
-    public static explicit operator PointF(Point point)
+    public static implicit operator PointF(Point point)
     {
         return new PointF(point.x, point.y);
     }

@@ -258,7 +258,7 @@ namespace Pirates.UI.Mediators
         private void OnHeroInfoClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.HERO_WINDOW,null,this);
+            _windowManager.Open(WindowId.HERO_WINDOW,null,this);
         }
 
         private void OnClanInfoClicked()
@@ -290,7 +290,7 @@ namespace Pirates.UI.Mediators
 
             // Buy mode when no town-skin boost is active, use mode otherwise.
             BoostItem boost = GetActiveBoost(boostType);
-            _buyAndUseData.State = boost == null ? ViewState.Buy : ViewState.Use;
+            _buyAndUseData.State = boost == null ? ViewState.Boosts : ViewState.ProgressBar;
 
             if(boost != null)
             {
@@ -310,7 +310,7 @@ namespace Pirates.UI.Mediators
 
             _buyAndUseData.CategoryName = boostType.ToString();
 
-            _windowsManager.Open(WindowId.BUY_AND_USE_OBJECT, _buyAndUseData, new PathWindow(Id, Data));
+            _windowManager.Open(WindowId.BUY_AND_USE_OBJECT, _buyAndUseData, new PathWindow(Id, Data));
         }
 
 
@@ -324,7 +324,7 @@ namespace Pirates.UI.Mediators
                 return null;
             }
 
-            for(int i = 0; i < _boostsManager.ActiveBoosts.Length; ++i)
+            for(int i = 0; i < _boostsManager.ActiveBoosts.Count; ++i)
             {
                 var item = _boostsManager.ActiveBoosts[i];
                 if (item == null)
@@ -351,19 +351,19 @@ namespace Pirates.UI.Mediators
         private void OnChangeNameClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
+            _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangePlayerName);
         }
 
         private void OnChangeTownNameClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
+            _windowManager.Open(WindowId.CHANGE_NAME, ChangeNameWindowData.ChangeBaseName);
         }
 
         private void OnChangeAvatarClicked()
         {
             (Data as PersonalAccountWindowData).Tab = PersonalAccountWindowTab.Profile;
-            _windowsManager.Open(true, WindowId.PLAYER_AVATAR, null);
+            _windowManager.Open(true, WindowId.PLAYER_AVATAR, null);
         }
     }
 }
