@@ -1,35 +1,29 @@
 using JsonFx;
 using Pirates.Records;
-using Records.Initialization;
 using Xunit;
 
 namespace Pirates.Tests.Managers
 {
-	/// <summary>Building and unit records read from the server's initialization data, looked up by id and level.</summary>
+	/// <summary>Building and unit records read as the client reads the server's initialization packet, looked up by id and level.</summary>
 	public class RecordTests
 	{
-		private const string Initialization = @"{
-			""buildings"": [
-				{ ""id"": 5, ""type"": 9, ""name"": ""cannon"", ""size"": { ""width"": 3, ""height"": 3 },
-				  ""levels"": [ { ""hitpoints"": 0 }, { ""hitpoints"": 400, ""damage"": 20 }, { ""hitpoints"": 520, ""damage"": 26 } ] },
-				{ ""id"": 6, ""type"": 11, ""name"": ""wall"", ""size"": { ""width"": 1, ""height"": 1 }, ""levels"": [ { ""hitpoints"": 0 } ] }
-			],
-			""units"": [
-				{ ""id"": 3, ""type"": 1, ""trainPosition"": 2, ""levels"": [ { ""name"": ""pirate_0"" }, { ""name"": ""pirate_1"", ""hitpoints"": 45 } ] },
-				{ ""id"": 17, ""type"": 17, ""levels"": [ { ""name"": ""captain"" } ] }
-			]
-		}";
+		// The building and unit sections of the server's initialization packet.
+		private const string Buildings = @"[
+			{ ""id"": 5, ""type"": 9, ""name"": ""cannon"", ""size"": { ""width"": 3, ""height"": 3 },
+			  ""levels"": [ { ""hitpoints"": 0 }, { ""hitpoints"": 400, ""damage"": 20 }, { ""hitpoints"": 520, ""damage"": 26 } ] },
+			{ ""id"": 6, ""type"": 11, ""name"": ""wall"", ""size"": { ""width"": 1, ""height"": 1 }, ""levels"": [ { ""hitpoints"": 0 } ] }
+		]";
 
-		private static InitializationRecord Read()
-		{
-			return JsonReader.Deserialize<InitializationRecord>(Initialization);
-		}
+		private const string Units = @"[
+			{ ""id"": 3, ""type"": 1, ""trainPosition"": 2, ""levels"": [ { ""name"": ""pirate_0"" }, { ""name"": ""pirate_1"", ""hitpoints"": 45 } ] },
+			{ ""id"": 17, ""type"": 17, ""levels"": [ { ""name"": ""captain"" } ] }
+		]";
 
 		[Fact]
 		public void BuildingRecordsByIdAndLevel()
 		{
 			var map = new BuildingRecordMap();
-			map.Parse(Read().GetBuildings());
+			map.Parse(JsonReader.Deserialize<BuildingRecord[]>(Buildings));
 
 			var cannon = map.GetBuildingRecord(5);
 			Assert.Equal("cannon", cannon.name);
@@ -45,7 +39,7 @@ namespace Pirates.Tests.Managers
 		public void UnitRecordsByIdAndLevel()
 		{
 			var map = new UnitRecordMap();
-			map.Parse(Read().units);
+			map.Parse(JsonReader.Deserialize<UnitRecord[]>(Units));
 
 			var pirate = map.GetById(3);
 			Assert.Equal(1, pirate.MaxLevel);
