@@ -151,7 +151,7 @@ public class LocationBoatLogic : Locations.Logics.LocationLogic
         StartCoroutine(MoveUnitsToBoat());
         // If the donate boat is away or still moving, units must wait for it to come back before
         // boarding.
-        if (_sendDonateBoat.BoatComponent.CurrentDirection != TBoatDirection.Stop || (_sendDonateBoat.BoatComponent.CurrentDirection == TBoatDirection.Stop && _sendDonateBoat.BoatComponent.BoatIsMove))
+        if (_sendDonateBoat.BoatComponent.CurrentDirection != BoatPointsPype.RETURN_POINT || (_sendDonateBoat.BoatComponent.CurrentDirection == BoatPointsPype.RETURN_POINT && _sendDonateBoat.BoatComponent.BoatIsMove))
         {
             _sendDonateBoat.BoatComponent.BoatCameToReturnPosition += OnBoatCameToReturnPoint;
         }
@@ -191,7 +191,7 @@ public class LocationBoatLogic : Locations.Logics.LocationLogic
         _unitWhoMoveToSendPoint.Remove(sendedUnit);
         // A docked, idle boat takes the unit at once; otherwise the unit queues until the boat
         // returns.
-        if (_sendDonateBoat.BoatComponent.CurrentDirection == TBoatDirection.Stop && !_sendDonateBoat.BoatComponent.BoatIsMove)
+        if (_sendDonateBoat.BoatComponent.CurrentDirection == BoatPointsPype.RETURN_POINT && !_sendDonateBoat.BoatComponent.BoatIsMove)
         {
             _unitManager.Remove(sendedUnit.Id);
 
