@@ -13,8 +13,6 @@ namespace UnityEngine
         internal bool _enableCalled;
         internal bool _started;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine, null); }
 
         public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
@@ -36,12 +34,9 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { Coroutines.Stop(this, c => c._methodName == methodName); }
         public void StopAllCoroutines() { Coroutines.Stop(this, c => true); }
 
-        public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time, -1f); }
-        public void InvokeRepeating(string methodName, float time, float repeatRate) { Coroutines.Invoke(this, methodName, time, repeatRate); }
+        public void Invoke(string methodName, float time) { Coroutines.Invoke(this, methodName, time); }
         public void CancelInvoke() { Coroutines.CancelInvoke(this, null); }
         public void CancelInvoke(string methodName) { Coroutines.CancelInvoke(this, methodName); }
-        public bool IsInvoking() { return Coroutines.IsInvoking(this, null); }
-        public bool IsInvoking(string methodName) { return Coroutines.IsInvoking(this, methodName); }
 
         public static void print(object message) { Debug.Log(message); }
     }
@@ -63,10 +58,6 @@ namespace UnityEngine
     }
 
     public sealed class WaitForEndOfFrame : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
     {
     }
 
@@ -94,57 +85,31 @@ namespace UnityEngine
         public override bool keepWaiting { get { return Time.unscaledTime < _until; } }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitUntil(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting { get { return !_predicate(); } }
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        private readonly Func<bool> _predicate;
-
-        public WaitWhile(Func<bool> predicate) { _predicate = predicate; }
-
-        public override bool keepWaiting { get { return _predicate(); } }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         private bool _isDone = true;
 
         public virtual bool isDone { get { return _isDone; } internal set { _isDone = value; } }
         public virtual float progress { get { return isDone ? 1f : 0f; } }
-        public int priority { get; set; }
-        public bool allowSceneActivation { get; set; } = true;
-        public event Action<AsyncOperation> completed
-        {
-            add { value(this); }
-            remove { }
-        }
     }
 
     // The coroutine scheduler and Invoke timers, driven by EngineLoop.
     internal static class Coroutines
     {
-        private static readonly List<Coroutine> Running = new List<Coroutine>();
-        private static readonly List<InvokeTimer> Timers = new List<InvokeTimer>();
+        private static readonly List<Coroutine> _running = new List<Coroutine>();
+        private static readonly List<InvokeTimer> _timers = new List<InvokeTimer>();
 
         private sealed class InvokeTimer
         {
             public MonoBehaviour Owner;
             public string Method;
             public float At;
-            public float Repeat;
         }
 
         internal static void Clear()
         {
-            Running.Clear();
-            Timers.Clear();
+            _running.Clear();
+            _timers.Clear();
         }
 
         internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
@@ -160,24 +125,24 @@ namespace UnityEngine
             }
             var c = new Coroutine { _owner = owner, _routine = routine, _methodName = methodName };
             c._stack.Push(routine);
-            Running.Add(c);
+            _running.Add(c);
             Step(c);
             return c;
         }
 
         internal static void Stop(MonoBehaviour owner, Predicate<Coroutine> match)
         {
-            foreach (var c in Running)
+            foreach (var c in _running)
             {
                 if (c._owner == (object)owner && match(c)) c._done = true;
             }
-            Running.RemoveAll(c => c._done);
+            _running.RemoveAll(c => c._done);
         }
 
         internal static void StopOwner(MonoBehaviour owner)
         {
             Stop(owner, c => true);
-            Timers.RemoveAll(t => t.Owner == (object)owner);
+            _timers.RemoveAll(t => t.Owner == (object)owner);
         }
 
         // Runs the coroutine until its next yield, entering nested enumerators as the engine does.
@@ -218,18 +183,18 @@ namespace UnityEngine
                 {
                     c._resumeAt = Time.time + w._seconds;
                 }
-                c._waitingOn = y ?? NextFrame;
+                c._waitingOn = y ?? _nextFrame;
                 c._yieldFrame = Time.frameCount;
                 return;
             }
         }
 
-        private static readonly object NextFrame = new object();
+        private static readonly object _nextFrame = new object();
 
         private static void Finish(Coroutine c)
         {
             c._done = true;
-            Running.Remove(c);
+            _running.Remove(c);
         }
 
         private static bool Ready(Coroutine c, bool endOfFrame)
@@ -246,7 +211,7 @@ namespace UnityEngine
         // One pass over the coroutines waiting for this point of the frame.
         internal static void Run(bool endOfFrame)
         {
-            foreach (var c in Running.ToArray())
+            foreach (var c in _running.ToArray())
             {
                 if (c._done || !Ready(c, endOfFrame)) continue;
                 if (!Object.IsAlive(c._owner) || !c._owner.gameObject.IsRunning)
@@ -258,33 +223,27 @@ namespace UnityEngine
             }
         }
 
-        internal static void Invoke(MonoBehaviour owner, string method, float time, float repeat)
+        internal static void Invoke(MonoBehaviour owner, string method, float time)
         {
-            Timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time, Repeat = repeat });
+            _timers.Add(new InvokeTimer { Owner = owner, Method = method, At = Time.time + time });
         }
 
         internal static void CancelInvoke(MonoBehaviour owner, string method)
         {
-            Timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string method)
-        {
-            return Timers.Exists(t => t.Owner == (object)owner && (method == null || t.Method == method));
+            _timers.RemoveAll(t => t.Owner == (object)owner && (method == null || t.Method == method));
         }
 
         internal static void RunTimers()
         {
-            foreach (var t in Timers.ToArray())
+            foreach (var t in _timers.ToArray())
             {
-                if (Time.time < t.At || !Timers.Contains(t)) continue;
+                if (Time.time < t.At || !_timers.Contains(t)) continue;
                 if (!Object.IsAlive(t.Owner))
                 {
-                    Timers.Remove(t);
+                    _timers.Remove(t);
                     continue;
                 }
-                if (t.Repeat > 0f) t.At += t.Repeat;
-                else Timers.Remove(t);
+                _timers.Remove(t);
                 Scene.CallMessage(t.Owner, t.Method, null);
             }
         }

@@ -1,6 +1,8 @@
 using Managers;
 using Records;
 using Utilities;
+using Types;
+using Records.Initialization;
 namespace Pirates.UI.Mediators
 {
 	using System;
@@ -204,7 +206,7 @@ namespace Pirates.UI.Mediators
 			// afterwards.
 			if(ownerId == _playerProfile.PlayerInfo.UserId)
 			{
-				WindowManager.Instance.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
+				_windowManager.Open(WindowId.HERO_WINDOW, null, new PathWindow(Id, Data));
 			}
 			else
 			{
@@ -772,7 +774,7 @@ namespace Pirates.UI.Mediators
 				foreach(PlayerReportData playerReportData in RightPlayers)
 				{
 					ShortClanInfo clanInfo = playerReportData.user.clanInfo;
-					Point crd = playerReportData.user.sectorInfo.coords;
+					global::Point crd = playerReportData.user.sectorInfo.coords;
 					ReportPlayerEntity entity = new ReportPlayerEntity
 					{
 						Id = playerReportData.user.id,
@@ -808,7 +810,7 @@ namespace Pirates.UI.Mediators
 				foreach(PlayerReportData playerReportData in LeftPlayers)
 				{
 					ShortClanInfo clanInfo = playerReportData.user.clanInfo;
-					Point crd = playerReportData.user.sectorInfo.coords;
+					global::Point crd = playerReportData.user.sectorInfo.coords;
 					ReportPlayerEntity entity = new ReportPlayerEntity
 					{
 						Id = playerReportData.user.id,
@@ -1466,7 +1468,7 @@ namespace Pirates.UI.Mediators
 				{
 					return string.Empty;
 				}
-				Point c = rightSideData.user.sectorInfo.coords;
+				global::Point c = rightSideData.user.sectorInfo.coords;
 				return "x:" + c.x.ToString() + ", y:" + c.y.ToString();
 			}
 		}
@@ -1480,7 +1482,7 @@ namespace Pirates.UI.Mediators
 				{
 					return string.Empty;
 				}
-				Point c = leftSideData.user.sectorInfo.coords;
+				global::Point c = leftSideData.user.sectorInfo.coords;
 				return "x:" + c.x.ToString() + ", y:" + c.y.ToString();
 			}
 		}

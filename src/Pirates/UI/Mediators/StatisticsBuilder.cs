@@ -7,6 +7,7 @@ using Injection;
 using System.Linq;
 using Pirates.UI.Models;
 using Utilities;
+using Pirates.Types;
 using Observable = Core.Observable;
 
 namespace Pirates.UI.Mediators
@@ -33,6 +34,14 @@ namespace Pirates.UI.Mediators
 		protected readonly Dictionary<int, string> _resourceIconsMap;
 
 		protected abstract T1 BuildModel(T data);
+
+		/// <summary>
+		/// For a builder whose view is handed over later, by Build(view).
+		/// </summary>
+		public StatisticsBuilder(IStatisticRequest<T> request)
+			: this(request, null)
+		{
+		}
 
 		public StatisticsBuilder(IStatisticRequest<T> request, IBehaviourWithModel<T1> view)
 		{
