@@ -7,6 +7,7 @@ using UnityEngine;
 using MVC;
 using MVC.Logger;
 
+using Pirates;
 using Pirates.Managers;
 
 using Net;

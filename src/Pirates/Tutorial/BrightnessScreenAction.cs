@@ -10,8 +10,8 @@ namespace Pirates.Tutorial {
         private const float kAlphaValue = 0.0f;
 
 	    private float Value {
-	        get { return _tutorial.BlockerAlpha; }
-	        set { _tutorial.BlockerAlpha = value; }
+	        get { return TutorialManager.BlockerAlpha; }
+	        set { TutorialManager.BlockerAlpha = value; }
 	    }
 
 	    /// <summary>

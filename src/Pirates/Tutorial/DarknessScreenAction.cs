@@ -11,8 +11,8 @@ namespace Pirates.Tutorial {
         private const float kDuration = 1.0f;
 
         protected virtual float Value {
-            get { return _tutorial.BlockerAlpha; }
-            set { _tutorial.BlockerAlpha = value; }
+            get { return TutorialManager.BlockerAlpha; }
+            set { TutorialManager.BlockerAlpha = value; }
         }
 
         private object _tweenId;

@@ -118,7 +118,7 @@ namespace Pirates.Tutorial
             _handIndex = _hands.Length;
             Animate();
             
-            var hudEnemyBattleView = Manager.GetComponent(UILinkKey.HUDEnemyBattleView);
+            var hudEnemyBattleView = UILinkStorageManager.GetComponent(UILinkKey.HUDEnemyBattleView);
             _hudEnemyBattleViewCanvasGroup = hudEnemyBattleView.GetComponent<CanvasGroup>();
 
             if(null == _hudEnemyBattleViewCanvasGroup)

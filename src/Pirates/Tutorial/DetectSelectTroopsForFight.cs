@@ -49,14 +49,14 @@ namespace Pirates.Tutorial
 
         protected override bool OnLinkExisted()
         {
-            _enemyBattleView = Manager.GetComponent<HUDEnemyBattleView>(Key);
+            _enemyBattleView = UILinkStorageManager.GetComponent<HUDEnemyBattleView>(Key);
             _enemyBattleView.SliderComponent.value = 0;
             _trSliderComponent = _enemyBattleView.SliderComponent.GetComponent<RectTransform>();
 
             _parent = _trSliderComponent.parent;
             // Reparenting under the blocker view keeps the slider usable while the rest of the
             // screen is blocked.
-            _trSliderComponent.SetParent(Manager.GetComponent(UILinkKey.TutorialBlockView).transform);
+            _trSliderComponent.SetParent(UILinkStorageManager.GetComponent(UILinkKey.TutorialBlockView).transform);
 
             _enemyBattleView.ON_SLIDER_VALUE_CHANGE += OnSliderValueChange;
 

@@ -19,22 +19,22 @@ namespace Pirates.Tutorial
             base.Dispose();
 
             // Resets the slide hint to the defaults changed in OnLinkExisted.
-            _factory.SlidePercent = .25f;
-            _factory.SlideTarget = null;
+            TutorialManager.SlidePercent = .25f;
+            TutorialManager.SlideTarget = null;
             if (null != _customSlider)
                 _customSlider.onValueChanged.RemoveListener(OnSliderValueChange);
         }
 
         protected override bool OnLinkExisted()
         {
-            _customSlider = _linkManager.GetComponent<CustomSlider>(Key);
+            _customSlider = UILinkStorageManager.GetComponent<CustomSlider>(Key);
             _customSlider.onValueChanged.AddListener(OnSliderValueChange);
-            _factory.SlidePercent = 1f;
-            _factory.SlideTarget = _customSlider.GetComponent<RectTransform>();
-            _factory.PointTarget = _customSlider.GetComponent<RectTransform>();
+            TutorialManager.SlidePercent = 1f;
+            TutorialManager.SlideTarget = _customSlider.GetComponent<RectTransform>();
+            TutorialManager.PointTarget = _customSlider.GetComponent<RectTransform>();
             // The slider's first child is the area that detects input; the step depends on that
             // child order.
-            _factory.DetectTarget = _customSlider.transform.GetChild(0) as RectTransform;
+            TutorialManager.DetectTarget = _customSlider.transform.GetChild(0) as RectTransform;
             return false;
         }
 

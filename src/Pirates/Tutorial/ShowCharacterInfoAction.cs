@@ -13,7 +13,7 @@ namespace Pirates.Tutorial {
 
         private Pirates.UI.Tutorial.TutorialCharacterInfoMediator _mediator;
         
-        public ShowCharacterInfoAction( string description, string btnLabel ) {
+        public ShowCharacterInfoAction( string description, string btnLabel = null ) {
             Description = description;
             BtnLabel = btnLabel;
         }
@@ -28,8 +28,8 @@ namespace Pirates.Tutorial {
                 _mediator.TEXT_SHOWED -= MediatorOnTextShowed;
             }
             
-            _tutorial.ON_BLOCKER_CLICK -= OnBlockerClick;
-            _tutorial.ON_BLOCKER_CLICK -= OnBlockerImmediateCloseClick;
+            TutorialManager.ON_BLOCKER_CLICK -= OnBlockerClick;
+            TutorialManager.ON_BLOCKER_CLICK -= OnBlockerImmediateCloseClick;
         }
 
         /// <summary>
@@ -42,19 +42,19 @@ namespace Pirates.Tutorial {
         }
 
 	   public override bool Do() {
-            _mediator = _tutorial.GetTutorialMediator<Pirates.UI.Tutorial.TutorialCharacterInfoMediator>();
+            _mediator = TutorialManager.GetTutorialMediator<Pirates.UI.Tutorial.TutorialCharacterInfoMediator>();
             _mediator.TEXT_SHOWED += MediatorOnTextShowed;
 
-            int step = _tutorial.StepIndex;
-            int direction = _tutorial.TutorialConfig.CharacterDirectionByStep(step);
-            int index = _tutorial.TutorialConfig.CharacterIndexByStep(step);
-            _isWaitForClick = _tutorial.TutorialConfig.IsWaitForClickOnCharacterMap(step);
+            int step = TutorialManager.StepIndex;
+            int direction = TutorialManager.TutorialConfig.CharacterDirectionByStep(step);
+            int index = TutorialManager.TutorialConfig.CharacterIndexByStep(step);
+            _isWaitForClick = TutorialManager.TutorialConfig.IsWaitForClickOnCharacterMap(step);
             _mediator.ShowText(Description, BtnLabel, direction, index);
 
            
              // Without a button label the bubble is placed above the blocker, so clicks reach the
              // blocker. With a button it is placed below the blocker.
-             var siblingIndex = _tutorial.GetTutorialMediator<Pirates.UI.Tutorial.TutorialBlockMediator>().Target.transform.GetSiblingIndex();
+             var siblingIndex = TutorialManager.GetTutorialMediator<Pirates.UI.Tutorial.TutorialBlockMediator>().Target.transform.GetSiblingIndex();
              if (string.IsNullOrEmpty(BtnLabel)) {
                  siblingIndex++;
              } else {
@@ -66,7 +66,7 @@ namespace Pirates.Tutorial {
 
             // A click that arrives before the text finishes showing forces the full text to appear
             // and completes the action.
-            _tutorial.ON_BLOCKER_CLICK += OnBlockerClick;
+            TutorialManager.ON_BLOCKER_CLICK += OnBlockerClick;
             base.Do();
 
             return false;
@@ -90,8 +90,8 @@ namespace Pirates.Tutorial {
 	    private void WaitForClick() {
 	        _mediator.TEXT_SHOWED -= MediatorOnTextShowed;
 
-	        _tutorial.ON_BLOCKER_CLICK -= OnBlockerClick;
-	        _tutorial.ON_BLOCKER_CLICK += OnBlockerImmediateCloseClick;
+	        TutorialManager.ON_BLOCKER_CLICK -= OnBlockerClick;
+	        TutorialManager.ON_BLOCKER_CLICK += OnBlockerImmediateCloseClick;
 	    }
 
 	    private void OnBlockerClick() {

@@ -135,7 +135,7 @@ namespace Pirates.Tutorial
 		/// </summary>
 		protected T GetCurrentOpenedMediator<T>() where T:BaseWindowMediator
 		{
-			if (WindowId.kNone == WindowsManager.CurrentWindow)
+			if (WindowId.UNDEFINED == WindowsManager.CurrentWindow)
 			{
 				return null;
 			}
@@ -144,7 +144,7 @@ namespace Pirates.Tutorial
 
 		protected T GetCurrentOpenedView<T>() where T:BaseWindowView
 		{
-			if (WindowId.kNone == WindowsManager.CurrentWindow)
+			if (WindowId.UNDEFINED == WindowsManager.CurrentWindow)
 			{
 				return null;
 			}

@@ -12,7 +12,7 @@ namespace Pirates.Tutorial
 
         public override bool Do()
         {
-            _windowManager.Open(WindowId.GARRISON, new GarrisonWindowData(_factory.Factory.GarrisonComponent), true);
+            WindowsManager.Open(WindowId.GARRISON, new GarrisonWindowData(TutorialManager.Factory.GarrisonComponent), true);
             return true;
         }
     }

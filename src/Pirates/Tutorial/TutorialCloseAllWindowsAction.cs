@@ -7,7 +7,7 @@ namespace Pirates.Tutorial
     {
         public override bool Do()
         {
-            Managers.WindowsManager.CloseAll();
+            WindowsManager.CloseAll();
             return true;
         }
     }

@@ -108,7 +108,7 @@ namespace Pirates.Tutorial
                 return new UnitGarrisonSummary[0];
 
             LocationBuildingManager buildingManager = _locationModel.User.Managers.Get<LocationBuildingManager>();
-            var collection = buildingManager.GetByType(BuildingType.Defence).Where(temp => temp.BuildingInfo.defBuildingType == (int)DefBuildingType.Garrison);
+            var collection = buildingManager.GetByType(BuildingType.Defence).Where(temp => temp.BuildingInfo.defBuildingType == (int)Locations.Battle.TDefBuildingType.fbtBunker);
 
             var list = new System.Collections.Generic.List<UnitGarrisonSummary>();
             foreach (LocationBuilding locationBuilding in collection)
@@ -257,7 +257,7 @@ namespace Pirates.Tutorial
             {
                 // A new component is built on each read, so changes to it are not kept.
                 var garrisonComponent = new GarrisonComponent(0);
-                garrisonComponent.AddUnit(new GarrisonItemLevelCount(1, 1, 5));
+                garrisonComponent.AddUnit(new GarrisonItemLevelCount(1, 1, 5), 0);
                 return garrisonComponent;
             }
         }

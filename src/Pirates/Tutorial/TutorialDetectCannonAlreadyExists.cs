@@ -30,7 +30,7 @@ namespace Pirates.Tutorial
 		{
 			LocationBuildingManager locationBuildingManager = _locationModel.User.Managers.Get<LocationBuildingManager>();
 
-			int cannonsCount = locationBuildingManager.GetByType(BuildingType.Defence, null).Count(temp => temp.BuildingInfo.defBuildingType == DefBuildingType.cannon);
+			int cannonsCount = locationBuildingManager.GetByType(BuildingType.Defence, null).Count(temp => temp.BuildingInfo.defBuildingType == (int)Locations.Battle.TDefBuildingType.fbtCannon);
 			// Any cannon count above zero takes the success path; otherwise the fault path runs.
 			if (cannonsCount > kDefaultCannonsCount)
 				_successAction.SafeInvoke();

@@ -32,7 +32,7 @@ namespace Pirates.Tutorial
         {
             base.OnLinkAdded(component);
 
-            TutorialManager.PointTarget = Manager.GetComponent<HUDEnemyBattlePlaceholder>(_key).ImageIcon;
+            TutorialManager.PointTarget = UILinkStorageManager.GetComponent<HUDEnemyBattlePlaceholder>(_key).ImageIcon;
             // The optional callback receives this action once the link exists.
             _onLinked.SafeInvoke(this);
         }

@@ -61,7 +61,7 @@ namespace Pirates.Tutorial
         private void OnBuildingExists()
         {
             // The building is already there, so the guide is skipped.
-            _factory.GoToStep(NextStep);
+            TutorialManager.GoToStep(NextStep);
             Complete(true);
         }
 

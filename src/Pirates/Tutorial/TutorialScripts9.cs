@@ -111,7 +111,7 @@ namespace Pirates.Tutorial
             selectManager.Unselect(true);
             Locations.Managers.LocationViewManager manager = _locationModel.Current.Get<Locations.Managers.LocationViewManager>();
             manager.LockCamera = false;
-            _netListener.Invoke("fightInfo", Data.FightFactory.CreateFightInfo());
+            _netListener.Invoke("fightInfo", TutorialManager.FightFactory.CreateFightInfo());
             return true;
         }
     }
@@ -168,12 +168,12 @@ namespace Pirates.Tutorial
             // routes input through the tutorial module, which checks against the blocker image.
             _previousModule = EventSystemWrapper.current.GetComponent<UnityEngine.EventSystems.StandaloneInputModule>();
             _module = EventSystemWrapper.current.gameObject.AddComponent<TutorialLocationInputModule>();
-            _module.ImgTutorialBlocker = Data.GetComponent(UILinkKey.TutorialBlockView).GetComponent<RawImage>();
+            _module.ImgTutorialBlocker = UILinkStorageManager.GetComponent(UILinkKey.TutorialBlockView).GetComponent<RawImage>();
 
             _previousModule.enabled = false;
             EventSystemWrapper.current.UpdateModules();
 
-            Data.SetBlockerForLocation();
+            TutorialManager.SetBlockerForLocation(false);
 
             AddAction(new ShowMapAction());
 
@@ -251,7 +251,7 @@ namespace Pirates.Tutorial
 
         protected override void DoAction()
         {
-            Data.SetBlockerForLocation();
+            TutorialManager.SetBlockerForLocation(false);
 
             _timer.TICK += TimerOnTick;
             _endTime = Time.time + 8f;
@@ -260,9 +260,9 @@ namespace Pirates.Tutorial
             // current height is kept in it, and the focus point's own height is passed separately
             // as the zoom height.
             Vector3 p = TutorialFightDataFactory.kTakeFocusBattleHeightPosition;
-            p.y = Locations.Location.Current.CurrentCameraController.CurrentCamera.transform.position.y;
-            Locations.Location.Current.CurrentCameraController.TakeFocusPoint(p,TutorialFightDataFactory.kTakeFocusBattleHeightPosition.y);
-            Locations.Location.Current.CurrentCameraController.LockCamera();
+            p.y = LocationModel.Current.CurrentCameraController.CurrentCamera.transform.position.y;
+            LocationModel.Current.CurrentCameraController.TakeFocusPoint(p,TutorialFightDataFactory.kTakeFocusBattleHeightPosition.y);
+            LocationModel.Current.CurrentCameraController.LockCamera();
         }
 
         private void TimerOnTick()
@@ -281,12 +281,12 @@ namespace Pirates.Tutorial
         {
             set
             {
-                if (null == Locations.Location.Current || null == Locations.Location.Current.CurrentCameraController)
+                if (null == LocationModel.Current || null == LocationModel.Current.CurrentCameraController)
                 {
                     return;
                 }
 
-                Locations.Location.Current.CurrentCameraController.IsHudOpen = value;
+                LocationModel.Current.CurrentCameraController.IsHudOpen = value;
             }
         }
     }
@@ -326,7 +326,7 @@ namespace Pirates.Tutorial
             // RednessScreenAction starts, so nothing keeps writing the blocker while it darkens.
             DOTween.KillAll();
 
-            _blocker = Data.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView);
+            _blocker = UILinkStorageManager.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView);
 
             Animate();
             return false;
@@ -342,7 +342,7 @@ namespace Pirates.Tutorial
 
         private void OnAnimationCompleted()
         {
-            Data.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).SetColored(false);
+            UILinkStorageManager.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).SetColored(false);
             Complete(true);
         }
 
@@ -381,8 +381,8 @@ namespace Pirates.Tutorial
             _mapServerRequest.mapGetMarches(_mapManager.UserServerId);
 
             Point point = _isMoveOnEnemy
-                ? Data.Factory.EnemyCoords
-                : Data.Factory.UserCoords;
+                ? TutorialManager.Factory.EnemyCoords
+                : TutorialManager.Factory.UserCoords;
 
             _mapManager.NavigateTo(point, 3f);
             return false;
@@ -412,11 +412,11 @@ namespace Pirates.Tutorial
         {
             set
             {
-                Data.BlockerAlpha = value;
+                TutorialManager.BlockerAlpha = value;
             }
             get
             {
-                return Data.BlockerAlpha;
+                return TutorialManager.BlockerAlpha;
             }
         }
 
@@ -457,7 +457,7 @@ namespace Pirates.Tutorial
         {
             base.Dispose();
 
-            BaseHudBottomView view = Data.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
+            BaseHudBottomView view = UILinkStorageManager.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
 
             // The HUD may already be destroyed at dispose time.
             if (null != view)
@@ -470,7 +470,7 @@ namespace Pirates.Tutorial
         {
             base.OnLinkAdded(component);
 
-            BaseHudBottomView view = Data.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
+            BaseHudBottomView view = UILinkStorageManager.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
             view.ObjectsButton.enabled = false;
         }
     }
@@ -485,8 +485,8 @@ namespace Pirates.Tutorial
 
         public override bool Do()
         {
-            Data.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).Color = kRedColor;
-            Data.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).SetColored(true);
+            UILinkStorageManager.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).Color = kRedColor;
+            UILinkStorageManager.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView).SetColored(true);
             return true;
         }
     }
@@ -505,7 +505,7 @@ namespace Pirates.Tutorial
 
         protected override bool OnLinkExisted()
         {
-            BaseHudBottomView view = Data.GetComponent<BaseHudBottomView>(Key);
+            BaseHudBottomView view = UILinkStorageManager.GetComponent<BaseHudBottomView>(Key);
             view.gameObject.SetActive(true);
             view.SetState(BaseHudBottomView.States.Map);
             Complete(true);
@@ -523,7 +523,7 @@ namespace Pirates.Tutorial
         {
             base.Dispose();
 
-            TutorialBlockView view = Data.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView);
+            TutorialBlockView view = UILinkStorageManager.GetComponent<TutorialBlockView>(UILinkKey.TutorialBlockView);
 
             if (null != view)
             {
@@ -561,7 +561,7 @@ namespace Pirates.Tutorial
         private Locations.Logics.LocationUpgradeLogic _locationUpgradeLogic;
         private bool? _isNeedWaitForClick;
 
-        public ShowCharacterInfoAndDetectOnBuildCompleteAction(string description, string btnLabel, bool? isNeedWaitForClick = null)
+        public ShowCharacterInfoAndDetectOnBuildCompleteAction(string description, string btnLabel = null, bool? isNeedWaitForClick = null)
             : base(description, btnLabel)
         {
             // Null leaves the base class's wait-for-click setting unchanged. A value overrides it
@@ -713,7 +713,7 @@ namespace Pirates.Tutorial
         /// </summary>
         protected override void OnLinkAdded(Component component)
         {
-            _mediator = Data.GetTutorialMediator<TutorialElementsMediator>();
+            _mediator = TutorialManager.GetTutorialMediator<TutorialElementsMediator>();
             _mediator.Show();
             _circle = _mediator.Target.TutorialCirclesPool.Get<TutorialCircleView>();
             _circle.Size = kApplyButtonSize;
@@ -725,21 +725,21 @@ namespace Pirates.Tutorial
             // Called once right away so the circle is placed before the first timer tick. After
             // that it follows the button each tick as the camera moves.
             TimerOnTick();
-            Data.ArrowRotation = _rotation;
-            Data.PointTarget = _circle;
-            Data.DetectTarget = null;
+            TutorialManager.ArrowRotation = _rotation;
+            TutorialManager.PointTarget = _circle;
+            TutorialManager.DetectTarget = null;
         }
 
         protected override void OnBtnActionClicked()
         {
             base.OnBtnActionClicked();
 
-            Data.GetComponent<LocationButton>(_key).FireButtonClicked();
+            UILinkStorageManager.GetComponent<LocationButton>(_key).FireButtonClicked();
         }
 
         private void TimerOnTick()
         {
-            var comp = Data.GetComponent(_key);
+            var comp = UILinkStorageManager.GetComponent(_key);
             var point = _canvas.WorldToCanvas(comp.transform.position, Camera.main);
             _circle.AnchoredPosition = point;
         }
@@ -827,7 +827,7 @@ namespace Pirates.Tutorial
         {
             base.OnLinkAdded(component);
 
-            BaseHudBottomView view = Data.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
+            BaseHudBottomView view = UILinkStorageManager.GetComponent<BaseHudBottomView>(UILinkKey.BaseHudBottomView);
 
             if (null != view && null != view.ChatPlaceholderButton)
             {
@@ -883,7 +883,7 @@ namespace Pirates.Tutorial
         private void OnCannonExists()
         {
             // Jumps straight to step 18 when a cannon is already built.
-            Data.GoToStep(18);
+            TutorialManager.GoToStep(18);
 
             Complete(true);
         }

@@ -24,10 +24,10 @@ namespace Pirates.Tutorial
         {
             base.Dispose();
 
-            _factory.SlideTarget = null;
+            TutorialManager.SlideTarget = null;
             // Restores the slide hint to the value this action raised to .5 when the panel
             // appeared.
-            _factory.SlidePercent = .25f;
+            TutorialManager.SlidePercent = .25f;
 
             if (null != _unitCountContainerView)
                 _unitCountContainerView.SLIDER_CHANGE -= OnSliderValueChange;
@@ -44,14 +44,14 @@ namespace Pirates.Tutorial
 
         protected override bool OnLinkExisted()
         {
-            _unitCountContainerView = _linkManager.GetComponent<CreateTroopsCountPanelView>(Key);
-            _factory.DetectTarget = _unitCountContainerView.Background;
+            _unitCountContainerView = UILinkStorageManager.GetComponent<CreateTroopsCountPanelView>(Key);
+            TutorialManager.DetectTarget = _unitCountContainerView.Background;
 
             _unitCountContainerView.SLIDER_CHANGE += OnSliderValueChange;
-            _factory.SlideTarget = _unitCountContainerView.CountSlider.GetComponent<RectTransform>();
-            _factory.SlidePercent = .5f;
+            TutorialManager.SlideTarget = _unitCountContainerView.CountSlider.GetComponent<RectTransform>();
+            TutorialManager.SlidePercent = .5f;
 
-            _mediator = _factory.GetTutorialMediator<TutorialElementsMediator>();
+            _mediator = TutorialManager.GetTutorialMediator<TutorialElementsMediator>();
             _mediator.Show();
             _circle = _mediator.Target.TutorialCirclesPool.Get<TutorialCircleView>();
             _circle.Position = _unitCountContainerView.CountSlider.fillRect.position;
@@ -61,8 +61,8 @@ namespace Pirates.Tutorial
             _circle.Size = kCircleSize;
             // Clicks must pass through the circle to the slider underneath.
             _circle.RaycastTarget = false;
-            _factory.PointTarget = _circle;
-            _factory.HideArrow();
+            TutorialManager.PointTarget = _circle;
+            TutorialManager.HideArrow();
 
             // Returning false keeps the action running until the slider handler completes it.
             return false;
@@ -83,8 +83,8 @@ namespace Pirates.Tutorial
                 // slider stops taking input from the gesture that completed the step.
                 EventSystemWrapper.SetEnable(MethodBase.GetCurrentMethod().Name, false);
 
-                _factory.PointTarget = null;
-                _factory.DetectTarget = null;
+                TutorialManager.PointTarget = null;
+                TutorialManager.DetectTarget = null;
 
                 EventSystemWrapper.SetEnable(MethodBase.GetCurrentMethod().Name, true);
 

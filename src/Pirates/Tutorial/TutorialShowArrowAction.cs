@@ -20,7 +20,7 @@ namespace Pirates.Tutorial
 
             // Removes the tick handler added in OnLinkAdded; removing a handler that was never
             // added does nothing.
-            _uiTicker.TICK -= TimerOnTick;
+            Timer.TICK -= TimerOnTick;
         }
 
         protected override float Value
@@ -34,11 +34,11 @@ namespace Pirates.Tutorial
         {
             base.OnLinkAdded(component);
 
-            _factory.HideBlocker();
-            _factory.PointTarget = null;
-            _factory.DetectTarget = null;
-            _factory.ArrowTarget = component;
-            _uiTicker.TICK += TimerOnTick;
+            TutorialManager.HideBlocker();
+            TutorialManager.PointTarget = null;
+            TutorialManager.DetectTarget = null;
+            TutorialManager.ArrowTarget = component;
+            Timer.TICK += TimerOnTick;
         }
 
         private void TimerOnTick()

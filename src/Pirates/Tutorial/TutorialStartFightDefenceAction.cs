@@ -22,7 +22,7 @@ namespace Pirates.Tutorial
         {
             LocationGarrisonLogic garrisonLogic = _locationModel.Current.Logics.Get<LocationGarrisonLogic>();
             // Garrison units must be set before the fight info arrives so the fight sees them.
-            garrisonLogic.Parse(_factory.Factory.GetGarrisonUnits());
+            garrisonLogic.Parse(TutorialManager.Factory.GetGarrisonUnits());
 
             LocationSelectManager selectManager = _locationModel.Current.Get<LocationSelectManager>();
             selectManager.Unselect(true);
@@ -31,7 +31,7 @@ namespace Pirates.Tutorial
             // Unlocks the camera so the fight can be watched.
             viewManager.LockCamera = false;
 
-            _netListener.Invoke("fightInfo", _factory.FightFactory.CreateDefenceFightInfo());
+            _netListener.Invoke("fightInfo", TutorialManager.FightFactory.CreateDefenceFightInfo());
             return true;
         }
     }

@@ -18,7 +18,7 @@ namespace Pirates.Tutorial
         {
             LocationUnitTrainLogic unitTrainLogic = _locationModel.User.Logics.Get<LocationUnitTrainLogic>();
             // The false flag is passed through to StartTrain as given.
-            unitTrainLogic.StartTrain(_factory.Factory.CreatedUnitsPack(), false);
+            unitTrainLogic.StartTrain(TutorialManager.Factory.CreatedUnitsPack(), false);
 
             return true;
         }

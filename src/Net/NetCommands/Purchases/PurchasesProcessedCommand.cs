@@ -55,18 +55,18 @@ namespace Net.NetCommands.Purchases
 					if (purchase.purchaseStatus == Types.PurchaseStatus.ErrorProcessing)
 					{
 						string message = _localizationManager.Get("payment_error_1");
-						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message));
+						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message, null));
 					}
 					else if (purchase.purchaseStatus == Types.PurchaseStatus.FailSignature)
 					{
 						string message = _localizationManager.Get("payment_error_2");
-						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message));
+						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message, null));
 					}
 				}
 
 				// One success or already processed purchase is enough to set the flag, so the
 				// recheck below runs at most once per message.
-				if (purchase.purchaseStatus == Types.PurchaseStatus.AlreadyProcessed || purchase.purchaseStatus == Types.PurchaseStatus.Success)
+				if (purchase.purchaseStatus == Types.PurchaseStatus.AlreadyProcessed || purchase.purchaseStatus == Types.PurchaseStatus.Succes)
 				{
 					doRecheck = true;
 				}
