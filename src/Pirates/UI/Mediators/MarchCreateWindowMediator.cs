@@ -349,7 +349,7 @@ namespace Pirates.UI.Mediators
 
         private void TargetOnEditSquad(int slotIndex)
         {
-            this.Open(WindowId.MARCH_TROOP_SELECTION, new MarchTroopSelectionWindowData(MarchTroopSelectionMode.Edit, Factory, slotIndex), this);
+            this._windowManager.Open(WindowId.MARCH_TROOP_SELECTION, new MarchTroopSelectionWindowData(MarchTroopSelectionMode.Edit, Factory, slotIndex), this);
         }
 
         /// <summary>
@@ -400,7 +400,7 @@ namespace Pirates.UI.Mediators
 
 				if (_shieldManager.ShieldTime > 0f && Factory.IsFightMarch)
 				{
-					_actionManager.AddAction(new ActionMapPeaceTreaty(ClearShieldAndApply));
+					_actionManager.AddAction(new ActionMapPeaceTreaty(ClearShieldAndApply, null));
 					return;
 				}
 
