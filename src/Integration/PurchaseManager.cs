@@ -450,7 +450,7 @@ namespace Integration
 			if (ValidPlatform) {
 				try
 				{
-					if(purchaseStatus == Types.PurchaseStatus.Succes) {
+					if(purchaseStatus == Types.PurchaseStatus.Success) {
 
 						// Only the lot id is passed, so AddItemsOfTransaction parses it without a
 						// prefix.

@@ -66,7 +66,7 @@ namespace Net.NetCommands.Purchases
 
 				// One success or already processed purchase is enough to set the flag, so the
 				// recheck below runs at most once per message.
-				if (purchase.purchaseStatus == Types.PurchaseStatus.AlreadyProcessed || purchase.purchaseStatus == Types.PurchaseStatus.Succes)
+				if (purchase.purchaseStatus == Types.PurchaseStatus.AlreadyProcessed || purchase.purchaseStatus == Types.PurchaseStatus.Success)
 				{
 					doRecheck = true;
 				}
