@@ -53,6 +53,7 @@ namespace UnityEngine
         // game registered (between tests).
         public static void Reset()
         {
+            Application.MainThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
             Scene.Reset();
             SceneManagement.SceneManager.Reset();
             Placeholders.Clear();
@@ -143,8 +144,15 @@ namespace UnityEngine
             if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
             var field = go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>();
             if (field == null || !field.IsInteractable()) return false;
-            field.text = text;
-            field.onEndEdit.Invoke(field.text);
+            try
+            {
+                field.text = text;
+                field.onEndEdit.Invoke(field.text);
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+            }
             return true;
         }
 
