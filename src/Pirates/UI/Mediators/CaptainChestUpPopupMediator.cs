@@ -115,7 +115,7 @@ namespace Pirates.UI.Mediators
                         gridItemModel.NominalName = string.Empty;
                         // Null entries are skipped; an item with no record keeps a null icon and
                         // is still listed.
-                        gridItemModel.ObjectsCountName = itemLevelCount.count.GetCountableText();
+                        gridItemModel.ObjectsCountName = global::Utilities.TextsUtilites.GetCountableText(itemLevelCount.count);
 
                         ItemRecord item = _itemsMap.GetItemByIdAndLevel(itemLevelCount.id, itemLevelCount.level);
                         if (item != null)

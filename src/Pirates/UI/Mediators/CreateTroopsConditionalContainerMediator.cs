@@ -320,7 +320,7 @@ namespace Pirates.UI.Mediators
         {
             // Cost buff is applied to the total, not per unit. For example, a base of 50 for 4
             // units buffs 200, rounded once by CalculateToInt.
-            var costBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Cost);
+            var costBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Cost, false);
             foreach (var r in _baseResourceRequirements)
             {
                 var baseValue = r.value * _currentUnitCount;
@@ -344,9 +344,9 @@ namespace Pirates.UI.Mediators
             // and 5 units give 150 s. The speed buff is applied first and the time buff after it,
             // so the order matters if both are set.
             _currentCreateTime = _baseTimeForUpgardeRecord.time * _currentUnitCount;
-            var speedBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Speed);
+            var speedBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Speed, false);
             _currentCreateTime = speedBuff.CalculateTime(_currentCreateTime);
-            var timeBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Time);
+            var timeBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, BuffType.Time, false);
             _currentCreateTime = timeBuff.Calculate(_currentCreateTime);
         }
 

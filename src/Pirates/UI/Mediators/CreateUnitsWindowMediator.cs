@@ -376,8 +376,8 @@ namespace Pirates.UI.Mediators
 					float time = action.time * item.count;
 					// The speed buff is applied before the time buff; changing this order can
 					// change the result.
-					time = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, item.id, item.level, BuffType.Speed).CalculateTime(time);
-					time = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, item.id, item.level, BuffType.Time).Calculate(time);
+					time = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, item.id, item.level, BuffType.Speed, false).CalculateTime(time);
+					time = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, item.id, item.level, BuffType.Time, false).Calculate(time);
 					_timeForCreate += time;
 				}
 				else

@@ -159,7 +159,7 @@ namespace Pirates.UI.Mediators
                     var itemLevelCount = find.FirstOrDefault();
                     if(itemLevelCount != null)
                     {
-                        _popupData.Quntity = itemLevelCount.count.GetCountableText();
+                        _popupData.Quntity = global::Utilities.TextsUtilites.GetCountableText(itemLevelCount.count);
                     }
                 }
             }

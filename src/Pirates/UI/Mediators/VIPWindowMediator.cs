@@ -542,9 +542,9 @@ namespace Pirates.UI.Mediators {
                 return 0;
             }
             var record = _requirementRecordMap.Get(GameObjectType.Premium, GameActionType.Buy);
-            if (record != null && record.GetFirst() != null)
+            if (record != null && record.Length > 0 && record[0].GetFirst() != null)
             {
-                return record.GetFirst().value;
+                return record[0].GetFirst().value;
             }
             return 0;
         }

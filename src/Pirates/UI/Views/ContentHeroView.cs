@@ -57,13 +57,13 @@ namespace Pirates.UI.Views
             // keeps older text.
             if (model.NextLevel != null)
             {
-                _txtExperience.text = string.Format("{0}/{1}", model.Experience.GetNumberText(), model.NextExperience.GetNumberText());
+                _txtExperience.text = string.Format("{0}/{1}", global::Utilities.TextsUtilites.GetNumberText(model.Experience), global::Utilities.TextsUtilites.GetNumberText(model.NextExperience));
                 _txtLevel.text = model.Level.ToString();
                 _txtLevelNext.text = model.NextLevel.ToString();
             }
             else
             {
-                _txtExperienceMax.text = model.Experience.GetNumberText();
+                _txtExperienceMax.text = global::Utilities.TextsUtilites.GetNumberText(model.Experience);
             }
 
             _generalItemsPool.PutInstancesToPool();

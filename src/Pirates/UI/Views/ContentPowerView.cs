@@ -36,7 +36,7 @@ namespace Pirates.UI.Views
                 return;
 
             // Total is formatted with the shared number formatter, as on the other tabs.
-            _txtTotalPower.text = model.TotalPower.GetNumberText();
+            _txtTotalPower.text = global::Utilities.TextsUtilites.GetNumberText(model.TotalPower);
 
             _contentPoolFactory.PutInstancesToPool();
 

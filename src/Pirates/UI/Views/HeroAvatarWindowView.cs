@@ -224,7 +224,7 @@ namespace Pirates.UI.Views
 			}
 			if (_countText)
 			{
-				_countText.text = data.AvaibleQuantity.GetCountableText();
+				_countText.text = global::Utilities.TextsUtilites.GetCountableText(data.AvaibleQuantity);
 			}
 			if (_buttonBuyText)
 			{

@@ -86,8 +86,8 @@ namespace Pirates.UI.Views {
             
             _txtName.text = model.Name;
             _txtArchipelago.text = model.Archipelago;
-            _txtPoints.text = model.Rating.GetNumberText();
-            _txtGems.text ="+"+ model.Gems.GetNumberText();
+            _txtPoints.text = global::Utilities.TextsUtilites.GetNumberText(model.Rating);
+            _txtGems.text ="+"+ global::Utilities.TextsUtilites.GetNumberText(model.Gems);
             // The listener is removed while isOn is set from the model, so loading a row does not
             // write back to the model or fire a resize.
             _tglOpen.onValueChanged.RemoveAllListeners();

@@ -172,7 +172,7 @@ namespace Pirates.UI.Views
 			long value = expInfo.CurrentPoint;
 			long total = expInfo.MaxLevelPoint;
 			// Both numbers are longs, so large experience totals do not overflow int.
-			_txtHeroExp.text = string.Format(kProgressFormat, value.GetNumberText(), total.GetNumberText());
+			_txtHeroExp.text = string.Format(kProgressFormat, global::Utilities.TextsUtilites.GetNumberText(value), global::Utilities.TextsUtilites.GetNumberText(total));
 
 			bool hasClan = profileAccountDataModel.Clan.HasClan;
 			// Two object groups toggle opposite each other so exactly one clan layout shows.

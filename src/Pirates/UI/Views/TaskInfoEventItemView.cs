@@ -17,7 +17,7 @@ namespace Pirates.UI.Views {
         
         protected override void OnModelChanged(TaskInfoEventItemModel model) {
             _txtName.text = model.Name;
-            _txtValue.text = model.Info.Value.GetNumberText();
+            _txtValue.text = global::Utilities.TextsUtilites.GetNumberText(model.Info.Value);
         }
     }
 }

@@ -399,7 +399,7 @@ namespace Pirates.UI.Windows
             return new BonusDescription
             {
                 Name = _localizationManager.Get(bonus.name),
-                Value = bonus.GetBuffValue()
+                Value = global::Utilities.TextsUtilites.GetBuffValue(bonus)
             };
         }
 
