@@ -4,6 +4,7 @@ using Xunit;
 
 namespace Pirates.Tests.Core
 {
+    [Collection("Engine")]
     public class BehaviourWithModelTests
     {
         private sealed class CountModel : Observable

@@ -5,6 +5,7 @@ using Xunit;
 
 namespace Pirates.Tests.Core
 {
+    [Collection("Engine")]
     public class ComponentPoolFactoryTests
     {
         [Fact]
