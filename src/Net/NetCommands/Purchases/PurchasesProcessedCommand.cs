@@ -55,12 +55,12 @@ namespace Net.NetCommands.Purchases
 					if (purchase.purchaseStatus == Types.PurchaseStatus.ErrorProcessing)
 					{
 						string message = _localizationManager.Get("payment_error_1");
-						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message));
+						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message, null));
 					}
 					else if (purchase.purchaseStatus == Types.PurchaseStatus.FailSignature)
 					{
 						string message = _localizationManager.Get("payment_error_2");
-						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message));
+						_windowManager.Open(WindowId.CONFIRMATION_WINDOW, new Pirates.UI.WindowsData.ConfirmationWindowData(title, message, null));
 					}
 				}
 
