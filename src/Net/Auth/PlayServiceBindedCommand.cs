@@ -2,6 +2,7 @@ using Net;
 using Net.Summary;
 using Injection;
 using Integration;
+using Assets.Scripts.Types;
 
 namespace Net.Auth
 {
