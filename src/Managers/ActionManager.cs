@@ -14,6 +14,19 @@ namespace Managers
     /// </summary>
     public class ActionManager
     {
+        /// <summary>
+        /// The object and action that each kind of data is for, when it comes with no requirement.
+        /// </summary>
+        private static readonly Dictionary<Type, KeyValuePair<GameObjectType, GameActionType>> DataActions = new Dictionary<Type, KeyValuePair<GameObjectType, GameActionType>>
+        {
+            { typeof(ActionUpgradeBuildingData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.Building, GameActionType.ChangeLevel) },
+            { typeof(ActionChangeBuildingTypeData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.Building, GameActionType.ChangeType) },
+            { typeof(ActionProduceUnitData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.Unit, GameActionType.Produce) },
+            { typeof(ActionTreatUnitData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.Unit, GameActionType.Recover) },
+            { typeof(Pirates.Managers.ActionData.ActionCraftData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.HeroItem, GameActionType.Produce) },
+            { typeof(Pirates.Managers.ActionData.ActionResearchData), new KeyValuePair<GameObjectType, GameActionType>(GameObjectType.Card, GameActionType.ChangeLevel) }
+        };
+
         [Inject]
         private IInject _inject;
 
@@ -54,15 +67,21 @@ namespace Managers
 
         /// <summary>
         /// Runs the requirements of one player action through the ActionValidate registered for
-        /// its object and action; that one does the action once they are met.
+        /// its object and action (those of the data when there is no requirement); that one does
+        /// the action once they are met.
         /// </summary>
         public void AddAction(List<ValidationResult> requirements, Pirates.Managers.Actions.ActionData data, Action onSuccess = null, Action onCancel = null)
         {
             ActionValidate validate = null;
+            KeyValuePair<GameObjectType, GameActionType> dataAction;
             if (requirements.Count > 0)
             {
                 var actor = requirements[0].ActorRecord;
                 validate = _configuration.CreateValidateAction(actor.actor, actor.action);
+            }
+            else if (data != null && DataActions.TryGetValue(data.GetType(), out dataAction))
+            {
+                validate = _configuration.CreateValidateAction(dataAction.Key, dataAction.Value);
             }
 
             if (validate == null)
