@@ -5,6 +5,7 @@ using Injection;
 using Locations.Managers;
 using Pirates.Types;
 using UnityEngine;
+using Utilities.ExtensionsMethods;
 using Logger = Common.Utilities.Logger;
 
 namespace Locations.Components
