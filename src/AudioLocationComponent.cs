@@ -10,7 +10,7 @@ public class AudioLocationComponent : AudioComponentBase
 		if(_audioManager != null)
 		{
 			// Jump trigger locations stay silent; a component without a LocationUnit still plays.
-			if(LocationUnit == null || LocationUnit.ActorType != ActorType.JumpTrigger)
+			if(LocationUnit == null || LocationUnit.ActorType != UnitActorType.JumpTrigger)
 				_audioManager.Play(audioClipInfo);
 		}
 	}

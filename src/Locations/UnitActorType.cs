@@ -1,7 +1,8 @@
 namespace Locations
 {
     /// <summary>
-    /// The side a location unit stands on; Attack is another name of Attacker.
+    /// The side a location unit stands on; Attack is another name of Attacker. A JumpTrigger unit
+    /// plays no sound (AudioLocationComponent).
     /// </summary>
     public enum UnitActorType
     {
@@ -9,5 +10,6 @@ namespace Locations
         Attacker,
         Defenser,
         Attack = Attacker,
+        JumpTrigger = 3,
     }
 }

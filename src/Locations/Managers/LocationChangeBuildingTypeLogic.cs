@@ -375,7 +375,7 @@ namespace Locations.Managers
 			foreach (ChangeBuildingTypeComponent value in _objectIds.Values)
 			{
 				float num = 0f;
-				num = _buffManager.GetBuffValue(GameObjectType.Building, GameActionType.Complete, value.BuildingId, value.Level, BuffType.Time).Calculate(_actionFinishFreeTime);
+				num = _buffManager.GetBuffValue(GameObjectType.Building, GameActionType.Complete, value.BuildingId, value.Level, BuffType.Time, false).Calculate(_actionFinishFreeTime);
 				value.SetFinishFreeTime(num);
 			}
 		}

@@ -375,9 +375,9 @@ namespace Locations.Logics.Train
 					// buffs apply.
 					float elementTime = timeForAction.time * unitLevelCount.count;
 					elementTime = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, unitLevelCount.id, unitLevelCount.level,
-														BuffType.Speed).CalculateTime(elementTime);
+														BuffType.Speed, false).CalculateTime(elementTime);
 					elementTime = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, unitLevelCount.id, unitLevelCount.level,
-														BuffType.Time).Calculate(elementTime);
+														BuffType.Time, false).Calculate(elementTime);
 					totalTime += elementTime;
 				}
 				else
