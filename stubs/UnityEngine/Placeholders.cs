@@ -11,10 +11,13 @@ namespace UnityEngine
 {
     internal static class Placeholders
     {
-        private const int MaxDepth = 3;
+        private const int MaxDepth = 6;
+        private const int MaxObjects = 600;
         private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
         [ThreadStatic] private static int _assetDepth;
+        [ThreadStatic] private static int _fillNesting;
+        [ThreadStatic] private static int _made;
 
         // The engine's own controls keep their defaults, except the parts a control is never built without.
         private static readonly HashSet<string> _engineFieldsFilled = new HashSet<string> { "_content", "_viewport", "_textComponent", "_fillRect", "_handleRect", "_captionText", "_sprite" };
@@ -115,6 +118,7 @@ namespace UnityEngine
 
         private static GameObject NewPlaceholder(string name, Transform parent, int depth)
         {
+            _made++;
             var go = new GameObject(name, parent == null, true);
             go._isPlaceholder = true;
             go._placeholderDepth = depth;
@@ -137,25 +141,67 @@ namespace UnityEngine
         // A component on a placeholder gets its serialized engine-object fields filled with blank children.
         internal static void Fill(Component c, int depth)
         {
-            if (c is UI.Selectable selectable && selectable.targetGraphic == null && !(c is UI.InputField))
+            if (_fillNesting == 0) _made = 0;
+            _fillNesting++;
+            try
             {
-                selectable.targetGraphic = c.GetComponent<UI.Image>() ?? Scene.AddComponent(c.gameObject, typeof(UI.Image)) as UI.Image;
-            }
-            foreach (var f in Cloner.SerializedFields(c.GetType()))
-            {
-                if (f.DeclaringType.Assembly == typeof(Object).Assembly && !_engineFieldsFilled.Contains(f.Name)) continue;
-                var ft = f.FieldType;
-                var current = f.GetValue(c);
-                if (current is Object o && Object.IsAlive(o)) continue;
-                if (typeof(Object).IsAssignableFrom(ft))
+                if (c is UI.Selectable selectable && selectable.targetGraphic == null && !(c is UI.InputField))
                 {
-                    if (depth >= MaxDepth || f.IsDefined(typeof(HideInInspector), false)) continue;
-                    f.SetValue(c, BlankFor(f.Name, ft, c.transform, depth + 1));
-                    continue;
+                    selectable.targetGraphic = c.GetComponent<UI.Image>() ?? Scene.AddComponent(c.gameObject, typeof(UI.Image)) as UI.Image;
                 }
-                var filled = EmptyValue(ft, current, 0);
-                if (filled != null && (current == null || ft.IsValueType)) f.SetValue(c, filled);
+                foreach (var f in Cloner.SerializedFields(c.GetType()))
+                {
+                    if (f.DeclaringType.Assembly == typeof(Object).Assembly && !_engineFieldsFilled.Contains(f.Name)) continue;
+                    var current = f.GetValue(c);
+                    if (current is Object o && Object.IsAlive(o)) continue;
+                    f.SetValue(c, FillValue(f, current, c.transform, depth));
+                }
             }
+            finally
+            {
+                _fillNesting--;
+            }
+        }
+
+        // An engine-object field gets a blank (within the depth and size limits, and not a component type that the
+        // object's parents already hold, which would repeat without end); a data field gets what the deserializer
+        // leaves, and the engine-object fields inside a [Serializable] class or struct get blanks the same way.
+        private static object FillValue(FieldInfo f, object current, Transform owner, int depth)
+        {
+            var ft = f.FieldType;
+            if (typeof(Object).IsAssignableFrom(ft))
+            {
+                if (depth >= MaxDepth || _made >= MaxObjects || f.IsDefined(typeof(HideInInspector), false) || HeldAbove(owner, ft)) return current;
+                return BlankFor(f.Name, ft, owner, depth + 1);
+            }
+            var filled = EmptyValue(ft, current, 0);
+            if (filled == null) return current;
+            if (IsSerializableData(ft) && depth < MaxDepth)
+            {
+                foreach (var inner in Cloner.SerializedFields(ft))
+                {
+                    if (typeof(Object).IsAssignableFrom(inner.FieldType) || IsSerializableData(inner.FieldType))
+                    {
+                        var value = inner.GetValue(filled);
+                        if (!(value is Object o && Object.IsAlive(o))) inner.SetValue(filled, FillValue(inner, value, owner, depth + 1));
+                    }
+                }
+                return filled;
+            }
+            return current != null && !ft.IsValueType ? current : filled;
+        }
+
+        private static bool HeldAbove(Transform owner, Type type)
+        {
+            if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Transform) || type == typeof(RectTransform) || type.Assembly == typeof(Object).Assembly) return false;
+            for (var t = owner; t != null; t = t.parent)
+            {
+                foreach (var c in t.gameObject._components)
+                {
+                    if (c.GetType() == type) return true;
+                }
+            }
+            return false;
         }
 
         // A field named as a prefab or template refers to an asset, not to a part of the object: its blank stays out
