@@ -154,7 +154,7 @@ namespace UnityEngine
                     if (f.DeclaringType.Assembly == typeof(Object).Assembly && !_engineFieldsFilled.Contains(f.Name)) continue;
                     var current = f.GetValue(c);
                     if (current is Object o && Object.IsAlive(o)) continue;
-                    f.SetValue(c, FillValue(f, current, c.transform, depth));
+                    f.SetValue(c, FillValue(f, current, c, depth));
                 }
             }
             finally
@@ -166,13 +166,16 @@ namespace UnityEngine
         // An engine-object field gets a blank (within the depth and size limits, and not a component type that the
         // object's parents already hold, which would repeat without end); a data field gets what the deserializer
         // leaves, and the engine-object fields inside a [Serializable] class or struct get blanks the same way.
-        private static object FillValue(FieldInfo f, object current, Transform owner, int depth)
+        private static object FillValue(FieldInfo f, object current, Component self, int depth)
         {
             var ft = f.FieldType;
             if (typeof(Object).IsAssignableFrom(ft))
             {
-                if (depth >= MaxDepth || _made >= MaxObjects || f.IsDefined(typeof(HideInInspector), false) || HeldAbove(owner, ft)) return current;
-                return BlankFor(f.Name, ft, owner, depth + 1);
+                if (f.IsDefined(typeof(HideInInspector), false)) return current;
+                var existing = ft.IsInstanceOfType(self) ? null : Existing(self.transform, ft);
+                if (existing != null) return existing;
+                if (depth >= MaxDepth || _made >= MaxObjects) return current;
+                return BlankFor(f.Name, ft, self.transform, depth + 1);
             }
             var filled = EmptyValue(ft, current, 0);
             if (filled == null) return current;
@@ -183,7 +186,7 @@ namespace UnityEngine
                     if (typeof(Object).IsAssignableFrom(inner.FieldType) || IsSerializableData(inner.FieldType))
                     {
                         var value = inner.GetValue(filled);
-                        if (!(value is Object o && Object.IsAlive(o))) inner.SetValue(filled, FillValue(inner, value, owner, depth + 1));
+                        if (!(value is Object o && Object.IsAlive(o))) inner.SetValue(filled, FillValue(inner, value, self, depth + 1));
                     }
                 }
                 return filled;
@@ -191,17 +194,19 @@ namespace UnityEngine
             return current != null && !ft.IsValueType ? current : filled;
         }
 
-        private static bool HeldAbove(Transform owner, Type type)
+        // A project component the object's parents hold (a part pointing back at its owner), else one that a shipped
+        // prefab around it holds: linked as the prefab would link it, instead of a new blank. (A field of the
+        // component's own type is left to a blank, so that no chain of such references loops.)
+        private static Component Existing(Transform owner, Type type)
         {
-            if (!typeof(Component).IsAssignableFrom(type) || type == typeof(Transform) || type == typeof(RectTransform) || type.Assembly == typeof(Object).Assembly) return false;
+            if (!typeof(Component).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
             for (var t = owner; t != null; t = t.parent)
             {
-                foreach (var c in t.gameObject._components)
-                {
-                    if (c.GetType() == type) return true;
-                }
+                var held = t.gameObject._components.FirstOrDefault(c => Object.IsAlive(c) && type.IsInstanceOfType(c));
+                if (held != null) return held;
             }
-            return false;
+            return Scene.Subtree(owner.root.gameObject).Where(g => !g._isPlaceholder)
+                .SelectMany(g => g._components).FirstOrDefault(c => Object.IsAlive(c) && type.IsInstanceOfType(c));
         }
 
         // A field named as a prefab or template refers to an asset, not to a part of the object: its blank stays out
