@@ -13,8 +13,8 @@ namespace Injection
         private readonly Dictionary<Type, IProvider> _providers = new Dictionary<Type, IProvider>();
         private IInjector _parent;
         private DescriptionProvider _descriptionProvider;
-        private int _resolvingArguments;
-        private readonly List<object> _injectLater = new List<object>();
+        [ThreadStatic] private static int _resolvingArguments;
+        [ThreadStatic] private static List<KeyValuePair<Injector, object>> _injectLater;
 
         public Injector()
         {
@@ -98,15 +98,15 @@ namespace Injection
             if (target == null) return;
             if (_resolvingArguments > 0)
             {
-                _injectLater.Add(target);
+                (_injectLater ?? (_injectLater = new List<KeyValuePair<Injector, object>>())).Add(new KeyValuePair<Injector, object>(this, target));
                 return;
             }
             InjectFields(target);
-            while (_injectLater.Count != 0)
+            while (_injectLater != null && _injectLater.Count != 0)
             {
                 var later = _injectLater[0];
                 _injectLater.RemoveAt(0);
-                InjectFields(later);
+                later.Key.InjectFields(later.Value);
             }
         }
 
@@ -182,7 +182,18 @@ namespace Injection
             {
                 _resolvingArguments--;
             }
-            return best.Invoke(arguments);
+            // The constructor's own code injects at once, even when this object is itself an
+            // argument of another.
+            var resolving = _resolvingArguments;
+            _resolvingArguments = 0;
+            try
+            {
+                return best.Invoke(arguments);
+            }
+            finally
+            {
+                _resolvingArguments = resolving;
+            }
         }
 
         internal void SetProvider(Type type, IProvider provider)
