@@ -8,8 +8,6 @@ using Injection;
 using Pirates.Managers;
 using MVC.Initializations;
 using Logger = Common.Utilities.Logger;
-using UnlockZone = Common.Utilities.Console.UnlockZone;
-using UnlockZoneType = Common.Utilities.Console.UnlockZone.UnlockZoneType;
 
 /// <summary>
 /// Debug console. Its shown state is static and shared by all instances. The panel follows
