@@ -9,16 +9,10 @@ using Xunit;
 namespace Pirates.Tests.Libs
 {
     // The server's packets as the client reads them: a length-framed, zlib-compressed JSON object whose key
-    // names the command, read through JsonPacketParser into the summary the command's Execute takes.
+    // names the command, read through JsonPacketParser into the summary the command's Execute takes (the key
+    // registered as NetListener registers it).
     public class JsonProtocolTests
     {
-        public class HeroInfoProbe : INetCommand<HeroInfoSummary>
-        {
-            public void Execute(HeroInfoSummary data)
-            {
-            }
-        }
-
         private static JsonPacket Read(string json, string key = null, System.Type command = null)
         {
             var context = new Context.Context();
@@ -44,7 +38,7 @@ namespace Pirates.Tests.Libs
         [Fact]
         public void ServerPacketIsReadIntoItsCommandsSummary()
         {
-            var packet = Read("{\"heroInfo\":{\"hp\":12.5,\"energy\":3,\"experience\":5000000000,\"level\":7,\"name\":\"Anne\",\"unknown\":[1]}}", "heroInfo", typeof(HeroInfoProbe));
+            var packet = Read("{\"heroInfo\":{\"hp\":12.5,\"energy\":3,\"experience\":5000000000,\"level\":7,\"name\":\"Anne\",\"unknown\":[1]}}", "heroInfo", typeof(HeroInfoCommand));
 
             Assert.Equal("heroInfo", packet.key);
             var hero = Assert.IsType<HeroInfoSummary>(packet.value);
