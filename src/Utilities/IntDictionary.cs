@@ -26,9 +26,17 @@ namespace Utilities
             get { return _dictionary.Count; }
         }
 
+        /// <summary>
+        /// A key never set reads as the default value, e.g. 0 for a rate no mine produces.
+        /// </summary>
         public TValue this[int key]
         {
-            get { return _dictionary[key]; }
+            get
+            {
+                TValue value;
+                _dictionary.TryGetValue(key, out value);
+                return value;
+            }
             set { _dictionary[key] = value; }
         }
 
