@@ -78,7 +78,12 @@ namespace Start
 			// A development build: the game server's address comes from the settings provider.
 			Utilities.Defines.PRODUCTION = false;
 
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+
+			// Built inactive, as a scene loads: every Awake runs once the serialized fields are set.
 			var root = new GameObject("Start");
+			root.SetActive(false);
 			root.AddComponent<PiratesUILayers>();
 			root.AddComponent<GameConfiguration>();
 			var settings = root.AddComponent<PiratesNetConnectionSettingsProvider>();
@@ -88,11 +93,16 @@ namespace Start
 			SetField(settings, "_developerId", "1");
 			var ping = root.AddComponent<NetPing>();
 			SetField(ping, "_pingAddress", host);
-			root.AddComponent<GlobalInputController>();
+			SetField(root.AddComponent<GlobalInputController>(), "currentCamera", camera.GetComponent<Camera>());
 			root.AddComponent<Pirates.Managers.LoadSpritesManager>();
 			root.AddComponent<Locations.Managers.LocationCarpetModel>();
-			root.AddComponent<Pirates.Managers.BubbleManager>();
+			var bubbles = root.AddComponent<Pirates.Managers.BubbleManager>();
+			SetField(bubbles, "_bubbleMenuPrefab", Resources.Load<GameObject>("GUI/Prefabs/BubbleMenu"));
+			var notifications = new GameObject("NotificationContainer");
+			notifications.transform.SetParent(root.transform, false);
+			SetField(bubbles, "_notificationContainer", notifications);
 			root.AddComponent<PiratesStartBehaviour>();
+			root.SetActive(true);
 			return root;
 		}
 

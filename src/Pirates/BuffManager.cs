@@ -112,7 +112,7 @@ namespace Pirates
 			}
 
 			public BuffValue GetBuffValue(Types.GameObjectType actorType, Types.GameActionType actionType,
-				int actorId, int actorParam, Types.BuffType buffType, bool instant)
+				int actorId, int actorParam, Types.BuffType buffType, bool instant = false)
 			{
 				return GetBuffValueInternal(_filter.Set(actorType, actionType, actorId, actorParam, buffType, instant));
 			}
