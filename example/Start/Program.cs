@@ -95,7 +95,12 @@ namespace Start
 			SetField(ping, "_pingAddress", host);
 			SetField(root.AddComponent<GlobalInputController>(), "currentCamera", camera.GetComponent<Camera>());
 			root.AddComponent<Pirates.Managers.LoadSpritesManager>();
-			root.AddComponent<Locations.Managers.LocationCarpetModel>();
+			var carpets = new GameObject[6];
+			for (var i = 0; i < carpets.Length; i++)
+			{
+				carpets[i] = Resources.Load<GameObject>("Carpets/carpet_" + (i + 1));
+			}
+			SetField(root.AddComponent<Locations.Managers.LocationCarpetModel>(), "_carpets", carpets);
 			var bubbles = root.AddComponent<Pirates.Managers.BubbleManager>();
 			SetField(bubbles, "_bubbleMenuPrefab", Resources.Load<GameObject>("GUI/Prefabs/BubbleMenu"));
 			var notifications = new GameObject("NotificationContainer");

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Linq;
+using Net;
+using Net.Logs;
+using Xunit;
+
+namespace Pirates.Tests.Start
+{
+	/// <summary>
+	/// The server's packets read as NetConnection reads them: its PacketQueue with a JsonPacketParser.
+	/// </summary>
+	public class PacketTests
+	{
+		private static PacketQueue NewQueue()
+		{
+			return new PacketQueue { Parser = new JsonPacketParser(null, new NetHandler(), new NetHandler(), new PacketLogs()) };
+		}
+
+		[Fact]
+		public void FramesSplitAndJoinedAcrossReadsComeOutWholeAndInOrder()
+		{
+			var first = GameServer.Server.Frame("{\"serverTime\":{\"time\":45000.5}}");
+			var second = GameServer.Server.Frame("{\"userAuthState\":{\"state\":0,\"minVersion\":\"\"}}");
+			var stream = first.Concat(second).ToArray();
+			var queue = NewQueue();
+
+			// One read ends inside the first frame's length, the next holds the rest of it and all of the second.
+			queue.Push(stream.Take(3).ToArray());
+			Assert.Equal(0, queue.Count);
+			queue.Push(stream.Skip(3).ToArray());
+
+			var time = queue.Receive<JsonPacket>();
+			var state = queue.Receive<JsonPacket>();
+			Assert.Equal("serverTime", time.key);
+			Assert.Equal(45000.5, ((IDictionary<string, object>)time.value)["time"]);
+			Assert.Null(time.error);
+			Assert.Equal("userAuthState", state.key);
+			Assert.Null(queue.Receive<JsonPacket>());
+		}
+
+		[Fact]
+		public void AnErrorReplyCarriesItsErrorText()
+		{
+			var queue = NewQueue();
+			queue.Push(GameServer.Server.Frame("{\"buildingBuild\":{\"error\":\"ENotEnoughResources\"}}"));
+
+			var packet = queue.Receive<JsonPacket>();
+			Assert.Equal("buildingBuild", packet.key);
+			Assert.Equal("ENotEnoughResources", packet.error);
+		}
+	}
+}
