@@ -84,6 +84,8 @@ namespace Start
 			// Built inactive, as a scene loads: every Awake runs once the serialized fields are set.
 			var root = new GameObject("Start");
 			root.SetActive(false);
+			root.AddComponent<RectTransform>();
+			root.AddComponent<Canvas>();
 			root.AddComponent<PiratesUILayers>();
 			root.AddComponent<GameConfiguration>();
 			var settings = root.AddComponent<PiratesNetConnectionSettingsProvider>();
