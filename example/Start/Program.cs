@@ -81,6 +81,11 @@ namespace Start
 			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
 			camera.AddComponent<Camera>();
 
+			var eventSystem = new GameObject("EventSystem");
+			eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
+			eventSystem.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+			eventSystem.AddComponent<EventSystemWrapper>();
+
 			// Built inactive, as a scene loads: every Awake runs once the serialized fields are set.
 			var root = new GameObject("Start");
 			root.SetActive(false);
