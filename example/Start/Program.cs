@@ -78,7 +78,19 @@ namespace Start
 			// A development build: the game server's address comes from the settings provider.
 			Utilities.Defines.PRODUCTION = false;
 
+			var camera = new GameObject("Main Camera") { tag = "MainCamera" };
+			camera.AddComponent<Camera>();
+
+			var eventSystem = new GameObject("EventSystem");
+			eventSystem.AddComponent<UnityEngine.EventSystems.EventSystem>();
+			eventSystem.AddComponent<UnityEngine.EventSystems.StandaloneInputModule>();
+			eventSystem.AddComponent<EventSystemWrapper>();
+
+			// Built inactive, as a scene loads: every Awake runs once the serialized fields are set.
 			var root = new GameObject("Start");
+			root.SetActive(false);
+			root.AddComponent<RectTransform>();
+			root.AddComponent<Canvas>();
 			root.AddComponent<PiratesUILayers>();
 			root.AddComponent<GameConfiguration>();
 			var settings = root.AddComponent<PiratesNetConnectionSettingsProvider>();
@@ -88,11 +100,21 @@ namespace Start
 			SetField(settings, "_developerId", "1");
 			var ping = root.AddComponent<NetPing>();
 			SetField(ping, "_pingAddress", host);
-			root.AddComponent<GlobalInputController>();
+			SetField(root.AddComponent<GlobalInputController>(), "currentCamera", camera.GetComponent<Camera>());
 			root.AddComponent<Pirates.Managers.LoadSpritesManager>();
-			root.AddComponent<Locations.Managers.LocationCarpetModel>();
-			root.AddComponent<Pirates.Managers.BubbleManager>();
+			var carpets = new GameObject[6];
+			for (var i = 0; i < carpets.Length; i++)
+			{
+				carpets[i] = Resources.Load<GameObject>("Carpets/carpet_" + (i + 1));
+			}
+			SetField(root.AddComponent<Locations.Managers.LocationCarpetModel>(), "_carpets", carpets);
+			var bubbles = root.AddComponent<Pirates.Managers.BubbleManager>();
+			SetField(bubbles, "_bubbleMenuPrefab", Resources.Load<GameObject>("GUI/Prefabs/BubbleMenu"));
+			var notifications = new GameObject("NotificationContainer");
+			notifications.transform.SetParent(root.transform, false);
+			SetField(bubbles, "_notificationContainer", notifications);
 			root.AddComponent<PiratesStartBehaviour>();
+			root.SetActive(true);
 			return root;
 		}
 
