@@ -31,7 +31,7 @@ namespace Pirates.Tests.Managers
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.UserId != 0));
 				var storage = PrepareStorage(run, 300);
 				var result = new List<string>();
 
@@ -48,7 +48,7 @@ namespace Pirates.Tests.Managers
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.UserId != 0));
 				var storage = PrepareStorage(run, 300);
 				var result = new List<string>();
 
@@ -65,7 +65,7 @@ namespace Pirates.Tests.Managers
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.UserId != 0));
 				var storage = PrepareStorage(run, 300);
 				var windows = run.Get<IWindowsManager>();
 				var result = new List<string>();

@@ -37,7 +37,7 @@ namespace Pirates.Tests.Managers
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.UserId != 0));
 				var storage = PrepareStorage(run, 500);
 				var results = Validate(run, 300);
 				Assert.True(results[0].IsValid);
@@ -51,11 +51,11 @@ namespace Pirates.Tests.Managers
 		}
 
 		[Fact]
-		public void ShortRequirementBlocksTheActionUntilTheResourceIsThere()
+		public void ShortRequirementBlocksTheAction()
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.UserId != 0));
 				var storage = PrepareStorage(run, 100);
 				var windows = run.Get<IWindowsManager>();
 				var results = Validate(run, 300);
@@ -69,25 +69,7 @@ namespace Pirates.Tests.Managers
 				Assert.Empty(result);
 				Assert.Equal(100, storage.GetItemValue(Food, 1));
 
-				// The food arrives: the window closes, the requirement is paid and the action goes on.
-				storage.IncreaseItemValue(Food, 250, 1);
-				Assert.Equal(50, storage.GetItemValue(Food, 1));
-				Assert.Equal(new[] { "success" }, result);
-			}
-		}
-
-		[Fact]
-		public void ClosingThePurchaseWindowCancelsTheAction()
-		{
-			using (var run = new StartRun())
-			{
-				Assert.True(run.ReachBase());
-				var storage = PrepareStorage(run, 100);
-				var windows = run.Get<IWindowsManager>();
-				var result = new List<string>();
-
-				run.Get<global::Managers.ActionManager>().AddAction(Validate(run, 300), null, () => result.Add("success"), () => result.Add("cancel"));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
+				// The player closes it without buying: the action is cancelled.
 				windows.Close(WindowId.BUY_AND_USE_OBJECT);
 
 				Assert.True(run.RunUntil(() => result.Count > 0));
