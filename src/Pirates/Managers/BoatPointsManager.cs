@@ -40,12 +40,30 @@ namespace Pirates.Managers
 
         protected override void Initialize()
         {
+            // The points stood in the game's scene; where none are given, blank ones named after
+            // the fields stand in for them.
+            _sendUnitsDirection = _sendUnitsDirection ?? Points("_sendUnitsDirection");
+            _sendUnitsReturnDirection = _sendUnitsReturnDirection ?? Points("_sendUnitsReturnDirection");
+            _getUnitsDirection = _getUnitsDirection ?? Points("_getUnitsDirection");
+            _getUnitsReturnDirection = _getUnitsReturnDirection ?? Points("_getUnitsReturnDirection");
+            _attackBottomLeft = _attackBottomLeft ?? Points("_attackBottomLeft");
+            _attackBottomRight = _attackBottomRight ?? Points("_attackBottomRight");
+            _attackTopRight = _attackTopRight ?? Points("_attackTopRight");
+            _attackTopLeft = _attackTopLeft ?? Points("_attackTopLeft");
+            _positionBoat = _positionBoat ?? Points("_positionBoat")[0];
+            _positionCapitanBoat = _positionCapitanBoat ?? Points("_positionCapitanBoat")[0];
+
             // Keys 0-3 are the boat index passed to GetAttackDirectionByBoatIndex; the order
             // bottom-left, bottom-right, top-right, top-left is the lookup contract.
             _attackDirections.Add(0, _attackBottomLeft);
             _attackDirections.Add(1, _attackBottomRight);
             _attackDirections.Add(2, _attackTopRight);
             _attackDirections.Add(3, _attackTopLeft);
+        }
+
+        private static Transform[] Points(string name)
+        {
+            return new[] { new GameObject(name).transform };
         }
 
         public Transform GetBoatPosition()
