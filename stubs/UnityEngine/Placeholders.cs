@@ -15,6 +15,7 @@ namespace UnityEngine
         private const int MaxObjects = 600;
         private static readonly Dictionary<string, Object> _assets = new Dictionary<string, Object>();
         private static Type[] _allTypes;
+        private static int _assemblyCount;
         [ThreadStatic] private static int _assetDepth;
         [ThreadStatic] private static int _fillNesting;
         [ThreadStatic] private static int _made;
@@ -303,10 +304,33 @@ namespace UnityEngine
             }
         }
 
+        // A type by full name in the loaded assemblies, else in the program's own folder's assemblies (loaded then).
         internal static Type FindType(string fullName)
+        {
+            var found = FindLoaded(fullName);
+            if (found != null) return found;
+            var loaded = new HashSet<string>(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetName().Name));
+            foreach (var file in Directory.GetFiles(AppContext.BaseDirectory, "*.dll"))
+            {
+                if (loaded.Contains(Path.GetFileNameWithoutExtension(file))) continue;
+                try
+                {
+                    Assembly.Load(AssemblyName.GetAssemblyName(file));
+                }
+                catch (Exception)
+                {
+                    // Not a managed assembly: nothing to look in.
+                }
+            }
+            _allTypes = null;
+            return FindLoaded(fullName);
+        }
+
+        private static Type FindLoaded(string fullName)
         {
             if (_allTypes == null)
             {
+                _assemblyCount = AppDomain.CurrentDomain.GetAssemblies().Length;
                 _allTypes = AppDomain.CurrentDomain.GetAssemblies().SelectMany(a =>
                 {
                     try { return a.GetTypes(); }
@@ -314,14 +338,10 @@ namespace UnityEngine
                 }).ToArray();
             }
             var found = _allTypes.FirstOrDefault(t => t.FullName == fullName);
-            if (found == null)
+            if (found == null && AppDomain.CurrentDomain.GetAssemblies().Length != _assemblyCount)
             {
                 _allTypes = null;
-                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
-                {
-                    found = a.GetType(fullName);
-                    if (found != null) break;
-                }
+                return FindLoaded(fullName);
             }
             return found;
         }
