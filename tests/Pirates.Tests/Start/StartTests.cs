@@ -14,55 +14,6 @@ using Xunit;
 
 namespace Pirates.Tests.Start
 {
-	/// <summary>The game started as the engine starts it, against the game server stand-in in this process.</summary>
-	public sealed class StartRun : IDisposable
-	{
-		public readonly Server Server = new Server { Log = null };
-		public readonly ConcurrentQueue<string> Requests = new ConcurrentQueue<string>();
-		public readonly GameObject Root;
-
-		public StartRun()
-		{
-			EngineLoop.Reset();
-			Server.REQUEST += (name, args) => Requests.Enqueue(name);
-			Server.Start(0);
-			Root = global::Start.Program.CreateStartObject("127.0.0.1", Server.Port);
-		}
-
-		public T Get<T>() where T : class
-		{
-			return Root.GetComponent<PiratesStartBehaviour>().Context.Get<T>();
-		}
-
-		/// <summary>Runs frames, in real time as the network needs, until done() or 20 seconds.</summary>
-		public bool RunUntil(Func<bool> done)
-		{
-			var clock = Stopwatch.StartNew();
-			while (!done())
-			{
-				if (clock.Elapsed.TotalSeconds > 20)
-				{
-					return false;
-				}
-				EngineLoop.RunFrame();
-				Thread.Sleep(2);
-			}
-			return true;
-		}
-
-		public bool ReachBase()
-		{
-			return RunUntil(() => Get<GameStateManager>().Current == GameState.PLAYER_BASE);
-		}
-
-		public void Dispose()
-		{
-			EngineLoop.Quit();
-			EngineLoop.Reset();
-			Server.Stop();
-		}
-	}
-
 	[Collection("Engine")]
 	public class StartTests
 	{
