@@ -64,7 +64,7 @@ namespace Locations
 
             var isUnit = locationObject is LocationUnit;
 
-            toolTip.CameraController = _locationModel.Current.CurrentCameraController;
+            toolTip.CameraController = Location.CurrentCameraController;
             toolTip.SetContet(locationObject, Location.Camera, isUnit);
             // Overwrites any tooltip already stored for the object without returning it to the
             // pool.

@@ -105,7 +105,7 @@ namespace MVC.UI
                 // Release needs the instance.
                 _target = _targetGameObject.GetComponent<T>();
 
-                _prefab.Unload();
+                _prefab.Unload(false);
 
                 _mediator.Target = _target;
                 _mediator.Mediate(_target);

@@ -133,7 +133,7 @@ namespace MVC.Unity
                     OnSetTarget(_target);
                 }
 
-                _prefab.Unload();
+                _prefab.Unload(false);
 
                 _mediator.Target = _target;
                 _mediator.Mediate(_target);

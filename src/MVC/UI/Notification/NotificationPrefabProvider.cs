@@ -82,8 +82,8 @@ namespace MVC.UI.Notification
                     _target.transform.localScale = Vector3.one;
                 }
 
-                // The plain Unload only drops the loading handle; the instance stays alive.
-                _prefab.Unload();
+                // Unload(false) only drops the loading handle; the instance stays alive.
+                _prefab.Unload(false);
 
                 _mediator.Target = _target;
                 _mediator.Mediate(_target);
