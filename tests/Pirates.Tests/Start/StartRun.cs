@@ -52,7 +52,7 @@ namespace Pirates.Tests.Start
 
 		public bool ReachBase()
 		{
-			return RunUntil(() => Get<GameStateManager>().Current == GameState.PLAYER_BASE);
+			return RunUntil(() => Get<GameStateManager>().Current == GameState.PLAYER_BASE && EngineLoop.Find("Base - HudTop(Clone)") != null);
 		}
 
 		public void Dispose()
