@@ -34,6 +34,19 @@ namespace Start
 			}
 
 			var root = CreateStartObject(host, port);
+			// The game starts again by loading the empty scene (its preloader loads the main scene, this start scene).
+			UnityEngine.SceneManagement.SceneManager.sceneLoaded += (scene, mode) =>
+			{
+				if (scene.name == "Empty")
+				{
+					var preloader = new GameObject("Preloader");
+					SetField(preloader.AddComponent<Preloader.PreloaderSceneComponent>(), "_canvasGroup", preloader.AddComponent<CanvasGroup>());
+				}
+				else if (scene.name == SceneNames.Main)
+				{
+					CreateStartObject(host, port);
+				}
+			};
 
 			var lines = new BlockingCollection<string>();
 			new Thread(() =>
