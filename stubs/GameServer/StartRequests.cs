@@ -16,6 +16,9 @@ namespace GameServer
 
 		private readonly Dictionary<int, JObject> _auths = new Dictionary<int, JObject>();
 
+		/// <summary>Set by a test: the next userAuth is refused with IncorrectAuthKey, as a session key the server no longer holds.</summary>
+		public volatile bool RefuseNextUserAuth;
+
 		private int PlayerId
 		{
 			get { return (int)Player["userInfo"]["id"]; }
@@ -59,6 +62,11 @@ namespace GameServer
 			}
 			else if ((string)auth["authKey"] != (string)args["authKey"] || (int)auth["authTS"] != (int)args["authTS"])
 			{
+				state = AuthIncorrectAuthKey;
+			}
+			if (RefuseNextUserAuth)
+			{
+				RefuseNextUserAuth = false;
 				state = AuthIncorrectAuthKey;
 			}
 

@@ -30,6 +30,19 @@ namespace Pirates.Tests.Start
 		}
 
 		[Fact]
+		public void ARefusedUserAuthSignsInAgainAndStillReachesTheBase()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.RefuseNextUserAuth = true;
+
+				Assert.True(run.ReachBase());
+				Assert.Equal(2, run.Requests.Count(name => name == "authByDevelopers"));
+				Assert.Equal(2, run.Requests.Count(name => name == "userAuth"));
+			}
+		}
+
+		[Fact]
 		public void AnErrorReplyGoesToErrorListenerWhichReloadsTheLocation()
 		{
 			using (var run = new StartRun())
