@@ -1,0 +1,306 @@
+// Stand-in for the game's server (see Server.cs): fights. A fight starts with a push (StartFight, as a march that
+// reaches a base would have the server do), the client joins it and gets the fight's record (fightInfo) built from
+// the two sides' state, sends its landings, steps and end, and the fight's result is applied to the player's state.
+// The simulation itself is the client's (Locations/Battle): the server runs none, it only keeps what the client sends.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// Locations.Battle.TFightType, FightPlayType, TUserActionType, TItemBelongsToType.
+		private const int FightSingleAttack = 0;
+		private const int PlayRealTime = 0;
+		private const int PlayReplay = 1;
+		private const int PlayTest = 2;
+		private const int ActionUnitLanding = 1;
+		private const int BelongsToPool = 0;
+		private const int BelongsToGarrison = 1;
+
+		/// <summary>One fight the server holds: its record as the client reads it, and who is in it.</summary>
+		private class Fight
+		{
+			public JObject Info;
+			public int AttackerId;
+			public int DefenderId;
+			public int MarchId;
+			public bool Ended;
+		}
+
+		private readonly Dictionary<long, Fight> _fights = new Dictionary<long, Fight>();
+		private readonly Dictionary<int, Fight> _fightLogs = new Dictionary<int, Fight>();
+		private long _lastFightId;
+
+		/// <summary>The fight hashes the client sent for a fight it played to the end (hashFull), by log id.</summary>
+		public readonly Dictionary<int, string> FightHashes = new Dictionary<int, string>();
+
+		/// <summary>
+		/// Starts a fight between the player and another player (player.json "enemies") and pushes it to the client
+		/// (fightStarted): the player attacks when attack is true, else the enemy attacks the player's base, with the
+		/// units of its record. Returns the fight's id.
+		/// </summary>
+		public long StartFight(int enemyId, bool attack, int marchId = 0)
+		{
+			lock (_sync)
+			{
+				var enemy = Enemy(enemyId);
+				var fight = NewFight(attack ? PlayerId : enemyId, attack ? enemyId : PlayerId, PlayRealTime);
+				fight.MarchId = marchId;
+				Push("fightStarted", ActiveFight(fight));
+				if (!attack)
+				{
+					Push("baseUnderAttack", new JObject { { "isUnderAttack", true } });
+				}
+				return (long)fight.Info["id"];
+			}
+		}
+
+		/// <summary>
+		/// Pushes a fight the client is to play to its end at once (playType Test) and answer with its hash (hashFull):
+		/// the player attacks the enemy and lands the units of the actions given.
+		/// </summary>
+		public int TestFight(int enemyId, JArray actions)
+		{
+			lock (_sync)
+			{
+				var fight = NewFight(PlayerId, enemyId, PlayTest);
+				fight.Info["actions"] = actions;
+				Push("fightInfo", fight.Info);
+				return (int)fight.Info["logId"];
+			}
+		}
+
+		private JObject Enemy(int id)
+		{
+			var enemy = ((JArray)Player["enemies"]).FirstOrDefault(e => (int)e["player"]["id"] == id);
+			if (enemy == null)
+			{
+				throw new ArgumentException("no enemy " + id + " in player.json");
+			}
+			return (JObject)enemy;
+		}
+
+		private Fight NewFight(int attackerId, int defenderId, int playType)
+		{
+			var id = ++_lastFightId;
+			var fight = new Fight { AttackerId = attackerId, DefenderId = defenderId };
+			fight.Info = new JObject
+			{
+				{ "id", id },
+				{ "logId", (int)id },
+				{ "key", 1 },
+				{ "type", FightSingleAttack },
+				{ "playType", playType },
+				{ "step", 0 },
+				{ "seed", (int)id },
+				{ "attacker", Attacker(attackerId) },
+				{ "defender", Defender(defenderId) },
+				{ "actions", new JArray() },
+			};
+			_fights[id] = fight;
+			_fightLogs[(int)id] = fight;
+			return fight;
+		}
+
+		private JObject PlayerInfo(int id)
+		{
+			if (id != PlayerId)
+			{
+				return (JObject)Enemy(id)["player"].DeepClone();
+			}
+			var info = (JObject)Player["userInfo"];
+			return new JObject { { "id", id }, { "name", info["name"] }, { "icon", info["icon"] }, { "level", info["level"] }, { "rating", 0 } };
+		}
+
+		/// <summary>The units a side has at home: the player's available troops, or the enemy's.</summary>
+		private JArray Units(int id)
+		{
+			return id == PlayerId ? (JArray)Player["location"]["units"]["owned"]["available"] : (JArray)Enemy(id)["units"];
+		}
+
+		private JObject Attacker(int id)
+		{
+			var units = new JArray(Units(id).Select((unit, position) => new JObject
+			{
+				{ "ownerId", id }, { "objectId", 0 }, { "position", position }, { "belongsTo", BelongsToPool },
+				{ "id", unit["id"] }, { "level", unit["level"] }, { "count", unit["count"] },
+			}));
+			return new JObject
+			{
+				{ "player", PlayerInfo(id) }, { "units", units },
+				{ "marches", new JArray() }, { "heroes", new JArray() }, { "buffs", new JArray() }, { "spells", new JArray() },
+			};
+		}
+
+		private JObject Defender(int id)
+		{
+			var location = id == PlayerId ? (JObject)Player["location"] : (JObject)Enemy(id)["location"];
+			var buildings = new JArray(((JArray)location["buildings"]).Select(building => new JObject
+			{
+				{ "objectId", building["objectId"] }, { "id", building["id"] }, { "level", building["level"] },
+				{ "hp", Hitpoints(building) }, { "shots", building["remainingShots"] }, { "coords", building["coords"] },
+			}));
+			var bounds = location["bounds"];
+			return new JObject
+			{
+				{ "template", new JObject { { "width", bounds["width"] }, { "height", bounds["height"] }, { "offset", bounds["offset"] }, { "prefab", location["prefab"] } } },
+				{ "buildings", buildings }, { "units", new JArray() }, { "player", PlayerInfo(id) },
+				{ "marches", new JArray() }, { "heroes", new JArray() }, { "buffs", new JArray() },
+			};
+		}
+
+		/// <summary>A building's hitpoints: what it has left, or those of its level (design.json) when it is whole (0).</summary>
+		private int Hitpoints(JToken building)
+		{
+			var hp = (int)building["remainingHp"];
+			if (hp > 0)
+			{
+				return hp;
+			}
+			var record = ((JArray)Design["initialization"]["buildings"]).First(b => (int)b["id"] == (int)building["id"]);
+			return (int?)record["levels"][(int)building["level"]]["hitpoints"] ?? 0;
+		}
+
+		private JObject ActiveFight(Fight fight)
+		{
+			var attack = fight.AttackerId == PlayerId;
+			return new JObject
+			{
+				{ "id", fight.Info["id"] }, { "enemy", PlayerInfo(attack ? fight.DefenderId : fight.AttackerId) },
+				{ "isAttack", attack }, { "time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "marchId", fight.MarchId },
+			};
+		}
+
+		/// <summary>The fight's record, with the actions sent so far, to the client that joins it.</summary>
+		[Request("joinFight")]
+		private void JoinFight(Session session, JToken args)
+		{
+			Fight fight;
+			if (!_fights.TryGetValue((long)args["id"], out fight) || fight.Ended)
+			{
+				session.SendError("fightError", "no fight " + args["id"]);
+				return;
+			}
+			session.Send("fightInfo", fight.Info);
+		}
+
+		[Request("leaveFight")]
+		private void LeaveFight(Session session, JToken args)
+		{
+		}
+
+		/// <summary>A landing of the attacker: kept with the fight (for a later join or replay) and sent to the others.</summary>
+		[Request("addAction")]
+		private void AddAction(Session session, JToken args)
+		{
+			Fight fight;
+			if (!_fights.TryGetValue((long)args["fightId"], out fight) || fight.Ended)
+			{
+				session.SendError("fightError", "no fight " + args["fightId"]);
+				return;
+			}
+			var action = new JObject
+			{
+				{ "type", args["type"] }, { "actionsKey", args["key"] }, { "step", args["step"] }, { "id", args["id"] },
+				{ "level", args["level"] }, { "count", args["count"] }, { "owner", args["ownerId"] }, { "order", args["orderId"] },
+				{ "coords", args["coords"] }, { "ignore", false },
+			};
+			((JArray)fight.Info["actions"]).Add(action);
+			var sent = (JObject)action.DeepClone();
+			// The attacker has its own landing already; the copy it gets back is marked to be ignored.
+			sent["ignore"] = true;
+			session.Send("addActions", new JObject { { "items", new JArray(sent) } });
+		}
+
+		[Request("fightStep")]
+		private void FightStep(Session session, JToken args)
+		{
+		}
+
+		/// <summary>
+		/// The fight's end as the client played it: the fight leaves the active ones (fightEnded) and its record
+		/// becomes a replay (getFight).
+		/// </summary>
+		[Request("fightEnded")]
+		private void FightEnded(Session session, JToken args)
+		{
+			Fight fight;
+			if (!_fights.TryGetValue((long)args["fightId"], out fight) || fight.Ended)
+			{
+				return;
+			}
+			fight.Ended = true;
+			fight.Info["step"] = 0;
+			fight.Info["playType"] = PlayReplay;
+			session.Send("fightItems", new JObject { { "items", new JArray() } });
+			session.Send("fightEnded", ActiveFight(fight));
+			if (fight.DefenderId == PlayerId)
+			{
+				session.Send("baseUnderAttack", new JObject { { "isUnderAttack", false } });
+			}
+		}
+
+		/// <summary>
+		/// The units the client counted dead in the player's attack leave the player's troops, taken from the kinds it
+		/// landed, in the order it landed them (the defence of this stand-in has no units of its own to lose).
+		/// </summary>
+		[Request("fightDeadCount")]
+		private void FightDeadCount(Session session, JToken args)
+		{
+			Fight fight;
+			if (!_fightLogs.TryGetValue((int)args["logId"], out fight) || fight.AttackerId != PlayerId)
+			{
+				return;
+			}
+			var dead = (int)args["count"];
+			var units = Player["location"]["units"]["owned"];
+			foreach (var action in (JArray)fight.Info["actions"])
+			{
+				if ((int)action["type"] != ActionUnitLanding || dead <= 0)
+				{
+					continue;
+				}
+				var count = Math.Min(dead, (int)action["count"]);
+				TakeUnits((JArray)units["available"], (int)action["id"], (int)action["level"], count);
+				TakeUnits((JArray)units["totalAlive"], (int)action["id"], (int)action["level"], count);
+				dead -= count;
+			}
+		}
+
+		private static void TakeUnits(JArray units, int id, int level, int count)
+		{
+			var unit = units.FirstOrDefault(u => (int)u["id"] == id && (int)u["level"] == level);
+			if (unit != null)
+			{
+				unit["count"] = Math.Max(0, (int)unit["count"] - count);
+			}
+		}
+
+		[Request("hash")]
+		private void FightHash(Session session, JToken args)
+		{
+		}
+
+		[Request("hashFull")]
+		private void FightHashFull(Session session, JToken args)
+		{
+			FightHashes[(int)args["logId"]] = (string)args["hash"];
+		}
+
+		/// <summary>An ended fight's record, to be played again (playType Replay) from its actions.</summary>
+		[Request("getFight")]
+		private void GetFight(Session session, JToken args)
+		{
+			Fight fight;
+			if (!_fightLogs.TryGetValue((int)args["logId"], out fight) || !fight.Ended)
+			{
+				session.SendError("getFight", "no fight " + args["logId"]);
+				return;
+			}
+			session.Send("fightInfo", fight.Info);
+		}
+	}
+}

@@ -1,0 +1,125 @@
+using System.Linq;
+using Locations;
+using Locations.Battle;
+using Locations.Logics;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.Types;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+using JArray = Newtonsoft.Json.Linq.JArray;
+
+namespace Pirates.Tests.Battle
+{
+	// Fights through the program's own simulation (Locations/Battle), started by the server stand-in's pushes. The
+	// enemy (player.json "enemies", id 2) holds a main house and a cannon (design.json: 400 hitpoints each, the cannon
+	// hits 12 a second within 72); the player's pirates (50 hitpoints, 8 damage) fight at the range of a square.
+	[Collection("Engine")]
+	public class FightTests
+	{
+		private const int EnemyId = 2;
+
+		private static Newtonsoft.Json.Linq.JObject Landing(int count, int x, int y)
+		{
+			// A landing of the player's pirates (unit 1, level 1) at step 5, in the fight's sub-square coordinates.
+			var action = Newtonsoft.Json.Linq.JObject.Parse("{type: 1, actionsKey: 1, step: 5, id: 1, level: 1, owner: 1, order: 0, ignore: false}");
+			action["count"] = count;
+			action["coords"] = Newtonsoft.Json.Linq.JObject.FromObject(new { x, y });
+			return action;
+		}
+
+		private static LocationFightLogic PlayOut(StartRun run, int pirates)
+		{
+			Assert.True(run.ReachBase());
+			var logId = run.Server.TestFight(EnemyId, new JArray(Landing(pirates, 10 * 8, 10 * 8)));
+			// A fight to be tested (playType Test) is played to its end at once and answered with its hash.
+			Assert.True(run.RunUntil(() => run.Server.FightHashes.ContainsKey(logId)));
+			return run.Get<LocationModel>().Collection.First(l => l.Type == LocationType.Battle).Get<LocationFightLogic>();
+		}
+
+		[Fact]
+		public void AFightInfoIsSimulatedToItsEnd_TenPiratesBeatTheDefenceAndLoseTwoToTheCannon()
+		{
+			using (var run = new StartRun())
+			{
+				var fight = PlayOut(run, 10);
+
+				Assert.True(fight.DefenseLost);
+				Assert.False(fight.AttackLost);
+				var pirates = fight.AttackUnitsStatus.Single();
+				Assert.Equal(10, pirates.TotalCount);
+				Assert.Equal(8, pirates.Count);
+				Assert.Equal(2, fight.DeadCount);
+			}
+		}
+
+		[Fact]
+		public void OnePirateAloneLosesTheFightAndTheDefenceStands()
+		{
+			using (var run = new StartRun())
+			{
+				var fight = PlayOut(run, 1);
+
+				Assert.True(fight.AttackLost);
+				Assert.False(fight.DefenseLost);
+				Assert.Equal(0, fight.AttackUnitsStatus.Single().Count);
+				Assert.Equal(1, fight.DeadCount);
+			}
+		}
+
+		/// <summary>Taps the battle location at a logic point (squares), as a finger does.</summary>
+		private static void Tap(Location location, float x, float y)
+		{
+			var camera = location.GetComponentInChildren<Camera>();
+			Vector2 screen = camera.WorldToScreenPoint(location.Get<CoordinateConverter>().LogicToGameWorldPoint(new PointF(x, y)));
+			Input.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Began });
+			EngineLoop.RunFrame();
+			Input.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Ended });
+			EngineLoop.RunFrame();
+			Input.SetTouches();
+			EngineLoop.RunFrame();
+		}
+
+		[Fact]
+		public void AnAttackPushedByTheServerOpensTheBattle_TroopsLandedByTapWinItAndTheResultWindowShowsTheLosses()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var states = run.Get<GameStateManager>();
+
+				// The server tells of a fight the player attacks in (as a march reaching an enemy base): the client
+				// joins it, loads the enemy's base from the fight's record and shows the battle HUD with its troops.
+				run.Server.StartFight(EnemyId, true);
+				Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && EngineLoop.Find("Battle - Hud(Clone)") != null));
+				Assert.Contains("joinFight", run.Requests);
+				var battle = run.Get<LocationModel>().Current;
+				Assert.Equal(LocationType.Battle, battle.Type);
+
+				// Pick the pirates' card, all ten of them, and tap the shore.
+				Assert.True(EngineLoop.Click("_unitPrefab(Clone)/_button"));
+				EngineLoop.Find("_slider").GetComponent<UnityEngine.UI.Slider>().value = 10;
+				Tap(battle, 24, 3);
+				Assert.True(run.RunUntil(() => run.Requests.Contains("addAction")));
+
+				// The fight runs over the frames (sped up), ends, is reported to the server and its result shown.
+				Time.timeScale = 4;
+				var battleLogic = battle.Get<LocationBattleLogic>();
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.REPORT_OF_THE_ATTACKED
+					&& Object.FindObjectOfType<ReportAfterFightView>() != null));
+				Time.timeScale = 1;
+				Assert.True(battleLogic.IsWin);
+				Assert.Contains("fightEnded", run.Requests);
+				Assert.Contains("fightDeadCount", run.Requests);
+				Assert.True(run.Get<global::Managers.ActiveFightsManager>().IsEmpty);
+				var lost = Object.FindObjectOfType<LostUnitsView>();
+				Assert.NotNull(lost);
+
+				// The server took the pirates that fell from the player's troops.
+				var available = run.Server.Player["location"]["units"]["owned"]["available"].First(u => (int)u["id"] == 1);
+				Assert.Equal(10 - battleLogic.AttackUnitsStatus.Sum(u => u.TotalCount - u.Count), (int)available["count"]);
+			}
+		}
+	}
+}
