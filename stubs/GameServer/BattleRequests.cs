@@ -49,6 +49,20 @@ namespace GameServer
 				var enemy = Enemy(enemyId);
 				var fight = NewFight(attack ? PlayerId : enemyId, attack ? enemyId : PlayerId, PlayRealTime);
 				fight.MarchId = marchId;
+				if (!attack)
+				{
+					// The other player is not here to land its troops: they land at once, on the shore before the base.
+					var actions = (JArray)fight.Info["actions"];
+					foreach (var unit in Units(enemyId))
+					{
+						actions.Add(new JObject
+						{
+							{ "type", ActionUnitLanding }, { "actionsKey", fight.Info["key"] }, { "step", 5 }, { "id", unit["id"] },
+							{ "level", unit["level"] }, { "count", unit["count"] }, { "owner", enemyId }, { "order", actions.Count },
+							{ "coords", new JObject { { "x", 24 * 8 }, { "y", 2 * 8 } } }, { "ignore", false },
+						});
+					}
+				}
 				Push("fightStarted", ActiveFight(fight));
 				if (!attack)
 				{
@@ -112,7 +126,11 @@ namespace GameServer
 				return (JObject)Enemy(id)["player"].DeepClone();
 			}
 			var info = (JObject)Player["userInfo"];
-			return new JObject { { "id", id }, { "name", info["name"] }, { "icon", info["icon"] }, { "level", info["level"] }, { "rating", 0 } };
+			return new JObject
+			{
+				{ "id", id }, { "name", info["name"] }, { "icon", info["icon"] }, { "level", info["level"] }, { "rating", 0 },
+				{ "sectorInfo", new JObject { { "id", 1 }, { "coords", Player["location"]["coords"] } } },
+			};
 		}
 
 		/// <summary>The units a side has at home: the player's available troops, or the enemy's.</summary>
@@ -215,6 +233,18 @@ namespace GameServer
 			session.Send("addActions", new JObject { { "items", new JArray(sent) } });
 		}
 
+		/// <summary>The player leaves the fight to end by itself: it leaves the active ones (fightEnded).</summary>
+		[Request("forceFightEnd")]
+		private void ForceFightEnd(Session session, JToken args)
+		{
+			Fight fight;
+			if (_fights.TryGetValue((long)args["fightId"], out fight) && !fight.Ended)
+			{
+				fight.Ended = true;
+				session.Send("fightEnded", ActiveFight(fight));
+			}
+		}
+
 		[Request("fightStep")]
 		private void FightStep(Session session, JToken args)
 		{
@@ -284,9 +314,16 @@ namespace GameServer
 		{
 		}
 
+		/// <summary>The hash of a fight the client played out (playType Test): the fight is over and can be replayed.</summary>
 		[Request("hashFull")]
 		private void FightHashFull(Session session, JToken args)
 		{
+			Fight fight;
+			if (_fightLogs.TryGetValue((int)args["logId"], out fight))
+			{
+				fight.Ended = true;
+				fight.Info["playType"] = PlayReplay;
+			}
 			FightHashes[(int)args["logId"]] = (string)args["hash"];
 		}
 

@@ -121,5 +121,37 @@ namespace Pirates.Tests.Battle
 				Assert.Equal(10 - battleLogic.AttackUnitsStatus.Sum(u => u.TotalCount - u.Count), (int)available["count"]);
 			}
 		}
+	
+		[Fact]
+		public void AnAttackOnTheBaseIsJoinedFromTheFightsButtonWatchedInDefenceToItsEndAndReported()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var states = run.Get<GameStateManager>();
+				var fights = run.Get<global::Managers.ActiveFightsManager>();
+
+				// The enemy's troops reach the base: the fight is listed, but nothing is joined by itself.
+				run.Server.StartFight(EnemyId, false);
+				Assert.True(run.RunUntil(() => fights.Count == 1 && fights.BaseUnderAttack && EngineLoop.Find("_fightsButton").activeSelf));
+				Assert.Equal(GameState.PLAYER_BASE, states.Current);
+
+				Assert.True(EngineLoop.Click("_fightsButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_fightButton") != null));
+				Assert.True(EngineLoop.Click("_fightButton/_button"));
+				Assert.True(run.RunUntil(() => states.Current == GameState.BATTLE_DEFENSE && EngineLoop.Find("BattleDefense - Hud(Clone)") != null));
+				var battleLogic = run.Get<LocationModel>().Current.Get<LocationBattleLogic>();
+				Assert.True(battleLogic.IsDefender);
+
+				Time.timeScale = 8;
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.REPORT_OF_THE_ATTACKED));
+				Time.timeScale = 1;
+				// The enemy's ten pirates take the base, with five of them left: the defence is lost.
+				Assert.True(battleLogic.DefenseLost);
+				Assert.False(battleLogic.IsWin);
+				Assert.Equal(5, battleLogic.AttackUnitsStatus.Sum(u => u.Count));
+				Assert.True(run.RunUntil(() => fights.IsEmpty && !fights.BaseUnderAttack));
+			}
+		}
 	}
 }
