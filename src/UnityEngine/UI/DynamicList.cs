@@ -21,7 +21,16 @@ namespace UnityEngine.UI
 
         public IStore Storage
         {
-            set { _storage = value; }
+            set
+            {
+                // A list handed a new store shows that store's rows.
+                var changed = _storage != value;
+                _storage = value;
+                if (changed)
+                {
+                    ReloadData();
+                }
+            }
         }
 
         private Transform Content
@@ -147,7 +156,9 @@ namespace UnityEngine.UI
                     }
                 }
             }
-            return null;
+            // The row prefabs are set in the scene; without them the row is the blank asset of its type.
+            T asset = Resources.Load<T>(typeof(T).Name);
+            return asset != null ? asset.gameObject : null;
         }
     }
 }
