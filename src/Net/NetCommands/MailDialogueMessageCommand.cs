@@ -23,7 +23,7 @@ namespace Net.NetCommands
 				return;
 			
 			_postManager.CurrentDialogTalker = data.talker;
-			_postManager.AddDialogMessage(data.message.dialogueId, data.message);
+			_postManager.AddDialogMessage(data.message.dialogueId, data.message, true);
 		}
 	}
 }
