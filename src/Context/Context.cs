@@ -30,8 +30,9 @@ namespace Context
             _linkManager = new LinkManager(this);
             _processorManager = new ProcessorManager(this);
 
-            // The injector and the context can be injected as IInjector, IInject and IContext.
+            // The injector and the context can be injected as IInjector, Injector, IInject and IContext.
             _injector.Map<IInjector>().ToValue(_injector);
+            _injector.Map<Injector>().ToValue(_injector);
             _injector.Map<IInject>().ToValue(_injector);
             _injector.Map<IContext>().ToValue(this);
         }

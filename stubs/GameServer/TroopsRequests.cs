@@ -1,0 +1,171 @@
+// Stand-in for the game's server (see Server.cs): the requests of troops, the infirmary, garrisons and research.
+// The player's units live in location.units (owned: available = at home, inPool = at home and not in a garrison,
+// training, treating, wounded, killed, totalAlive = training + available + treating; garrisons), its research
+// levels in location.cards. Each request spends what the design's requirement names from location.items, starts
+// the process with the design's time, and answers the state the client's listeners read ("units", "location");
+// a request that the state refuses gets the error reply, which the client answers by reloading its location.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		/// <summary>A timed process of the player's: what it is, and when it ends.</summary>
+		private class TroopsProcess
+		{
+			public string Kind;
+			public JObject Item;
+			public DateTime End;
+		}
+
+		private readonly List<TroopsProcess> _troopsProcesses = new List<TroopsProcess>();
+
+		private JObject Units
+		{
+			get { return (JObject)Player["location"]["units"]; }
+		}
+
+		private JArray Owned(string key)
+		{
+			return (JArray)Units["owned"][key];
+		}
+
+		/// <summary>Adds delta units of id and level to a list of {id, level, count}; an entry at 0 goes.</summary>
+		private static void AddUnits(JArray list, JToken item, int delta)
+		{
+			var entry = list.FirstOrDefault(u => (int)u["id"] == (int)item["id"] && (int)u["level"] == (int)item["level"]);
+			if (entry == null)
+			{
+				entry = new JObject { { "id", item["id"] }, { "level", item["level"] }, { "count", 0 } };
+				list.Add(entry);
+			}
+			entry["count"] = (int)entry["count"] + delta;
+			if ((int)entry["count"] <= 0)
+			{
+				entry.Remove();
+			}
+		}
+
+		private static int CountOf(JArray list, JToken item)
+		{
+			var entry = list.FirstOrDefault(u => (int)u["id"] == (int)item["id"] && (int)u["level"] == (int)item["level"]);
+			return entry == null ? 0 : (int)entry["count"];
+		}
+
+		private JObject DesignRecord(string table, string actor, string action, int id, int level, bool instant = false)
+		{
+			return ((JArray)Design["initialization"][table]).OfType<JObject>().FirstOrDefault(r => (string)r["actor"] == actor
+				&& (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level && ((bool?)r["instant"] ?? false) == instant);
+		}
+
+		/// <summary>Seconds the design gives the action for one of id and level.</summary>
+		private int ActionTime(string actor, string action, int id, int level)
+		{
+			var record = DesignRecord("timeForActions", actor, action, id, level);
+			return record == null ? 0 : (int)record["time"];
+		}
+
+		/// <summary>
+		/// Takes count times the resources (and gems) of the requirement from location.items; false, taking nothing,
+		/// when one is short. The other kinds of requirement (buildings, research) the client checks itself.
+		/// </summary>
+		private bool Spend(JObject requirement, int count)
+		{
+			if (requirement == null)
+			{
+				return true;
+			}
+			var items = (JArray)Player["location"]["items"];
+			var costs = requirement["items"].Where(i => (string)i["type"] == "Resource" || (string)i["type"] == "Item")
+				.Select(i => new { id = (int)i["id"], value = (int)i["value"] * count }).ToList();
+			foreach (var cost in costs)
+			{
+				var owned = items.FirstOrDefault(i => (int)i["id"] == cost.id);
+				if (owned == null || (int)owned["count"] < cost.value)
+				{
+					return false;
+				}
+			}
+			foreach (var cost in costs)
+			{
+				var owned = items.First(i => (int)i["id"] == cost.id);
+				owned["count"] = (int)owned["count"] - cost.value;
+			}
+			return true;
+		}
+
+		private void StartProcess(string kind, JObject item, int seconds)
+		{
+			_troopsProcesses.Add(new TroopsProcess { Kind = kind, Item = item, End = DateTime.UtcNow.AddSeconds(seconds) });
+		}
+
+		private void SendUnits(Session session)
+		{
+			session.Send("units", Units);
+		}
+
+		[Request("unitsTrain")]
+		private void UnitsTrain(Session session, JToken args)
+		{
+			var item = (JObject)args["item"];
+			var instant = (bool)args["instant"];
+			if (!instant && Owned("training").Count > 0)
+			{
+				session.SendError("unitsTrain", "a training is under way");
+				return;
+			}
+			if (!Spend(DesignRecord("requirements", "Unit", "Produce", (int)item["id"], (int)item["level"], instant), (int)item["count"]))
+			{
+				session.SendError("unitsTrain", "not enough resources");
+				return;
+			}
+
+			AddUnits(Owned("totalAlive"), item, (int)item["count"]);
+			if (instant)
+			{
+				AddUnits(Owned("available"), item, (int)item["count"]);
+				AddUnits(Owned("inPool"), item, (int)item["count"]);
+			}
+			else
+			{
+				AddUnits(Owned("training"), item, (int)item["count"]);
+				StartProcess("training", item, ActionTime("Unit", "Produce", (int)item["id"], (int)item["level"]) * (int)item["count"]);
+			}
+			SendUnits(session);
+		}
+
+		/// <summary>The client's word that one of its timers ran out: every process whose time has come ends.</summary>
+		[Request("actionFinished")]
+		private void ActionFinished(Session session, JToken args)
+		{
+			// The client's clock runs a little apart from this one.
+			var now = DateTime.UtcNow.AddSeconds(2);
+			var due = _troopsProcesses.Where(p => p.End <= now).ToList();
+			foreach (var process in due)
+			{
+				_troopsProcesses.Remove(process);
+				FinishProcess(process);
+			}
+			if (due.Count > 0)
+			{
+				SendUnits(session);
+			}
+		}
+
+		private void FinishProcess(TroopsProcess process)
+		{
+			var count = (int)process.Item["count"];
+			switch (process.Kind)
+			{
+				case "training":
+					AddUnits(Owned("training"), process.Item, -count);
+					AddUnits(Owned("available"), process.Item, count);
+					AddUnits(Owned("inPool"), process.Item, count);
+					break;
+			}
+		}
+	}
+}
