@@ -80,7 +80,7 @@ namespace GameServer
 			}
 			var items = (JArray)Player["location"]["items"];
 			var costs = requirement["items"].Where(i => (string)i["type"] == "Resource" || (string)i["type"] == "Item")
-				.Select(i => new { id = (int)i["id"], value = (int)i["value"] * count }).ToList();
+				.GroupBy(i => (int)i["id"]).Select(g => new { id = g.Key, value = g.Sum(i => (int)i["value"]) * count }).ToList();
 			foreach (var cost in costs)
 			{
 				var owned = items.FirstOrDefault(i => (int)i["id"] == cost.id);
@@ -137,6 +137,97 @@ namespace GameServer
 			SendUnits(session);
 		}
 
+		[Request("unitsTreat")]
+		private void UnitsTreat(Session session, JToken args)
+		{
+			var items = args["items"].OfType<JObject>().ToList();
+			var instant = (bool)args["instant"];
+			if (items.Any(i => CountOf(Owned("wounded"), i) < (int)i["count"]) || !instant && Owned("treating").Count > 0)
+			{
+				session.SendError("unitsTreat", "no such wounded units, or a treatment is under way");
+				return;
+			}
+			if (!SpendAll(items, "Recover", instant))
+			{
+				session.SendError("unitsTreat", "not enough resources");
+				return;
+			}
+
+			var seconds = 0;
+			foreach (var item in items)
+			{
+				AddUnits(Owned("wounded"), item, -(int)item["count"]);
+				AddUnits(Owned("totalAlive"), item, (int)item["count"]);
+				if (instant)
+				{
+					AddUnits(Owned("available"), item, (int)item["count"]);
+					AddUnits(Owned("inPool"), item, (int)item["count"]);
+				}
+				else
+				{
+					AddUnits(Owned("treating"), item, (int)item["count"]);
+					seconds += ActionTime("Unit", "Recover", (int)item["id"], (int)item["level"]) * (int)item["count"];
+				}
+			}
+			if (!instant)
+			{
+				foreach (var item in items)
+				{
+					StartProcess("treating", item, seconds);
+				}
+			}
+			SendUnits(session);
+		}
+
+		/// <summary>Killed units back to life, paid with what the design's Revive requirement names.</summary>
+		[Request("unitsRevive")]
+		private void UnitsRevive(Session session, JToken args)
+		{
+			var items = args["items"].OfType<JObject>().ToList();
+			if (items.Any(i => CountOf(Owned("killed"), i) < (int)i["count"]) || !SpendAll(items, "Revive", false))
+			{
+				session.SendError("unitsRevive", "no such killed units, or not enough to pay");
+				return;
+			}
+			foreach (var item in items)
+			{
+				AddUnits(Owned("killed"), item, -(int)item["count"]);
+				AddUnits(Owned("available"), item, (int)item["count"]);
+				AddUnits(Owned("inPool"), item, (int)item["count"]);
+				AddUnits(Owned("totalAlive"), item, (int)item["count"]);
+			}
+			SendUnits(session);
+		}
+
+		[Request("unitsRemoveWounded")]
+		private void UnitsRemoveWounded(Session session, JToken args)
+		{
+			foreach (var item in args["items"])
+			{
+				AddUnits(Owned("wounded"), item, -Math.Min((int)item["count"], CountOf(Owned("wounded"), item)));
+			}
+			SendUnits(session);
+		}
+
+		/// <summary>Spends the requirement of the action for each of the units; all or nothing.</summary>
+		private bool SpendAll(List<JObject> items, string action, bool instant)
+		{
+			var requirement = new JObject { { "items", new JArray() } };
+			foreach (var item in items)
+			{
+				var record = DesignRecord("requirements", "Unit", action, (int)item["id"], (int)item["level"], instant);
+				if (record == null)
+				{
+					continue;
+				}
+				foreach (var cost in record["items"])
+				{
+					((JArray)requirement["items"]).Add(new JObject { { "type", cost["type"] }, { "id", cost["id"] }, { "value", (int)cost["value"] * (int)item["count"] } });
+				}
+			}
+			return Spend(requirement, 1);
+		}
+
 		/// <summary>The client's word that one of its timers ran out: every process whose time has come ends.</summary>
 		[Request("actionFinished")]
 		private void ActionFinished(Session session, JToken args)
@@ -162,6 +253,11 @@ namespace GameServer
 			{
 				case "training":
 					AddUnits(Owned("training"), process.Item, -count);
+					AddUnits(Owned("available"), process.Item, count);
+					AddUnits(Owned("inPool"), process.Item, count);
+					break;
+				case "treating":
+					AddUnits(Owned("treating"), process.Item, -count);
 					AddUnits(Owned("available"), process.Item, count);
 					AddUnits(Owned("inPool"), process.Item, count);
 					break;

@@ -1,0 +1,79 @@
+using System.Linq;
+using Locations;
+using Locations.Logics;
+using Locations.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Troops
+{
+	[Collection("Engine")]
+	public class InfirmaryTests
+	{
+		[Fact]
+		public void TheInfirmaryHealsTheWoundedWhoRejoinTheTroopsWhenTheirTimeIsUp()
+		{
+			using (var run = new StartRun())
+			{
+				run.SetTime("Unit", "Recover", 1, 1);
+				OpenInfirmary(run);
+
+				Assert.True(EngineLoop.Click("_treatView/_topContainer/_queueSizeView/_addAllButton"));
+				Assert.True(EngineLoop.Click("_treatContainerView/_treatButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsTreat")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinished") && run.Owned("available", 1) == 14 && run.Owned("treating", 1) == 0));
+				var location = run.Get<LocationModel>().User;
+				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(1, 1) == 14));
+				Assert.Empty(location.Managers.Get<LocationWoundedUnitManager>().Collection);
+				Assert.Equal(1000 - 4 * 5, run.Resource(2));
+			}
+		}
+
+		private static void OpenInfirmary(StartRun run)
+		{
+			Assert.True(run.ReachBase());
+			Assert.True(run.TapAndChoose(12, "TreatmentButton"));
+			Assert.True(run.WaitFor<TreatResurrectionWindowView>());
+			EngineLoop.RunFrames(2);
+		}
+
+		[Fact]
+		public void TheResurrectionTabRevivesTheKilledForGems()
+		{
+			using (var run = new StartRun())
+			{
+				OpenInfirmary(run);
+
+				Assert.True(EngineLoop.Click("37.HealResurrectionWindow(Clone)/_resurrectionButton"));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_resurrectionView/_topContainer/_addAllButton"));
+				Assert.True(EngineLoop.Click("_resurrectionView/_topContainer/_resurrectionButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsRevive") && run.Owned("killed", 2) == 0));
+				Assert.Equal(7, run.Owned("available", 2));
+				Assert.Equal(500 - 2 * 2, run.Resource(1));
+				var location = run.Get<LocationModel>().User;
+				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(2, 1) == 7));
+				Assert.Empty(location.Managers.Get<LocationKilledUnitManager>().Collection);
+			}
+		}
+
+		[Fact]
+		public void TheCrossOnAWoundedRowDismissesThemAfterTheRemovePopupIsConfirmed()
+		{
+			using (var run = new StartRun())
+			{
+				OpenInfirmary(run);
+
+				Assert.True(EngineLoop.Click("_treatView/_pbContainer/_container/_unitProgressBarPrefab(Clone)/_crossRemoveButton"));
+				Assert.True(run.WaitFor<RemoveTroopsWindowView>());
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_confirmButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsRemoveWounded") && run.Owned("wounded", 1) == 0));
+				Assert.Empty(run.Get<LocationModel>().User.Managers.Get<LocationWoundedUnitManager>().Collection);
+				Assert.Equal(10, run.Owned("available", 1));
+			}
+		}
+	}
+}
