@@ -67,7 +67,10 @@ namespace GameServer
 			{
 				foreach (RequestAttribute attribute in method.GetCustomAttributes(typeof(RequestAttribute), false))
 				{
-					_handlers[attribute.Name] = (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, method);
+					// A request may be answered by methods of several areas (each adds its replies or pushes).
+					RequestHandler existing;
+					_handlers.TryGetValue(attribute.Name, out existing);
+					_handlers[attribute.Name] = existing + (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, method);
 				}
 			}
 		}

@@ -147,7 +147,9 @@ namespace UnityEngine.UI
                     }
                 }
             }
-            return null;
+            // The row prefabs are set in the scene; without them the row is the blank asset of its type.
+            T asset = Resources.Load<T>(typeof(T).Name);
+            return asset != null ? asset.gameObject : null;
         }
     }
 }
