@@ -23,6 +23,7 @@ namespace GameServer
 		{
 			session.Send("userOffers", Player["offers"]);
 			session.Send("timeQuests", TimeQuests());
+			session.Send("gameBonuses", Player["gameBonuses"]);
 			session.Send("connectionSeries", Player["connectionSeries"]);
 			session.Send("luckyChest", new JObject { { "remainingTime", LuckyChestRemainingTime() } });
 			session.Send("unreadNews", new JObject { { "count", ((JArray)Player["news"]).Count(news => !(bool)news["isRead"]) } });

@@ -1,0 +1,31 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Shop
+{
+	[Collection("Engine")]
+	public class EventsTests
+	{
+		[Fact]
+		public void TheEventsWindowListsTheRunningCompetitionAndOpensItsDetails()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.Contains("competitionsGet", run.Requests);
+
+				Assert.True(EngineLoop.Click("_competitionButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CompetitionItemView>() != null));
+				Assert.Equal("competition_builder", EngineLoop.Find("_txtName").GetComponent<UnityEngine.UI.Text>().text);
+
+				Assert.True(EngineLoop.Click("_btnItem"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.EVENT_DETAILS && Object.FindObjectOfType<DetailEventWindowView>() != null));
+			}
+		}
+	}
+}

@@ -1,0 +1,59 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Shop
+{
+	[Collection("Engine")]
+	public class GiftsTests
+	{
+		private static int Count(StartRun run, int id)
+		{
+			return (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == id)["count"];
+		}
+
+		[Fact]
+		public void TheDailyRewardIsTakenOnceFromTheHudAndItsButtonGoes()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var gifts = run.Get<GiftsManager>();
+				Assert.True(run.RunUntil(() => gifts.IsAvailableDailyGift && EngineLoop.Find("_dailyGiftButton") != null));
+
+				Assert.True(EngineLoop.Click("_dailyGiftButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DailyRewardUpPopupView>() != null));
+				Assert.True(EngineLoop.Click("_btnGetReward"));
+
+				Assert.True(run.RunUntil(() => run.Requests.Contains("connectionSeriesTakeRewards")));
+				Assert.False(gifts.IsAvailableDailyGift);
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_dailyGiftButton") == null || !EngineLoop.Find("_dailyGiftButton").activeInHierarchy));
+				ShopRun.Settle(run, 200);
+				Assert.Equal(505, Count(run, 1));
+			}
+		}
+
+		[Fact]
+		public void TheCaptainsChestOpensWhenItsTimeHasComeAndThenCountsDown()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var gifts = run.Get<GiftsManager>();
+
+				Assert.True(EngineLoop.Click("_captainsChestButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("openLuckyChest")));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_btnGetReward") != null && EngineLoop.Find("_btnGetReward").activeInHierarchy));
+				Assert.Equal("100", EngineLoop.Find("_txtObjectsCount").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.Equal(1100, Count(run, 6));
+				Assert.True(gifts.CaptainChestRemainingTime > 0);
+
+				Assert.True(EngineLoop.Click("_btnGetReward"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CaptainChestUpPopupView>() == null || !Object.FindObjectOfType<CaptainChestUpPopupView>().gameObject.activeInHierarchy));
+			}
+		}
+	}
+}
