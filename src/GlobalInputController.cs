@@ -352,6 +352,7 @@ public class GlobalInputController : LocationManager
         OnDownHandler();
         OnPressedHandler();
         OnUpHandler();
+        ScrollHandler();
     }
 
     private bool isOverUI;

@@ -79,6 +79,15 @@ namespace Net
 			Add<AddHeroInventoryItem>("addHeroInventoryItem");
 			Add<HeroInfoCommand>("heroInfo");
             Add<Net.NetCommands.Buildings.BuildingsMoveCommand>("buildingsMove");
+            Add<Net.Buildings.BuildingBuildCommand>("buildingBuild");
+            Add<Net.Buildings.BuildingCancelCommand>("buildingCancel");
+            Add<Net.NetCommands.Buildings.BuildingsUpgradeCommand>("buildingsUpgrade");
+            Add<Net.NetCommands.Buildings.BuildingUpgradeFinishCommand>("buildingUpgradeFinish");
+            Add<Net.NetCommands.Buildings.BuildingChangeIdCommand>("buildingChangeId");
+            Add<Net.NetCommands.Buildings.BuildingCollectCommand>("buildingCollect");
+            Add<Net.NetCommands.Buildings.BuildingRemoveCommand>("buildingRemove");
+            Add<Net.NetCommands.Buildings.BuildingRemoveCancelCommand>("buildingRemoveCancel");
+            Add<Net.NetCommands.Buildings.BuildingsRechargeCommand>("buildingsRecharge");
             Add<UpdateItemsCommand>("updateItems");
             Add<AddItemsCommand>("addItems");
             Add<RemoveItemsCommand>("removeItems");

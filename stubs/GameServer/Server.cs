@@ -67,7 +67,10 @@ namespace GameServer
 			{
 				foreach (RequestAttribute attribute in method.GetCustomAttributes(typeof(RequestAttribute), false))
 				{
-					_handlers[attribute.Name] = (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, method);
+					// A request that several areas answer runs each area's handler.
+					RequestHandler other;
+					_handlers.TryGetValue(attribute.Name, out other);
+					_handlers[attribute.Name] = other + (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, method);
 				}
 			}
 		}

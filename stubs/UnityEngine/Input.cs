@@ -144,6 +144,8 @@ namespace UnityEngine
             _held.UnionWith(_pendingHeld);
             mousePosition = _pendingMouse;
             _touches = _pendingTouches;
+            // The engine simulates the mouse with touches (Input.simulateMouseWithTouches): the first touch moves the pointer.
+            if (_touches.Length > 0) _pendingMouse = mousePosition = _touches[0].position;
             // A touch that began or ended is seen for one frame; after that it stays where it is.
             _pendingTouches = _pendingTouches.Where(t => t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
                 .Select(t => { t.phase = TouchPhase.Stationary; t.deltaPosition = Vector2.zero; return t; }).ToArray();

@@ -239,6 +239,7 @@ namespace UnityEngine
             if (ft.IsArray) return Array.CreateInstance(ft.GetElementType(), 0);
             if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
             if (typeof(Events.UnityEventBase).IsAssignableFrom(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null) return Activator.CreateInstance(ft);
+            if (ft == typeof(AnimationCurve)) return new AnimationCurve();
             if (!IsSerializableData(ft) || depth > 6) return current;
             var value = current ?? (ft.IsValueType ? Activator.CreateInstance(ft) : ft.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(ft, true) : null);
             if (value != null) Normalize(value, depth + 1);

@@ -1072,6 +1072,7 @@ namespace CameraController.Logic
             if (inputManager != null)
             {
                 inputManager.OnTouch += HandleOnTouch;
+                inputManager.OnScrollWheel += HandleOnScrollWheel;
             }
 
             if (cameraMove != null)

@@ -1,0 +1,109 @@
+using System.Linq;
+using Locations;
+using Locations.Logics;
+using Locations.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using Pirates.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Base
+{
+	/// <summary>The player's base: the camera, a tap on a building, the buildings shop.</summary>
+	[Collection("Engine")]
+	public class BaseTests
+	{
+		internal static Touch Finger(int id, Vector2 position, TouchPhase phase)
+		{
+			return new Touch { fingerId = id, position = position, phase = phase };
+		}
+
+		/// <summary>A finger down and up again on the middle of a building, as the player taps it.</summary>
+		internal static void Tap(Location location, LocationBuilding building)
+		{
+			var middle = new PointF(building.PositionF.x + building.Size.width / 2f, building.PositionF.y + building.Size.height / 2f);
+			Vector2 screen = location.Camera.WorldToScreenPoint(location.CurrentConverter.LogicToGameWorldPoint(middle));
+			Input.SetTouches(Finger(0, screen, TouchPhase.Began));
+			EngineLoop.RunFrames(1);
+			Input.SetTouches(Finger(0, screen, TouchPhase.Ended));
+			EngineLoop.RunFrames(2);
+		}
+
+		[Fact]
+		public void AFingerPansTheCameraAndTheWheelZoomsIt()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var camera = run.Get<LocationModel>().Current.Camera.transform;
+				var start = camera.position;
+
+				Input.SetTouches(Finger(0, new Vector2(640, 360), TouchPhase.Began));
+				EngineLoop.RunFrames(1);
+				for (var i = 1; i <= 5; i++)
+				{
+					Input.SetTouches(Finger(0, new Vector2(640, 360 - 10 * i), TouchPhase.Moved));
+					EngineLoop.RunFrames(1);
+				}
+				Input.SetTouches(Finger(0, new Vector2(640, 310), TouchPhase.Ended));
+				EngineLoop.RunFrames(2);
+				Assert.True(camera.position.z < start.z);
+				Assert.Equal(start.y, camera.position.y);
+
+				var panned = camera.position;
+				Input.SetAxis("Mouse ScrollWheel", 0.1f);
+				EngineLoop.RunFrames(1);
+				Input.SetAxis("Mouse ScrollWheel", 0f);
+				EngineLoop.RunFrames(2);
+				Assert.True(camera.position.y < panned.y);
+			}
+		}
+
+		[Fact]
+		public void ATapSelectsABuildingAndShowsItsRingMenuAndASecondTapUnselectsIt()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var location = run.Get<LocationModel>().Current;
+				var tavern = location.Managers.Get<LocationBuildingManager>().Get(4);
+				var selection = location.Managers.Get<LocationSelectManager>();
+
+				Tap(location, tavern);
+				Assert.True(selection.IsSelected(tavern));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("InfoButton(Clone)") != null && EngineLoop.Find("InfoButton(Clone)").activeSelf));
+
+				Tap(location, tavern);
+				Assert.False(selection.IsSelected(tavern));
+			}
+		}
+
+		[Fact]
+		public void TheShopPlacesASawmillAndItIsBuiltUnderConstructionWithItsTimer()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var location = run.Get<LocationModel>().Current;
+				var buildings = location.Managers.Get<LocationBuildingManager>();
+				var build = location.Managers.Get<LocationBuildManager>();
+				var wood = run.Server.ItemCount(3);
+
+				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2)));
+				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
+				Assert.True(run.RunUntil(() => build.BuildNow));
+
+				// The placed sawmill's apply button (its building UI is art the project does not ship).
+				build.ApplyClickHandler();
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingBuild") && run.Server.ItemCount(3) == wood - 200));
+				var sawmill = buildings.GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()).Single(b => b.Id != 2);
+				Assert.Equal(0, sawmill.Level);
+				var upgrade = location.Logics.Get<LocationUpgradeLogic>().GetById(sawmill.Id);
+				Assert.True(upgrade.RemainingTime > 0 && upgrade.RemainingTime <= 30);
+				Assert.False(build.BuildNow);
+			}
+		}
+	}
+}
