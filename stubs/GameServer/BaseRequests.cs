@@ -138,5 +138,123 @@ namespace GameServer
 			StartUpgrade(building);
 			session.Send("buildingBuild", new JObject { { "objectId", objectId }, { "buildingId", buildingId }, { "coords", args["coords"] }, { "ownerId", PlayerId } });
 		}
+
+		// GameObjectType.Building and GameActionType.ChangeLevel / ChangeType as the client sends them (src/Pirates/Types).
+		private const int BuildingType = 1;
+		private const int ChangeLevelAction = 1;
+		private const int ChangeTypeAction = 3;
+
+		[Request("buildingsUpgrade")]
+		private void BuildingsUpgrade(Session session, JToken args)
+		{
+			var objectIds = args["objectIds"].Select(id => (int)id).ToArray();
+			foreach (var objectId in objectIds)
+			{
+				var building = Building(objectId);
+				if (building == null || BuildingAction(objectId) != null
+					|| !TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1)))
+				{
+					session.SendError("buildingsUpgrade", building == null ? "ENoBuilding" : "ENotEnoughResources");
+					return;
+				}
+				StartUpgrade(building);
+				if ((bool)args["instant"])
+				{
+					FinishUpgrade(session, BuildingAction(objectId));
+				}
+			}
+			session.Send("buildingsUpgrade", new JObject { { "objectIds", new JArray(objectIds) }, { "instant", args["instant"] } });
+		}
+
+		/// <summary>Finishing a building's work for nothing, which the client offers in the action's last free minutes.</summary>
+		[Request("actionFinish")]
+		private void ActionFinish(Session session, JToken args)
+		{
+			if ((int)args["objectType"] != BuildingType)
+			{
+				return;
+			}
+			var action = BuildingAction((int)args["objectId"]);
+			var freeTime = (int)Design["initialization"]["designations"].First(d => (string)d["key"] == "action_finish_free_time")["value"];
+			if (action == null || RemainingTime((int)args["objectId"]) > freeTime)
+			{
+				session.SendError("buildingFinish", action == null ? "ENoAction" : "ENotFreeYet");
+				return;
+			}
+			FinishUpgrade(session, action);
+		}
+
+		/// <summary>The client's word that one of its timers ran out: the buildings whose time has come are done.</summary>
+		[Request("actionFinished")]
+		private void BuildingActionFinished(Session session, JToken args)
+		{
+			var due = BaseLocation["actions"].Cast<JObject>().Where(a => (string)a["objectType"] == "Building" && RemainingTime((int)a["objectId"]) <= 2).ToList();
+			foreach (var action in due)
+			{
+				FinishUpgrade(session, action);
+			}
+		}
+
+		/// <summary>A building's work cancelled: its resources back, a building not yet built gone.</summary>
+		[Request("actionCancel")]
+		private void ActionCancel(Session session, JToken args)
+		{
+			var objectId = (int)args["objectId"];
+			var action = (int)args["objectType"] == BuildingType ? BuildingAction(objectId) : null;
+			if (action == null)
+			{
+				return;
+			}
+			var building = Building(objectId);
+			TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
+			action.Remove();
+			_actionEnds.Remove(objectId);
+			if ((int)building["level"] == 0)
+			{
+				building.Remove();
+			}
+			session.Send("buildingCancel", new JObject { { "objectId", objectId } });
+		}
+
+		/// <summary>A speed-up item used on a building's work: one item taken, the work shortened by its param seconds.</summary>
+		[Request("accelerationProcess")]
+		private void AccelerationProcess(Session session, JToken args)
+		{
+			var objectId = (int)args["id"];
+			if ((int)args["objectType"] != BuildingType || BuildingAction(objectId) == null)
+			{
+				return;
+			}
+			int itemId = (int)args["item"]["id"], itemLevel = (int)args["item"]["level"];
+			var record = Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == itemId && (int)i["level"] == itemLevel);
+			if (record == null || ItemCount(itemId) <= 0)
+			{
+				session.SendError("accelerationProcess", "ENoItem");
+				return;
+			}
+			AddItem(itemId, itemLevel, -1);
+			_actionEnds[objectId] = _actionEnds[objectId].AddSeconds(-(int)record["param"]);
+			if (RemainingTime(objectId) == 0)
+			{
+				FinishUpgrade(session, BuildingAction(objectId));
+			}
+		}
+
+		/// <summary>Buildings moved on the island: their new coordinates kept, the list handed back.</summary>
+		[Request("buildingsMove")]
+		private void BuildingsMove(Session session, JToken args)
+		{
+			foreach (var move in args["list"])
+			{
+				var building = Building((int)move["objectId"]);
+				if (building == null)
+				{
+					session.SendError("buildingsMove", "ENoBuilding");
+					return;
+				}
+				building["coords"] = move["coords"].DeepClone();
+			}
+			session.Send("buildingsMove", new JObject { { "list", args["list"] } });
+		}
 	}
 }

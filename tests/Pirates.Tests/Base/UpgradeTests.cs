@@ -1,0 +1,112 @@
+using System.Linq;
+using Locations;
+using Locations.Logics;
+using Locations.Managers;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Base
+{
+	/// <summary>A building's upgrade from its ring menu: started, shown in the process panel, finished, cancelled, helped.</summary>
+	[Collection("Engine")]
+	public class UpgradeTests
+	{
+		/// <summary>The tavern's upgrade window opened as the player does: a tap on it, then its ring menu's upgrade.</summary>
+		private static LocationBuilding OpenTavernUpgrade(StartRun run, int mainHouseLevel = 2)
+		{
+			// The tavern's second level needs the main house at level 2.
+			run.Server.Player["location"]["buildings"][0]["level"] = mainHouseLevel;
+			Assert.True(run.ReachBase());
+			EngineLoop.RunFrames(2);
+			var location = run.Get<LocationModel>().Current;
+			var tavern = location.Managers.Get<LocationBuildingManager>().Get(4);
+			BaseTests.Tap(location, tavern);
+			Assert.True(run.RunUntil(() => EngineLoop.Find("UpgradeButton(Clone)") != null && EngineLoop.Find("UpgradeButton(Clone)").activeSelf));
+			Assert.True(EngineLoop.Click("UpgradeButton(Clone)/_button"));
+			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.INFO_UPGRADE && EngineLoop.Find("_upgradeContainer") != null));
+			EngineLoop.RunFrames(2);
+			return tavern;
+		}
+
+		private static bool Shown(string name)
+		{
+			var found = EngineLoop.Find(name);
+			return found != null && found.activeInHierarchy;
+		}
+
+		[Fact]
+		public void TheTavernIsUpgradedShownInTheProcessPanelAndFinishedForFree()
+		{
+			using (var run = new StartRun())
+			{
+				var tavern = OpenTavernUpgrade(run);
+				var upgrades = run.Get<LocationModel>().Current.Logics.Get<LocationUpgradeLogic>();
+
+				Assert.True(EngineLoop.Click("_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingsUpgrade") && run.Server.ItemCount(3) == 600));
+				Assert.True(upgrades.Contains(tavern.Id));
+				Assert.True(run.RunUntil(() => Shown("_upgradeInProgressContainer") && EngineLoop.Tree().Contains("_processName [on]: Text(\"bldng_upgrade\")")));
+
+				// The work is in its last free minutes (the design's action_finish_free_time): finished at once.
+				Assert.True(run.RunUntil(() => Shown("_completeButton")));
+				Assert.True(EngineLoop.Click("_completeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinish") && tavern.Level == 2));
+				Assert.False(upgrades.Contains(tavern.Id));
+				Assert.True(run.RunUntil(() => (int)run.Server.Player["location"]["buildings"][3]["level"] == 2));
+			}
+		}
+
+		[Fact]
+		public void WithTheMainHouseTooLowTheUpgradeShowsItsCauseAndSendsNothing()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTavernUpgrade(run, 1);
+				Assert.True(Shown("_causeContainer"));
+				Assert.False(Shown("_upgradeContainer"));
+				Assert.DoesNotContain("buildingsUpgrade", run.Requests);
+			}
+		}
+
+		[Fact]
+		public void ACancelledUpgradeGivesItsResourcesBack()
+		{
+			using (var run = new StartRun())
+			{
+				var tavern = OpenTavernUpgrade(run);
+				var upgrades = run.Get<LocationModel>().Current.Logics.Get<LocationUpgradeLogic>();
+				Assert.True(EngineLoop.Click("_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Server.ItemCount(3) == 600 && Shown("_discardUpgradeButton")));
+
+				Assert.True(EngineLoop.Click("_discardUpgradeButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ConfirmationWindowView>() != null));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_confirmationButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionCancel") && run.Server.ItemCount(3) == 1000));
+				Assert.False(upgrades.Contains(tavern.Id));
+				Assert.Equal(1, tavern.Level);
+			}
+		}
+
+		[Fact]
+		public void ClanHelpIsAskedForTheRunningUpgrade()
+		{
+			using (var run = new StartRun())
+			{
+				// An upgrade longer than its free last minutes, by a clan member (userClanInfo, as the server pushes it).
+				run.Server.Design["initialization"]["timeForActions"].First(t => (int)t["id"] == 4 && (int)t["level"] == 2)["time"] = 3600;
+				run.Server.Player["location"]["buildings"][0]["level"] = 2;
+				Assert.True(run.ReachBase());
+				run.Server.Push("userClanInfo", new Newtonsoft.Json.Linq.JObject { { "id", 7 }, { "name", "Crew" }, { "icon", "" }, { "status", 1 }, { "clanUserRating", 0 }, { "joinTime", 0 } });
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.HasClan));
+				OpenTavernUpgrade(run);
+				Assert.True(EngineLoop.Click("_upgradeButton"));
+				Assert.True(run.RunUntil(() => Shown("_clanHelpButton")));
+				Assert.True(EngineLoop.Click("_clanHelpButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("clanCallForHelp")));
+			}
+		}
+	}
+}
