@@ -1,0 +1,260 @@
+// Stand-in for the game's server (see Server.cs): the requests of the player's base, building, upgrading, moving.
+// A building's work is an action in the location's "actions" list; its end time is kept here beside it.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		private readonly Dictionary<int, DateTime> _actionEnds = new Dictionary<int, DateTime>();
+
+		private JObject BaseLocation
+		{
+			get { return (JObject)Player["location"]; }
+		}
+
+		private JObject Building(int objectId)
+		{
+			return BaseLocation["buildings"].Cast<JObject>().FirstOrDefault(b => (int)b["objectId"] == objectId);
+		}
+
+		private JObject BuildingAction(int objectId)
+		{
+			return BaseLocation["actions"].Cast<JObject>().FirstOrDefault(a => (string)a["objectType"] == "Building" && (int)a["objectId"] == objectId);
+		}
+
+		private JObject Requirement(string actor, string action, int id, int level)
+		{
+			return Design["initialization"]["requirements"].Cast<JObject>()
+				.FirstOrDefault(r => (string)r["actor"] == actor && (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level);
+		}
+
+		private int BuildTime(string actor, string action, int id, int level)
+		{
+			var record = Design["initialization"]["timeForActions"].Cast<JObject>()
+				.FirstOrDefault(r => (string)r["actor"] == actor && (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level);
+			return record == null ? 0 : (int)record["time"];
+		}
+
+		/// <summary>The player's count of an item (a resource, gems, a thing).</summary>
+		public int ItemCount(int id)
+		{
+			var item = BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id);
+			return item == null ? 0 : (int)item["count"];
+		}
+
+		private void AddItem(int id, int level, int count)
+		{
+			var item = BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id && (int)i["level"] == level);
+			if (item == null)
+			{
+				((JArray)BaseLocation["items"]).Add(new JObject { { "id", id }, { "level", level }, { "count", count } });
+				return;
+			}
+			item["count"] = (int)item["count"] + count;
+		}
+
+		/// <summary>The resources a requirement names, taken; false (and nothing taken) when one is short.</summary>
+		private bool TakeResources(JObject requirement, int sign = 1)
+		{
+			var resources = requirement == null ? new JObject[0] : requirement["items"].Cast<JObject>().Where(i => (string)i["type"] == "Resource").ToArray();
+			if (sign > 0 && resources.Any(i => ItemCount((int)i["id"]) < (int)i["value"]))
+			{
+				return false;
+			}
+			foreach (var resource in resources)
+			{
+				AddItem((int)resource["id"], 1, -sign * (int)resource["value"]);
+			}
+			return true;
+		}
+
+		/// <summary>How many buildings of that id the main house's level allows (buildingsCountPerCCLevel).</summary>
+		private int BuildingLimit(int buildingId)
+		{
+			var mainHouse = BaseLocation["buildings"].Cast<JObject>().FirstOrDefault(b => (int)b["id"] == 1);
+			var level = mainHouse == null ? 1 : Math.Max(1, (int)mainHouse["level"]);
+			var perLevel = Design["initialization"]["buildingsCountPerCCLevel"].Cast<JObject>().FirstOrDefault(l => (int)l["level"] == level);
+			var item = perLevel == null ? null : perLevel["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == buildingId);
+			return item == null ? 0 : (int)item["count"];
+		}
+
+		private void StartUpgrade(JObject building)
+		{
+			var objectId = (int)building["objectId"];
+			var level = (int)building["level"] + 1;
+			var time = BuildTime("Building", "ChangeLevel", (int)building["id"], level);
+			((JArray)BaseLocation["actions"]).Add(new JObject
+			{
+				{ "objectType", "Building" }, { "actionType", "ChangeLevel" }, { "objectId", objectId }, { "param", level },
+				{ "remainingTime", time }, { "isMain", true }, { "active", true },
+			});
+			_actionEnds[objectId] = DateTime.UtcNow.AddSeconds(time);
+		}
+
+		/// <summary>The running work of a building done: its level raised, the action gone, the client told.</summary>
+		private void FinishUpgrade(Session session, JObject action)
+		{
+			var objectId = (int)action["objectId"];
+			var building = Building(objectId);
+			building["level"] = (int)action["param"];
+			action.Remove();
+			_actionEnds.Remove(objectId);
+			session.Send("buildingUpgradeFinish", new JObject { { "objectId", objectId } });
+		}
+
+		/// <summary>The seconds a building's running work still takes.</summary>
+		public int RemainingTime(int objectId)
+		{
+			DateTime end;
+			return _actionEnds.TryGetValue(objectId, out end) ? Math.Max(0, (int)Math.Ceiling((end - DateTime.UtcNow).TotalSeconds)) : 0;
+		}
+
+		[Request("buildingBuild")]
+		private void BuildingBuild(Session session, JToken args)
+		{
+			var buildingId = (int)args["buildingId"];
+			var objectId = (int)args["objectId"];
+			var count = BaseLocation["buildings"].Count(b => (int)b["id"] == buildingId);
+			if (count >= BuildingLimit(buildingId))
+			{
+				session.SendError("buildingBuild", "EBuildingsLimit");
+				return;
+			}
+			if (Building(objectId) != null || !TakeResources(Requirement("Building", "ChangeLevel", buildingId, 1)))
+			{
+				session.SendError("buildingBuild", Building(objectId) != null ? "EObjectExists" : "ENotEnoughResources");
+				return;
+			}
+
+			var building = new JObject
+			{
+				{ "objectId", objectId }, { "id", buildingId }, { "level", 0 }, { "coords", args["coords"] }, { "remainingHp", 0 }, { "remainingShots", 0 },
+			};
+			((JArray)BaseLocation["buildings"]).Add(building);
+			StartUpgrade(building);
+			session.Send("buildingBuild", new JObject { { "objectId", objectId }, { "buildingId", buildingId }, { "coords", args["coords"] }, { "ownerId", PlayerId } });
+		}
+
+		// GameObjectType.Building and GameActionType.ChangeLevel / ChangeType as the client sends them (src/Pirates/Types).
+		private const int BuildingType = 1;
+		private const int ChangeLevelAction = 1;
+		private const int ChangeTypeAction = 3;
+
+		[Request("buildingsUpgrade")]
+		private void BuildingsUpgrade(Session session, JToken args)
+		{
+			var objectIds = args["objectIds"].Select(id => (int)id).ToArray();
+			foreach (var objectId in objectIds)
+			{
+				var building = Building(objectId);
+				if (building == null || BuildingAction(objectId) != null
+					|| !TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1)))
+				{
+					session.SendError("buildingsUpgrade", building == null ? "ENoBuilding" : "ENotEnoughResources");
+					return;
+				}
+				StartUpgrade(building);
+				if ((bool)args["instant"])
+				{
+					FinishUpgrade(session, BuildingAction(objectId));
+				}
+			}
+			session.Send("buildingsUpgrade", new JObject { { "objectIds", new JArray(objectIds) }, { "instant", args["instant"] } });
+		}
+
+		/// <summary>Finishing a building's work for nothing, which the client offers in the action's last free minutes.</summary>
+		[Request("actionFinish")]
+		private void ActionFinish(Session session, JToken args)
+		{
+			if ((int)args["objectType"] != BuildingType)
+			{
+				return;
+			}
+			var action = BuildingAction((int)args["objectId"]);
+			var freeTime = (int)Design["initialization"]["designations"].First(d => (string)d["key"] == "action_finish_free_time")["value"];
+			if (action == null || RemainingTime((int)args["objectId"]) > freeTime)
+			{
+				session.SendError("buildingFinish", action == null ? "ENoAction" : "ENotFreeYet");
+				return;
+			}
+			FinishUpgrade(session, action);
+		}
+
+		/// <summary>The client's word that one of its timers ran out: the buildings whose time has come are done.</summary>
+		[Request("actionFinished")]
+		private void BuildingActionFinished(Session session, JToken args)
+		{
+			var due = BaseLocation["actions"].Cast<JObject>().Where(a => (string)a["objectType"] == "Building" && RemainingTime((int)a["objectId"]) <= 2).ToList();
+			foreach (var action in due)
+			{
+				FinishUpgrade(session, action);
+			}
+		}
+
+		/// <summary>A building's work cancelled: its resources back, a building not yet built gone.</summary>
+		[Request("actionCancel")]
+		private void ActionCancel(Session session, JToken args)
+		{
+			var objectId = (int)args["objectId"];
+			var action = (int)args["objectType"] == BuildingType ? BuildingAction(objectId) : null;
+			if (action == null)
+			{
+				return;
+			}
+			var building = Building(objectId);
+			TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
+			action.Remove();
+			_actionEnds.Remove(objectId);
+			if ((int)building["level"] == 0)
+			{
+				building.Remove();
+			}
+			session.Send("buildingCancel", new JObject { { "objectId", objectId } });
+		}
+
+		/// <summary>A speed-up item used on a building's work: one item taken, the work shortened by its param seconds.</summary>
+		[Request("accelerationProcess")]
+		private void AccelerationProcess(Session session, JToken args)
+		{
+			var objectId = (int)args["id"];
+			if ((int)args["objectType"] != BuildingType || BuildingAction(objectId) == null)
+			{
+				return;
+			}
+			int itemId = (int)args["item"]["id"], itemLevel = (int)args["item"]["level"];
+			var record = Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == itemId && (int)i["level"] == itemLevel);
+			if (record == null || ItemCount(itemId) <= 0)
+			{
+				session.SendError("accelerationProcess", "ENoItem");
+				return;
+			}
+			AddItem(itemId, itemLevel, -1);
+			_actionEnds[objectId] = _actionEnds[objectId].AddSeconds(-(int)record["param"]);
+			if (RemainingTime(objectId) == 0)
+			{
+				FinishUpgrade(session, BuildingAction(objectId));
+			}
+		}
+
+		/// <summary>Buildings moved on the island: their new coordinates kept, the list handed back.</summary>
+		[Request("buildingsMove")]
+		private void BuildingsMove(Session session, JToken args)
+		{
+			foreach (var move in args["list"])
+			{
+				var building = Building((int)move["objectId"]);
+				if (building == null)
+				{
+					session.SendError("buildingsMove", "ENoBuilding");
+					return;
+				}
+				building["coords"] = move["coords"].DeepClone();
+			}
+			session.Send("buildingsMove", new JObject { { "list", args["list"] } });
+		}
+	}
+}
