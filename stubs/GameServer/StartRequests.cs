@@ -126,6 +126,7 @@ namespace GameServer
 		private void InitUserInfo(Session session, JToken args)
 		{
 			session.Send("userInfo", Player["userInfo"]);
+			SendMapUserInfo(session);
 		}
 
 		[Request("getLocation")]
