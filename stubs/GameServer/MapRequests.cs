@@ -139,5 +139,129 @@ namespace GameServer
 				favorite.Remove();
 			}
 		}
+	
+		// MarchType, MarchStatus and MapMarchObjectType in src/Map/Marches.cs, src/Map/MapMarchObjectType.cs.
+		private const int MarchNpc = 1, MarchDeposit = 2, MarchScouting = 3, MarchResources = 4, MarchDefenceUnits = 6, MarchFight = 7;
+		private const int StatusHike = 2, StatusStanding = 3, StatusGoBack = 4;
+
+		/// <summary>Seconds a march takes a cell of the way (the client shows the time the server gives).</summary>
+		public double MarchSecondsPerCell = 3;
+
+		private JArray Marches
+		{
+			get { return (JArray)Map["marches"]; }
+		}
+
+		private JArray Pool
+		{
+			get { return (JArray)Player["location"]["units"]["owned"]["inPool"]; }
+		}
+
+		/// <summary>The map object at the coordinates: its march object info (MapMarchObjectInfo), or null.</summary>
+		private JObject ObjectAt(JToken coords)
+		{
+			if (JToken.DeepEquals(coords, UserCoords))
+			{
+				return null;
+			}
+			foreach (var kind in new[] { "users", "deposits", "npcs" })
+			{
+				var cell = Map[kind].FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
+				if (cell != null)
+				{
+					var info = new JObject { { "id", cell["id"] }, { "level", cell["level"] }, { "name", cell["name"] ?? "" }, { "icon", cell["icon"] ?? "" } };
+					info["type"] = kind == "users" ? 1 : kind == "deposits" ? 2 : 3;
+					info["maxCollectResourcesCount"] = cell["resourcesLeft"] ?? 0;
+					return info;
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A march set out: its troops leave the pool, and the client gets the march (mapMarch) and its pool (units).
+		/// Refused (an error reply) when the target is gone or the pool lacks the troops.
+		/// </summary>
+		private void AddMarch(Session session, JToken args, int type, JToken coords, JArray units, JArray resources)
+		{
+			var target = ObjectAt(coords);
+			if (target == null)
+			{
+				session.SendError("mapMarch", "no object at " + coords.ToString(Newtonsoft.Json.Formatting.None));
+				return;
+			}
+			foreach (var unit in units)
+			{
+				var owned = Pool.FirstOrDefault(u => (int)u["id"] == (int)unit["id"] && (int)u["level"] == (int)unit["level"]);
+				if (owned == null || (int)owned["count"] < (int)unit["count"])
+				{
+					session.SendError("mapMarch", "not enough units " + unit["id"]);
+					return;
+				}
+			}
+			foreach (var unit in units)
+			{
+				var owned = Pool.First(u => (int)u["id"] == (int)unit["id"] && (int)u["level"] == (int)unit["level"]);
+				owned["count"] = (int)owned["count"] - (int)unit["count"];
+			}
+
+			int dx = (int)coords["x"] - (int)UserCoords["x"], dy = (int)coords["y"] - (int)UserCoords["y"];
+			var time = Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell));
+			var id = Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1;
+			var march = new JObject
+			{
+				{ "serverId", Map["serverId"] },
+				{ "marchId", id },
+				{ "owner", UserCell() },
+				{ "includeHero", args["hero"] ?? false },
+				{ "status", StatusHike },
+				{ "type", type },
+				{ "from", UserCoords.DeepClone() },
+				{ "to", coords.DeepClone() },
+				{ "passedTime", 0 },
+				{ "remainingTime", time },
+				{ "timeToStart", 0 },
+				{ "resources", resources ?? new JArray() },
+				{ "units", units },
+				{ "supports", new JArray() },
+				{ "blocked", false },
+				{ "objectInfo", target },
+				{ "fightMode", args["mode"] ?? 0 },
+			};
+			Marches.Add(march);
+			session.Send("mapMarch", march);
+			session.Send("units", Player["location"]["units"]);
+		}
+
+		[Request("mapAddFightMarch")]
+		private void MapAddFightMarch(Session session, JToken args)
+		{
+			AddMarch(session, args, MarchFight, args["coords"], (JArray)args["items"], null);
+		}
+
+		[Request("mapAddScoutingMarch")]
+		private void MapAddScoutingMarch(Session session, JToken args)
+		{
+			AddMarch(session, args, MarchScouting, args["coords"], (JArray)args["items"], null);
+		}
+
+		[Request("mapAddReinforcementMarch")]
+		private void MapAddReinforcementMarch(Session session, JToken args)
+		{
+			AddMarch(session, args, MarchDefenceUnits, args["coords"], (JArray)args["items"], null);
+		}
+
+		[Request("mapAddDepositMarch")]
+		private void MapAddDepositMarch(Session session, JToken args)
+		{
+			AddMarch(session, args, MarchDeposit, args["coords"], (JArray)args["items"], null);
+		}
+
+		/// <summary>The player's marches (MapMarchesFullInfoCommand).</summary>
+		[Request("mapGetMarches")]
+		private void MapGetMarches(Session session, JToken args)
+		{
+			session.Send("mapMarches", new JObject { { "marches", new JArray(Marches.Where(m => (int)m["serverId"] == (int)args["serverId"])) } });
+		}
 	}
 }

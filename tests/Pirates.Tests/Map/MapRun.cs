@@ -37,6 +37,12 @@ namespace Pirates.Tests.Map
 			return run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == id);
 		}
 
+		/// <summary>Clicks the button once its window shows it.</summary>
+		public static bool Click(this StartRun run, string name)
+		{
+			return run.RunUntil(() => EngineLoop.Click(name));
+		}
+
 		public static bool WaitRequest(this StartRun run, string name)
 		{
 			return run.RunUntil(() => run.Requests.Contains(name));

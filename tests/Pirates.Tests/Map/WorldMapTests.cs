@@ -25,7 +25,7 @@ namespace Pirates.Tests.Map
 				Assert.Equal(MapCellType.Deposit, grid.Get(353, 697).Type);
 				Assert.Equal(1, grid.Player.id);
 
-				Assert.True(EngineLoop.Click("_exitButton"));
+				Assert.True(run.Click("_exitButton"));
 				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.PLAYER_BASE));
 			}
 		}
@@ -38,18 +38,18 @@ namespace Pirates.Tests.Map
 				var regions = new System.Collections.Concurrent.ConcurrentQueue<string>();
 				run.Server.REQUEST += (name, args) => { if (name == "mapGetRegion") regions.Enqueue((int)args["x"] + "," + (int)args["y"]); };
 				run.OpenMap();
-				Assert.True(EngineLoop.Click("_navigateToButton"));
+				Assert.True(run.Click("_navigateToButton"));
 				Assert.True(run.WaitWindow(WindowId.MAP_MOVE_TO_COORD));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("inputX") != null));
 
 				EngineLoop.Type("inputX", "900");
 				EngineLoop.Type("inputY", "200");
-				Assert.True(EngineLoop.Click("navigate"));
+				Assert.True(run.Click("navigate"));
 				Assert.Equal("err_map_go_to_sell", MapRun.TextOf("subTitle"));
 				Assert.Equal(WindowId.MAP_MOVE_TO_COORD, run.Get<IWindowsManager>().CurrentWindow);
 
 				EngineLoop.Type("inputX", "100");
-				Assert.True(EngineLoop.Click("navigate"));
+				Assert.True(run.Click("navigate"));
 				Assert.True(run.RunUntil(() => MapRun.TextOf("_coords") == "x:100, y:200"));
 				Assert.True(run.RunUntil(() => regions.Any(r => r.StartsWith("8") || r.StartsWith("9"))));
 				Assert.Equal(new Point(100, 200), run.Get<MapArchipelagoManager>().LookCell);

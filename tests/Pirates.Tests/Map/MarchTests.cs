@@ -1,0 +1,83 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using Map;
+using Newtonsoft.Json.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Map
+{
+	[Collection("Engine")]
+	public class MarchTests
+	{
+		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
+		private static void SendMarch(StartRun run, int x, int y, WindowId popup, string button)
+		{
+			run.TapCell(x, y);
+			Assert.True(run.WaitWindow(popup));
+			Assert.True(run.Click(button + "/_button"));
+			Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+			Assert.True(run.Click("_fillAllCellButton/_button"));
+			Assert.True(run.Click("_sendButton/_button"));
+		}
+
+		[Theory]
+		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
+		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
+		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton", "mapAddReinforcementMarch", MarchType.DefenceUnits)]
+		[InlineData(353, 697, WindowId.MAP_DEPOSIT_INFO, "_grabButton", "mapAddDepositMarch", MarchType.Deposit)]
+		public void AMarchSentFromATappedCellsPopupTakesTheTroopsAndShowsOnTheMap(int x, int y, WindowId popup, string button, string request, MarchType type)
+		{
+			using (var run = new StartRun())
+			{
+				var sent = new ConcurrentQueue<JToken>();
+				run.Server.REQUEST += (name, args) => { if (name == request) sent.Enqueue(args); };
+				run.OpenMap();
+				SendMarch(run, x, y, popup, button);
+
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
+				JToken args;
+				Assert.True(sent.TryPeek(out args));
+				var sentCount = args["items"].Sum(u => (int)u["count"]);
+				Assert.True(sentCount > 0);
+				Assert.Equal(x, (int)args["coords"]["x"]);
+				var march = run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single();
+				Assert.Equal(type, march.Type);
+				Assert.Equal(18 - sentCount, run.Server.Player["location"]["units"]["owned"]["inPool"].Sum(u => (int)u["count"]));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_marchesButton").activeSelf));
+			}
+		}
+
+		[Fact]
+		public void AMarchWithoutTroopsIsNotSentAndWithNoTroopsAtAllTheNoTroopsWindowOpens()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				run.TapCell(352, 702);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_enemyAttackButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				Assert.True(run.Click("_sendButton/_button"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "err_march_send")));
+				Assert.DoesNotContain("mapAddFightMarch", run.Requests);
+			}
+
+			using (var run = new StartRun())
+			{
+				foreach (var unit in run.Server.Player["location"]["units"]["owned"]["inPool"])
+				{
+					unit["count"] = 0;
+				}
+				run.OpenMap();
+				run.TapCell(352, 702);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_enemyAttackButton/_button"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "no_availlable_troops")));
+				Assert.NotEqual(WindowId.MARCH_CREATE, run.Get<IWindowsManager>().CurrentWindow);
+			}
+		}
+	}
+}
