@@ -53,7 +53,7 @@ namespace GameServer
 				{
 					// The other player is not here to land its troops: they land at once, on the shore before the base.
 					var actions = (JArray)fight.Info["actions"];
-					foreach (var unit in Units(enemyId))
+					foreach (var unit in HomeUnits(enemyId))
 					{
 						actions.Add(new JObject
 						{
@@ -134,14 +134,14 @@ namespace GameServer
 		}
 
 		/// <summary>The units a side has at home: the player's available troops, or the enemy's.</summary>
-		private JArray Units(int id)
+		private JArray HomeUnits(int id)
 		{
 			return id == PlayerId ? (JArray)Player["location"]["units"]["owned"]["available"] : (JArray)Enemy(id)["units"];
 		}
 
 		private JObject Attacker(int id)
 		{
-			var units = new JArray(Units(id).Select((unit, position) => new JObject
+			var units = new JArray(HomeUnits(id).Select((unit, position) => new JObject
 			{
 				{ "ownerId", id }, { "objectId", 0 }, { "position", position }, { "belongsTo", BelongsToPool },
 				{ "id", unit["id"] }, { "level", unit["level"] }, { "count", unit["count"] },
