@@ -256,5 +256,22 @@ namespace GameServer
 			}
 			session.Send("buildingsMove", new JObject { { "list", args["list"] } });
 		}
+
+		/// <summary>An obstacle cleared (an instant downgrade to nothing, which the client has already done): it goes.</summary>
+		[Request("buildingDowngrade")]
+		private void BuildingDowngrade(Session session, JToken args)
+		{
+			var building = Building((int)args["objectId"]);
+			if (building == null)
+			{
+				session.SendError("buildingDowngrade", "ENoBuilding");
+				return;
+			}
+			building["level"] = (int)building["level"] - 1;
+			if ((int)building["level"] <= 0)
+			{
+				building.Remove();
+			}
+		}
 	}
 }
