@@ -1,5 +1,6 @@
 using System;
 using Pirates.Tests.Start;
+using UnityEngine;
 
 namespace Pirates.Tests.Shop
 {
@@ -10,6 +11,18 @@ namespace Pirates.Tests.Shop
 		{
 			var until = DateTime.UtcNow.AddMilliseconds(milliseconds);
 			run.RunUntil(() => DateTime.UtcNow > until);
+		}
+
+		/// <summary>A click on that button, for one of several rows of the same name.</summary>
+		public static bool Click(GameObject target)
+		{
+			var button = target.GetComponent<UnityEngine.UI.Button>();
+			if (button == null || !target.activeInHierarchy)
+			{
+				return false;
+			}
+			button.onClick.Invoke();
+			return true;
 		}
 	}
 }

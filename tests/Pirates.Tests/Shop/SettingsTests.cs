@@ -1,0 +1,70 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.View;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Shop
+{
+	[Collection("Engine")]
+	public class SettingsTests
+	{
+		private static void OpenSettings(StartRun run)
+		{
+			Assert.True(EngineLoop.Click("_menuButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_settingsButton/_button")));
+			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.SETTINGS && EngineLoop.Find("_musicSlider/_button") != null));
+			ShopRun.Settle(run, 100);
+		}
+
+		[Fact]
+		public void MusicTurnedOnInTheSettingsIsKeptAcrossARestart()
+		{
+			JToken kept;
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(run.Get<AudioManager>().MuteMusic);
+				OpenSettings(run);
+
+				Assert.True(EngineLoop.Click("_musicSlider/_button"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("settings") && !run.Get<AudioManager>().MuteMusic));
+				ShopRun.Settle(run, 200);
+				kept = run.Server.Player["userInfo"]["settings"].DeepClone();
+				Assert.True((bool)kept["music"]);
+			}
+
+			using (var run = new StartRun())
+			{
+				run.Server.Player["userInfo"]["settings"] = kept;
+				Assert.True(run.ReachBase());
+				Assert.False(run.Get<AudioManager>().MuteMusic);
+				Assert.True(run.Get<SettingsManager>().CurrentSettings.music);
+			}
+		}
+
+		[Fact]
+		public void ALanguageChosenInItsPopupIsLoadedAndSaved()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				OpenSettings(run);
+				Assert.True(EngineLoop.Click("_languageButton/_btnAction"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<SettingsLanguageButtonView>().Count() > 2));
+				ShopRun.Settle(run, 100);
+
+				var german = Object.FindObjectsOfType<SettingsLanguageButtonView>().Select(view => view.transform.Find("_btnAction"))
+					.First(button => button != null && button.parent.Find("_languageName").GetComponent<UnityEngine.UI.Text>().text == "Deutsch");
+				Assert.True(ShopRun.Click(german.gameObject));
+
+				Assert.True(run.RunUntil(() => run.Get<LocalizationManager>().Get("news") == "Neuigkeiten"));
+				Assert.Contains("getLanguage", run.Requests);
+				ShopRun.Settle(run, 200);
+				Assert.Equal("de", (string)run.Server.Player["userInfo"]["settings"]["language"]);
+			}
+		}
+	}
+}
