@@ -49,7 +49,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_btnGetReward") != null && EngineLoop.Find("_btnGetReward").activeInHierarchy));
 				Assert.Equal("100", EngineLoop.Find("_txtObjectsCount").GetComponent<UnityEngine.UI.Text>().text);
 				Assert.Equal(1100, Count(run, 6));
-				Assert.True(gifts.CaptainChestRemainingTime > 0);
+				Assert.True(run.RunUntil(() => gifts.CaptainChestRemainingTime > 0));
 
 				Assert.True(EngineLoop.Click("_btnGetReward"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CaptainChestUpPopupView>() == null || !Object.FindObjectOfType<CaptainChestUpPopupView>().gameObject.activeInHierarchy));
