@@ -21,7 +21,16 @@ namespace UnityEngine.UI
 
         public IStore Storage
         {
-            set { _storage = value; }
+            set
+            {
+                // A list handed a new store shows that store's rows.
+                var changed = _storage != value;
+                _storage = value;
+                if (changed)
+                {
+                    ReloadData();
+                }
+            }
         }
 
         private Transform Content
