@@ -83,11 +83,13 @@ namespace GameServer
 			Port = ((IPEndPoint)_listener.LocalEndpoint).Port;
 			_acceptThread = new Thread(AcceptLoop) { IsBackground = true, Name = "GameServer accept" };
 			_acceptThread.Start();
+			StartSupport();
 			WriteLog("listening on 127.0.0.1:" + Port);
 		}
 
 		public void Stop()
 		{
+			StopSupport();
 			if (_listener != null)
 			{
 				_listener.Stop();
