@@ -1,5 +1,5 @@
 // Stand-in for the game's server (see Server.cs): the requests of the gem shop and offers, timed quests, competitions,
-// the daily reward and the captain's chest, news, settings and notifications. Billing is answered unpaid: no store
+// the daily reward and the captain's chest, news, settings, notifications and the offline campaign's missions. Billing is answered unpaid: no store
 // can be asked here whether a receipt was paid, so every store purchase is refused (FailSignature).
 using System;
 using System.Linq;
@@ -217,6 +217,33 @@ namespace GameServer
 				news["isRead"] = true;
 			}
 			session.Send("unreadNews", new JObject { { "count", Player["news"].Count(news => !(bool)news["isRead"]) } });
+		}
+
+		/// <summary>The offline campaign's missions the player has played, with their best stars.</summary>
+		[Request("getSingleMissions")]
+		private void GetSingleMissions(Session session, JToken args)
+		{
+			session.Send("singleMissions", new JObject { { "missions", Player["singleMissions"] } });
+		}
+
+		/// <summary>Missions completed offline: each keeps its best stars.</summary>
+		[Request("updateSingleMissions")]
+		private void UpdateSingleMissions(Session session, JToken args)
+		{
+			var missions = (JArray)Player["singleMissions"];
+			foreach (var completed in args["missions"])
+			{
+				var mission = missions.FirstOrDefault(m => (int)m["id"] == (int)completed["id"]);
+				if (mission == null)
+				{
+					missions.Add(new JObject { { "id", completed["id"] }, { "stars", completed["stars"] } });
+				}
+				else if ((int)completed["stars"] > (int)mission["stars"])
+				{
+					mission["stars"] = completed["stars"];
+				}
+			}
+			session.Send("singleMissions", new JObject { { "missions", missions } });
 		}
 
 		/// <summary>The player's settings, given back in the user's info at the next sign-in.</summary>

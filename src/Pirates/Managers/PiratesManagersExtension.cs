@@ -97,6 +97,7 @@ namespace Pirates.Managers
 			context.Install(new RequirementManager());
 			context.Install(new TroopsManager());
 			context.Install(new OfflineManager());
+			context.Install(new OfflineCompanyManager());
 			context.Install(new CompetitionManager());
 			context.Install(new PostManager());
 			context.Install(new UILinkStorageManager());
