@@ -9,6 +9,7 @@ using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -26,6 +27,9 @@ namespace GameServer
 	public class RequestAttribute : Attribute
 	{
 		public readonly string Name;
+
+		/// <summary>Where several areas answer one request, the lower Order answers first (the request's own reply is 0).</summary>
+		public int Order { get; set; }
 
 		public RequestAttribute(string name)
 		{
@@ -63,15 +67,15 @@ namespace GameServer
 			Player = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "player.json")));
 			Design = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "design.json")));
 
-			foreach (var method in typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			var answers = typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+				.SelectMany(method => method.GetCustomAttributes<RequestAttribute>(false).Select(attribute => new { method, attribute }))
+				.OrderBy(answer => answer.attribute.Order);
+			foreach (var answer in answers)
 			{
-				foreach (RequestAttribute attribute in method.GetCustomAttributes(typeof(RequestAttribute), false))
-				{
-					// A request may be answered by methods of several areas (each adds its replies or pushes).
-					RequestHandler existing;
-					_handlers.TryGetValue(attribute.Name, out existing);
-					_handlers[attribute.Name] = existing + (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, method);
-				}
+				// A request may be answered by methods of several areas (each adds its replies or pushes).
+				RequestHandler existing;
+				_handlers.TryGetValue(answer.attribute.Name, out existing);
+				_handlers[answer.attribute.Name] = existing + (RequestHandler)Delegate.CreateDelegate(typeof(RequestHandler), this, answer.method);
 			}
 		}
 

@@ -15,8 +15,11 @@ namespace GameServer
 			get { return (JObject)Player["mail"]; }
 		}
 
-		/// <summary>The mailbox as the client reads it after sign-in: reports (without their details), dialogues, system mail.</summary>
-		[Request("initUserInfo")]
+		/// <summary>
+		/// What the client reads after its user info: the mailbox (reports without their details, dialogues, system mail),
+		/// the world chat, and the player's clan with its help requests.
+		/// </summary>
+		[Request("initUserInfo", Order = 1)]
 		private void PushMail(Session session, JToken args)
 		{
 			var reports = new JArray(Mail["reports"].Select(report =>
@@ -32,6 +35,7 @@ namespace GameServer
 			if (MyClan != null)
 			{
 				SendUserClanInfo(session);
+				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
 			}
 		}
 
@@ -187,6 +191,9 @@ namespace GameServer
 		private const int ClanLeader = 4;
 		private const int ClanOpen = 0;
 
+		/// <summary>How many members may help one request (the server's own rule; the client reads it from each request).</summary>
+		private const int HelpMax = 5;
+
 		private JArray Clans
 		{
 			get { return (JArray)Player["clans"]; }
@@ -214,6 +221,7 @@ namespace GameServer
 			var summary = (JObject)clan.DeepClone();
 			summary.Remove("wall");
 			summary.Remove("requests");
+			summary.Remove("helps");
 			return summary;
 		}
 
@@ -402,6 +410,75 @@ namespace GameServer
 			clan["region"] = args["region"];
 			clan["requiredRating"] = args["requiredRating"];
 			session.Send("clanUpdate", new JObject { { "joinType", clan["type"] }, { "requiredRating", clan["requiredRating"] }, { "region", clan["region"] }, { "description", clan["description"] } });
+		}
+
+		/// <summary>Help asked for a running process of the player's (its action in the location): the clan sees the request.</summary>
+		[Request("clanCallForHelp")]
+		private void ClanCallForHelp(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var action = Player["location"]["actions"].FirstOrDefault(a => (int)a["objectId"] == (int)args["objectId"]);
+			if (clan == null || action == null)
+			{
+				session.SendError("clanHelpRequest", "nothing to help with");
+				return;
+			}
+			var helps = (JArray)clan["helps"];
+			var request = new JObject
+			{
+				{ "userId", PlayerId }, { "name", Player["userInfo"]["name"] }, { "param", action["param"] }, { "count", 0 },
+				{ "max", HelpMax }, { "time", 0 },
+				{ "requestId", helps.Select(h => (long)h["requestId"]).DefaultIfEmpty(0).Max() + 1 },
+				{ "action", new JObject { { "objectType", args["objectType"] }, { "actionType", args["actionType"] }, { "objectId", args["objectId"] }, { "param", action["param"] }, { "remainingTime", action["remainingTime"] }, { "isMain", true }, { "active", true } } },
+			};
+			helps.Add(request);
+			session.Send("clanHelpRequest", request);
+		}
+
+		/// <summary>One help to another member's request: its count grows; a request helped to its max is gone.</summary>
+		[Request("clanComeToHelp")]
+		private void ClanComeToHelp(Session session, JToken args)
+		{
+			var helped = Help((int)args["userId"], (long)args["requestId"]);
+			if (helped == null)
+			{
+				session.SendError("clanUserHelped", "no request " + args["requestId"]);
+				return;
+			}
+			session.Send("clanUserHelped", helped);
+		}
+
+		[Request("clanComeToHelpAll")]
+		private void ClanComeToHelpAll(Session session, JToken args)
+		{
+			var userIds = args["userIds"].Select(id => (int)id).ToArray();
+			var requestIds = args["requestIds"].Select(id => (long)id).ToArray();
+			var items = new JArray();
+			for (var i = 0; i < requestIds.Length; i++)
+			{
+				var helped = Help(userIds[i], requestIds[i]);
+				if (helped != null)
+				{
+					items.Add(helped);
+				}
+			}
+			session.Send("clanUserHelpedAll", new JObject { { "items", items } });
+		}
+
+		private JObject Help(int userId, long requestId)
+		{
+			var clan = MyClan;
+			var request = clan == null ? null : clan["helps"].FirstOrDefault(h => (long)h["requestId"] == requestId && (int)h["userId"] == userId && userId != PlayerId);
+			if (request == null)
+			{
+				return null;
+			}
+			request["count"] = (int)request["count"] + 1;
+			if ((int)request["count"] >= (int)request["max"])
+			{
+				request.Remove();
+			}
+			return new JObject { { "requestId", requestId }, { "count", request["count"] }, { "helperId", PlayerId } };
 		}
 
 		private static void MarkRead(JToken list, long id)

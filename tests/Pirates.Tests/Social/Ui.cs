@@ -9,7 +9,7 @@ namespace Pirates.Tests.Social
 	{
 		public static bool Click(Component parent, string childName)
 		{
-			var child = parent.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == childName);
+			var child = parent.transform.Find(childName) ?? parent.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == childName);
 			if (child == null || !child.gameObject.activeInHierarchy)
 			{
 				return false;

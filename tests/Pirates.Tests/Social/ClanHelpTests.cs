@@ -1,0 +1,57 @@
+using System.Linq;
+using JArray = Newtonsoft.Json.Linq.JArray;
+
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.ProgressPanel;
+using Pirates.UI.Windows;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Social
+{
+	[Collection("Engine")]
+	public class ClanHelpTests
+	{
+		/// <summary>The player as a member of the stand-in's clan (Rival's), before the start.</summary>
+		private static void JoinClan(StartRun run)
+		{
+			((JArray)run.Server.Player["clans"][0]["members"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"id\": 1, \"name\": \"Player\", \"icon\": \"icon_1\", \"status\": 1, \"level\": 1, \"rating\": 0, \"isOnline\": true, \"lastOnline\": 0, \"coords\": {\"x\": 350, \"y\": 700}}"));
+		}
+
+		[Fact]
+		public void TheHudsHelpButtonOpensTheClansRequestsAndHelpAllHelpsThem()
+		{
+			using (var run = new StartRun())
+			{
+				JoinClan(run);
+				Assert.True(run.ReachBase());
+				var helps = run.Get<ClanHelpManager>();
+				Assert.True(run.RunUntil(() => helps.AnotherUserHelpsCount == 1 && EngineLoop.Find("_activeHelpsButton").activeInHierarchy));
+
+				Assert.True(EngineLoop.Click("_activeHelpsButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.CLAN_HELP && Object.FindObjectOfType<ClanHelpWindowView>() != null));
+				Assert.True(EngineLoop.Click("_helpAllButton"));
+				Assert.True(run.RunUntil(() => helps.AnotherUserHelpsCount == 0));
+				Assert.Equal(2, (int)run.Server.Player["clans"][0]["helps"][0]["count"]);
+			}
+		}
+
+		[Fact]
+		public void AnUpgradeInTheProcessPanelAsksTheClanForHelp()
+		{
+			using (var run = new StartRun())
+			{
+				JoinClan(run);
+				run.Server.Player["location"]["actions"] = JArray.Parse("[{\"objectType\": 1, \"actionType\": 1, \"objectId\": 2, \"param\": 2, \"remainingTime\": 3600, \"isMain\": true, \"active\": true}]");
+				Assert.True(run.ReachBase());
+				Assert.True(run.RunUntil(() => Ui.Live<ProcessView>().Length == 1));
+				EngineLoop.RunFrames(2);
+
+				Assert.True(Ui.Click(Ui.Live<ProcessView>()[0], "_button"));
+				Assert.True(run.RunUntil(() => run.Get<ClanHelpManager>().RequestedHelpBuilding(2)));
+				Assert.Equal(1, (int)run.Server.Player["clans"][0]["helps"].Last()["userId"]);
+			}
+		}
+	}
+}
