@@ -36,6 +36,7 @@ namespace GameServer
 			{
 				SendUserClanInfo(session);
 				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
+				SendClanShop(session);
 			}
 		}
 
@@ -222,6 +223,8 @@ namespace GameServer
 			summary.Remove("wall");
 			summary.Remove("requests");
 			summary.Remove("helps");
+			summary.Remove("shop");
+			summary.Remove("prowess");
 			return summary;
 		}
 
@@ -479,6 +482,73 @@ namespace GameServer
 				request.Remove();
 			}
 			return new JObject { { "requestId", requestId }, { "count", request["count"] }, { "helperId", PlayerId } };
+		}
+
+		// The clan's prowess points, as the client counts them (ClanManager.ParseClanItems), and the shop's actions (GameActionType).
+		private const int ProwessItem = 4001;
+		private const int ClanPointsItem = 4002;
+		private const int GameActionClanPurchase = 18;
+		private const int GameActionClanBuy = 19;
+
+		private void SendClanShop(Session session)
+		{
+			var clan = MyClan;
+			session.Send("clanShop", clan["shop"]);
+			session.Send("clanItems", new JObject { { "items", new JArray(new JObject { { "id", ProwessItem }, { "level", 1 }, { "count", clan["prowess"] } }) } });
+		}
+
+		private int ClanPrice(string action, JToken item)
+		{
+			var requirement = Design["initialization"]["requirements"].First(r => (string)r["actor"] == "Clan" && (string)r["action"] == action && (int)r["id"] == (int)item["id"] && (int)r["level"] == (int)item["level"]);
+			return (int)requirement["items"][0]["value"] * (int)item["count"];
+		}
+
+		private static JToken ShopStock(JToken clan, JToken item)
+		{
+			return clan == null ? null : clan["shop"]["items"].FirstOrDefault(i => (int)i["id"] == (int)item["id"] && (int)i["level"] == (int)item["level"]);
+		}
+
+		/// <summary>The clan's leaders stock its shop with an item for the clan's prowess.</summary>
+		[Request("clanPurchaseItem")]
+		private void ClanPurchaseItem(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var item = args["item"];
+			var stock = ShopStock(clan, item);
+			if (stock == null || (int)Member(clan, PlayerId)["status"] < ClanLeader - 1 || ClanPrice("ClanPurchase", item) > (int)clan["prowess"])
+			{
+				session.SendError("clanShopPurchase", "vailor_points_buy_error");
+				return;
+			}
+			clan["prowess"] = (int)clan["prowess"] - ClanPrice("ClanPurchase", item);
+			stock["count"] = (int)stock["count"] + (int)item["count"];
+			ClanShopPurchase(session, clan, item, GameActionClanPurchase);
+		}
+
+		/// <summary>A member buys an item of the clan shop's stock for the member's clan points.</summary>
+		[Request("clanBuyItem")]
+		private void ClanBuyItem(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var item = args["item"];
+			var stock = ShopStock(clan, item);
+			var points = Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == ClanPointsItem);
+			if (stock == null || (int)stock["count"] < (int)item["count"] || points == null || (int)points["count"] < ClanPrice("ClanBuy", item))
+			{
+				session.SendError("clanShopPurchase", "vailor_points_buy_error");
+				return;
+			}
+			points["count"] = (int)points["count"] - ClanPrice("ClanBuy", item);
+			stock["count"] = (int)stock["count"] - (int)item["count"];
+			ClanShopPurchase(session, clan, item, GameActionClanBuy);
+		}
+
+		private void ClanShopPurchase(Session session, JObject clan, JToken item, int action)
+		{
+			var purchase = new JObject { { "userId", PlayerId }, { "name", Player["userInfo"]["name"] }, { "item", item }, { "action", action }, { "time", 0 } };
+			((JArray)clan["shop"]["purchases"]).Add(purchase);
+			session.Send("clanShopPurchase", purchase);
+			session.Send("updateClanItems", new JObject { { "items", new JArray(new JObject { { "id", ProwessItem }, { "level", 1 }, { "count", clan["prowess"] } }) } });
 		}
 
 		private static void MarkRead(JToken list, long id)

@@ -69,6 +69,12 @@ namespace UnityEngine.UI
             return item;
         }
 
+        // The list shows its store's rows once it starts, whatever the store was given before.
+        private void Start()
+        {
+            ReloadData();
+        }
+
         public void ReloadData()
         {
             ClearAll();

@@ -14,9 +14,9 @@ namespace Pirates.Tests.Social
 	public class ClanHelpTests
 	{
 		/// <summary>The player as a member of the stand-in's clan (Rival's), before the start.</summary>
-		private static void JoinClan(StartRun run)
+		public static void JoinClan(StartRun run, int status = 1)
 		{
-			((JArray)run.Server.Player["clans"][0]["members"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"id\": 1, \"name\": \"Player\", \"icon\": \"icon_1\", \"status\": 1, \"level\": 1, \"rating\": 0, \"isOnline\": true, \"lastOnline\": 0, \"coords\": {\"x\": 350, \"y\": 700}}"));
+			((JArray)run.Server.Player["clans"][0]["members"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"id\": 1, \"name\": \"Player\", \"icon\": \"icon_1\", \"status\": " + status + ", \"level\": 1, \"rating\": 0, \"isOnline\": true, \"lastOnline\": 0, \"coords\": {\"x\": 350, \"y\": 700}}"));
 		}
 
 		[Fact]
