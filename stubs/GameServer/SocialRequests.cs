@@ -551,6 +551,23 @@ namespace GameServer
 			session.Send("updateClanItems", new JObject { { "items", new JArray(new JObject { { "id", ProwessItem }, { "level", 1 }, { "count", clan["prowess"] } }) } });
 		}
 
+		/// <summary>The player's new name, for one rename item; an empty name is refused (nameError, as ErrorListener reads it).</summary>
+		[Request("changeName")]
+		private void ChangeName(Session session, JToken args)
+		{
+			var name = ((string)args["name"] ?? "").Trim();
+			var item = Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == (int)args["item"]["id"] && (int)i["level"] == (int)args["item"]["level"]);
+			if (name.Length == 0 || item == null || (int)item["count"] < 1)
+			{
+				session.Send("nameError", new JObject { { "error", name.Length == 0 ? "name_error" : "err_change_name" }, { "type", 0 }, { "currentName", Player["userInfo"]["name"] } });
+				return;
+			}
+			item["count"] = (int)item["count"] - 1;
+			Player["userInfo"]["name"] = name;
+			Player["location"]["ownerInfo"]["name"] = name;
+			session.Send("changeName", new JObject { { "type", 0 }, { "currentName", name } });
+		}
+
 		private static void MarkRead(JToken list, long id)
 		{
 			var item = FindById(list, id);
