@@ -568,6 +568,22 @@ namespace GameServer
 			session.Send("changeName", new JObject { { "type", 0 }, { "currentName", name } });
 		}
 
+		/// <summary>The leaderboard asked for: the players (the player and the others) or the clans, by rating.</summary>
+		[Request("top")]
+		private void Top(Session session, JToken args)
+		{
+			var players = new[] { Me }.Concat(Player["others"].Cast<JObject>()).OrderByDescending(p => (int)p["rating"]).ToList();
+			var clans = Clans.OrderByDescending(c => (int)c["rating"]).ToList();
+			session.Send("top", new JObject
+			{
+				{ "playersType", args["playersType"] }, { "type", args["type"] }, { "param1", args["param1"] }, { "param2", args["param2"] },
+				{ "remainingTime", 0 }, { "rewards", new JArray() }, { "rules", "" }, { "state", 0 },
+				{ "users", new JArray(players.Select((p, i) => new JObject { { "id", p["id"] }, { "position", i + 1 }, { "name", p["name"] }, { "level", p["level"] }, { "status", p["status"] }, { "ratingChange", 0 }, { "rating", p["rating"] }, { "serverId", 1 }, { "icon", p["icon"] }, { "isPremium", false } })) },
+				{ "clans", new JArray(clans.Select((c, i) => new JObject { { "id", c["id"] }, { "position", i + 1 }, { "name", c["name"] }, { "icon", c["icon"] }, { "membersCount", c["members"].Count() }, { "rating", c["rating"] }, { "serverId", 1 }, { "region", c["region"] } })) },
+				{ "userRatings", new JArray() },
+			});
+		}
+
 		private static void MarkRead(JToken list, long id)
 		{
 			var item = FindById(list, id);

@@ -1,0 +1,33 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Social
+{
+	[Collection("Engine")]
+	public class TopTests
+	{
+		[Fact]
+		public void TheHudsTopButtonShowsThePlayersAndTheClansByRating()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				string[] players = null;
+				string[] clans = null;
+				var top = run.Get<TopManager>();
+				top.OnTopPlayerUpdate += (users, key) => players = users.Select(u => u.name).ToArray();
+				top.OnTopClansUpdate += (items, key) => clans = items.Select(c => c.name).ToArray();
+				Assert.True(EngineLoop.Click("_topButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.TOP_WINDOW && Object.FindObjectOfType<TopWindowView>() != null));
+				Assert.True(run.RunUntil(() => players != null && players.Length == 2 && clans != null && clans.Length == 1));
+				Assert.Equal(new[] { "Rival", "Player" }, players);
+				Assert.Equal(new[] { "Sea Wolves" }, clans);
+				Assert.True(run.RunUntil(() => Ui.Live<TopWindowTopPlayersItemView>().Length == 2));
+			}
+		}
+	}
+}
