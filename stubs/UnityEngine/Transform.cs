@@ -100,6 +100,15 @@ namespace UnityEngine
         public void SetParent(Transform p, bool worldPositionStays)
         {
             if ((object)p == _parent) return;
+            for (var t = p; t != null; t = t._parent)
+            {
+                if ((object)t == this)
+                {
+                    // As the engine: a transform is not made a child of itself or of its own child.
+                    Debug.LogError("Cannot make " + name + " a child of itself or of its child.");
+                    return;
+                }
+            }
             Vector3 pos = default(Vector3), scale = default(Vector3);
             Quaternion rot = default(Quaternion);
             if (worldPositionStays)
