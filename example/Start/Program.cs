@@ -126,6 +126,11 @@ namespace Start
 			var notifications = new GameObject("NotificationContainer");
 			notifications.transform.SetParent(root.transform, false);
 			SetField(bubbles, "_notificationContainer", notifications);
+			// The scene's debug consoles: the activator with its window prefab (taps), and the older debug window (key).
+			var console = new GameObject("Console");
+			console.transform.SetParent(root.transform, false);
+			SetField(console.AddComponent<Common.Utilities.Console.ConsoleActivator>(), "_consoleWindow", Resources.Load<Common.Utilities.Console.ConsoleWindow>("Console/ConsoleWindow"));
+			UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Console/ConsoleDebugWindow"), root.transform);
 			root.AddComponent<PiratesStartBehaviour>();
 			root.SetActive(true);
 			return root;

@@ -104,15 +104,15 @@ namespace Pirates.UI.Tutorial
 		protected override void OnEnable()
 		{
 			base.OnEnable();
-			// Only the blocker button is wired here, so _btnSkip never raises ON_SKIP_CLICK in
-			// this class.
 			this._btnBlocker.onClick.AddListener(_onBlockerClickListener.Invoke);
+			this._btnSkip.onClick.AddListener(_onSkipClickListener.Invoke);
 		}
 
 		protected override void OnDisable()
 		{
 			base.OnDisable();
 			this._btnBlocker.onClick.RemoveAllListeners();
+			this._btnSkip.onClick.RemoveAllListeners();
 		}
 
 		#endregion

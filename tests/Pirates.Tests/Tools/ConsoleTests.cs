@@ -1,0 +1,146 @@
+using System.IO;
+using System.Linq;
+using Common.Utilities.Console;
+using Pirates.Tests.Start;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Pirates.Tests.Tools
+{
+	/// <summary>The scene's debug consoles, opened as a player opens them, on the running game.</summary>
+	[Collection("Engine")]
+	public class ConsoleTests
+	{
+		// The unlock sequence on the stand-in's 1280x720 screen: bottom-left x3, top-right x3, top-left x2, bottom-right.
+		private static readonly Vector2[] Sequence =
+		{
+			new Vector2(10, 10), new Vector2(10, 10), new Vector2(10, 10),
+			new Vector2(1270, 710), new Vector2(1270, 710), new Vector2(1270, 710),
+			new Vector2(10, 710), new Vector2(10, 710),
+			new Vector2(1270, 10)
+		};
+
+		private static void Tap(Vector2 position)
+		{
+			Input.SetTouches(new Touch { position = position, phase = TouchPhase.Ended });
+			EngineLoop.RunFrame();
+		}
+
+		private static void PressKey(KeyCode key)
+		{
+			Input.SetKey(key, true);
+			EngineLoop.RunFrame();
+			Input.SetKey(key, false);
+			EngineLoop.RunFrame();
+		}
+
+		private static string[] Rows(string parent)
+		{
+			return EngineLoop.Find(parent).GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0).ToArray();
+		}
+
+		[Fact]
+		public void TheConsoleOpensByItsTapsShowsTheLogAndATypedCommandReachesTheServerAsGmCommand()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				foreach (var point in Sequence)
+				{
+					Tap(point);
+				}
+				EngineLoop.RunFrames(2);
+
+				var window = Object.FindObjectOfType<ConsoleWindow>();
+				Assert.NotNull(window);
+				Assert.True(EngineLoop.Find("ConsoleWindow(Clone)/panel").activeSelf);
+				Assert.Contains(Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs"), r => r.Contains("[Packet] location"));
+
+				Assert.True(EngineLoop.Type("commandText", "/help"));
+				window.SendCommand();
+				Assert.True(run.RunUntil(() => run.Requests.Contains("gmCommand")));
+
+				// The server's answer is a console message: the console's own tab shows it.
+				window.ShowConsole();
+				Assert.True(run.RunUntil(() => Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs").Any(r => r.Contains("unknown command: /help"))));
+
+				window.Hide();
+				Assert.False(EngineLoop.Find("ConsoleWindow(Clone)/panel").activeSelf);
+			}
+		}
+
+		[Fact]
+		public void TheConsoleFiltersTheLogAndSavesItToAFile()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				ConsoleActivator.OpenConsole();
+				EngineLoop.RunFrames(2);
+				var window = Object.FindObjectOfType<ConsoleWindow>();
+
+				// Rows added while the console is open are shown unfiltered; the filter applies to the list it builds.
+				window.IsAutoUpdateLogs = false;
+				window.FilterProcess("USERAUTH");
+				EngineLoop.RunFrame();
+				var rows = Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs");
+				Assert.NotEmpty(rows);
+				Assert.All(rows, r => Assert.Contains("userauth", r.ToLowerInvariant()));
+
+				var before = Directory.Exists(Application.persistentDataPath) ? Directory.GetFiles(Application.persistentDataPath, "*.txt") : new string[0];
+				Debug.Log("before the save");
+				window.SaveAllLogs();
+				var saved = Directory.GetFiles(Application.persistentDataPath, "*.txt").Except(before).Single();
+				Assert.Contains("before the save", File.ReadAllText(saved));
+				File.Delete(saved);
+			}
+		}
+
+		[Fact]
+		public void AMissedTapStartsTheSequenceAgain()
+		{
+			using (var run = new StartRun())
+			{
+				foreach (var point in Sequence.Take(8))
+				{
+					Tap(point);
+				}
+				Tap(new Vector2(640, 360));
+				Tap(Sequence[8]);
+				Assert.False(ConsoleActivator.IsActive);
+
+				foreach (var point in Sequence)
+				{
+					Tap(point);
+				}
+				Assert.True(ConsoleActivator.IsActive);
+			}
+		}
+
+		[Fact]
+		public void TheDebugWindowTogglesOnItsKeyShowsTheLogAndSendsItsCommandAsGmCommand()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var panel = EngineLoop.Find("ConsoleDebugWindow(Clone)/consolePanel");
+				Assert.False(panel.activeSelf);
+
+				PressKey(KeyCode.BackQuote);
+				Assert.True(panel.activeSelf);
+
+				var window = Object.FindObjectOfType<ConsoleDebugWindow>();
+				window.ShowLog();
+				Assert.Contains(Rows("ConsoleDebugWindow(Clone)/consolePanel/scrollRect/logs"), r => r.Contains("[Packet] location"));
+
+				Assert.True(EngineLoop.Type("commandInput", "/help"));
+				window.CommandProcess();
+				Assert.True(run.RunUntil(() => run.Requests.Contains("gmCommand")));
+
+				PressKey(KeyCode.BackQuote);
+				Assert.False(panel.activeSelf);
+			}
+		}
+	}
+}
