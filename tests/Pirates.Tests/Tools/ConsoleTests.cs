@@ -2,6 +2,7 @@ using System.IO;
 using System.Linq;
 using Common.Utilities.Console;
 using Pirates.Tests.Start;
+using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -94,6 +95,31 @@ namespace Pirates.Tests.Tools
 				var saved = Directory.GetFiles(Application.persistentDataPath, "*.txt").Except(before).Single();
 				Assert.Contains("before the save", File.ReadAllText(saved));
 				File.Delete(saved);
+			}
+		}
+
+		[Fact]
+		public void ThePacketLogOpensFromTheConsoleShowsAPacketsFieldsAndGivesBackTheConsoleOnClose()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				ConsoleActivator.OpenConsole();
+				EngineLoop.RunFrames(2);
+				Object.FindObjectOfType<ConsoleWindow>().ShowLogNet();
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<LogWindowView>() != null));
+
+				var packet = Object.FindObjectsOfType<LogWindowLeftItemView>()
+					.First(i => i.transform.Find("_packageLabel").GetComponent<Text>().text == "userAuthState");
+				Assert.Equal("In", packet.transform.Find("_typeLabel").GetComponent<Text>().text);
+				packet.transform.Find("_button").GetComponent<Toggle>().isOn = true;
+				var row = Object.FindObjectsOfType<LogWindowRightItemView>().Single(i => i.transform.Find("_keyLabel").GetComponent<Text>().text == "state");
+				Assert.Equal("0", row.transform.Find("_valueLabel").GetComponent<Text>().text);
+
+				ConsoleActivator.CloseConsole();
+				Assert.True(EngineLoop.Click("LogWindow(Clone)/_closeButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<LogWindowView>() == null));
+				Assert.True(ConsoleActivator.IsActive);
 			}
 		}
 
