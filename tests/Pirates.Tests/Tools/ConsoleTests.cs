@@ -36,6 +36,13 @@ namespace Pirates.Tests.Tools
 			EngineLoop.RunFrame();
 		}
 
+		// An open console window listens to the logger's static event; the engine's scene is torn down between tests,
+		// which the game itself never does, so the window is closed first.
+		private static void CloseBeforeTheSceneGoes()
+		{
+			ConsoleActivator.CloseConsole();
+		}
+
 		private static string[] Rows(string parent)
 		{
 			return EngineLoop.Find(parent).GetComponentsInChildren<Text>().Select(t => t.text).Where(t => t.Length > 0).ToArray();
@@ -95,6 +102,7 @@ namespace Pirates.Tests.Tools
 				var saved = Directory.GetFiles(Application.persistentDataPath, "*.txt").Except(before).Single();
 				Assert.Contains("before the save", File.ReadAllText(saved));
 				File.Delete(saved);
+				CloseBeforeTheSceneGoes();
 			}
 		}
 
@@ -120,6 +128,7 @@ namespace Pirates.Tests.Tools
 				Assert.True(EngineLoop.Click("LogWindow(Clone)/_closeButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<LogWindowView>() == null));
 				Assert.True(ConsoleActivator.IsActive);
+				CloseBeforeTheSceneGoes();
 			}
 		}
 
@@ -141,6 +150,7 @@ namespace Pirates.Tests.Tools
 					Tap(point);
 				}
 				Assert.True(ConsoleActivator.IsActive);
+				CloseBeforeTheSceneGoes();
 			}
 		}
 

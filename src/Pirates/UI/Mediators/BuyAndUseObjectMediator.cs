@@ -32,7 +32,7 @@ namespace Pirates.UI.Mediators
         [Inject]
         private HeroManager             _heroManager;
         [Inject]
-        private Injector                _injector;
+        private IInjector               _injector;
         [Inject]
         private global::Records.ItemsMap _itemMap;
         [Inject]

@@ -1,0 +1,154 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Pirates.Tests.UI
+{
+	/// <summary>Every window the base's HUD and its menu open: clicked open, filled by its mediator, closed again.</summary>
+	[Collection("Engine")]
+	public class WindowWalkTests
+	{
+		// The HUD's buttons (top bar, bottom bar, resource bar) and the windows they open.
+		private static readonly (string Button, WindowId Window)[] Hud =
+		{
+			("Base - HudTop(Clone)/_trainingButton", WindowId.GUIDE_LIST),
+			("Base - HudTop(Clone)/_faqButton", WindowId.FAQ),
+			("Base - HudTop(Clone)/_achievementButton", WindowId.ACHIEVEMENTS_WINDOW),
+			("Base - HudTop(Clone)/_vipButton", WindowId.VIP_SILVER_WINDOW),
+			("Base - HudTop(Clone)/_gameCenterButton", WindowId.AUTH_LINK_RECOVERY),
+			("Base - HudTop(Clone)/_topButton", WindowId.TOP_WINDOW),
+			("Base - HudTop(Clone)/_taskButton", WindowId.QUEST),
+			("Base - HudTop(Clone)/_boostListButton", WindowId.BOOSTS_LIST),
+			("Base - HudTop(Clone)/_shopGemsButton", WindowId.SHOP_GEMS),
+			("Base - HudTop(Clone)/_competitionButton", WindowId.ALL_EVENTS),
+			("Base - HudTop(Clone)/_fightsButton", WindowId.ACTIVE_FIGHTS),
+			("Base - HudTop(Clone)/_newsButton", WindowId.NEWS_LIST_WINDOW),
+			("Base - HudTop(Clone)/_enemyMarchesButton/_button", WindowId.POOL_MARCH_GARRISON),
+			("Base - HudBottom(Clone)/_objectsButton", WindowId.OBJECTS_WINDOW),
+			("Base - HudBottom(Clone)/_mailButton", WindowId.POST),
+			("Base - HudBottom(Clone)/_clanButton", WindowId.CLAN_CREATE),
+			("Base - HudBottom(Clone)/_trainButton", WindowId.SELECT_FOR_CREATE_TROOPS),
+			("Base - HudBottom(Clone)/_menuButton", WindowId.MENU_WINDOW),
+			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
+			("Base - HudBottom(Clone)/_captainsChestButton", WindowId.CAPTAINS_CHEST),
+			("Resource - Hud(Clone)/_gems/_resourceButton", WindowId.SHOP_GEMS),
+		};
+
+		// The menu window's buttons (MenuWindowView) and the windows they open.
+		private static readonly (string Button, WindowId Window)[] Menu =
+		{
+			("howToPlay", WindowId.FAQ),
+			("help", WindowId.SUPPORT_WINDOW),
+			("news", WindowId.NEWS_LIST_WINDOW),
+			("settings", WindowId.SETTINGS),
+			("topRating", WindowId.TOP_WINDOW),
+			("marches", WindowId.POOL_MARCH_GARRISON),
+			("researches", WindowId.RESEARCH_WINDOW),
+			("forge", WindowId.SMITHY_WINDOW),
+			("marks", WindowId.MAP_FAVOURITES),
+			("quests", WindowId.QUEST),
+			("account", WindowId.AUTH_LINK_RECOVERY),
+			("statistic", WindowId.STATISTICS_WINDOW),
+		};
+
+		private static void Frames(int count)
+		{
+			for (var i = 0; i < count; i++)
+			{
+				EngineLoop.RunFrame();
+				Thread.Sleep(2);
+			}
+		}
+
+		private static bool Shown(IWindowsManager windows, WindowId id)
+		{
+			return windows.CurrentWindow == id || windows.CurrentPopup == id;
+		}
+
+		/// <summary>Opens by the button, checks the view is up and filled, closes by its close button; what failed, else null.</summary>
+		private static string OpenAndClose(StartRun run, IWindowsManager windows, List<string> exceptions, string button, WindowId id)
+		{
+			exceptions.Clear();
+			if (!EngineLoop.Click(button))
+			{
+				return button + ": no button to click";
+			}
+			if (!run.RunUntil(() => Shown(windows, id) && Object.FindObjectsOfType<BaseWindowView>().Any(v => v.gameObject.activeInHierarchy)))
+			{
+				return button + ": " + id + " not shown (" + windows.CurrentWindow + "/" + windows.CurrentPopup + ")";
+			}
+			Frames(5);
+			var view = Object.FindObjectsOfType<BaseWindowView>().LastOrDefault(v => v.gameObject.activeInHierarchy);
+			var failure = exceptions.Count > 0 ? button + ": " + id + " " + exceptions[0]
+				: view == null ? button + ": " + id + " view gone" : null;
+			if (failure != null)
+			{
+				windows.CloseAll();
+				return failure;
+			}
+			// Closed as the player closes it: its close button.
+			EngineLoop.Click(view.transform.Find("_closeButton").gameObject.activeInHierarchy ? view.name + "/_closeButton" : view.name + "/_backButton");
+			Frames(3);
+			var open = Shown(windows, id);
+			windows.CloseAll();
+			return open ? button + ": " + id + " did not close" : null;
+		}
+
+		[Fact]
+		public void EachWindowOfTheHudAndItsMenuOpensByItsButtonShowsItsDataAndCloses()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var exceptions = new List<string>();
+				Application.logMessageReceived += (text, stack, type) =>
+				{
+					if (type == LogType.Exception)
+					{
+						exceptions.Add(text.Split('\n')[0] + " " + stack.Split('\n').FirstOrDefault(l => l.Contains(" in /")));
+					}
+				};
+				var failures = new List<string>();
+
+				foreach (var (button, id) in Hud)
+				{
+					failures.Add(OpenAndClose(run, windows, exceptions, button, id));
+				}
+				foreach (var (button, id) in Menu)
+				{
+					Frames(2);
+					EngineLoop.Click("_menuButton");
+					run.RunUntil(() => windows.CurrentWindow == WindowId.MENU_WINDOW);
+					Frames(2);
+					failures.Add(OpenAndClose(run, windows, exceptions, "53.MenuWindow(Clone)/" + button + "Button/" + button, id));
+				}
+
+				Assert.True(failures.All(f => f == null), string.Join("\n", failures.Where(f => f != null)));
+			}
+		}
+
+		[Fact]
+		public void AWindowOpenedByTheWindowManagerFromTheBaseIsFilledByItsMediator()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+
+				windows.Open(WindowId.VIP_SILVER_WINDOW);
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<VIPWindowView>() != null));
+
+				var vip = run.Get<VIPManager>();
+				var label = EngineLoop.Find("21.VIPSilverWindow(Clone)/_activateButtonLbl").GetComponent<Text>().text;
+				Assert.Equal(run.Get<LocalizationManager>().Get(vip.IsActive ? "vip_extend" : "vip_activate"), label);
+			}
+		}
+	}
+}
