@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Common.Utilities.Console;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
@@ -41,6 +42,14 @@ namespace Pirates.Tests.Tools
 		private static void CloseBeforeTheSceneGoes()
 		{
 			ConsoleActivator.CloseConsole();
+		}
+
+		// ConsoleCore keeps the first console selector of the process; here each test starts the game anew in one process.
+		private static void ConsoleCoreTakesThisRunsSelector()
+		{
+			var flags = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
+			var selector = typeof(ConsoleSelector).GetProperty("_This", flags).GetValue(null);
+			typeof(ConsoleCore).GetProperty("_consoleSelector", flags).SetValue(null, selector);
 		}
 
 		private static string[] Rows(string parent)
@@ -112,6 +121,7 @@ namespace Pirates.Tests.Tools
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
+				ConsoleCoreTakesThisRunsSelector();
 				ConsoleActivator.OpenConsole();
 				EngineLoop.RunFrames(2);
 				Object.FindObjectOfType<ConsoleWindow>().ShowLogNet();
@@ -150,6 +160,7 @@ namespace Pirates.Tests.Tools
 					Tap(point);
 				}
 				Assert.True(ConsoleActivator.IsActive);
+				EngineLoop.RunFrame();
 				CloseBeforeTheSceneGoes();
 			}
 		}

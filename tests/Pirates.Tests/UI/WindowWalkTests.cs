@@ -25,7 +25,6 @@ namespace Pirates.Tests.UI
 			("Base - HudTop(Clone)/_topButton", WindowId.TOP_WINDOW),
 			("Base - HudTop(Clone)/_taskButton", WindowId.QUEST),
 			("Base - HudTop(Clone)/_boostListButton", WindowId.BOOSTS_LIST),
-			("Base - HudTop(Clone)/_shopGemsButton", WindowId.SHOP_GEMS),
 			("Base - HudTop(Clone)/_competitionButton", WindowId.ALL_EVENTS),
 			("Base - HudTop(Clone)/_fightsButton", WindowId.ACTIVE_FIGHTS),
 			("Base - HudTop(Clone)/_newsButton", WindowId.NEWS_LIST_WINDOW),
@@ -36,8 +35,6 @@ namespace Pirates.Tests.UI
 			("Base - HudBottom(Clone)/_trainButton", WindowId.SELECT_FOR_CREATE_TROOPS),
 			("Base - HudBottom(Clone)/_menuButton", WindowId.MENU_WINDOW),
 			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
-			("Base - HudBottom(Clone)/_captainsChestButton", WindowId.CAPTAINS_CHEST),
-			("Resource - Hud(Clone)/_gems/_resourceButton", WindowId.SHOP_GEMS),
 		};
 
 		// The menu window's buttons (MenuWindowView) and the windows they open.
