@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Locations;
+using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
@@ -10,7 +12,7 @@ using Xunit;
 
 namespace Pirates.Tests.UI
 {
-	/// <summary>Every window the base's HUD and its menu open: clicked open, filled by its mediator, closed again.</summary>
+	/// <summary>Every window the base's HUD, its menu and a building's ring menu open: clicked open, shown, closed again.</summary>
 	[Collection("Engine")]
 	public class WindowWalkTests
 	{
@@ -34,6 +36,7 @@ namespace Pirates.Tests.UI
 			("Base - HudBottom(Clone)/_clanButton", WindowId.CLAN_CREATE),
 			("Base - HudBottom(Clone)/_trainButton", WindowId.SELECT_FOR_CREATE_TROOPS),
 			("Base - HudBottom(Clone)/_menuButton", WindowId.MENU_WINDOW),
+			("Base - HudBottom(Clone)/_shopBuildingsButton", WindowId.BUILDING_SHOP),
 			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
 		};
 
@@ -44,14 +47,31 @@ namespace Pirates.Tests.UI
 			("help", WindowId.SUPPORT_WINDOW),
 			("news", WindowId.NEWS_LIST_WINDOW),
 			("settings", WindowId.SETTINGS),
+			("profile", WindowId.PERSONAL_ACCOUNT),
 			("topRating", WindowId.TOP_WINDOW),
 			("marches", WindowId.POOL_MARCH_GARRISON),
 			("researches", WindowId.RESEARCH_WINDOW),
 			("forge", WindowId.SMITHY_WINDOW),
 			("marks", WindowId.MAP_FAVOURITES),
+			("troops", WindowId.POOL_MARCH_GARRISON),
+			("healing", WindowId.TREAT_RESURRECTION),
 			("quests", WindowId.QUEST),
 			("account", WindowId.AUTH_LINK_RECOVERY),
 			("statistic", WindowId.STATISTICS_WINDOW),
+		};
+
+		// The ring menu of a tapped building (by its object id in the player's base): its buttons and the windows they open.
+		private static readonly (int Building, string Button, WindowId Window)[] Ring =
+		{
+			(1, "InfoButton", WindowId.INFO_BUILDING_RECORD),
+			(1, "UpgradeButton", WindowId.PERSONAL_ACCOUNT),
+			(1, "GarrisonButton", WindowId.GARRISON),
+			(1, "StatisticButton", WindowId.STATISTICS_WINDOW),
+			(2, "UpgradeButton", WindowId.INFO_UPGRADE),
+			(4, "UnitTrainButton", WindowId.SELECT_FOR_CREATE_TROOPS),
+			(6, "UpgradeButton", WindowId.MARQUEE_INFO),
+			(6, "CrusadeButton", WindowId.POOL_MARCH_GARRISON),
+			(12, "TreatmentButton", WindowId.TREAT_RESURRECTION),
 		};
 
 		private static void Frames(int count)
@@ -98,7 +118,7 @@ namespace Pirates.Tests.UI
 		}
 
 		[Fact]
-		public void EachWindowOfTheHudAndItsMenuOpensByItsButtonShowsItsDataAndCloses()
+		public void EachWindowOfTheHudTheMenuAndTheRingMenuOpensByItsButtonAndCloses()
 		{
 			using (var run = new StartRun())
 			{
@@ -124,7 +144,15 @@ namespace Pirates.Tests.UI
 					EngineLoop.Click("_menuButton");
 					run.RunUntil(() => windows.CurrentWindow == WindowId.MENU_WINDOW);
 					Frames(2);
-					failures.Add(OpenAndClose(run, windows, exceptions, "53.MenuWindow(Clone)/" + button + "Button/" + button, id));
+					failures.Add(OpenAndClose(run, windows, exceptions, "53.MenuWindow(Clone)/_" + button + "Button/_button", id));
+				}
+
+				var location = run.Get<LocationModel>().Current;
+				foreach (var (building, button, id) in Ring)
+				{
+					location.Get<LocationSelectManager>().Select(location.Get<LocationBuildingManager>().Get(building));
+					run.RunUntil(() => EngineLoop.Find(button + "(Clone)/_button") != null && EngineLoop.Find(button + "(Clone)/_button").activeInHierarchy);
+					failures.Add(OpenAndClose(run, windows, exceptions, button + "(Clone)/_button", id));
 				}
 
 				Assert.True(failures.All(f => f == null), string.Join("\n", failures.Where(f => f != null)));
