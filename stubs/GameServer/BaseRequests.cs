@@ -273,5 +273,45 @@ namespace GameServer
 				building.Remove();
 			}
 		}
+
+		private JObject BaseItemRecord(JToken idLevel)
+		{
+			return Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == (int)idLevel["id"] && (int)i["level"] == (int)idLevel["level"]);
+		}
+
+		/// <summary>An item bought for the gems its Item/Buy requirement names.</summary>
+		[Request("buyItem")]
+		private void BuyItem(Session session, JToken args)
+		{
+			var item = args["item"];
+			var price = Requirement("Item", "Buy", (int)item["id"], (int)item["level"]);
+			if (BaseItemRecord(item) == null || price == null || !TakeResources(price))
+			{
+				session.SendError("buyItem", price == null ? "ENotForSale" : "ENotEnoughGems");
+				return;
+			}
+			AddItem((int)item["id"], (int)item["level"], 1);
+		}
+
+		/// <summary>A chest opened: one taken, what its design record holds given, the client told what came out.</summary>
+		[Request("openChests")]
+		private void OpenChests(Session session, JToken args)
+		{
+			var chest = args["item"];
+			var record = BaseItemRecord(chest);
+			if (record == null || ItemCount((int)chest["id"]) <= 0)
+			{
+				session.SendError("openChests", "ENoItem");
+				return;
+			}
+			AddItem((int)chest["id"], (int)chest["level"], -1);
+			var items = new JArray(record["items"].Select(i => i.DeepClone()));
+			foreach (var item in items)
+			{
+				AddItem((int)item["id"], (int)item["level"], (int)item["count"]);
+			}
+			session.Send("addItems", new JObject { { "items", items } });
+			session.Send("openRandomChests", new JObject { { "chests", new JObject { { "id", chest["id"] }, { "level", chest["level"] }, { "count", 1 } } }, { "items", items } });
+		}
 	}
 }

@@ -120,7 +120,7 @@ namespace Pirates.UI
         {
             _userStorage = _itemManager.UserStorage;
             _userStorage.CHANGE_ITEM += OnItemValueChange;          
-            AddItems(_userStorage.GetResourceItemsByTypes(resources, (int)ItemTypes.Resource));
+            AddItems(_userStorage.GetResourceItemsByTypes(resources));
         }
 
         private void OnUserIdChange(int userId)
