@@ -293,7 +293,7 @@ namespace GameServer
 			AddItem((int)item["id"], (int)item["level"], 1);
 		}
 
-		/// <summary>A chest opened: one taken, what its design record holds given, the client told what came out.</summary>
+		/// <summary>A chest opened: one taken, what its design record holds given, the client told what came out (which it adds).</summary>
 		[Request("openChests")]
 		private void OpenChests(Session session, JToken args)
 		{
@@ -310,7 +310,6 @@ namespace GameServer
 			{
 				AddItem((int)item["id"], (int)item["level"], (int)item["count"]);
 			}
-			session.Send("addItems", new JObject { { "items", items } });
 			session.Send("openRandomChests", new JObject { { "chests", new JObject { { "id", chest["id"] }, { "level", chest["level"] }, { "count", 1 } } }, { "items", items } });
 		}
 	}

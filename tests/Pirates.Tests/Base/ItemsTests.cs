@@ -46,11 +46,11 @@ namespace Pirates.Tests.Base
 			return Object.FindObjectsOfType<T>().First(v => v.ObjectData != null && v.ObjectData.ID == itemId);
 		}
 
-		/// <summary>A click on a button of an item's view (in the view shown; the shop item's buy button itself is left inactive here).</summary>
+		/// <summary>A click on a button of an item's view, shown as the player sees it.</summary>
 		private static void Press(ObjView view, string button)
 		{
 			var found = view.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(b => b.name == button);
-			Assert.True(found.transform.parent.gameObject.activeInHierarchy);
+			Assert.True(found.gameObject.activeInHierarchy);
 			found.onClick.Invoke();
 		}
 
@@ -67,6 +67,22 @@ namespace Pirates.Tests.Base
 				location.Managers.Get<LocationBuildManager>().Build(2, 0, false);
 				location.Managers.Get<LocationBuildManager>().ApplyClickHandler();
 				Assert.True(run.RunUntil(() => Hud("_wood") == PriceFormat.Format(800)));
+			}
+		}
+
+		[Fact]
+		public void AChestInTheBagIsOpenedAndWhatItHoldsIsAdded()
+		{
+			using (var run = new StartRun())
+			{
+				GiveItem(run, 103, 1);
+				Assert.True(run.ReachBase());
+				var chest = OpenBag<MyObjView>(run, 103, "_myObjectsToggle");
+
+				Press(chest, "_myApplyButton");
+				Assert.True(run.RunUntil(() => run.Requests.Contains("openChests") && run.Get<ItemManager>().UserStorage.GetItemValue(6) == 1500));
+				Assert.Equal(0, run.Server.ItemCount(103));
+				Assert.Equal(1500, run.Server.ItemCount(3));
 			}
 		}
 
