@@ -312,5 +312,12 @@ namespace GameServer
 			}
 			session.Send("openRandomChests", new JObject { { "chests", new JObject { { "id", chest["id"] }, { "level", chest["level"] }, { "count", 1 } } }, { "items", items } });
 		}
+
+		/// <summary>The saved base layouts (the player's "layouts", none unless a test sets them), asked once a session.</summary>
+		[Request("layoutsGet")]
+		private void LayoutsGet(Session session, JToken args)
+		{
+			session.Send("layouts", new JObject { { "layouts", Player["layouts"] ?? new JArray() } });
+		}
 	}
 }

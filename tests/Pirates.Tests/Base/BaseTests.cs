@@ -105,5 +105,19 @@ namespace Pirates.Tests.Base
 				Assert.False(build.BuildNow);
 			}
 		}
+
+		/// <summary>The layout constructor as far as the code joins it: its layouts asked at the start and kept.</summary>
+		[Fact]
+		public void TheSavedLayoutsAreAskedAtTheStartAndKept()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["layouts"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"id\": 1, \"buildings\": [{\"objectId\": 4, \"coords\": {\"x\": 30, \"y\": 30}}]}]");
+				Assert.True(run.ReachBase());
+				var constructor = run.Get<Pirates.Managers.BaseConstructorManager>();
+				Assert.True(run.RunUntil(() => !constructor.NeedRequestLayouts));
+				Assert.Contains("layoutsGet", run.Requests);
+			}
+		}
 	}
 }
