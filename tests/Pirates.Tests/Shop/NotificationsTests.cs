@@ -48,7 +48,7 @@ namespace Pirates.Tests.Shop
 		}
 
 		[Fact]
-		public void TheSettingsOpenTheLocalNotificationGroups()
+		public void TheNightModeIsChosenInTheLocalNotificationSettings()
 		{
 			using (var run = new StartRun())
 			{
@@ -61,6 +61,10 @@ namespace Pirates.Tests.Shop
 
 				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.LOCAL_NOTIFICATION_SETTINGS
 					&& Object.FindObjectsOfType<NotificationSettingsGroupItemView>().Length > 1));
+				ShopRun.Settle(run, 100);
+
+				Assert.True(EngineLoop.Click("MainModes/OnlyText"));
+				Assert.Equal(GroupMode.ONLY_TEXT, run.Get<LocalNotificationSettingsManager>().NightGroupSettings);
 			}
 		}
 	}
