@@ -83,6 +83,9 @@ namespace Pirates.Tests.Shop
 				Assert.Contains("reserveOffer", run.Requests);
 				Assert.NotEqual(WindowId.GEMS_LOT_DETAILS, windows.CurrentWindow);
 				Assert.Single(run.Get<OfferManager>().Collection());
+
+				Assert.True(EngineLoop.Click("_shopGemsButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<TimeLotView>() != null && Object.FindObjectOfType<BaseLotPlaceholder>() != null));
 			}
 		}
 	}

@@ -35,5 +35,26 @@ namespace Pirates.Tests.Shop
 				Assert.Equal(gold + 100, (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == 6)["count"]);
 			}
 		}
+
+		[Fact]
+		public void OnlyOneQuestOfATypeRunsAtATime()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["timeQuests"]["quests"] = Newtonsoft.Json.Linq.JArray.Parse(
+					"[{\"id\": 2, \"level\": 1, \"remainingTime\": -1, \"items\": []}, {\"id\": 1, \"level\": 1, \"remainingTime\": -1, \"items\": []}]");
+				Assert.True(run.ReachBase());
+				var quests = run.Get<QuestManager>();
+
+				quests.StartQuest(2);
+				quests.StartQuest(1);
+
+				Assert.True(quests.GetQuest(2).RemainingTime > 0);
+				Assert.Equal(-1, quests.GetQuest(1).RemainingTime);
+				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestStart")));
+				ShopRun.Settle(run, 200);
+				Assert.Single(run.Requests.Where(request => request == "timeQuestStart"));
+			}
+		}
 	}
 }
