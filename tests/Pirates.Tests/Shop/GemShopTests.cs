@@ -88,5 +88,19 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<TimeLotView>() != null && Object.FindObjectOfType<BaseLotPlaceholder>() != null));
 			}
 		}
+
+		[Fact]
+		public void AnOfferWhoseTimeIsUpIsNotShown()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["offers"]["offers"] = JArray.Parse("[{\"lotId\": 3, \"remainingTime\": 0}]");
+				Assert.True(run.ReachBase());
+				ShopRun.Settle(run, 300);
+
+				Assert.Empty(run.Get<OfferManager>().Collection());
+				Assert.NotEqual(WindowId.GEMS_LOT_DETAILS, run.Get<IWindowsManager>().CurrentWindow);
+			}
+		}
 	}
 }

@@ -37,6 +37,27 @@ namespace Pirates.Tests.Shop
 		}
 
 		[Fact]
+		public void ADayPastTheSeriesTableGivesTheLastDaysReward()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["connectionSeries"]["day"] = 5;
+				Assert.True(run.ReachBase());
+				var gems = run.Get<ItemManager>().UserStorage.GetItemValue(1, 1);
+				Assert.True(run.RunUntil(() => run.Get<GiftsManager>().IsAvailableDailyGift));
+
+				Assert.True(EngineLoop.Click("_dailyGiftButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DailyRewardUpPopupView>() != null));
+				Assert.Contains(" 5 ", EngineLoop.Find("_txtRewardHeader").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.True(EngineLoop.Click("_btnGetReward"));
+
+				Assert.True(run.RunUntil(() => run.Get<ItemManager>().UserStorage.GetItemValue(1, 1) == gems + 10));
+				ShopRun.Settle(run, 200);
+				Assert.Equal(510, Count(run, 1));
+			}
+		}
+
+		[Fact]
 		public void TheCaptainsChestOpensWhenItsTimeHasComeAndThenCountsDown()
 		{
 			using (var run = new StartRun())
