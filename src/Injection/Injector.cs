@@ -142,7 +142,6 @@ namespace Injection
                 var disposable = provider as IDisposable;
                 if (disposable != null && disposed.Add(provider)) disposable.Dispose();
             }
-            _parent = null;
         }
 
         /// <summary>

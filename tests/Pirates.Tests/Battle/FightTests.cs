@@ -153,5 +153,52 @@ namespace Pirates.Tests.Battle
 				Assert.True(run.RunUntil(() => fights.IsEmpty && !fights.BaseUnderAttack));
 			}
 		}
+			[Fact]
+		public void AnEndedFightAskedForAgainIsReplayedFromItsActionsToTheSameEnd()
+		{
+			using (var run = new StartRun())
+			{
+				var played = PlayOut(run, 10);
+				var logId = run.Get<LocationModel>().Collection.First(l => l.Type == LocationType.Battle).Get<LocationBattleLogic>().LogId;
+				var states = run.Get<GameStateManager>();
+				// Back home, where the mailbox holds the fight's report.
+				run.Get<LocationModel>().LoadAndSelectSelfLocation(true);
+				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE));
+
+				// What a battle report's replay button asks for (ReportAttackDefensePVPMediator).
+				run.Get<global::Net.ServerRequestManager>().getFight((int)logId);
+				Assert.True(run.RunUntil(() => states.Current == GameState.BATTLE_REPLAY && EngineLoop.Find("BattleReplay - Hud(Clone)") != null));
+				var replay = run.Get<LocationModel>().Current.Get<LocationFightLogic>();
+				Assert.True(replay.IsReplay);
+
+				Time.timeScale = 8;
+				Assert.True(run.RunUntil(() => replay.FightState == FightState.Ended));
+				Time.timeScale = 1;
+				Assert.True(replay.DefenseLost);
+				Assert.Equal(played.FightHashFull, replay.FightHashFull);
+				Assert.DoesNotContain("fightEnded", run.Requests);
+			}
+		}
+	
+		[Fact]
+		public void AnAttackLeftToTheAutoFightFromTheFightsWindowIsFinishedByTheServerAndThePlayerIsBackHome()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var states = run.Get<GameStateManager>();
+				var fights = run.Get<global::Managers.ActiveFightsManager>();
+				run.Server.StartFight(EnemyId, true);
+				Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && EngineLoop.Find("_fightsButton") != null && EngineLoop.Find("_fightsButton").activeInHierarchy));
+
+				Assert.True(EngineLoop.Click("_fightsButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_autoFightButton") != null && EngineLoop.Find("_autoFightButton").activeInHierarchy));
+				Assert.True(EngineLoop.Click("_autoFightButton/_button"));
+
+				Assert.True(run.RunUntil(() => run.Requests.Contains("forceFightEnd") && fights.IsEmpty && states.Current == GameState.PLAYER_BASE));
+				Assert.Contains("leaveFight", run.Requests);
+				Assert.DoesNotContain(run.Get<LocationModel>().Collection, l => l.Type == LocationType.Battle);
+			}
+		}
 	}
 }
