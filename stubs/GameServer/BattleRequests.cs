@@ -18,7 +18,11 @@ namespace GameServer
 		private const int PlayTest = 2;
 		private const int ActionUnitLanding = 1;
 		private const int BelongsToPool = 0;
-		private const int BelongsToGarrison = 1;
+		// Pirates.Types.ReportType, ReportStateType.
+		private const int ReportAttack = 1;
+		private const int ReportDefense = 2;
+		private const int ReportSuccessful = 0;
+		private const int ReportUnsuccessful = 1;
 
 		/// <summary>One fight the server holds: its record as the client reads it, and who is in it.</summary>
 		private class Fight
@@ -274,30 +278,61 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The units the client counted dead in the player's attack leave the player's troops, taken from the kinds it
-		/// landed, in the order it landed them (the defence of this stand-in has no units of its own to lose).
+		/// The units the client counted dead in the fight (the last of its end): the player's fallen troops leave its
+		/// home (taken from the kinds it landed, in the order it landed them), and the fight's report goes to its
+		/// mailbox (mapActionReport; param is the log id its replay button asks for). The stand-in's defences hold no
+		/// units, so the dead are all the attacker's: the attack succeeded when some of the landed troops are left.
 		/// </summary>
 		[Request("fightDeadCount")]
 		private void FightDeadCount(Session session, JToken args)
 		{
 			Fight fight;
-			if (!_fightLogs.TryGetValue((int)args["logId"], out fight) || fight.AttackerId != PlayerId)
+			if (!_fightLogs.TryGetValue((int)args["logId"], out fight) || (fight.AttackerId != PlayerId && fight.DefenderId != PlayerId))
 			{
 				return;
 			}
 			var dead = (int)args["count"];
-			var units = Player["location"]["units"]["owned"];
+			var units = new JArray();
 			foreach (var action in (JArray)fight.Info["actions"])
 			{
-				if ((int)action["type"] != ActionUnitLanding || dead <= 0)
+				if ((int)action["type"] != ActionUnitLanding)
 				{
 					continue;
 				}
 				var count = Math.Min(dead, (int)action["count"]);
-				TakeUnits((JArray)units["available"], (int)action["id"], (int)action["level"], count);
-				TakeUnits((JArray)units["totalAlive"], (int)action["id"], (int)action["level"], count);
 				dead -= count;
+				units.Add(new JObject { { "id", action["id"] }, { "level", action["level"] }, { "count", action["count"] }, { "dead", count } });
+				if (fight.AttackerId == PlayerId)
+				{
+					var home = Player["location"]["units"]["owned"];
+					TakeUnits((JArray)home["available"], (int)action["id"], (int)action["level"], count);
+					TakeUnits((JArray)home["totalAlive"], (int)action["id"], (int)action["level"], count);
+				}
 			}
+			var attackWon = units.Any(u => (int)u["dead"] < (int)u["count"]);
+			var attack = fight.AttackerId == PlayerId;
+			var enemy = PlayerInfo(attack ? fight.DefenderId : fight.AttackerId);
+			var reports = (JArray)Player["mail"]["reports"];
+			var report = new JObject
+			{
+				{ "id", reports.Select(r => (long)r["id"]).DefaultIfEmpty(0).Max() + 1 }, { "time", 0 },
+				{ "type", attack ? ReportAttack : ReportDefense }, { "state", attack == attackWon ? ReportSuccessful : ReportUnsuccessful },
+				{ "isRead", false }, { "objectType", 1 }, { "objectName", enemy["name"] }, { "param", fight.Info["logId"] },
+				{ "details", new JObject
+				{
+					{ "location", new JObject { { "serverId", 1 }, { "coords", fight.Info["defender"]["player"]["sectorInfo"]["coords"] }, { "name", fight.Info["defender"]["player"]["name"] }, { "skin", "" } } },
+					{ "failure", 0 }, { "initiatorId", fight.AttackerId }, { "opponentId", fight.DefenderId }, { "items", new JArray() },
+					{ "players", new JArray
+					{
+						new JObject { { "side", 0 }, { "userRatingChange", 0 }, { "user", fight.Info["attacker"]["player"] }, { "units", units }, { "buffs", new JArray() } },
+						new JObject { { "side", 1 }, { "userRatingChange", 0 }, { "user", fight.Info["defender"]["player"] }, { "units", new JArray() }, { "buffs", new JArray() } },
+					} },
+				} },
+			};
+			reports.Add(report);
+			var summary = (JObject)report.DeepClone();
+			summary.Remove("details");
+			session.Send("mapActionReport", summary);
 		}
 
 		private static void TakeUnits(JArray units, int id, int level, int count)

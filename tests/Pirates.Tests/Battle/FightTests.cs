@@ -81,47 +81,58 @@ namespace Pirates.Tests.Battle
 			EngineLoop.RunFrame();
 		}
 
+		/// <summary>
+		/// The server tells of a fight the player attacks in (as a march reaching an enemy base): the client joins it,
+		/// loads the enemy's base from the fight's record and shows the battle HUD with its troops; all ten pirates are
+		/// landed by a tap on the shore, and the fight runs over the frames (sped up) to its end and the result window.
+		/// </summary>
+		private static LocationBattleLogic WinAnAttack(StartRun run)
+		{
+			Assert.True(run.ReachBase());
+			var states = run.Get<GameStateManager>();
+
+			// The server tells of a fight the player attacks in (as a march reaching an enemy base): the client
+			// joins it, loads the enemy's base from the fight's record and shows the battle HUD with its troops.
+			run.Server.StartFight(EnemyId, true);
+			Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && EngineLoop.Find("Battle - Hud(Clone)") != null));
+			Assert.Contains("joinFight", run.Requests);
+			var battle = run.Get<LocationModel>().Current;
+			Assert.Equal(LocationType.Battle, battle.Type);
+
+			// Pick the pirates' card, all ten of them, and tap the shore.
+			Assert.True(EngineLoop.Click("_unitPrefab(Clone)/_button"));
+			EngineLoop.Find("_slider").GetComponent<UnityEngine.UI.Slider>().value = 10;
+			Tap(battle, 24, 3);
+			Assert.True(run.RunUntil(() => run.Requests.Contains("addAction")));
+
+			// The fight runs over the frames (sped up), ends, is reported to the server and its result shown.
+			Time.timeScale = 4;
+			var battleLogic = battle.Get<LocationBattleLogic>();
+			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.REPORT_OF_THE_ATTACKED
+				&& Object.FindObjectOfType<ReportAfterFightView>() != null));
+			Time.timeScale = 1;
+			Assert.True(battleLogic.IsWin);
+			Assert.Contains("fightEnded", run.Requests);
+			Assert.Contains("fightDeadCount", run.Requests);
+			Assert.True(run.Get<global::Managers.ActiveFightsManager>().IsEmpty);
+			var lost = Object.FindObjectOfType<LostUnitsView>();
+			Assert.NotNull(lost);
+			return battleLogic;
+		}
+
 		[Fact]
 		public void AnAttackPushedByTheServerOpensTheBattle_TroopsLandedByTapWinItAndTheResultWindowShowsTheLosses()
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
-				var states = run.Get<GameStateManager>();
-
-				// The server tells of a fight the player attacks in (as a march reaching an enemy base): the client
-				// joins it, loads the enemy's base from the fight's record and shows the battle HUD with its troops.
-				run.Server.StartFight(EnemyId, true);
-				Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && EngineLoop.Find("Battle - Hud(Clone)") != null));
-				Assert.Contains("joinFight", run.Requests);
-				var battle = run.Get<LocationModel>().Current;
-				Assert.Equal(LocationType.Battle, battle.Type);
-
-				// Pick the pirates' card, all ten of them, and tap the shore.
-				Assert.True(EngineLoop.Click("_unitPrefab(Clone)/_button"));
-				EngineLoop.Find("_slider").GetComponent<UnityEngine.UI.Slider>().value = 10;
-				Tap(battle, 24, 3);
-				Assert.True(run.RunUntil(() => run.Requests.Contains("addAction")));
-
-				// The fight runs over the frames (sped up), ends, is reported to the server and its result shown.
-				Time.timeScale = 4;
-				var battleLogic = battle.Get<LocationBattleLogic>();
-				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.REPORT_OF_THE_ATTACKED
-					&& Object.FindObjectOfType<ReportAfterFightView>() != null));
-				Time.timeScale = 1;
-				Assert.True(battleLogic.IsWin);
-				Assert.Contains("fightEnded", run.Requests);
-				Assert.Contains("fightDeadCount", run.Requests);
-				Assert.True(run.Get<global::Managers.ActiveFightsManager>().IsEmpty);
-				var lost = Object.FindObjectOfType<LostUnitsView>();
-				Assert.NotNull(lost);
+				var battleLogic = WinAnAttack(run);
 
 				// The server took the pirates that fell from the player's troops.
 				var available = run.Server.Player["location"]["units"]["owned"]["available"].First(u => (int)u["id"] == 1);
 				Assert.Equal(10 - battleLogic.AttackUnitsStatus.Sum(u => u.TotalCount - u.Count), (int)available["count"]);
 			}
 		}
-	
+
 		[Fact]
 		public void AnAttackOnTheBaseIsJoinedFromTheFightsButtonWatchedInDefenceToItsEndAndReported()
 		{
@@ -154,20 +165,34 @@ namespace Pirates.Tests.Battle
 			}
 		}
 			[Fact]
-		public void AnEndedFightAskedForAgainIsReplayedFromItsActionsToTheSameEnd()
+		public void AFightsReportInTheMailboxReplaysItFromItsActionsToTheSameEnd()
 		{
 			using (var run = new StartRun())
 			{
-				var played = PlayOut(run, 10);
-				var logId = run.Get<LocationModel>().Collection.First(l => l.Type == LocationType.Battle).Get<LocationBattleLogic>().LogId;
+				var fought = WinAnAttack(run);
+				var logId = fought.LogId;
+				var hash = run.Get<LocationModel>().Current.Get<LocationFightLogic>().FightHashFull;
 				var states = run.Get<GameStateManager>();
-				// Back home, where the mailbox holds the fight's report.
-				run.Get<LocationModel>().LoadAndSelectSelfLocation(true);
-				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE));
+				var windows = run.Get<IWindowsManager>();
 
-				// What a battle report's replay button asks for (ReportAttackDefensePVPMediator).
-				run.Get<global::Net.ServerRequestManager>().getFight((int)logId);
+				// Home from the result window; the fight's report is in the mailbox.
+				EngineLoop.RunFrame();
+				Assert.True(Social.Ui.Click(Object.FindObjectOfType<ReportAfterFightView>(), "_okButton"));
+				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE && run.Get<PostManager>().GetReportByLogId(logId) != null));
+				var dbg = run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>() != null);
+				foreach (var line in EngineLoop.Tree().Split('\n')) if (!line.StartsWith("      ")) System.Console.WriteLine("DBG " + line);
+				Assert.True(dbg);
+				EngineLoop.RunFrame();
+				Assert.True(Social.Ui.Click(Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>(), "_mailButton"));
+				var id = run.Get<PostManager>().GetReportByLogId(logId).id;
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<PostWindowItemView>().Any(r => r.gameObject.activeInHierarchy && run.Get<PostManager>().Reports[r.Row].id == id)));
+				var row = Object.FindObjectsOfType<PostWindowItemView>().First(r => r.gameObject.activeInHierarchy && run.Get<PostManager>().Reports[r.Row].id == id);
+				Assert.True(Social.Ui.Click(row, "_button"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.REPORT_ATTACK_DEFENSE && Object.FindObjectOfType<ReportAttackDefensePVPView>() != null));
+
+				Assert.True(EngineLoop.Click("_repeatButton"));
 				Assert.True(run.RunUntil(() => states.Current == GameState.BATTLE_REPLAY && EngineLoop.Find("BattleReplay - Hud(Clone)") != null));
+				Assert.Contains("getFight", run.Requests);
 				var replay = run.Get<LocationModel>().Current.Get<LocationFightLogic>();
 				Assert.True(replay.IsReplay);
 
@@ -175,11 +200,10 @@ namespace Pirates.Tests.Battle
 				Assert.True(run.RunUntil(() => replay.FightState == FightState.Ended));
 				Time.timeScale = 1;
 				Assert.True(replay.DefenseLost);
-				Assert.Equal(played.FightHashFull, replay.FightHashFull);
-				Assert.DoesNotContain("fightEnded", run.Requests);
+				Assert.Equal(hash, replay.FightHashFull);
 			}
 		}
-	
+
 		[Fact]
 		public void AnAttackLeftToTheAutoFightFromTheFightsWindowIsFinishedByTheServerAndThePlayerIsBackHome()
 		{
