@@ -160,7 +160,9 @@ namespace GameServer
 		private JObject Defender(int id)
 		{
 			var location = id == PlayerId ? (JObject)Player["location"] : (JObject)Enemy(id)["location"];
-			var buildings = new JArray(((JArray)location["buildings"]).Select(building => new JObject
+			// The fight takes every kind of building but the academy (type 1): Locations.Battle.TFightActors.AddBuildings
+			// names no such kind and refuses one.
+			var buildings = new JArray(((JArray)location["buildings"]).Where(building => BuildingKind(building) != 1).Select(building => new JObject
 			{
 				{ "objectId", building["objectId"] }, { "id", building["id"] }, { "level", building["level"] },
 				{ "hp", Hitpoints(building) }, { "shots", building["remainingShots"] }, { "coords", building["coords"] },
@@ -172,6 +174,11 @@ namespace GameServer
 				{ "buildings", buildings }, { "units", new JArray() }, { "player", PlayerInfo(id) },
 				{ "marches", new JArray() }, { "heroes", new JArray() }, { "buffs", new JArray() },
 			};
+		}
+
+		private int BuildingKind(JToken building)
+		{
+			return (int)((JArray)Design["initialization"]["buildings"]).First(b => (int)b["id"] == (int)building["id"])["type"];
 		}
 
 		/// <summary>A building's hitpoints: what it has left, or those of its level (design.json) when it is whole (0).</summary>

@@ -138,6 +138,12 @@ namespace Pirates.Tests.Battle
 		{
 			using (var run = new StartRun())
 			{
+				// The base: a main house, a sawmill and a cannon.
+				var buildings = (JArray)run.Server.Player["location"]["buildings"];
+				foreach (var building in buildings.Where(b => (int)b["id"] != 1 && (int)b["id"] != 2 && (int)b["id"] != 7).ToList())
+				{
+					building.Remove();
+				}
 				Assert.True(run.ReachBase());
 				var states = run.Get<GameStateManager>();
 				var fights = run.Get<global::Managers.ActiveFightsManager>();
@@ -157,10 +163,10 @@ namespace Pirates.Tests.Battle
 				Time.timeScale = 8;
 				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.REPORT_OF_THE_ATTACKED));
 				Time.timeScale = 1;
-				// The enemy's ten pirates take the base, with five of them left: the defence is lost.
+				// The enemy's ten pirates take the base, with seven of them left: the defence is lost.
 				Assert.True(battleLogic.DefenseLost);
 				Assert.False(battleLogic.IsWin);
-				Assert.Equal(5, battleLogic.AttackUnitsStatus.Sum(u => u.Count));
+				Assert.Equal(7, battleLogic.AttackUnitsStatus.Sum(u => u.Count));
 				Assert.True(run.RunUntil(() => fights.IsEmpty && !fights.BaseUnderAttack));
 			}
 		}
