@@ -230,5 +230,24 @@ namespace Pirates.Tests.Battle
 				Assert.DoesNotContain(run.Get<LocationModel>().Collection, l => l.Type == LocationType.Battle);
 			}
 		}
+	
+		[Fact]
+		public void TroopsTappedOntoABuildingAreNotLandedAndThePlayerIsTold()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				run.Server.StartFight(EnemyId, true);
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.ENEMY_BATTLE && EngineLoop.Find("Battle - Hud(Clone)") != null));
+				var battle = run.Get<LocationModel>().Current;
+
+				Assert.True(EngineLoop.Click("_unitPrefab(Clone)/_button"));
+				// The enemy's main house stands on squares 20 to 23.
+				Tap(battle, 21.5f, 21.5f);
+				Assert.True(run.RunUntil(() => EngineLoop.Tree().Contains("troops_landing_error")));
+				Assert.DoesNotContain("addAction", run.Requests);
+				Assert.Equal(10, battle.Get<LocationBattleLogic>().Selected.Count);
+			}
+		}
 	}
 }
