@@ -214,12 +214,9 @@ namespace GameServer
 				{ "marchId", id },
 				{ "owner", UserCell() },
 				{ "includeHero", args["hero"] ?? false },
-				{ "status", StatusHike },
 				{ "type", type },
 				{ "from", UserCoords.DeepClone() },
 				{ "to", coords.DeepClone() },
-				{ "passedTime", 0 },
-				{ "remainingTime", time },
 				{ "timeToStart", 0 },
 				{ "resources", resources ?? new JArray() },
 				{ "units", units },
@@ -228,9 +225,135 @@ namespace GameServer
 				{ "objectInfo", target },
 				{ "fightMode", args["mode"] ?? 0 },
 			};
+			StartLeg(march, StatusHike, time);
 			Marches.Add(march);
 			session.Send("mapMarch", march);
 			session.Send("units", Player["location"]["units"]);
+			StartMarchClock();
+		}
+
+		private static double Seconds
+		{
+			get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0; }
+		}
+
+		/// <summary>A leg of a march (out, or back home) starts now and lasts time seconds ("legStart", "legTime").</summary>
+		private static void StartLeg(JToken march, int status, double time)
+		{
+			march["status"] = status;
+			march["legStart"] = Seconds;
+			march["legTime"] = time;
+			UpdateMarchTime(march);
+		}
+
+		private static void UpdateMarchTime(JToken march)
+		{
+			var passed = Math.Min((double)march["legTime"], Seconds - (double)march["legStart"]);
+			march["passedTime"] = passed;
+			march["remainingTime"] = (double)march["legTime"] - passed;
+		}
+
+		private System.Threading.Timer _marchClock;
+
+		/// <summary>Marches move on in the server's time: they arrive, stand, come home (and their troops go back to the pool).</summary>
+		private void StartMarchClock()
+		{
+			if (_marchClock == null)
+			{
+				_marchClock = new System.Threading.Timer(state => { lock (_sync) { MarchClockTick(); } }, null, 250, 250);
+			}
+		}
+
+		private void MarchClockTick()
+		{
+			if (!Marches.Any() && _marchClock != null)
+			{
+				_marchClock.Dispose();
+				_marchClock = null;
+			}
+			foreach (var march in Marches.ToList())
+			{
+				UpdateMarchTime(march);
+				if ((double)march["remainingTime"] > 0)
+				{
+					continue;
+				}
+				var status = (int)march["status"];
+				var type = (int)march["type"];
+				if (status == StatusHike && (type == MarchDeposit || type == MarchDefenceUnits))
+				{
+					StartLeg(march, StatusStanding, 0);
+					Push("mapMarch", march);
+				}
+				else if (status == StatusHike && (type == MarchScouting || type == MarchNpc || type == MarchResources))
+				{
+					StartLeg(march, StatusGoBack, (double)march["legTime"]);
+					Push("mapMarch", march);
+				}
+				else if (status == StatusGoBack)
+				{
+					ComeHome(march);
+				}
+			}
+		}
+
+		/// <summary>A march back home: its troops go back to the pool and the march is gone.</summary>
+		private void ComeHome(JToken march)
+		{
+			foreach (var unit in march["units"])
+			{
+				var owned = Pool.FirstOrDefault(u => (int)u["id"] == (int)unit["id"] && (int)u["level"] == (int)unit["level"]);
+				if (owned == null)
+				{
+					Pool.Add(unit.DeepClone());
+				}
+				else
+				{
+					owned["count"] = (int)owned["count"] + (int)unit["count"];
+				}
+			}
+			march.Remove();
+			Push("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
+			Push("units", Player["location"]["units"]);
+		}
+
+		/// <summary>
+		/// A recall: a march under way turns back (spending the recall item the client names), a march that stands
+		/// sails home.
+		/// </summary>
+		[Request("mapRemoveMarch")]
+		private void MapRemoveMarch(Session session, JToken args)
+		{
+			var march = Marches.FirstOrDefault(m => (int)m["marchId"] == (int)args["marchId"]);
+			if (march == null)
+			{
+				session.SendError("mapRemoveMarch", "no march " + args["marchId"]);
+				return;
+			}
+			var item = args["item"];
+			if (item != null)
+			{
+				var owned = ((JArray)Player["location"]["items"]).FirstOrDefault(i => (int)i["id"] == (int)item["id"]);
+				if (owned == null || (int)owned["count"] < 1)
+				{
+					session.SendError("mapRemoveMarch", "no item " + item["id"]);
+					return;
+				}
+				owned["count"] = (int)owned["count"] - 1;
+			}
+			UpdateMarchTime(march);
+			var status = (int)march["status"];
+			if (status == StatusHike)
+			{
+				StartLeg(march, StatusGoBack, Math.Max(1, (double)march["passedTime"]));
+			}
+			else if (status == StatusStanding)
+			{
+				int dx = (int)march["to"]["x"] - (int)march["from"]["x"], dy = (int)march["to"]["y"] - (int)march["from"]["y"];
+				StartLeg(march, StatusGoBack, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+			}
+			session.Send("mapMarch", march);
+			StartMarchClock();
 		}
 
 		[Request("mapAddFightMarch")]
@@ -257,10 +380,22 @@ namespace GameServer
 			AddMarch(session, args, MarchDeposit, args["coords"], (JArray)args["items"], null);
 		}
 
+		/// <summary>A hunt: the hero alone sails to the monster, count attacks (the client has checked the energy).</summary>
+		[Request("mapAddNPCMarch")]
+		private void MapAddNpcMarch(Session session, JToken args)
+		{
+			args["hero"] = true;
+			AddMarch(session, args, MarchNpc, args["coords"], new JArray(), null);
+		}
+
 		/// <summary>The player's marches (MapMarchesFullInfoCommand).</summary>
 		[Request("mapGetMarches")]
 		private void MapGetMarches(Session session, JToken args)
 		{
+			foreach (var march in Marches)
+			{
+				UpdateMarchTime(march);
+			}
 			session.Send("mapMarches", new JObject { { "marches", new JArray(Marches.Where(m => (int)m["serverId"] == (int)args["serverId"])) } });
 		}
 	}

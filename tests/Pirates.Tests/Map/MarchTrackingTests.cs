@@ -1,0 +1,49 @@
+using System.Linq;
+using Map;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Map
+{
+	[Collection("Engine")]
+	public class MarchTrackingTests
+	{
+		private static int PoolCount(StartRun run)
+		{
+			return run.Server.Player["location"]["units"]["owned"]["inPool"].Sum(u => (int)u["count"]);
+		}
+
+		[Fact]
+		public void AMarchIsListedUnderTheMapsMarchesButtonAndRecalledWithTheRecallItItComesHome()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				run.TapCell(353, 697);
+				Assert.True(run.WaitWindow(WindowId.MAP_DEPOSIT_INFO));
+				Assert.True(run.Click("_grabButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				Assert.True(run.Click("_fillAllCellButton/_button"));
+				Assert.True(run.Click("_sendButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.MAP_DEPOSIT_INFO));
+				Assert.True(run.Click("InfoAboutDepositPopup(Clone)/_closeButton"));
+				Assert.True(run.WaitWindow(WindowId.UNDEFINED));
+
+				Assert.True(run.Click("_marchesButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.POOL_MARCH_GARRISON));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("marchItem(Clone)") != null));
+				Assert.Equal(3, PoolCount(run));
+
+				Assert.True(run.Click("marchItem(Clone)/btnCancel"));
+				Assert.True(run.Click("btnApply"));
+				Assert.True(run.WaitRequest("mapRemoveMarch"));
+				Assert.True(run.RunUntil(() => PoolCount(run) == 18));
+				Assert.True(run.RunUntil(() => run.Get<MapMarchManager>().User.Get(1) == null));
+				Assert.Equal(0, (int)run.Server.Player["location"]["items"].Single(i => (int)i["id"] == 120)["count"]);
+				Assert.True(run.RunUntil(() => !EngineLoop.Find("_marchesButton").activeSelf));
+			}
+		}
+	}
+}
