@@ -90,7 +90,58 @@ namespace GameServer
 		[Request("mapGetWatchtowerInfo")]
 		private void MapGetWatchtowerInfo(Session session, JToken args)
 		{
-			session.Send("mapWatchtower", new JObject { { "marches", Map["attacking"] ?? new JArray() } });
+			var attacking = Marches.Where(m => (int)m["owner"]["id"] != PlayerId && (int)m["type"] == MarchFight && JToken.DeepEquals(m["to"], UserCoords));
+			session.Send("mapWatchtower", new JObject { { "marches", new JArray(attacking.Select(AttackingMarch)) } });
+		}
+
+		/// <summary>An enemy march as the watchtower sees it (MapAttackingMarch).</summary>
+		private static JObject AttackingMarch(JToken march)
+		{
+			return new JObject
+			{
+				{ "marchId", march["marchId"] },
+				{ "showTime", true },
+				{ "owner", march["owner"] },
+				{ "units", march["units"] },
+				{ "totalUnitsCount", march["units"].Sum(u => (int)u["count"]) },
+				{ "serverId", march["serverId"] },
+				{ "coords", march["from"] },
+			};
+		}
+
+		/// <summary>
+		/// Another player's move, for a test or a hand run: the player of that id on the map sends his troops at the
+		/// player's base; the client is told of the incoming attack (mapAttackingMarch).
+		/// </summary>
+		public void EnemyAttack(int userId, JArray units)
+		{
+			lock (_sync)
+			{
+				var user = Map["users"].First(u => (int)u["id"] == userId);
+				var owner = (JObject)user.DeepClone();
+				owner["serverId"] = Map["serverId"];
+				int dx = (int)user["coords"]["x"] - (int)UserCoords["x"], dy = (int)user["coords"]["y"] - (int)UserCoords["y"];
+				var march = new JObject
+				{
+					{ "serverId", Map["serverId"] },
+					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
+					{ "owner", owner },
+					{ "includeHero", false },
+					{ "type", MarchFight },
+					{ "from", user["coords"].DeepClone() },
+					{ "to", UserCoords.DeepClone() },
+					{ "timeToStart", 0 },
+					{ "resources", new JArray() },
+					{ "units", units },
+					{ "supports", new JArray() },
+					{ "blocked", false },
+					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
+					{ "fightMode", 2 },
+				};
+				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				Marches.Add(march);
+				Push("mapAttackingMarch", AttackingMarch(march));
+			}
 		}
 
 		/// <summary>The users, monsters and deposits of the region asked for, the player's own base among them.</summary>

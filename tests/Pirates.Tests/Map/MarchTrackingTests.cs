@@ -45,5 +45,23 @@ namespace Pirates.Tests.Map
 				Assert.True(run.RunUntil(() => !EngineLoop.Find("_marchesButton").activeSelf));
 			}
 		}
-	}
+	
+		[Fact]
+		public void AnIncomingAttackShowsTheRedFrameOnTheBaseAndItsDetailsFromTheEnemyMarchesButton()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				run.Server.EnemyAttack(2, Newtonsoft.Json.Linq.JArray.Parse("[{\"id\": 1, \"level\": 1, \"count\": 5}]"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("BattleAttack - Frame(Clone)") != null && EngineLoop.Find("BattleAttack - Frame(Clone)").activeInHierarchy));
+				Assert.Equal(1, run.Get<MapUserMarchManager>().EnemyMarches.GetEnemyMarchesCount());
+
+				Assert.True(run.Click("_enemyMarchesButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.POOL_MARCH_GARRISON));
+				Assert.True(run.Click("enemyMarchItem(Clone)/btnEnemyDetails"));
+				Assert.True(run.WaitWindow(WindowId.ENEMY_MARCH_DETAIL));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "x:352, y:702")));
+			}
+		}
+}
 }
