@@ -24,9 +24,9 @@ namespace Pirates.Tests.Map
 		}
 
 		[Theory]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton", "mapAddReinforcementMarch", MarchType.DefenceUnits)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton", "mapAddReinforcementMarch", MarchType.DefenceUnits)]
 		[InlineData(353, 697, WindowId.MAP_DEPOSIT_INFO, "_grabButton", "mapAddDepositMarch", MarchType.Deposit)]
 		public void AMarchSentFromATappedCellsPopupTakesTheTroopsAndShowsOnTheMap(int x, int y, WindowId popup, string button, string request, MarchType type)
 		{
@@ -56,7 +56,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.OpenMap();
-				run.TapCell(352, 702);
+				run.TapCell(360, 700);
 				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
 				Assert.True(run.Click("_enemyAttackButton/_button"));
 				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
@@ -72,7 +72,7 @@ namespace Pirates.Tests.Map
 					unit["count"] = 0;
 				}
 				run.OpenMap();
-				run.TapCell(352, 702);
+				run.TapCell(360, 700);
 				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
 				Assert.True(run.Click("_enemyAttackButton/_button"));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "no_availlable_troops")));

@@ -60,7 +60,7 @@ namespace Pirates.Tests.Map
 				Assert.True(run.WaitWindow(WindowId.POOL_MARCH_GARRISON));
 				Assert.True(run.Click("enemyMarchItem(Clone)/btnEnemyDetails"));
 				Assert.True(run.WaitWindow(WindowId.ENEMY_MARCH_DETAIL));
-				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "x:352, y:702")));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "x:360, y:700")));
 			}
 		}
 }

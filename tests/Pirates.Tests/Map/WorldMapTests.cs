@@ -20,7 +20,7 @@ namespace Pirates.Tests.Map
 				Assert.Contains("mapGetRegion", run.Requests);
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<MapArchipelagoCellView>().Count(v => v.MapCell != null) == 4));
 				var grid = run.Get<MapGridManager>().Current;
-				Assert.Equal(MapCellType.User, grid.Get(352, 702).Type);
+				Assert.Equal(MapCellType.User, grid.Get(360, 700).Type);
 				Assert.Equal(MapCellType.Npc, grid.Get(348, 698).Type);
 				Assert.Equal(MapCellType.Deposit, grid.Get(353, 697).Type);
 				Assert.Equal(1, grid.Player.id);
