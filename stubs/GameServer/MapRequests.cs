@@ -20,10 +20,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Pushed with the user's info, as the client's map waits for it (MapUserInfoCommand: the player's server and
+		/// Sent with the user's info, as the client's map waits for it (MapUserInfoCommand: the player's server and
 		/// base; MapFavoritesCommand: the bookmarks).
 		/// </summary>
-		private void SendMapUserInfo(Session session)
+		[Request("initUserInfo")]
+		private void SendMapUserInfo(Session session, JToken args)
 		{
 			session.Send("mapUserInfo", new JObject
 			{
@@ -382,15 +383,10 @@ namespace GameServer
 				return;
 			}
 			var item = args["item"];
-			if (item != null)
+			if (item != null && !TakeItem(item))
 			{
-				var owned = ((JArray)Player["location"]["items"]).FirstOrDefault(i => (int)i["id"] == (int)item["id"]);
-				if (owned == null || (int)owned["count"] < 1)
-				{
-					session.SendError("mapRemoveMarch", "no item " + item["id"]);
-					return;
-				}
-				owned["count"] = (int)owned["count"] - 1;
+				session.SendError("mapRemoveMarch", "no item " + item["id"]);
+				return;
 			}
 			UpdateMarchTime(march);
 			var status = (int)march["status"];
@@ -449,5 +445,79 @@ namespace GameServer
 			}
 			session.Send("mapMarches", new JObject { { "marches", new JArray(Marches.Where(m => (int)m["serverId"] == (int)args["serverId"])) } });
 		}
-	}
+	
+		/// <summary>Takes one of the item the client names from the location's items; false when there is none.</summary>
+		private bool TakeItem(JToken item)
+		{
+			var owned = ((JArray)Player["location"]["items"]).FirstOrDefault(i => (int)i["id"] == (int)item["id"]);
+			if (owned == null || (int)owned["count"] < 1)
+			{
+				return false;
+			}
+			owned["count"] = (int)owned["count"] - 1;
+			return true;
+		}
+
+		/// <summary>
+		/// The base moves to a free cell for the relocation item: the old cell is cleared (mapRemoveObject) and the
+		/// client's map starts again from the new coordinates (mapUserInfo). Refused for a cell that is taken.
+		/// </summary>
+		[Request("mapChangeCoords")]
+		[Request("mapChangeServer")]
+		private void MapChangeCoords(Session session, JToken args)
+		{
+			var coords = args["coords"];
+			var serverId = (int)args["serverId"];
+			if (!Map["servers"].Any(s => (int)s["id"] == serverId) || CellsIn("users", Cell(coords), serverId).Any() || CellsIn("npcs", Cell(coords), serverId).Any()
+				|| CellsIn("deposits", Cell(coords), serverId).Any() || (serverId == (int)Map["serverId"] && JToken.DeepEquals(coords, UserCoords)))
+			{
+				session.SendError("mapChangeCoords", "cell taken " + coords.ToString(Newtonsoft.Json.Formatting.None));
+				return;
+			}
+			if (!TakeItem(args["item"]))
+			{
+				session.SendError("mapChangeCoords", "no item " + args["item"]["id"]);
+				return;
+			}
+			MoveBase(session, serverId, coords);
+		}
+
+		private static JObject Cell(JToken coords)
+		{
+			return new JObject { { "x", coords["x"] }, { "y", coords["y"] }, { "width", 1 }, { "height", 1 } };
+		}
+
+		private void MoveBase(Session session, int serverId, JToken coords)
+		{
+			session.Send("mapRemoveObject", new JObject { { "serverId", Map["serverId"] }, { "coords", UserCoords.DeepClone() }, { "type", 0 }, { "id", PlayerId } });
+			Map["serverId"] = serverId;
+			Player["location"]["coords"] = new JObject { { "x", coords["x"] }, { "y", coords["y"] } };
+			SendMapUserInfo(session, null);
+		}
+
+		/// <summary>The server's offer, for a test or a hand run: the player's base may move to that archipelago (transferInfo).</summary>
+		public void OfferTransfer(int serverId, int seconds)
+		{
+			lock (_sync)
+			{
+				var server = Map["servers"].First(s => (int)s["id"] == serverId);
+				Map["transfer"] = new JObject { { "id", serverId }, { "name", server["name"] }, { "remainingTime", seconds } };
+				Push("transferInfo", Map["transfer"]);
+			}
+		}
+
+		/// <summary>The offered transfer taken: the base moves to the offered archipelago, at its coordinates there.</summary>
+		[Request("mapTransfer")]
+		private void MapTransfer(Session session, JToken args)
+		{
+			var transfer = Map["transfer"];
+			if (transfer == null || transfer.Type == JTokenType.Null)
+			{
+				session.SendError("mapTransfer", "no transfer offered");
+				return;
+			}
+			((JObject)Map).Remove("transfer");
+			MoveBase(session, (int)transfer["id"], UserCoords.DeepClone());
+		}
+}
 }

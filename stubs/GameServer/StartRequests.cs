@@ -126,7 +126,6 @@ namespace GameServer
 		private void InitUserInfo(Session session, JToken args)
 		{
 			session.Send("userInfo", Player["userInfo"]);
-			SendMapUserInfo(session);
 		}
 
 		[Request("getLocation")]

@@ -32,6 +32,17 @@ namespace Pirates.Tests.Map
 			EngineLoop.RunFrame();
 		}
 
+		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
+		public static void SendMarch(this StartRun run, int x, int y, WindowId popup, string button)
+		{
+			run.TapCell(x, y);
+			Assert.True(run.WaitWindow(popup));
+			Assert.True(run.Click(button + "/_button"));
+			Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+			Assert.True(run.Click("_fillAllCellButton/_button"));
+			Assert.True(run.Click("_sendButton/_button"));
+		}
+
 		public static bool WaitWindow(this StartRun run, WindowId id)
 		{
 			return run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == id);

@@ -12,17 +12,6 @@ namespace Pirates.Tests.Map
 	[Collection("Engine")]
 	public class MarchTests
 	{
-		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
-		private static void SendMarch(StartRun run, int x, int y, WindowId popup, string button)
-		{
-			run.TapCell(x, y);
-			Assert.True(run.WaitWindow(popup));
-			Assert.True(run.Click(button + "/_button"));
-			Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
-			Assert.True(run.Click("_fillAllCellButton/_button"));
-			Assert.True(run.Click("_sendButton/_button"));
-		}
-
 		[Theory]
 		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
 		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
@@ -35,7 +24,7 @@ namespace Pirates.Tests.Map
 				var sent = new ConcurrentQueue<JToken>();
 				run.Server.REQUEST += (name, args) => { if (name == request) sent.Enqueue(args); };
 				run.OpenMap();
-				SendMarch(run, x, y, popup, button);
+				run.SendMarch(x, y, popup, button);
 
 				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
 				JToken args;
