@@ -519,5 +519,49 @@ namespace GameServer
 			((JObject)Map).Remove("transfer");
 			MoveBase(session, (int)transfer["id"], UserCoords.DeepClone());
 		}
+
+		/// <summary>A player's profile (UserProfileCommand), for a player of the map or the player himself.</summary>
+		[Request("userProfile")]
+		private void UserProfile(Session session, JToken args)
+		{
+			var id = (int)args["id"];
+			var user = id == PlayerId ? UserCell() : (JObject)Map["users"].FirstOrDefault(u => (int)u["id"] == id);
+			if (user == null)
+			{
+				session.SendError("userProfile", "no user " + id);
+				return;
+			}
+			session.Send("userProfile", new JObject
+			{
+				{ "user", new JObject
+					{
+						{ "id", id }, { "name", user["name"] }, { "icon", user["icon"] }, { "rating", user["rating"] }, { "status", 0 }, { "premiumId", 0 },
+						{ "clanInfo", user["clanInfo"] }, { "sectorInfo", new JObject { { "id", user["serverId"] ?? Map["serverId"] }, { "coords", user["coords"] } } },
+					}
+				},
+				{ "stats", new JObject() },
+				{ "hero", new JObject { { "name", "" }, { "unitId", 0 }, { "experience", 0 }, { "level", 1 } } },
+				{ "heroItems", new JObject { { "slots", new JArray() }, { "items", new JArray() }, { "composite", new JArray() } } },
+			});
+		}
+
+		/// <summary>Resources sent to another player: they leave the base's stock and sail to him (a march of type Resources).</summary>
+		[Request("mapAddResourcesMarch")]
+		private void MapAddResourcesMarch(Session session, JToken args)
+		{
+			var user = Map["users"].FirstOrDefault(u => (int)u["id"] == (int)args["userId"]);
+			var stock = (JArray)Player["location"]["items"];
+			if (user == null || args["items"].Any(r => stock.All(i => (int)i["id"] != (int)r["id"] || (int)i["count"] < (int)r["count"])))
+			{
+				session.SendError("mapMarch", "cannot send resources to " + args["userId"]);
+				return;
+			}
+			foreach (var resource in args["items"])
+			{
+				var owned = stock.First(i => (int)i["id"] == (int)resource["id"]);
+				owned["count"] = (int)owned["count"] - (int)resource["count"];
+			}
+			AddMarch(session, args, MarchResources, user["coords"], new JArray(), (JArray)args["items"]);
+		}
 }
 }

@@ -1,0 +1,42 @@
+using System.Collections.Concurrent;
+using System.Linq;
+using Map;
+using Newtonsoft.Json.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Map
+{
+	[Collection("Engine")]
+	public class SendResourceTests
+	{
+		[Fact]
+		public void WoodSentToAnotherPlayerFromHisBasesPopupLeavesTheStockAndSails()
+		{
+			using (var run = new StartRun())
+			{
+				var sent = new ConcurrentQueue<JToken>();
+				run.Server.REQUEST += (name, args) => { if (name == "mapAddResourcesMarch") sent.Enqueue(args); };
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_clanHelpButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.SEND_RESOURCE));
+				Assert.True(run.WaitRequest("userProfile"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
+
+				EngineLoop.Find("_wood/_slider").GetComponent<UnityEngine.UI.Slider>().value = 300;
+				Assert.True(run.Click("_topContainer/_sendButton"));
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
+				JToken args;
+				Assert.True(sent.TryPeek(out args));
+				Assert.Equal(2, (int)args["userId"]);
+				Assert.Equal(300, (int)args["items"].Single()["count"]);
+				Assert.Equal(700, (int)run.Server.Player["location"]["items"].Single(i => (int)i["id"] == 3)["count"]);
+				Assert.Equal(MarchType.Resources, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().Type);
+			}
+		}
+	}
+}
