@@ -142,6 +142,7 @@ namespace GameServer
 				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
 				Marches.Add(march);
 				Push("mapAttackingMarch", AttackingMarch(march));
+				StartMarchClock();
 			}
 		}
 
@@ -342,11 +343,37 @@ namespace GameServer
 					StartLeg(march, StatusGoBack, (double)march["legTime"]);
 					Push("mapMarch", march);
 				}
+				else if (status == StatusHike && type == MarchFight)
+				{
+					FightMarchArrived(march);
+				}
 				else if (status == StatusGoBack)
 				{
 					ComeHome(march);
 				}
 			}
+		}
+
+		/// <summary>
+		/// A fight march at a player's base starts the fight (BattleRequests' StartFight): the player's march then sails
+		/// home; another player's march at the player's base is spent in the fight at the base.
+		/// </summary>
+		private void FightMarchArrived(JToken march)
+		{
+			var own = (int)march["owner"]["id"] == PlayerId;
+			var enemyId = own ? (int)march["objectInfo"]["id"] : (int)march["owner"]["id"];
+			if (Player["enemies"] != null && Player["enemies"].Any(e => (int)e["player"]["id"] == enemyId))
+			{
+				StartFight(enemyId, own, (int)march["marchId"]);
+			}
+			if (own)
+			{
+				StartLeg(march, StatusGoBack, (double)march["legTime"]);
+				Push("mapMarch", march);
+				return;
+			}
+			march.Remove();
+			Push("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
 		}
 
 		/// <summary>A march back home: its troops go back to the pool and the march is gone.</summary>

@@ -68,5 +68,18 @@ namespace Pirates.Tests.Map
 				Assert.NotEqual(WindowId.MARCH_CREATE, run.Get<IWindowsManager>().CurrentWindow);
 			}
 		}
-	}
+	
+		[Fact]
+		public void AnAttackMarchReachingTheRivalsBaseStartsTheFightAndSailsHome()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.MarchSecondsPerCell = 0.1;
+				run.OpenMap();
+				run.SendMarch(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton");
+				Assert.True(run.WaitRequest("joinFight"));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["units"]["owned"]["inPool"].Sum(u => (int)u["count"]) == 18));
+			}
+		}
+}
 }
