@@ -55,5 +55,45 @@ namespace Pirates.Tests.Map
 				Assert.Equal(new Point(100, 200), run.Get<MapArchipelagoManager>().LookCell);
 			}
 		}
-	}
+	
+		[Fact]
+		public void TheWorldButtonShowsTheArchipelagosItsSearchOpensAndItsHomeButtonReturnsToTheArchipelago()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				Assert.True(run.Click("_worldButton"));
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.MAP_WORLD));
+				Assert.Equal(2, run.Get<MapWorldManager>().Collection.Length);
+
+				Assert.True(run.Click("Map - AllArchipelagosHud(Clone)/_navigateToButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_SEARCH_ARCHIPELAGO));
+				run.Get<IWindowsManager>().Close(WindowId.MAP_SEARCH_ARCHIPELAGO, true);
+
+				Assert.True(run.Click("_toHomeArchipelagoButton"));
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.MAP_ARCHIPELAGO));
+			}
+		}
+
+		[Fact]
+		public void ABookmarkSavedFromACellsPopupIsKeptByTheServerAndListedInTheBookmarks()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				Assert.True(run.Click("_addButton/_button"));
+				Assert.True(run.WaitRequest("mapAddFavorite"));
+				Assert.True(run.Get<MapFavoriteManager>().IsFavorite(new Point(360, 700)));
+				Assert.True(run.RunUntil(() => run.Server.Player["map"]["favorites"].Any(f => (int)f["coords"]["x"] == 360)));
+
+				run.Get<IWindowsManager>().CloseAll();
+				Assert.True(run.Click("Map - ArchipelagoHud(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_FAVOURITES));
+			}
+		}
+}
 }
