@@ -454,12 +454,27 @@ namespace GameServer
 			AddMarch(session, args, MarchDeposit, args["coords"], (JArray)args["items"], null);
 		}
 
-		/// <summary>A hunt: the hero alone sails to the monster, count attacks (the client has checked the energy).</summary>
+		/// <summary>
+		/// A hunt: the hero alone sails to the monster for count attacks, each costing the hero the energy of the
+		/// design's requirement (March, AttackNpc, the monster's level); the client gets the hero back (heroInfo).
+		/// </summary>
 		[Request("mapAddNPCMarch")]
 		private void MapAddNpcMarch(Session session, JToken args)
 		{
+			var hero = Player["location"]["heroInfo"];
+			var npc = Map["npcs"].FirstOrDefault(n => JToken.DeepEquals(n["coords"], args["coords"]));
+			var requirement = npc == null ? null : Design["initialization"]["requirements"].FirstOrDefault(r =>
+				(string)r["actor"] == "March" && (string)r["action"] == "AttackNpc" && (int)r["level"] == (int)npc["level"]);
+			var price = requirement == null ? 0 : requirement["items"].Where(i => (string)i["type"] == "HeroEnergy").Sum(i => (int)i["value"]) * (int)args["count"];
+			if (hero == null || hero.Type == JTokenType.Null || (double)hero["energy"] < price)
+			{
+				session.SendError("mapMarch", "no energy for " + args["count"] + " attacks");
+				return;
+			}
+			hero["energy"] = (double)hero["energy"] - price;
 			args["hero"] = true;
 			AddMarch(session, args, MarchNpc, args["coords"], new JArray(), null);
+			session.Send("heroInfo", hero);
 		}
 
 		/// <summary>The player's marches (MapMarchesFullInfoCommand).</summary>

@@ -21,6 +21,29 @@ namespace Pirates.Tests.Map
 				&& run.Get<MapGridManager>().Current.Cells.Any() && Object.FindObjectOfType<MapArchipelagoCellView>() != null));
 		}
 
+		/// <summary>The player's hero with that much energy (the hero of player.json, or a captain made from the first unit's record).</summary>
+		public static void GiveHero(this StartRun run, int energy)
+		{
+			var units = (Newtonsoft.Json.Linq.JArray)run.Server.Design["initialization"]["units"];
+			if (!units.Any(u => (int)u["id"] == 20))
+			{
+				var hero = units[0].DeepClone();
+				hero["id"] = 20;
+				hero["type"] = "utGroundHero";
+				foreach (var level in hero["levels"])
+				{
+					level["energy"] = 50;
+				}
+				units.Add(hero);
+			}
+			var location = run.Server.Player["location"];
+			if (location["heroInfo"].Type == Newtonsoft.Json.Linq.JTokenType.Null)
+			{
+				location["heroInfo"] = Newtonsoft.Json.Linq.JObject.Parse("{\"hp\": 80, \"experience\": 0, \"level\": 1, \"inventorySize\": 20, \"activePreset\": 0, \"name\": \"Captain\", \"unitId\": 20, \"buildingId\": 1}");
+			}
+			location["heroInfo"]["energy"] = energy;
+		}
+
 		/// <summary>A tap on the screen where the map's camera shows the cell.</summary>
 		public static void TapCell(this StartRun run, int x, int y)
 		{

@@ -81,5 +81,38 @@ namespace Pirates.Tests.Map
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["units"]["owned"]["inPool"].Sum(u => (int)u["count"]) == 18));
 			}
 		}
+
+		[Fact]
+		public void AMonsterIsHuntedByTheHeroForItsEnergy()
+		{
+			using (var run = new StartRun())
+			{
+				run.GiveHero(30);
+				run.OpenMap();
+				run.TapCell(348, 698);
+				Assert.True(run.WaitWindow(WindowId.MAP_NPC_INFO));
+				Assert.True(run.Click("_attackButton/_button"));
+				Assert.True(run.WaitRequest("mapAddNPCMarch"));
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
+				Assert.Equal(MarchType.Npc, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().Type);
+				Assert.Equal(20, (int)run.Server.Player["location"]["heroInfo"]["energy"]);
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Energy == 20));
+			}
+		}
+
+		[Fact]
+		public void AHuntWithoutTheHerosEnergyForItOpensTheNotEnoughEnergyWindowAndSendsNothing()
+		{
+			using (var run = new StartRun())
+			{
+				run.GiveHero(5);
+				run.OpenMap();
+				run.TapCell(348, 698);
+				Assert.True(run.WaitWindow(WindowId.MAP_NPC_INFO));
+				Assert.True(run.Click("_attackButton/_button"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.MapNotEnoughEnergyWindowView>() != null));
+				Assert.DoesNotContain("mapAddNPCMarch", run.Requests);
+			}
+		}
 }
 }
