@@ -95,5 +95,17 @@ namespace Pirates.Tests.Map
 				Assert.True(run.WaitWindow(WindowId.MAP_FAVOURITES));
 			}
 		}
+
+		[Fact]
+		public void TheNavigatorButtonOpensTheMarqueesNavigator()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				Assert.True(run.Click("_navigatorButton"));
+				Assert.True(run.WaitWindow(WindowId.MARQUEE_INFO));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.MapNavigatorTabView>() != null));
+			}
+		}
 }
 }
