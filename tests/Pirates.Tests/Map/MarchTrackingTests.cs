@@ -63,5 +63,27 @@ namespace Pirates.Tests.Map
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "x:360, y:700")));
 			}
 		}
+
+		[Fact]
+		public void AReinforcementStandingAtTheRivalsBaseIsListedAsAGarrisonAndRecalledAfterTheConfirmation()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.MarchSecondsPerCell = 0.1;
+				run.OpenMap();
+				run.SendMarch(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton");
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Garrisons.HasGarrison));
+				run.Get<IWindowsManager>().CloseAll();
+				Assert.True(run.Click("_garnisonButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.POOL_MARCH_GARRISON));
+
+				Assert.True(run.Click("garrisonItem(Clone)/btnRevoke"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ConfirmationWindowView>() != null));
+				Assert.True(run.Click("_confirmationButton"));
+				Assert.True(run.WaitRequest("mapRemoveMarch"));
+				Assert.True(run.RunUntil(() => PoolCount(run) == 18));
+				Assert.True(run.RunUntil(() => !run.Get<MapUserMarchManager>().Garrisons.HasGarrison));
+			}
+		}
 }
 }
