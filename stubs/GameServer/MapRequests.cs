@@ -20,10 +20,11 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Pushed with the user's info, as the client's map waits for it (MapUserInfoCommand: the player's server and
+		/// Sent with the user's info, as the client's map waits for it (MapUserInfoCommand: the player's server and
 		/// base; MapFavoritesCommand: the bookmarks).
 		/// </summary>
-		private void SendMapUserInfo(Session session)
+		[Request("initUserInfo")]
+		private void SendMapUserInfo(Session session, JToken args)
 		{
 			session.Send("mapUserInfo", new JObject
 			{
@@ -90,7 +91,59 @@ namespace GameServer
 		[Request("mapGetWatchtowerInfo")]
 		private void MapGetWatchtowerInfo(Session session, JToken args)
 		{
-			session.Send("mapWatchtower", new JObject { { "marches", Map["attacking"] ?? new JArray() } });
+			var attacking = Marches.Where(m => (int)m["owner"]["id"] != PlayerId && (int)m["type"] == MarchFight && JToken.DeepEquals(m["to"], UserCoords));
+			session.Send("mapWatchtower", new JObject { { "marches", new JArray(attacking.Select(AttackingMarch)) } });
+		}
+
+		/// <summary>An enemy march as the watchtower sees it (MapAttackingMarch).</summary>
+		private static JObject AttackingMarch(JToken march)
+		{
+			return new JObject
+			{
+				{ "marchId", march["marchId"] },
+				{ "showTime", true },
+				{ "owner", march["owner"] },
+				{ "units", march["units"] },
+				{ "totalUnitsCount", march["units"].Sum(u => (int)u["count"]) },
+				{ "serverId", march["serverId"] },
+				{ "coords", march["from"] },
+			};
+		}
+
+		/// <summary>
+		/// Another player's move, for a test or a hand run: the player of that id on the map sends his troops at the
+		/// player's base; the client is told of the incoming attack (mapAttackingMarch).
+		/// </summary>
+		public void EnemyAttack(int userId, JArray units)
+		{
+			lock (_sync)
+			{
+				var user = Map["users"].First(u => (int)u["id"] == userId);
+				var owner = (JObject)user.DeepClone();
+				owner["serverId"] = Map["serverId"];
+				int dx = (int)user["coords"]["x"] - (int)UserCoords["x"], dy = (int)user["coords"]["y"] - (int)UserCoords["y"];
+				var march = new JObject
+				{
+					{ "serverId", Map["serverId"] },
+					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
+					{ "owner", owner },
+					{ "includeHero", false },
+					{ "type", MarchFight },
+					{ "from", user["coords"].DeepClone() },
+					{ "to", UserCoords.DeepClone() },
+					{ "timeToStart", 0 },
+					{ "resources", new JArray() },
+					{ "units", units },
+					{ "supports", new JArray() },
+					{ "blocked", false },
+					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
+					{ "fightMode", 2 },
+				};
+				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				Marches.Add(march);
+				Push("mapAttackingMarch", AttackingMarch(march));
+				StartMarchClock();
+			}
 		}
 
 		/// <summary>The users, monsters and deposits of the region asked for, the player's own base among them.</summary>
@@ -214,12 +267,9 @@ namespace GameServer
 				{ "marchId", id },
 				{ "owner", UserCell() },
 				{ "includeHero", args["hero"] ?? false },
-				{ "status", StatusHike },
 				{ "type", type },
 				{ "from", UserCoords.DeepClone() },
 				{ "to", coords.DeepClone() },
-				{ "passedTime", 0 },
-				{ "remainingTime", time },
 				{ "timeToStart", 0 },
 				{ "resources", resources ?? new JArray() },
 				{ "units", units },
@@ -228,9 +278,156 @@ namespace GameServer
 				{ "objectInfo", target },
 				{ "fightMode", args["mode"] ?? 0 },
 			};
+			StartLeg(march, StatusHike, time);
 			Marches.Add(march);
 			session.Send("mapMarch", march);
 			session.Send("units", Player["location"]["units"]);
+			StartMarchClock();
+		}
+
+		private static double Seconds
+		{
+			get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() / 1000.0; }
+		}
+
+		/// <summary>A leg of a march (out, or back home) starts now and lasts time seconds ("legStart", "legTime").</summary>
+		private static void StartLeg(JToken march, int status, double time)
+		{
+			march["status"] = status;
+			march["legStart"] = Seconds;
+			march["legTime"] = time;
+			UpdateMarchTime(march);
+		}
+
+		private static void UpdateMarchTime(JToken march)
+		{
+			var passed = Math.Min((double)march["legTime"], Seconds - (double)march["legStart"]);
+			march["passedTime"] = passed;
+			march["remainingTime"] = (double)march["legTime"] - passed;
+		}
+
+		private System.Threading.Timer _marchClock;
+
+		/// <summary>Marches move on in the server's time: they arrive, stand, come home (and their troops go back to the pool).</summary>
+		private void StartMarchClock()
+		{
+			if (_marchClock == null)
+			{
+				_marchClock = new System.Threading.Timer(state => { lock (_sync) { MarchClockTick(); } }, null, 250, 250);
+			}
+		}
+
+		private void MarchClockTick()
+		{
+			if (!Marches.Any() && _marchClock != null)
+			{
+				_marchClock.Dispose();
+				_marchClock = null;
+			}
+			foreach (var march in Marches.ToList())
+			{
+				UpdateMarchTime(march);
+				if ((double)march["remainingTime"] > 0)
+				{
+					continue;
+				}
+				var status = (int)march["status"];
+				var type = (int)march["type"];
+				if (status == StatusHike && (type == MarchDeposit || type == MarchDefenceUnits))
+				{
+					StartLeg(march, StatusStanding, 0);
+					Push("mapMarch", march);
+				}
+				else if (status == StatusHike && (type == MarchScouting || type == MarchNpc || type == MarchResources))
+				{
+					StartLeg(march, StatusGoBack, (double)march["legTime"]);
+					Push("mapMarch", march);
+				}
+				else if (status == StatusHike && type == MarchFight)
+				{
+					FightMarchArrived(march);
+				}
+				else if (status == StatusGoBack)
+				{
+					ComeHome(march);
+				}
+			}
+		}
+
+		/// <summary>
+		/// A fight march at a player's base starts the fight (BattleRequests' StartFight): the player's march then sails
+		/// home; another player's march at the player's base is spent in the fight at the base.
+		/// </summary>
+		private void FightMarchArrived(JToken march)
+		{
+			var own = (int)march["owner"]["id"] == PlayerId;
+			var enemyId = own ? (int)march["objectInfo"]["id"] : (int)march["owner"]["id"];
+			if (Player["enemies"] != null && Player["enemies"].Any(e => (int)e["player"]["id"] == enemyId))
+			{
+				StartFight(enemyId, own, (int)march["marchId"]);
+			}
+			if (own)
+			{
+				StartLeg(march, StatusGoBack, (double)march["legTime"]);
+				Push("mapMarch", march);
+				return;
+			}
+			march.Remove();
+			Push("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
+		}
+
+		/// <summary>A march back home: its troops go back to the pool and the march is gone.</summary>
+		private void ComeHome(JToken march)
+		{
+			foreach (var unit in march["units"])
+			{
+				var owned = Pool.FirstOrDefault(u => (int)u["id"] == (int)unit["id"] && (int)u["level"] == (int)unit["level"]);
+				if (owned == null)
+				{
+					Pool.Add(unit.DeepClone());
+				}
+				else
+				{
+					owned["count"] = (int)owned["count"] + (int)unit["count"];
+				}
+			}
+			march.Remove();
+			Push("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
+			Push("units", Player["location"]["units"]);
+		}
+
+		/// <summary>
+		/// A recall: a march under way turns back (spending the recall item the client names), a march that stands
+		/// sails home.
+		/// </summary>
+		[Request("mapRemoveMarch")]
+		private void MapRemoveMarch(Session session, JToken args)
+		{
+			var march = Marches.FirstOrDefault(m => (int)m["marchId"] == (int)args["marchId"]);
+			if (march == null)
+			{
+				session.SendError("mapRemoveMarch", "no march " + args["marchId"]);
+				return;
+			}
+			var item = args["item"];
+			if (item != null && !TakeItem(item))
+			{
+				session.SendError("mapRemoveMarch", "no item " + item["id"]);
+				return;
+			}
+			UpdateMarchTime(march);
+			var status = (int)march["status"];
+			if (status == StatusHike)
+			{
+				StartLeg(march, StatusGoBack, Math.Max(1, (double)march["passedTime"]));
+			}
+			else if (status == StatusStanding)
+			{
+				int dx = (int)march["to"]["x"] - (int)march["from"]["x"], dy = (int)march["to"]["y"] - (int)march["from"]["y"];
+				StartLeg(march, StatusGoBack, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+			}
+			session.Send("mapMarch", march);
+			StartMarchClock();
 		}
 
 		[Request("mapAddFightMarch")]
@@ -257,11 +454,156 @@ namespace GameServer
 			AddMarch(session, args, MarchDeposit, args["coords"], (JArray)args["items"], null);
 		}
 
+		/// <summary>
+		/// A hunt: the hero alone sails to the monster for count attacks, each costing the hero the energy of the
+		/// design's requirement (March, AttackNpc, the monster's level); the client gets the hero back (heroInfo).
+		/// </summary>
+		[Request("mapAddNPCMarch")]
+		private void MapAddNpcMarch(Session session, JToken args)
+		{
+			var hero = Player["location"]["heroInfo"];
+			var npc = Map["npcs"].FirstOrDefault(n => JToken.DeepEquals(n["coords"], args["coords"]));
+			var requirement = npc == null ? null : Design["initialization"]["requirements"].FirstOrDefault(r =>
+				(string)r["actor"] == "March" && (string)r["action"] == "AttackNpc" && (int)r["level"] == (int)npc["level"]);
+			var price = requirement == null ? 0 : requirement["items"].Where(i => (string)i["type"] == "HeroEnergy").Sum(i => (int)i["value"]) * (int)args["count"];
+			if (hero == null || hero.Type == JTokenType.Null || (double)hero["energy"] < price)
+			{
+				session.SendError("mapMarch", "no energy for " + args["count"] + " attacks");
+				return;
+			}
+			hero["energy"] = (double)hero["energy"] - price;
+			args["hero"] = true;
+			AddMarch(session, args, MarchNpc, args["coords"], new JArray(), null);
+			session.Send("heroInfo", hero);
+		}
+
 		/// <summary>The player's marches (MapMarchesFullInfoCommand).</summary>
 		[Request("mapGetMarches")]
 		private void MapGetMarches(Session session, JToken args)
 		{
+			foreach (var march in Marches)
+			{
+				UpdateMarchTime(march);
+			}
 			session.Send("mapMarches", new JObject { { "marches", new JArray(Marches.Where(m => (int)m["serverId"] == (int)args["serverId"])) } });
 		}
-	}
+	
+		/// <summary>Takes one of the item the client names from the location's items; false when there is none.</summary>
+		private bool TakeItem(JToken item)
+		{
+			var owned = ((JArray)Player["location"]["items"]).FirstOrDefault(i => (int)i["id"] == (int)item["id"]);
+			if (owned == null || (int)owned["count"] < 1)
+			{
+				return false;
+			}
+			owned["count"] = (int)owned["count"] - 1;
+			return true;
+		}
+
+		/// <summary>
+		/// The base moves to a free cell for the relocation item: the old cell is cleared (mapRemoveObject) and the
+		/// client's map starts again from the new coordinates (mapUserInfo). Refused for a cell that is taken.
+		/// </summary>
+		[Request("mapChangeCoords")]
+		[Request("mapChangeServer")]
+		private void MapChangeCoords(Session session, JToken args)
+		{
+			var coords = args["coords"];
+			var serverId = (int)args["serverId"];
+			if (!Map["servers"].Any(s => (int)s["id"] == serverId) || CellsIn("users", Cell(coords), serverId).Any() || CellsIn("npcs", Cell(coords), serverId).Any()
+				|| CellsIn("deposits", Cell(coords), serverId).Any() || (serverId == (int)Map["serverId"] && JToken.DeepEquals(coords, UserCoords)))
+			{
+				session.SendError("mapChangeCoords", "cell taken " + coords.ToString(Newtonsoft.Json.Formatting.None));
+				return;
+			}
+			if (!TakeItem(args["item"]))
+			{
+				session.SendError("mapChangeCoords", "no item " + args["item"]["id"]);
+				return;
+			}
+			MoveBase(session, serverId, coords);
+		}
+
+		private static JObject Cell(JToken coords)
+		{
+			return new JObject { { "x", coords["x"] }, { "y", coords["y"] }, { "width", 1 }, { "height", 1 } };
+		}
+
+		private void MoveBase(Session session, int serverId, JToken coords)
+		{
+			session.Send("mapRemoveObject", new JObject { { "serverId", Map["serverId"] }, { "coords", UserCoords.DeepClone() }, { "type", 0 }, { "id", PlayerId } });
+			Map["serverId"] = serverId;
+			Player["location"]["coords"] = new JObject { { "x", coords["x"] }, { "y", coords["y"] } };
+			SendMapUserInfo(session, null);
+		}
+
+		/// <summary>The server's offer, for a test or a hand run: the player's base may move to that archipelago (transferInfo).</summary>
+		public void OfferTransfer(int serverId, int seconds)
+		{
+			lock (_sync)
+			{
+				var server = Map["servers"].First(s => (int)s["id"] == serverId);
+				Map["transfer"] = new JObject { { "id", serverId }, { "name", server["name"] }, { "remainingTime", seconds } };
+				Push("transferInfo", Map["transfer"]);
+			}
+		}
+
+		/// <summary>The offered transfer taken: the base moves to the offered archipelago, at its coordinates there.</summary>
+		[Request("mapTransfer")]
+		private void MapTransfer(Session session, JToken args)
+		{
+			var transfer = Map["transfer"];
+			if (transfer == null || transfer.Type == JTokenType.Null)
+			{
+				session.SendError("mapTransfer", "no transfer offered");
+				return;
+			}
+			((JObject)Map).Remove("transfer");
+			MoveBase(session, (int)transfer["id"], UserCoords.DeepClone());
+		}
+
+		/// <summary>A player's profile (UserProfileCommand), for a player of the map or the player himself.</summary>
+		[Request("userProfile")]
+		private void UserProfile(Session session, JToken args)
+		{
+			var id = (int)args["id"];
+			var user = id == PlayerId ? UserCell() : (JObject)Map["users"].FirstOrDefault(u => (int)u["id"] == id);
+			if (user == null)
+			{
+				session.SendError("userProfile", "no user " + id);
+				return;
+			}
+			session.Send("userProfile", new JObject
+			{
+				{ "user", new JObject
+					{
+						{ "id", id }, { "name", user["name"] }, { "icon", user["icon"] }, { "rating", user["rating"] }, { "status", 0 }, { "premiumId", 0 },
+						{ "clanInfo", user["clanInfo"] }, { "sectorInfo", new JObject { { "id", user["serverId"] ?? Map["serverId"] }, { "coords", user["coords"] } } },
+					}
+				},
+				{ "stats", new JObject() },
+				{ "hero", new JObject { { "name", "" }, { "unitId", 0 }, { "experience", 0 }, { "level", 1 } } },
+				{ "heroItems", new JObject { { "slots", new JArray() }, { "items", new JArray() }, { "composite", new JArray() } } },
+			});
+		}
+
+		/// <summary>Resources sent to another player: they leave the base's stock and sail to him (a march of type Resources).</summary>
+		[Request("mapAddResourcesMarch")]
+		private void MapAddResourcesMarch(Session session, JToken args)
+		{
+			var user = Map["users"].FirstOrDefault(u => (int)u["id"] == (int)args["userId"]);
+			var stock = (JArray)Player["location"]["items"];
+			if (user == null || args["items"].Any(r => stock.All(i => (int)i["id"] != (int)r["id"] || (int)i["count"] < (int)r["count"])))
+			{
+				session.SendError("mapMarch", "cannot send resources to " + args["userId"]);
+				return;
+			}
+			foreach (var resource in args["items"])
+			{
+				var owned = stock.First(i => (int)i["id"] == (int)resource["id"]);
+				owned["count"] = (int)owned["count"] - (int)resource["count"];
+			}
+			AddMarch(session, args, MarchResources, user["coords"], new JArray(), (JArray)args["items"]);
+		}
+}
 }
