@@ -37,6 +37,7 @@ namespace GameServer
 				SendUserClanInfo(session);
 				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
 				SendClanShop(session);
+				session.Send("chatClanMessages", new JObject { { "channel", 1 }, { "items", MyClan["chat"] } });
 			}
 		}
 
@@ -171,6 +172,24 @@ namespace GameServer
 			session.Send("mailDialogueMessage", new JObject { { "talker", talker }, { "message", message } });
 		}
 
+		/// <summary>A clan chat message: the clan's members get it.</summary>
+		[Request("sendChatClanMessage")]
+		private void SendChatClanMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			if (clan == null)
+			{
+				session.SendError("chatClanMessage", "no clan");
+				return;
+			}
+			var messages = (JArray)clan["chat"];
+			var sender = Me;
+			sender["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+			var message = new JObject { { "id", messages.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1 }, { "text", args["text"] }, { "time", 0 }, { "sender", sender } };
+			messages.Add(message);
+			Push("chatClanMessage", message);
+		}
+
 		/// <summary>A world chat message: every connected player gets it.</summary>
 		[Request("sendChatMessage")]
 		private void SendChatMessage(Session session, JToken args)
@@ -225,6 +244,7 @@ namespace GameServer
 			summary.Remove("helps");
 			summary.Remove("shop");
 			summary.Remove("prowess");
+			summary.Remove("chat");
 			return summary;
 		}
 
