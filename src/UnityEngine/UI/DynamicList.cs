@@ -21,16 +21,7 @@ namespace UnityEngine.UI
 
         public IStore Storage
         {
-            set
-            {
-                // A list handed a new store shows that store's rows.
-                var changed = _storage != value;
-                _storage = value;
-                if (changed)
-                {
-                    ReloadData();
-                }
-            }
+            set { _storage = value; }
         }
 
         private Transform Content
