@@ -61,5 +61,58 @@ namespace Pirates.Tests.Social
 				Assert.Equal(0, run.Get<PostManager>().UnreadSystemMessages);
 			}
 		}
+		[Fact]
+		public void EachKindOfReportOpensInItsOwnWindow()
+		{
+			using (var run = new StartRun())
+			{
+				// Spy, reinforcement, help with resources, collect from a deposit, monster attack, and an attack that failed.
+				var kinds = new[] { new[] { 4, 0 }, new[] { 8, 0 }, new[] { 12, 0 }, new[] { 11, 0 }, new[] { 6, 0 }, new[] { 1, 2 } };
+				var windowsOf = new[] { WindowId.REPORT_SPY, WindowId.REPORT_REINFORCEMENT, WindowId.REPORT_HELP_RESOURCES, WindowId.REPORT_RECOURCE_COLLECTED, WindowId.REPORT_NPC, WindowId.REPORT_UNSUCCESSFUL };
+				var reports = (Newtonsoft.Json.Linq.JArray)run.Server.Player["mail"]["reports"];
+				var details = reports[0]["details"].DeepClone();
+				details["npc"] = Newtonsoft.Json.Linq.JToken.Parse("{\"id\": 1, \"level\": 0, \"initialHp\": 100, \"damage\": 20, \"normalHits\": 3, \"criticalHits\": 1}");
+				// A monster is attacked by the hero: its report tells the hero's gains.
+				details["players"][0]["hero"] = Newtonsoft.Json.Linq.JToken.Parse("{\"level\": 1, \"name\": \"Hero\", \"unitId\": 1, \"experience\": 10, \"expChange\": 5, \"hp\": 100, \"hpChange\": -10, \"energy\": 10, \"energyChange\": -1}");
+				reports.Clear();
+				for (var i = 0; i < kinds.Length; i++)
+				{
+					var report = Newtonsoft.Json.Linq.JToken.Parse("{\"time\": 60, \"isRead\": false, \"objectType\": 1, \"objectName\": \"Rival\", \"param\": 0}");
+					report["id"] = i + 1;
+					report["type"] = kinds[i][0];
+					report["state"] = kinds[i][1];
+					report["details"] = details.DeepClone();
+					reports.Add(report);
+				}
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var posted = run.Get<PostManager>().Reports;
+				var failures = new System.Collections.Generic.List<string>();
+				Application.logMessageReceived += (text, stack, type) =>
+				{
+					if (type == LogType.Exception && (text + stack).Contains("Report"))
+					{
+						failures.Add(text + stack);
+					}
+				};
+
+				for (var i = 0; i < kinds.Length; i++)
+				{
+					if (windows.CurrentWindow != WindowId.POST)
+					{
+						Assert.True(EngineLoop.Click("_mailButton"));
+					}
+					Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.POST && Ui.Live<PostWindowItemView>().Length == kinds.Length));
+					EngineLoop.RunFrames(2);
+					var id = i + 1;
+					Assert.True(Ui.Click(Ui.Live<PostWindowItemView>().First(r => posted[r.Row].id == id), "_button"));
+					Assert.True(run.RunUntil(() => windows.CurrentWindow == windowsOf[id - 1]), "report kind " + kinds[id - 1][0] + " opened " + windows.CurrentWindow);
+					EngineLoop.RunFrames(5);
+					windows.Close(windowsOf[id - 1], true);
+					Assert.True(run.RunUntil(() => windows.CurrentWindow != windowsOf[id - 1]));
+				}
+				Assert.True(failures.Count == 0, string.Join("\n", failures));
+			}
+		}
 	}
 }
