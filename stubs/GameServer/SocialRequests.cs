@@ -604,6 +604,44 @@ namespace GameServer
 			});
 		}
 
+		/// <summary>The clan wall: its messages, a new message from the player, a message taken down.</summary>
+		[Request("clanWall")]
+		private void ClanWall(Session session, JToken args)
+		{
+			var clan = MyClan;
+			session.Send("clanWallMessages", new JObject { { "items", clan == null ? new JArray() : clan["wall"] } });
+		}
+
+		[Request("clanWallSendMessage")]
+		private void ClanWallSendMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var text = ((string)args["text"] ?? "").Trim();
+			if (clan == null || text.Length == 0)
+			{
+				session.SendError("clanWallMessage", "clan_wall_error");
+				return;
+			}
+			var wall = (JArray)clan["wall"];
+			var message = new JObject { { "objectId", wall.Select(m => (int)m["objectId"]).DefaultIfEmpty(0).Max() + 1 }, { "text", text }, { "time", 0 }, { "sender", Me } };
+			wall.Add(message);
+			session.Send("clanWallMessage", message);
+		}
+
+		[Request("clanWallDeleteMessage")]
+		private void ClanWallDeleteMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var message = clan == null ? null : clan["wall"].FirstOrDefault(m => (int)m["objectId"] == (int)args["objectId"]);
+			if (message == null)
+			{
+				session.SendError("clanWallMessageRemove", "no message " + args["objectId"]);
+				return;
+			}
+			message.Remove();
+			session.Send("clanWallMessageRemove", new JObject { { "objectId", args["objectId"] } });
+		}
+
 		private static void MarkRead(JToken list, long id)
 		{
 			var item = FindById(list, id);

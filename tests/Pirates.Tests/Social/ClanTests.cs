@@ -56,5 +56,27 @@ namespace Pirates.Tests.Social
 				Assert.Equal(500, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"]);
 			}
 		}
+		[Fact]
+		public void AMemberWritesOnTheClanWallFromTheClanWindow()
+		{
+			using (var run = new StartRun())
+			{
+				ClanHelpTests.JoinClan(run);
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_clanButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN && Ui.Live<InfoClanTabView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<InfoClanTabView>()[0], "_wallButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_WALL && Ui.Live<ClanWallWindowView>().Length == 1));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_writeMessageButton"));
+				Assert.True(run.RunUntil(() => Ui.Live<MessagePopupView>().Length == 1));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Type("_input", "All hands to the wall"));
+				Assert.True(Ui.Click(Ui.Live<MessagePopupView>()[0], "_sendButton"));
+				Assert.True(run.RunUntil(() => run.Get<ClanWallManager>().Messages.Any(m => m.text == "All hands to the wall")));
+				Assert.Equal("All hands to the wall", (string)run.Server.Player["clans"][0]["wall"][0]["text"]);
+			}
+		}
 	}
 }
