@@ -89,7 +89,7 @@ namespace Pirates.Tests.UI
 			return windows.CurrentWindow == id || windows.CurrentPopup == id;
 		}
 
-		/// <summary>Opens by the button, checks the view is up and filled, closes by its close button; what failed, else null.</summary>
+		/// <summary>Opens by the button, checks the view is up with no error, closes by its close button; what failed, else null.</summary>
 		private static string OpenAndClose(StartRun run, IWindowsManager windows, List<string> exceptions, string button, WindowId id)
 		{
 			exceptions.Clear();
@@ -110,8 +110,14 @@ namespace Pirates.Tests.UI
 				windows.CloseAll();
 				return failure;
 			}
-			// Closed as the player closes it: its close button.
-			EngineLoop.Click(view.transform.Find("_closeButton").gameObject.activeInHierarchy ? view.name + "/_closeButton" : view.name + "/_backButton");
+			// Closed as the player closes it: its close button (or its back button where the close button is hidden).
+			var close = view.GetComponentsInChildren<Button>().Where(b => b.transform.parent == view.transform)
+				.FirstOrDefault(b => b.name.TrimStart('_') == "closeButton" || b.name.TrimStart('_') == "backButton");
+			if (close == null || !EngineLoop.Click(view.name + "/" + close.name))
+			{
+				windows.CloseAll();
+				return button + ": " + id + " has no close button";
+			}
 			Frames(3);
 			var open = Shown(windows, id);
 			windows.CloseAll();
