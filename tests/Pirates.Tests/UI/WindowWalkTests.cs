@@ -38,6 +38,7 @@ namespace Pirates.Tests.UI
 			("Base - HudBottom(Clone)/_menuButton", WindowId.MENU_WINDOW),
 			("Base - HudBottom(Clone)/_shopBuildingsButton", WindowId.BUILDING_SHOP),
 			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
+			("Base - HudBottom(Clone)/_captainsChestButton", WindowId.CAPTAINS_CHEST),
 			("Resource - Hud(Clone)/_food/_resourceButton", WindowId.BUY_AND_USE_OBJECT),
 		};
 
