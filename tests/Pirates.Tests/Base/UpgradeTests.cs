@@ -108,5 +108,22 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => run.Requests.Contains("clanCallForHelp")));
 			}
 		}
+
+		[Fact]
+		public void SpeedingUpTheUpgradeOffersTheSpeedUpItemThePlayerDoesNotOwn()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Design["initialization"]["timeForActions"].First(t => (int)t["id"] == 4 && (int)t["level"] == 2)["time"] = 3600;
+				OpenTavernUpgrade(run);
+				Assert.True(EngineLoop.Click("_upgradeButton"));
+				Assert.True(run.RunUntil(() => Shown("_boostUpgradeButton")));
+
+				Assert.True(EngineLoop.Click("_boostUpgradeButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.BUY_AND_USE_OBJECT
+					&& Object.FindObjectsOfType<Pirates.UI.Views.BuyAndUseObjectItemView>().Any(v => v.ObjectData != null && v.ObjectData.ID == 101)));
+				Assert.Equal(0, run.Server.ItemCount(101));
+			}
+		}
 	}
 }
