@@ -96,5 +96,32 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => !run.Server.Player["location"]["buildings"].Any(b => (int)b["objectId"] == 8)));
 			}
 		}
+
+		[Fact]
+		public void ARowOfWallsIsSelectedFromOneWallAndTurnedAroundIt()
+		{
+			using (var run = new StartRun())
+			{
+				var buildings = (Newtonsoft.Json.Linq.JArray)run.Server.Player["location"]["buildings"];
+				for (var i = 0; i < 3; i++)
+				{
+					buildings.Add(Newtonsoft.Json.Linq.JObject.Parse("{\"objectId\": " + (40 + i) + ", \"id\": 30, \"level\": 1, \"coords\": {\"x\": " + (30 + i) + ", \"y\": 12}, \"remainingHp\": 0, \"remainingShots\": 0}"));
+				}
+				Assert.True(run.ReachBase());
+				var location = run.Get<LocationModel>().Current;
+				var manager = location.Managers.Get<LocationBuildingManager>();
+				var middle = manager.Get(41);
+				BaseTests.Tap(location, middle);
+				Assert.True(run.RunUntil(() => EngineLoop.Find("SelectWallsButton(Clone)") != null && EngineLoop.Find("SelectWallsButton(Clone)").activeSelf));
+
+				Assert.True(EngineLoop.Click("SelectWallsButton(Clone)/_button"));
+				var selection = location.Managers.Get<LocationSelectManager>();
+				Assert.True(run.RunUntil(() => selection.Collection != null && selection.Collection.Length == 3));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Find("TurnWallsButton(Clone)") != null && EngineLoop.Find("TurnWallsButton(Clone)").activeSelf));
+				Assert.True(EngineLoop.Click("TurnWallsButton(Clone)/_button"));
+				Assert.Equal(new[] { new Point(31, 11), new Point(31, 12), new Point(31, 13) }, new[] { 40, 41, 42 }.Select(id => manager.Get(id).Position).OrderBy(p => p.y));
+			}
+		}
 	}
 }
