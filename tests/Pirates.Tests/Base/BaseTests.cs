@@ -106,6 +106,24 @@ namespace Pirates.Tests.Base
 			}
 		}
 
+		[Fact]
+		public void ASecondStorehouseIsRefusedByTheMainHousesLevel()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var build = run.Get<LocationModel>().Current.Managers.Get<LocationBuildManager>();
+				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 5)));
+				EngineLoop.RunFrames(2);
+
+				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 5).BuildButton.onClick.Invoke();
+				Assert.True(run.RunUntil(() => EngineLoop.Tree().Contains(global::Pirates.UI.UIText.ERROR_BUILDING_LIMIT_FLOW)));
+				Assert.False(build.BuildNow);
+				Assert.DoesNotContain("buildingBuild", run.Requests);
+			}
+		}
+
 		/// <summary>The layout constructor as far as the code joins it: its layouts asked at the start and kept.</summary>
 		[Fact]
 		public void TheSavedLayoutsAreAskedAtTheStartAndKept()
