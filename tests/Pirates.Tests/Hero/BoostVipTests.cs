@@ -1,0 +1,57 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Hero
+{
+	/// <summary>Issue 12, jobs 8 and 9: boosts and their bonus, VIP.</summary>
+	[Collection("Engine")]
+	public class BoostVipTests
+	{
+		[Fact]
+		public void ABoostItemRaisesTheBonusItNamesUntilItsTimeRunsOut()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var hero = run.Get<HeroManager>();
+				var speed = hero.EnergyGrowSpeed;
+
+				Assert.True(EngineLoop.Click("_boostListButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BOOSTS_LIST));
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 106, Level = 1 });
+				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
+				Assert.Equal(speed * 1.5f, hero.EnergyGrowSpeed, 3);
+				Assert.True(run.Get<BoostsManager>().IsBoostActive(106, 1));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["activeItems"].Any(i => (int)i["id"] == 106)));
+
+				// The item's lifeTime is 2 s.
+				Assert.True(run.RunUntil(() => !run.Get<BoostsManager>().IsBoostActive(106, 1)));
+				Assert.Equal(speed, hero.EnergyGrowSpeed, 3);
+			}
+		}
+
+		[Fact]
+		public void VipPointsFromAnItemRaiseTheVipLevel()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var vip = run.Get<VIPManager>();
+
+				Assert.True(EngineLoop.Click("_vipButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 107, Level = 1 });
+				Assert.True(run.RunUntil(() => vip.Points == 150));
+				Assert.Equal(2, vip.Level);
+				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);
+			}
+		}
+	}
+}

@@ -1,0 +1,92 @@
+using System.Linq;
+using Newtonsoft.Json.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using Pirates.UI.WindowsData;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Hero
+{
+	/// <summary>The hero's jobs (issue 12, jobs 5 and 6): the hero window, experience, skills, name; equipment and runes.</summary>
+	[Collection("Engine")]
+	public class HeroTests
+	{
+		private static JToken HeroInfo(StartRun run)
+		{
+			return run.Server.Player["location"]["heroInfo"];
+		}
+
+		[Fact]
+		public void TheHudsHeroButtonShowsTheHeroAndAnExperienceItemRaisesItsLevel()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+
+				Assert.True(EngineLoop.Click("_heroButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroItemsView>() != null));
+				// The first tab's toggle is on; the scene wires the toggles to ChangeTabIndex (no persistent calls in the stand-in).
+				Object.FindObjectOfType<HeroWindowView>().ChangeTabIndex(0);
+				var view = Object.FindObjectOfType<HeroItemsView>();
+				Assert.True(run.RunUntil(() => view.HeroName == "Captain"));
+				Assert.Equal("1", view.HeroLevel);
+
+				// 50 experience + 100 from the item passes level 2's 100.
+				run.Get<ThingsManager>().UseItem(new Item { ID = 104, Level = 1 });
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Level == 2));
+				Assert.Equal(150L, (long)HeroInfo(run)["experience"]);
+				Assert.Equal("2", view.HeroLevel);
+				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.INCREASE_HERO_LEVEL));
+			}
+		}
+
+		[Fact]
+		public void ASkillIsUpgradedWithTheHerosPointAndResetGivesItBack()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var cards = run.Get<CardManager>();
+				Assert.Equal(1, cards.AvalibleMainSkillPoints);
+
+				cards.UpgradeCardById(3);
+				Assert.True(run.RunUntil(() => run.Requests.Contains("upgradeSkill")));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["cards"].Any(c => (int)c["id"] == 3 && (int)c["level"] == 1)));
+				Assert.Equal(0, cards.AvalibleMainSkillPoints);
+
+				cards.ResetSkills();
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["cards"].Any(c => (int)c["id"] == 3 && (int)c["level"] == 0)));
+				Assert.Equal(1, cards.AvalibleMainSkillPoints);
+			}
+		}
+
+		[Fact]
+		public void TheWearButtonEquipsTheSwordAndARuneGoesInAndOut()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var inventory = run.Get<HeroInventoryManager>();
+
+				windows.Open(WindowId.DESCRIPTION_THING, new DescriptionThingWindowData(110, 500, global::Types.HeroSlotType.Weapon, 1));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DescriptionThingWindowView>() != null));
+				Assert.True(EngineLoop.Click("_wearButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("equipItem")));
+				Assert.Equal(500, inventory.GetEquipmentAtSlot(1, 0));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.HERO_WINDOW));
+				Assert.True(run.RunUntil(() => (int?)run.Server.Player["location"]["heroInventory"]["equipment"].FirstOrDefault()?["presets"]?.FirstOrDefault()?["objectId"] == 500));
+
+				var runes = run.Get<RuneManager>();
+				Assert.True(runes.InsertRune(500, 111, 1, 0));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["heroInventory"]["composite"].Any()));
+				Assert.True(runes.ExtractRune(500, 111, 0, -1, 0));
+				Assert.True(run.RunUntil(() => !run.Server.Player["location"]["heroInventory"]["composite"].Any()));
+				Assert.Empty(inventory.GetCompositeItems(500));
+			}
+		}
+	}
+}
