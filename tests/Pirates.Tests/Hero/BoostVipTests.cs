@@ -36,7 +36,7 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void VipPointsFromAnItemRaiseTheVipLevel()
+		public void VipPointsRaiseTheLevelAndGemsBuyTheGoldStatus()
 		{
 			using (var run = new StartRun())
 			{
@@ -51,6 +51,12 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => vip.Points == 150));
 				Assert.Equal(2, vip.Level);
 				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);
+
+				// At the silver maximum, "level up" offers the gold status for 100 gems.
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
+				Assert.True(run.RunUntil(() => vip.VIPType == global::Types.VIPType.Gold && windows.CurrentWindow == WindowId.VIP_GOLD_WINDOW));
+				Assert.Equal(400, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"]);
 			}
 		}
 	}

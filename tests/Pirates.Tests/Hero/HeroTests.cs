@@ -64,6 +64,30 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
+		public void TheHeroIsRenamedWithARenameItem()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+
+				Assert.True(EngineLoop.Click("_heroButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroWindowView>() != null));
+				Object.FindObjectOfType<HeroWindowView>().ChangeTabIndex(0);
+				Assert.True(EngineLoop.Click("_changeNameButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroChangeNameAndAvatarView>() != null));
+				// The scene wires the view's name button to OnChangeNameClick.
+				Object.FindObjectOfType<HeroChangeNameAndAvatarView>().OnChangeNameClick();
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeHeroNameView>() != null));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Morgan") && EngineLoop.Click("_applyButton") && run.Requests.Contains("heroChangeName")));
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Name == "Morgan"));
+				Assert.Equal("Morgan", (string)HeroInfo(run)["name"]);
+				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 108));
+			}
+		}
+
+		[Fact]
 		public void TheWearButtonEquipsTheSwordAndARuneGoesInAndOut()
 		{
 			using (var run = new StartRun())

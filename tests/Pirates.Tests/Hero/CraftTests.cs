@@ -1,0 +1,39 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.WindowsData;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Hero
+{
+	/// <summary>Issue 12, job 7: craft at the smithy.</summary>
+	[Collection("Engine")]
+	public class CraftTests
+	{
+		[Fact]
+		public void TheSmithyCraftsTheSwordAtOnceIntoTheHerosInventory()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var inventory = run.Get<HeroInventoryManager>();
+
+				// The menu's forge button, then the smithy's "craft" entry and the weapon type.
+				windows.Open(true, WindowId.SMITHY_WINDOW, null);
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
+				Assert.True(EngineLoop.Click("_prefab(Clone)/_button"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
+
+				// The craft list's entry for the sword opens its craft window (CraftWindowMediator.ClickCreationHandler).
+				windows.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = run.Get<CraftManager>().GetCraftInfo(110) }, new PathWindow(WindowId.CRAFT_WINDOW, null));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ThingsCraftWindowView>() != null));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_createImmediatelyButton") && run.Requests.Contains("craft")));
+				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(110).Count == 2));
+				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 110));
+			}
+		}
+	}
+}
