@@ -12,19 +12,14 @@ namespace GameServer
 	{
 		private int _nextObjectId = 1000;
 
-		private JObject Location
-		{
-			get { return (JObject)Player["location"]; }
-		}
-
 		private JObject HeroInfo
 		{
-			get { return (JObject)Location["heroInfo"]; }
+			get { return (JObject)BaseLocation["heroInfo"]; }
 		}
 
 		private JObject HeroInventory
 		{
-			get { return (JObject)Location["heroInventory"]; }
+			get { return (JObject)BaseLocation["heroInventory"]; }
 		}
 
 		private JObject DesignItem(int id, int level)
@@ -34,7 +29,7 @@ namespace GameServer
 
 		private JObject OwnedItem(int id, int level)
 		{
-			return Location["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id && (int)i["level"] == level);
+			return BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id && (int)i["level"] == level);
 		}
 
 		/// <summary>Takes count of an item from the player's items; false (nothing taken) when fewer are owned.</summary>
@@ -53,17 +48,6 @@ namespace GameServer
 			return true;
 		}
 
-		private void GiveItem(int id, int level, int count)
-		{
-			var owned = OwnedItem(id, level);
-			if (owned == null)
-			{
-				((JArray)Location["items"]).Add(new JObject { { "id", id }, { "level", level }, { "count", count } });
-				return;
-			}
-			owned["count"] = (int)owned["count"] + count;
-		}
-
 		/// <summary>The hero unit's record for a level (design `units`).</summary>
 		private JToken HeroLevel(int level)
 		{
@@ -77,7 +61,7 @@ namespace GameServer
 		[Request("upgradeSkill")]
 		private void UpgradeSkill(Session session, JToken args)
 		{
-			var cards = (JArray)Location["cards"];
+			var cards = (JArray)BaseLocation["cards"];
 			var card = cards.FirstOrDefault(c => (int)c["id"] == (int)args["id"]);
 			if (card == null)
 			{
@@ -93,7 +77,7 @@ namespace GameServer
 			var skills = Design["initialization"]["researchTree"]
 				.Where(r => (bool)r["isCard"] && ((string)r["type"] == "SKILL" || (string)r["type"] == "MONSTER"))
 				.Select(r => (int)r["id"]).ToList();
-			foreach (var card in Location["cards"].Where(c => skills.Contains((int)c["id"])).ToList())
+			foreach (var card in BaseLocation["cards"].Where(c => skills.Contains((int)c["id"])).ToList())
 			{
 				card["level"] = 0;
 			}
@@ -210,7 +194,7 @@ namespace GameServer
 					session.SendError("extractRune", "not enough items");
 					return;
 				}
-				GiveItem((int)cell["id"], (int)cell["level"], 1);
+				AddItem((int)cell["id"], (int)cell["level"], 1);
 			}
 			cell.Remove();
 		}
@@ -229,7 +213,7 @@ namespace GameServer
 				session.SendError("combineItems", "not enough items");
 				return;
 			}
-			GiveItem(id, level + 1, count);
+			AddItem(id, level + 1, count);
 		}
 
 		// ---- craft at the smithy: the materials are taken; an instant craft gives the hero's item at once
@@ -293,8 +277,8 @@ namespace GameServer
 				case "Boost":
 				case "Shield":
 					// Active as the location holds it: the item, and its Lifetime action with the time left.
-					((JArray)Location["activeItems"]).Add(new JObject { { "id", id }, { "level", level }, { "totalTime", record["lifeTime"] } });
-					((JArray)Location["actions"]).Add(new JObject
+					((JArray)BaseLocation["activeItems"]).Add(new JObject { { "id", id }, { "level", level }, { "totalTime", record["lifeTime"] } });
+					((JArray)BaseLocation["actions"]).Add(new JObject
 					{
 						{ "objectType", "Item" }, { "actionType", "Lifetime" }, { "objectId", id }, { "param", level }, { "remainingTime", record["lifeTime"] }, { "isMain", true }, { "active", true },
 					});
@@ -312,9 +296,7 @@ namespace GameServer
 		[Request("buyGoldPremium")]
 		private void BuyGoldPremium(Session session, JToken args)
 		{
-			var price = Design["initialization"]["requirements"]
-				.FirstOrDefault(r => (string)r["actor"] == "Premium" && (string)r["action"] == "Buy")?["items"]?.FirstOrDefault();
-			if (price != null && !TakeItem((int)price["id"], 1, (int)price["value"]))
+			if (!TakeResources(Requirement("Premium", "Buy", 0, 0)))
 			{
 				session.SendError("premium", "not enough gems");
 				return;

@@ -29,8 +29,9 @@ namespace Pirates.Tests.Hero
 
 				// The craft list's entry for the sword opens its craft window (CraftWindowMediator.ClickCreationHandler).
 				windows.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = run.Get<CraftManager>().GetCraftInfo(110) }, new PathWindow(WindowId.CRAFT_WINDOW, null));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ThingsCraftWindowView>() != null));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_createImmediatelyButton") && run.Requests.Contains("craft")));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+				Assert.True(EngineLoop.Click("_createImmediatelyButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("craft")));
 				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(110).Count == 2));
 				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 110));
 			}

@@ -80,7 +80,9 @@ namespace Pirates.Tests.Hero
 				Object.FindObjectOfType<HeroChangeNameAndAvatarView>().OnChangeNameClick();
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeHeroNameView>() != null));
 
-				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Morgan") && EngineLoop.Click("_applyButton") && run.Requests.Contains("heroChangeName")));
+				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Morgan")));
+				Assert.True(EngineLoop.Click("_applyButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("heroChangeName")));
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Name == "Morgan"));
 				Assert.Equal("Morgan", (string)HeroInfo(run)["name"]);
 				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 108));
