@@ -126,7 +126,14 @@ namespace UnityEngine
         {
             foreach (var f in SerializedFields(source.GetType()))
             {
-                if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
+                if (typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType))
+                {
+                    // Runtime listeners stay behind; the editor-wired calls come along, aimed at the clone's objects.
+                    var events = (Events.UnityEventBase)f.GetValue(source);
+                    var copy = (Events.UnityEventBase)f.GetValue(target);
+                    if (events != null && copy != null) copy.m_PersistentCalls = (List<Events.PersistentCall>)CloneValue(events.m_PersistentCalls, map, 0);
+                    continue;
+                }
                 f.SetValue(target, CloneValue(f.GetValue(source), map, 0));
             }
         }

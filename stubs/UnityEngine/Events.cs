@@ -9,15 +9,49 @@ namespace UnityEngine.Events
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
     public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
+    // A call the editor wires in a scene or prefab: a method of the first component of the target's object that has it
+    // (a prefab names the object), with the event's own arguments or the one fixed argument given.
+    [Serializable]
+    public class PersistentCall
+    {
+        public Object m_Target;
+        public string m_MethodName;
+        public string m_Argument;
+
+        internal void Invoke(object[] args)
+        {
+            var go = m_Target as GameObject ?? (m_Target as Component)?.gameObject;
+            var targets = go != null ? go.GetComponents<Component>() : new Object[] { m_Target };
+            foreach (var target in targets)
+            {
+                if (!Object.IsAlive(target)) continue;
+                foreach (var method in target.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public))
+                {
+                    var parameters = method.GetParameters();
+                    var fixedArgument = !string.IsNullOrEmpty(m_Argument);
+                    if (method.Name != m_MethodName || parameters.Length != (fixedArgument ? 1 : args.Length)) continue;
+                    method.Invoke(target, fixedArgument ? new[] { Convert.ChangeType(m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : args);
+                    return;
+                }
+            }
+        }
+    }
+
     [Serializable]
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> _listeners = new List<Delegate>();
+        [SerializeField] internal List<PersistentCall> m_PersistentCalls = new List<PersistentCall>();
 
-        public int GetPersistentEventCount() { return 0; }
-        public string GetPersistentMethodName(int index) { return ""; }
-        public Object GetPersistentTarget(int index) { return null; }
+        public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
+        public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].m_MethodName; }
+        public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].m_Target; }
         public void RemoveAllListeners() { _listeners.Clear(); }
+
+        protected void InvokePersistent(params object[] args)
+        {
+            foreach (var call in m_PersistentCalls.ToArray()) call.Invoke(args);
+        }
 
         protected void Add(Delegate d) { if (d != null) _listeners.Add(d); }
 
@@ -35,7 +69,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction call) { Add(call); }
         public void RemoveListener(UnityAction call) { Remove(call); }
-        public void Invoke() { foreach (UnityAction a in Snapshot()) a(); }
+        public void Invoke() { foreach (UnityAction a in Snapshot()) a(); InvokePersistent(); }
     }
 
     [Serializable]
@@ -43,7 +77,7 @@ namespace UnityEngine.Events
     {
         public void AddListener(UnityAction<T0> call) { Add(call); }
         public void RemoveListener(UnityAction<T0> call) { Remove(call); }
-        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); InvokePersistent(arg0); }
     }
 
     [Serializable]

@@ -147,7 +147,7 @@ namespace UnityEngine.UI
         {
         }
 
-        private ButtonClickedEvent _onClick = new ButtonClickedEvent();
+        [SerializeField] private ButtonClickedEvent _onClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get { return _onClick; } set { _onClick = value; } }
 

@@ -28,8 +28,6 @@ namespace Pirates.Tests.Hero
 
 				Assert.True(EngineLoop.Click("_heroButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroItemsView>() != null));
-				// The first tab's toggle is on; the scene wires the toggles to ChangeTabIndex (no persistent calls in the stand-in).
-				Object.FindObjectOfType<HeroWindowView>().ChangeTabIndex(0);
 				var view = Object.FindObjectOfType<HeroItemsView>();
 				Assert.True(run.RunUntil(() => view.HeroName == "Captain"));
 				Assert.Equal("1", view.HeroLevel);
@@ -72,12 +70,9 @@ namespace Pirates.Tests.Hero
 				var windows = run.Get<IWindowsManager>();
 
 				Assert.True(EngineLoop.Click("_heroButton"));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroWindowView>() != null));
-				Object.FindObjectOfType<HeroWindowView>().ChangeTabIndex(0);
-				Assert.True(EngineLoop.Click("_changeNameButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_changeNameButton")));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroChangeNameAndAvatarView>() != null));
-				// The scene wires the view's name button to OnChangeNameClick.
-				Object.FindObjectOfType<HeroChangeNameAndAvatarView>().OnChangeNameClick();
+				Assert.True(run.RunUntil(() => EngineLoop.Click("nameButton") && windows.CurrentPopup == WindowId.CHANGE_NAME));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeHeroNameView>() != null));
 
 				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Morgan")));
