@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Pirates.Tests.Hero
 {
-	/// <summary>Issue 12, job 7: craft at the smithy.</summary>
+	/// <summary>Issue 12, job 7 (craft at the smithy) and job 6's combining of components, also at the smithy.</summary>
 	[Collection("Engine")]
 	public class CraftTests
 	{
@@ -34,6 +34,33 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft")));
 				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(110).Count == 2));
 				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 110));
+			}
+		}
+
+		[Fact]
+		public void TheSmithyCombinesTwoOfThreeIronBarsIntoOneOfTheNextLevel()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var storage = run.Get<ItemManager>().UserStorage;
+
+				windows.Open(true, WindowId.SMITHY_WINDOW, null);
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
+				// The smithy's entry "combine".
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<Pirates.UI.Views.SmithyWindowItemView>().Any(v => v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "combine"))));
+				Object.FindObjectsOfType<Pirates.UI.Views.SmithyWindowItemView>().First(v => v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "combine"))
+					.GetComponentsInChildren<UnityEngine.UI.Button>().First(b => b.name == "_button").onClick.Invoke();
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_container/_prefab(Clone)/_name")?.GetComponent<UnityEngine.UI.Text>().text == "iron_bar"));
+
+				Assert.True(EngineLoop.Click("_container/_prefab(Clone)/_button"));
+				Assert.True(EngineLoop.Click("31.CombiningComponent(Clone)/_button"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("combineItems")));
+				Assert.Equal(1, storage.GetItemValue(112, 1));
+				Assert.Equal(1, storage.GetItemValue(112, 2));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 112 && (int)i["level"] == 2 && (int)i["count"] == 1)));
+				Assert.Equal(1, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 112 && (int)i["level"] == 1)["count"]);
 			}
 		}
 	}

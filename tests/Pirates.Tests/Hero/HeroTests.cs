@@ -85,21 +85,32 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void TheWearButtonEquipsTheSwordAndARuneGoesInAndOut()
+		public void TheSwordIsWornFromTheHerosSlotAndTakenOffAgainAndARuneGoesInAndOut()
 		{
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
 				var windows = run.Get<IWindowsManager>();
 				var inventory = run.Get<HeroInventoryManager>();
+				var presets = run.Server.Player["location"]["heroInventory"]["equipment"];
 
-				windows.Open(WindowId.DESCRIPTION_THING, new DescriptionThingWindowData(110, 500, global::Types.HeroSlotType.Weapon, 1));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DescriptionThingWindowView>() != null));
+				// The hero's weapon slot lists the sword; its card offers "wear".
+				Assert.True(EngineLoop.Click("_heroButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponSlotButton") && windows.CurrentWindow == WindowId.CHOICE_THINGS_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("ChoiseThingItem(Clone)/_button") && windows.CurrentWindow == WindowId.DESCRIPTION_THING));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DescriptionThingWindowView>() != null && EngineLoop.Find("_wearButton").activeInHierarchy));
 				Assert.True(EngineLoop.Click("_wearButton"));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("equipItem")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("equipItem") && windows.CurrentWindow == WindowId.HERO_WINDOW));
 				Assert.Equal(500, inventory.GetEquipmentAtSlot(1, 0));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.HERO_WINDOW));
-				Assert.True(run.RunUntil(() => (int?)run.Server.Player["location"]["heroInventory"]["equipment"].FirstOrDefault()?["presets"]?.FirstOrDefault()?["objectId"] == 500));
+				Assert.True(run.RunUntil(() => (int?)presets.FirstOrDefault()?["presets"]?.FirstOrDefault()?["objectId"] == 500));
+
+				// Worn, the same card offers "remove".
+				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponSlotButton") && windows.CurrentWindow == WindowId.CHOICE_THINGS_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("ChoiseThingItem(Clone)/_button") && windows.CurrentWindow == WindowId.DESCRIPTION_THING));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_removeButton") != null && EngineLoop.Find("_removeButton").activeInHierarchy));
+				Assert.True(EngineLoop.Click("_removeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unequipItem") && !presets.First()["presets"].Any()));
+				Assert.Equal(-1, inventory.GetEquipmentAtSlot(1, 0));
 
 				var runes = run.Get<RuneManager>();
 				Assert.True(runes.InsertRune(500, 111, 1, 0));
