@@ -15,8 +15,11 @@ namespace GameServer
 			get { return (JObject)Player["mail"]; }
 		}
 
-		/// <summary>The mailbox as the client reads it after sign-in: reports (without their details), dialogues, system mail.</summary>
-		[Request("initUserInfo")]
+		/// <summary>
+		/// What the client reads after its user info: the mailbox (reports without their details, dialogues, system mail),
+		/// the world chat, and the player's clan with its help requests.
+		/// </summary>
+		[Request("initUserInfo", Order = 1)]
 		private void PushMail(Session session, JToken args)
 		{
 			var reports = new JArray(Mail["reports"].Select(report =>
@@ -32,6 +35,8 @@ namespace GameServer
 			if (MyClan != null)
 			{
 				SendUserClanInfo(session);
+				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
+				SendClanShop(session);
 			}
 		}
 
@@ -187,6 +192,9 @@ namespace GameServer
 		private const int ClanLeader = 4;
 		private const int ClanOpen = 0;
 
+		/// <summary>How many members may help one request (the server's own rule; the client reads it from each request).</summary>
+		private const int HelpMax = 5;
+
 		private JArray Clans
 		{
 			get { return (JArray)Player["clans"]; }
@@ -214,6 +222,9 @@ namespace GameServer
 			var summary = (JObject)clan.DeepClone();
 			summary.Remove("wall");
 			summary.Remove("requests");
+			summary.Remove("helps");
+			summary.Remove("shop");
+			summary.Remove("prowess");
 			return summary;
 		}
 
@@ -402,6 +413,175 @@ namespace GameServer
 			clan["region"] = args["region"];
 			clan["requiredRating"] = args["requiredRating"];
 			session.Send("clanUpdate", new JObject { { "joinType", clan["type"] }, { "requiredRating", clan["requiredRating"] }, { "region", clan["region"] }, { "description", clan["description"] } });
+		}
+
+		/// <summary>Help asked for a running process of the player's (its action in the location): the clan sees the request.</summary>
+		[Request("clanCallForHelp")]
+		private void ClanCallForHelp(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var action = Player["location"]["actions"].FirstOrDefault(a => (int)a["objectId"] == (int)args["objectId"]);
+			if (clan == null || action == null)
+			{
+				session.SendError("clanHelpRequest", "nothing to help with");
+				return;
+			}
+			var helps = (JArray)clan["helps"];
+			var request = new JObject
+			{
+				{ "userId", PlayerId }, { "name", Player["userInfo"]["name"] }, { "param", action["param"] }, { "count", 0 },
+				{ "max", HelpMax }, { "time", 0 },
+				{ "requestId", helps.Select(h => (long)h["requestId"]).DefaultIfEmpty(0).Max() + 1 },
+				{ "action", new JObject { { "objectType", args["objectType"] }, { "actionType", args["actionType"] }, { "objectId", args["objectId"] }, { "param", action["param"] }, { "remainingTime", action["remainingTime"] }, { "isMain", true }, { "active", true } } },
+			};
+			helps.Add(request);
+			session.Send("clanHelpRequest", request);
+		}
+
+		/// <summary>One help to another member's request: its count grows; a request helped to its max is gone.</summary>
+		[Request("clanComeToHelp")]
+		private void ClanComeToHelp(Session session, JToken args)
+		{
+			var helped = Help((int)args["userId"], (long)args["requestId"]);
+			if (helped == null)
+			{
+				session.SendError("clanUserHelped", "no request " + args["requestId"]);
+				return;
+			}
+			session.Send("clanUserHelped", helped);
+		}
+
+		[Request("clanComeToHelpAll")]
+		private void ClanComeToHelpAll(Session session, JToken args)
+		{
+			var userIds = args["userIds"].Select(id => (int)id).ToArray();
+			var requestIds = args["requestIds"].Select(id => (long)id).ToArray();
+			var items = new JArray();
+			for (var i = 0; i < requestIds.Length; i++)
+			{
+				var helped = Help(userIds[i], requestIds[i]);
+				if (helped != null)
+				{
+					items.Add(helped);
+				}
+			}
+			session.Send("clanUserHelpedAll", new JObject { { "items", items } });
+		}
+
+		private JObject Help(int userId, long requestId)
+		{
+			var clan = MyClan;
+			var request = clan == null ? null : clan["helps"].FirstOrDefault(h => (long)h["requestId"] == requestId && (int)h["userId"] == userId && userId != PlayerId);
+			if (request == null)
+			{
+				return null;
+			}
+			request["count"] = (int)request["count"] + 1;
+			if ((int)request["count"] >= (int)request["max"])
+			{
+				request.Remove();
+			}
+			return new JObject { { "requestId", requestId }, { "count", request["count"] }, { "helperId", PlayerId } };
+		}
+
+		// The clan's prowess points, as the client counts them (ClanManager.ParseClanItems), and the shop's actions (GameActionType).
+		private const int ProwessItem = 4001;
+		private const int ClanPointsItem = 4002;
+		private const int GameActionClanPurchase = 18;
+		private const int GameActionClanBuy = 19;
+
+		private void SendClanShop(Session session)
+		{
+			var clan = MyClan;
+			session.Send("clanShop", clan["shop"]);
+			session.Send("clanItems", new JObject { { "items", new JArray(new JObject { { "id", ProwessItem }, { "level", 1 }, { "count", clan["prowess"] } }) } });
+		}
+
+		private int ClanPrice(string action, JToken item)
+		{
+			var requirement = Design["initialization"]["requirements"].First(r => (string)r["actor"] == "Clan" && (string)r["action"] == action && (int)r["id"] == (int)item["id"] && (int)r["level"] == (int)item["level"]);
+			return (int)requirement["items"][0]["value"] * (int)item["count"];
+		}
+
+		private static JToken ShopStock(JToken clan, JToken item)
+		{
+			return clan == null ? null : clan["shop"]["items"].FirstOrDefault(i => (int)i["id"] == (int)item["id"] && (int)i["level"] == (int)item["level"]);
+		}
+
+		/// <summary>The clan's leaders stock its shop with an item for the clan's prowess.</summary>
+		[Request("clanPurchaseItem")]
+		private void ClanPurchaseItem(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var item = args["item"];
+			var stock = ShopStock(clan, item);
+			if (stock == null || (int)Member(clan, PlayerId)["status"] < ClanLeader - 1 || ClanPrice("ClanPurchase", item) > (int)clan["prowess"])
+			{
+				session.SendError("clanShopPurchase", "vailor_points_buy_error");
+				return;
+			}
+			clan["prowess"] = (int)clan["prowess"] - ClanPrice("ClanPurchase", item);
+			stock["count"] = (int)stock["count"] + (int)item["count"];
+			ClanShopPurchase(session, clan, item, GameActionClanPurchase);
+		}
+
+		/// <summary>A member buys an item of the clan shop's stock for the member's clan points.</summary>
+		[Request("clanBuyItem")]
+		private void ClanBuyItem(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var item = args["item"];
+			var stock = ShopStock(clan, item);
+			var points = Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == ClanPointsItem);
+			if (stock == null || (int)stock["count"] < (int)item["count"] || points == null || (int)points["count"] < ClanPrice("ClanBuy", item))
+			{
+				session.SendError("clanShopPurchase", "vailor_points_buy_error");
+				return;
+			}
+			points["count"] = (int)points["count"] - ClanPrice("ClanBuy", item);
+			stock["count"] = (int)stock["count"] - (int)item["count"];
+			ClanShopPurchase(session, clan, item, GameActionClanBuy);
+		}
+
+		private void ClanShopPurchase(Session session, JObject clan, JToken item, int action)
+		{
+			var purchase = new JObject { { "userId", PlayerId }, { "name", Player["userInfo"]["name"] }, { "item", item }, { "action", action }, { "time", 0 } };
+			((JArray)clan["shop"]["purchases"]).Add(purchase);
+			session.Send("clanShopPurchase", purchase);
+			session.Send("updateClanItems", new JObject { { "items", new JArray(new JObject { { "id", ProwessItem }, { "level", 1 }, { "count", clan["prowess"] } }) } });
+		}
+
+		/// <summary>The player's new name, for one rename item; an empty name is refused (nameError, as ErrorListener reads it).</summary>
+		[Request("changeName")]
+		private void ChangeName(Session session, JToken args)
+		{
+			var name = ((string)args["name"] ?? "").Trim();
+			var item = Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == (int)args["item"]["id"] && (int)i["level"] == (int)args["item"]["level"]);
+			if (name.Length == 0 || item == null || (int)item["count"] < 1)
+			{
+				session.Send("nameError", new JObject { { "error", name.Length == 0 ? "name_error" : "err_change_name" }, { "type", 0 }, { "currentName", Player["userInfo"]["name"] } });
+				return;
+			}
+			item["count"] = (int)item["count"] - 1;
+			Player["userInfo"]["name"] = name;
+			Player["location"]["ownerInfo"]["name"] = name;
+			session.Send("changeName", new JObject { { "type", 0 }, { "currentName", name } });
+		}
+
+		/// <summary>The leaderboard asked for: the players (the player and the others) or the clans, by rating.</summary>
+		[Request("top")]
+		private void Top(Session session, JToken args)
+		{
+			var players = new[] { Me }.Concat(Player["others"].Cast<JObject>()).OrderByDescending(p => (int)p["rating"]).ToList();
+			var clans = Clans.OrderByDescending(c => (int)c["rating"]).ToList();
+			session.Send("top", new JObject
+			{
+				{ "playersType", args["playersType"] }, { "type", args["type"] }, { "param1", args["param1"] }, { "param2", args["param2"] },
+				{ "remainingTime", 0 }, { "rewards", new JArray() }, { "rules", "" }, { "state", 0 },
+				{ "users", new JArray(players.Select((p, i) => new JObject { { "id", p["id"] }, { "position", i + 1 }, { "name", p["name"] }, { "level", p["level"] }, { "status", p["status"] }, { "ratingChange", 0 }, { "rating", p["rating"] }, { "serverId", 1 }, { "icon", p["icon"] }, { "isPremium", false } })) },
+				{ "clans", new JArray(clans.Select((c, i) => new JObject { { "id", c["id"] }, { "position", i + 1 }, { "name", c["name"] }, { "icon", c["icon"] }, { "membersCount", c["members"].Count() }, { "rating", c["rating"] }, { "serverId", 1 }, { "region", c["region"] } })) },
+				{ "userRatings", new JArray() },
+			});
 		}
 
 		private static void MarkRead(JToken list, long id)

@@ -23,14 +23,14 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_boostListButton"));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BOOSTS_LIST));
 
-				run.Get<ThingsManager>().UseItem(new Item { ID = 106, Level = 1 });
+				run.Get<ThingsManager>().UseItem(new Item { ID = 203, Level = 1 });
 				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
 				Assert.Equal(speed * 1.5f, hero.EnergyGrowSpeed, 3);
-				Assert.True(run.Get<BoostsManager>().IsBoostActive(106, 1));
-				Assert.True(run.RunUntil(() => run.Server.Player["location"]["activeItems"].Any(i => (int)i["id"] == 106)));
+				Assert.True(run.Get<BoostsManager>().IsBoostActive(203, 1));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["activeItems"].Any(i => (int)i["id"] == 203)));
 
 				// The item's lifeTime is 2 s.
-				Assert.True(run.RunUntil(() => !run.Get<BoostsManager>().IsBoostActive(106, 1)));
+				Assert.True(run.RunUntil(() => !run.Get<BoostsManager>().IsBoostActive(203, 1)));
 				Assert.Equal(speed, hero.EnergyGrowSpeed, 3);
 			}
 		}
@@ -47,7 +47,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_vipButton"));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
 
-				run.Get<ThingsManager>().UseItem(new Item { ID = 107, Level = 1 });
+				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
 				Assert.True(run.RunUntil(() => vip.Points == 150));
 				Assert.Equal(2, vip.Level);
 				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);

@@ -28,12 +28,12 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
 
 				// The craft list's entry for the sword opens its craft window (CraftWindowMediator.ClickCreationHandler).
-				windows.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = run.Get<CraftManager>().GetCraftInfo(110) }, new PathWindow(WindowId.CRAFT_WINDOW, null));
+				windows.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = run.Get<CraftManager>().GetCraftInfo(210) }, new PathWindow(WindowId.CRAFT_WINDOW, null));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
 				Assert.True(EngineLoop.Click("_createImmediatelyButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft")));
-				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(110).Count == 2));
-				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 110));
+				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(210).Count == 2));
+				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 210));
 			}
 		}
 
@@ -57,10 +57,10 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_container/_prefab(Clone)/_button"));
 				Assert.True(EngineLoop.Click("31.CombiningComponent(Clone)/_button"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("combineItems")));
-				Assert.Equal(1, storage.GetItemValue(112, 1));
-				Assert.Equal(1, storage.GetItemValue(112, 2));
-				Assert.True(run.RunUntil(() => run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 112 && (int)i["level"] == 2 && (int)i["count"] == 1)));
-				Assert.Equal(1, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 112 && (int)i["level"] == 1)["count"]);
+				Assert.Equal(1, storage.GetItemValue(212, 1));
+				Assert.Equal(1, storage.GetItemValue(212, 2));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 212 && (int)i["level"] == 2 && (int)i["count"] == 1)));
+				Assert.Equal(1, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 212 && (int)i["level"] == 1)["count"]);
 			}
 		}
 	}

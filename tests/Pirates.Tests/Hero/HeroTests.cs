@@ -33,7 +33,7 @@ namespace Pirates.Tests.Hero
 				Assert.Equal("1", view.HeroLevel);
 
 				// 50 experience + 100 from the item passes level 2's 100.
-				run.Get<ThingsManager>().UseItem(new Item { ID = 104, Level = 1 });
+				run.Get<ThingsManager>().UseItem(new Item { ID = 201, Level = 1 });
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Level == 2));
 				Assert.Equal(150L, (long)HeroInfo(run)["experience"]);
 				Assert.Equal("2", view.HeroLevel);
@@ -80,7 +80,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => run.Requests.Contains("heroChangeName")));
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Name == "Morgan"));
 				Assert.Equal("Morgan", (string)HeroInfo(run)["name"]);
-				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 108));
+				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 205));
 			}
 		}
 
@@ -113,9 +113,9 @@ namespace Pirates.Tests.Hero
 				Assert.Equal(-1, inventory.GetEquipmentAtSlot(1, 0));
 
 				var runes = run.Get<RuneManager>();
-				Assert.True(runes.InsertRune(500, 111, 1, 0));
+				Assert.True(runes.InsertRune(500, 211, 1, 0));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["heroInventory"]["composite"].Any()));
-				Assert.True(runes.ExtractRune(500, 111, 0, -1, 0));
+				Assert.True(runes.ExtractRune(500, 211, 0, -1, 0));
 				Assert.True(run.RunUntil(() => !run.Server.Player["location"]["heroInventory"]["composite"].Any()));
 				Assert.Empty(inventory.GetCompositeItems(500));
 			}
