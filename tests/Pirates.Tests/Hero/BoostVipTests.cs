@@ -36,6 +36,46 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
+		public void AShieldItemGivesThePeaceShieldItsTime()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var shield = run.Get<ShieldManager>();
+				Assert.Equal(0f, shield.ShieldTime);
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 206, Level = 1 });
+				Assert.InRange(shield.ShieldTime, 55f, 60f);
+				Assert.True(run.Get<BoostsManager>().IsBoostActive(206, 1));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["actions"].Any(a => (string)a["actionType"] == "Lifetime" && (int)a["objectId"] == 206)));
+			}
+		}
+
+		[Fact]
+		public void ShortOfGemsTheGoldStatusIsNotBoughtButGemsAreOffered()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"] = 50;
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var vip = run.Get<VIPManager>();
+
+				Assert.True(EngineLoop.Click("_vipButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
+				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
+				Assert.True(run.RunUntil(() => vip.Points == 150));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
+				// ActionConfirmBuyResources: "not enough gems", and the offer to buy them.
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_mainText")?.GetComponent<UnityEngine.UI.Text>().text == "not_enough_gems_vip_gold_purchase"));
+				Assert.False(run.Requests.Contains("buyGoldPremium"));
+				Assert.Equal(global::Types.VIPType.Silver, vip.VIPType);
+			}
+		}
+
+		[Fact]
 		public void VipPointsRaiseTheLevelAndGemsBuyTheGoldStatus()
 		{
 			using (var run = new StartRun())

@@ -19,7 +19,7 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void TheHudsHeroButtonShowsTheHeroAndAnExperienceItemRaisesItsLevel()
+		public void TheHudsHeroButtonShowsTheHeroAndItsExperienceAndEnergyItemsWork()
 		{
 			using (var run = new StartRun())
 			{
@@ -38,6 +38,11 @@ namespace Pirates.Tests.Hero
 				Assert.Equal(150L, (long)HeroInfo(run)["experience"]);
 				Assert.Equal("2", view.HeroLevel);
 				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.INCREASE_HERO_LEVEL));
+
+				// An energy item: 30 + 20.
+				run.Get<ThingsManager>().UseItem(new Item { ID = 202, Level = 1 });
+				Assert.True(run.RunUntil(() => (float)HeroInfo(run)["energy"] == 50f));
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Energy >= 50f));
 			}
 		}
 
@@ -61,19 +66,24 @@ namespace Pirates.Tests.Hero
 			}
 		}
 
+		/// <summary>The hero window's name button, then the name/avatar window's, up to the rename popup.</summary>
+		private static void OpenRename(StartRun run)
+		{
+			var windows = run.Get<IWindowsManager>();
+			Assert.True(EngineLoop.Click("_heroButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_changeNameButton")));
+			Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroChangeNameAndAvatarView>() != null));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("nameButton") && windows.CurrentPopup == WindowId.CHANGE_NAME));
+			Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeHeroNameView>() != null));
+		}
+
 		[Fact]
 		public void TheHeroIsRenamedWithARenameItem()
 		{
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
-				var windows = run.Get<IWindowsManager>();
-
-				Assert.True(EngineLoop.Click("_heroButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_changeNameButton")));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<HeroChangeNameAndAvatarView>() != null));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("nameButton") && windows.CurrentPopup == WindowId.CHANGE_NAME));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeHeroNameView>() != null));
+				OpenRename(run);
 
 				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Morgan")));
 				Assert.True(EngineLoop.Click("_applyButton"));
@@ -81,6 +91,26 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Name == "Morgan"));
 				Assert.Equal("Morgan", (string)HeroInfo(run)["name"]);
 				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 205));
+			}
+		}
+
+		[Fact]
+		public void TheSameNameIsRefusedWithoutAskingTheServer()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				OpenRename(run);
+
+				Assert.True(run.RunUntil(() => EngineLoop.Type("_inputName", "Captain")));
+				Assert.True(EngineLoop.Click("_applyButton"));
+				for (var i = 0; i < 30; i++)
+				{
+					EngineLoop.RunFrame();
+				}
+				Assert.False(run.Requests.Contains("heroChangeName"));
+				Assert.Equal(WindowId.CHANGE_NAME, run.Get<IWindowsManager>().CurrentPopup);
+				Assert.Equal(1, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 205)["count"]);
 			}
 		}
 
