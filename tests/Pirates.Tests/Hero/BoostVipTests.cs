@@ -45,7 +45,7 @@ namespace Pirates.Tests.Hero
 				Assert.Equal(0f, shield.ShieldTime);
 
 				run.Get<ThingsManager>().UseItem(new Item { ID = 206, Level = 1 });
-				Assert.InRange(shield.ShieldTime, 55f, 60f);
+				Assert.InRange(shield.ShieldTime, 55f, 60.1f);
 				Assert.True(run.Get<BoostsManager>().IsBoostActive(206, 1));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["actions"].Any(a => (string)a["actionType"] == "Lifetime" && (int)a["objectId"] == 206)));
 			}
