@@ -1,0 +1,103 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Hero
+{
+	/// <summary>Issue 12, jobs 8 and 9: boosts and their bonus, VIP.</summary>
+	[Collection("Engine")]
+	public class BoostVipTests
+	{
+		[Fact]
+		public void ABoostItemRaisesTheBonusItNamesUntilItsTimeRunsOut()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var hero = run.Get<HeroManager>();
+				var speed = hero.EnergyGrowSpeed;
+
+				Assert.True(EngineLoop.Click("_boostListButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BOOSTS_LIST));
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 203, Level = 1 });
+				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
+				Assert.Equal(speed * 1.5f, hero.EnergyGrowSpeed, 3);
+				Assert.True(run.Get<BoostsManager>().IsBoostActive(203, 1));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["activeItems"].Any(i => (int)i["id"] == 203)));
+
+				// The item's lifeTime is 2 s.
+				Assert.True(run.RunUntil(() => !run.Get<BoostsManager>().IsBoostActive(203, 1)));
+				Assert.Equal(speed, hero.EnergyGrowSpeed, 3);
+			}
+		}
+
+		[Fact]
+		public void AShieldItemGivesThePeaceShieldItsTime()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var shield = run.Get<ShieldManager>();
+				Assert.Equal(0f, shield.ShieldTime);
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 206, Level = 1 });
+				Assert.InRange(shield.ShieldTime, 55f, 60.1f);
+				Assert.True(run.Get<BoostsManager>().IsBoostActive(206, 1));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["actions"].Any(a => (string)a["actionType"] == "Lifetime" && (int)a["objectId"] == 206)));
+			}
+		}
+
+		[Fact]
+		public void ShortOfGemsTheGoldStatusIsNotBoughtButGemsAreOffered()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"] = 50;
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var vip = run.Get<VIPManager>();
+
+				Assert.True(EngineLoop.Click("_vipButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
+				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
+				Assert.True(run.RunUntil(() => vip.Points == 150));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
+				// ActionConfirmBuyResources: "not enough gems", and the offer to buy them.
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_mainText")?.GetComponent<UnityEngine.UI.Text>().text == "not_enough_gems_vip_gold_purchase"));
+				Assert.False(run.Requests.Contains("buyGoldPremium"));
+				Assert.Equal(global::Types.VIPType.Silver, vip.VIPType);
+			}
+		}
+
+		[Fact]
+		public void VipPointsRaiseTheLevelAndGemsBuyTheGoldStatus()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				var vip = run.Get<VIPManager>();
+
+				Assert.True(EngineLoop.Click("_vipButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
+
+				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
+				Assert.True(run.RunUntil(() => vip.Points == 150));
+				Assert.Equal(2, vip.Level);
+				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);
+
+				// At the silver maximum, "level up" offers the gold status for 100 gems.
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
+				Assert.True(run.RunUntil(() => vip.VIPType == global::Types.VIPType.Gold && windows.CurrentWindow == WindowId.VIP_GOLD_WINDOW));
+				Assert.Equal(400, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"]);
+			}
+		}
+	}
+}
