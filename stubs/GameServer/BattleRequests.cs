@@ -32,6 +32,7 @@ namespace GameServer
 			public int DefenderId;
 			public int MarchId;
 			public bool Ended;
+			public DateTime Started = DateTime.UtcNow;
 		}
 
 		private readonly Dictionary<long, Fight> _fights = new Dictionary<long, Fight>();
@@ -203,7 +204,10 @@ namespace GameServer
 			};
 		}
 
-		/// <summary>The fight's record, with the actions sent so far, to the client that joins it.</summary>
+		/// <summary>
+		/// The fight's record, with the actions sent so far, to the client that joins it, at the step the fight has
+		/// reached since it started (a step is a quarter of a second, Locations.Battle.TFight.STEP_TIME).
+		/// </summary>
 		[Request("joinFight")]
 		private void JoinFight(Session session, JToken args)
 		{
@@ -213,7 +217,9 @@ namespace GameServer
 				session.SendError("fightError", "no fight " + args["id"]);
 				return;
 			}
-			session.Send("fightInfo", fight.Info);
+			var info = (JObject)fight.Info.DeepClone();
+			info["step"] = (int)((DateTime.UtcNow - fight.Started).TotalMilliseconds / 250);
+			session.Send("fightInfo", info);
 		}
 
 		[Request("leaveFight")]

@@ -249,5 +249,36 @@ namespace Pirates.Tests.Battle
 				Assert.Equal(10, battle.Get<LocationBattleLogic>().Selected.Count);
 			}
 		}
+	
+		[Fact]
+		public void ABattleHiddenMidFightIsRejoinedFromTheFightsWindowWhereItHasGotTo()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var states = run.Get<GameStateManager>();
+				run.Server.StartFight(EnemyId, true);
+				Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && EngineLoop.Find("Battle - Hud(Clone)") != null));
+				Assert.True(EngineLoop.Click("_unitPrefab(Clone)/_button"));
+				Tap(run.Get<LocationModel>().Current, 24, 3);
+				Assert.True(run.RunUntil(() => run.Requests.Contains("addAction")));
+
+				// Hide the battle: home, with the fight still going on the server and listed.
+				Assert.True(EngineLoop.Click("_closeButton/_button"));
+				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE));
+				Assert.Contains("leaveFight", run.Requests);
+				Assert.Equal(1, run.Get<global::Managers.ActiveFightsManager>().Count);
+
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_fightsButton") != null && EngineLoop.Find("_fightsButton").activeInHierarchy));
+				Assert.True(EngineLoop.Click("_fightsButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_fightButton") != null && EngineLoop.Find("_fightButton").activeInHierarchy));
+				Assert.True(EngineLoop.Click("_fightButton/_button"));
+				Assert.True(run.RunUntil(() => states.Current == GameState.ENEMY_BATTLE && run.Get<LocationModel>().Current.Type == LocationType.Battle));
+				// The fight is taken up at the step it has reached, the landed troops on the field.
+				var fight = run.Get<LocationModel>().Current.Get<LocationFightLogic>();
+				Assert.Single(fight.AttackUnitsStatus);
+				Assert.True(fight.Step > fight.StartStep);
+			}
+		}
 	}
 }
