@@ -51,7 +51,6 @@ namespace GameServer
 		{
 			lock (_sync)
 			{
-				var enemy = Enemy(enemyId);
 				var fight = NewFight(attack ? PlayerId : enemyId, attack ? enemyId : PlayerId, PlayRealTime);
 				fight.MarchId = marchId;
 				if (!attack)
@@ -200,7 +199,8 @@ namespace GameServer
 			return new JObject
 			{
 				{ "id", fight.Info["id"] }, { "enemy", PlayerInfo(attack ? fight.DefenderId : fight.AttackerId) },
-				{ "isAttack", attack }, { "time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "marchId", fight.MarchId },
+				// time: the seconds since the fight started (FightsActiveWindowMeidator counts the auto landing from it).
+				{ "isAttack", attack }, { "time", (int)(DateTime.UtcNow - fight.Started).TotalSeconds }, { "marchId", fight.MarchId },
 			};
 		}
 
