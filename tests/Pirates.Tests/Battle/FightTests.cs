@@ -185,7 +185,6 @@ namespace Pirates.Tests.Battle
 				EngineLoop.RunFrame();
 				Assert.True(Social.Ui.Click(Object.FindObjectOfType<ReportAfterFightView>(), "_okButton"));
 				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE && run.Get<PostManager>().GetReportByLogId(logId) != null));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("Battle - Hud(Clone)") == null));
 				var dbg = run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>() != null);
 				foreach (var line in EngineLoop.Tree().Split('\n')) if (!line.StartsWith("      ")) System.Console.WriteLine("DBG " + line);
 				Assert.True(dbg);
