@@ -12,21 +12,10 @@ namespace Pirates.Tests.Map
 	[Collection("Engine")]
 	public class MarchTests
 	{
-		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
-		private static void SendMarch(StartRun run, int x, int y, WindowId popup, string button)
-		{
-			run.TapCell(x, y);
-			Assert.True(run.WaitWindow(popup));
-			Assert.True(run.Click(button + "/_button"));
-			Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
-			Assert.True(run.Click("_fillAllCellButton/_button"));
-			Assert.True(run.Click("_sendButton/_button"));
-		}
-
 		[Theory]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
-		[InlineData(352, 702, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton", "mapAddReinforcementMarch", MarchType.DefenceUnits)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton", "mapAddFightMarch", MarchType.Fight)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemySpyButton", "mapAddScoutingMarch", MarchType.Scouting)]
+		[InlineData(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_clanReinforcementButton", "mapAddReinforcementMarch", MarchType.DefenceUnits)]
 		[InlineData(353, 697, WindowId.MAP_DEPOSIT_INFO, "_grabButton", "mapAddDepositMarch", MarchType.Deposit)]
 		public void AMarchSentFromATappedCellsPopupTakesTheTroopsAndShowsOnTheMap(int x, int y, WindowId popup, string button, string request, MarchType type)
 		{
@@ -35,7 +24,7 @@ namespace Pirates.Tests.Map
 				var sent = new ConcurrentQueue<JToken>();
 				run.Server.REQUEST += (name, args) => { if (name == request) sent.Enqueue(args); };
 				run.OpenMap();
-				SendMarch(run, x, y, popup, button);
+				run.SendMarch(x, y, popup, button);
 
 				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
 				JToken args;
@@ -56,7 +45,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.OpenMap();
-				run.TapCell(352, 702);
+				run.TapCell(360, 700);
 				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
 				Assert.True(run.Click("_enemyAttackButton/_button"));
 				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
@@ -72,12 +61,58 @@ namespace Pirates.Tests.Map
 					unit["count"] = 0;
 				}
 				run.OpenMap();
-				run.TapCell(352, 702);
+				run.TapCell(360, 700);
 				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
 				Assert.True(run.Click("_enemyAttackButton/_button"));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "no_availlable_troops")));
 				Assert.NotEqual(WindowId.MARCH_CREATE, run.Get<IWindowsManager>().CurrentWindow);
 			}
 		}
-	}
+	
+		[Fact]
+		public void AnAttackMarchReachingTheRivalsBaseStartsTheFightAndSailsHome()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.MarchSecondsPerCell = 0.1;
+				run.OpenMap();
+				run.SendMarch(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton");
+				Assert.True(run.WaitRequest("joinFight"));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["units"]["owned"]["inPool"].Sum(u => (int)u["count"]) == 18));
+			}
+		}
+
+		[Fact]
+		public void AMonsterIsHuntedByTheHeroForItsEnergy()
+		{
+			using (var run = new StartRun())
+			{
+				run.GiveHero(30);
+				run.OpenMap();
+				run.TapCell(348, 698);
+				Assert.True(run.WaitWindow(WindowId.MAP_NPC_INFO));
+				Assert.True(run.Click("_attackButton/_button"));
+				Assert.True(run.WaitRequest("mapAddNPCMarch"));
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
+				Assert.Equal(MarchType.Npc, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().Type);
+				Assert.Equal(20, (int)run.Server.Player["location"]["heroInfo"]["energy"]);
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Energy == 20));
+			}
+		}
+
+		[Fact]
+		public void AHuntWithoutTheHerosEnergyForItOpensTheNotEnoughEnergyWindowAndSendsNothing()
+		{
+			using (var run = new StartRun())
+			{
+				run.GiveHero(5);
+				run.OpenMap();
+				run.TapCell(348, 698);
+				Assert.True(run.WaitWindow(WindowId.MAP_NPC_INFO));
+				Assert.True(run.Click("_attackButton/_button"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.MapNotEnoughEnergyWindowView>() != null));
+				Assert.DoesNotContain("mapAddNPCMarch", run.Requests);
+			}
+		}
+}
 }

@@ -20,7 +20,7 @@ namespace Pirates.Tests.Map
 				Assert.Contains("mapGetRegion", run.Requests);
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<MapArchipelagoCellView>().Count(v => v.MapCell != null) == 4));
 				var grid = run.Get<MapGridManager>().Current;
-				Assert.Equal(MapCellType.User, grid.Get(352, 702).Type);
+				Assert.Equal(MapCellType.User, grid.Get(360, 700).Type);
 				Assert.Equal(MapCellType.Npc, grid.Get(348, 698).Type);
 				Assert.Equal(MapCellType.Deposit, grid.Get(353, 697).Type);
 				Assert.Equal(1, grid.Player.id);
@@ -55,5 +55,57 @@ namespace Pirates.Tests.Map
 				Assert.Equal(new Point(100, 200), run.Get<MapArchipelagoManager>().LookCell);
 			}
 		}
-	}
+	
+		[Fact]
+		public void TheWorldButtonShowsTheArchipelagosItsSearchOpensAndItsHomeButtonReturnsToTheArchipelago()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				Assert.True(run.Click("_worldButton"));
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.MAP_WORLD));
+				Assert.Equal(2, run.Get<MapWorldManager>().Collection.Length);
+
+				Assert.True(run.Click("Map - AllArchipelagosHud(Clone)/_navigateToButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_SEARCH_ARCHIPELAGO));
+				run.Get<IWindowsManager>().Close(WindowId.MAP_SEARCH_ARCHIPELAGO, true);
+
+				Assert.True(run.Click("_toHomeArchipelagoButton"));
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.MAP_ARCHIPELAGO));
+			}
+		}
+
+		[Fact]
+		public void ABookmarkSavedFromACellsPopupIsKeptByTheServerAndListedInTheBookmarks()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				Assert.True(run.Click("_addButton/_button"));
+				Assert.True(run.WaitRequest("mapAddFavorite"));
+				Assert.True(run.Get<MapFavoriteManager>().IsFavorite(new Point(360, 700)));
+				Assert.True(run.RunUntil(() => run.Server.Player["map"]["favorites"].Any(f => (int)f["coords"]["x"] == 360)));
+
+				run.Get<IWindowsManager>().CloseAll();
+				Assert.True(run.Click("Map - ArchipelagoHud(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_FAVOURITES));
+			}
+		}
+
+		[Fact]
+		public void TheNavigatorButtonOpensTheMarqueesNavigator()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				Assert.True(run.Click("_navigatorButton"));
+				Assert.True(run.WaitWindow(WindowId.MARQUEE_INFO));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.MapNavigatorTabView>() != null));
+			}
+		}
+}
 }
