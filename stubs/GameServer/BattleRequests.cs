@@ -32,6 +32,7 @@ namespace GameServer
 			public int DefenderId;
 			public int MarchId;
 			public bool Ended;
+			public DateTime Started = DateTime.UtcNow;
 		}
 
 		private readonly Dictionary<long, Fight> _fights = new Dictionary<long, Fight>();
@@ -50,7 +51,6 @@ namespace GameServer
 		{
 			lock (_sync)
 			{
-				var enemy = Enemy(enemyId);
 				var fight = NewFight(attack ? PlayerId : enemyId, attack ? enemyId : PlayerId, PlayRealTime);
 				fight.MarchId = marchId;
 				if (!attack)
@@ -199,11 +199,15 @@ namespace GameServer
 			return new JObject
 			{
 				{ "id", fight.Info["id"] }, { "enemy", PlayerInfo(attack ? fight.DefenderId : fight.AttackerId) },
-				{ "isAttack", attack }, { "time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "marchId", fight.MarchId },
+				// time: the seconds since the fight started (FightsActiveWindowMeidator counts the auto landing from it).
+				{ "isAttack", attack }, { "time", (int)(DateTime.UtcNow - fight.Started).TotalSeconds }, { "marchId", fight.MarchId },
 			};
 		}
 
-		/// <summary>The fight's record, with the actions sent so far, to the client that joins it.</summary>
+		/// <summary>
+		/// The fight's record, with the actions sent so far, to the client that joins it, at the step the fight has
+		/// reached since it started (a step is a quarter of a second, Locations.Battle.TFight.STEP_TIME).
+		/// </summary>
 		[Request("joinFight")]
 		private void JoinFight(Session session, JToken args)
 		{
@@ -213,7 +217,9 @@ namespace GameServer
 				session.SendError("fightError", "no fight " + args["id"]);
 				return;
 			}
-			session.Send("fightInfo", fight.Info);
+			var info = (JObject)fight.Info.DeepClone();
+			info["step"] = (int)((DateTime.UtcNow - fight.Started).TotalMilliseconds / 250);
+			session.Send("fightInfo", info);
 		}
 
 		[Request("leaveFight")]
