@@ -78,5 +78,23 @@ namespace Pirates.Tests.Social
 				Assert.Equal("All hands to the wall", (string)run.Server.Player["clans"][0]["wall"][0]["text"]);
 			}
 		}
+		[Fact]
+		public void AMemberLeavesTheClanFromTheClanWindow()
+		{
+			using (var run = new StartRun())
+			{
+				ClanHelpTests.JoinClan(run);
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_clanButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN && Ui.Live<InfoClanTabView>().Length == 1));
+				EngineLoop.RunFrames(2);
+				Assert.True(Ui.Click(Ui.Live<InfoClanTabView>()[0], "_exitButton"));
+				Assert.True(run.RunUntil(() => Ui.Live<Pirates.UI.Views.ConfirmationWindowView>().Length == 1));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_confirmationButton"));
+				Assert.True(run.RunUntil(() => !run.Get<PlayerProfile>().PlayerInfo.HasClan && run.Server.Player["clans"][0]["members"].Count() == 1));
+			}
+		}
 	}
 }
