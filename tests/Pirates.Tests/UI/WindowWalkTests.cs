@@ -27,6 +27,7 @@ namespace Pirates.Tests.UI
 			("Base - HudTop(Clone)/_topButton", WindowId.TOP_WINDOW),
 			("Base - HudTop(Clone)/_taskButton", WindowId.QUEST),
 			("Base - HudTop(Clone)/_boostListButton", WindowId.BOOSTS_LIST),
+			("Base - HudTop(Clone)/_shopGemsButton", WindowId.SHOP_GEMS),
 			("Base - HudTop(Clone)/_competitionButton", WindowId.ALL_EVENTS),
 			("Base - HudTop(Clone)/_fightsButton", WindowId.ACTIVE_FIGHTS),
 			("Base - HudTop(Clone)/_newsButton", WindowId.NEWS_LIST_WINDOW),
@@ -39,6 +40,7 @@ namespace Pirates.Tests.UI
 			("Base - HudBottom(Clone)/_shopBuildingsButton", WindowId.BUILDING_SHOP),
 			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
 			("Base - HudBottom(Clone)/_captainsChestButton", WindowId.CAPTAINS_CHEST),
+			("Resource - Hud(Clone)/_gems/_resourceButton", WindowId.SHOP_GEMS),
 			("Resource - Hud(Clone)/_food/_resourceButton", WindowId.BUY_AND_USE_OBJECT),
 		};
 
