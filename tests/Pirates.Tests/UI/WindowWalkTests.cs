@@ -57,6 +57,7 @@ namespace Pirates.Tests.UI
 			("researches", WindowId.RESEARCH_WINDOW),
 			("forge", WindowId.SMITHY_WINDOW),
 			("marks", WindowId.MAP_FAVOURITES),
+			("navigator", WindowId.MARQUEE_INFO),
 			("troops", WindowId.POOL_MARCH_GARRISON),
 			("healing", WindowId.TREAT_RESURRECTION),
 			("quests", WindowId.QUEST),
