@@ -209,6 +209,104 @@ namespace GameServer
 			SendUnits(session);
 		}
 
+		private JArray Garrisons
+		{
+			get { return (JArray)Units["garrisons"]; }
+		}
+
+		/// <summary>The garrison's squad in that slot of the building: {buildingId, orderId (the slot), unitId, level, count}.</summary>
+		private JObject Squad(int objectId, int slot)
+		{
+			return Garrisons.OfType<JObject>().FirstOrDefault(g => (int)g["buildingId"] == objectId && (int)g["orderId"] == slot);
+		}
+
+		/// <summary>Puts units of the pool into a slot of a building's garrison (a new squad past the last).</summary>
+		private void Garrison(int objectId, int slot, JToken item)
+		{
+			AddUnits(Owned("inPool"), item, -(int)item["count"]);
+			var squad = Squad(objectId, slot);
+			if (squad == null)
+			{
+				Garrisons.Add(new JObject
+				{
+					{ "buildingId", objectId }, { "orderId", Garrisons.Count(g => (int)g["buildingId"] == objectId) },
+					{ "unitId", item["id"] }, { "level", item["level"] }, { "count", item["count"] },
+				});
+				return;
+			}
+			squad["count"] = (int)squad["count"] + (int)item["count"];
+		}
+
+		/// <summary>Sends count units of a squad back to the pool; an emptied squad goes and the later slots move up.</summary>
+		private void Ungarrison(JObject squad, int count)
+		{
+			AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, count);
+			squad["count"] = (int)squad["count"] - count;
+			if ((int)squad["count"] > 0)
+			{
+				return;
+			}
+			squad.Remove();
+			foreach (var later in Garrisons.Where(g => (int)g["buildingId"] == (int)squad["buildingId"] && (int)g["orderId"] > (int)squad["orderId"]))
+			{
+				later["orderId"] = (int)later["orderId"] - 1;
+			}
+		}
+
+		/// <summary>Units between the pool (building 0) and a slot of a building's garrison.</summary>
+		[Request("unitsMove")]
+		private void UnitsMove(Session session, JToken args)
+		{
+			var from = args["from"];
+			var to = args["to"];
+			var item = args["item"];
+			var squad = (int)from["buildingId"] == 0 ? null : Squad((int)from["buildingId"], (int)from["slotId"]);
+			if ((int)from["buildingId"] == 0 ? CountOf(Owned("inPool"), item) < (int)item["count"] : squad == null || (int)squad["count"] < (int)item["count"])
+			{
+				session.SendError("unitsMove", "no such units to move");
+				return;
+			}
+			if (squad != null)
+			{
+				Ungarrison(squad, (int)item["count"]);
+			}
+			if ((int)to["buildingId"] != 0)
+			{
+				Garrison((int)to["buildingId"], (int)to["slotId"], item);
+			}
+			SendUnits(session);
+		}
+
+		/// <summary>Another kind of units in a slot: the squad there goes back to the pool.</summary>
+		[Request("unitsSwap")]
+		private void UnitsSwap(Session session, JToken args)
+		{
+			var item = args["item"];
+			var squad = Squad((int)args["buildingId"], (int)args["slotId"]);
+			if (squad == null || CountOf(Owned("inPool"), item) + ((int)squad["unitId"] == (int)item["id"] ? (int)squad["count"] : 0) < (int)item["count"])
+			{
+				session.SendError("unitsSwap", "no such slot or units");
+				return;
+			}
+			AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, (int)squad["count"]);
+			AddUnits(Owned("inPool"), item, -(int)item["count"]);
+			squad["unitId"] = item["id"];
+			squad["level"] = item["level"];
+			squad["count"] = item["count"];
+			SendUnits(session);
+		}
+
+		[Request("unitsDismissGarrison")]
+		private void UnitsDismissGarrison(Session session, JToken args)
+		{
+			foreach (var squad in Garrisons.OfType<JObject>().Where(g => (int)g["buildingId"] == (int)args["buildingId"]).ToList())
+			{
+				AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, (int)squad["count"]);
+				squad.Remove();
+			}
+			SendUnits(session);
+		}
+
 		/// <summary>Spends the requirement of the action for each of the units; all or nothing.</summary>
 		private bool SpendAll(List<JObject> items, string action, bool instant)
 		{

@@ -207,6 +207,7 @@ namespace Locations.Logics
         public void Clear()
         {
             _garrisonSlots.Clear();
+            _slotCount = 0;
         }
         
         /// <summary>

@@ -24,9 +24,29 @@ namespace Pirates.Tests.Troops
 			return run.RunUntil(() => EngineLoop.Click(button + "(Clone)/_button"));
 		}
 
-		public static bool WaitFor<T>(this StartRun run) where T : Object
+		/// <summary>Clicks the child of that name under the index-th view of type T (rows of a list share their names).</summary>
+		public static bool ClickIn<T>(this StartRun run, int index, string child) where T : Component
 		{
-			return run.RunUntil(() => Object.FindObjectOfType<T>() != null);
+			var rows = Object.FindObjectsOfType<T>().Where(v => v.gameObject.activeInHierarchy).ToList();
+			if (rows.Count <= index)
+			{
+				return false;
+			}
+			var name = rows[index].gameObject.name;
+			rows[index].gameObject.name = "row";
+			try
+			{
+				return EngineLoop.Click("row/" + child);
+			}
+			finally
+			{
+				rows[index].gameObject.name = name;
+			}
+		}
+
+		public static bool WaitFor<T>(this StartRun run) where T : Component
+		{
+			return run.RunUntil(() => Object.FindObjectsOfType<T>().Any(v => v is Component c && c.gameObject.activeInHierarchy));
 		}
 
 		/// <summary>Sets the design's time of an action to seconds, before the game reads the design.</summary>

@@ -1,0 +1,77 @@
+using System.Linq;
+using Locations;
+using Locations.Logics;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Troops
+{
+	[Collection("Engine")]
+	public class GarrisonTests
+	{
+		private static int Garrisoned(StartRun run, int objectId, int unitId)
+		{
+			lock (run.Server)
+			{
+				return run.Server.Player["location"]["units"]["garrisons"].Where(g => (int)g["buildingId"] == objectId && (int)g["unitId"] == unitId).Sum(g => (int)g["count"]);
+			}
+		}
+
+		/// <summary>Taps the barrack, opens its garrison and puts in a squad of pirates (the unit chosen first) with three.</summary>
+		private static GarrisonComponent GarrisonPirates(StartRun run)
+		{
+			Assert.True(run.ReachBase());
+			Assert.True(run.TapAndChoose(4, "GarrisonButton"));
+			Assert.True(run.WaitFor<GarrisonWindowView>());
+			EngineLoop.RunFrames(2);
+			Assert.True(EngineLoop.Click("_createGarrisonSlotButton"));
+			Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+			EngineLoop.RunFrames(2);
+			Assert.True(EngineLoop.Click("_editUnitContainerl/_addButton"));
+			Assert.True(EngineLoop.Click("_editUnitContainerl/_addButton"));
+			Assert.True(EngineLoop.Click("_addUnitsButton"));
+			Assert.True(run.RunUntil(() => Garrisoned(run, 4, 1) == 3));
+			return run.Get<LocationModel>().User.Logics.Get<LocationGarrisonLogic>().GetByObjectId(4);
+		}
+
+		[Fact]
+		public void ASquadChosenInTheBarracksGarrisonLeavesThePoolAndShowsInItsGarrison()
+		{
+			using (var run = new StartRun())
+			{
+				var garrison = GarrisonPirates(run);
+
+				Assert.Contains("unitsMove", run.Requests);
+				Assert.Equal(7, run.Owned("inPool", 1));
+				Assert.Equal(1, garrison.SlotsCount);
+				Assert.Equal(3, garrison.GetSlotUnitCount(0));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<GarrisonPBView>() != null));
+			}
+		}
+
+		[Fact]
+		public void ASquadSwappedForArchersSendsThePiratesBackAndADismissedOneLeavesTheGarrisonEmpty()
+		{
+			using (var run = new StartRun())
+			{
+				var garrison = GarrisonPirates(run);
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton")));
+				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+				EngineLoop.RunFrames(2);
+				Assert.True(run.ClickIn<GarrisonSelectTroopsUnitItemView>(1, "_button"));
+				Assert.True(EngineLoop.Click("_addUnitsButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsSwap") && Garrisoned(run, 4, 2) > 0));
+				Assert.Equal(10, run.Owned("inPool", 1));
+				Assert.Equal(0, Garrisoned(run, 4, 1));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_dismissButton")));
+				Assert.True(run.RunUntil(() => Garrisoned(run, 4, 2) == 0));
+				Assert.Equal(5, run.Owned("inPool", 2));
+				EngineLoop.RunFrames(10);
+				Assert.Equal(0, garrison.SlotsCount);
+			}
+		}
+	}
+}
