@@ -19,6 +19,7 @@ namespace GameServer
 			public string Kind;
 			public JObject Item;
 			public DateTime End;
+			public System.Threading.Timer Timer;
 		}
 
 		private readonly List<TroopsProcess> _troopsProcesses = new List<TroopsProcess>();
@@ -97,9 +98,28 @@ namespace GameServer
 			return true;
 		}
 
+		/// <summary>A process that ends by itself when its time is up, whether or not the client says so.</summary>
 		private void StartProcess(string kind, JObject item, int seconds)
 		{
-			_troopsProcesses.Add(new TroopsProcess { Kind = kind, Item = item, End = DateTime.UtcNow.AddSeconds(seconds) });
+			var process = new TroopsProcess { Kind = kind, Item = item, End = DateTime.UtcNow.AddSeconds(seconds) };
+			process.Timer = new System.Threading.Timer(_ =>
+			{
+				lock (_sync)
+				{
+					FinishDue(DateTime.UtcNow);
+				}
+			}, null, seconds * 1000 + 10, System.Threading.Timeout.Infinite);
+			_troopsProcesses.Add(process);
+		}
+
+		private void FinishDue(DateTime now)
+		{
+			foreach (var process in _troopsProcesses.Where(p => p.End <= now).ToList())
+			{
+				_troopsProcesses.Remove(process);
+				process.Timer.Dispose();
+				FinishProcess(process);
+			}
 		}
 
 		private void SendUnits(Session session)
@@ -326,22 +346,49 @@ namespace GameServer
 			return Spend(requirement, 1);
 		}
 
+		private JArray Cards
+		{
+			get { return (JArray)Player["location"]["cards"]; }
+		}
+
+		/// <summary>The next level of a research card; the action in location.actions while it runs (the client times it).</summary>
+		[Request("researchStart")]
+		private void ResearchStart(Session session, JToken args)
+		{
+			var id = (int)args["id"];
+			var level = (int)args["level"];
+			var instant = (bool)args["instant"];
+			var card = Cards.FirstOrDefault(c => (int)c["id"] == id);
+			var current = card == null ? 0 : (int)card["level"];
+			if (level != current + 1 || _troopsProcesses.Any(p => p.Kind == "research")
+				|| !Spend(DesignRecord("requirements", "Card", "ChangeLevel", id, level, instant), 1))
+			{
+				session.SendError("researchStart", "research refused");
+				return;
+			}
+
+			var item = new JObject { { "id", id }, { "level", level }, { "count", 1 } };
+			if (instant)
+			{
+				FinishProcess(new TroopsProcess { Kind = "research", Item = item });
+				return;
+			}
+			var seconds = ActionTime("Card", "ChangeLevel", id, level);
+			((JArray)Player["location"]["actions"]).Add(new JObject
+			{
+				{ "objectType", 4 }, { "actionType", 1 }, { "objectId", id }, { "param", level },
+				{ "remainingTime", seconds }, { "isMain", true }, { "active", true },
+			});
+			StartProcess("research", item, seconds);
+		}
+
 		/// <summary>The client's word that one of its timers ran out: every process whose time has come ends.</summary>
 		[Request("actionFinished")]
 		private void ActionFinished(Session session, JToken args)
 		{
 			// The client's clock runs a little apart from this one.
-			var now = DateTime.UtcNow.AddSeconds(2);
-			var due = _troopsProcesses.Where(p => p.End <= now).ToList();
-			foreach (var process in due)
-			{
-				_troopsProcesses.Remove(process);
-				FinishProcess(process);
-			}
-			if (due.Count > 0)
-			{
-				SendUnits(session);
-			}
+			FinishDue(DateTime.UtcNow.AddSeconds(2));
+			SendUnits(session);
 		}
 
 		private void FinishProcess(TroopsProcess process)
@@ -353,6 +400,19 @@ namespace GameServer
 					AddUnits(Owned("training"), process.Item, -count);
 					AddUnits(Owned("available"), process.Item, count);
 					AddUnits(Owned("inPool"), process.Item, count);
+					break;
+				case "research":
+					var card = Cards.FirstOrDefault(c => (int)c["id"] == (int)process.Item["id"]);
+					if (card == null)
+					{
+						Cards.Add(card = new JObject { { "id", process.Item["id"] }, { "level", 0 } });
+					}
+					card["level"] = process.Item["level"];
+					var action = Player["location"]["actions"].FirstOrDefault(a => (int)a["objectType"] == 4 && (int)a["objectId"] == (int)process.Item["id"]);
+					if (action != null)
+					{
+						action.Remove();
+					}
 					break;
 				case "treating":
 					AddUnits(Owned("treating"), process.Item, -count);

@@ -1,0 +1,59 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Pirates.Tests.Troops
+{
+	[Collection("Engine")]
+	public class ResearchTests
+	{
+		private static string Text(string name)
+		{
+			return EngineLoop.Find(name).GetComponent<Text>().text;
+		}
+
+		private static int ServerCardLevel(StartRun run, int id)
+		{
+			var card = run.Server.Player["location"]["cards"].FirstOrDefault(c => (int)c["id"] == id);
+			return card == null ? 0 : (int)card["level"];
+		}
+
+		/// <summary>Taps the academy and opens the economy branch's mining card, as the player does.</summary>
+		private static void OpenMiningCard(StartRun run)
+		{
+			Assert.True(run.ReachBase());
+			Assert.True(run.TapAndChoose(9, "AcademyResearchesButton"));
+			Assert.True(run.WaitFor<ResearchWindowView>());
+			EngineLoop.RunFrames(2);
+			Assert.True(EngineLoop.Click("_prefab(Clone)/_button"));
+			Assert.True(run.WaitFor<ResearchTreeWindowView>());
+			EngineLoop.RunFrames(2);
+			Assert.True(EngineLoop.Click("_researchItemPrefab(Clone)/_button"));
+			Assert.True(run.WaitFor<BonusUpgradeView>());
+			EngineLoop.RunFrames(2);
+		}
+
+		[Fact]
+		public void AResearchStartedInTheAcademysTreeShowsItsBonusWhenDone()
+		{
+			using (var run = new StartRun())
+			{
+				run.SetTime("Card", "ChangeLevel", 1, 1);
+				OpenMiningCard(run);
+				Assert.Equal("0", Text("_bonusPercentCurrentValueText"));
+				Assert.Equal("+ 5%", Text("_bonusPercentNextValueText"));
+
+				Assert.True(EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("researchStart")));
+				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1 && ServerCardLevel(run, 1) == 1));
+				EngineLoop.RunFrames(2);
+				Assert.Equal("5%", Text("_bonusPercentCurrentValueText"));
+				Assert.Equal(1000 - 100, run.Resource(3));
+			}
+		}
+	}
+}
