@@ -1,6 +1,7 @@
 using System.Linq;
 using Locations;
 using Locations.Logics;
+using Locations.Logics.Train;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
 using UnityEngine;
@@ -19,10 +20,22 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
+		/// <summary>The garrison window back on screen, the selection closed, and that many of the server's answers (units) in.</summary>
+		private int _answers;
+
+		private bool ShowsGarrison(StartRun run, int answers)
+		{
+			var shown = run.RunUntil(() => _answers >= answers && Object.FindObjectsOfType<GarrisonWindowView>().Any(v => v.gameObject.activeInHierarchy)
+				&& !Object.FindObjectsOfType<GarrisonSelectTroopsWindowView>().Any(v => v.gameObject.activeInHierarchy));
+			EngineLoop.RunFrames(10);
+			return shown;
+		}
+
 		/// <summary>Taps the barrack, opens its garrison and puts in a squad of pirates (the unit chosen first) with three.</summary>
-		private static GarrisonComponent GarrisonPirates(StartRun run)
+		private GarrisonComponent GarrisonPirates(StartRun run)
 		{
 			Assert.True(run.ReachBase());
+			run.Get<LocationModel>().User.Logics.Get<LocationGarrisonLogic>().PARCE += () => _answers++;
 			Assert.True(run.TapAndChoose(4, "GarrisonButton"));
 			Assert.True(run.WaitFor<GarrisonWindowView>());
 			EngineLoop.RunFrames(2);
@@ -57,16 +70,18 @@ namespace Pirates.Tests.Troops
 			using (var run = new StartRun())
 			{
 				var garrison = GarrisonPirates(run);
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton")));
+				Assert.True(ShowsGarrison(run, 1));
+				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
 				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
-				EngineLoop.RunFrames(2);
+				EngineLoop.RunFrames(10);
 				Assert.True(run.ClickIn<GarrisonSelectTroopsUnitItemView>(1, "_button"));
 				Assert.True(EngineLoop.Click("_addUnitsButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsSwap") && Garrisoned(run, 4, 2) > 0));
 				Assert.Equal(10, run.Owned("inPool", 1));
 				Assert.Equal(0, Garrisoned(run, 4, 1));
 
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_dismissButton")));
+				Assert.True(ShowsGarrison(run, 2));
+				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_dismissButton"));
 				Assert.True(run.RunUntil(() => Garrisoned(run, 4, 2) == 0));
 				Assert.Equal(5, run.Owned("inPool", 2));
 				EngineLoop.RunFrames(10);
