@@ -55,5 +55,23 @@ namespace Pirates.Tests.Troops
 				Assert.Equal(1000 - 100, run.Resource(3));
 			}
 		}
+
+		[Fact]
+		public void WithTooLittleWoodTheResearchIsNotAskedForAndTheWoodIsOfferedInstead()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 3)["count"] = 50;
+				OpenMiningCard(run);
+				var windows = run.Get<IWindowsManager>();
+
+				Assert.True(EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_upgradeButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
+				EngineLoop.RunFrames(5);
+				Assert.DoesNotContain("researchStart", run.Requests);
+				Assert.Equal(0, run.Get<CardManager>().GetLevelById(1));
+				Assert.Equal(50, run.Get<ItemManager>().UserStorage.GetItemValue(3));
+			}
+		}
 	}
 }

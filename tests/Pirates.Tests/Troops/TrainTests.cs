@@ -63,5 +63,26 @@ namespace Pirates.Tests.Troops
 				Assert.Equal(0, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
 			}
 		}
+
+		[Fact]
+		public void ATrainingTheServerRefusesIsUndoneByReloadingTheBase()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+				// The server holds less food than the client was told.
+				lock (run.Server)
+				{
+					run.Server.Player["location"]["items"].First(i => (int)i["id"] == 2)["count"] = 10;
+				}
+
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsTrain")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("reloadLocation")));
+				Assert.True(run.RunUntil(() => run.Get<ItemManager>().UserStorage.GetItemValue(2) == 10));
+				Assert.Equal(0, run.Owned("training", 1));
+				Assert.True(run.RunUntil(() => run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount == 0));
+			}
+		}
 	}
 }
