@@ -31,8 +31,10 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
+		/// <summary>The player's infirmary (building 12), tapped, and its Treatment button.</summary>
 		private static void OpenInfirmary(StartRun run)
 		{
+			run.AddBuilding(12, 8, 26);
 			Assert.True(run.ReachBase());
 			Assert.True(run.TapAndChoose(12, "TreatmentButton"));
 			Assert.True(run.WaitFor<TreatResurrectionWindowView>());

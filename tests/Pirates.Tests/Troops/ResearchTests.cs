@@ -25,6 +25,7 @@ namespace Pirates.Tests.Troops
 		/// <summary>Taps the academy and opens the economy branch's mining card, as the player does.</summary>
 		private static void OpenMiningCard(StartRun run)
 		{
+			run.AddBuilding(9, 8, 14);
 			Assert.True(run.ReachBase());
 			Assert.True(run.TapAndChoose(9, "AcademyResearchesButton"));
 			Assert.True(run.WaitFor<ResearchWindowView>());

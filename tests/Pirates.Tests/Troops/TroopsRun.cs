@@ -1,5 +1,6 @@
 using System.Linq;
 using Locations;
+using Newtonsoft.Json.Linq;
 using Locations.Managers;
 using Pirates.Tests.Start;
 using UnityEngine;
@@ -47,6 +48,13 @@ namespace Pirates.Tests.Troops
 		public static bool WaitFor<T>(this StartRun run) where T : Component
 		{
 			return run.RunUntil(() => Object.FindObjectsOfType<T>().Any(v => v is Component c && c.gameObject.activeInHierarchy));
+		}
+
+		/// <summary>Gives the player's base a building of that design id at level 1 (its object id is the design id), before the start.</summary>
+		public static void AddBuilding(this StartRun run, int id, int x, int y)
+		{
+			((JArray)run.Server.Player["location"]["buildings"]).Add(Newtonsoft.Json.Linq.JObject.Parse(string.Format(
+				"{{\"objectId\": {0}, \"id\": {0}, \"level\": 1, \"coords\": {{\"x\": {1}, \"y\": {2}}}, \"remainingHp\": 0, \"remainingShots\": 0}}", id, x, y)));
 		}
 
 		/// <summary>Sets the design's time of an action to seconds, before the game reads the design.</summary>
