@@ -22,6 +22,12 @@ namespace GameServer
 			public System.Threading.Timer Timer;
 		}
 
+		// GameObjectType and GameActionType (src/Pirates/Types) as the client sends them.
+		private const int UnitType = 2;
+		private const int CardType = 4;
+		private const int ProduceAction = 5;
+		private const int RecoverAction = 7;
+
 		private readonly List<TroopsProcess> _troopsProcesses = new List<TroopsProcess>();
 
 		private JObject Units
@@ -116,10 +122,20 @@ namespace GameServer
 		{
 			foreach (var process in _troopsProcesses.Where(p => p.End <= now).ToList())
 			{
-				_troopsProcesses.Remove(process);
-				process.Timer.Dispose();
-				FinishProcess(process);
+				EndProcess(process);
 			}
+		}
+
+		private void EndProcess(TroopsProcess process)
+		{
+			_troopsProcesses.Remove(process);
+			process.Timer.Dispose();
+			FinishProcess(process);
+		}
+
+		private TroopsProcess Process(string kind, int id)
+		{
+			return _troopsProcesses.FirstOrDefault(p => p.Kind == kind && (int)p.Item["id"] == id);
 		}
 
 		private void SendUnits(Session session)
@@ -376,10 +392,60 @@ namespace GameServer
 			var seconds = ActionTime("Card", "ChangeLevel", id, level);
 			((JArray)Player["location"]["actions"]).Add(new JObject
 			{
-				{ "objectType", 4 }, { "actionType", 1 }, { "objectId", id }, { "param", level },
+				{ "objectType", "Card" }, { "actionType", "ChangeLevel" }, { "objectId", id }, { "param", level },
 				{ "remainingTime", seconds }, { "isMain", true }, { "active", true },
 			});
 			StartProcess("research", item, seconds);
+		}
+
+		/// <summary>A research finished for nothing in its last free minutes (the client checks the time and finishes it itself).</summary>
+		[Request("actionFinish")]
+		private void ResearchFinish(Session session, JToken args)
+		{
+			var process = (int)args["objectType"] == CardType ? Process("research", (int)args["objectId"]) : null;
+			if (process != null)
+			{
+				EndProcess(process);
+			}
+		}
+
+		/// <summary>A training, treatment or research called off: what it took is given back.</summary>
+		[Request("actionCancel")]
+		private void TroopsActionCancel(Session session, JToken args)
+		{
+			var objectType = (int)args["objectType"];
+			var actionType = (int)args["actionType"];
+			var kind = objectType == CardType ? "research" : objectType != UnitType ? null : actionType == ProduceAction ? "training" : actionType == RecoverAction ? "treating" : null;
+			var processes = _troopsProcesses.Where(p => p.Kind == kind && (kind != "research" || (int)p.Item["id"] == (int)args["objectId"])).ToList();
+			foreach (var process in processes)
+			{
+				_troopsProcesses.Remove(process);
+				process.Timer.Dispose();
+				var item = process.Item;
+				var count = (int)item["count"];
+				switch (kind)
+				{
+					case "research":
+						Spend(DesignRecord("requirements", "Card", "ChangeLevel", (int)item["id"], (int)item["level"]), -1);
+						Player["location"]["actions"].First(a => (string)a["objectType"] == "Card" && (int)a["objectId"] == (int)item["id"]).Remove();
+						break;
+					case "training":
+						Spend(DesignRecord("requirements", "Unit", "Produce", (int)item["id"], (int)item["level"]), -count);
+						AddUnits(Owned("training"), item, -count);
+						AddUnits(Owned("totalAlive"), item, -count);
+						break;
+					case "treating":
+						Spend(DesignRecord("requirements", "Unit", "Recover", (int)item["id"], (int)item["level"]), -count);
+						AddUnits(Owned("treating"), item, -count);
+						AddUnits(Owned("totalAlive"), item, -count);
+						AddUnits(Owned("wounded"), item, count);
+						break;
+				}
+			}
+			if (processes.Count > 0 && kind != "research")
+			{
+				SendUnits(session);
+			}
 		}
 
 		/// <summary>The client's word that one of its timers ran out: every process whose time has come ends.</summary>
@@ -408,7 +474,7 @@ namespace GameServer
 						Cards.Add(card = new JObject { { "id", process.Item["id"] }, { "level", 0 } });
 					}
 					card["level"] = process.Item["level"];
-					var action = Player["location"]["actions"].FirstOrDefault(a => (int)a["objectType"] == 4 && (int)a["objectId"] == (int)process.Item["id"]);
+					var action = Player["location"]["actions"].FirstOrDefault(a => (string)a["objectType"] == "Card" && (int)a["objectId"] == (int)process.Item["id"]);
 					if (action != null)
 					{
 						action.Remove();

@@ -84,5 +84,23 @@ namespace Pirates.Tests.Troops
 				Assert.True(run.RunUntil(() => run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount == 0));
 			}
 		}
+
+		[Fact]
+		public void ATrainingCalledOffAndConfirmedGivesTheFoodBack()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1 && run.Resource(2) == 980));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_upgradeInProgressContainer/_discardUpgradeButton")));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_confirmationButton")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionCancel") && run.Owned("training", 1) == 0));
+				Assert.Equal(1000, run.Resource(2));
+				Assert.Equal(10, run.Owned("totalAlive", 1));
+				Assert.Equal(0, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
+			}
+		}
 	}
 }
