@@ -5,6 +5,7 @@ using Locations;
 using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Tests.Start;
+using Pirates.Tests.Troops;
 using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
@@ -122,6 +123,8 @@ namespace Pirates.Tests.UI
 		{
 			using (var run = new StartRun())
 			{
+				// The infirmary its ring menu walks is not in the base the player starts with.
+				run.AddBuilding(12, 8, 26);
 				Assert.True(run.ReachBase());
 				var windows = run.Get<IWindowsManager>();
 				var exceptions = new List<string>();
