@@ -30,6 +30,9 @@ namespace GameServer
 
 		private readonly List<TroopsProcess> _troopsProcesses = new List<TroopsProcess>();
 
+		// Units a training or treatment has ended since the client last heard of them.
+		private bool _unitsEnded;
+
 		private JObject Units
 		{
 			get { return (JObject)Player["location"]["units"]; }
@@ -454,12 +457,18 @@ namespace GameServer
 		{
 			// The client's clock runs a little apart from this one.
 			FinishDue(DateTime.UtcNow.AddSeconds(2));
-			SendUnits(session);
+			// Only units that a training or treatment ended are told; another area's timer gets no word from here.
+			if (_unitsEnded)
+			{
+				_unitsEnded = false;
+				SendUnits(session);
+			}
 		}
 
 		private void FinishProcess(TroopsProcess process)
 		{
 			var count = (int)process.Item["count"];
+			_unitsEnded |= process.Kind != "research";
 			switch (process.Kind)
 			{
 				case "training":
