@@ -37,6 +37,7 @@ namespace GameServer
 				SendUserClanInfo(session);
 				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
 				SendClanShop(session);
+				session.Send("chatClanMessages", new JObject { { "channel", 1 }, { "items", MyClan["chat"] } });
 			}
 		}
 
@@ -171,6 +172,24 @@ namespace GameServer
 			session.Send("mailDialogueMessage", new JObject { { "talker", talker }, { "message", message } });
 		}
 
+		/// <summary>A clan chat message: the clan's members get it.</summary>
+		[Request("sendChatClanMessage")]
+		private void SendChatClanMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			if (clan == null)
+			{
+				session.SendError("chatClanMessage", "no clan");
+				return;
+			}
+			var messages = (JArray)clan["chat"];
+			var sender = Me;
+			sender["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+			var message = new JObject { { "id", messages.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1 }, { "text", args["text"] }, { "time", 0 }, { "sender", sender } };
+			messages.Add(message);
+			Push("chatClanMessage", message);
+		}
+
 		/// <summary>A world chat message: every connected player gets it.</summary>
 		[Request("sendChatMessage")]
 		private void SendChatMessage(Session session, JToken args)
@@ -225,6 +244,7 @@ namespace GameServer
 			summary.Remove("helps");
 			summary.Remove("shop");
 			summary.Remove("prowess");
+			summary.Remove("chat");
 			return summary;
 		}
 
@@ -582,6 +602,44 @@ namespace GameServer
 				{ "clans", new JArray(clans.Select((c, i) => new JObject { { "id", c["id"] }, { "position", i + 1 }, { "name", c["name"] }, { "icon", c["icon"] }, { "membersCount", c["members"].Count() }, { "rating", c["rating"] }, { "serverId", 1 }, { "region", c["region"] } })) },
 				{ "userRatings", new JArray() },
 			});
+		}
+
+		/// <summary>The clan wall: its messages, a new message from the player, a message taken down.</summary>
+		[Request("clanWall")]
+		private void ClanWall(Session session, JToken args)
+		{
+			var clan = MyClan;
+			session.Send("clanWallMessages", new JObject { { "items", clan == null ? new JArray() : clan["wall"] } });
+		}
+
+		[Request("clanWallSendMessage")]
+		private void ClanWallSendMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var text = ((string)args["text"] ?? "").Trim();
+			if (clan == null || text.Length == 0)
+			{
+				session.SendError("clanWallMessage", "clan_wall_error");
+				return;
+			}
+			var wall = (JArray)clan["wall"];
+			var message = new JObject { { "objectId", wall.Select(m => (int)m["objectId"]).DefaultIfEmpty(0).Max() + 1 }, { "text", text }, { "time", 0 }, { "sender", Me } };
+			wall.Add(message);
+			session.Send("clanWallMessage", message);
+		}
+
+		[Request("clanWallDeleteMessage")]
+		private void ClanWallDeleteMessage(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var message = clan == null ? null : clan["wall"].FirstOrDefault(m => (int)m["objectId"] == (int)args["objectId"]);
+			if (message == null)
+			{
+				session.SendError("clanWallMessageRemove", "no message " + args["objectId"]);
+				return;
+			}
+			message.Remove();
+			session.Send("clanWallMessageRemove", new JObject { { "objectId", args["objectId"] } });
 		}
 
 		private static void MarkRead(JToken list, long id)

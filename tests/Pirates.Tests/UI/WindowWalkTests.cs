@@ -39,6 +39,8 @@ namespace Pirates.Tests.UI
 			("Base - HudBottom(Clone)/_menuButton", WindowId.MENU_WINDOW),
 			("Base - HudBottom(Clone)/_shopBuildingsButton", WindowId.BUILDING_SHOP),
 			("Base - HudBottom(Clone)/_chatButton", WindowId.CLAN_CHAT),
+			("Base - HudBottom(Clone)/_captainsChestButton", WindowId.CAPTAINS_CHEST),
+			("Resource - Hud(Clone)/_food/_resourceButton", WindowId.BUY_AND_USE_OBJECT),
 		};
 
 		// The menu window's buttons (MenuWindowView) and the windows they open.
@@ -89,7 +91,7 @@ namespace Pirates.Tests.UI
 			return windows.CurrentWindow == id || windows.CurrentPopup == id;
 		}
 
-		/// <summary>Opens by the button, checks the view is up and filled, closes by its close button; what failed, else null.</summary>
+		/// <summary>Opens by the button, checks the view is up with no error, closes by its close button; what failed, else null.</summary>
 		private static string OpenAndClose(StartRun run, IWindowsManager windows, List<string> exceptions, string button, WindowId id)
 		{
 			exceptions.Clear();
@@ -110,8 +112,14 @@ namespace Pirates.Tests.UI
 				windows.CloseAll();
 				return failure;
 			}
-			// Closed as the player closes it: its close button.
-			EngineLoop.Click(view.transform.Find("_closeButton").gameObject.activeInHierarchy ? view.name + "/_closeButton" : view.name + "/_backButton");
+			// Closed as the player closes it: its close button (or its back button where the close button is hidden).
+			var close = view.GetComponentsInChildren<Button>().Where(b => b.transform.parent == view.transform)
+				.FirstOrDefault(b => b.name.TrimStart('_') == "closeButton" || b.name.TrimStart('_') == "backButton");
+			if (close == null || !EngineLoop.Click(view.name + "/" + close.name))
+			{
+				windows.CloseAll();
+				return button + ": " + id + " has no close button";
+			}
 			Frames(3);
 			var open = Shown(windows, id);
 			windows.CloseAll();
