@@ -19,9 +19,19 @@ namespace GameServer
 			public string Kind;
 			public JObject Item;
 			public DateTime End;
+			public System.Threading.Timer Timer;
 		}
 
+		// GameObjectType and GameActionType (src/Pirates/Types) as the client sends them.
+		private const int UnitType = 2;
+		private const int CardType = 4;
+		private const int ProduceAction = 5;
+		private const int RecoverAction = 7;
+
 		private readonly List<TroopsProcess> _troopsProcesses = new List<TroopsProcess>();
+
+		// Units a training or treatment has ended since the client last heard of them.
+		private bool _unitsEnded;
 
 		private JObject Units
 		{
@@ -97,9 +107,38 @@ namespace GameServer
 			return true;
 		}
 
+		/// <summary>A process that ends by itself when its time is up, whether or not the client says so.</summary>
 		private void StartProcess(string kind, JObject item, int seconds)
 		{
-			_troopsProcesses.Add(new TroopsProcess { Kind = kind, Item = item, End = DateTime.UtcNow.AddSeconds(seconds) });
+			var process = new TroopsProcess { Kind = kind, Item = item, End = DateTime.UtcNow.AddSeconds(seconds) };
+			process.Timer = new System.Threading.Timer(_ =>
+			{
+				lock (_sync)
+				{
+					FinishDue(DateTime.UtcNow);
+				}
+			}, null, seconds * 1000 + 10, System.Threading.Timeout.Infinite);
+			_troopsProcesses.Add(process);
+		}
+
+		private void FinishDue(DateTime now)
+		{
+			foreach (var process in _troopsProcesses.Where(p => p.End <= now).ToList())
+			{
+				EndProcess(process);
+			}
+		}
+
+		private void EndProcess(TroopsProcess process)
+		{
+			_troopsProcesses.Remove(process);
+			process.Timer.Dispose();
+			FinishProcess(process);
+		}
+
+		private TroopsProcess Process(string kind, int id)
+		{
+			return _troopsProcesses.FirstOrDefault(p => p.Kind == kind && (int)p.Item["id"] == id);
 		}
 
 		private void SendUnits(Session session)
@@ -209,6 +248,104 @@ namespace GameServer
 			SendUnits(session);
 		}
 
+		private JArray Garrisons
+		{
+			get { return (JArray)Units["garrisons"]; }
+		}
+
+		/// <summary>The garrison's squad in that slot of the building: {buildingId, orderId (the slot), unitId, level, count}.</summary>
+		private JObject Squad(int objectId, int slot)
+		{
+			return Garrisons.OfType<JObject>().FirstOrDefault(g => (int)g["buildingId"] == objectId && (int)g["orderId"] == slot);
+		}
+
+		/// <summary>Puts units of the pool into a slot of a building's garrison (a new squad past the last).</summary>
+		private void Garrison(int objectId, int slot, JToken item)
+		{
+			AddUnits(Owned("inPool"), item, -(int)item["count"]);
+			var squad = Squad(objectId, slot);
+			if (squad == null)
+			{
+				Garrisons.Add(new JObject
+				{
+					{ "buildingId", objectId }, { "orderId", Garrisons.Count(g => (int)g["buildingId"] == objectId) },
+					{ "unitId", item["id"] }, { "level", item["level"] }, { "count", item["count"] },
+				});
+				return;
+			}
+			squad["count"] = (int)squad["count"] + (int)item["count"];
+		}
+
+		/// <summary>Sends count units of a squad back to the pool; an emptied squad goes and the later slots move up.</summary>
+		private void Ungarrison(JObject squad, int count)
+		{
+			AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, count);
+			squad["count"] = (int)squad["count"] - count;
+			if ((int)squad["count"] > 0)
+			{
+				return;
+			}
+			squad.Remove();
+			foreach (var later in Garrisons.Where(g => (int)g["buildingId"] == (int)squad["buildingId"] && (int)g["orderId"] > (int)squad["orderId"]))
+			{
+				later["orderId"] = (int)later["orderId"] - 1;
+			}
+		}
+
+		/// <summary>Units between the pool (building 0) and a slot of a building's garrison.</summary>
+		[Request("unitsMove")]
+		private void UnitsMove(Session session, JToken args)
+		{
+			var from = args["from"];
+			var to = args["to"];
+			var item = args["item"];
+			var squad = (int)from["buildingId"] == 0 ? null : Squad((int)from["buildingId"], (int)from["slotId"]);
+			if ((int)from["buildingId"] == 0 ? CountOf(Owned("inPool"), item) < (int)item["count"] : squad == null || (int)squad["count"] < (int)item["count"])
+			{
+				session.SendError("unitsMove", "no such units to move");
+				return;
+			}
+			if (squad != null)
+			{
+				Ungarrison(squad, (int)item["count"]);
+			}
+			if ((int)to["buildingId"] != 0)
+			{
+				Garrison((int)to["buildingId"], (int)to["slotId"], item);
+			}
+			SendUnits(session);
+		}
+
+		/// <summary>Another kind of units in a slot: the squad there goes back to the pool.</summary>
+		[Request("unitsSwap")]
+		private void UnitsSwap(Session session, JToken args)
+		{
+			var item = args["item"];
+			var squad = Squad((int)args["buildingId"], (int)args["slotId"]);
+			if (squad == null || CountOf(Owned("inPool"), item) + ((int)squad["unitId"] == (int)item["id"] ? (int)squad["count"] : 0) < (int)item["count"])
+			{
+				session.SendError("unitsSwap", "no such slot or units");
+				return;
+			}
+			AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, (int)squad["count"]);
+			AddUnits(Owned("inPool"), item, -(int)item["count"]);
+			squad["unitId"] = item["id"];
+			squad["level"] = item["level"];
+			squad["count"] = item["count"];
+			SendUnits(session);
+		}
+
+		[Request("unitsDismissGarrison")]
+		private void UnitsDismissGarrison(Session session, JToken args)
+		{
+			foreach (var squad in Garrisons.OfType<JObject>().Where(g => (int)g["buildingId"] == (int)args["buildingId"]).ToList())
+			{
+				AddUnits(Owned("inPool"), new JObject { { "id", squad["unitId"] }, { "level", squad["level"] } }, (int)squad["count"]);
+				squad.Remove();
+			}
+			SendUnits(session);
+		}
+
 		/// <summary>Spends the requirement of the action for each of the units; all or nothing.</summary>
 		private bool SpendAll(List<JObject> items, string action, bool instant)
 		{
@@ -228,20 +365,102 @@ namespace GameServer
 			return Spend(requirement, 1);
 		}
 
+		private JArray Cards
+		{
+			get { return (JArray)Player["location"]["cards"]; }
+		}
+
+		/// <summary>The next level of a research card; the action in location.actions while it runs (the client times it).</summary>
+		[Request("researchStart")]
+		private void ResearchStart(Session session, JToken args)
+		{
+			var id = (int)args["id"];
+			var level = (int)args["level"];
+			var instant = (bool)args["instant"];
+			var card = Cards.FirstOrDefault(c => (int)c["id"] == id);
+			var current = card == null ? 0 : (int)card["level"];
+			if (level != current + 1 || _troopsProcesses.Any(p => p.Kind == "research")
+				|| !Spend(DesignRecord("requirements", "Card", "ChangeLevel", id, level, instant), 1))
+			{
+				session.SendError("researchStart", "research refused");
+				return;
+			}
+
+			var item = new JObject { { "id", id }, { "level", level }, { "count", 1 } };
+			if (instant)
+			{
+				FinishProcess(new TroopsProcess { Kind = "research", Item = item });
+				return;
+			}
+			var seconds = ActionTime("Card", "ChangeLevel", id, level);
+			((JArray)Player["location"]["actions"]).Add(new JObject
+			{
+				{ "objectType", "Card" }, { "actionType", "ChangeLevel" }, { "objectId", id }, { "param", level },
+				{ "remainingTime", seconds }, { "isMain", true }, { "active", true },
+			});
+			StartProcess("research", item, seconds);
+		}
+
+		/// <summary>A research finished for nothing in its last free minutes (the client checks the time and finishes it itself).</summary>
+		[Request("actionFinish")]
+		private void ResearchFinish(Session session, JToken args)
+		{
+			var process = (int)args["objectType"] == CardType ? Process("research", (int)args["objectId"]) : null;
+			if (process != null)
+			{
+				EndProcess(process);
+			}
+		}
+
+		/// <summary>A training, treatment or research called off: what it took is given back.</summary>
+		[Request("actionCancel")]
+		private void TroopsActionCancel(Session session, JToken args)
+		{
+			var objectType = (int)args["objectType"];
+			var actionType = (int)args["actionType"];
+			var kind = objectType == CardType ? "research" : objectType != UnitType ? null : actionType == ProduceAction ? "training" : actionType == RecoverAction ? "treating" : null;
+			var processes = _troopsProcesses.Where(p => p.Kind == kind && (kind != "research" || (int)p.Item["id"] == (int)args["objectId"])).ToList();
+			foreach (var process in processes)
+			{
+				_troopsProcesses.Remove(process);
+				process.Timer.Dispose();
+				var item = process.Item;
+				var count = (int)item["count"];
+				switch (kind)
+				{
+					case "research":
+						Spend(DesignRecord("requirements", "Card", "ChangeLevel", (int)item["id"], (int)item["level"]), -1);
+						Player["location"]["actions"].First(a => (string)a["objectType"] == "Card" && (int)a["objectId"] == (int)item["id"]).Remove();
+						break;
+					case "training":
+						Spend(DesignRecord("requirements", "Unit", "Produce", (int)item["id"], (int)item["level"]), -count);
+						AddUnits(Owned("training"), item, -count);
+						AddUnits(Owned("totalAlive"), item, -count);
+						break;
+					case "treating":
+						Spend(DesignRecord("requirements", "Unit", "Recover", (int)item["id"], (int)item["level"]), -count);
+						AddUnits(Owned("treating"), item, -count);
+						AddUnits(Owned("totalAlive"), item, -count);
+						AddUnits(Owned("wounded"), item, count);
+						break;
+				}
+			}
+			if (processes.Count > 0 && kind != "research")
+			{
+				SendUnits(session);
+			}
+		}
+
 		/// <summary>The client's word that one of its timers ran out: every process whose time has come ends.</summary>
 		[Request("actionFinished")]
 		private void ActionFinished(Session session, JToken args)
 		{
 			// The client's clock runs a little apart from this one.
-			var now = DateTime.UtcNow.AddSeconds(2);
-			var due = _troopsProcesses.Where(p => p.End <= now).ToList();
-			foreach (var process in due)
+			FinishDue(DateTime.UtcNow.AddSeconds(2));
+			// Only units that a training or treatment ended are told; another area's timer gets no word from here.
+			if (_unitsEnded)
 			{
-				_troopsProcesses.Remove(process);
-				FinishProcess(process);
-			}
-			if (due.Count > 0)
-			{
+				_unitsEnded = false;
 				SendUnits(session);
 			}
 		}
@@ -249,12 +468,26 @@ namespace GameServer
 		private void FinishProcess(TroopsProcess process)
 		{
 			var count = (int)process.Item["count"];
+			_unitsEnded |= process.Kind != "research";
 			switch (process.Kind)
 			{
 				case "training":
 					AddUnits(Owned("training"), process.Item, -count);
 					AddUnits(Owned("available"), process.Item, count);
 					AddUnits(Owned("inPool"), process.Item, count);
+					break;
+				case "research":
+					var card = Cards.FirstOrDefault(c => (int)c["id"] == (int)process.Item["id"]);
+					if (card == null)
+					{
+						Cards.Add(card = new JObject { { "id", process.Item["id"] }, { "level", 0 } });
+					}
+					card["level"] = process.Item["level"];
+					var action = Player["location"]["actions"].FirstOrDefault(a => (string)a["objectType"] == "Card" && (int)a["objectId"] == (int)process.Item["id"]);
+					if (action != null)
+					{
+						action.Remove();
+					}
 					break;
 				case "treating":
 					AddUnits(Owned("treating"), process.Item, -count);
