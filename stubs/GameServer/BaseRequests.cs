@@ -32,13 +32,6 @@ namespace GameServer
 				.FirstOrDefault(r => (string)r["actor"] == actor && (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level);
 		}
 
-		private int BuildTime(string actor, string action, int id, int level)
-		{
-			var record = Design["initialization"]["timeForActions"].Cast<JObject>()
-				.FirstOrDefault(r => (string)r["actor"] == actor && (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level);
-			return record == null ? 0 : (int)record["time"];
-		}
-
 		/// <summary>The player's count of an item (a resource, gems, a thing).</summary>
 		public int ItemCount(int id)
 		{
@@ -86,7 +79,7 @@ namespace GameServer
 		{
 			var objectId = (int)building["objectId"];
 			var level = (int)building["level"] + 1;
-			var time = BuildTime("Building", "ChangeLevel", (int)building["id"], level);
+			var time = ActionTime("Building", "ChangeLevel", (int)building["id"], level);
 			((JArray)BaseLocation["actions"]).Add(new JObject
 			{
 				{ "objectType", "Building" }, { "actionType", "ChangeLevel" }, { "objectId", objectId }, { "param", level },

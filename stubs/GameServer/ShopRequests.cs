@@ -32,16 +32,9 @@ namespace GameServer
 		/// <summary>Adds items to the player's location items, as the client adds them on its side.</summary>
 		private void AddItems(JToken items)
 		{
-			var owned = (JArray)Player["location"]["items"];
 			foreach (var item in items)
 			{
-				var held = owned.FirstOrDefault(o => (int)o["id"] == (int)item["id"] && (int)o["level"] == (int)item["level"]);
-				if (held == null)
-				{
-					owned.Add(item.DeepClone());
-					continue;
-				}
-				held["count"] = (int)held["count"] + (int)item["count"];
+				AddItem((int)item["id"], (int)item["level"], (int)item["count"]);
 			}
 		}
 
