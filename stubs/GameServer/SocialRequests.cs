@@ -241,6 +241,7 @@ namespace GameServer
 			var summary = (JObject)clan.DeepClone();
 			summary.Remove("wall");
 			summary.Remove("requests");
+			summary.Remove("invitations");
 			summary.Remove("helps");
 			summary.Remove("shop");
 			summary.Remove("prowess");
@@ -315,7 +316,7 @@ namespace GameServer
 				{ "id", Clans.Select(clan => (int)clan["id"]).DefaultIfEmpty(0).Max() + 1 },
 				{ "name", name }, { "description", args["description"] }, { "icon", args["icon"] }, { "rating", 0 },
 				{ "type", args["joinType"] }, { "region", args["region"] }, { "requiredRating", args["requiredRating"] }, { "serverId", 1 },
-				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() },
+				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() },
 			};
 			Clans.Add(created);
 			session.Send("clanCreate", new JObject());
@@ -331,12 +332,23 @@ namespace GameServer
 		private void ClansSearch(Session session, JToken args)
 		{
 			var text = ((string)args["text"] ?? "").Trim();
-			var found = Clans.Where(clan => ((string)clan["name"]).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).Select(clan => new JObject
+			var found = Clans.Where(clan => ((string)clan["name"]).IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0).Select(clan =>
 			{
-				{ "id", clan["id"] }, { "name", clan["name"] }, { "type", clan["type"] }, { "region", clan["region"] },
-				{ "icon", clan["icon"] }, { "rating", clan["rating"] }, { "membersCount", clan["members"].Count() },
+				var item = ClanDetails(clan);
+				item["type"] = clan["type"];
+				return item;
 			});
 			session.Send("clans", new JObject { { "items", new JArray(found) } });
+		}
+
+		/// <summary>The clan as DetailedClanInfo: a search row, the sender of an invitation, the receiver of a join request.</summary>
+		private static JObject ClanDetails(JToken clan)
+		{
+			return new JObject
+			{
+				{ "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] }, { "rating", clan["rating"] },
+				{ "membersCount", clan["members"].Count() }, { "region", clan["region"] },
+			};
 		}
 
 		/// <summary>Joining an open clan; a clan of another join type is refused (its players are asked instead).</summary>
@@ -353,13 +365,180 @@ namespace GameServer
 			SendUserClanInfo(session);
 		}
 
+		/// <summary>
+		/// The join requests and invitations, kept in each clan ("requests": players asking to join, "invitations": players
+		/// the clan invited, each {id, time}; an invitation also names its sender): the player's own and, for a member of a
+		/// clan, those of the clan.
+		/// </summary>
+		[Request("initUserInfo", Order = 2)]
+		private void PushClanRequests(Session session, JToken args)
+		{
+			session.Send("clansRequests", new JObject { { "items", new JArray(Clans.SelectMany(clan => clan["requests"].Where(r => (int)r["id"] == PlayerId).Select(r => JoinRequestSent(clan, r)))) } });
+			session.Send("clanInvitations", new JObject { { "items", new JArray(Clans.SelectMany(clan => clan["invitations"].Where(i => (int)i["id"] == PlayerId).Select(i => new JObject { { "sender", ClanDetails(clan) }, { "time", i["time"] } }))) } });
+			var mine = MyClan;
+			if (mine != null)
+			{
+				session.Send("clanRequests", new JObject { { "items", new JArray(mine["requests"].Select(r => new JObject { { "sender", Other((int)r["id"]) }, { "time", r["time"] } })) } });
+				session.Send("clanUserInvitations", new JObject { { "items", new JArray(mine["invitations"].Select(UserInvitation)) } });
+			}
+		}
+
+		private static JObject JoinRequestSent(JToken clan, JToken request)
+		{
+			return new JObject { { "receiver", ClanDetails(clan) }, { "time", request["time"] } };
+		}
+
+		private JObject UserInvitation(JToken invitation)
+		{
+			var sender = (int)invitation["senderId"] == PlayerId ? Me : Other((int)invitation["senderId"]);
+			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", sender }, { "time", invitation["time"] } };
+		}
+
+		private static JToken FindUser(JToken list, int userId)
+		{
+			return list.FirstOrDefault(item => (int)item["id"] == userId);
+		}
+
+		/// <summary>Asking to join a clan: the clan's leaders see the request; a request already sent is said so.</summary>
 		[Request("clanJoinRequest")]
 		private void ClanJoinRequest(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			if (clan != null && !clan["requests"].Any(r => (int)r == PlayerId))
+			if (clan == null)
 			{
-				((JArray)clan["requests"]).Add(PlayerId);
+				session.SendError("clanJoin", "no clan " + args["id"]);
+				return;
+			}
+			var sent = FindUser(clan["requests"], PlayerId);
+			if (sent != null)
+			{
+				session.Send("clanRequestAlreadySent", new JObject { { "time", sent["time"] } });
+				return;
+			}
+			var request = new JObject { { "id", PlayerId }, { "time", 0 } };
+			((JArray)clan["requests"]).Add(request);
+			session.Send("clansRequest", JoinRequestSent(clan, request));
+		}
+
+		/// <summary>The player withdraws a join request (id is the clan's).</summary>
+		[Request("clanRevokeJoinRequest")]
+		private void ClanRevokeJoinRequest(Session session, JToken args)
+		{
+			var clan = Clan((int)args["id"]);
+			var sent = clan == null ? null : FindUser(clan["requests"], PlayerId);
+			if (sent != null)
+			{
+				sent.Remove();
+				session.Send("clanRevokeRequest", new JObject { { "id", args["id"] } });
+			}
+		}
+
+		/// <summary>A leader of the player's clan takes a player who asked in as a member, or turns the request down.</summary>
+		[Request("clanAcceptJoinRequest")]
+		private void ClanAcceptJoinRequest(Session session, JToken args)
+		{
+			AnswerJoinRequest(session, (int)args["userId"], true);
+		}
+
+		[Request("clanRejectJoinRequest")]
+		private void ClanRejectJoinRequest(Session session, JToken args)
+		{
+			AnswerJoinRequest(session, (int)args["userId"], false);
+		}
+
+		private void AnswerJoinRequest(Session session, int userId, bool accept)
+		{
+			var clan = MyClan;
+			var request = clan == null ? null : FindUser(clan["requests"], userId);
+			if (request == null)
+			{
+				session.SendError("clanRemoveRequest", "no request " + userId);
+				return;
+			}
+			request.Remove();
+			session.Send("clanRemoveRequest", new JObject { { "userId", userId } });
+			if (accept)
+			{
+				var user = Other(userId);
+				((JArray)clan["members"]).Add(new JObject
+				{
+					{ "id", userId }, { "name", user["name"] }, { "icon", user["icon"] }, { "status", ClanMember }, { "level", user["level"] },
+					{ "rating", user["rating"] }, { "isOnline", false }, { "lastOnline", 0 }, { "coords", null },
+				});
+				session.Send("clanInfo", ClanSummary(clan));
+			}
+		}
+
+		/// <summary>A leader of the player's clan invites a player; a player already invited is said so.</summary>
+		[Request("clanInvitation")]
+		private void ClanInvitation(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var userId = (int)args["userId"];
+			if (clan == null || Other(userId) == null)
+			{
+				session.SendError("clanUserInvitation", "err_clan_invite_1");
+				return;
+			}
+			var sent = FindUser(clan["invitations"], userId);
+			if (sent != null)
+			{
+				session.Send("clanInvitationAlreadySent", new JObject { { "time", sent["time"] } });
+				return;
+			}
+			var invitation = new JObject { { "id", userId }, { "senderId", PlayerId }, { "time", 0 } };
+			((JArray)clan["invitations"]).Add(invitation);
+			session.Send("clanUserInvitation", UserInvitation(invitation));
+		}
+
+		[Request("clanRevokeInvitation")]
+		private void ClanRevokeInvitation(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var sent = clan == null ? null : FindUser(clan["invitations"], (int)args["userId"]);
+			if (sent != null)
+			{
+				sent.Remove();
+				session.Send("clanRevokeInvitation", new JObject { { "userId", args["userId"] } });
+			}
+		}
+
+		/// <summary>
+		/// The player takes a clan's invitation (id is the clan's) and joins it, which ends the player's other invitations,
+		/// or turns it down.
+		/// </summary>
+		[Request("clanAcceptInvitation")]
+		private void ClanAcceptInvitation(Session session, JToken args)
+		{
+			var clan = Clan((int)args["id"]);
+			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			if (invitation == null)
+			{
+				session.SendError("clanJoin", "no invitation " + args["id"]);
+				return;
+			}
+			foreach (var other in Clans)
+			{
+				var mine = FindUser(other["invitations"], PlayerId);
+				if (mine != null)
+				{
+					mine.Remove();
+				}
+			}
+			((JArray)clan["members"]).Add(NewMember(ClanMember));
+			session.Send("clanRemoveInvitations", new JObject { { "id", -1 } });
+			SendUserClanInfo(session);
+		}
+
+		[Request("clanRejectInvitation")]
+		private void ClanRejectInvitation(Session session, JToken args)
+		{
+			var clan = Clan((int)args["id"]);
+			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			if (invitation != null)
+			{
+				invitation.Remove();
+				session.Send("clanRemoveInvitations", new JObject { { "id", args["id"] } });
 			}
 		}
 
