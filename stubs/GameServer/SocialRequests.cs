@@ -614,6 +614,20 @@ namespace GameServer
 			session.Send("clanUpdate", new JObject { { "joinType", clan["type"] }, { "requiredRating", clan["requiredRating"] }, { "region", clan["region"] }, { "description", clan["description"] } });
 		}
 
+		/// <summary>The player's clan takes a new emblem for the emblem item, which the client has already set and spent.</summary>
+		[Request("changeClanIcon")]
+		private void ChangeClanIcon(Session session, JToken args)
+		{
+			var clan = MyClan;
+			var item = args["item"];
+			if (clan == null || !TakeItem((int)item["id"], (int)item["level"], (int)item["count"]))
+			{
+				session.SendError("changeClanIcon", "err_change_clan_emblem");
+				return;
+			}
+			clan["icon"] = args["icon"];
+		}
+
 		/// <summary>Help asked for a running process of the player's (its action in the location): the clan sees the request.</summary>
 		[Request("clanCallForHelp")]
 		private void ClanCallForHelp(Session session, JToken args)
@@ -676,6 +690,12 @@ namespace GameServer
 				return null;
 			}
 			request["count"] = (int)request["count"] + 1;
+			if (ItemCount(ProwessItem) < Designation("clan_help_max_points_per_day"))
+			{
+				// The helper's points of the day and clan points, as the client counts them (ClanHelpManager.ParseUserHelped).
+				AddItem(ProwessItem, 1, Designation("clan_help_points_reward"));
+				AddItem(ClanPointsItem, 1, Designation("clan_help_points_reward"));
+			}
 			if ((int)request["count"] >= (int)request["max"])
 			{
 				request.Remove();
@@ -724,7 +744,7 @@ namespace GameServer
 			ClanShopPurchase(session, clan, item, GameActionClanPurchase);
 		}
 
-		/// <summary>A member buys an item of the clan shop's stock for the member's clan points.</summary>
+		/// <summary>A member buys an item of the clan shop's stock for the member's clan points; the item is the member's.</summary>
 		[Request("clanBuyItem")]
 		private void ClanBuyItem(Session session, JToken args)
 		{
@@ -737,9 +757,13 @@ namespace GameServer
 				session.SendError("clanShopPurchase", "vailor_points_buy_error");
 				return;
 			}
-			points["count"] = (int)points["count"] - ClanPrice("ClanBuy", item);
+			var price = ClanPrice("ClanBuy", item);
+			points["count"] = (int)points["count"] - price;
 			stock["count"] = (int)stock["count"] - (int)item["count"];
+			AddItem((int)item["id"], (int)item["level"], (int)item["count"]);
 			ClanShopPurchase(session, clan, item, GameActionClanBuy);
+			session.Send("removeItems", new JObject { { "items", new JArray(new JObject { { "id", ClanPointsItem }, { "level", 1 }, { "count", price } }) } });
+			session.Send("addItems", new JObject { { "items", new JArray(item) } });
 		}
 
 		private void ClanShopPurchase(Session session, JObject clan, JToken item, int action)

@@ -53,5 +53,29 @@ namespace Pirates.Tests.Social
 				Assert.Equal(1, (int)run.Server.Player["clans"][0]["helps"].Last()["userId"]);
 			}
 		}
+
+		[Fact]
+		public void HelpingOneRequestFromTheClanWindowEarnsThePlayerClanPoints()
+		{
+			using (var run = new StartRun())
+			{
+				JoinClan(run);
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_clanButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN && Ui.Live<InfoClanTabView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<InfoClanTabView>()[0], "_helpButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_HELP && Ui.Live<ClanHelpWindowView>().Length == 1));
+				var others = Ui.Live<ClanHelpWindowView>()[0].PlayerTabView;
+				Assert.True(run.RunUntil(() => others.GetComponentsInChildren<Pirates.UI.Windows.Elements.ClanHelpPlaceholder>().Length == 1));
+				EngineLoop.RunFrames(2);
+
+				Assert.True(Ui.Click(others.GetComponentsInChildren<Pirates.UI.Windows.Elements.ClanHelpPlaceholder>()[0], "_actionButton"));
+				var storage = run.Get<ItemManager>().UserStorage;
+				Assert.True(run.RunUntil(() => run.Get<ClanHelpManager>().AnotherUserHelpsCount == 0 && storage.GetItemValue(4002, 1) == 10));
+				Assert.Equal(2, (int)run.Server.Player["clans"][0]["helps"][0]["count"]);
+				Assert.Equal(10, run.Server.ItemCount(4002));
+			}
+		}
 	}
 }

@@ -96,5 +96,21 @@ namespace Pirates.Tests.Social
 				Assert.True(run.RunUntil(() => !run.Get<PlayerProfile>().PlayerInfo.HasClan && run.Server.Player["clans"][0]["members"].Count() == 1));
 			}
 		}
+
+		[Fact]
+		public void TheClansStatisticsOpenFromTheClanWindow()
+		{
+			using (var run = new StartRun())
+			{
+				ClanHelpTests.JoinClan(run);
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_clanButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN && Ui.Live<InfoClanTabView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<InfoClanTabView>()[0], "_statisticsButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_STATISIC && Ui.Live<ClanStatisticItemView>().Length == 1));
+				Assert.Equal("clan_stats", Ui.Live<ClanStatisticWindowView>()[0].transform.Find("_title").GetComponent<UnityEngine.UI.Text>().text);
+			}
+		}
 	}
 }
