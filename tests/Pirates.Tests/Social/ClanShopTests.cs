@@ -64,5 +64,24 @@ namespace Pirates.Tests.Social
 				Assert.Equal(1, run.Server.ItemCount(104));
 			}
 		}
+
+		[Fact]
+		public void TheClanShopsHistoryListsItsPurchases()
+		{
+			using (var run = new StartRun())
+			{
+				ClanHelpTests.JoinClan(run);
+				run.Server.Player["clans"][0]["shop"]["purchases"] = Newtonsoft.Json.Linq.JArray.Parse("[{\"userId\": 2, \"name\": \"Rival\", \"item\": {\"id\": 104, \"level\": 1, \"count\": 2}, \"action\": 18, \"time\": 0}]");
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_clanButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN && Ui.Live<InfoClanTabView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<InfoClanTabView>()[0], "_shopButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_SHOP_MENU && Ui.Live<ClanShopMenuWindowView>().Length == 1));
+				Assert.True(EngineLoop.Click("_historyButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_SHOP_HISTORY && Ui.Live<ClanShopHistoryItemView>().Length == 1));
+				Assert.Contains(Ui.Live<ClanShopHistoryItemView>()[0].GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "Rival");
+			}
+		}
 	}
 }

@@ -112,5 +112,30 @@ namespace Pirates.Tests.Social
 				Assert.Equal("clan_stats", Ui.Live<ClanStatisticWindowView>()[0].transform.Find("_title").GetComponent<UnityEngine.UI.Text>().text);
 			}
 		}
+
+		[Fact]
+		public void AnEmblemChosenInTheEmblemWindowIsTheNewClansIcon()
+		{
+			using (var run = new StartRun())
+			{
+				OpenCreateTab(run);
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(Ui.Click(Object.FindObjectOfType<ClanCreateWindowView>().CreateClanView, "_editButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_EDIT_GERB && Ui.Live<ClanCreateGerbWindowView>().Length == 1));
+				EngineLoop.RunFrames(2);
+				var emblem = Ui.Live<ClanCreateGerbWindowView>()[0];
+				Assert.True(Ui.Click(emblem, "_rightButton"));
+				Assert.True(Ui.Click(emblem, "_saveButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CLAN_CREATE && Ui.Live<CreateClanTabView>().Length == 1));
+				EngineLoop.RunFrames(2);
+
+				Assert.True(EngineLoop.Type("_nameInputField", "Kraken"));
+				Assert.True(EngineLoop.Click("_createButton"));
+				Assert.True(run.RunUntil(() => run.Get<PlayerProfile>().PlayerInfo.HasClan));
+				var icon = (string)run.Server.Player["clans"].Single(c => (string)c["name"] == "Kraken")["icon"];
+				Assert.NotEqual("0_0_0_6_1", icon);
+				Assert.Equal(icon, run.Get<PlayerProfile>().PlayerInfo.ClanIcon);
+			}
+		}
 	}
 }
