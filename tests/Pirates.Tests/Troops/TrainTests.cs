@@ -5,7 +5,9 @@ using Locations.Logics.Train;
 using Pirates.Managers;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
+using Pirates.UI.WindowsData;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Pirates.Tests.Troops
@@ -61,6 +63,55 @@ namespace Pirates.Tests.Troops
 				EngineLoop.RunFrames(5);
 				Assert.DoesNotContain("unitsTrain", run.Requests);
 				Assert.Equal(0, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
+			}
+		}
+
+		[Fact]
+		public void NoMoreAreTrainedAtOnceThanTheBarrackHasRoomFor()
+		{
+			using (var run = new StartRun())
+			{
+				// The barrack (building 4) at level 1 has room for two.
+				run.Server.Design["initialization"]["buildings"].First(b => (int)b["id"] == 4)["levels"][1]["capacity"] = 2;
+				OpenPirateTraining(run);
+				Assert.Equal("2", EngineLoop.Find("_unitCountContainerView/_maxCount").GetComponent<Text>().text);
+
+				for (var i = 0; i < 3; i++)
+				{
+					Assert.True(EngineLoop.Click("_unitCountContainerView/_addButton"));
+				}
+				Assert.Equal("2", EngineLoop.Find("_unitCountContainerView/_selectCountText").GetComponent<Text>().text);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 2));
+				Assert.Equal(1000 - 2 * 20, run.Resource(2));
+				Assert.Equal(2, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
+			}
+		}
+
+		[Fact]
+		public void WhileTheBarrackTrainsPiratesArchersAreNotAskedForAndTheBusyBarrackIsShown()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1));
+
+				Assert.True(EngineLoop.Click("36.CreateTroopsWindow(Clone)/_backButton"));
+				Assert.True(run.WaitFor<SelectForCreateTroopsWindowView>());
+				// The archers' row (unit 2) of the barrack's list.
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<CreateUnitsItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
+				Object.FindObjectsOfType<CreateUnitsItemView>().First(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy).name = "archers";
+				Assert.True(EngineLoop.Click("archers/_buttonComponent"));
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(run.RunUntil(() => windows.CurrentWindowData is CreateTroopsWindowData data && data.UnitId == 2));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.WaitFor<ParallelProcessWindowView>());
+				EngineLoop.RunFrames(5);
+				Assert.Single(run.Requests, "unitsTrain");
+				Assert.Equal(0, run.Owned("training", 2));
+				Assert.Equal(1000 - 20, run.Resource(2));
 			}
 		}
 
