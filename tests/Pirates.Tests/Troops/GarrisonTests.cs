@@ -65,6 +65,36 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void AnEditedSquadTakesMorePiratesFromThePoolOrSendsSomeBack()
+		{
+			using (var run = new StartRun())
+			{
+				var garrison = GarrisonPirates(run);
+
+				Assert.True(ShowsGarrison(run, 1));
+				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
+				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+				EngineLoop.RunFrames(10);
+				Assert.True(EngineLoop.Click("_editUnitContainerl/_addButton"));
+				Assert.True(EngineLoop.Click("_addUnitsButton"));
+				Assert.True(run.RunUntil(() => Garrisoned(run, 4, 1) == 4));
+				Assert.Equal(6, run.Owned("inPool", 1));
+
+				Assert.True(ShowsGarrison(run, 2));
+				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
+				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+				EngineLoop.RunFrames(10);
+				Assert.True(EngineLoop.Click("_editUnitContainerl/_removeButton"));
+				Assert.True(EngineLoop.Click("_editUnitContainerl/_removeButton"));
+				Assert.True(EngineLoop.Click("_addUnitsButton"));
+				Assert.True(run.RunUntil(() => Garrisoned(run, 4, 1) == 2));
+				Assert.Equal(8, run.Owned("inPool", 1));
+				Assert.Equal(2, garrison.GetSlotUnitCount(0));
+				Assert.Equal(1, garrison.SlotsCount);
+			}
+		}
+
+		[Fact]
 		public void ASquadSwappedForArchersSendsThePiratesBackAndADismissedOneLeavesTheGarrisonEmpty()
 		{
 			using (var run = new StartRun())
