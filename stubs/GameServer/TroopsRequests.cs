@@ -416,17 +416,14 @@ namespace GameServer
 		[Request("actionCancel")]
 		private void TroopsActionCancel(Session session, JToken args)
 		{
-			var objectType = (int)args["objectType"];
-			var actionType = (int)args["actionType"];
-			var kind = objectType == CardType ? "research" : objectType != UnitType ? null : actionType == ProduceAction ? "training" : actionType == RecoverAction ? "treating" : null;
-			var processes = _troopsProcesses.Where(p => p.Kind == kind && (kind != "research" || (int)p.Item["id"] == (int)args["objectId"])).ToList();
+			var processes = Processes((int)args["objectType"], (int)args["actionType"], (int)args["objectId"]);
 			foreach (var process in processes)
 			{
 				_troopsProcesses.Remove(process);
 				process.Timer.Dispose();
 				var item = process.Item;
 				var count = (int)item["count"];
-				switch (kind)
+				switch (process.Kind)
 				{
 					case "research":
 						Spend(DesignRecord("requirements", "Card", "ChangeLevel", (int)item["id"], (int)item["level"]), -1);
@@ -445,9 +442,40 @@ namespace GameServer
 						break;
 				}
 			}
-			if (processes.Count > 0 && kind != "research")
+			if (processes.Any(p => p.Kind != "research"))
 			{
 				SendUnits(session);
+			}
+		}
+
+		/// <summary>The running processes that a request names by object and action type (a research by its card's id).</summary>
+		private List<TroopsProcess> Processes(int objectType, int actionType, int id)
+		{
+			var kind = objectType == CardType ? "research" : objectType != UnitType ? null : actionType == ProduceAction ? "training" : actionType == RecoverAction ? "treating" : null;
+			return _troopsProcesses.Where(p => p.Kind == kind && (kind != "research" || (int)p.Item["id"] == id)).ToList();
+		}
+
+		/// <summary>A speed-up item used on a training, treatment or research: one item taken, the work shortened by its param seconds.</summary>
+		[Request("accelerationProcess")]
+		private void TroopsAccelerationProcess(Session session, JToken args)
+		{
+			var processes = Processes((int)args["objectType"], (int)args["actionType"], (int)args["id"]);
+			if (processes.Count == 0)
+			{
+				return;
+			}
+			int itemId = (int)args["item"]["id"], itemLevel = (int)args["item"]["level"];
+			var record = Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == itemId && (int)i["level"] == itemLevel);
+			if (record == null || ItemCount(itemId) <= 0)
+			{
+				session.SendError("accelerationProcess", "ENoItem");
+				return;
+			}
+			AddItem(itemId, itemLevel, -1);
+			foreach (var process in processes)
+			{
+				process.End = process.End.AddSeconds(-(int)record["param"]);
+				process.Timer.Change((long)Math.Max(0, (process.End - DateTime.UtcNow).TotalMilliseconds) + 10, System.Threading.Timeout.Infinite);
 			}
 		}
 

@@ -67,6 +67,49 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void AnInstantTrainingTakesGemsAndThePiratesJoinAtOnce()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+
+				Assert.True(EngineLoop.Click("_upgradeContainer/_instantUpgradeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsTrain") && run.Owned("available", 1) == 11));
+				Assert.Equal(0, run.Owned("training", 1));
+				Assert.Equal(500 - 1, run.Resource(1));
+				Assert.Equal(1000, run.Resource(2));
+				var alive = run.Get<LocationModel>().User.Logics.Get<LocationTotalAliveUnits>();
+				Assert.True(run.RunUntil(() => alive.GetUnitCountByIdAndLevel(1, 1) == 11));
+				Assert.Equal(499, run.Get<ItemManager>().UserStorage.GetItemValue(1));
+				Assert.Equal(0, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
+			}
+		}
+
+		[Fact]
+		public void TwoFiveMinuteSpeedUpsFinishATenMinuteTraining()
+		{
+			using (var run = new StartRun())
+			{
+				run.SetTime("Unit", "Produce", 1, 600);
+				((Newtonsoft.Json.Linq.JArray)run.Server.Player["location"]["items"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"id\": 101, \"level\": 1, \"count\": 2}"));
+				OpenPirateTraining(run);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_upgradeInProgressContainer/_boostUpgradeButton")));
+				Assert.True(run.WaitFor<BuyAndUseObjectItemView>());
+				EngineLoop.RunFrames(2);
+
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
+				Assert.True(run.RunUntil(() => run.Server.ItemCount(101) == 1));
+				Assert.Equal(1, run.Owned("training", 1));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinished") && run.Owned("available", 1) == 11 && run.Owned("training", 1) == 0));
+				Assert.Equal(0, run.Server.ItemCount(101));
+				var alive = run.Get<LocationModel>().User.Logics.Get<LocationTotalAliveUnits>();
+				Assert.True(run.RunUntil(() => alive.GetUnitCountByIdAndLevel(1, 1) == 11));
+			}
+		}
+
+		[Fact]
 		public void NoMoreAreTrainedAtOnceThanTheBarrackHasRoomFor()
 		{
 			using (var run = new StartRun())
