@@ -2,6 +2,7 @@ using System.Linq;
 using Locations;
 using Locations.Logics;
 using Locations.Managers;
+using Pirates.Managers;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
 using UnityEngine;
@@ -28,6 +29,25 @@ namespace Pirates.Tests.Troops
 				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(1, 1) == 14));
 				Assert.Empty(location.Managers.Get<LocationWoundedUnitManager>().Collection);
 				Assert.Equal(1000 - 4 * 5, run.Resource(2));
+			}
+		}
+
+		[Fact]
+		public void WithTooLittleFoodTheTreatmentIsNotAskedForAndTheFoodIsOfferedInstead()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 2)["count"] = 10;
+				OpenInfirmary(run);
+				var windows = run.Get<IWindowsManager>();
+
+				Assert.True(EngineLoop.Click("_treatView/_topContainer/_queueSizeView/_addAllButton"));
+				Assert.True(EngineLoop.Click("_treatContainerView/_treatButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT && Object.FindObjectOfType<BuyAndUseObjectView>() != null));
+				EngineLoop.RunFrames(5);
+				Assert.DoesNotContain("unitsTreat", run.Requests);
+				Assert.Equal(4, run.Owned("wounded", 1));
+				Assert.NotEmpty(run.Get<LocationModel>().User.Managers.Get<LocationWoundedUnitManager>().Collection);
 			}
 		}
 
