@@ -121,6 +121,12 @@ namespace Start
 				carpets[i] = Resources.Load<GameObject>("Carpets/carpet_" + (i + 1));
 			}
 			SetField(root.AddComponent<Locations.Managers.LocationCarpetModel>(), "_carpets", carpets);
+			// The pool of the buildings' overlays (their apply and cancel buttons), from the BuildingUI prefab.
+			var buildingUIPool = new GameObject("BuildingUIPool");
+			buildingUIPool.transform.SetParent(root.transform, false);
+			var buildingUIModel = root.AddComponent<Locations.Managers.LocationBuildingUIModel>();
+			SetField(buildingUIModel, "_pool", buildingUIPool.transform);
+			SetField(buildingUIModel, "_buildingUIPrefabPath", "BuildingUI");
 			var bubbles = root.AddComponent<Pirates.Managers.BubbleManager>();
 			SetField(bubbles, "_bubbleMenuPrefab", Resources.Load<GameObject>("GUI/Prefabs/BubbleMenu"));
 			var notifications = new GameObject("NotificationContainer");

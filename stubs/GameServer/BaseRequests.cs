@@ -88,14 +88,22 @@ namespace GameServer
 			_actionEnds[objectId] = DateTime.UtcNow.AddSeconds(time);
 		}
 
-		/// <summary>The running work of a building done: its level raised, the action gone, the client told.</summary>
+		/// <summary>The running work of a building done: its level raised (or its kind changed), the action gone, the client told.</summary>
 		private void FinishUpgrade(Session session, JObject action)
 		{
 			var objectId = (int)action["objectId"];
 			var building = Building(objectId);
-			building["level"] = (int)action["param"];
 			action.Remove();
 			_actionEnds.Remove(objectId);
+			if ((string)action["actionType"] == "ChangeType")
+			{
+				// A change of kind: the building becomes the new kind at its first level.
+				building["id"] = (int)action["param"];
+				building["level"] = 1;
+				session.Send("buildingChangeId", new JObject { { "objectId", objectId }, { "buildingId", building["id"] }, { "level", 1 } });
+				return;
+			}
+			building["level"] = (int)action["param"];
 			session.Send("buildingUpgradeFinish", new JObject { { "objectId", objectId } });
 		}
 
@@ -159,6 +167,35 @@ namespace GameServer
 			session.Send("buildingsUpgrade", new JObject { { "objectIds", new JArray(objectIds) }, { "instant", args["instant"] } });
 		}
 
+		/// <summary>
+		/// A building changed into another kind of its family (the same baseId): the resources of the new kind's
+		/// ChangeType requirement taken, the work started for the time of the current kind and level (done at once when instant).
+		/// </summary>
+		[Request("buildingChangeType")]
+		private void BuildingChangeType(Session session, JToken args)
+		{
+			var objectId = (int)args["objectId"];
+			var toBuildingId = (int)args["toBuildingId"];
+			var building = Building(objectId);
+			if (building == null || BuildingAction(objectId) != null || !TakeResources(Requirement("Building", "ChangeType", toBuildingId, 1)))
+			{
+				session.SendError("buildingChangeType", building == null ? "ENoBuilding" : BuildingAction(objectId) != null ? "EBusy" : "ENotEnoughResources");
+				return;
+			}
+			var time = ActionTime("Building", "ChangeType", (int)building["id"], (int)building["level"]);
+			var action = new JObject
+			{
+				{ "objectType", "Building" }, { "actionType", "ChangeType" }, { "objectId", objectId }, { "param", toBuildingId },
+				{ "remainingTime", time }, { "isMain", true }, { "active", true },
+			};
+			((JArray)BaseLocation["actions"]).Add(action);
+			_actionEnds[objectId] = DateTime.UtcNow.AddSeconds(time);
+			if ((bool)args["instant"])
+			{
+				FinishUpgrade(session, action);
+			}
+		}
+
 		/// <summary>Finishing a building's work for nothing, which the client offers in the action's last free minutes.</summary>
 		[Request("actionFinish")]
 		private void ActionFinish(Session session, JToken args)
@@ -199,14 +236,20 @@ namespace GameServer
 				return;
 			}
 			var building = Building(objectId);
-			TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
+			var changeType = (string)action["actionType"] == "ChangeType";
+			TakeResources(changeType ? Requirement("Building", "ChangeType", (int)action["param"], 1)
+				: Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
 			action.Remove();
 			_actionEnds.Remove(objectId);
 			if ((int)building["level"] == 0)
 			{
 				building.Remove();
 			}
-			session.Send("buildingCancel", new JObject { { "objectId", objectId } });
+			if (!changeType)
+			{
+				// The upgrade's cancel as the client hears it; a change of kind the client has already undone itself.
+				session.Send("buildingCancel", new JObject { { "objectId", objectId } });
+			}
 		}
 
 		/// <summary>A speed-up item used on a building's work: one item taken, the work shortened by its param seconds.</summary>

@@ -119,6 +119,14 @@ namespace UnityEngine
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            // An object with a collider (a button in the 3D scene) gets the engine's mouse messages too.
+            var collider = go.GetComponent<Collider>();
+            if (collider != null && collider.enabled)
+            {
+                go.SendMessage("OnMouseDown");
+                go.SendMessage("OnMouseUpAsButton");
+                handled = true;
+            }
             return handled;
         }
 

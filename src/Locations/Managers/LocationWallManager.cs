@@ -323,7 +323,8 @@ namespace Locations.Managers
             // point.
             Point planePoint = building.Position;
 
-            // Select is called both before and after the positions change, around the move.
+            // Select before the positions change; after them the row goes on as a drag in place,
+            // so its release (StopDrag) reports the turn like any other move.
             _dragManager.Select(collection);
 
             foreach (LocationBuilding wall in collection)
@@ -343,7 +344,7 @@ namespace Locations.Managers
                 wall.Position = planePoint - offset;
             }
 
-            _dragManager.Select(collection);
+            _dragManager.Drag(collection, new PointF(0, 0), collection[0].PositionF);
             
             // Flipped after the turn so the next turn uses the opposite mirror and the row
             // alternates axes.

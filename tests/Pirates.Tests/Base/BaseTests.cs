@@ -19,6 +19,11 @@ namespace Pirates.Tests.Base
 			return new Touch { fingerId = id, position = position, phase = phase };
 		}
 
+		internal static string PathOf(Transform transform)
+		{
+			return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
+		}
+
 		/// <summary>A finger down and up again on the middle of a building, as the player taps it.</summary>
 		internal static void Tap(Location location, LocationBuilding building)
 		{
@@ -95,8 +100,12 @@ namespace Pirates.Tests.Base
 				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
 				Assert.True(run.RunUntil(() => build.BuildNow));
 
-				// The placed sawmill's apply button (its building UI is art the project does not ship).
-				build.ApplyClickHandler();
+				// The placed sawmill's apply button, over it in the scene. Its container is shown; the button itself is
+				// brought in by the apply/cancel animator's "Show" clip (art not shipped), which the test stands in for.
+				var apply = build.Collection.Single().UIController.ApplyButton().gameObject;
+				Assert.True(apply.transform.parent.gameObject.activeInHierarchy);
+				apply.SetActive(true);
+				Assert.True(EngineLoop.Click(PathOf(apply.transform)));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingBuild") && run.Server.ItemCount(3) == wood - 200));
 				var sawmill = buildings.GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()).Single(b => b.Id != 2);
 				Assert.Equal(0, sawmill.Level);

@@ -16,6 +16,15 @@ namespace Pirates.Tests.Base
 			return location.Camera.WorldToScreenPoint(location.CurrentConverter.LogicToGameWorldPoint(new PointF(x, y)));
 		}
 
+		private static void Tap(Location location, float x, float y)
+		{
+			var ground = Screen(location, x, y);
+			Input.SetTouches(BaseTests.Finger(0, ground, TouchPhase.Began));
+			EngineLoop.RunFrames(1);
+			Input.SetTouches(BaseTests.Finger(0, ground, TouchPhase.Ended));
+			EngineLoop.RunFrames(3);
+		}
+
 		/// <summary>A finger put on the selected building's middle and drawn by dx, dy cells, then lifted.</summary>
 		private static void Drag(Location location, LocationBuilding building, int dx, int dy)
 		{
@@ -65,11 +74,7 @@ namespace Pirates.Tests.Base
 				Assert.False(drag.IsStopDragAvailable);
 
 				// A tap on empty ground ends it: the tavern goes back where it stood.
-				var empty = Screen(location, 36, 6);
-				Input.SetTouches(BaseTests.Finger(0, empty, TouchPhase.Began));
-				EngineLoop.RunFrames(1);
-				Input.SetTouches(BaseTests.Finger(0, empty, TouchPhase.Ended));
-				EngineLoop.RunFrames(3);
+				Tap(location, 36, 6);
 				Assert.False(drag.IsDragNow);
 				Assert.Equal(new Point(20, 14), tavern.Position);
 				Assert.DoesNotContain("buildingsMove", run.Requests);
@@ -121,6 +126,13 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => EngineLoop.Find("TurnWallsButton(Clone)") != null && EngineLoop.Find("TurnWallsButton(Clone)").activeSelf));
 				Assert.True(EngineLoop.Click("TurnWallsButton(Clone)/_button"));
 				Assert.Equal(new[] { new Point(31, 11), new Point(31, 12), new Point(31, 13) }, new[] { 40, 41, 42 }.Select(id => manager.Get(id).Position).OrderBy(p => p.y));
+
+				// A tap on empty ground lets the turned row go: the move is sent and kept.
+				Tap(location, 36, 6);
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingsMove") && new[] { 40, 41, 42 }.All(id =>
+					(int)buildings[id - 31]["coords"]["x"] == manager.Get(id).Position.x && (int)buildings[id - 31]["coords"]["y"] == manager.Get(id).Position.y)));
+				Assert.Equal(31, (int)buildings[9]["coords"]["x"]);
+				Assert.False(location.Managers.Get<LocationDragManager>().IsDragNow);
 			}
 		}
 	}

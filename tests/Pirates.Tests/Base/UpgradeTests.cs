@@ -4,6 +4,7 @@ using Locations.Logics;
 using Locations.Managers;
 using Pirates.Managers;
 using Pirates.Tests.Start;
+using Pirates.UI.Views;
 using UnityEngine;
 using Xunit;
 
@@ -14,14 +15,14 @@ namespace Pirates.Tests.Base
 	public class UpgradeTests
 	{
 		/// <summary>The tavern's upgrade window opened as the player does: a tap on it, then its ring menu's upgrade.</summary>
-		private static LocationBuilding OpenTavernUpgrade(StartRun run, int mainHouseLevel = 2)
+		private static LocationBuilding OpenTavernUpgrade(StartRun run, int mainHouseLevel = 2, int objectId = 4)
 		{
 			// The tavern's second level needs the main house at level 2.
 			run.Server.Player["location"]["buildings"][0]["level"] = mainHouseLevel;
 			Assert.True(run.ReachBase());
 			EngineLoop.RunFrames(2);
 			var location = run.Get<LocationModel>().Current;
-			var tavern = location.Managers.Get<LocationBuildingManager>().Get(4);
+			var tavern = location.Managers.Get<LocationBuildingManager>().Get(objectId);
 			BaseTests.Tap(location, tavern);
 			Assert.True(run.RunUntil(() => EngineLoop.Find("UpgradeButton(Clone)") != null && EngineLoop.Find("UpgradeButton(Clone)").activeSelf));
 			Assert.True(EngineLoop.Click("UpgradeButton(Clone)/_button"));
@@ -67,6 +68,73 @@ namespace Pirates.Tests.Base
 				Assert.True(Shown("_causeContainer"));
 				Assert.False(Shown("_upgradeContainer"));
 				Assert.DoesNotContain("buildingsUpgrade", run.Requests);
+			}
+		}
+
+		/// <summary>The change-type popup opened from the sawmill's upgrade window, with the farm of its family (one baseId) offered.</summary>
+		private static ChangeTypeWindowView OpenSawmillChange(StartRun run)
+		{
+			run.Server.Design["initialization"]["buildings"].First(b => (int)b["id"] == 3)["baseId"] = 2;
+			OpenTavernUpgrade(run, 1, 2);
+			Assert.True(Shown("_changeTypeContainerView"));
+			Assert.True(EngineLoop.Click(BaseTests.PathOf(EngineLoop.Find("_changeTypeContainerView/_changeTypeButton").transform)));
+			Assert.True(run.RunUntil(() => Object.FindObjectOfType<ChangeTypeWindowView>() != null));
+			EngineLoop.RunFrames(2);
+			var popup = Object.FindObjectOfType<ChangeTypeWindowView>();
+			Assert.Contains(popup.GetComponentsInChildren<ChangeTypeItemView>(), v => v.BuildingId == 3);
+			return popup;
+		}
+
+		[Fact]
+		public void TheSawmillIsChangedIntoAFarmFromItsUpgradeWindow()
+		{
+			using (var run = new StartRun())
+			{
+				var popup = OpenSawmillChange(run);
+				var sawmill = run.Get<LocationModel>().Current.Managers.Get<LocationBuildingManager>().Get(2);
+				var changes = run.Get<LocationModel>().Current.Logics.Get<LocationChangeBuildingTypeLogic>();
+
+				Assert.True(EngineLoop.Click(BaseTests.PathOf(popup.transform) + "/_changeTypeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingChangeType") && run.Server.ItemCount(3) == 900));
+				Assert.True(changes.Contains(sawmill.Id));
+				Assert.True(run.RunUntil(() => Shown("_upgradeInProgressContainer") && Shown("_completeButton")));
+
+				// In its last free minutes: finished at once, the sawmill is a farm of the first level.
+				Assert.True(EngineLoop.Click("_completeButton"));
+				Assert.True(run.RunUntil(() => sawmill.BuildingId == 3 && (int)run.Server.Player["location"]["buildings"][1]["id"] == 3));
+				Assert.False(changes.Contains(sawmill.Id));
+				Assert.Equal(1, sawmill.Level);
+			}
+		}
+
+		[Fact]
+		public void ACancelledChangeGivesItsResourcesBackAndShortOfThemNoneIsStarted()
+		{
+			using (var run = new StartRun())
+			{
+				var popup = OpenSawmillChange(run);
+				var sawmill = run.Get<LocationModel>().Current.Managers.Get<LocationBuildingManager>().Get(2);
+				var changes = run.Get<LocationModel>().Current.Logics.Get<LocationChangeBuildingTypeLogic>();
+				Assert.True(EngineLoop.Click(BaseTests.PathOf(popup.transform) + "/_changeTypeButton"));
+				Assert.True(run.RunUntil(() => run.Server.ItemCount(3) == 900 && Shown("_discardUpgradeButton")));
+
+				Assert.True(EngineLoop.Click("_discardUpgradeButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ConfirmationWindowView>() != null));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_confirmationButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionCancel") && run.Server.ItemCount(3) == 1000));
+				Assert.False(changes.Contains(sawmill.Id));
+				Assert.Equal(2, sawmill.BuildingId);
+			}
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 3)["count"] = 50;
+				var popup = OpenSawmillChange(run);
+				Assert.True(EngineLoop.Click(BaseTests.PathOf(popup.transform) + "/_changeTypeButton"));
+				// The wood short: the game offers it to buy instead.
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
+				Assert.DoesNotContain("buildingChangeType", run.Requests);
+				Assert.False(run.Get<LocationModel>().Current.Logics.Get<LocationChangeBuildingTypeLogic>().Contains(2));
 			}
 		}
 
