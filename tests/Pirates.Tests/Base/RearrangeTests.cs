@@ -110,7 +110,7 @@ namespace Pirates.Tests.Base
 				var buildings = (Newtonsoft.Json.Linq.JArray)run.Server.Player["location"]["buildings"];
 				for (var i = 0; i < 3; i++)
 				{
-					buildings.Add(Newtonsoft.Json.Linq.JObject.Parse("{\"objectId\": " + (40 + i) + ", \"id\": 30, \"level\": 1, \"coords\": {\"x\": " + (30 + i) + ", \"y\": 12}, \"remainingHp\": 0, \"remainingShots\": 0}"));
+					buildings.Add(Newtonsoft.Json.Linq.JObject.Parse("{\"objectId\": " + (40 + i) + ", \"id\": 17, \"level\": 1, \"coords\": {\"x\": " + (30 + i) + ", \"y\": 12}, \"remainingHp\": 0, \"remainingShots\": 0}"));
 				}
 				Assert.True(run.ReachBase());
 				var location = run.Get<LocationModel>().Current;
@@ -126,6 +126,10 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => EngineLoop.Find("TurnWallsButton(Clone)") != null && EngineLoop.Find("TurnWallsButton(Clone)").activeSelf));
 				Assert.True(EngineLoop.Click("TurnWallsButton(Clone)/_button"));
 				Assert.Equal(new[] { new Point(31, 11), new Point(31, 12), new Point(31, 13) }, new[] { 40, 41, 42 }.Select(id => manager.Get(id).Position).OrderBy(p => p.y));
+
+				// The row is held as a drag of walls: the ring menu stays, to turn it again.
+				EngineLoop.RunFrames(3);
+				Assert.True(EngineLoop.Find("TurnWallsButton(Clone)").activeInHierarchy);
 
 				// A tap on empty ground lets the turned row go: the move is sent and kept.
 				Tap(location, 36, 6);
