@@ -1,0 +1,75 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using Pirates.UI.Windows;
+using Pirates.UI.WindowsData;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Pirates.Tests.Social
+{
+	[Collection("Engine")]
+	public class PlayersTests
+	{
+		/// <summary>A tap on the sender of the world chat's last message from that player.</summary>
+		private static void TapChatSender(StartRun run, string sender)
+		{
+			Assert.True(run.RunUntil(() => Ui.Live<ClanChatItemView>().Any(row => row.transform.Find("_nameText").GetComponent<Text>().text == sender)));
+			var row = Ui.Live<ClanChatItemView>().Last(r => r.transform.Find("_nameText").GetComponent<Text>().text == sender);
+			Assert.True(Ui.Click(row, "_playerButton"));
+		}
+
+		private static string Field(PlayerInfoWindowView view, string key)
+		{
+			return view.transform.Find("playerPanel/" + key + "Field/" + key + "Value").GetComponent<Text>().text;
+		}
+
+		[Fact]
+		public void ATapOnAWorldChatSenderOpensHisMenuAndItsInfoButtonHisProfile()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_chatButton"));
+				TapChatSender(run, "Rival");
+				Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1));
+				var menu = Ui.Live<PlayerMenuPopupView>()[0];
+				Assert.Equal("Rival", menu.transform.Find("_playerAvatarName/_txtName").GetComponent<Text>().text);
+				Assert.Equal(new[] { "message" }, Ui.Live<PlayerMenuPopupElementView>().Select(e => e.transform.Find("_btnInfo/_text").GetComponent<Text>().text).ToArray());
+
+				Assert.True(Ui.Click(menu, "_btnInfo"));
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.PLAYER_INFO && Ui.Live<PlayerInfoWindowView>().Length == 1));
+				Assert.Contains("userProfile", run.Requests);
+				var info = Ui.Live<PlayerInfoWindowView>()[0];
+				Assert.True(run.RunUntil(() => info.TitleLabel == "Rival"));
+				Assert.Equal("10", Field(info, "power"));
+				Assert.Equal("Sea Wolves", Field(info, "clan"));
+				Assert.Equal("х:360 y:700", Field(info, "coordinates"));
+				Assert.Empty(Ui.Live<PlayerMenuPopupView>());
+			}
+		}
+
+		[Fact]
+		public void ATapOnThePlayersOwnChatMessageOpensHisProfileInsteadOfTheMenu()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(EngineLoop.Click("_chatButton"));
+				Assert.True(run.RunUntil(() => Ui.Live<ClanChatItemView>().Length == 1));
+				Assert.True(EngineLoop.Type("_inputField", "Mine"));
+				Assert.True(EngineLoop.Click("_sendMessageButton"));
+				Assert.True(run.RunUntil(() => Ui.Live<ClanChatItemView>().Length == 2));
+
+				TapChatSender(run, "Player");
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.PERSONAL_ACCOUNT && Ui.Live<PersonalAccountWindowView>().Length == 1));
+				Assert.Equal(PersonalAccountWindowTab.Profile, ((PersonalAccountWindowData)windows.CurrentWindowData).Tab);
+				Assert.Empty(Ui.Live<PlayerMenuPopupView>());
+			}
+		}
+	}
+}
