@@ -30,7 +30,7 @@ namespace GameServer
 			{
 				{ "serverId", Map["serverId"] },
 				{ "coords", UserCoords },
-				{ "baseName", Player["userInfo"]["name"] },
+				{ "baseName", BaseName },
 				{ "baseInTheFire", 0 },
 				{ "basePremium", 0 },
 			});
@@ -47,7 +47,7 @@ namespace GameServer
 				{ "coords", UserCoords },
 				{ "id", user["id"] },
 				{ "name", user["name"] },
-				{ "baseName", user["name"] },
+				{ "baseName", BaseName },
 				{ "level", user["level"] },
 				{ "icon", user["icon"] },
 				{ "rating", Player["location"]["ownerInfo"]["rating"] },

@@ -29,8 +29,9 @@ namespace UnityEngine.Events
                 {
                     var parameters = method.GetParameters();
                     var fixedArgument = !string.IsNullOrEmpty(m_Argument);
-                    if (method.Name != m_MethodName || parameters.Length != (fixedArgument ? 1 : args.Length)) continue;
-                    method.Invoke(target, fixedArgument ? new[] { Convert.ChangeType(m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : args);
+                    // A method without parameters is called without the event's arguments (the editor's void mode).
+                    if (method.Name != m_MethodName || parameters.Length != (fixedArgument ? 1 : args.Length) && (fixedArgument || parameters.Length != 0)) continue;
+                    method.Invoke(target, fixedArgument ? new[] { Convert.ChangeType(m_Argument, parameters[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) } : parameters.Length == 0 ? new object[0] : args);
                     return;
                 }
             }

@@ -1,0 +1,52 @@
+// Stand-in for the game's server (see Server.cs): the requests of the player's profile: the avatar and the base's name.
+// The base's name is kept in player.json's userInfo ("baseName"); without one the base bears the player's name.
+using System.Linq;
+using Newtonsoft.Json.Linq;
+
+namespace GameServer
+{
+	public partial class Server
+	{
+		// ChangeNameType in src/Net/ChangeNameType.cs and ChangeIconType in src/Pirates/Net/ChangeIconType.cs.
+		private const int ChangeTypeUser = 0;
+		private const int ChangeTypeBase = 2;
+
+		private string BaseName
+		{
+			get { return (string)(Player["userInfo"]["baseName"] ?? Player["userInfo"]["name"]); }
+		}
+
+		/// <summary>
+		/// A new avatar of the design's userIcons, for the item given (the client sends one it owns, or has just bought);
+		/// another icon or no such item is refused with the error ErrorChangeAvatarCommand reads.
+		/// </summary>
+		[Request("changeIcon")]
+		private void ChangeIcon(Session session, JToken args)
+		{
+			var icon = (string)args["icon"];
+			var item = args["item"];
+			if (!Design["initialization"]["userIcons"].Any(i => (string)i == icon) || !TakeItem((int)item["id"], (int)item["level"], 1))
+			{
+				session.SendError("changeIcon", "err_change_player_avatar");
+				return;
+			}
+			Player["userInfo"]["icon"] = icon;
+			session.Send("changeIcon", new JObject { { "type", ChangeTypeUser }, { "currentIcon", icon } });
+		}
+
+		/// <summary>The base's new name, for one item; an empty name or no such item is refused (nameError, as ErrorListener reads it).</summary>
+		[Request("changeBaseName")]
+		private void ChangeBaseName(Session session, JToken args)
+		{
+			var name = ((string)args["name"] ?? "").Trim();
+			var item = args["item"];
+			if (name.Length == 0 || !TakeItem((int)item["id"], (int)item["level"], 1))
+			{
+				session.Send("nameError", new JObject { { "error", name.Length == 0 ? "name_error" : "err_change_base_name" }, { "type", ChangeTypeBase }, { "currentName", BaseName } });
+				return;
+			}
+			Player["userInfo"]["baseName"] = name;
+			session.Send("changeName", new JObject { { "type", ChangeTypeBase }, { "currentName", name } });
+		}
+	}
+}
