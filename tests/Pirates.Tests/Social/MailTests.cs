@@ -44,7 +44,7 @@ namespace Pirates.Tests.Social
 		}
 
 		[Fact]
-		public void TheSystemTabShowsTheSystemMailAndReadMarksItRead()
+		public void TheSystemTabShowsTheSystemMailAndReadMarksItReadAndDeleteRemovesIt()
 		{
 			using (var run = new StartRun())
 			{
@@ -59,6 +59,10 @@ namespace Pirates.Tests.Social
 				Assert.True(EngineLoop.Click("_readButton"));
 				Assert.True(run.RunUntil(() => (bool)run.Server.Player["mail"]["system"][0]["isRead"]));
 				Assert.Equal(0, run.Get<PostManager>().UnreadSystemMessages);
+
+				Assert.True(EngineLoop.Click("_selectAllButton"));
+				Assert.True(EngineLoop.Click("_deleteButton"));
+				Assert.True(run.RunUntil(() => !run.Server.Player["mail"]["system"].Any() && Ui.Live<PostWindowItemView>().Length == 0));
 			}
 		}
 		[Fact]

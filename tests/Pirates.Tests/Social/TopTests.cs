@@ -29,5 +29,22 @@ namespace Pirates.Tests.Social
 				Assert.True(run.RunUntil(() => Ui.Live<TopWindowTopPlayersItemView>().Length == 2));
 			}
 		}
+	
+
+		[Fact]
+		public void ATapOnAPlayerOfTheTopOpensHisMenu()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_topButton"));
+				Assert.True(run.RunUntil(() => Ui.Live<TopWindowTopPlayersItemView>().Length == 2));
+				EngineLoop.RunFrames(2);
+				var rival = Ui.Live<TopWindowTopPlayersItemView>().First(row => row.transform.Find("_txtPlayerName").GetComponent<UnityEngine.UI.Text>().text == "Rival");
+				Assert.True(Ui.Click(rival, "_btnPlane"));
+				Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1));
+				Assert.Equal("Rival", Ui.Live<PlayerMenuPopupView>()[0].transform.Find("_playerAvatarName/_txtName").GetComponent<UnityEngine.UI.Text>().text);
+			}
+		}
 	}
 }
