@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Pirates.Managers;
 using Pirates.Tests.Start;
 using Pirates.UI.Views;
@@ -69,6 +70,33 @@ namespace Pirates.Tests.Social
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.PERSONAL_ACCOUNT && Ui.Live<PersonalAccountWindowView>().Length == 1));
 				Assert.Equal(PersonalAccountWindowTab.Profile, ((PersonalAccountWindowData)windows.CurrentWindowData).Tab);
 				Assert.Empty(Ui.Live<PlayerMenuPopupView>());
+			}
+		}
+	
+
+		[Fact]
+		public void TheMenusMessageBeginsADialogueWithThatPlayer()
+		{
+			using (var run = new StartRun())
+			{
+				var mail = run.Server.Player["mail"];
+				((JArray)mail["dialogues"]).Clear();
+				((Newtonsoft.Json.Linq.JObject)mail["dialogueMessages"]).RemoveAll();
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_chatButton"));
+				TapChatSender(run, "Rival");
+				Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupElementView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<PlayerMenuPopupElementView>()[0], "_button"));
+
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.POST_DIALOG && Ui.Live<PostDialogWindowView>().Length == 1));
+				var dialog = Ui.Live<PostDialogWindowView>()[0];
+				Assert.True(EngineLoop.Type("_input", "Parley?"));
+				Assert.True(Ui.Click(dialog, "_button"));
+				Assert.True(run.RunUntil(() => Ui.Live<PostDialogOutboxMessageView>().Length == 1));
+				var begun = mail["dialogues"].Single();
+				Assert.Equal(2, (int)begun["talker"]["id"]);
+				Assert.Equal("Parley?", (string)mail["dialogueMessages"][(string)begun["id"]].Single()["text"]);
 			}
 		}
 	}

@@ -160,5 +160,35 @@ namespace Pirates.Tests.Social
 				Assert.Equal(food, Ui.Live<StatisticsDetailWindowView>()[0].transform.Find("ResourceEconomyHeader/_txtValue").GetComponent<Text>().text);
 			}
 		}
+	
+
+		[Fact]
+		public void WithoutAnAvatarItemTheAvatarIsBoughtForGemsAndShortOfGemsNothingIsSent()
+		{
+			using (var run = new StartRun())
+			{
+				var window = OpenAvatars(run);
+				Assert.True(Ui.Click(window, "avatar1Toggle"));
+				Assert.True(Ui.Click(window, "_btnBuy"));
+				Assert.True(run.RunUntil(() => (string)run.Server.Player["userInfo"]["icon"] == "icon_2"));
+				Assert.Equal(400, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"]);
+				Assert.False(Owns(run, 106));
+				Assert.Equal("icon_2", run.Get<PlayerProfile>().PlayerInfo.UserAvatar);
+			}
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"] = 50;
+				var window = OpenAvatars(run);
+				Assert.True(Ui.Click(window, "avatar1Toggle"));
+				Assert.True(Ui.Click(window, "_btnBuy"));
+				var windows = run.Get<IWindowsManager>();
+				// The game offers gems instead.
+				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
+				EngineLoop.RunFrames(10);
+				Assert.DoesNotContain("changeIcon", run.Requests);
+				Assert.DoesNotContain("buyItem", run.Requests);
+				Assert.Equal("icon_1", run.Get<PlayerProfile>().PlayerInfo.UserAvatar);
+			}
+		}
 	}
 }
