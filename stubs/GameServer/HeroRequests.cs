@@ -81,6 +81,12 @@ namespace GameServer
 			{
 				card["level"] = 0;
 			}
+			// The client uses one reset item of its own with the reset (ThingsManager.UseItem sends nothing for it).
+			var item = BaseLocation["items"].FirstOrDefault(i => (string)DesignItem((int)i["id"], (int)i["level"])?["actionType"] == "ResetSkills");
+			if (item != null)
+			{
+				TakeItem((int)item["id"], (int)item["level"], 1);
+			}
 		}
 
 		// ---- name, look, presets, home building

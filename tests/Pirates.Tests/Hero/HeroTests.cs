@@ -52,17 +52,34 @@ namespace Pirates.Tests.Hero
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
 				var cards = run.Get<CardManager>();
 				Assert.Equal(1, cards.AvalibleMainSkillPoints);
 
-				cards.UpgradeCardById(3);
+				// The hero window's skills tab lists the "main" tree; its card opens the skill's window.
+				Assert.True(EngineLoop.Click("_heroButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("skillsTab")));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("skillCard(Clone)/_name")?.GetComponent<UnityEngine.UI.Text>().text == "skill_attack"));
+				Assert.True(EngineLoop.Click("skillCard(Clone)/_button"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.HERO_SKILLS_WINDOW && EngineLoop.Find("3.HeroSkillWindow(Clone)/_upgradeButton") != null));
+				Assert.True(EngineLoop.Click("3.HeroSkillWindow(Clone)/_upgradeButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("upgradeSkill")));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["cards"].Any(c => (int)c["id"] == 3 && (int)c["level"] == 1)));
 				Assert.Equal(0, cards.AvalibleMainSkillPoints);
+				// With no point left, a second upgrade is not asked for.
+				Assert.True(EngineLoop.Click("3.HeroSkillWindow(Clone)/_upgradeButton"));
+				EngineLoop.RunFrames(5);
+				Assert.Single(run.Requests, r => r == "upgradeSkill");
 
-				cards.ResetSkills();
+				// Back on the skills tab, "reset" offers the reset item, and applying it gives the point back.
+				Assert.True(EngineLoop.Click("3.HeroSkillWindow(Clone)/_backButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.HERO_WINDOW && EngineLoop.Click("_resetButton")));
+				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.BUY_POPUP && EngineLoop.Click("BuyUseObjectPopup(Clone)/_applyButton")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("resetSkills")));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["cards"].Any(c => (int)c["id"] == 3 && (int)c["level"] == 0)));
 				Assert.Equal(1, cards.AvalibleMainSkillPoints);
+				Assert.False(run.Server.Player["location"]["items"].Any(i => (int)i["id"] == 209));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_scoreCountLabel").GetComponent<UnityEngine.UI.Text>().text == "1"));
 			}
 		}
 
@@ -115,7 +132,7 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void TheSwordIsWornFromTheHerosSlotAndTakenOffAgainAndARuneGoesInAndOut()
+		public void TheSwordIsWornFromTheHerosSlotAndTakenOffAgain()
 		{
 			using (var run = new StartRun())
 			{
@@ -141,13 +158,85 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_removeButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unequipItem") && !presets.First()["presets"].Any()));
 				Assert.Equal(-1, inventory.GetEquipmentAtSlot(1, 0));
+			}
+		}
 
-				var runes = run.Get<RuneManager>();
-				Assert.True(runes.InsertRune(500, 211, 1, 0));
-				Assert.True(run.RunUntil(() => run.Server.Player["location"]["heroInventory"]["composite"].Any()));
-				Assert.True(runes.ExtractRune(500, 211, 0, -1, 0));
-				Assert.True(run.RunUntil(() => !run.Server.Player["location"]["heroInventory"]["composite"].Any()));
-				Assert.Empty(inventory.GetCompositeItems(500));
+		/// <summary>The sword's card from the hero's weapon slot, with its rune cells.</summary>
+		private static void OpenSwordCard(StartRun run)
+		{
+			var windows = run.Get<IWindowsManager>();
+			Assert.True(EngineLoop.Click("_heroButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("weaponSlotButton") && windows.CurrentWindow == WindowId.CHOICE_THINGS_WINDOW));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("ChoiseThingItem(Clone)/_button") && windows.CurrentWindow == WindowId.DESCRIPTION_THING));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("rune0Title")?.GetComponent<UnityEngine.UI.Text>().text == "insert"));
+		}
+
+		private static JToken Composite(StartRun run)
+		{
+			return run.Server.Player["location"]["heroInventory"]["composite"];
+		}
+
+		private static int Owned(StartRun run, int id)
+		{
+			var item = run.Server.Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == id);
+			return item == null ? 0 : (int)item["count"];
+		}
+
+		/// <summary>The open cell's rune window: the rune chosen, then "encrust".</summary>
+		private static void InsertTheRune(StartRun run)
+		{
+			Assert.True(EngineLoop.Click("rune0Button"));
+			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.SELECT_RUNE && EngineLoop.Click("_runesFactory/_prefab(Clone)/_button")));
+			Assert.True(EngineLoop.Click("_btnEncrust"));
+			Assert.True(run.RunUntil(() => run.Requests.Contains("insertRune") && EngineLoop.Find("rune0Title")?.GetComponent<UnityEngine.UI.Text>().text == "rune_attack"));
+			Assert.True(run.RunUntil(() => Composite(run).Any(c => (int)c["objectId"] == 500 && (int)c["orderId"] == 0 && (int)c["id"] == 211)));
+			Assert.Equal(0, Owned(run, 211));
+		}
+
+		[Fact]
+		public void ARuneGoesIntoTheSwordsCellAndTheExtractorGivesItBack()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				OpenSwordCard(run);
+				InsertTheRune(run);
+
+				// The full cell offers extraction: the extractor's row (the free one is first).
+				Assert.True(EngineLoop.Click("rune0Button"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuyAndUseObjectItemView>().Any(v => v.ObjectData != null && v.ObjectData.ID == 213)));
+				var row = Object.FindObjectsOfType<BuyAndUseObjectItemView>().First(v => v.ObjectData != null && v.ObjectData.ID == 213);
+				row.transform.Find("_applyWrapper/_applyItemButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("extractRune") && !Composite(run).Any()));
+				Assert.Equal(1, Owned(run, 211));
+				Assert.Equal(0, Owned(run, 213));
+				Assert.Empty(run.Get<HeroInventoryManager>().GetCompositeItems(500));
+			}
+		}
+
+		[Fact]
+		public void NoRuneChosenInsertsNothingAndTheFreeExtractionLosesTheRune()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				OpenSwordCard(run);
+				Assert.True(EngineLoop.Click("rune0Button"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.SELECT_RUNE && EngineLoop.Click("_btnEncrust")));
+				EngineLoop.RunFrames(5);
+				Assert.DoesNotContain("insertRune", run.Requests);
+				Assert.Equal(WindowId.SELECT_RUNE, run.Get<IWindowsManager>().CurrentWindow);
+				Assert.True(EngineLoop.Click("_runesFactory/_prefab(Clone)/_button"));
+				Assert.True(EngineLoop.Click("_btnEncrust"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("insertRune") && Composite(run).Any()));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Find("rune0Title")?.GetComponent<UnityEngine.UI.Text>().text == "rune_attack" && EngineLoop.Click("rune0Button")));
+				// The free row (the first) asks first, and the rune is lost.
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton")));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentPopup == WindowId.CONFIRMATION_WINDOW && EngineLoop.Click("_confirmationButton")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("extractRune") && !Composite(run).Any()));
+				Assert.Equal(0, Owned(run, 211));
+				Assert.Equal(1, Owned(run, 213));
 			}
 		}
 	}
