@@ -16,6 +16,7 @@ namespace UnityEngine.UI
         private GameObject[] _prefabs;
 
         private IStore _storage;
+        private int _shownCount;
         private readonly List<Component> _pool = new List<Component>();
         private readonly List<IDynamicScrollItem> _items = new List<IDynamicScrollItem>();
 
@@ -66,6 +67,16 @@ namespace UnityEngine.UI
             ReloadData();
         }
 
+        // As a scrolled list asks its store for the rows in view each frame: a store whose row count has changed since
+        // (data it was handed after the list started) is shown anew.
+        private void Update()
+        {
+            if (_storage != null && _storage.ChildCount() != _shownCount)
+            {
+                ReloadData();
+            }
+        }
+
         public void ReloadData()
         {
             ClearAll();
@@ -73,7 +84,7 @@ namespace UnityEngine.UI
             {
                 return;
             }
-            int count = _storage.ChildCount();
+            int count = _shownCount = _storage.ChildCount();
             for (int row = 0; row < count; row++)
             {
                 IDynamicScrollItem item = _storage.GetItem(row);

@@ -23,7 +23,15 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_boostListButton"));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BOOSTS_LIST));
 
-				run.Get<ThingsManager>().UseItem(new Item { ID = 203, Level = 1 });
+				// The list's "hero energy" row offers its boost items; the owned one is applied.
+				Assert.True(run.RunUntil(() =>
+				{
+					var row = Object.FindObjectsOfType<Pirates.UI.BoostListWindow.BoostItemView>().FirstOrDefault(v => v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "boost_hero_energy"));
+					row?.transform.Find("_button").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+					return windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT;
+				}));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "boost_hero_energy"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
 				Assert.Equal(speed * 1.5f, hero.EnergyGrowSpeed, 3);
 				Assert.True(run.Get<BoostsManager>().IsBoostActive(203, 1));
@@ -87,8 +95,12 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("_vipButton"));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
 
-				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
+				// Below the silver maximum, "level up" offers the VIP point items; the owned one is applied.
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "vip_points_150"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => vip.Points == 150));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
 				Assert.Equal(2, vip.Level);
 				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Pirates.Managers;
 using Pirates.Tests.Start;
-using Pirates.UI.WindowsData;
 using UnityEngine;
 using Xunit;
 
@@ -21,14 +20,16 @@ namespace Pirates.Tests.Hero
 				var inventory = run.Get<HeroInventoryManager>();
 
 				// The menu's forge button, then the smithy's "craft" entry and the weapon type.
-				windows.Open(true, WindowId.SMITHY_WINDOW, null);
+				Assert.True(EngineLoop.Click("_menuButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("53.MenuWindow(Clone)/_forgeButton/_button")));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
-				Assert.True(EngineLoop.Click("_prefab(Clone)/_button"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_prefab(Clone)/_button")));
 				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
 
-				// The craft list's entry for the sword opens its craft window (CraftWindowMediator.ClickCreationHandler).
-				windows.Open(WindowId.THING_CRAFT_WINDOW, new ThingCraftWindowData { Data = run.Get<CraftManager>().GetCraftInfo(210) }, new PathWindow(WindowId.CRAFT_WINDOW, null));
+				// The craft list's row for the sword, its "create" button, opens its craft window.
+				Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+				Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
 				Assert.True(EngineLoop.Click("_createImmediatelyButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft")));
