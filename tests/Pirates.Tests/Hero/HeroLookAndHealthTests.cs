@@ -71,6 +71,25 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
+		public void WithoutTheAvatarItemTheBuyButtonBuysOneWithGemsAndAppliesIt()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 207).Remove();
+				Assert.True(run.ReachBase());
+				var second = OpenAvatars(run, 21);
+				Assert.False(EngineLoop.Find("applyButton").activeInHierarchy);
+
+				second.Button.OnPointerClick(new PointerEventData(EventSystem.current));
+				Assert.True(EngineLoop.Click("buyButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buyItem") && run.Requests.Contains("heroChangeUnit")));
+				Assert.True(run.RunUntil(() => run.Get<HeroManager>().UnitId == 21 && (int)HeroInfo(run)["unitId"] == 21));
+				Assert.Equal(500 - 50, Owned(run, 1));
+				Assert.Equal(0, Owned(run, 207));
+			}
+		}
+
+		[Fact]
 		public void TheHpItemFromTheHeroWindowHealsTheHero()
 		{
 			using (var run = new StartRun())

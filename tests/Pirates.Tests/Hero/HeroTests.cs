@@ -19,7 +19,7 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void TheHudsHeroButtonShowsTheHeroAndItsExperienceAndEnergyItemsWork()
+		public void TheHudsHeroButtonShowsTheHeroAndItsExperienceAndEnergyButtonsApplyTheirItems()
 		{
 			using (var run = new StartRun())
 			{
@@ -32,15 +32,21 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => view.HeroName == "Captain"));
 				Assert.Equal("1", view.HeroLevel);
 
-				// 50 experience + 100 from the item passes level 2's 100.
-				run.Get<ThingsManager>().UseItem(new Item { ID = 201, Level = 1 });
+				// The experience button's item: 50 experience + 100 passes level 2's 100.
+				Assert.True(EngineLoop.Click("experienceButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_exp_100"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Level == 2));
 				Assert.Equal(150L, (long)HeroInfo(run)["experience"]);
-				Assert.Equal("2", view.HeroLevel);
 				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.INCREASE_HERO_LEVEL));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("IncreasingHeroLevelPopup(Clone)/_closeButton")));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("13.BuyUseObjectWindow(Clone)/_backButton")));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.HERO_WINDOW && view.HeroLevel == "2"));
 
-				// An energy item: 30 + 20.
-				run.Get<ThingsManager>().UseItem(new Item { ID = 202, Level = 1 });
+				// The energy button's item: 30 + 20.
+				Assert.True(run.RunUntil(() => EngineLoop.Click("energyButton")));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_energy_20"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => (float)HeroInfo(run)["energy"] == 50f));
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().Energy >= 50f));
 			}
