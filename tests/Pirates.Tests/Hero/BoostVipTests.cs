@@ -10,6 +10,14 @@ namespace Pirates.Tests.Hero
 	[Collection("Engine")]
 	public class BoostVipTests
 	{
+		/// <summary>A click on the boost list's row of a category (the rows share one name).</summary>
+		private static bool ClickBoostRow(string title)
+		{
+			var row = Object.FindObjectsOfType<Pirates.UI.BoostListWindow.BoostItemView>().FirstOrDefault(v => v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == title));
+			row?.transform.Find("_button").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
+			return row != null;
+		}
+
 		[Fact]
 		public void ABoostItemRaisesTheBonusItNamesUntilItsTimeRunsOut()
 		{
@@ -24,12 +32,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BOOSTS_LIST));
 
 				// The list's "hero energy" row offers its boost items; the owned one is applied.
-				Assert.True(run.RunUntil(() =>
-				{
-					var row = Object.FindObjectsOfType<Pirates.UI.BoostListWindow.BoostItemView>().FirstOrDefault(v => v.GetComponentsInChildren<UnityEngine.UI.Text>().Any(t => t.text == "boost_hero_energy"));
-					row?.transform.Find("_button").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
-					return windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT;
-				}));
+				Assert.True(run.RunUntil(() => ClickBoostRow("boost_hero_energy") && windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "boost_hero_energy"));
 				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
@@ -49,10 +52,16 @@ namespace Pirates.Tests.Hero
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
 				var shield = run.Get<ShieldManager>();
 				Assert.Equal(0f, shield.ShieldTime);
 
-				run.Get<ThingsManager>().UseItem(new Item { ID = 206, Level = 1 });
+				// The boost list's "shield" row offers the shield items.
+				Assert.True(EngineLoop.Click("_boostListButton"));
+				Assert.True(run.RunUntil(() => ClickBoostRow("shield") && windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "shield_1m"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
 				Assert.InRange(shield.ShieldTime, 55f, 60.1f);
 				Assert.True(run.Get<BoostsManager>().IsBoostActive(206, 1));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["actions"].Any(a => (string)a["actionType"] == "Lifetime" && (int)a["objectId"] == 206)));
