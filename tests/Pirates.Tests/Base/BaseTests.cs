@@ -95,23 +95,47 @@ namespace Pirates.Tests.Base
 				var build = location.Managers.Get<LocationBuildManager>();
 				var wood = run.Server.ItemCount(3);
 
-				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
-				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2)));
-				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
-				Assert.True(run.RunUntil(() => build.BuildNow));
-
-				// The placed sawmill's apply button, over it in the scene. Its container is shown; the button itself is
-				// brought in by the apply/cancel animator's "Show" clip (art not shipped), which the test stands in for.
-				var apply = build.Collection.Single().UIController.ApplyButton().gameObject;
-				Assert.True(apply.transform.parent.gameObject.activeInHierarchy);
-				apply.SetActive(true);
-				Assert.True(EngineLoop.Click(PathOf(apply.transform)));
+				Assert.True(EngineLoop.Click(PlaceSawmillButton(run, build, 0)));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingBuild") && run.Server.ItemCount(3) == wood - 200));
 				var sawmill = buildings.GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()).Single(b => b.Id != 2);
 				Assert.Equal(0, sawmill.Level);
 				var upgrade = location.Logics.Get<LocationUpgradeLogic>().GetById(sawmill.Id);
 				Assert.True(upgrade.RemainingTime > 0 && upgrade.RemainingTime <= 30);
 				Assert.False(build.BuildNow);
+			}
+		}
+
+		/// <summary>
+		/// The sawmill chosen in the buildings shop and placed; the path of its apply (0) or cancel (1) button over it in
+		/// the scene. The buttons' container is shown; the button itself is brought in by the apply/cancel animator's
+		/// "Show" clip (art not shipped), which this stands in for.
+		/// </summary>
+		private static string PlaceSawmillButton(StartRun run, LocationBuildManager build, int button)
+		{
+			Assert.True(EngineLoop.Click("_shopBuildingsButton"));
+			Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2)));
+			Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
+			Assert.True(run.RunUntil(() => build.BuildNow));
+			var buttons = build.Collection.Single().UIController.ApplyButton().transform.parent;
+			Assert.True(buttons.gameObject.activeInHierarchy);
+			var found = buttons.GetChild(button).gameObject;
+			found.SetActive(true);
+			return PathOf(found.transform);
+		}
+
+		[Fact]
+		public void ThePlacedSawmillsCancelButtonTakesItAwayAndNothingIsBuilt()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var location = run.Get<LocationModel>().Current;
+				var build = location.Managers.Get<LocationBuildManager>();
+				Assert.True(EngineLoop.Click(PlaceSawmillButton(run, build, 1)));
+				Assert.False(build.BuildNow);
+				Assert.Single(location.Managers.Get<LocationBuildingManager>().GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()));
+				EngineLoop.RunFrames(5);
+				Assert.DoesNotContain("buildingBuild", run.Requests);
 			}
 		}
 
