@@ -38,6 +38,22 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
+		[Fact]
+		public void TheTrainingWindowShowsTheChosenUnitsCharacteristics()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+
+				// The pirate's level 1 in the design: damage 8, defense 2, hitpoints 50, capacity 10, march speed 1, upkeep 1, speed 20.
+				string Shown(Component row, string child) => row.transform.Find(child).GetComponent<Text>().text;
+				var bars = Object.FindObjectsOfType<InfoUpgradeProgressBarBaseView>().Where(v => v.gameObject.activeInHierarchy).ToDictionary(v => Shown(v, "_label"), v => Shown(v, "_yellowLabel"));
+				var texts = Object.FindObjectsOfType<InfoUpgradeTextBaseView>().Where(v => v.gameObject.activeInHierarchy).ToDictionary(v => Shown(v, "_title"), v => Shown(v, "_parameter"));
+				Assert.Equal(new[] { "8", "2", "50", "10", "1" }, new[] { "unit_damage", "unit_defense", "unit_health", "unit_capacity", "unit_speed_march" }.Select(k => bars[k]));
+				Assert.Equal(new[] { "1", "20" }, new[] { "unit_food", "unit_speed" }.Select(k => texts[k]));
+			}
+		}
+
 		/// <summary>Opens the barrack's training window of the first unit (the pirate), as the player does.</summary>
 		private static void OpenPirateTraining(StartRun run)
 		{
