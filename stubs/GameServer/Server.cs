@@ -43,7 +43,8 @@ namespace GameServer
 	{
 		private readonly Dictionary<string, RequestHandler> _handlers = new Dictionary<string, RequestHandler>();
 		private readonly List<Session> _sessions = new List<Session>();
-		private readonly object _sync = new object();
+		// The lock of the player's state, the server itself: a test that reads the state locks the server as its threads do.
+		private object _sync => this;
 		private TcpListener _listener;
 		private Thread _acceptThread;
 

@@ -18,8 +18,11 @@ namespace Pirates.Tests.Troops
 
 		private static int ServerCardLevel(StartRun run, int id)
 		{
-			var card = run.Server.Player["location"]["cards"].FirstOrDefault(c => (int)c["id"] == id);
-			return card == null ? 0 : (int)card["level"];
+			lock (run.Server)
+			{
+				var card = run.Server.Player["location"]["cards"].FirstOrDefault(c => (int)c["id"] == id);
+				return card == null ? 0 : (int)card["level"];
+			}
 		}
 
 		/// <summary>Taps the academy and opens the economy branch's mining card, as the player does.</summary>

@@ -78,7 +78,10 @@ namespace Pirates.Tests.Troops
 
 		public static int Resource(this StartRun run, int id)
 		{
-			return (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == id)["count"];
+			lock (run.Server)
+			{
+				return (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == id)["count"];
+			}
 		}
 	}
 }
