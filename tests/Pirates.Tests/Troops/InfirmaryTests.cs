@@ -82,6 +82,28 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void ShortOfGemsTheReviveIsNotAskedForAndTheGameSaysSo()
+		{
+			using (var run = new StartRun())
+			{
+				// Two killed archers cost 2 gems each.
+				run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"] = 3;
+				OpenInfirmary(run);
+
+				Assert.True(EngineLoop.Click("37.HealResurrectionWindow(Clone)/_resurrectionButton"));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_resurrectionView/_topContainer/_addAllButton"));
+				Assert.True(EngineLoop.Click("_resurrectionView/_topContainer/_resurrectionButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<ConfirmationWindowView>() != null));
+				EngineLoop.RunFrames(3);
+				Assert.Contains("not_enough_gems", EngineLoop.Tree());
+				Assert.DoesNotContain("unitsRevive", run.Requests);
+				Assert.Equal(2, run.Owned("killed", 2));
+				Assert.NotEmpty(run.Get<LocationModel>().User.Managers.Get<LocationKilledUnitManager>().Collection);
+			}
+		}
+
+		[Fact]
 		public void TheCrossOnAWoundedRowDismissesThemAfterTheRemovePopupIsConfirmed()
 		{
 			using (var run = new StartRun())
