@@ -61,6 +61,34 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void ASpeedUpBringsTheResearchIntoItsFreeMinutesAndItIsFinishedAtOnce()
+		{
+			using (var run = new StartRun())
+			{
+				run.SetTime("Card", "ChangeLevel", 1, 600);
+				((Newtonsoft.Json.Linq.JArray)run.Server.Player["location"]["items"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{\"id\": 101, \"level\": 1, \"count\": 1}"));
+				OpenMiningCard(run);
+				Assert.True(EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("researchStart")));
+
+				Assert.True(run.RunUntil(() => EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_accelerateButton")));
+				Assert.True(run.WaitFor<BuyAndUseObjectItemView>());
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("accelerationProcess") && run.Server.ItemCount(101) == 0));
+
+				Assert.True(EngineLoop.Click("13.BuyUseObjectWindow(Clone)/_backButton"));
+				Assert.True(run.WaitFor<BonusUpgradeView>());
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_accelerateButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinish")));
+				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1 && ServerCardLevel(run, 1) == 1));
+				EngineLoop.RunFrames(2);
+				Assert.Equal("5%", Text("_bonusPercentCurrentValueText"));
+			}
+		}
+
+		[Fact]
 		public void WithTooLittleWoodTheResearchIsNotAskedForAndTheWoodIsOfferedInstead()
 		{
 			using (var run = new StartRun())
