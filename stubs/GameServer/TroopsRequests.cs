@@ -2,7 +2,8 @@
 // The player's units live in location.units (owned: available = at home, inPool = at home and not in a garrison,
 // training, treating, wounded, killed, totalAlive = training + available + treating; garrisons), its research
 // levels in location.cards. Each request spends what the design's requirement names from location.items, starts
-// the process with the design's time, and answers the state the client's listeners read ("units", "location");
+// the process with the design's time (a speed-up item used on it shortens it), and answers the state the client's
+// listeners read ("units", "location");
 // a request that the state refuses gets the error reply, which the client answers by reloading its location.
 using System;
 using System.Collections.Generic;
