@@ -18,17 +18,19 @@ namespace Pirates.Tests.Troops
 		{
 			using (var run = new StartRun())
 			{
+				// One wounded pirate, healed in a second.
 				run.SetTime("Unit", "Recover", 1, 1);
+				run.Server.Player["location"]["units"]["owned"]["wounded"][0]["count"] = 1;
 				OpenInfirmary(run);
 
 				Assert.True(EngineLoop.Click("_treatView/_topContainer/_queueSizeView/_addAllButton"));
 				Assert.True(EngineLoop.Click("_treatContainerView/_treatButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsTreat")));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinished") && run.Owned("available", 1) == 14 && run.Owned("treating", 1) == 0));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinished") && run.Owned("available", 1) == 11 && run.Owned("treating", 1) == 0));
 				var location = run.Get<LocationModel>().User;
-				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(1, 1) == 14));
+				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(1, 1) == 11));
 				Assert.Empty(location.Managers.Get<LocationWoundedUnitManager>().Collection);
-				Assert.Equal(1000 - 4 * 5, run.Resource(2));
+				Assert.Equal(1000 - 5, run.Resource(2));
 			}
 		}
 
