@@ -268,11 +268,16 @@ namespace GameServer
 
 		private JObject NewMember(int status)
 		{
-			var info = Player["userInfo"];
+			return NewMember(Me, status, true, Player["location"]["coords"]);
+		}
+
+		/// <summary>A player (as ShortPlayerInfo) as a clan member (ClanMemberRecord).</summary>
+		private static JObject NewMember(JToken user, int status, bool online, JToken coords)
+		{
 			return new JObject
 			{
-				{ "id", PlayerId }, { "name", info["name"] }, { "icon", info["icon"] }, { "status", status }, { "level", info["level"] },
-				{ "rating", 0 }, { "isOnline", true }, { "lastOnline", 0 }, { "coords", Player["location"]["coords"] },
+				{ "id", user["id"] }, { "name", user["name"] }, { "icon", user["icon"] }, { "status", status }, { "level", user["level"] },
+				{ "rating", user["rating"] }, { "isOnline", online }, { "lastOnline", 0 }, { "coords", coords },
 			};
 		}
 
@@ -394,11 +399,6 @@ namespace GameServer
 			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", sender }, { "time", invitation["time"] } };
 		}
 
-		private static JToken FindUser(JToken list, int userId)
-		{
-			return list.FirstOrDefault(item => (int)item["id"] == userId);
-		}
-
 		/// <summary>Asking to join a clan: the clan's leaders see the request; a request already sent is said so.</summary>
 		[Request("clanJoinRequest")]
 		private void ClanJoinRequest(Session session, JToken args)
@@ -409,7 +409,7 @@ namespace GameServer
 				session.SendError("clanJoin", "no clan " + args["id"]);
 				return;
 			}
-			var sent = FindUser(clan["requests"], PlayerId);
+			var sent = FindById(clan["requests"], PlayerId);
 			if (sent != null)
 			{
 				session.Send("clanRequestAlreadySent", new JObject { { "time", sent["time"] } });
@@ -425,7 +425,7 @@ namespace GameServer
 		private void ClanRevokeJoinRequest(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var sent = clan == null ? null : FindUser(clan["requests"], PlayerId);
+			var sent = clan == null ? null : FindById(clan["requests"], PlayerId);
 			if (sent != null)
 			{
 				sent.Remove();
@@ -449,7 +449,7 @@ namespace GameServer
 		private void AnswerJoinRequest(Session session, int userId, bool accept)
 		{
 			var clan = MyClan;
-			var request = clan == null ? null : FindUser(clan["requests"], userId);
+			var request = clan == null ? null : FindById(clan["requests"], userId);
 			if (request == null)
 			{
 				session.SendError("clanRemoveRequest", "no request " + userId);
@@ -459,12 +459,7 @@ namespace GameServer
 			session.Send("clanRemoveRequest", new JObject { { "userId", userId } });
 			if (accept)
 			{
-				var user = Other(userId);
-				((JArray)clan["members"]).Add(new JObject
-				{
-					{ "id", userId }, { "name", user["name"] }, { "icon", user["icon"] }, { "status", ClanMember }, { "level", user["level"] },
-					{ "rating", user["rating"] }, { "isOnline", false }, { "lastOnline", 0 }, { "coords", null },
-				});
+				((JArray)clan["members"]).Add(NewMember(Other(userId), ClanMember, false, null));
 				session.Send("clanInfo", ClanSummary(clan));
 			}
 		}
@@ -480,7 +475,7 @@ namespace GameServer
 				session.SendError("clanUserInvitation", "err_clan_invite_1");
 				return;
 			}
-			var sent = FindUser(clan["invitations"], userId);
+			var sent = FindById(clan["invitations"], userId);
 			if (sent != null)
 			{
 				session.Send("clanInvitationAlreadySent", new JObject { { "time", sent["time"] } });
@@ -495,7 +490,7 @@ namespace GameServer
 		private void ClanRevokeInvitation(Session session, JToken args)
 		{
 			var clan = MyClan;
-			var sent = clan == null ? null : FindUser(clan["invitations"], (int)args["userId"]);
+			var sent = clan == null ? null : FindById(clan["invitations"], (int)args["userId"]);
 			if (sent != null)
 			{
 				sent.Remove();
@@ -504,14 +499,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The player takes a clan's invitation (id is the clan's) and joins it, which ends the player's other invitations,
-		/// or turns it down.
+		/// The player takes a clan's invitation (id is the clan's) and joins it, which ends the player's other invitations
+		/// (clanRejectInvitation turns one down).
 		/// </summary>
 		[Request("clanAcceptInvitation")]
 		private void ClanAcceptInvitation(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			var invitation = clan == null ? null : FindById(clan["invitations"], PlayerId);
 			if (invitation == null)
 			{
 				session.SendError("clanJoin", "no invitation " + args["id"]);
@@ -519,7 +514,7 @@ namespace GameServer
 			}
 			foreach (var other in Clans)
 			{
-				var mine = FindUser(other["invitations"], PlayerId);
+				var mine = FindById(other["invitations"], PlayerId);
 				if (mine != null)
 				{
 					mine.Remove();
@@ -534,7 +529,7 @@ namespace GameServer
 		private void ClanRejectInvitation(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			var invitation = clan == null ? null : FindById(clan["invitations"], PlayerId);
 			if (invitation != null)
 			{
 				invitation.Remove();
