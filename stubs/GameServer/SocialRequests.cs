@@ -242,6 +242,7 @@ namespace GameServer
 			summary.Remove("wall");
 			summary.Remove("requests");
 			summary.Remove("invitations");
+			summary.Remove("rotation");
 			summary.Remove("helps");
 			summary.Remove("shop");
 			summary.Remove("prowess");
@@ -321,7 +322,7 @@ namespace GameServer
 				{ "id", Clans.Select(clan => (int)clan["id"]).DefaultIfEmpty(0).Max() + 1 },
 				{ "name", name }, { "description", args["description"] }, { "icon", args["icon"] }, { "rating", 0 },
 				{ "type", args["joinType"] }, { "region", args["region"] }, { "requiredRating", args["requiredRating"] }, { "serverId", 1 },
-				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() },
+				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() }, { "rotation", new JArray() },
 			};
 			Clans.Add(created);
 			session.Send("clanCreate", new JObject());
@@ -366,14 +367,40 @@ namespace GameServer
 				session.SendError("clanJoin", "clan_request_error_close");
 				return;
 			}
-			((JArray)clan["members"]).Add(NewMember(ClanMember));
+			var member = NewMember(ClanMember);
+			((JArray)clan["members"]).Add(member);
 			SendUserClanInfo(session);
+			Rotate(session, clan, RotationJoin, member, null);
+		}
+
+		// Clan rotation types (Types/ClanRotationType.cs).
+		private const int RotationJoin = 1;
+		private const int RotationJoinInvite = 2;
+		private const int RotationJoinRequest = 3;
+		private const int RotationLeave = 4;
+		private const int RotationKick = 5;
+		private const int RotationPromote = 7;
+		private const int RotationDemote = 8;
+
+		/// <summary>A change of the clan's members, kept in its rotation (the rotation tab); the player, if a member, is told.</summary>
+		private void Rotate(Session session, JObject clan, int type, JToken user, JToken byUser)
+		{
+			var message = new JObject
+			{
+				{ "time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "type", type }, { "userInfo", user },
+				{ "anotherUserName", byUser == null ? "" : byUser["name"] },
+			};
+			((JArray)clan["rotation"]).Add(message);
+			if (Member(clan, PlayerId) != null)
+			{
+				session.Send("clanRotationMessage", message);
+			}
 		}
 
 		/// <summary>
 		/// The join requests and invitations, kept in each clan ("requests": players asking to join, "invitations": players
 		/// the clan invited, each {id, time}; an invitation also names its sender): the player's own and, for a member of a
-		/// clan, those of the clan.
+		/// clan, those of the clan, with its rotation.
 		/// </summary>
 		[Request("initUserInfo", Order = 2)]
 		private void PushClanRequests(Session session, JToken args)
@@ -385,6 +412,7 @@ namespace GameServer
 			{
 				session.Send("clanRequests", new JObject { { "items", new JArray(mine["requests"].Select(r => new JObject { { "sender", Other((int)r["id"]) }, { "time", r["time"] } })) } });
 				session.Send("clanUserInvitations", new JObject { { "items", new JArray(mine["invitations"].Select(UserInvitation)) } });
+				session.Send("clanRotationMessages", new JObject { { "items", mine["rotation"] } });
 			}
 		}
 
@@ -395,8 +423,12 @@ namespace GameServer
 
 		private JObject UserInvitation(JToken invitation)
 		{
-			var sender = (int)invitation["senderId"] == PlayerId ? Me : Other((int)invitation["senderId"]);
-			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", sender }, { "time", invitation["time"] } };
+			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", InvitationSender(invitation) }, { "time", invitation["time"] } };
+		}
+
+		private JObject InvitationSender(JToken invitation)
+		{
+			return (int)invitation["senderId"] == PlayerId ? Me : Other((int)invitation["senderId"]);
 		}
 
 		/// <summary>Asking to join a clan: the clan's leaders see the request; a request already sent is said so.</summary>
@@ -459,8 +491,10 @@ namespace GameServer
 			session.Send("clanRemoveRequest", new JObject { { "userId", userId } });
 			if (accept)
 			{
-				((JArray)clan["members"]).Add(NewMember(Other(userId), ClanMember, false, null));
+				var member = NewMember(Other(userId), ClanMember, false, null);
+				((JArray)clan["members"]).Add(member);
 				session.Send("clanInfo", ClanSummary(clan));
+				Rotate(session, clan, RotationJoinRequest, member, Me);
 			}
 		}
 
@@ -520,9 +554,11 @@ namespace GameServer
 					mine.Remove();
 				}
 			}
-			((JArray)clan["members"]).Add(NewMember(ClanMember));
+			var member = NewMember(ClanMember);
+			((JArray)clan["members"]).Add(member);
 			session.Send("clanRemoveInvitations", new JObject { { "id", -1 } });
 			SendUserClanInfo(session);
+			Rotate(session, clan, RotationJoinInvite, member, InvitationSender(invitation));
 		}
 
 		[Request("clanRejectInvitation")]
@@ -543,7 +579,9 @@ namespace GameServer
 			var clan = MyClan;
 			if (clan != null)
 			{
-				Member(clan, PlayerId).Remove();
+				var member = Member(clan, PlayerId);
+				member.Remove();
+				Rotate(session, clan, RotationLeave, member, null);
 				if (!clan["members"].Any())
 				{
 					clan.Remove();
@@ -576,6 +614,7 @@ namespace GameServer
 			}
 			member["status"] = status;
 			session.Send("clanInfo", ClanSummary(clan));
+			Rotate(session, clan, step > 0 ? RotationPromote : RotationDemote, member, Me);
 		}
 
 		[Request("clanKickUser")]
@@ -591,6 +630,7 @@ namespace GameServer
 			member.Remove();
 			session.Send("clanExcludeMember", new JObject { { "id", args["userId"] } });
 			session.Send("clanInfo", ClanSummary(clan));
+			Rotate(session, clan, RotationKick, member, Me);
 		}
 
 		[Request("clanUpdate")]

@@ -83,6 +83,11 @@ namespace Pirates.Tests.Social
 				var clans = run.Get<ClanManager>();
 				Assert.True(run.RunUntil(() => clans.ClanRequests.Count == 0 && clans.GetClan(1).members.Length == 2));
 				Assert.Empty(run.Server.Player["clans"][0]["requests"]);
+
+				// The clan's rotation tells who took Rival in.
+				Assert.True(EngineLoop.Click("_toggleRotations"));
+				Assert.True(run.RunUntil(() => Ui.Live<ClanRotationActionView>().Length == 1));
+				Assert.Contains(Ui.Live<ClanRotationActionView>()[0].GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text.EndsWith(" Player"));
 			}
 		}
 
