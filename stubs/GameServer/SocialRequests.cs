@@ -242,6 +242,7 @@ namespace GameServer
 			summary.Remove("wall");
 			summary.Remove("requests");
 			summary.Remove("invitations");
+			summary.Remove("rotation");
 			summary.Remove("helps");
 			summary.Remove("shop");
 			summary.Remove("prowess");
@@ -268,11 +269,16 @@ namespace GameServer
 
 		private JObject NewMember(int status)
 		{
-			var info = Player["userInfo"];
+			return NewMember(Me, status, true, Player["location"]["coords"]);
+		}
+
+		/// <summary>A player (as ShortPlayerInfo) as a clan member (ClanMemberRecord).</summary>
+		private static JObject NewMember(JToken user, int status, bool online, JToken coords)
+		{
 			return new JObject
 			{
-				{ "id", PlayerId }, { "name", info["name"] }, { "icon", info["icon"] }, { "status", status }, { "level", info["level"] },
-				{ "rating", 0 }, { "isOnline", true }, { "lastOnline", 0 }, { "coords", Player["location"]["coords"] },
+				{ "id", user["id"] }, { "name", user["name"] }, { "icon", user["icon"] }, { "status", status }, { "level", user["level"] },
+				{ "rating", user["rating"] }, { "isOnline", online }, { "lastOnline", 0 }, { "coords", coords },
 			};
 		}
 
@@ -316,7 +322,7 @@ namespace GameServer
 				{ "id", Clans.Select(clan => (int)clan["id"]).DefaultIfEmpty(0).Max() + 1 },
 				{ "name", name }, { "description", args["description"] }, { "icon", args["icon"] }, { "rating", 0 },
 				{ "type", args["joinType"] }, { "region", args["region"] }, { "requiredRating", args["requiredRating"] }, { "serverId", 1 },
-				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() },
+				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() }, { "rotation", new JArray() },
 			};
 			Clans.Add(created);
 			session.Send("clanCreate", new JObject());
@@ -361,14 +367,40 @@ namespace GameServer
 				session.SendError("clanJoin", "clan_request_error_close");
 				return;
 			}
-			((JArray)clan["members"]).Add(NewMember(ClanMember));
+			var member = NewMember(ClanMember);
+			((JArray)clan["members"]).Add(member);
 			SendUserClanInfo(session);
+			Rotate(session, clan, RotationJoin, member, null);
+		}
+
+		// Clan rotation types (Types/ClanRotationType.cs).
+		private const int RotationJoin = 1;
+		private const int RotationJoinInvite = 2;
+		private const int RotationJoinRequest = 3;
+		private const int RotationLeave = 4;
+		private const int RotationKick = 5;
+		private const int RotationPromote = 7;
+		private const int RotationDemote = 8;
+
+		/// <summary>A change of the clan's members, kept in its rotation (the rotation tab); the player, if a member, is told.</summary>
+		private void Rotate(Session session, JObject clan, int type, JToken user, JToken byUser)
+		{
+			var message = new JObject
+			{
+				{ "time", (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds() }, { "type", type }, { "userInfo", user },
+				{ "anotherUserName", byUser == null ? "" : byUser["name"] },
+			};
+			((JArray)clan["rotation"]).Add(message);
+			if (Member(clan, PlayerId) != null)
+			{
+				session.Send("clanRotationMessage", message);
+			}
 		}
 
 		/// <summary>
 		/// The join requests and invitations, kept in each clan ("requests": players asking to join, "invitations": players
 		/// the clan invited, each {id, time}; an invitation also names its sender): the player's own and, for a member of a
-		/// clan, those of the clan.
+		/// clan, those of the clan, with its rotation.
 		/// </summary>
 		[Request("initUserInfo", Order = 2)]
 		private void PushClanRequests(Session session, JToken args)
@@ -380,6 +412,7 @@ namespace GameServer
 			{
 				session.Send("clanRequests", new JObject { { "items", new JArray(mine["requests"].Select(r => new JObject { { "sender", Other((int)r["id"]) }, { "time", r["time"] } })) } });
 				session.Send("clanUserInvitations", new JObject { { "items", new JArray(mine["invitations"].Select(UserInvitation)) } });
+				session.Send("clanRotationMessages", new JObject { { "items", mine["rotation"] } });
 			}
 		}
 
@@ -390,13 +423,12 @@ namespace GameServer
 
 		private JObject UserInvitation(JToken invitation)
 		{
-			var sender = (int)invitation["senderId"] == PlayerId ? Me : Other((int)invitation["senderId"]);
-			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", sender }, { "time", invitation["time"] } };
+			return new JObject { { "receiver", Other((int)invitation["id"]) }, { "sender", InvitationSender(invitation) }, { "time", invitation["time"] } };
 		}
 
-		private static JToken FindUser(JToken list, int userId)
+		private JObject InvitationSender(JToken invitation)
 		{
-			return list.FirstOrDefault(item => (int)item["id"] == userId);
+			return (int)invitation["senderId"] == PlayerId ? Me : Other((int)invitation["senderId"]);
 		}
 
 		/// <summary>Asking to join a clan: the clan's leaders see the request; a request already sent is said so.</summary>
@@ -409,7 +441,7 @@ namespace GameServer
 				session.SendError("clanJoin", "no clan " + args["id"]);
 				return;
 			}
-			var sent = FindUser(clan["requests"], PlayerId);
+			var sent = FindById(clan["requests"], PlayerId);
 			if (sent != null)
 			{
 				session.Send("clanRequestAlreadySent", new JObject { { "time", sent["time"] } });
@@ -425,7 +457,7 @@ namespace GameServer
 		private void ClanRevokeJoinRequest(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var sent = clan == null ? null : FindUser(clan["requests"], PlayerId);
+			var sent = clan == null ? null : FindById(clan["requests"], PlayerId);
 			if (sent != null)
 			{
 				sent.Remove();
@@ -449,7 +481,7 @@ namespace GameServer
 		private void AnswerJoinRequest(Session session, int userId, bool accept)
 		{
 			var clan = MyClan;
-			var request = clan == null ? null : FindUser(clan["requests"], userId);
+			var request = clan == null ? null : FindById(clan["requests"], userId);
 			if (request == null)
 			{
 				session.SendError("clanRemoveRequest", "no request " + userId);
@@ -459,13 +491,10 @@ namespace GameServer
 			session.Send("clanRemoveRequest", new JObject { { "userId", userId } });
 			if (accept)
 			{
-				var user = Other(userId);
-				((JArray)clan["members"]).Add(new JObject
-				{
-					{ "id", userId }, { "name", user["name"] }, { "icon", user["icon"] }, { "status", ClanMember }, { "level", user["level"] },
-					{ "rating", user["rating"] }, { "isOnline", false }, { "lastOnline", 0 }, { "coords", null },
-				});
+				var member = NewMember(Other(userId), ClanMember, false, null);
+				((JArray)clan["members"]).Add(member);
 				session.Send("clanInfo", ClanSummary(clan));
+				Rotate(session, clan, RotationJoinRequest, member, Me);
 			}
 		}
 
@@ -480,7 +509,7 @@ namespace GameServer
 				session.SendError("clanUserInvitation", "err_clan_invite_1");
 				return;
 			}
-			var sent = FindUser(clan["invitations"], userId);
+			var sent = FindById(clan["invitations"], userId);
 			if (sent != null)
 			{
 				session.Send("clanInvitationAlreadySent", new JObject { { "time", sent["time"] } });
@@ -495,7 +524,7 @@ namespace GameServer
 		private void ClanRevokeInvitation(Session session, JToken args)
 		{
 			var clan = MyClan;
-			var sent = clan == null ? null : FindUser(clan["invitations"], (int)args["userId"]);
+			var sent = clan == null ? null : FindById(clan["invitations"], (int)args["userId"]);
 			if (sent != null)
 			{
 				sent.Remove();
@@ -504,14 +533,14 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// The player takes a clan's invitation (id is the clan's) and joins it, which ends the player's other invitations,
-		/// or turns it down.
+		/// The player takes a clan's invitation (id is the clan's) and joins it, which ends the player's other invitations
+		/// (clanRejectInvitation turns one down).
 		/// </summary>
 		[Request("clanAcceptInvitation")]
 		private void ClanAcceptInvitation(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			var invitation = clan == null ? null : FindById(clan["invitations"], PlayerId);
 			if (invitation == null)
 			{
 				session.SendError("clanJoin", "no invitation " + args["id"]);
@@ -519,22 +548,24 @@ namespace GameServer
 			}
 			foreach (var other in Clans)
 			{
-				var mine = FindUser(other["invitations"], PlayerId);
+				var mine = FindById(other["invitations"], PlayerId);
 				if (mine != null)
 				{
 					mine.Remove();
 				}
 			}
-			((JArray)clan["members"]).Add(NewMember(ClanMember));
+			var member = NewMember(ClanMember);
+			((JArray)clan["members"]).Add(member);
 			session.Send("clanRemoveInvitations", new JObject { { "id", -1 } });
 			SendUserClanInfo(session);
+			Rotate(session, clan, RotationJoinInvite, member, InvitationSender(invitation));
 		}
 
 		[Request("clanRejectInvitation")]
 		private void ClanRejectInvitation(Session session, JToken args)
 		{
 			var clan = Clan((int)args["id"]);
-			var invitation = clan == null ? null : FindUser(clan["invitations"], PlayerId);
+			var invitation = clan == null ? null : FindById(clan["invitations"], PlayerId);
 			if (invitation != null)
 			{
 				invitation.Remove();
@@ -548,7 +579,9 @@ namespace GameServer
 			var clan = MyClan;
 			if (clan != null)
 			{
-				Member(clan, PlayerId).Remove();
+				var member = Member(clan, PlayerId);
+				member.Remove();
+				Rotate(session, clan, RotationLeave, member, null);
 				if (!clan["members"].Any())
 				{
 					clan.Remove();
@@ -581,6 +614,7 @@ namespace GameServer
 			}
 			member["status"] = status;
 			session.Send("clanInfo", ClanSummary(clan));
+			Rotate(session, clan, step > 0 ? RotationPromote : RotationDemote, member, Me);
 		}
 
 		[Request("clanKickUser")]
@@ -596,6 +630,7 @@ namespace GameServer
 			member.Remove();
 			session.Send("clanExcludeMember", new JObject { { "id", args["userId"] } });
 			session.Send("clanInfo", ClanSummary(clan));
+			Rotate(session, clan, RotationKick, member, Me);
 		}
 
 		[Request("clanUpdate")]
