@@ -1054,6 +1054,7 @@ namespace CameraController.Logic
 
             camera.transform.position = camReposition.CamPosition;
             camera.transform.rotation = Quaternion.Euler(camReposition.CamRotation);
+            CameraBase.CanCamMove = true;
         }
 
         /// <summary>

@@ -36,7 +36,7 @@ namespace Pirates.Tests.Base
 		}
 
 		[Fact]
-		public void AFingerPansTheCameraAndTheWheelZoomsIt()
+		public void AFingerPansTheCameraAndTwoFingersDrawnApartZoomItIn()
 		{
 			using (var run = new StartRun())
 			{
@@ -56,12 +56,36 @@ namespace Pirates.Tests.Base
 				Assert.True(camera.position.z < start.z);
 				Assert.Equal(start.y, camera.position.y);
 
+				// A second finger within 0.2 s of a lift is dropped (_onTouchChangeDelayTime), so the pinch starts later.
 				var panned = camera.position;
-				Input.SetAxis("Mouse ScrollWheel", 0.1f);
+				EngineLoop.RunFrames(10);
+				Input.SetTouches(Finger(0, new Vector2(590, 360), TouchPhase.Began), Finger(1, new Vector2(690, 360), TouchPhase.Began));
 				EngineLoop.RunFrames(1);
-				Input.SetAxis("Mouse ScrollWheel", 0f);
-				EngineLoop.RunFrames(2);
+				for (var i = 1; i <= 3; i++)
+				{
+					Input.SetTouches(Finger(0, new Vector2(590 - 10 * i, 360), TouchPhase.Moved), Finger(1, new Vector2(690 + 10 * i, 360), TouchPhase.Moved));
+					EngineLoop.RunFrames(1);
+				}
 				Assert.True(camera.position.y < panned.y);
+				Input.SetTouches(Finger(0, new Vector2(560, 360), TouchPhase.Ended), Finger(1, new Vector2(720, 360), TouchPhase.Ended));
+				EngineLoop.RunFrames(2);
+			}
+		}
+
+		[Fact]
+		public void TheWheelZoomsTheCameraIn()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var camera = run.Get<LocationModel>().Current.Camera.transform;
+				var start = camera.position;
+
+				Input.SetMouse(new Vector3(640, 360), -1, false);
+				EngineLoop.RunFrames(1);
+				Input.SetAxis("Mouse ScrollWheel", 0.1f);
+				Assert.True(run.RunUntil(() => camera.position.y < start.y));
+				Input.SetAxis("Mouse ScrollWheel", 0f);
 			}
 		}
 
