@@ -58,12 +58,20 @@ namespace Injection
             Unmap(typeof(T));
         }
 
+        /// <summary>
+        /// Drops the type's mapping; a provider that holds what it made (a mediator map and its view) is disposed, so
+        /// the next Map builds afresh.
+        /// </summary>
         public void Unmap(Type type)
         {
+            IProvider provider;
             lock (_providers)
             {
+                if (!_providers.TryGetValue(type, out provider)) return;
                 _providers.Remove(type);
             }
+            var disposable = provider as IDisposable;
+            if (disposable != null) disposable.Dispose();
         }
 
         public T Get<T>()

@@ -185,9 +185,8 @@ namespace Pirates.Tests.Battle
 				EngineLoop.RunFrame();
 				Assert.True(Social.Ui.Click(Object.FindObjectOfType<ReportAfterFightView>(), "_okButton"));
 				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE && run.Get<PostManager>().GetReportByLogId(logId) != null));
-				var dbg = run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>() != null);
-				foreach (var line in EngineLoop.Tree().Split('\n')) if (!line.StartsWith("      ")) System.Console.WriteLine("DBG " + line);
-				Assert.True(dbg);
+				// The battle HUD is unloaded with the battle's state, the base HUD back.
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>() != null && EngineLoop.Find("Battle - Hud(Clone)") == null));
 				EngineLoop.RunFrame();
 				Assert.True(Social.Ui.Click(Object.FindObjectOfType<Pirates.UI.BaseHudBottomView>(), "_mailButton"));
 				var id = run.Get<PostManager>().GetReportByLogId(logId).id;
@@ -265,8 +264,7 @@ namespace Pirates.Tests.Battle
 
 				// Hide the battle: home, with the fight still going on the server and listed.
 				Assert.True(EngineLoop.Click("_closeButton/_button"));
-				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE));
-				Assert.Contains("leaveFight", run.Requests);
+				Assert.True(run.RunUntil(() => states.Current == GameState.PLAYER_BASE && run.Requests.Contains("leaveFight")));
 				Assert.Equal(1, run.Get<global::Managers.ActiveFightsManager>().Count);
 
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_fightsButton") != null && EngineLoop.Find("_fightsButton").activeInHierarchy));

@@ -69,6 +69,7 @@ namespace Pirates.Tests.Social
 				// Spy, reinforcement, help with resources, collect from a deposit, monster attack, and an attack that failed.
 				var kinds = new[] { new[] { 4, 0 }, new[] { 8, 0 }, new[] { 12, 0 }, new[] { 11, 0 }, new[] { 6, 0 }, new[] { 1, 2 } };
 				var windowsOf = new[] { WindowId.REPORT_SPY, WindowId.REPORT_REINFORCEMENT, WindowId.REPORT_HELP_RESOURCES, WindowId.REPORT_RECOURCE_COLLECTED, WindowId.REPORT_NPC, WindowId.REPORT_UNSUCCESSFUL };
+				var viewsOf = new[] { typeof(ReportSpyWindowView), typeof(ReportSendReinforcementView), typeof(ReportHelpResourcesWindowView), typeof(ReportCollectFromDepositView), typeof(ReportMonsterAttackView), typeof(ReportUnsuccessfulView) };
 				var reports = (Newtonsoft.Json.Linq.JArray)run.Server.Player["mail"]["reports"];
 				var details = reports[0]["details"].DeepClone();
 				details["npc"] = Newtonsoft.Json.Linq.JToken.Parse("{\"id\": 1, \"level\": 0, \"initialHp\": 100, \"damage\": 20, \"normalHits\": 3, \"criticalHits\": 1}");
@@ -107,6 +108,10 @@ namespace Pirates.Tests.Social
 					var id = i + 1;
 					Assert.True(Ui.Click(Ui.Live<PostWindowItemView>().First(r => posted[r.Row].id == id), "_button"));
 					Assert.True(run.RunUntil(() => windows.CurrentWindow == windowsOf[id - 1]), "report kind " + kinds[id - 1][0] + " opened " + windows.CurrentWindow);
+					// Closed once shown and filled (its preloader gone) and laid out, as a reader closes it: a window closed
+					// in the tick between its filling and its layout leaves its layout pass to a view unloaded by the close.
+					Assert.True(run.RunUntil(() => Object.FindObjectsOfType(viewsOf[id - 1]).Any(v => ((Component)v).gameObject.activeInHierarchy)
+						&& !Ui.Live<Transform>().Any(t => t.name == "_preloader")));
 					EngineLoop.RunFrames(5);
 					windows.Close(windowsOf[id - 1], true);
 					Assert.True(run.RunUntil(() => windows.CurrentWindow != windowsOf[id - 1]));
