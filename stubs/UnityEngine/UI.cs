@@ -404,8 +404,8 @@ namespace UnityEngine.UI
         [SerializeField] private string _text = "";
         [SerializeField] private Text _textComponent;
         [SerializeField] private int _characterLimit;
-        private OnChangeEvent _onValueChanged = new OnChangeEvent();
-        private SubmitEvent _onEndEdit = new SubmitEvent();
+        [SerializeField] private OnChangeEvent _onValueChanged = new OnChangeEvent();
+        [SerializeField] private SubmitEvent _onEndEdit = new SubmitEvent();
 
         public int characterLimit { get { return _characterLimit; } set { _characterLimit = value; } }
         public LineType lineType { get; set; }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Pirates.Tests.Tools
 {
-	/// <summary>The scene's debug consoles, opened as a player opens them, on the running game.</summary>
+	/// <summary>The scene's debug consoles, opened as a player opens them, on the running game, used by their buttons.</summary>
 	[Collection("Engine")]
 	public class ConsoleTests
 	{
@@ -75,14 +75,24 @@ namespace Pirates.Tests.Tools
 				Assert.Contains(Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs"), r => r.Contains("[Packet] location"));
 
 				Assert.True(EngineLoop.Type("commandText", "/help"));
-				window.SendCommand();
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/sendButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("gmCommand")));
 
 				// The server's answer is a console message: the console's own tab shows it.
-				window.ShowConsole();
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/consoleButton"));
 				Assert.True(run.RunUntil(() => Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs").Any(r => r.Contains("unknown command: /help"))));
 
-				window.Hide();
+				// The settings: the FPS panel shown and hidden by its toggle.
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/settingsButton"));
+				Assert.True(EngineLoop.Find("ConsoleWindow(Clone)/settingsPanel").activeSelf);
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/settingsPanel/toggleShowFPS"));
+				Assert.True(EngineLoop.Find("ConsoleWindow(Clone)/FPSPanel").activeSelf);
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/settingsPanel/toggleShowFPS"));
+				Assert.False(EngineLoop.Find("ConsoleWindow(Clone)/FPSPanel").activeSelf);
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/settingsPanel/closeSettingsButton"));
+				Assert.False(EngineLoop.Find("ConsoleWindow(Clone)/settingsPanel").activeSelf);
+
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/closeButton"));
 				Assert.False(EngineLoop.Find("ConsoleWindow(Clone)/panel").activeSelf);
 			}
 		}
@@ -99,7 +109,7 @@ namespace Pirates.Tests.Tools
 
 				// Rows added while the console is open are shown unfiltered; the filter applies to the list it builds.
 				window.IsAutoUpdateLogs = false;
-				window.FilterProcess("USERAUTH");
+				Assert.True(EngineLoop.Type("ConsoleWindow(Clone)/panel/filterText", "USERAUTH"));
 				EngineLoop.RunFrame();
 				var rows = Rows("ConsoleWindow(Clone)/panel/logsScrollView/logs");
 				Assert.NotEmpty(rows);
@@ -107,7 +117,7 @@ namespace Pirates.Tests.Tools
 
 				var before = Directory.Exists(Application.persistentDataPath) ? Directory.GetFiles(Application.persistentDataPath, "*.txt") : new string[0];
 				Debug.Log("before the save");
-				window.SaveAllLogs();
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/saveLogsButton"));
 				var saved = Directory.GetFiles(Application.persistentDataPath, "*.txt").Except(before).Single();
 				Assert.Contains("before the save", File.ReadAllText(saved));
 				File.Delete(saved);
@@ -124,7 +134,7 @@ namespace Pirates.Tests.Tools
 				ConsoleCoreTakesThisRunsSelector();
 				ConsoleActivator.OpenConsole();
 				EngineLoop.RunFrames(2);
-				Object.FindObjectOfType<ConsoleWindow>().ShowLogNet();
+				Assert.True(EngineLoop.Click("ConsoleWindow(Clone)/panel/logNetButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<LogWindowView>() != null));
 
 				var packet = Object.FindObjectsOfType<LogWindowLeftItemView>()
@@ -177,15 +187,14 @@ namespace Pirates.Tests.Tools
 				PressKey(KeyCode.BackQuote);
 				Assert.True(panel.activeSelf);
 
-				var window = Object.FindObjectOfType<ConsoleDebugWindow>();
-				window.ShowLog();
+				Assert.True(EngineLoop.Click("ConsoleDebugWindow(Clone)/consolePanel/logButton"));
 				Assert.Contains(Rows("ConsoleDebugWindow(Clone)/consolePanel/scrollRect/logs"), r => r.Contains("[Packet] location"));
 
 				Assert.True(EngineLoop.Type("commandInput", "/help"));
-				window.CommandProcess();
+				Assert.True(EngineLoop.Click("ConsoleDebugWindow(Clone)/consolePanel/commandButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("gmCommand")));
 
-				PressKey(KeyCode.BackQuote);
+				Assert.True(EngineLoop.Click("ConsoleDebugWindow(Clone)/consolePanel/closeButton"));
 				Assert.False(panel.activeSelf);
 			}
 		}
