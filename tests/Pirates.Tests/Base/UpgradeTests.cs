@@ -30,6 +30,18 @@ namespace Pirates.Tests.Base
 			return tavern;
 		}
 
+		/// <summary>
+		/// Starts the opened upgrade and waits for the server's answer to reach the client (which adds the upgrade again,
+		/// a no-op while it runs): an answer that came after the work was finished or cancelled would start it again.
+		/// </summary>
+		private static void StartUpgrade(StartRun run)
+		{
+			var logged = Common.Utilities.Logger.Current.Logs;
+			Assert.True(EngineLoop.Click("_upgradeButton"));
+			Assert.True(run.RunUntil(() => run.Requests.Contains("buildingsUpgrade") && run.Server.ItemCount(3) == 600));
+			Assert.True(run.RunUntil(() => Common.Utilities.Logger.Current.Logs.Except(logged).Any(l => l.ToString().EndsWith("[Packet] buildingsUpgrade"))));
+		}
+
 		private static bool Shown(string name)
 		{
 			var found = EngineLoop.Find(name);
@@ -44,8 +56,7 @@ namespace Pirates.Tests.Base
 				var tavern = OpenTavernUpgrade(run);
 				var upgrades = run.Get<LocationModel>().Current.Logics.Get<LocationUpgradeLogic>();
 
-				Assert.True(EngineLoop.Click("_upgradeButton"));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingsUpgrade") && run.Server.ItemCount(3) == 600));
+				StartUpgrade(run);
 				Assert.True(upgrades.Contains(tavern.Id));
 				Assert.True(run.RunUntil(() => Shown("_upgradeInProgressContainer") && EngineLoop.Tree().Contains("_processName [on]: Text(\"bldng_upgrade\")")));
 
@@ -77,8 +88,8 @@ namespace Pirates.Tests.Base
 			{
 				var tavern = OpenTavernUpgrade(run);
 				var upgrades = run.Get<LocationModel>().Current.Logics.Get<LocationUpgradeLogic>();
-				Assert.True(EngineLoop.Click("_upgradeButton"));
-				Assert.True(run.RunUntil(() => run.Server.ItemCount(3) == 600 && Shown("_discardUpgradeButton")));
+				StartUpgrade(run);
+				Assert.True(run.RunUntil(() => Shown("_discardUpgradeButton")));
 
 				Assert.True(EngineLoop.Click("_discardUpgradeButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ConfirmationWindowView>() != null));
