@@ -50,21 +50,6 @@ namespace GameServer
 			item["count"] = (int)item["count"] + count;
 		}
 
-		/// <summary>The resources a requirement names, taken; false (and nothing taken) when one is short.</summary>
-		private bool TakeResources(JObject requirement, int sign = 1)
-		{
-			var resources = requirement == null ? new JObject[0] : requirement["items"].Cast<JObject>().Where(i => (string)i["type"] == "Resource").ToArray();
-			if (sign > 0 && resources.Any(i => ItemCount((int)i["id"]) < (int)i["value"]))
-			{
-				return false;
-			}
-			foreach (var resource in resources)
-			{
-				AddItem((int)resource["id"], 1, -sign * (int)resource["value"]);
-			}
-			return true;
-		}
-
 		/// <summary>How many buildings of that id the main house's level allows (buildingsCountPerCCLevel).</summary>
 		private int BuildingLimit(int buildingId)
 		{
@@ -125,7 +110,7 @@ namespace GameServer
 				session.SendError("buildingBuild", "EBuildingsLimit");
 				return;
 			}
-			if (Building(objectId) != null || !TakeResources(Requirement("Building", "ChangeLevel", buildingId, 1)))
+			if (Building(objectId) != null || !Spend(Requirement("Building", "ChangeLevel", buildingId, 1), 1))
 			{
 				session.SendError("buildingBuild", Building(objectId) != null ? "EObjectExists" : "ENotEnoughResources");
 				return;
@@ -153,7 +138,7 @@ namespace GameServer
 			{
 				var building = Building(objectId);
 				if (building == null || BuildingAction(objectId) != null
-					|| !TakeResources(Requirement("Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1)))
+					|| !Spend(Requirement("Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1), 1))
 				{
 					session.SendError("buildingsUpgrade", building == null ? "ENoBuilding" : "ENotEnoughResources");
 					return;
@@ -177,7 +162,7 @@ namespace GameServer
 			var objectId = (int)args["objectId"];
 			var toBuildingId = (int)args["toBuildingId"];
 			var building = Building(objectId);
-			if (building == null || BuildingAction(objectId) != null || !TakeResources(Requirement("Building", "ChangeType", toBuildingId, 1)))
+			if (building == null || BuildingAction(objectId) != null || !Spend(Requirement("Building", "ChangeType", toBuildingId, 1), 1))
 			{
 				session.SendError("buildingChangeType", building == null ? "ENoBuilding" : BuildingAction(objectId) != null ? "EBusy" : "ENotEnoughResources");
 				return;
@@ -237,7 +222,7 @@ namespace GameServer
 			}
 			var building = Building(objectId);
 			var changeType = (string)action["actionType"] == "ChangeType";
-			TakeResources(changeType ? Requirement("Building", "ChangeType", (int)action["param"], 1)
+			Spend(changeType ? Requirement("Building", "ChangeType", (int)action["param"], 1)
 				: Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
 			action.Remove();
 			_actionEnds.Remove(objectId);
@@ -321,7 +306,7 @@ namespace GameServer
 		{
 			var item = args["item"];
 			var price = Requirement("Item", "Buy", (int)item["id"], (int)item["level"]);
-			if (BaseItemRecord(item) == null || price == null || !TakeResources(price))
+			if (BaseItemRecord(item) == null || price == null || !Spend(price, 1))
 			{
 				session.SendError("buyItem", price == null ? "ENotForSale" : "ENotEnoughGems");
 				return;

@@ -80,8 +80,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Takes count times the resources (and gems) of the requirement from location.items; false, taking nothing,
-		/// when one is short. The other kinds of requirement (buildings, research) the client checks itself.
+		/// Takes count times the resources (gems too) and items of the requirement from location.items; false, taking
+		/// nothing, when one is short; a negative count gives them back. The other kinds of requirement (buildings,
+		/// research) the client checks itself.
 		/// </summary>
 		private bool Spend(JObject requirement, int count)
 		{
