@@ -12,7 +12,10 @@ namespace Pirates.Tests.Shop
 	{
 		private static int Count(StartRun run, int id)
 		{
-			return (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == id)["count"];
+			lock (run.Server)
+			{
+				return (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == id)["count"];
+			}
 		}
 
 		[Fact]
