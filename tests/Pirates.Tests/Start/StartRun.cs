@@ -38,7 +38,7 @@ namespace Pirates.Tests.Start
 		public bool RunUntil(Func<bool> done)
 		{
 			var clock = Stopwatch.StartNew();
-			while (!done())
+			while (!Holds(done))
 			{
 				if (clock.Elapsed.TotalSeconds > 20)
 				{
@@ -48,6 +48,15 @@ namespace Pirates.Tests.Start
 				Thread.Sleep(2);
 			}
 			return true;
+		}
+
+		/// <summary>The condition read under the server's lock: it may read the state that the server's threads change.</summary>
+		private bool Holds(Func<bool> done)
+		{
+			lock (Server)
+			{
+				return done();
+			}
 		}
 
 		public bool ReachBase()
