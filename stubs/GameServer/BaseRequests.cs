@@ -26,12 +26,6 @@ namespace GameServer
 			return BaseLocation["actions"].Cast<JObject>().FirstOrDefault(a => (string)a["objectType"] == "Building" && (int)a["objectId"] == objectId);
 		}
 
-		private JObject Requirement(string actor, string action, int id, int level)
-		{
-			return Design["initialization"]["requirements"].Cast<JObject>()
-				.FirstOrDefault(r => (string)r["actor"] == actor && (string)r["action"] == action && (int)r["id"] == id && (int)r["level"] == level);
-		}
-
 		/// <summary>The player's count of an item (a resource, gems, a thing).</summary>
 		public int ItemCount(int id)
 		{
@@ -41,13 +35,27 @@ namespace GameServer
 
 		private void AddItem(int id, int level, int count)
 		{
-			var item = BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id && (int)i["level"] == level);
+			var item = OwnedItem(id, level);
 			if (item == null)
 			{
 				((JArray)BaseLocation["items"]).Add(new JObject { { "id", id }, { "level", level }, { "count", count } });
 				return;
 			}
 			item["count"] = (int)item["count"] + count;
+		}
+
+		/// <summary>One of the speed-up item the client names, taken: its design record, or null (the error sent) when none is owned.</summary>
+		private JObject TakeSpeedUp(Session session, JToken item)
+		{
+			int itemId = (int)item["id"], itemLevel = (int)item["level"];
+			var record = DesignItem(itemId, itemLevel);
+			if (record == null || ItemCount(itemId) <= 0)
+			{
+				session.SendError("accelerationProcess", "ENoItem");
+				return null;
+			}
+			AddItem(itemId, itemLevel, -1);
+			return record;
 		}
 
 		/// <summary>How many buildings of that id the main house's level allows (buildingsCountPerCCLevel).</summary>
@@ -110,7 +118,7 @@ namespace GameServer
 				session.SendError("buildingBuild", "EBuildingsLimit");
 				return;
 			}
-			if (Building(objectId) != null || !Spend(Requirement("Building", "ChangeLevel", buildingId, 1), 1))
+			if (Building(objectId) != null || !Spend(DesignRecord("requirements", "Building", "ChangeLevel", buildingId, 1), 1))
 			{
 				session.SendError("buildingBuild", Building(objectId) != null ? "EObjectExists" : "ENotEnoughResources");
 				return;
@@ -138,7 +146,7 @@ namespace GameServer
 			{
 				var building = Building(objectId);
 				if (building == null || BuildingAction(objectId) != null
-					|| !Spend(Requirement("Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1), 1))
+					|| !Spend(DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1), 1))
 				{
 					session.SendError("buildingsUpgrade", building == null ? "ENoBuilding" : "ENotEnoughResources");
 					return;
@@ -162,7 +170,7 @@ namespace GameServer
 			var objectId = (int)args["objectId"];
 			var toBuildingId = (int)args["toBuildingId"];
 			var building = Building(objectId);
-			if (building == null || BuildingAction(objectId) != null || !Spend(Requirement("Building", "ChangeType", toBuildingId, 1), 1))
+			if (building == null || BuildingAction(objectId) != null || !Spend(DesignRecord("requirements", "Building", "ChangeType", toBuildingId, 1), 1))
 			{
 				session.SendError("buildingChangeType", building == null ? "ENoBuilding" : BuildingAction(objectId) != null ? "EBusy" : "ENotEnoughResources");
 				return;
@@ -190,7 +198,7 @@ namespace GameServer
 				return;
 			}
 			var action = BuildingAction((int)args["objectId"]);
-			var freeTime = (int)Design["initialization"]["designations"].First(d => (string)d["key"] == "action_finish_free_time")["value"];
+			var freeTime = Designation("action_finish_free_time");
 			if (action == null || RemainingTime((int)args["objectId"]) > freeTime)
 			{
 				session.SendError("buildingFinish", action == null ? "ENoAction" : "ENotFreeYet");
@@ -222,8 +230,8 @@ namespace GameServer
 			}
 			var building = Building(objectId);
 			var changeType = (string)action["actionType"] == "ChangeType";
-			Spend(changeType ? Requirement("Building", "ChangeType", (int)action["param"], 1)
-				: Requirement("Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
+			Spend(changeType ? DesignRecord("requirements", "Building", "ChangeType", (int)action["param"], 1)
+				: DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
 			action.Remove();
 			_actionEnds.Remove(objectId);
 			if ((int)building["level"] == 0)
@@ -246,14 +254,11 @@ namespace GameServer
 			{
 				return;
 			}
-			int itemId = (int)args["item"]["id"], itemLevel = (int)args["item"]["level"];
-			var record = Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == itemId && (int)i["level"] == itemLevel);
-			if (record == null || ItemCount(itemId) <= 0)
+			var record = TakeSpeedUp(session, args["item"]);
+			if (record == null)
 			{
-				session.SendError("accelerationProcess", "ENoItem");
 				return;
 			}
-			AddItem(itemId, itemLevel, -1);
 			_actionEnds[objectId] = _actionEnds[objectId].AddSeconds(-(int)record["param"]);
 			if (RemainingTime(objectId) == 0)
 			{
@@ -295,18 +300,13 @@ namespace GameServer
 			}
 		}
 
-		private JObject BaseItemRecord(JToken idLevel)
-		{
-			return Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == (int)idLevel["id"] && (int)i["level"] == (int)idLevel["level"]);
-		}
-
 		/// <summary>An item bought for the gems its Item/Buy requirement names.</summary>
 		[Request("buyItem")]
 		private void BuyItem(Session session, JToken args)
 		{
 			var item = args["item"];
-			var price = Requirement("Item", "Buy", (int)item["id"], (int)item["level"]);
-			if (BaseItemRecord(item) == null || price == null || !Spend(price, 1))
+			var price = DesignRecord("requirements", "Item", "Buy", (int)item["id"], (int)item["level"]);
+			if (DesignItem((int)item["id"], (int)item["level"]) == null || price == null || !Spend(price, 1))
 			{
 				session.SendError("buyItem", price == null ? "ENotForSale" : "ENotEnoughGems");
 				return;
@@ -319,7 +319,7 @@ namespace GameServer
 		private void OpenChests(Session session, JToken args)
 		{
 			var chest = args["item"];
-			var record = BaseItemRecord(chest);
+			var record = DesignItem((int)chest["id"], (int)chest["level"]);
 			if (record == null || ItemCount((int)chest["id"]) <= 0)
 			{
 				session.SendError("openChests", "ENoItem");

@@ -302,7 +302,7 @@ namespace GameServer
 		[Request("buyGoldPremium")]
 		private void BuyGoldPremium(Session session, JToken args)
 		{
-			if (!Spend(Requirement("Premium", "Buy", 0, 0), 1))
+			if (!Spend(DesignRecord("requirements", "Premium", "Buy", 0, 0), 1))
 			{
 				session.SendError("premium", "not enough gems");
 				return;

@@ -753,7 +753,7 @@ namespace GameServer
 
 		private int ClanPrice(string action, JToken item)
 		{
-			var requirement = Design["initialization"]["requirements"].First(r => (string)r["actor"] == "Clan" && (string)r["action"] == action && (int)r["id"] == (int)item["id"] && (int)r["level"] == (int)item["level"]);
+			var requirement = DesignRecord("requirements", "Clan", action, (int)item["id"], (int)item["level"]);
 			return (int)requirement["items"][0]["value"] * (int)item["count"];
 		}
 

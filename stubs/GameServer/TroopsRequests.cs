@@ -466,14 +466,11 @@ namespace GameServer
 			{
 				return;
 			}
-			int itemId = (int)args["item"]["id"], itemLevel = (int)args["item"]["level"];
-			var record = Design["initialization"]["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == itemId && (int)i["level"] == itemLevel);
-			if (record == null || ItemCount(itemId) <= 0)
+			var record = TakeSpeedUp(session, args["item"]);
+			if (record == null)
 			{
-				session.SendError("accelerationProcess", "ENoItem");
 				return;
 			}
-			AddItem(itemId, itemLevel, -1);
 			foreach (var process in processes)
 			{
 				process.End = process.End.AddSeconds(-(int)record["param"]);
