@@ -26,11 +26,14 @@ namespace GameServer
 			return BaseLocation["actions"].Cast<JObject>().FirstOrDefault(a => (string)a["objectType"] == "Building" && (int)a["objectId"] == objectId);
 		}
 
-		/// <summary>The player's count of an item (a resource, gems, a thing).</summary>
+		/// <summary>The player's count of an item (a resource, gems, a thing), read under the state's lock.</summary>
 		public int ItemCount(int id)
 		{
-			var item = BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id);
-			return item == null ? 0 : (int)item["count"];
+			lock (_sync)
+			{
+				var item = BaseLocation["items"].Cast<JObject>().FirstOrDefault(i => (int)i["id"] == id);
+				return item == null ? 0 : (int)item["count"];
+			}
 		}
 
 		private void AddItem(int id, int level, int count)

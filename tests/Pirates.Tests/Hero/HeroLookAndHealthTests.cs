@@ -18,12 +18,6 @@ namespace Pirates.Tests.Hero
 			return run.Server.Player["location"]["heroInfo"];
 		}
 
-		private static int Owned(StartRun run, int id)
-		{
-			var item = run.Server.Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == id);
-			return item == null ? 0 : (int)item["count"];
-		}
-
 		/// <summary>The hero window's name button opens the name and avatar window with a row per hero look.</summary>
 		private static HeroChangeAvatarItemView OpenAvatars(StartRun run, int unitId)
 		{
@@ -49,7 +43,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => run.Requests.Contains("heroChangeUnit")));
 				Assert.True(run.RunUntil(() => hero.UnitId == 21));
 				Assert.Equal(21, (int)HeroInfo(run)["unitId"]);
-				Assert.Equal(0, Owned(run, 207));
+				Assert.Equal(0, run.Server.ItemCount(207));
 				Assert.Equal("hero_02", hero.Image);
 			}
 		}
@@ -66,7 +60,7 @@ namespace Pirates.Tests.Hero
 				EngineLoop.RunFrames(10);
 				Assert.DoesNotContain("heroChangeUnit", run.Requests);
 				Assert.Equal(20, run.Get<HeroManager>().UnitId);
-				Assert.Equal(1, Owned(run, 207));
+				Assert.Equal(1, run.Server.ItemCount(207));
 			}
 		}
 
@@ -84,8 +78,8 @@ namespace Pirates.Tests.Hero
 				Assert.True(EngineLoop.Click("buyButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("buyItem") && run.Requests.Contains("heroChangeUnit")));
 				Assert.True(run.RunUntil(() => run.Get<HeroManager>().UnitId == 21 && (int)HeroInfo(run)["unitId"] == 21));
-				Assert.Equal(500 - 50, Owned(run, 1));
-				Assert.Equal(0, Owned(run, 207));
+				Assert.Equal(500 - 50, run.Server.ItemCount(1));
+				Assert.Equal(0, run.Server.ItemCount(207));
 			}
 		}
 
@@ -103,7 +97,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton")));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem")));
 				Assert.True(run.RunUntil(() => (float)HeroInfo(run)["hp"] == 60f && run.Get<HeroManager>().HP >= 60f));
-				Assert.Equal(0, Owned(run, 208));
+				Assert.Equal(0, run.Server.ItemCount(208));
 			}
 		}
 
@@ -122,7 +116,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
 				EngineLoop.RunFrames(5);
 				Assert.DoesNotContain("applyItem", run.Requests);
-				Assert.Equal(1, Owned(run, 208));
+				Assert.Equal(1, run.Server.ItemCount(208));
 			}
 		}
 	}

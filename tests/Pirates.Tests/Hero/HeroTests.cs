@@ -182,12 +182,6 @@ namespace Pirates.Tests.Hero
 			return run.Server.Player["location"]["heroInventory"]["composite"];
 		}
 
-		private static int Owned(StartRun run, int id)
-		{
-			var item = run.Server.Player["location"]["items"].FirstOrDefault(i => (int)i["id"] == id);
-			return item == null ? 0 : (int)item["count"];
-		}
-
 		/// <summary>The open cell's rune window: the rune chosen, then "encrust".</summary>
 		private static void InsertTheRune(StartRun run)
 		{
@@ -196,7 +190,7 @@ namespace Pirates.Tests.Hero
 			Assert.True(EngineLoop.Click("_btnEncrust"));
 			Assert.True(run.RunUntil(() => run.Requests.Contains("insertRune") && EngineLoop.Find("rune0Title")?.GetComponent<UnityEngine.UI.Text>().text == "rune_attack"));
 			Assert.True(run.RunUntil(() => Composite(run).Any(c => (int)c["objectId"] == 500 && (int)c["orderId"] == 0 && (int)c["id"] == 211)));
-			Assert.Equal(0, Owned(run, 211));
+			Assert.Equal(0, run.Server.ItemCount(211));
 		}
 
 		[Fact]
@@ -214,8 +208,8 @@ namespace Pirates.Tests.Hero
 				var row = Object.FindObjectsOfType<BuyAndUseObjectItemView>().First(v => v.ObjectData != null && v.ObjectData.ID == 213);
 				row.transform.Find("_applyWrapper/_applyItemButton").GetComponent<UnityEngine.UI.Button>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("extractRune") && !Composite(run).Any()));
-				Assert.Equal(1, Owned(run, 211));
-				Assert.Equal(0, Owned(run, 213));
+				Assert.Equal(1, run.Server.ItemCount(211));
+				Assert.Equal(0, run.Server.ItemCount(213));
 				Assert.Empty(run.Get<HeroInventoryManager>().GetCompositeItems(500));
 			}
 		}
@@ -241,8 +235,8 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton")));
 				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentPopup == WindowId.CONFIRMATION_WINDOW && EngineLoop.Click("_confirmationButton")));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("extractRune") && !Composite(run).Any()));
-				Assert.Equal(0, Owned(run, 211));
-				Assert.Equal(1, Owned(run, 213));
+				Assert.Equal(0, run.Server.ItemCount(211));
+				Assert.Equal(1, run.Server.ItemCount(213));
 			}
 		}
 	}

@@ -10,14 +10,6 @@ namespace Pirates.Tests.Shop
 	[Collection("Engine")]
 	public class GiftsTests
 	{
-		private static int Count(StartRun run, int id)
-		{
-			lock (run.Server)
-			{
-				return (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == id)["count"];
-			}
-		}
-
 		[Fact]
 		public void TheDailyRewardIsTakenOnceFromTheHudAndItsButtonGoes()
 		{
@@ -35,7 +27,7 @@ namespace Pirates.Tests.Shop
 				Assert.False(gifts.IsAvailableDailyGift);
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_dailyGiftButton") == null || !EngineLoop.Find("_dailyGiftButton").activeInHierarchy));
 				ShopRun.Settle(run, 200);
-				Assert.Equal(505, Count(run, 1));
+				Assert.Equal(505, run.Server.ItemCount(1));
 			}
 		}
 
@@ -56,7 +48,7 @@ namespace Pirates.Tests.Shop
 
 				Assert.True(run.RunUntil(() => run.Get<ItemManager>().UserStorage.GetItemValue(1, 1) == gems + 10));
 				ShopRun.Settle(run, 200);
-				Assert.Equal(510, Count(run, 1));
+				Assert.Equal(510, run.Server.ItemCount(1));
 			}
 		}
 
@@ -72,7 +64,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => run.Requests.Contains("openLuckyChest")));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_btnGetReward") != null && EngineLoop.Find("_btnGetReward").activeInHierarchy));
 				Assert.Equal("100", EngineLoop.Find("_txtObjectsCount").GetComponent<UnityEngine.UI.Text>().text);
-				Assert.Equal(1100, Count(run, 6));
+				Assert.Equal(1100, run.Server.ItemCount(6));
 				Assert.True(run.RunUntil(() => gifts.CaptainChestRemainingTime > 0));
 
 				Assert.True(EngineLoop.Click("_btnGetReward"));

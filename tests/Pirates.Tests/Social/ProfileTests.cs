@@ -49,7 +49,7 @@ namespace Pirates.Tests.Social
 
 		private static bool Owns(StartRun run, int id)
 		{
-			return run.Server.Player["location"]["items"].Any(i => (int)i["id"] == id && (int)i["count"] > 0);
+			return run.Server.ItemCount(id) > 0;
 		}
 
 		/// <summary>The avatar window from the profile's button.</summary>

@@ -30,7 +30,7 @@ namespace Pirates.Tests.Troops
 				var location = run.Get<LocationModel>().User;
 				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(1, 1) == 11));
 				Assert.Empty(location.Managers.Get<LocationWoundedUnitManager>().Collection);
-				Assert.Equal(1000 - 5, run.Resource(2));
+				Assert.Equal(1000 - 5, run.Server.ItemCount(2));
 			}
 		}
 
@@ -76,7 +76,7 @@ namespace Pirates.Tests.Troops
 				Assert.True(EngineLoop.Click("_resurrectionView/_topContainer/_resurrectionButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsRevive") && run.Owned("killed", 2) == 0));
 				Assert.Equal(7, run.Owned("available", 2));
-				Assert.Equal(500 - 2 * 2, run.Resource(1));
+				Assert.Equal(500 - 2 * 2, run.Server.ItemCount(1));
 				var location = run.Get<LocationModel>().User;
 				Assert.True(run.RunUntil(() => location.Logics.Get<LocationTotalAliveUnits>().GetUnitCountByIdAndLevel(2, 1) == 7));
 				Assert.Empty(location.Managers.Get<LocationKilledUnitManager>().Collection);

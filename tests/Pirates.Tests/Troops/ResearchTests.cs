@@ -56,7 +56,7 @@ namespace Pirates.Tests.Troops
 				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1 && ServerCardLevel(run, 1) == 1));
 				EngineLoop.RunFrames(2);
 				Assert.Equal("5%", Text("_bonusPercentCurrentValueText"));
-				Assert.Equal(1000 - 100, run.Resource(3));
+				Assert.Equal(1000 - 100, run.Server.ItemCount(3));
 			}
 		}
 

@@ -33,7 +33,7 @@ namespace Pirates.Tests.Troops
 				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinished") && run.Owned("totalAlive", 1) == 11 && run.Owned("training", 1) == 0));
 				var alive = run.Get<LocationModel>().User.Logics.Get<LocationTotalAliveUnits>();
 				Assert.True(run.RunUntil(() => alive.GetUnitCountByIdAndLevel(1, 1) == 11));
-				Assert.Equal(980, run.Resource(2));
+				Assert.Equal(980, run.Server.ItemCount(2));
 				Assert.Equal(980, run.Get<ItemManager>().UserStorage.GetItemValue(2));
 			}
 		}
@@ -92,8 +92,8 @@ namespace Pirates.Tests.Troops
 				Assert.True(EngineLoop.Click("_upgradeContainer/_instantUpgradeButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsTrain") && run.Owned("available", 1) == 11));
 				Assert.Equal(0, run.Owned("training", 1));
-				Assert.Equal(500 - 1, run.Resource(1));
-				Assert.Equal(1000, run.Resource(2));
+				Assert.Equal(500 - 1, run.Server.ItemCount(1));
+				Assert.Equal(1000, run.Server.ItemCount(2));
 				var alive = run.Get<LocationModel>().User.Logics.Get<LocationTotalAliveUnits>();
 				Assert.True(run.RunUntil(() => alive.GetUnitCountByIdAndLevel(1, 1) == 11));
 				Assert.Equal(499, run.Get<ItemManager>().UserStorage.GetItemValue(1));
@@ -142,7 +142,7 @@ namespace Pirates.Tests.Troops
 				Assert.Equal("2", EngineLoop.Find("_unitCountContainerView/_selectCountText").GetComponent<Text>().text);
 				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
 				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 2));
-				Assert.Equal(1000 - 2 * 20, run.Resource(2));
+				Assert.Equal(1000 - 2 * 20, run.Server.ItemCount(2));
 				Assert.Equal(2, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
 			}
 		}
@@ -170,7 +170,7 @@ namespace Pirates.Tests.Troops
 				EngineLoop.RunFrames(5);
 				Assert.Single(run.Requests, "unitsTrain");
 				Assert.Equal(0, run.Owned("training", 2));
-				Assert.Equal(1000 - 20, run.Resource(2));
+				Assert.Equal(1000 - 20, run.Server.ItemCount(2));
 			}
 		}
 
@@ -202,12 +202,12 @@ namespace Pirates.Tests.Troops
 			{
 				OpenPirateTraining(run);
 				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
-				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1 && run.Resource(2) == 980));
+				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1 && run.Server.ItemCount(2) == 980));
 
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_upgradeInProgressContainer/_discardUpgradeButton")));
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_confirmationButton")));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("actionCancel") && run.Owned("training", 1) == 0));
-				Assert.Equal(1000, run.Resource(2));
+				Assert.Equal(1000, run.Server.ItemCount(2));
 				Assert.Equal(10, run.Owned("totalAlive", 1));
 				Assert.Equal(0, run.Get<LocationModel>().User.Logics.Get<LocationUnitTrainLogic>().TrainUnitCount);
 			}

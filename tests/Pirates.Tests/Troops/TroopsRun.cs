@@ -75,13 +75,5 @@ namespace Pirates.Tests.Troops
 				return entry == null ? 0 : (int)entry["count"];
 			}
 		}
-
-		public static int Resource(this StartRun run, int id)
-		{
-			lock (run.Server)
-			{
-				return (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == id)["count"];
-			}
-		}
 	}
 }
