@@ -63,6 +63,7 @@ namespace Pirates.UI
         private void AddNewsListener()
         {
             _newsManager.Change += NewsChangeHandler;
+            _newsManager.ChangeUnread += NewsUnreadChangeHandler;
         }
 
         private void AddQuestListener()
@@ -78,6 +79,7 @@ namespace Pirates.UI
         private void RemoveNewsListener()
         {
             _newsManager.Change -= NewsChangeHandler;
+            _newsManager.ChangeUnread -= NewsUnreadChangeHandler;
         }
 
         private void RemoveQuestListener()
@@ -97,6 +99,11 @@ namespace Pirates.UI
             // shown again.
             _view.UnreadNewsBubbleView.Visible = count > 0;
             _view.UnreadNewsBubbleView.SetValue = count;
+        }
+
+        private void NewsUnreadChangeHandler()
+        {
+            NewsChangeHandler(null);
         }
 
         private void QuestChangeHandler()
