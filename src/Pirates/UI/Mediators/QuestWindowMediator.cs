@@ -327,6 +327,13 @@ namespace Pirates.UI.Mediators
             if (view.Mediator == null) return;
 
             AddFormattedTime(data);
+            // Localized before the tab mediator sees the data: it may refill its rows in place.
+            foreach (QuestItemData questItemData in data)
+            {
+                if (questItemData == false) continue;
+                questItemData.LocalizedName = _localizationManager.Get(questItemData.Name);
+                questItemData.LocalizedDescription = _localizationManager.Get(questItemData.Description);
+            }
             
             // The tab mediator decides whether the new array differs enough to justify clearing
             // and rebuilding its items.
@@ -339,8 +346,6 @@ namespace Pirates.UI.Mediators
             {
                 if (questItemData == false || questItemData.Type != _defaultOrLastSelectedTab)
                     continue;
-                questItemData.LocalizedName = _localizationManager.Get(questItemData.Name);
-                questItemData.LocalizedDescription = _localizationManager.Get(questItemData.Description);
                 view.Mediator.AddQuestItem(questItemData);
             }
             view.IsDataAdded = true;
