@@ -41,9 +41,12 @@ namespace Pirates.Tests.UI
 				Bookmark(run, 360, 700, WindowId.MAP_PLAYER_BASE_INFO, "PlayerBasePopup(Clone)/_favouriteButton", "_color2", "Rival's harbour");
 				Bookmark(run, 348, 698, WindowId.MAP_NPC_INFO, "NpcInfoPopup(Clone)/_favouriteButton", "_color4", "Pirate nest");
 
-				var favorites = run.Server.Player["map"]["favorites"];
-				Assert.Equal("2:Rival's harbour", favorites.Where(f => (int)f["coords"]["x"] == 360).Select(f => f["index"] + ":" + f["comment"]).Single());
-				Assert.Equal("4:Pirate nest", favorites.Where(f => (int)f["coords"]["x"] == 348).Select(f => f["index"] + ":" + f["comment"]).Single());
+				lock (run.Server)
+				{
+					var favorites = run.Server.Player["map"]["favorites"];
+					Assert.Equal("2:Rival's harbour", favorites.Where(f => (int)f["coords"]["x"] == 360).Select(f => f["index"] + ":" + f["comment"]).Single());
+					Assert.Equal("4:Pirate nest", favorites.Where(f => (int)f["coords"]["x"] == 348).Select(f => f["index"] + ":" + f["comment"]).Single());
+				}
 
 				var saved = run.Get<global::Map.MapFavoriteManager>();
 				Assert.Equal("Rival's harbour", saved.GetComment(new Point(360, 700)));
