@@ -1,10 +1,12 @@
 // The engine's part at start, as the engine would do it: the start scene's object with the components the start code
 // looks up, PiratesStartBehaviour added last, then the frame loop (~30 frames a second) with the input typed on
-// stdin: `tree`, `click <name>`, `type <name> <text>`, `key <KeyCode>`, `frames N`, `quit`.
+// stdin: `tree`, `click <name>`, `type <name> <text>`, `tap <name>` or `tap <x> <y>`, `drag <name> <dx> <dy>` or
+// `drag <x> <y> <dx> <dy>`, `wheel <delta>`, `key <KeyCode>`, `frames N`, `quit` (a name part may end in `#N`).
 // `dotnet run --project example/Start -- --port N` (the game server stand-in on 127.0.0.1:N).
 using System;
 using System.Collections.Concurrent;
 using System.Diagnostics;
+using System.Globalization;
 using System.Reflection;
 using System.Threading;
 using Constants;
@@ -147,6 +149,79 @@ namespace Start
 			target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
 		}
 
+		/// <summary>"x y" as a screen point.</summary>
+		private static bool Point(string text, out Vector2 point)
+		{
+			var xy = text.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			float x = 0, y = 0;
+			point = Vector2.zero;
+			if (xy.Length != 2 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+				|| !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y))
+			{
+				return false;
+			}
+			point = new Vector2(x, y);
+			return true;
+		}
+
+		/// <summary>
+		/// Where a finger touches the named object: a location's object (a building) at its middle through the location's
+		/// camera, as the location reads its touches; any other where the camera that shows it sees it.
+		/// </summary>
+		private static GameObject ObjectPoint(string name, out Vector2 point)
+		{
+			point = Vector2.zero;
+			var go = EngineLoop.Find(name);
+			if (go == null || !go.activeInHierarchy)
+			{
+				return null;
+			}
+			// Only the components the objects have are looked at (a parent's, not asked of a blank).
+			var locationObject = go.GetComponentInParent<Locations.LocationObject>();
+			var location = go.GetComponentInParent<Locations.Location>();
+			if (locationObject != null && location != null && location.Camera != null && locationObject.PositionCenterF != null)
+			{
+				point = location.Camera.WorldToScreenPoint(location.CurrentConverter.LogicToGameWorldPoint(locationObject.PositionCenterF));
+			}
+			else
+			{
+				point = EngineLoop.ScreenPoint(go);
+			}
+			return go;
+		}
+
+		private static bool TapPoint(Vector2 point)
+		{
+			EngineLoop.Tap(point);
+			return true;
+		}
+
+		private static bool TapObject(string name, out Vector2 point)
+		{
+			var go = ObjectPoint(name, out point);
+			return go != null && EngineLoop.Tap(go, point);
+		}
+
+		/// <summary>"name dx dy" or "x y dx dy": a finger put down there, moved by dx, dy (screen points) and lifted.</summary>
+		private static string Drag(string rest)
+		{
+			var words = rest.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+			Vector2 delta, from;
+			if (words.Length < 3 || !Point(words[words.Length - 2] + " " + words[words.Length - 1], out delta))
+			{
+				return "drag <name> <dx> <dy> or drag <x> <y> <dx> <dy>";
+			}
+			var start = rest.Substring(0, rest.TrimEnd().LastIndexOf(words[words.Length - 2] + " " + words[words.Length - 1], StringComparison.Ordinal)).Trim();
+			if (!(words.Length == 4 && Point(start, out from)) && ObjectPoint(start, out from) == null)
+			{
+				return "no such object";
+			}
+			EngineLoop.Drag(from, delta);
+			var to = from + delta;
+			return "dragged " + from.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + from.y.ToString("0.#", CultureInfo.InvariantCulture)
+				+ " to " + to.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + to.y.ToString("0.#", CultureInfo.InvariantCulture);
+		}
+
 		/// <summary>One typed line; false on quit.</summary>
 		private static bool Command(string line)
 		{
@@ -182,12 +257,32 @@ namespace Start
 						Console.WriteLine("no such key");
 					}
 					break;
+				case "tap":
+					Vector2 point;
+					var target = line.Substring(3).Trim();
+					var tapped = Point(target, out point) ? TapPoint(point) : TapObject(target, out point);
+					Console.WriteLine(tapped ? "tapped " + point.x.ToString("0.#", CultureInfo.InvariantCulture) + " " + point.y.ToString("0.#", CultureInfo.InvariantCulture) : "no such object");
+					break;
+				case "drag":
+					Console.WriteLine(Drag(line.Substring(5).Trim()));
+					break;
+				case "wheel":
+					float delta;
+					if (parts.Length > 1 && float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out delta))
+					{
+						EngineLoop.Wheel(delta);
+					}
+					else
+					{
+						Console.WriteLine("wheel <delta>");
+					}
+					break;
 				case "frames":
 					int count;
 					EngineLoop.RunFrames(parts.Length > 1 && int.TryParse(parts[1], out count) ? count : 1);
 					break;
 				default:
-					Console.WriteLine("commands: tree, click <name>, type <name> <text>, key <KeyCode>, frames N, quit");
+					Console.WriteLine("commands: tree, click <name>, type <name> <text>, tap <name>|<x> <y>, drag <name>|<x> <y> <dx> <dy>, wheel <delta>, key <KeyCode>, frames N, quit");
 					break;
 			}
 			return true;

@@ -91,9 +91,11 @@ namespace UnityEngine
             }
         }
 
-        // "A/B/C" from a root, or the first object of that name (an active one before an inactive one).
+        // "A/B/C" from a root, or the first object of that name (an active one before an inactive one). A name part
+        // may end in "#N": the Nth live object of that name, counting from 1 in the order Tree prints them.
         public static GameObject Find(string pathOrName)
         {
+            if (pathOrName.Split('/').Any(p => NumberedPart(p, out _, out _))) return FindNumbered(pathOrName);
             var all = Scene.LiveObjects().ToList();
             if (pathOrName.Contains("/"))
             {
@@ -109,6 +111,66 @@ namespace UnityEngine
             return all.FirstOrDefault(go => go.name == pathOrName && go.activeInHierarchy) ?? all.FirstOrDefault(go => go.name == pathOrName);
         }
 
+        private static bool NumberedPart(string part, out string name, out int number)
+        {
+            var hash = part.LastIndexOf('#');
+            name = hash > 0 ? part.Substring(0, hash) : part;
+            number = 0;
+            return hash > 0 && int.TryParse(part.Substring(hash + 1), out number) && number > 0;
+        }
+
+        // The live objects in the order Tree prints them.
+        private static IEnumerable<GameObject> TreeOrder()
+        {
+            var order = new List<GameObject>();
+            foreach (var root in Scene.Roots()) AddInTreeOrder(order, root);
+            return order;
+        }
+
+        private static void AddInTreeOrder(List<GameObject> order, GameObject go)
+        {
+            order.Add(go);
+            foreach (var child in go.transform._children.ToArray())
+            {
+                if (Object.IsAlive(child.gameObject)) AddInTreeOrder(order, child.gameObject);
+            }
+        }
+
+        // A path whose parts may be numbered: an object whose path ends in those names, where each numbered part is the
+        // Nth live object of its name (an active match before an inactive one).
+        private static GameObject FindNumbered(string path)
+        {
+            var order = TreeOrder().ToList();
+            var parts = path.Trim('/').Split('/');
+            var names = new string[parts.Length];
+            var fixedAt = new GameObject[parts.Length];
+            for (var i = 0; i < parts.Length; i++)
+            {
+                int number;
+                if (!NumberedPart(parts[i], out names[i], out number))
+                {
+                    continue;
+                }
+                var name = names[i];
+                fixedAt[i] = order.Where(go => go.name == name).Skip(number - 1).FirstOrDefault();
+                if (fixedAt[i] == null) return null;
+            }
+            var plain = (path.StartsWith("/") ? "/" : "") + string.Join("/", names);
+            var matches = order.Where(go => Scene.MatchesPath(go, plain) && Fits(go, fixedAt)).ToList();
+            return matches.FirstOrDefault(go => go.activeInHierarchy) ?? matches.FirstOrDefault();
+        }
+
+        // The object's ancestors (from the last part up) are the numbered parts' objects.
+        private static bool Fits(GameObject go, GameObject[] fixedAt)
+        {
+            var t = go.transform;
+            for (var i = fixedAt.Length - 1; i >= 0; i--, t = t.parent)
+            {
+                if (fixedAt[i] != null && t.gameObject != fixedAt[i]) return false;
+            }
+            return true;
+        }
+
         // A click as the EventSystem delivers it: pointer down, up and click to the first handler from the object up.
         public static bool Click(string pathOrName)
         {
@@ -120,7 +182,7 @@ namespace UnityEngine
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             handled |= ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
             // An object with a collider (a button in the 3D scene) gets the engine's mouse messages too.
-            var collider = go.GetComponent<Collider>();
+            var collider = go._components.OfType<Collider>().FirstOrDefault(Object.IsAlive);
             if (collider != null && collider.enabled)
             {
                 go.SendMessage("OnMouseDown");
@@ -162,6 +224,102 @@ namespace UnityEngine
                 Debug.LogException(e);
             }
             return true;
+        }
+
+        // ---- a finger, as the engine's touch input sees it ----
+
+        // A finger put down at a screen point (one frame) and lifted (one frame), then a frame more.
+        public static void Tap(Vector2 point)
+        {
+            Input.SetTouches(Finger(point, Vector2.zero, TouchPhase.Began));
+            RunFrame();
+            Input.SetTouches(Finger(point, Vector2.zero, TouchPhase.Ended));
+            RunFrames(2);
+        }
+
+        // A finger put down at a screen point, moved by delta over four frames, and lifted.
+        public static void Drag(Vector2 from, Vector2 delta)
+        {
+            Input.SetTouches(Finger(from, Vector2.zero, TouchPhase.Began));
+            RunFrame();
+            for (var i = 1; i <= 4; i++)
+            {
+                Input.SetTouches(Finger(from + delta * (i / 4f), delta / 4f, TouchPhase.Moved));
+                RunFrame();
+            }
+            Input.SetTouches(Finger(from + delta, Vector2.zero, TouchPhase.Ended));
+            RunFrames(2);
+        }
+
+        private static Touch Finger(Vector2 position, Vector2 delta, TouchPhase phase)
+        {
+            return new Touch { fingerId = 0, position = position, deltaPosition = delta, phase = phase };
+        }
+
+        // A tap on an object: on the interface (an object under a canvas) the EventSystem delivers it as a click, and the
+        // scene's input, seeing the finger over the interface, leaves it; in the scene a finger at the point given, and
+        // an object with an enabled collider gets the engine's mouse messages. False if the object is not there.
+        public static bool Tap(GameObject go, Vector2 point)
+        {
+            if (go == null || !go.activeInHierarchy) return false;
+            if (IsInterface(go)) return Reachable(go) && Deliver(go, point);
+            var collider = go._components.OfType<Collider>().FirstOrDefault(c => Object.IsAlive(c) && c.enabled);
+            Input.SetTouches(Finger(point, Vector2.zero, TouchPhase.Began));
+            RunFrame();
+            if (collider != null && go.activeInHierarchy) go.SendMessage("OnMouseDown");
+            Input.SetTouches(Finger(point, Vector2.zero, TouchPhase.Ended));
+            RunFrame();
+            if (collider != null && go.activeInHierarchy) go.SendMessage("OnMouseUpAsButton");
+            RunFrame();
+            return true;
+        }
+
+        private static bool IsInterface(GameObject go)
+        {
+            return go.transform is RectTransform && go.GetComponentInParent<Canvas>() != null;
+        }
+
+        // Where an object is on the screen: an interface object at its own position (the canvas is the screen); a scene
+        // object where the camera that shows it sees it (a camera of its own root first, the first in Tree's order that
+        // has it in front and on the screen). Looks only at the components the objects have.
+        public static Vector2 ScreenPoint(GameObject go)
+        {
+            if (IsInterface(go)) return go.transform.position;
+            var camera = CameraShowing(go.transform.position, go.transform.root);
+            return camera == null ? Vector2.zero : (Vector2)camera.WorldToScreenPoint(go.transform.position);
+        }
+
+        public static Camera CameraShowing(Vector3 position, Transform root)
+        {
+            var cameras = TreeOrder().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Camera>())
+                .Where(c => Object.IsAlive(c) && c.enabled).OrderBy(c => c.transform.root == root ? 0 : 1).ToList();
+            Func<Camera, bool> inFront = c => c.WorldToScreenPoint(position).z > 0;
+            Func<Camera, bool> onScreen = c =>
+            {
+                var p = c.WorldToScreenPoint(position);
+                return p.z > 0 && p.x >= 0 && p.x <= c.pixelWidth && p.y >= 0 && p.y <= c.pixelHeight;
+            };
+            return cameras.FirstOrDefault(onScreen) ?? cameras.FirstOrDefault(inFront) ?? cameras.FirstOrDefault();
+        }
+
+        // The pointer's down, up and click to the first handler from the object up, as the EventSystem delivers them.
+        private static bool Deliver(GameObject go, Vector2 position)
+        {
+            var data = new PointerEventData(EventSystem.current) { position = position, pointerPress = go };
+            var handled = false;
+            handled |= ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
+            handled |= ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
+            handled |= ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            return handled;
+        }
+
+        // The mouse wheel turned by delta notches, seen for one frame.
+        public static void Wheel(float delta)
+        {
+            Input.SetWheel(delta);
+            RunFrame();
+            Input.SetWheel(0f);
+            RunFrame();
         }
 
         // OnApplicationQuit on every behaviour.

@@ -133,6 +133,14 @@ namespace UnityEngine
 
         public static void SetAxis(string name, float value) { _axes[name] = value; }
 
+        // The mouse wheel turned by delta notches: mouseScrollDelta.y, and the "Mouse ScrollWheel" axis at its default
+        // sensitivity (a tenth of a notch).
+        public static void SetWheel(float delta)
+        {
+            mouseScrollDelta = new Vector2(0f, delta);
+            SetAxis("Mouse ScrollWheel", delta * 0.1f);
+        }
+
         // Start of a frame: keys pressed since the last frame are "down" for this frame only.
         internal static void NextFrame()
         {
