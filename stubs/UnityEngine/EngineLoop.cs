@@ -176,11 +176,7 @@ namespace UnityEngine
         {
             var go = Find(pathOrName);
             if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
-            var data = new PointerEventData(EventSystem.current) { position = Input.mousePosition, pointerPress = go };
-            var handled = false;
-            handled |= ExecuteEvents.ExecuteHierarchy<IPointerDownHandler>(go, h => h.OnPointerDown(data));
-            handled |= ExecuteEvents.ExecuteHierarchy<IPointerUpHandler>(go, h => h.OnPointerUp(data));
-            handled |= ExecuteEvents.ExecuteHierarchy<IPointerClickHandler>(go, h => h.OnPointerClick(data));
+            var handled = Deliver(go, Input.mousePosition);
             // An object with a collider (a button in the 3D scene) gets the engine's mouse messages too.
             var collider = go._components.OfType<Collider>().FirstOrDefault(Object.IsAlive);
             if (collider != null && collider.enabled)
@@ -212,7 +208,7 @@ namespace UnityEngine
         {
             var go = Find(pathOrName);
             if (go == null || !go.activeInHierarchy || !Reachable(go)) return false;
-            var field = go.GetComponent<InputField>() ?? go.GetComponentInChildren<InputField>();
+            var field = go._components.OfType<InputField>().FirstOrDefault(Object.IsAlive) ?? go.GetComponentsInChildren<InputField>().FirstOrDefault();
             if (field == null || !field.IsInteractable()) return false;
             try
             {
@@ -289,7 +285,7 @@ namespace UnityEngine
             return camera == null ? Vector2.zero : (Vector2)camera.WorldToScreenPoint(go.transform.position);
         }
 
-        public static Camera CameraShowing(Vector3 position, Transform root)
+        private static Camera CameraShowing(Vector3 position, Transform root)
         {
             var cameras = TreeOrder().Where(g => g.activeInHierarchy).SelectMany(g => g._components.OfType<Camera>())
                 .Where(c => Object.IsAlive(c) && c.enabled).OrderBy(c => c.transform.root == root ? 0 : 1).ToList();
