@@ -176,8 +176,9 @@ namespace Start
 			{
 				return null;
 			}
-			// Only the components the objects have are looked at (a parent's, not asked of a blank).
-			var locationObject = go.GetComponentInParent<Locations.LocationObject>();
+			// Only the components the objects have are looked at (a parent's, not asked of a blank); an interface object
+			// (a building's ring menu) is where it is itself.
+			var locationObject = go.transform is RectTransform ? null : go.GetComponentInParent<Locations.LocationObject>();
 			var location = go.GetComponentInParent<Locations.Location>();
 			if (locationObject != null && location != null && location.Camera != null && locationObject.PositionCenterF != null)
 			{
