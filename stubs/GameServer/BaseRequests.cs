@@ -147,9 +147,10 @@ namespace GameServer
 			var objectIds = args["objectIds"].Select(id => (int)id).ToArray();
 			foreach (var objectId in objectIds)
 			{
+				// An instant upgrade costs its instant requirement (the gems the upgrade window shows), not the resources.
 				var building = Building(objectId);
 				if (building == null || BuildingAction(objectId) != null
-					|| !Spend(DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1), 1))
+					|| !Spend(DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)building["level"] + 1, (bool)args["instant"]), 1))
 				{
 					session.SendError("buildingsUpgrade", building == null ? "ENoBuilding" : "ENotEnoughResources");
 					return;
@@ -233,8 +234,9 @@ namespace GameServer
 			}
 			var building = Building(objectId);
 			var changeType = (string)action["actionType"] == "ChangeType";
-			Spend(changeType ? DesignRecord("requirements", "Building", "ChangeType", (int)action["param"], 1)
-				: DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)action["param"]), -1);
+			var requirement = changeType ? DesignRecord("requirements", "Building", "ChangeType", (int)action["param"], 1)
+				: DesignRecord("requirements", "Building", "ChangeLevel", (int)building["id"], (int)action["param"]);
+			Spend(requirement, -1);
 			action.Remove();
 			_actionEnds.Remove(objectId);
 			if ((int)building["level"] == 0)
@@ -243,9 +245,23 @@ namespace GameServer
 			}
 			if (!changeType)
 			{
-				// The upgrade's cancel as the client hears it; a change of kind the client has already undone itself.
+				// The upgrade's cancel as the client hears it, and the resources given back as the client adds them to its
+				// items; a change of kind the client has already undone itself.
 				session.Send("buildingCancel", new JObject { { "objectId", objectId } });
+				SendRefund(session, requirement);
 			}
+		}
+
+		/// <summary>A requirement's resources given back, told as the client's addItems reads them.</summary>
+		private void SendRefund(Session session, JObject requirement)
+		{
+			if (requirement == null)
+			{
+				return;
+			}
+			var items = requirement["items"].Where(i => (string)i["type"] == "Resource" || (string)i["type"] == "Item")
+				.Select(i => new JObject { { "id", i["id"] }, { "level", 1 }, { "count", i["value"] } });
+			session.Send("addItems", new JObject { { "items", new JArray(items) } });
 		}
 
 		/// <summary>A speed-up item used on a building's work: one item taken, the work shortened by its param seconds.</summary>
