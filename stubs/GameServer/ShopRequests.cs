@@ -128,6 +128,26 @@ namespace GameServer
 			session.Send("timeQuests", TimeQuests());
 		}
 
+		// GameObjectType.TimeQuest as the client sends it (src/Pirates/Types).
+		private const int TimeQuestType = 14;
+
+		/// <summary>A speed-up item used on a started quest: one item taken, the quest's start moved back by its param seconds.</summary>
+		[Request("accelerationProcess")]
+		private void QuestAccelerationProcess(Session session, JToken args)
+		{
+			var quest = (int)args["objectType"] == TimeQuestType ? FindQuest(args) : null;
+			if (quest == null || !_questStarts.ContainsKey((int)quest["id"]))
+			{
+				return;
+			}
+			var record = TakeSpeedUp(session, args["item"]);
+			if (record == null)
+			{
+				return;
+			}
+			_questStarts[(int)quest["id"]] = _questStarts[(int)quest["id"]].AddSeconds(-(int)record["param"]);
+		}
+
 		/// <summary>The rewards of a finished quest go to the player, and the quest leaves the list.</summary>
 		[Request("timeQuestTakeRewards")]
 		private void TimeQuestTakeRewards(Session session, JToken args)
