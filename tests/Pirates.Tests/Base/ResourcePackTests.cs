@@ -1,0 +1,27 @@
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Base
+{
+	[Collection("Engine")]
+	public class ResourcePackTests
+	{
+		[Fact]
+		public void ATapOnTheHudsWoodListsTheWoodPackForSale()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("Resource - Hud(Clone)/_wood/_resourceButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.BUY_AND_USE_OBJECT
+					&& Object.FindObjectsOfType<BuyAndUseObjectItemView>().Any(v => v.ObjectData != null && v.ObjectData.ID == 110)));
+				var row = Object.FindObjectsOfType<BuyAndUseObjectItemView>().First(v => v.ObjectData != null && v.ObjectData.ID == 110);
+				Assert.False(row.ObjectData.IsBelongToPlayer);
+			}
+		}
+	}
+}

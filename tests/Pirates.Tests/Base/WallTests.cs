@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Linq;
+using Locations;
+using Locations.Managers;
+using Pirates.Tests.Start;
+using Pirates.UI.Views;
+using Pirates.Views;
+using UnityEngine;
+using Xunit;
+
+namespace Pirates.Tests.Base
+{
+	/// <summary>Walls bought from the buildings shop's defence tab at the main house's first level.</summary>
+	[Collection("Engine")]
+	public class WallTests
+	{
+		/// <summary>
+		/// A tap on the placed wall's apply button. Its container is shown; the button itself is brought in by the
+		/// apply/cancel animator's "Show" clip (art not shipped), which this stands in for, as BaseTests does. The tap is
+		/// the engine's mouse messages to the button's collider, as EngineLoop.Click sends them, but to this wall's own
+		/// overlay: the last wall's overlay, put away under the same name, comes first by path.
+		/// </summary>
+		private static void TapApply(LocationBuildManager build)
+		{
+			var buttons = build.Collection.Single().UIController.ApplyButton().transform.parent;
+			Assert.True(buttons.gameObject.activeInHierarchy);
+			var apply = buttons.GetChild(0).gameObject;
+			apply.SetActive(true);
+			apply.SendMessage("OnMouseDown");
+			apply.SendMessage("OnMouseUpAsButton");
+		}
+
+		[Fact]
+		public void TwoWallsAreBoughtFromTheDefenceTabAndApplied()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var location = run.Get<LocationModel>().Current;
+				var buildings = location.Managers.Get<LocationBuildingManager>();
+				var build = location.Managers.Get<LocationBuildManager>();
+				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_defenseButton") != null));
+				Assert.True(EngineLoop.Click("_defenseButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 17 && v.gameObject.activeInHierarchy)));
+				EngineLoop.RunFrames(2);
+				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 17).BuildButton.onClick.Invoke();
+				Assert.True(run.RunUntil(() => build.BuildNow));
+
+				// The first wall applied, the next one is offered beside it; applied too.
+				TapApply(build);
+				Assert.True(run.RunUntil(() => build.BuildNow));
+				TapApply(build);
+
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["buildings"].Count(b => (int)b["id"] == 17) == 2));
+				Assert.True(run.RunUntil(() => buildings.GetByBuildingId(17, new List<LocationBuilding>()).Count == 2));
+				Assert.Equal(900, run.Server.ItemCount(6));
+				Assert.True(run.RunUntil(() => run.Server.Player["location"]["buildings"].Where(b => (int)b["id"] == 17).All(b => (int)b["level"] == 1)));
+				Assert.All(buildings.GetByBuildingId(17, new List<LocationBuilding>()), wall => Assert.Equal(1, wall.Level));
+			}
+		}
+	}
+}
