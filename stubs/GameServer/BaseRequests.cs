@@ -245,11 +245,11 @@ namespace GameServer
 			}
 			if (!changeType)
 			{
-				// The upgrade's cancel as the client hears it, and the resources given back as the client adds them to its
-				// items; a change of kind the client has already undone itself.
+				// The upgrade's cancel as the client hears it; a change of kind the client has already undone itself.
 				session.Send("buildingCancel", new JObject { { "objectId", objectId } });
-				SendRefund(session, requirement);
 			}
+			// The resources given back, as the client adds them to its items (it gives none back itself).
+			SendRefund(session, requirement);
 		}
 
 		/// <summary>A requirement's resources given back, told as the client's addItems reads them.</summary>
