@@ -329,24 +329,51 @@ namespace UnityEngine
     }
 
     // Keeps its parameters and the state it was told to play; no state machine runs here.
+    // The animator's states are not art here: a shipped prefab states what a state's clip switches, as
+    // `Animator {m_States=[{name=Show; on=[A, B]; off=[C]}]}`. A trigger of a state's name, set while the animator
+    // is active and enabled, or a Play of it, enters that state and switches its objects on and off.
     public class Animator : Behaviour
     {
+        [Serializable]
+        public class State
+        {
+            public string name;
+            public GameObject[] on;
+            public GameObject[] off;
+        }
+
+        [SerializeField] private State[] m_States;
         private readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
 
         public float speed { get; set; } = 1f;
         public bool isInitialized { get { return isActiveAndEnabled; } }
         public string currentState { get; private set; }
 
-        public void SetTrigger(string name) { _parameters[name] = true; }
+        public void SetTrigger(string name)
+        {
+            _parameters[name] = true;
+            if (isActiveAndEnabled && Enter(name)) _parameters.Remove(name);
+        }
+
+        private bool Enter(string stateName)
+        {
+            currentState = stateName;
+            var state = m_States == null ? null : m_States.FirstOrDefault(s => s != null && s.name == stateName);
+            if (state == null) return false;
+            foreach (var go in state.on ?? new GameObject[0]) if (go != null) go.SetActive(true);
+            foreach (var go in state.off ?? new GameObject[0]) if (go != null) go.SetActive(false);
+            return true;
+        }
+
         public void SetBool(string name, bool value) { _parameters[name] = value; }
         public bool GetBool(string name) { object v; return _parameters.TryGetValue(name, out v) && v is bool b && b; }
         public void SetFloat(string name, float value) { _parameters[name] = value; }
         public float GetFloat(string name) { object v; return _parameters.TryGetValue(name, out v) && v is float f ? f : 0f; }
-        public void Play(string stateName) { currentState = stateName; }
-        public void Play(string stateName, int layer) { currentState = stateName; }
-        public void Play(string stateName, int layer, float normalizedTime) { currentState = stateName; }
+        public void Play(string stateName) { Enter(stateName); }
+        public void Play(string stateName, int layer) { Enter(stateName); }
+        public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
         public void Play(int stateNameHash) { currentState = stateNameHash.ToString(); }
-        public void CrossFade(string stateName, float transitionDuration) { currentState = stateName; }
+        public void CrossFade(string stateName, float transitionDuration) { Enter(stateName); }
         public void StartPlayback() { }
         public void StopPlayback() { }
         public void Stop() { }

@@ -275,7 +275,7 @@ namespace UnityEngine
                     if (IsAlive(c) && type.IsInstanceOfType(c)) return c;
                 }
             }
-            return _isPlaceholder ? Placeholders.AddAsked(this, type) : null;
+            return null;
         }
 
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }

@@ -195,9 +195,10 @@ namespace UnityEngine
             return current != null && !ft.IsValueType ? current : filled;
         }
 
-        // A project component the object's parents hold (a part pointing back at its owner), else one that a shipped
-        // prefab around it holds: linked as the prefab would link it, instead of a new blank. (A field of the
-        // component's own type is left to a blank, so that no chain of such references loops.)
+        // A project component the object's parents hold (a part pointing back at its owner), else the one that a
+        // shipped prefab around it holds (where it holds several, none is meant): linked as the prefab would link it,
+        // instead of a new blank. (A field of the component's own type is left to a blank, so that no chain of such
+        // references loops.)
         private static Component Existing(Transform owner, Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.Assembly == typeof(Object).Assembly) return null;
@@ -206,8 +207,8 @@ namespace UnityEngine
                 var held = t.gameObject._components.FirstOrDefault(c => Object.IsAlive(c) && type.IsInstanceOfType(c));
                 if (held != null) return held;
             }
-            return Scene.Subtree(owner.root.gameObject).Where(g => !g._isPlaceholder)
-                .SelectMany(g => g._components).FirstOrDefault(c => Object.IsAlive(c) && type.IsInstanceOfType(c));
+            return One(Scene.Subtree(owner.root.gameObject).Where(g => !g._isPlaceholder)
+                .SelectMany(g => g._components).Where(c => Object.IsAlive(c) && type.IsInstanceOfType(c)));
         }
 
         // A field named as a prefab or template refers to an asset, not to a part of the object: its blank stays out
@@ -265,7 +266,9 @@ namespace UnityEngine
         }
 
         // A shipped prefab's component gets its serialized engine-object fields from the prefab itself: the object
-        // named after the field, else (for a component type) the first such component in the prefab, else a blank.
+        // named after the field among its own object's children, else the one object of that name, or (for a
+        // component type) the one component of that type, that the prefab states elsewhere; where there is none, or
+        // several, the field gets a blank of its own.
         internal static void Wire(Component c, GameObject root)
         {
             foreach (var f in Cloner.SerializedFields(c.GetType()))
@@ -282,7 +285,9 @@ namespace UnityEngine
                 if (f.IsDefined(typeof(HideInInspector), false)) continue;
                 var bare = f.Name.TrimStart('_');
                 if (bare.StartsWith("m_")) bare = bare.Substring(2);
-                var named = Scene.Subtree(root).FirstOrDefault(g => g != c.gameObject && string.Equals(g.name.TrimStart('_'), bare, StringComparison.OrdinalIgnoreCase));
+                Func<GameObject, bool> isNamed = g => g != c.gameObject && string.Equals(g.name.TrimStart('_'), bare, StringComparison.OrdinalIgnoreCase);
+                var stated = Scene.Subtree(root).Where(g => !g._isPlaceholder).ToList();
+                var named = Scene.Subtree(c.gameObject).FirstOrDefault(isNamed) ?? One(stated.Where(isNamed));
                 Object value = null;
                 if (named != null)
                 {
@@ -291,7 +296,7 @@ namespace UnityEngine
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform) && ft != typeof(RectTransform))
                 {
-                    value = root.GetComponentInChildren(ft, true);
+                    value = One(stated.SelectMany(g => g._components).Where(x => x != c && Object.IsAlive(x) && ft.IsInstanceOfType(x)));
                 }
                 if (value == null && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)))
                 {
@@ -303,6 +308,12 @@ namespace UnityEngine
                 }
                 f.SetValue(c, value);
             }
+        }
+
+        private static T One<T>(IEnumerable<T> found) where T : class
+        {
+            var two = found.Take(2).ToList();
+            return two.Count == 1 ? two[0] : null;
         }
 
         // A type by full name in the loaded assemblies, else in the program's own folder's assemblies (loaded then).

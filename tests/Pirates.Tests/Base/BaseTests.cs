@@ -131,8 +131,7 @@ namespace Pirates.Tests.Base
 
 		/// <summary>
 		/// The sawmill chosen in the buildings shop and placed; the path of its apply (0) or cancel (1) button over it in
-		/// the scene. The buttons' container is shown; the button itself is brought in by the apply/cancel animator's
-		/// "Show" clip (art not shipped), which this stands in for.
+		/// the scene, once the building's overlay shows it (its apply/cancel animator's "Show" state).
 		/// </summary>
 		private static string PlaceSawmillButton(StartRun run, LocationBuildManager build, int button)
 		{
@@ -140,10 +139,8 @@ namespace Pirates.Tests.Base
 			Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2)));
 			Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
 			Assert.True(run.RunUntil(() => build.BuildNow));
-			var buttons = build.Collection.Single().UIController.ApplyButton().transform.parent;
-			Assert.True(buttons.gameObject.activeInHierarchy);
-			var found = buttons.GetChild(button).gameObject;
-			found.SetActive(true);
+			var found = build.Collection.Single().UIController.ApplyButton().transform.parent.GetChild(button).gameObject;
+			Assert.True(run.RunUntil(() => found.activeInHierarchy));
 			return PathOf(found.transform);
 		}
 
