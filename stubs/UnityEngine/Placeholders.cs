@@ -123,6 +123,9 @@ namespace UnityEngine
             var go = new GameObject(name, parent == null, true);
             go._isPlaceholder = true;
             go._placeholderDepth = depth;
+            // Its size is art the project does not ship: a blank part is as large as the screen it is laid out on,
+            // so that what the code fits into it (a text, a row) has the room the screen gives.
+            ((RectTransform)go.transform)._sizeDelta = new Vector2(Screen.width, Screen.height);
             if (parent != null)
             {
                 go._isAsset = false;
