@@ -328,8 +328,8 @@ namespace UnityEngine
         public IEnumerator GetEnumerator() { return _states.Values.ToList().GetEnumerator(); }
     }
 
-    // Keeps its parameters and the state it was told to play; no state machine runs here.
-    // The animator's states are not art here: a shipped prefab states what a state's clip switches, as
+    // Keeps its parameters and the state it was told to play; no transitions or clips run here. The animator's
+    // states are not art here: a shipped prefab states what a state's clip switches, as
     // `Animator {m_States=[{name=Show; on=[A, B]; off=[C]}]}`. A trigger of a state's name, set while the animator
     // is active and enabled, or a Play of it, enters that state and switches its objects on and off.
     public class Animator : Behaviour

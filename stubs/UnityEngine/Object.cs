@@ -239,6 +239,8 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 
+        // A blank asked for a component on itself grows it, as the missing prefab would hold it; a search of its
+        // children (GetComponentInChildren) finds only what is there, as the engine's does of an empty container.
         public Component GetComponent(Type type)
         {
             foreach (var c in _components)
