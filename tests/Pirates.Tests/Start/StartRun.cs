@@ -26,6 +26,9 @@ namespace Pirates.Tests.Start
 			EngineLoop.Reset();
 			Server.REQUEST += (name, args) => Requests.Enqueue(name);
 			Server.Start(0);
+			// The shipped offer opens its details over the base at each sign-in (OfferManager.ShowAction); a test that
+			// needs an offer holds its own.
+			Server.Player["offers"]["offers"] = new JArray();
 			Root = global::Start.Program.CreateStartObject("127.0.0.1", Server.Port);
 		}
 
