@@ -35,8 +35,7 @@ namespace GameServer
 			if (MyClan != null)
 			{
 				SendUserClanInfo(session);
-				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
-				SendClanShop(session);
+				SendClanHelpsAndShop(session);
 				session.Send("chatClanMessages", new JObject { { "channel", 1 }, { "items", MyClan["chat"] } });
 			}
 		}
@@ -323,10 +322,12 @@ namespace GameServer
 				{ "name", name }, { "description", args["description"] }, { "icon", args["icon"] }, { "rating", 0 },
 				{ "type", args["joinType"] }, { "region", args["region"] }, { "requiredRating", args["requiredRating"] }, { "serverId", 1 },
 				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() }, { "rotation", new JArray() },
+				{ "chat", new JArray() }, { "prowess", 0 }, { "helps", new JArray() }, { "shop", NewClanShop() },
 			};
 			Clans.Add(created);
 			session.Send("clanCreate", new JObject());
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 		}
 
 		private int Designation(string key)
@@ -370,6 +371,7 @@ namespace GameServer
 			var member = NewMember(ClanMember);
 			((JArray)clan["members"]).Add(member);
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 			Rotate(session, clan, RotationJoin, member, null);
 		}
 
@@ -558,6 +560,7 @@ namespace GameServer
 			((JArray)clan["members"]).Add(member);
 			session.Send("clanRemoveInvitations", new JObject { { "id", -1 } });
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 			Rotate(session, clan, RotationJoinInvite, member, InvitationSender(invitation));
 		}
 
@@ -743,6 +746,31 @@ namespace GameServer
 		private const int ClanPointsItem = 4002;
 		private const int GameActionClanPurchase = 18;
 		private const int GameActionClanBuy = 19;
+
+		/// <summary>What a member of a clan reads of it beside its info: the members' help requests and the clan shop.</summary>
+		private void SendClanHelpsAndShop(Session session)
+		{
+			session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
+			SendClanShop(session);
+		}
+
+		/// <summary>A new clan's shop: each item the design lets a clan stock (Clan, ClanPurchase), none in stock yet.</summary>
+		private JObject NewClanShop()
+		{
+			var items = Design["initialization"]["requirements"].Where(r => (string)r["actor"] == "Clan" && (string)r["action"] == "ClanPurchase")
+				.Select(r => new JObject { { "id", r["id"] }, { "level", r["level"] }, { "count", 0 } });
+			return new JObject { { "items", new JArray(items) }, { "purchases", new JArray() } };
+		}
+
+		/// <summary>The clan shop, asked for each time its menu opens.</summary>
+		[Request("clanShop")]
+		private void ClanShop(Session session, JToken args)
+		{
+			if (MyClan != null)
+			{
+				SendClanShop(session);
+			}
+		}
 
 		private void SendClanShop(Session session)
 		{
