@@ -77,6 +77,25 @@ namespace GameServer
 		}
 
 		/// <summary>
+		/// The line `attack` typed to the server: the first other player of player.json's enemies sends all its troops at
+		/// the player's base (EnemyAttack), as another player would; the fight starts when they arrive. False when there
+		/// is no such player on the map.
+		/// </summary>
+		public bool Attack()
+		{
+			lock (_sync)
+			{
+				var enemy = Player["enemies"] == null ? null : Player["enemies"].FirstOrDefault(e => Map["users"].Any(u => (int)u["id"] == (int)e["player"]["id"]));
+				if (enemy == null)
+				{
+					return false;
+				}
+				EnemyAttack((int)enemy["player"]["id"], (JArray)enemy["units"].DeepClone());
+				return true;
+			}
+		}
+
+		/// <summary>
 		/// Pushes a fight the client is to play to its end at once (playType Test) and answer with its hash (hashFull):
 		/// the player attacks the enemy and lands the units of the actions given.
 		/// </summary>

@@ -62,10 +62,11 @@ namespace GameServer
 		/// <summary>Raised for each request received, before it is answered (on the connection's thread).</summary>
 		public event Action<string, JToken> REQUEST;
 
-		public Server(string dataFolder = null)
+		/// <param name="playerFile">the player's state to start from, beside design.json (new-player.json: a new player)</param>
+		public Server(string dataFolder = null, string playerFile = "player.json")
 		{
 			dataFolder = dataFolder ?? AppContext.BaseDirectory;
-			Player = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "player.json")));
+			Player = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, playerFile)));
 			Design = JObject.Parse(File.ReadAllText(Path.Combine(dataFolder, "design.json")));
 
 			var answers = typeof(Server).GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)

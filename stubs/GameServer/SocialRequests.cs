@@ -281,6 +281,66 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>
+		/// The line `reinforce` typed to the server: a clan mate of the player's on the map (with troops of its own in
+		/// player.json's enemies) sends them to the player's base, where they stand as reinforcements once there.
+		/// False when the player has no such clan mate.
+		/// </summary>
+		public bool Reinforce()
+		{
+			lock (_sync)
+			{
+				var clan = MyClan;
+				var mate = clan == null ? null : Map["users"].FirstOrDefault(u => (int)u["id"] != PlayerId && Member(clan, (int)u["id"]) != null
+					&& Player["enemies"] != null && Player["enemies"].Any(e => (int)e["player"]["id"] == (int)u["id"]));
+				if (mate == null)
+				{
+					return false;
+				}
+				var owner = (JObject)mate.DeepClone();
+				owner["serverId"] = Map["serverId"];
+				owner["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+				int dx = (int)mate["coords"]["x"] - (int)UserCoords["x"], dy = (int)mate["coords"]["y"] - (int)UserCoords["y"];
+				var march = new JObject
+				{
+					{ "serverId", Map["serverId"] },
+					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
+					{ "owner", owner },
+					{ "includeHero", false },
+					{ "type", MarchDefenceUnits },
+					{ "from", mate["coords"].DeepClone() },
+					{ "to", UserCoords.DeepClone() },
+					{ "timeToStart", 0 },
+					{ "resources", new JArray() },
+					{ "units", Enemy((int)mate["id"])["units"].DeepClone() },
+					{ "supports", new JArray() },
+					{ "blocked", false },
+					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
+					{ "fightMode", 0 },
+				};
+				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				Marches.Add(march);
+				Push("mapMarch", march);
+				StartMarchClock();
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// A clan mate's reinforcement sent back by the player (mapRemoveMarch has turned it home): its troops are the
+		/// mate's, not the player's, so the march leaves the player's map rather than coming home to the player's pool.
+		/// </summary>
+		[Request("mapRemoveMarch", Order = 1)]
+		private void ReinforcementSentBack(Session session, JToken args)
+		{
+			var march = Marches.FirstOrDefault(m => (int)m["marchId"] == (int)args["marchId"] && (int)m["owner"]["id"] != PlayerId && (int)m["type"] == MarchDefenceUnits);
+			if (march != null)
+			{
+				march.Remove();
+				session.Send("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
+			}
+		}
+
 		[Request("clanInfo")]
 		private void ClanInfo(Session session, JToken args)
 		{
