@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Pirates.Managers;
+using Pirates.Tests.Start;
+using Pirates.Tutorial;
+using Pirates.Types;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+using JsonObject = Newtonsoft.Json.Linq.JObject;
+
+namespace Pirates.Tests.Tools
+{
+	/// <summary>
+	/// The tutorial as the server stand-in's new player meets it (new-player.json, as `--player new-player.json` starts
+	/// the server): from the first words on the map, through the march on the tutorial's enemy and its fight, to its end.
+	/// </summary>
+	[Collection("Engine")]
+	public class NewPlayerTutorialTests
+	{
+		/// <summary>The game started against the server holding new-player.json instead of player.json.</summary>
+		private static StartRun NewPlayer()
+		{
+			var run = new StartRun();
+			var player = JsonObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "new-player.json")));
+			lock (run.Server)
+			{
+				run.Server.Player.RemoveAll();
+				run.Server.Player.Merge(player);
+			}
+			return run;
+		}
+
+		/// <summary>Taps the object the tutorial points at (the one it linked under that key), if it is there.</summary>
+		private static bool TapLinked(StartRun run, UILinkKey key)
+		{
+			var links = run.Get<UILinkStorageManager>();
+			if (!links.HasKey(key) || links.GetComponent(key) == null)
+			{
+				return false;
+			}
+			var target = links.GetComponent(key).gameObject;
+			var name = target.name;
+			target.name = "tutorial-target";
+			try
+			{
+				return EngineLoop.Click("tutorial-target");
+			}
+			finally
+			{
+				target.name = name;
+			}
+		}
+
+		/// <summary>The tutorial's blocker spotlights the object it linked under that key.</summary>
+		private static bool Spotlit(StartRun run, UILinkKey key)
+		{
+			var links = run.Get<UILinkStorageManager>();
+			var spot = Object.FindObjectOfType<Pirates.UI.Tutorial.PointOnTargetBehaviour>();
+			return links.HasKey(key) && links.GetComponent(key) != null && spot != null && spot.Target != null
+				&& spot.Target.gameObject == links.GetComponent(key).gameObject;
+		}
+
+		/// <summary>Taps (again, as a player whose tap was not yet taken) until done.</summary>
+		private static bool TapUntil(StartRun run, Func<bool> tap, Func<bool> done)
+		{
+			return TapUntil(run, () => { tap(); }, done);
+		}
+
+		private static bool TapUntil(StartRun run, Action tap, Func<bool> done)
+		{
+			return run.RunUntil(() =>
+			{
+				if (!done())
+				{
+					tap();
+				}
+				return done();
+			});
+		}
+
+		/// <summary>Taps the battle location at a logic point (squares), as a finger does.</summary>
+		private static void TapBattle(global::Locations.Location location, float x, float y)
+		{
+			var camera = location.GetComponentInChildren<Camera>();
+			Vector2 screen = camera.WorldToScreenPoint(location.Get<global::Locations.CoordinateConverter>().LogicToGameWorldPoint(new global::PointF(x, y)));
+			Input.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Began });
+			EngineLoop.RunFrame();
+			Input.SetTouches(new Touch { fingerId = 0, position = screen, phase = TouchPhase.Ended });
+			EngineLoop.RunFrame();
+			Input.SetTouches();
+		}
+
+		[Fact]
+		public void ANewPlayersTutorialMarchesOnItsEnemyFightsThereAndEnds()
+		{
+			var errors = new List<string>();
+			Application.LogCallback log = (text, stack, type) =>
+			{
+				// The march window's units (unit 1 level 4) and the enemy's base (JSON/enemyLocationBuildings) are read.
+				if (type == LogType.Exception && (text + stack).Contains("MarchCreateWindowMediator") || (text + stack).Contains("TutorialFightDataFactory"))
+				{
+					errors.Add(text + "\n" + stack);
+				}
+			};
+			Application.logMessageReceived += log;
+			try
+			{
+				using (var run = NewPlayer())
+				{
+					Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Tutorial.TutorialCharacterInfoView>() != null));
+					var tutorial = run.Get<TutorialManager>();
+					var states = run.Get<GameStateManager>();
+
+					// Steps 1 and 2: the captain's words, then the enemy's island ringed on the map, tapped.
+					Assert.True(TapUntil(run, () => EngineLoop.Click("TutorialCharacterInfoView(Clone)/BtnAction/_button"), () => tutorial.StepIndex == 2));
+					Assert.True(TapUntil(run, () => EngineLoop.Click("TutorialCirclesPool/_prefab(Clone)/_btnAction"), () => tutorial.StepIndex == 3));
+
+					// Step 3: the enemy's base (not the player's own cell): attack, fill the march with all troops, send it.
+					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MapPlayerBaseInfoWindowView_EnemyAttackButton), () => tutorial.StepIndex == 4));
+					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_FillAllCellButtonComponent), () => tutorial.StepIndex == 5));
+					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_SendButtonComponent), () => tutorial.StepIndex >= 6));
+
+					// Step 7: the march arrives and the fight on the enemy's base opens; the troops' card is picked and
+					// the pirates are landed by taps on the shore, the rest land by themselves.
+					Assert.True(run.RunUntil(() => tutorial.StepIndex == 7 && states.Current == GameState.ENEMY_BATTLE));
+					var battle = run.Get<global::Locations.LocationModel>().Current;
+					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.HUDEnemyBattleView_BattleItem), () => tutorial.StepIndex == 9));
+					Assert.True(TapUntil(run, () => TapBattle(battle, 45, 26), () => tutorial.StepIndex == 11));
+
+					// The fight ends (as the tutorial has it, by the battle's end or its time), and its report closes back to the map.
+					Time.timeScale = 4;
+					Assert.True(run.RunUntil(() => run.Get<UILinkStorageManager>().HasKey(UILinkKey.TutorialReportWindowView_CloseButton)));
+					Time.timeScale = 1;
+					// (The tutorial spotlights the close button a tick after the report is up: a player taps it then.)
+					Assert.True(run.RunUntil(() => Spotlit(run, UILinkKey.TutorialReportWindowView_CloseButton)));
+					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.TutorialReportWindowView_CloseButton), () => tutorial.StepIndex >= 12));
+
+					// Steps 12 to 30: home to the base, where what the later steps ask to be built is built already;
+					// the captain's last words go at a tap, the last arrow at any key, and the tutorial is over on the server.
+					Assert.True(TapUntil(run, () =>
+					{
+						EngineLoop.Click("TutorialCharacterInfoView(Clone)/BtnAction/_button");
+						if (Spotlit(run, UILinkKey.BaseHudBottomView_BaseButton))
+						{
+							TapLinked(run, UILinkKey.BaseHudBottomView_BaseButton);
+						}
+					}, () => tutorial.StepIndex == 30));
+					Assert.True(run.RunUntil(() =>
+					{
+						EngineLoop.Click("TutorialBlocker(Clone)/_btnBlocker");
+						Input.SetKey(KeyCode.Space, true);
+						return run.Requests.Contains("tutorialFinished");
+					}));
+					Input.SetKey(KeyCode.Space, false);
+					Assert.True((bool)run.Server.Player["userInfo"]["tutorialFinished"]);
+					Assert.Empty(errors);
+				}
+			}
+			finally
+			{
+				Application.logMessageReceived -= log;
+				Input.SetKey(KeyCode.Space, false);
+				Time.timeScale = 1;
+			}
+		}
+	}
+}
