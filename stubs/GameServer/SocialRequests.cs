@@ -35,8 +35,7 @@ namespace GameServer
 			if (MyClan != null)
 			{
 				SendUserClanInfo(session);
-				session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
-				SendClanShop(session);
+				SendClanHelpsAndShop(session);
 				session.Send("chatClanMessages", new JObject { { "channel", 1 }, { "items", MyClan["chat"] } });
 			}
 		}
@@ -282,6 +281,66 @@ namespace GameServer
 			};
 		}
 
+		/// <summary>
+		/// The line `reinforce` typed to the server: a clan mate of the player's on the map (with troops of its own in
+		/// player.json's enemies) sends them to the player's base, where they stand as reinforcements once there.
+		/// False when the player has no such clan mate.
+		/// </summary>
+		public bool Reinforce()
+		{
+			lock (_sync)
+			{
+				var clan = MyClan;
+				var mate = clan == null ? null : Map["users"].FirstOrDefault(u => (int)u["id"] != PlayerId && Member(clan, (int)u["id"]) != null
+					&& Player["enemies"] != null && Player["enemies"].Any(e => (int)e["player"]["id"] == (int)u["id"]));
+				if (mate == null)
+				{
+					return false;
+				}
+				var owner = (JObject)mate.DeepClone();
+				owner["serverId"] = Map["serverId"];
+				owner["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+				int dx = (int)mate["coords"]["x"] - (int)UserCoords["x"], dy = (int)mate["coords"]["y"] - (int)UserCoords["y"];
+				var march = new JObject
+				{
+					{ "serverId", Map["serverId"] },
+					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
+					{ "owner", owner },
+					{ "includeHero", false },
+					{ "type", MarchDefenceUnits },
+					{ "from", mate["coords"].DeepClone() },
+					{ "to", UserCoords.DeepClone() },
+					{ "timeToStart", 0 },
+					{ "resources", new JArray() },
+					{ "units", Enemy((int)mate["id"])["units"].DeepClone() },
+					{ "supports", new JArray() },
+					{ "blocked", false },
+					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
+					{ "fightMode", 0 },
+				};
+				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				Marches.Add(march);
+				Push("mapMarch", march);
+				StartMarchClock();
+				return true;
+			}
+		}
+
+		/// <summary>
+		/// A clan mate's reinforcement sent back by the player (mapRemoveMarch has turned it home): its troops are the
+		/// mate's, not the player's, so the march leaves the player's map rather than coming home to the player's pool.
+		/// </summary>
+		[Request("mapRemoveMarch", Order = 1)]
+		private void ReinforcementSentBack(Session session, JToken args)
+		{
+			var march = Marches.FirstOrDefault(m => (int)m["marchId"] == (int)args["marchId"] && (int)m["owner"]["id"] != PlayerId && (int)m["type"] == MarchDefenceUnits);
+			if (march != null)
+			{
+				march.Remove();
+				session.Send("mapRemoveMarch", new JObject { { "marchId", march["marchId"] }, { "serverId", march["serverId"] } });
+			}
+		}
+
 		[Request("clanInfo")]
 		private void ClanInfo(Session session, JToken args)
 		{
@@ -323,10 +382,12 @@ namespace GameServer
 				{ "name", name }, { "description", args["description"] }, { "icon", args["icon"] }, { "rating", 0 },
 				{ "type", args["joinType"] }, { "region", args["region"] }, { "requiredRating", args["requiredRating"] }, { "serverId", 1 },
 				{ "members", new JArray(NewMember(ClanLeader)) }, { "wall", new JArray() }, { "requests", new JArray() }, { "invitations", new JArray() }, { "rotation", new JArray() },
+				{ "chat", new JArray() }, { "prowess", 0 }, { "helps", new JArray() }, { "shop", NewClanShop() },
 			};
 			Clans.Add(created);
 			session.Send("clanCreate", new JObject());
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 		}
 
 		private int Designation(string key)
@@ -370,6 +431,7 @@ namespace GameServer
 			var member = NewMember(ClanMember);
 			((JArray)clan["members"]).Add(member);
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 			Rotate(session, clan, RotationJoin, member, null);
 		}
 
@@ -558,6 +620,7 @@ namespace GameServer
 			((JArray)clan["members"]).Add(member);
 			session.Send("clanRemoveInvitations", new JObject { { "id", -1 } });
 			SendUserClanInfo(session);
+			SendClanHelpsAndShop(session);
 			Rotate(session, clan, RotationJoinInvite, member, InvitationSender(invitation));
 		}
 
@@ -743,6 +806,31 @@ namespace GameServer
 		private const int ClanPointsItem = 4002;
 		private const int GameActionClanPurchase = 18;
 		private const int GameActionClanBuy = 19;
+
+		/// <summary>What a member of a clan reads of it beside its info: the members' help requests and the clan shop.</summary>
+		private void SendClanHelpsAndShop(Session session)
+		{
+			session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
+			SendClanShop(session);
+		}
+
+		/// <summary>A new clan's shop: each item the design lets a clan stock (Clan, ClanPurchase), none in stock yet.</summary>
+		private JObject NewClanShop()
+		{
+			var items = Design["initialization"]["requirements"].Where(r => (string)r["actor"] == "Clan" && (string)r["action"] == "ClanPurchase")
+				.Select(r => new JObject { { "id", r["id"] }, { "level", r["level"] }, { "count", 0 } });
+			return new JObject { { "items", new JArray(items) }, { "purchases", new JArray() } };
+		}
+
+		/// <summary>The clan shop, asked for each time its menu opens.</summary>
+		[Request("clanShop")]
+		private void ClanShop(Session session, JToken args)
+		{
+			if (MyClan != null)
+			{
+				SendClanShop(session);
+			}
+		}
 
 		private void SendClanShop(Session session)
 		{
