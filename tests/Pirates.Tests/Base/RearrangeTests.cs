@@ -134,10 +134,15 @@ namespace Pirates.Tests.Base
 				// A tap on empty ground lets the turned row go: the move is sent and kept.
 				Tap(location, 36, 6);
 				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingsMove") && new[] { 40, 41, 42 }.All(id =>
-					(int)buildings[id - 31]["coords"]["x"] == manager.Get(id).Position.x && (int)buildings[id - 31]["coords"]["y"] == manager.Get(id).Position.y)));
-				Assert.Equal(31, (int)buildings[9]["coords"]["x"]);
+					(int)Wall(buildings, id)["coords"]["x"] == manager.Get(id).Position.x && (int)Wall(buildings, id)["coords"]["y"] == manager.Get(id).Position.y)));
+				Assert.Equal(31, (int)Wall(buildings, 40)["coords"]["x"]);
 				Assert.False(location.Managers.Get<LocationDragManager>().IsDragNow);
 			}
+		}
+
+		private static JToken Wall(JArray buildings, int objectId)
+		{
+			return buildings.First(building => (int)building["objectId"] == objectId);
 		}
 	}
 }
