@@ -94,6 +94,12 @@ namespace Pirates.Managers
 			context.Install(new NetLogManager());
 			context.Install(new OfferManager());
 			context.Install(new Pirates.Utilities.TimeFormat());
+			// The utilities' static [Inject] fields are filled when their instance is injected here.
+			context.Install(new Pirates.Utilities.PriceConvertor());
+			context.Install(new Pirates.Utilities.BuilderUtilites());
+			context.Install(new Pirates.Utilities.WallUtilites());
+			context.Install(new Pirates.Utilities.UnitUtilites());
+			context.Install(new Pirates.Utilities.ItemStorageUtilites());
 			context.Install(new RequirementManager());
 			context.Install(new TroopsManager());
 			context.Install(new OfflineManager());
