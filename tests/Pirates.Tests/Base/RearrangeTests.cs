@@ -90,6 +90,7 @@ namespace Pirates.Tests.Base
 				var location = run.Get<LocationModel>().Current;
 				var buildings = location.Managers.Get<LocationBuildingManager>();
 				var trash = buildings.Get(8);
+				var drawn = trash.gameObject;
 				BaseTests.Tap(location, trash);
 				Assert.True(run.RunUntil(() => EngineLoop.Find("CleanButton(Clone)") != null && EngineLoop.Find("CleanButton(Clone)").activeSelf));
 
@@ -97,7 +98,8 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Windows.RemoveIslandPopupWindowView>() != null));
 				EngineLoop.RunFrames(2);
 				Assert.True(EngineLoop.Click("_clearButton/_button"));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingDowngrade") && buildings.Get(8) == null));
+				// Its object leaves the location for the (inactive) pool, not only the building manager's list.
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buildingDowngrade") && buildings.Get(8) == null && !drawn.activeInHierarchy));
 				Assert.True(run.RunUntil(() => !run.Server.Player["location"]["buildings"].Any(b => (int)b["objectId"] == 8)));
 			}
 		}
