@@ -183,7 +183,7 @@ namespace GameServer
 			}
 			var messages = (JArray)clan["chat"];
 			var sender = Me;
-			sender["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+			sender["clanInfo"] = ClanShortInfo(clan);
 			var message = new JObject { { "id", messages.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1 }, { "text", args["text"] }, { "time", 0 }, { "sender", sender } };
 			messages.Add(message);
 			Push("chatClanMessage", message);
@@ -232,6 +232,12 @@ namespace GameServer
 		private static JObject Member(JToken clan, int userId)
 		{
 			return (JObject)clan["members"].FirstOrDefault(member => (int)member["id"] == userId);
+		}
+
+		/// <summary>A clan as ClanShortInfoSummary, as a player's clanInfo gives it; none for a player in no clan.</summary>
+		private static JObject ClanShortInfo(JToken clan)
+		{
+			return clan == null ? null : new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
 		}
 
 		/// <summary>The clan as ClanSummary (Records/Initialization/ClanSummary.cs): its wall and requests stay here.</summary>
@@ -299,7 +305,7 @@ namespace GameServer
 				}
 				var owner = (JObject)mate.DeepClone();
 				owner["serverId"] = Map["serverId"];
-				owner["clanInfo"] = new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
+				owner["clanInfo"] = ClanShortInfo(clan);
 				int dx = (int)mate["coords"]["x"] - (int)UserCoords["x"], dy = (int)mate["coords"]["y"] - (int)UserCoords["y"];
 				var march = new JObject
 				{
@@ -924,7 +930,8 @@ namespace GameServer
 			{
 				{ "playersType", args["playersType"] }, { "type", args["type"] }, { "param1", args["param1"] }, { "param2", args["param2"] },
 				{ "remainingTime", 0 }, { "rewards", new JArray() }, { "rules", "" }, { "state", 0 },
-				{ "users", new JArray(players.Select((p, i) => new JObject { { "id", p["id"] }, { "position", i + 1 }, { "name", p["name"] }, { "level", p["level"] }, { "status", p["status"] }, { "ratingChange", 0 }, { "rating", p["rating"] }, { "serverId", 1 }, { "icon", p["icon"] }, { "isPremium", false } })) },
+				{ "users", new JArray(players.Select((p, i) => new JObject { { "id", p["id"] }, { "position", i + 1 }, { "name", p["name"] }, { "level", p["level"] }, { "status", p["status"] }, { "ratingChange", 0 }, { "rating", p["rating"] }, { "serverId", 1 }, { "icon", p["icon"] }, { "isPremium", false },
+					{ "clanInfo", ClanShortInfo(Clans.FirstOrDefault(c => Member(c, (int)p["id"]) != null)) } })) },
 				{ "clans", new JArray(clans.Select((c, i) => new JObject { { "id", c["id"] }, { "position", i + 1 }, { "name", c["name"] }, { "icon", c["icon"] }, { "membersCount", c["members"].Count() }, { "rating", c["rating"] }, { "serverId", 1 }, { "region", c["region"] } })) },
 				{ "userRatings", new JArray() },
 			});

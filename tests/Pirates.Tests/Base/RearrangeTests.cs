@@ -142,7 +142,7 @@ namespace Pirates.Tests.Base
 			}
 		}
 
-		private static JToken Wall(JArray buildings, int objectId)
+		private static Newtonsoft.Json.Linq.JToken Wall(Newtonsoft.Json.Linq.JArray buildings, int objectId)
 		{
 			return buildings.First(building => (int)building["objectId"] == objectId);
 		}

@@ -44,6 +44,8 @@ namespace Pirates.Tests.Social
 				Assert.True(Ui.Click(rival, "_btnPlane"));
 				Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1));
 				Assert.Equal("Rival", Ui.Live<PlayerMenuPopupView>()[0].transform.Find("_playerAvatarName/_txtName").GetComponent<UnityEngine.UI.Text>().text);
+				// The top's row carries his clan.
+				Assert.Equal("clan: Sea Wolves", Ui.Live<PlayerMenuPopupView>()[0].transform.Find("_clanName").GetComponent<UnityEngine.UI.Text>().text);
 			}
 		}
 	}
