@@ -268,11 +268,11 @@ namespace UnityEngine
             }
         }
 
-        // A shipped prefab's component gets its serialized engine-object fields from the prefab itself: the object
-        // named after the field among its own object's children, else the one object of that name, or (for a
-        // component type) the one component of that type, that the prefab states elsewhere; where there is none, or
-        // several, the field gets a blank of its own.
-        internal static void Wire(Component c, GameObject root)
+        // A shipped prefab's component gets its serialized engine-object fields from its own object and children only:
+        // the object named after the field among them, else (for a component type) the one component of that type
+        // they hold; where there is none, or several, the field gets a blank of its own. An object elsewhere in the
+        // prefab is bound only where the prefab states it ({field=Name}).
+        internal static void Wire(Component c)
         {
             foreach (var f in Cloner.SerializedFields(c.GetType()))
             {
@@ -289,8 +289,7 @@ namespace UnityEngine
                 var bare = f.Name.TrimStart('_');
                 if (bare.StartsWith("m_")) bare = bare.Substring(2);
                 Func<GameObject, bool> isNamed = g => g != c.gameObject && string.Equals(g.name.TrimStart('_'), bare, StringComparison.OrdinalIgnoreCase);
-                var stated = Scene.Subtree(root).Where(g => !g._isPlaceholder).ToList();
-                var named = Scene.Subtree(c.gameObject).FirstOrDefault(isNamed) ?? One(stated.Where(isNamed));
+                var named = Scene.Subtree(c.gameObject).FirstOrDefault(isNamed);
                 Object value = null;
                 if (named != null)
                 {
@@ -299,7 +298,7 @@ namespace UnityEngine
                 }
                 else if (typeof(Component).IsAssignableFrom(ft) && ft != typeof(Transform) && ft != typeof(RectTransform))
                 {
-                    value = One(stated.SelectMany(g => g._components).Where(x => x != c && Object.IsAlive(x) && ft.IsInstanceOfType(x)));
+                    value = One(Scene.Subtree(c.gameObject).Where(g => !g._isPlaceholder).SelectMany(g => g._components).Where(x => x != c && Object.IsAlive(x) && ft.IsInstanceOfType(x)));
                 }
                 if (value == null && (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject)))
                 {
