@@ -51,6 +51,15 @@ namespace Pirates.Tests.UI
 				var saved = run.Get<global::Map.MapFavoriteManager>();
 				Assert.Equal("Rival's harbour", saved.GetComment(new Point(360, 700)));
 				Assert.Equal(4, saved.GetIndex(new Point(348, 698)));
+
+				Assert.True(run.Click("Map - ArchipelagoHud(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_FAVOURITES));
+				EngineLoop.RunFrames(2);
+				var rows = EngineLoop.Find("BookmarksWindow(Clone)/_content").GetComponentsInChildren<MapFavouritePlaceholderView>()
+					.ToDictionary(row => TextOf(row.transform, "_bookmarkTitle"), row => row.transform.Find("_frameImage").GetComponent<UnityEngine.UI.Image>().sprite.name);
+				Assert.Equal(2, rows.Count);
+				Assert.Equal("bookmark_frame_2", rows["Rival's harbour"]);
+				Assert.Equal("bookmark_frame_4", rows["Pirate nest"]);
 			}
 		}
 
