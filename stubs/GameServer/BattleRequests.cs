@@ -142,18 +142,17 @@ namespace GameServer
 			return fight;
 		}
 
+		/// <summary>A side's player as DetailedPlayerInfo, with the clan he is in (the fight's HUD and report name it).</summary>
 		private JObject PlayerInfo(int id)
 		{
-			if (id != PlayerId)
-			{
-				return (JObject)Enemy(id)["player"].DeepClone();
-			}
 			var info = (JObject)Player["userInfo"];
-			return new JObject
+			var player = id != PlayerId ? (JObject)Enemy(id)["player"].DeepClone() : new JObject
 			{
 				{ "id", id }, { "name", info["name"] }, { "icon", info["icon"] }, { "level", info["level"] }, { "rating", 0 },
 				{ "sectorInfo", new JObject { { "id", 1 }, { "coords", Player["location"]["coords"] } } },
 			};
+			player["clanInfo"] = ClanShortInfo(Clans.FirstOrDefault(c => Member(c, id) != null));
+			return player;
 		}
 
 		/// <summary>The units a side has at home: the player's available troops, or the enemy's.</summary>

@@ -76,6 +76,8 @@ namespace Pirates.Tests.Battle
 				var row = Ui.Live<ReinforcementItem>()[0];
 				Assert.Contains(row.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "Rival");
 				Assert.Contains(row.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "10");
+				// Against the guild's capacity at its level (design.json: 20 at level 1).
+				Assert.Equal("10/20", EngineLoop.Find("_txtClanCastleCapacity").GetComponent<UnityEngine.UI.Text>().text);
 
 				// Its details: the troops it holds.
 				Assert.True(Ui.Click(row, "_btnInfo"));
