@@ -126,6 +126,13 @@ namespace Pirates.Tests.Base
 				var upgrade = location.Logics.Get<LocationUpgradeLogic>().GetById(sawmill.Id);
 				Assert.True(upgrade.RemainingTime > 0 && upgrade.RemainingTime <= 30);
 				Assert.False(build.BuildNow);
+
+				// A second one is still offered beside the farm (the resources tab counts both): placed and cancelled, nothing sent.
+				Assert.True(EngineLoop.Click(PlaceSawmillButton(run, build, 1)));
+				Assert.False(build.BuildNow);
+				EngineLoop.RunFrames(5);
+				Assert.Equal(1, run.Requests.Count(r => r == "buildingBuild"));
+				Assert.Equal(2, buildings.GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()).Count);
 			}
 		}
 
