@@ -128,7 +128,12 @@ namespace Pirates.Tests.Base
 				Assert.False(build.BuildNow);
 
 				// A second one is still offered beside the farm (the resources tab counts both): placed and cancelled, nothing sent.
-				Assert.True(EngineLoop.Click(PlaceSawmillButton(run, build, 1)));
+				// Its cancel button is tapped on its own overlay, as WallTests taps a wall's: the first one's, put away under the
+				// same name, may come first by path.
+				PlaceSawmillButton(run, build, 1);
+				var cancel = build.Collection.Single().UIController.ApplyButton().transform.parent.GetChild(1).gameObject;
+				cancel.SendMessage("OnMouseDown");
+				cancel.SendMessage("OnMouseUpAsButton");
 				Assert.False(build.BuildNow);
 				EngineLoop.RunFrames(5);
 				Assert.Equal(1, run.Requests.Count(r => r == "buildingBuild"));
