@@ -333,24 +333,6 @@ namespace GameServer
 			AddItem((int)item["id"], (int)item["level"], 1);
 		}
 
-		/// <summary>
-		/// A crate used (a resource pack): what its design record holds given, as the client adds it itself. Answered before
-		/// applyItem's own answer (HeroRequests), which takes the crate, so only an owned crate gives.
-		/// </summary>
-		[Request("applyItem", Order = -1)]
-		private void ApplyCrate(Session session, JToken args)
-		{
-			int id = (int)args["item"]["id"], level = (int)args["item"]["level"];
-			var record = DesignItem(id, level);
-			if (record != null && (string)record["actionType"] == "AddCrates" && OwnedItem(id, level) != null)
-			{
-				foreach (var content in record["items"])
-				{
-					AddItem((int)content["id"], (int)content["level"], (int)content["count"]);
-				}
-			}
-		}
-
 		/// <summary>A chest opened: one taken, what its design record holds given, the client told what came out (which it adds).</summary>
 		[Request("openChests")]
 		private void OpenChests(Session session, JToken args)

@@ -151,7 +151,7 @@ namespace GameServer
 				{ "id", id }, { "name", info["name"] }, { "icon", info["icon"] }, { "level", info["level"] }, { "rating", 0 },
 				{ "sectorInfo", new JObject { { "id", 1 }, { "coords", Player["location"]["coords"] } } },
 			};
-			player["clanInfo"] = ClanShortInfo(Clans.FirstOrDefault(c => Member(c, id) != null));
+			player["clanInfo"] = ClanShortInfo(id);
 			return player;
 		}
 

@@ -289,6 +289,13 @@ namespace GameServer
 						{ "objectType", "Item" }, { "actionType", "Lifetime" }, { "objectId", id }, { "param", level }, { "remainingTime", record["lifeTime"] }, { "isMain", true }, { "active", true },
 					});
 					break;
+				case "AddCrates":
+					// A resource pack: what its design record holds, as the client adds it itself.
+					foreach (var content in record["items"])
+					{
+						AddItem((int)content["id"], (int)content["level"], (int)content["count"]);
+					}
+					break;
 			}
 		}
 

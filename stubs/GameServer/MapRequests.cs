@@ -121,6 +121,7 @@ namespace GameServer
 				var user = Map["users"].First(u => (int)u["id"] == userId);
 				var owner = (JObject)user.DeepClone();
 				owner["serverId"] = Map["serverId"];
+				owner["clanInfo"] = ClanShortInfo(userId);
 				int dx = (int)user["coords"]["x"] - (int)UserCoords["x"], dy = (int)user["coords"]["y"] - (int)UserCoords["y"];
 				var march = new JObject
 				{

@@ -183,7 +183,7 @@ namespace GameServer
 			}
 			var messages = (JArray)clan["chat"];
 			var sender = Me;
-			sender["clanInfo"] = ClanShortInfo(clan);
+			sender["clanInfo"] = ClanShortInfo(PlayerId);
 			var message = new JObject { { "id", messages.Select(m => (int)m["id"]).DefaultIfEmpty(0).Max() + 1 }, { "text", args["text"] }, { "time", 0 }, { "sender", sender } };
 			messages.Add(message);
 			Push("chatClanMessage", message);
@@ -234,9 +234,10 @@ namespace GameServer
 			return (JObject)clan["members"].FirstOrDefault(member => (int)member["id"] == userId);
 		}
 
-		/// <summary>A clan as ClanShortInfoSummary, as a player's clanInfo gives it; none for a player in no clan.</summary>
-		private static JObject ClanShortInfo(JToken clan)
+		/// <summary>The clan a player is in as ClanShortInfoSummary, as his clanInfo gives it; none for a player in no clan.</summary>
+		private JObject ClanShortInfo(int userId)
 		{
+			var clan = Clans.FirstOrDefault(c => Member(c, userId) != null);
 			return clan == null ? null : new JObject { { "id", clan["id"] }, { "name", clan["name"] }, { "icon", clan["icon"] } };
 		}
 
@@ -305,7 +306,7 @@ namespace GameServer
 				}
 				var owner = (JObject)mate.DeepClone();
 				owner["serverId"] = Map["serverId"];
-				owner["clanInfo"] = ClanShortInfo(clan);
+				owner["clanInfo"] = ClanShortInfo((int)mate["id"]);
 				int dx = (int)mate["coords"]["x"] - (int)UserCoords["x"], dy = (int)mate["coords"]["y"] - (int)UserCoords["y"];
 				var march = new JObject
 				{
@@ -931,7 +932,7 @@ namespace GameServer
 				{ "playersType", args["playersType"] }, { "type", args["type"] }, { "param1", args["param1"] }, { "param2", args["param2"] },
 				{ "remainingTime", 0 }, { "rewards", new JArray() }, { "rules", "" }, { "state", 0 },
 				{ "users", new JArray(players.Select((p, i) => new JObject { { "id", p["id"] }, { "position", i + 1 }, { "name", p["name"] }, { "level", p["level"] }, { "status", p["status"] }, { "ratingChange", 0 }, { "rating", p["rating"] }, { "serverId", 1 }, { "icon", p["icon"] }, { "isPremium", false },
-					{ "clanInfo", ClanShortInfo(Clans.FirstOrDefault(c => Member(c, (int)p["id"]) != null)) } })) },
+					{ "clanInfo", ClanShortInfo((int)p["id"]) } })) },
 				{ "clans", new JArray(clans.Select((c, i) => new JObject { { "id", c["id"] }, { "position", i + 1 }, { "name", c["name"] }, { "icon", c["icon"] }, { "membersCount", c["members"].Count() }, { "rating", c["rating"] }, { "serverId", 1 }, { "region", c["region"] } })) },
 				{ "userRatings", new JArray() },
 			});
