@@ -118,33 +118,42 @@ namespace GameServer
 		{
 			lock (_sync)
 			{
-				var user = Map["users"].First(u => (int)u["id"] == userId);
-				var owner = (JObject)user.DeepClone();
-				owner["serverId"] = Map["serverId"];
-				owner["clanInfo"] = ClanShortInfo(userId);
-				int dx = (int)user["coords"]["x"] - (int)UserCoords["x"], dy = (int)user["coords"]["y"] - (int)UserCoords["y"];
-				var march = new JObject
-				{
-					{ "serverId", Map["serverId"] },
-					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
-					{ "owner", owner },
-					{ "includeHero", false },
-					{ "type", MarchFight },
-					{ "from", user["coords"].DeepClone() },
-					{ "to", UserCoords.DeepClone() },
-					{ "timeToStart", 0 },
-					{ "resources", new JArray() },
-					{ "units", units },
-					{ "supports", new JArray() },
-					{ "blocked", false },
-					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
-					{ "fightMode", 2 },
-				};
-				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				var march = MarchAtPlayer(Map["users"].First(u => (int)u["id"] == userId), MarchFight, units, 2);
 				Marches.Add(march);
 				Push("mapAttackingMarch", AttackingMarch(march));
 				StartMarchClock();
 			}
+		}
+
+		/// <summary>
+		/// A march of another player on the map (the user's cell, with the clan he is in) set out at the player's base with
+		/// his units, on its way for the time the distance takes; not yet added to the marches.
+		/// </summary>
+		private JObject MarchAtPlayer(JToken user, int type, JToken units, int fightMode)
+		{
+			var owner = (JObject)user.DeepClone();
+			owner["serverId"] = Map["serverId"];
+			owner["clanInfo"] = ClanShortInfo((int)user["id"]);
+			int dx = (int)user["coords"]["x"] - (int)UserCoords["x"], dy = (int)user["coords"]["y"] - (int)UserCoords["y"];
+			var march = new JObject
+			{
+				{ "serverId", Map["serverId"] },
+				{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
+				{ "owner", owner },
+				{ "includeHero", false },
+				{ "type", type },
+				{ "from", user["coords"].DeepClone() },
+				{ "to", UserCoords.DeepClone() },
+				{ "timeToStart", 0 },
+				{ "resources", new JArray() },
+				{ "units", units },
+				{ "supports", new JArray() },
+				{ "blocked", false },
+				{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
+				{ "fightMode", fightMode },
+			};
+			StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+			return march;
 		}
 
 		/// <summary>The users, monsters and deposits of the region asked for, the player's own base among them.</summary>

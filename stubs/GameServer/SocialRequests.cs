@@ -304,28 +304,7 @@ namespace GameServer
 				{
 					return false;
 				}
-				var owner = (JObject)mate.DeepClone();
-				owner["serverId"] = Map["serverId"];
-				owner["clanInfo"] = ClanShortInfo((int)mate["id"]);
-				int dx = (int)mate["coords"]["x"] - (int)UserCoords["x"], dy = (int)mate["coords"]["y"] - (int)UserCoords["y"];
-				var march = new JObject
-				{
-					{ "serverId", Map["serverId"] },
-					{ "marchId", Marches.Select(m => (int)m["marchId"]).DefaultIfEmpty(0).Max() + 1 },
-					{ "owner", owner },
-					{ "includeHero", false },
-					{ "type", MarchDefenceUnits },
-					{ "from", mate["coords"].DeepClone() },
-					{ "to", UserCoords.DeepClone() },
-					{ "timeToStart", 0 },
-					{ "resources", new JArray() },
-					{ "units", Enemy((int)mate["id"])["units"].DeepClone() },
-					{ "supports", new JArray() },
-					{ "blocked", false },
-					{ "objectInfo", new JObject { { "id", PlayerId }, { "level", Player["userInfo"]["level"] }, { "type", 1 }, { "name", Player["userInfo"]["name"] }, { "icon", Player["userInfo"]["icon"] } } },
-					{ "fightMode", 0 },
-				};
-				StartLeg(march, StatusHike, Math.Max(1, Math.Round(Math.Sqrt(dx * dx + dy * dy) * MarchSecondsPerCell)));
+				var march = MarchAtPlayer(mate, MarchDefenceUnits, Enemy((int)mate["id"])["units"].DeepClone(), 0);
 				Marches.Add(march);
 				Push("mapMarch", march);
 				StartMarchClock();
