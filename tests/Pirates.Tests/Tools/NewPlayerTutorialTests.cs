@@ -93,6 +93,26 @@ namespace Pirates.Tests.Tools
 			Input.SetTouches();
 		}
 
+		/// <summary>
+		/// Runs frames until done with the engine's time kept to the wall clock, as the engine keeps it (example/Start too).
+		/// A fight's steps follow the wall clock (TimeManager), the tutorial's 30 seconds fallback the engine's time: frames
+		/// run faster than the clock would end the fight by the fallback before it is fought.
+		/// </summary>
+		private static bool RunInRealTime(StartRun run, Func<bool> done)
+		{
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			var frames = 0;
+			return run.RunUntil(() =>
+			{
+				var wait = (int)(frames++ * 1000 * EngineLoop.FrameTime - clock.ElapsedMilliseconds);
+				if (wait > 0)
+				{
+					System.Threading.Thread.Sleep(wait);
+				}
+				return done();
+			});
+		}
+
 		[Fact]
 		public void ANewPlayersTutorialMarchesOnItsEnemyFightsThereAndEnds()
 		{
@@ -130,8 +150,15 @@ namespace Pirates.Tests.Tools
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.HUDEnemyBattleView_BattleItem), () => tutorial.StepIndex == 9));
 					Assert.True(TapUntil(run, () => TapBattle(battle, 45, 26), () => tutorial.StepIndex == 11));
 
-					// The fight ends (as the tutorial has it, by the battle's end or its time), and its report closes back to the map.
+					// The rest land by themselves (four squads of 1000, units 3, 5 and 2 at level 4) and the fight ends by a
+					// side losing: the four defending squads of 300 (units 2, 5, 3 and 8) fall with the enemy's buildings, before
+					// the tutorial's 30 seconds fallback ends it. Its report closes back to the map.
 					Time.timeScale = 4;
+					var fight = battle.Get<global::Locations.Logics.LocationBattleLogic>();
+					Assert.True(RunInRealTime(run, () => fight.State == global::Locations.Battle.FightState.Ended
+						|| run.Get<UILinkStorageManager>().HasKey(UILinkKey.TutorialReportWindowView_CloseButton)));
+					Assert.Equal(global::Locations.Battle.FightState.Ended, fight.State);
+					Assert.True(fight.DefenseLost);
 					Assert.True(run.RunUntil(() => run.Get<UILinkStorageManager>().HasKey(UILinkKey.TutorialReportWindowView_CloseButton)));
 					Time.timeScale = 1;
 					// (The tutorial spotlights the close button a tick after the report is up: a player taps it then.)
