@@ -128,12 +128,8 @@ namespace Pirates.Tests.Base
 				Assert.False(build.BuildNow);
 
 				// A second one is still offered beside the farm (the resources tab counts both): placed and cancelled, nothing sent.
-				// Its cancel button is tapped on its own overlay, as WallTests taps a wall's: the first one's, put away under the
-				// same name, may come first by path.
 				PlaceSawmillButton(run, build, 1);
-				var cancel = build.Collection.Single().UIController.ApplyButton().transform.parent.GetChild(1).gameObject;
-				cancel.SendMessage("OnMouseDown");
-				cancel.SendMessage("OnMouseUpAsButton");
+				TapOverlayButton(run, build, 1);
 				Assert.False(build.BuildNow);
 				EngineLoop.RunFrames(5);
 				Assert.Equal(1, run.Requests.Count(r => r == "buildingBuild"));
@@ -151,9 +147,27 @@ namespace Pirates.Tests.Base
 			Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2)));
 			Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 2).BuildButton.onClick.Invoke();
 			Assert.True(run.RunUntil(() => build.BuildNow));
+			return PathOf(OverlayButton(run, build, button).transform);
+		}
+
+		/// <summary>The placed building's apply (0) or cancel (1) button on its own overlay, once its animator shows it.</summary>
+		private static GameObject OverlayButton(StartRun run, LocationBuildManager build, int button)
+		{
 			var found = build.Collection.Single().UIController.ApplyButton().transform.parent.GetChild(button).gameObject;
 			Assert.True(run.RunUntil(() => found.activeInHierarchy));
-			return PathOf(found.transform);
+			return found;
+		}
+
+		/// <summary>
+		/// A tap on the placed building's apply (0) or cancel (1) button: the engine's mouse messages to the button's
+		/// collider, as EngineLoop.Click sends them, but to this building's own overlay: an earlier one's, put away under
+		/// the same name, may come first by path.
+		/// </summary>
+		internal static void TapOverlayButton(StartRun run, LocationBuildManager build, int button)
+		{
+			var found = OverlayButton(run, build, button);
+			found.SendMessage("OnMouseDown");
+			found.SendMessage("OnMouseUpAsButton");
 		}
 
 		[Fact]

@@ -14,19 +14,6 @@ namespace Pirates.Tests.Base
 	[Collection("Engine")]
 	public class WallTests
 	{
-		/// <summary>
-		/// A tap on the placed wall's apply button, once its overlay's apply/cancel animator shows it ("Show" state). The
-		/// tap is the engine's mouse messages to the button's collider, as EngineLoop.Click sends them, but to this wall's
-		/// own overlay: the last wall's overlay, put away under the same name, comes first by path.
-		/// </summary>
-		private static void TapApply(StartRun run, LocationBuildManager build)
-		{
-			var apply = build.Collection.Single().UIController.ApplyButton().transform.parent.GetChild(0).gameObject;
-			Assert.True(run.RunUntil(() => apply.activeInHierarchy));
-			apply.SendMessage("OnMouseDown");
-			apply.SendMessage("OnMouseUpAsButton");
-		}
-
 		[Fact]
 		public void TwoWallsAreBoughtFromTheDefenceTabAndApplied()
 		{
@@ -45,9 +32,9 @@ namespace Pirates.Tests.Base
 				Assert.True(run.RunUntil(() => build.BuildNow));
 
 				// The first wall applied, the next one is offered beside it; applied too.
-				TapApply(run, build);
+				BaseTests.TapOverlayButton(run, build, 0);
 				Assert.True(run.RunUntil(() => build.BuildNow));
-				TapApply(run, build);
+				BaseTests.TapOverlayButton(run, build, 0);
 
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["buildings"].Count(b => (int)b["id"] == 17) == 2));
 				Assert.True(run.RunUntil(() => buildings.GetByBuildingId(17, new List<LocationBuilding>()).Count == 2));

@@ -19,15 +19,7 @@ namespace Pirates.Tests.Social
 			using (var run = new StartRun())
 			{
 				// The profile from the bastion's ring menu, then its base-name button.
-				Assert.True(run.ReachBase());
-				EngineLoop.RunFrames(2);
-				var location = run.Get<LocationModel>().Current;
-				BaseTests.Tap(location, location.Managers.Get<LocationBuildingManager>().Get(1));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("UpgradeButton(Clone)") != null && EngineLoop.Find("UpgradeButton(Clone)").activeSelf));
-				Assert.True(EngineLoop.Click("UpgradeButton(Clone)/_button"));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<PersonalAccountWindowView>() != null));
-				EngineLoop.RunFrames(2);
-				Assert.True(Ui.Click(Object.FindObjectOfType<PersonalAccountWindowView>().ProfileAccountTabView, "_btnChangeTownName"));
+				Assert.True(Ui.Click(ProfileTests.OpenProfile(run), "_btnChangeTownName"));
 				Assert.True(run.RunUntil(() => Ui.Live<ChangeHeroNameView>().Length == 1));
 				EngineLoop.RunFrames(2);
 				var popup = Ui.Live<ChangeHeroNameView>()[0];

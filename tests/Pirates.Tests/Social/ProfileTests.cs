@@ -18,7 +18,7 @@ namespace Pirates.Tests.Social
 	public class ProfileTests
 	{
 		/// <summary>The profile opened as the player does: a tap on the bastion, its ring menu's upgrade (the profile window).</summary>
-		private static ProfileAccountTabView OpenProfile(StartRun run)
+		internal static ProfileAccountTabView OpenProfile(StartRun run)
 		{
 			Assert.True(run.ReachBase());
 			EngineLoop.RunFrames(2);
