@@ -735,7 +735,7 @@ namespace GameServer
 			session.Send("clanHelpRequest", request);
 		}
 
-		/// <summary>One help to another member's request: its count grows; a request helped to its max is gone.</summary>
+		/// <summary>One help to another member's request, once a member: its count grows; a request helped to its max is gone.</summary>
 		[Request("clanComeToHelp")]
 		private void ClanComeToHelp(Session session, JToken args)
 		{
@@ -768,12 +768,13 @@ namespace GameServer
 		private JObject Help(int userId, long requestId)
 		{
 			var clan = MyClan;
-			var request = clan == null ? null : clan["helps"].FirstOrDefault(h => (long)h["requestId"] == requestId && (int)h["userId"] == userId && userId != PlayerId);
+			var request = clan == null ? null : clan["helps"].FirstOrDefault(h => (long)h["requestId"] == requestId && (int)h["userId"] == userId && userId != PlayerId && !Helpers(h).Contains(PlayerId));
 			if (request == null)
 			{
 				return null;
 			}
 			request["count"] = (int)request["count"] + 1;
+			request["helpers"] = new JArray(Helpers(request).Append(PlayerId));
 			if (ItemCount(ProwessItem) < Designation("clan_help_max_points_per_day"))
 			{
 				// The helper's points of the day and clan points, as the client counts them (ClanHelpManager.ParseUserHelped).
@@ -787,6 +788,12 @@ namespace GameServer
 			return new JObject { { "requestId", requestId }, { "count", request["count"] }, { "helperId", PlayerId } };
 		}
 
+		/// <summary>The members who have helped a request: it is not listed to them again, nor helped twice.</summary>
+		private static IEnumerable<int> Helpers(JToken request)
+		{
+			return (request["helpers"] ?? new JArray()).Select(id => (int)id);
+		}
+
 		// The clan's prowess points, as the client counts them (ClanManager.ParseClanItems), and the shop's actions (GameActionType).
 		private const int ProwessItem = 4001;
 		private const int ClanPointsItem = 4002;
@@ -796,7 +803,7 @@ namespace GameServer
 		/// <summary>What a member of a clan reads of it beside its info: the members' help requests and the clan shop.</summary>
 		private void SendClanHelpsAndShop(Session session)
 		{
-			session.Send("clanHelpRequests", new JObject { { "items", MyClan["helps"] } });
+			session.Send("clanHelpRequests", new JObject { { "items", new JArray(MyClan["helps"].Where(h => !Helpers(h).Contains(PlayerId))) } });
 			SendClanShop(session);
 		}
 
