@@ -48,5 +48,45 @@ namespace GameServer
 			Player["userInfo"]["baseName"] = name;
 			session.Send("changeName", new JObject { { "type", ChangeTypeBase }, { "currentName", name } });
 		}
+
+		/// <summary>
+		/// The player's power (the rating the HUD and the profile show), at the sign-in and after each request that may
+		/// change what it counts, counted as the statistics' power tab counts it (PowerStatisticRequest): the design's
+		/// ratingPoints of each building's level, of each living unit's level times their count, of each research's
+		/// level and of the hero's level.
+		/// </summary>
+		[Request("getLocation", Order = 1)]
+		[Request("buildingBuild", Order = 1)]
+		[Request("buildingsUpgrade", Order = 1)]
+		[Request("buildingChangeType", Order = 1)]
+		[Request("actionFinish", Order = 1)]
+		[Request("actionFinished", Order = 1)]
+		[Request("actionCancel", Order = 1)]
+		[Request("accelerationProcess", Order = 1)]
+		[Request("unitsTrain", Order = 1)]
+		[Request("unitsTreat", Order = 1)]
+		[Request("unitsRevive", Order = 1)]
+		[Request("researchStart", Order = 1)]
+		[Request("fightDeadCount", Order = 1)]
+		[Request("applyItem", Order = 1)]
+		private void SendRating(Session session, JToken args)
+		{
+			var design = Design["initialization"];
+			var location = Player["location"];
+			var hero = location["heroInfo"];
+			var rating = location["buildings"].Sum(b => RatingPoints(design["buildings"], b["id"], b["level"]))
+				+ location["units"]["owned"]["totalAlive"].Sum(u => RatingPoints(design["units"], u["id"], u["level"]) * (int)u["count"])
+				+ location["cards"].Sum(c => RatingPoints(design["cards"], c["id"], c["level"]))
+				+ RatingPoints(design["units"], hero["unitId"], hero["level"]);
+			session.Send("rating", new JObject { { "quantity", rating } });
+		}
+
+		/// <summary>The ratingPoints of a design record's level (its levels listed from level 0), 0 where it has none.</summary>
+		private static int RatingPoints(JToken records, JToken id, JToken level)
+		{
+			var record = records.FirstOrDefault(r => (int)r["id"] == (int)id);
+			var levelRecord = record == null ? null : record["levels"].ElementAtOrDefault((int)level);
+			return levelRecord == null ? 0 : (int?)levelRecord["ratingPoints"] ?? 0;
+		}
 	}
 }

@@ -12,21 +12,48 @@ namespace Pirates.Tests.Social
 	[Collection("Engine")]
 	public class StatisticsTabsTests
 	{
+		/// <summary>The statistics window from the menu, at one of its tabs.</summary>
+		private static void OpenTab(StartRun run, string tab)
+		{
+			Assert.True(run.ReachBase());
+			Assert.True(EngineLoop.Click("_menuButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_statisticButton/_button")));
+			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.STATISTICS_WINDOW && EngineLoop.Click(tab)));
+		}
+
+		private static string Text(string name)
+		{
+			return EngineLoop.Find(name)?.GetComponent<Text>().text;
+		}
+
 		[Fact]
 		public void TheMilitaryTabListsTheTroopsTotal()
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
-				var windows = run.Get<IWindowsManager>();
-				Assert.True(EngineLoop.Click("_menuButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_statisticButton/_button")));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.STATISTICS_WINDOW && EngineLoop.Click("militaryTab")));
+				OpenTab(run, "militaryTab");
 
 				var total = run.Get<LocationModel>().Current.Get<LocationTotalAliveUnits>().TotalUnitCount.ToString();
 				Assert.True(run.RunUntil(() => EngineLoop.Find("ContentMilitary/_topPoolFactory/_prefab(Clone)/_txtName")?.GetComponent<Text>().text == "troops_total"));
 				Assert.Equal(total, EngineLoop.Find("ContentMilitary/_topPoolFactory/_prefab(Clone)/_txtValue").GetComponent<Text>().text);
 				Assert.Equal("general_info", EngineLoop.Find("ContentMilitary/_bottomPoolFactory/_prefab(Clone)/_txtName").GetComponent<Text>().text);
+			}
+		}
+
+		/// <summary>The HUD's power and the profile's are the power tab's total, and an upgrade of the main house raises them.</summary>
+		[Fact]
+		public void TheHudsPowerIsThePowerTabsTotalAndGrowsWithAnUpgrade()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "powerTab");
+				Assert.True(run.RunUntil(() => Text("ContentPower/_txtTotalPower") == "128" && Text("_powerPoints") == "128"));
+
+				Assert.True(EngineLoop.Click("_closeButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow != WindowId.STATISTICS_WINDOW));
+				Assert.Equal("128", ProfileTests.OpenProfile(run).transform.Find("_txtPower").GetComponent<Text>().text);
+				Assert.True(EngineLoop.Click("_instantUpgradeButton"));
+				Assert.True(run.RunUntil(() => Text("_powerPoints") == "138"));
 			}
 		}
 	}
