@@ -67,7 +67,7 @@ namespace Pirates.Tests.Social
 				Assert.True(Ui.Click(emblem, "_applyButton"));
 
 				var player = run.Get<PlayerProfile>().PlayerInfo;
-				Assert.True(run.RunUntil(() => (string)run.Server.Player["clans"][0]["icon"] != "gerb_1"));
+				Assert.True(run.RunUntil(() => (string)run.Server.Player["clans"][0]["icon"] != "2_0_5_3_11"));
 				Assert.Equal(player.ClanIcon, (string)run.Server.Player["clans"][0]["icon"]);
 				Assert.DoesNotContain(run.Server.Player["location"]["items"], i => (int)i["id"] == 148);
 				Assert.DoesNotContain("buyItem", run.Requests);

@@ -36,6 +36,7 @@ namespace Pirates.Tests.Social
 					Assert.True(texts.Contains("Player") && texts.Contains("Rival"), string.Join(" | ", texts));
 					Assert.Contains("x:350, y:700", texts);
 					Assert.Contains("x:360, y:700", texts);
+					Assert.Contains("Sea Wolves", texts);
 					Assert.Equal(0, errors);
 				}
 				finally

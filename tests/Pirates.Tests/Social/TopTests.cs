@@ -27,6 +27,9 @@ namespace Pirates.Tests.Social
 				Assert.Equal(new[] { "Rival", "Player" }, players);
 				Assert.Equal(new[] { "Sea Wolves" }, clans);
 				Assert.True(run.RunUntil(() => Ui.Live<TopWindowTopPlayersItemView>().Length == 2));
+				// The Rival's row shows his clan's emblem (GerbManager reads the clan's icon).
+				var rival = Ui.Live<TopWindowTopPlayersItemView>().First(row => row.transform.Find("_txtPlayerName").GetComponent<UnityEngine.UI.Text>().text == "Rival");
+				Assert.True(rival.transform.Find("_gerb").gameObject.activeSelf);
 			}
 		}
 	
