@@ -24,11 +24,17 @@ namespace Pirates.Tests.Base
 			return transform.parent == null ? transform.name : PathOf(transform.parent) + "/" + transform.name;
 		}
 
+		/// <summary>Where the location's camera shows the middle of a building.</summary>
+		internal static Vector2 ScreenPoint(Location location, LocationBuilding building)
+		{
+			var middle = new PointF(building.PositionF.x + building.Size.width / 2f, building.PositionF.y + building.Size.height / 2f);
+			return location.Camera.WorldToScreenPoint(location.CurrentConverter.LogicToGameWorldPoint(middle));
+		}
+
 		/// <summary>A finger down and up again on the middle of a building, as the player taps it.</summary>
 		internal static void Tap(Location location, LocationBuilding building)
 		{
-			var middle = new PointF(building.PositionF.x + building.Size.width / 2f, building.PositionF.y + building.Size.height / 2f);
-			Vector2 screen = location.Camera.WorldToScreenPoint(location.CurrentConverter.LogicToGameWorldPoint(middle));
+			var screen = ScreenPoint(location, building);
 			Input.SetTouches(Finger(0, screen, TouchPhase.Began));
 			EngineLoop.RunFrames(1);
 			Input.SetTouches(Finger(0, screen, TouchPhase.Ended));
@@ -41,19 +47,16 @@ namespace Pirates.Tests.Base
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
-				var camera = run.Get<LocationModel>().Current.Camera.transform;
+				var location = run.Get<LocationModel>().Current;
+				var camera = location.Camera.transform;
 				var start = camera.position;
+				var house = location.Managers.Get<LocationBuildingManager>().Get(1);
+				var seen = ScreenPoint(location, house);
 
-				Input.SetTouches(Finger(0, new Vector2(640, 360), TouchPhase.Began));
-				EngineLoop.RunFrames(1);
-				for (var i = 1; i <= 5; i++)
-				{
-					Input.SetTouches(Finger(0, new Vector2(640, 360 - 10 * i), TouchPhase.Moved));
-					EngineLoop.RunFrames(1);
-				}
-				Input.SetTouches(Finger(0, new Vector2(640, 310), TouchPhase.Ended));
-				EngineLoop.RunFrames(2);
-				Assert.True(camera.position.z < start.z);
+				// Drawn on empty ground to the left and down: the ground, the main house on it, goes with the finger.
+				EngineLoop.Drag(new Vector2(900, 250), new Vector2(-100, -50));
+				var moved = ScreenPoint(location, house) - seen;
+				Assert.True(moved.x < -50 && moved.y < -25, "moved by " + moved);
 				Assert.Equal(start.y, camera.position.y);
 
 				// A second finger within 0.2 s of a lift is dropped (_onTouchChangeDelayTime), so the pinch starts later.
@@ -73,7 +76,7 @@ namespace Pirates.Tests.Base
 		}
 
 		[Fact]
-		public void TheWheelZoomsTheCameraIn()
+		public void TheWheelZoomsTheCameraOutAndInAndItStays()
 		{
 			using (var run = new StartRun())
 			{
@@ -81,11 +84,16 @@ namespace Pirates.Tests.Base
 				var camera = run.Get<LocationModel>().Current.Camera.transform;
 				var start = camera.position;
 
-				Input.SetMouse(new Vector3(640, 360), -1, false);
+				Input.SetMouse(new Vector3(900, 250), -1, false);
 				EngineLoop.RunFrames(1);
-				Input.SetAxis("Mouse ScrollWheel", 0.1f);
-				Assert.True(run.RunUntil(() => camera.position.y < start.y));
-				Input.SetAxis("Mouse ScrollWheel", 0f);
+				EngineLoop.Wheel(-2);
+				EngineLoop.RunFrames(30);
+				var zoomedOut = camera.position.y;
+				Assert.True(zoomedOut > start.y);
+
+				EngineLoop.Wheel(1);
+				EngineLoop.RunFrames(30);
+				Assert.True(camera.position.y < zoomedOut && camera.position.y > start.y);
 			}
 		}
 
