@@ -199,8 +199,9 @@ namespace UnityEngine
         }
 
         // A project component the object's parents hold (a part pointing back at its owner), else the one that a
-        // shipped prefab around it holds (where it holds several, none is meant): linked as the prefab would link it,
-        // instead of a new blank. (A field of the component's own type is left to a blank, so that no chain of such
+        // shipped prefab around it holds (where it holds several, none is meant; only while that prefab is an asset: in
+        // the scene the root holds every window's and HUD's parts): linked as the prefab would link it, instead of a new
+        // blank. (A field of the component's own type is left to a blank, so that no chain of such
         // references loops.)
         private static Component Existing(Transform owner, Type type)
         {
@@ -210,6 +211,7 @@ namespace UnityEngine
                 var held = t.gameObject._components.FirstOrDefault(c => Object.IsAlive(c) && type.IsInstanceOfType(c));
                 if (held != null) return held;
             }
+            if (!owner.root.gameObject._isAsset) return null;
             return One(Scene.Subtree(owner.root.gameObject).Where(g => !g._isPlaceholder)
                 .SelectMany(g => g._components).Where(c => Object.IsAlive(c) && type.IsInstanceOfType(c)));
         }

@@ -36,7 +36,11 @@ namespace Pirates.Tests.Battle
 				// The rival's troops sail at the base (the watchtower sees them), arrive, and the fight is listed.
 				Assert.True(run.Server.Attack());
 				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().EnemyMarches.GetEnemyMarchesCount() == 1));
+				// The enemy marches button's bubble counts it while it sails, and goes with it.
+				var bubble = EngineLoop.Find("_enemyMarchesBubbleView");
+				Assert.True(run.RunUntil(() => bubble.activeInHierarchy && EngineLoop.Find("_enemyMarchesBubbleView/_text").GetComponent<UnityEngine.UI.Text>().text == "1"));
 				Assert.True(run.RunUntil(() => fights.Count == 1 && fights.BaseUnderAttack && EngineLoop.Find("_fightsButton").activeSelf));
+				Assert.False(bubble.activeInHierarchy);
 
 				Assert.True(EngineLoop.Click("_fightsButton"));
 				Assert.True(run.Click("_fightButton/_button"));
