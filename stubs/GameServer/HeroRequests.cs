@@ -222,13 +222,16 @@ namespace GameServer
 			AddItem(id, level + 1, count);
 		}
 
-		// ---- craft at the smithy: the materials are taken; an instant craft gives the hero's item at once
+		// ---- craft at the smithy: the materials are taken; an instant craft takes the gems of its instant requirement
+		// (its materials are the slots') and gives the hero's item at once
 
 		[Request("craft")]
 		private void Craft(Session session, JToken args)
 		{
 			var items = (JArray)args["items"];
-			if (items.Any(i => OwnedItem((int)i["id"], (int)i["level"]) == null || (int)OwnedItem((int)i["id"], (int)i["level"])["count"] < (int)i["count"]))
+			var price = DesignRecord("requirements", "HeroItem", "Produce", (int)args["id"], 0, true);
+			if (items.Any(i => OwnedItem((int)i["id"], (int)i["level"]) == null || (int)OwnedItem((int)i["id"], (int)i["level"])["count"] < (int)i["count"])
+				|| (bool)args["instant"] && price != null && !Spend(new JObject { { "items", new JArray(price["items"].Where(i => (int)i["id"] == ResourceGems)) } }, 1))
 			{
 				session.SendError("craft", "not enough items");
 				return;

@@ -126,6 +126,7 @@ namespace GameServer
 		private void InitUserInfo(Session session, JToken args)
 		{
 			session.Send("userInfo", Player["userInfo"]);
+			session.Send("premium", Premium);
 		}
 
 		[Request("getLocation")]

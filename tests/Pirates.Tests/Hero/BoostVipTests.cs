@@ -65,6 +65,11 @@ namespace Pirates.Tests.Hero
 				Assert.InRange(shield.ShieldTime, 55f, 60.1f);
 				Assert.True(run.Get<BoostsManager>().IsBoostActive(206, 1));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["actions"].Any(a => (string)a["actionType"] == "Lifetime" && (int)a["objectId"] == 206)));
+
+				// None left: the row offers the shield for its 100 gems, which buying it takes.
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_buyWrapper/_price")?.GetComponent<UnityEngine.UI.Text>().text == "100"));
+				Assert.True(EngineLoop.Click("_objectItem(Clone)/_buyWrapper/_buyItemButton"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("buyItem") && run.Server.ItemCount(1) == 400));
 			}
 		}
 
@@ -82,6 +87,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
 				run.Get<ThingsManager>().UseItem(new Item { ID = 204, Level = 1 });
 				Assert.True(run.RunUntil(() => vip.Points == 150));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("IncreasingVIPLevelPopup(Clone)/_closeButton")));
 
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_levelUpButton") && windows.CurrentPopup == WindowId.CONFIRMATION_WINDOW));
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
@@ -93,8 +99,9 @@ namespace Pirates.Tests.Hero
 		}
 
 		[Fact]
-		public void VipPointsRaiseTheLevelAndGemsBuyTheGoldStatus()
+		public void VipPointsRaiseTheLevelAndGemsBuyTheGoldStatusWhichANewSignInKeeps()
 		{
+			Newtonsoft.Json.Linq.JToken kept;
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
@@ -109,6 +116,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_objectItem(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "vip_points_150"));
 				Assert.True(EngineLoop.Click("_objectItem(Clone)/_applyWrapper/_applyItemButton"));
 				Assert.True(run.RunUntil(() => vip.Points == 150));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("IncreasingVIPLevelPopup(Clone)/_closeButton")));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.VIP_SILVER_WINDOW));
 				Assert.Equal(2, vip.Level);
 				Assert.Equal(150, (int)run.Server.Player["premium"]["points"]);
@@ -118,6 +126,16 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => EngineLoop.Click("_resourceButton/_buttonComponent")));
 				Assert.True(run.RunUntil(() => vip.VIPType == global::Types.VIPType.Gold && windows.CurrentWindow == WindowId.VIP_GOLD_WINDOW));
 				Assert.Equal(400, (int)run.Server.Player["location"]["items"].First(i => (int)i["id"] == 1)["count"]);
+				kept = run.Server.Player["premium"].DeepClone();
+			}
+
+			using (var run = new StartRun())
+			{
+				run.Server.Player["premium"] = kept;
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_vipButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.VIP_GOLD_WINDOW));
+				Assert.Equal(150, run.Get<VIPManager>().Points);
 			}
 		}
 	}

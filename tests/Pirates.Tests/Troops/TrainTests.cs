@@ -55,7 +55,7 @@ namespace Pirates.Tests.Troops
 		}
 
 		/// <summary>Opens the barrack's training window of the first unit (the pirate), as the player does.</summary>
-		private static void OpenPirateTraining(StartRun run)
+		internal static void OpenPirateTraining(StartRun run)
 		{
 			Assert.True(run.ReachBase());
 			Assert.True(run.TapAndChoose(4, "UnitTrainButton"));
