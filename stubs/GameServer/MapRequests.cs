@@ -34,7 +34,7 @@ namespace GameServer
 				{ "baseInTheFire", 0 },
 				{ "basePremium", 0 },
 			});
-			session.Send("mapFavorites", new JObject { { "items", Map["favorites"] } });
+			session.Send("mapFavorites", new JObject { { "items", new JArray(Map["favorites"].Select(Favorite)) } });
 		}
 
 		/// <summary>The player's own base as a cell of the map (MapUser).</summary>
@@ -193,6 +193,33 @@ namespace GameServer
 			favorite["comment"] = args["comment"];
 		}
 
+		/// <summary>
+		/// A bookmark with its cell's type, name and icon (MapFavorite), as the bookmark editor takes them on adding it: a
+		/// player's name and his island skin's prefab, a deposit's or monster's design record's name and icon; on an empty
+		/// cell it stays type 0 (the list's ocean).
+		/// </summary>
+		private JToken Favorite(JToken favorite)
+		{
+			int type;
+			var result = favorite.DeepClone();
+			var cell = CellAt(favorite["coords"], out type);
+			var map = Design["initialization"]["map"];
+			if (type == 1)
+			{
+				var skin = map["locationSkins"].First(s => (int)s["id"] == (int)cell["skinId"]);
+				result["name"] = cell["name"];
+				result["icon"] = skin["prefab"];
+			}
+			else if (cell != null)
+			{
+				var record = map[type == 2 ? "deposits" : "npcs"].First(r => (int)r["id"] == (int)cell["id"]);
+				result["name"] = record["name"];
+				result["icon"] = record["icon"];
+			}
+			result["type"] = cell == null ? 0 : type;
+			return result;
+		}
+
 		[Request("mapRemoveFavorite")]
 		private void MapRemoveFavorite(Session session, JToken args)
 		{
@@ -220,25 +247,34 @@ namespace GameServer
 			get { return (JArray)Player["location"]["units"]["owned"]["inPool"]; }
 		}
 
-		/// <summary>The map object at the coordinates: its march object info (MapMarchObjectInfo), or null.</summary>
-		private JObject ObjectAt(JToken coords)
+		/// <summary>The other player (type 1), deposit (2) or monster (3) at the coordinates, or null.</summary>
+		private JToken CellAt(JToken coords, out int type)
 		{
-			if (JToken.DeepEquals(coords, UserCoords))
+			var kinds = new[] { "users", "deposits", "npcs" };
+			for (type = 1; type <= kinds.Length; type++)
 			{
-				return null;
-			}
-			foreach (var kind in new[] { "users", "deposits", "npcs" })
-			{
-				var cell = Map[kind].FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
+				var cell = Map[kinds[type - 1]].FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
 				if (cell != null)
 				{
-					var info = new JObject { { "id", cell["id"] }, { "level", cell["level"] }, { "name", cell["name"] ?? "" }, { "icon", cell["icon"] ?? "" } };
-					info["type"] = kind == "users" ? 1 : kind == "deposits" ? 2 : 3;
-					info["maxCollectResourcesCount"] = cell["resourcesLeft"] ?? 0;
-					return info;
+					return cell;
 				}
 			}
 			return null;
+		}
+
+		/// <summary>The map object at the coordinates: its march object info (MapMarchObjectInfo), or null.</summary>
+		private JObject ObjectAt(JToken coords)
+		{
+			int type;
+			var cell = CellAt(coords, out type);
+			if (cell == null || JToken.DeepEquals(coords, UserCoords))
+			{
+				return null;
+			}
+			var info = new JObject { { "id", cell["id"] }, { "level", cell["level"] }, { "name", cell["name"] ?? "" }, { "icon", cell["icon"] ?? "" } };
+			info["type"] = type;
+			info["maxCollectResourcesCount"] = cell["resourcesLeft"] ?? 0;
+			return info;
 		}
 
 		/// <summary>

@@ -115,6 +115,11 @@ namespace Pirates.UI.Views
             _commentTitle.text = data.CommentTitle;
             _comment.text = data.Comment;
 
+            foreach (var toggle in _toggles)
+            {
+                toggle.Selected = toggle.index == data.Index;
+            }
+
             _colorTitle.text = data.ColorTitle;
             _deleteButton.text = data.DeleteButtonLabel;
             _saveButton.text = data.SaveButtonLabel;
