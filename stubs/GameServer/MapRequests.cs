@@ -234,7 +234,10 @@ namespace GameServer
 		private const int MarchNpc = 1, MarchDeposit = 2, MarchScouting = 3, MarchResources = 4, MarchDefenceUnits = 6, MarchFight = 7;
 		private const int StatusHike = 2, StatusStanding = 3, StatusGoBack = 4;
 
-		/// <summary>Seconds a march takes a cell of the way (the client shows the time the server gives).</summary>
+		/// <summary>
+		/// Seconds a march takes a cell of the way (the client shows the time the server gives, but the send-resources window
+		/// reckons with design.json's resources_march_speed: 3600 / this cells an hour).
+		/// </summary>
 		public double MarchSecondsPerCell = 3;
 
 		private JArray Marches

@@ -28,6 +28,7 @@ namespace Pirates.Tests.Map
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
 
 				EngineLoop.Find("_wood/_slider").GetComponent<UnityEngine.UI.Slider>().value = 300;
+				var time = MapRun.TextOf("_topContainer/_campaignDuringValue");
 				Assert.True(run.Click("_topContainer/_sendButton"));
 				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
 				JToken args;
@@ -36,6 +37,9 @@ namespace Pirates.Tests.Map
 				Assert.Equal(300, (int)args["items"].Single()["count"]);
 				Assert.Equal(700, (int)run.Server.Player["location"]["items"].Single(i => (int)i["id"] == 3)["count"]);
 				Assert.Equal(MarchType.Resources, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().Type);
+				// The window's time to the Rival, 10 cells away, is the march's.
+				Assert.Equal("30s", time);
+				Assert.Equal(30, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().DurationTime);
 			}
 		}
 	}
