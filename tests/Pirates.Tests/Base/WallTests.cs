@@ -28,7 +28,11 @@ namespace Pirates.Tests.Base
 				Assert.True(EngineLoop.Click("_defenseButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 17 && v.gameObject.activeInHierarchy)));
 				EngineLoop.RunFrames(2);
-				Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 17).BuildButton.onClick.Invoke();
+				var row = Object.FindObjectsOfType<BuildingShopItemView>().First(v => v.ObjectId == 17);
+				Assert.Equal("Wall", row.BuildingName.text);
+				Assert.True(row.transform.Find("_stone").gameObject.activeSelf);
+				Assert.Equal("50", row.transform.Find("_stone/_price").GetComponent<UnityEngine.UI.Text>().text);
+				row.BuildButton.onClick.Invoke();
 				Assert.True(run.RunUntil(() => build.BuildNow));
 
 				// The first wall applied, the next one is offered beside it; applied too.
@@ -38,7 +42,7 @@ namespace Pirates.Tests.Base
 
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["buildings"].Count(b => (int)b["id"] == 17) == 2));
 				Assert.True(run.RunUntil(() => buildings.GetByBuildingId(17, new List<LocationBuilding>()).Count == 2));
-				Assert.Equal(900, run.Server.ItemCount(6));
+				Assert.Equal(400, run.Server.ItemCount(5));
 				Assert.True(run.RunUntil(() => run.Server.Player["location"]["buildings"].Where(b => (int)b["id"] == 17).All(b => (int)b["level"] == 1)));
 				Assert.All(buildings.GetByBuildingId(17, new List<LocationBuilding>()), wall => Assert.Equal(1, wall.Level));
 			}
