@@ -194,6 +194,7 @@ namespace Pirates.Tests.Base
 				Assert.True(run.ReachBase());
 				var build = run.Get<LocationModel>().Current.Managers.Get<LocationBuildManager>();
 				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_strategicButton")));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 5)));
 				EngineLoop.RunFrames(2);
 

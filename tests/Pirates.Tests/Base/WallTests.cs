@@ -24,7 +24,9 @@ namespace Pirates.Tests.Base
 				var buildings = location.Managers.Get<LocationBuildingManager>();
 				var build = location.Managers.Get<LocationBuildManager>();
 				Assert.True(EngineLoop.Click("_shopBuildingsButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("_defenseButton") != null));
+				// At first open the shop shows its first tab alone: the wall's button shows with its own tab.
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
+				Assert.DoesNotContain(Object.FindObjectsOfType<BuildingShopItemView>(), v => v.ObjectId == 17 && v.gameObject.activeInHierarchy);
 				Assert.True(EngineLoop.Click("_defenseButton"));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<BuildingShopItemView>().Any(v => v.ObjectId == 17 && v.gameObject.activeInHierarchy)));
 				EngineLoop.RunFrames(2);
