@@ -157,7 +157,7 @@ namespace Pirates.Tests.Social
 				Assert.True(Ui.Click(row, "_btnItem"));
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.STATISTICS_DETAIL_WINDOW && Ui.Live<StatisticsDetailWindowView>().Length == 1));
 				EngineLoop.RunFrames(2);
-				Assert.Equal(food, Ui.Live<StatisticsDetailWindowView>()[0].transform.Find("ResourceEconomyHeader/_txtValue").GetComponent<Text>().text);
+				Assert.Equal(food, Ui.Live<StatisticsDetailWindowView>()[0].transform.Find("Header/ResourceEconomyHeader/_txtValue").GetComponent<Text>().text);
 			}
 		}
 	

@@ -1,7 +1,10 @@
+using System.Linq;
 using Locations;
 using Locations.Logics;
 using Pirates.Managers;
+using Pirates.Tests.Map;
 using Pirates.Tests.Start;
+using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,21 +15,61 @@ namespace Pirates.Tests.Social
 	[Collection("Engine")]
 	public class StatisticsTabsTests
 	{
+		/// <summary>The statistics window from the menu (at first open on its first tab's panel alone), at one of its tabs.</summary>
+		private static void OpenTab(StartRun run, string tab)
+		{
+			Assert.True(run.ReachBase());
+			Assert.True(EngineLoop.Click("_menuButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_statisticButton/_button")));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("46.StatisticsWindow(Clone)")?.activeInHierarchy == true));
+			Assert.Equal(new[] { "ContentEconomics" }, new[] { "ContentEconomics", "ContentMilitary", "ContentHero", "ContentPower" }.Where(p => EngineLoop.Find(p).activeInHierarchy));
+			Assert.True(EngineLoop.Click(tab));
+		}
+
+		/// <summary>The shown rows of a list, each by its own name and value.</summary>
+		private static string[] Rows(string list)
+		{
+			return EngineLoop.Find(list).GetComponentsInChildren<ContainerStatisticsView>().Select(row => row.transform.Find("_txtName").GetComponent<Text>().text + " " + row.transform.Find("_txtValue").GetComponent<Text>().text).ToArray();
+		}
+
 		[Fact]
 		public void TheMilitaryTabListsTheTroopsTotal()
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
-				var windows = run.Get<IWindowsManager>();
-				Assert.True(EngineLoop.Click("_menuButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_statisticButton/_button")));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.STATISTICS_WINDOW && EngineLoop.Click("militaryTab")));
+				OpenTab(run, "militaryTab");
 
 				var total = run.Get<LocationModel>().Current.Get<LocationTotalAliveUnits>().TotalUnitCount.ToString();
 				Assert.True(run.RunUntil(() => EngineLoop.Find("ContentMilitary/_topPoolFactory/_prefab(Clone)/_txtName")?.GetComponent<Text>().text == "troops_total"));
 				Assert.Equal(total, EngineLoop.Find("ContentMilitary/_topPoolFactory/_prefab(Clone)/_txtValue").GetComponent<Text>().text);
 				Assert.Equal("general_info", EngineLoop.Find("ContentMilitary/_bottomPoolFactory/_prefab(Clone)/_txtName").GetComponent<Text>().text);
+			}
+		}
+
+		[Fact]
+		public void TheHeroTabListsTheEnergyRowOnItsOwn()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "heroTab");
+				Assert.True(run.RunUntil(() => Rows("ContentHero/_itemsPool").Contains("hero_energy_quantity_by_default 50 units")));
+				Assert.Equal(2, Rows("ContentHero/_itemsPool").Length);
+			}
+		}
+
+		[Fact]
+		public void TheMilitaryGeneralInfoDetailsStayOpenWithEachRowOnItsOwn()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "militaryTab");
+				Assert.True(run.Click("ContentMilitary/_bottomPoolFactory/_prefab(Clone)/_btnItem"));
+				Assert.True(run.WaitWindow(WindowId.STATISTICS_DETAIL_WINDOW));
+				EngineLoop.RunFrames(5);
+
+				Assert.True(EngineLoop.Find("46.StatisticsDetailWindow(Clone)").activeInHierarchy);
+				Assert.Contains("tavern_capacity 10", Rows("_economyDetailsPoolFactory"));
+				Assert.Contains("march_max_quantity 1", Rows("_economyDetailsPoolFactory"));
 			}
 		}
 	}
