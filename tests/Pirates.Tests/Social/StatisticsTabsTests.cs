@@ -1,7 +1,10 @@
+using System.Linq;
 using Locations;
 using Locations.Logics;
 using Pirates.Managers;
+using Pirates.Tests.Map;
 using Pirates.Tests.Start;
+using Pirates.UI.Views;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -12,18 +15,26 @@ namespace Pirates.Tests.Social
 	[Collection("Engine")]
 	public class StatisticsTabsTests
 	{
-		/// <summary>The statistics window from the menu, at one of its tabs.</summary>
+		/// <summary>The statistics window from the menu (at first open on its first tab's panel alone), at one of its tabs.</summary>
 		private static void OpenTab(StartRun run, string tab)
 		{
 			Assert.True(run.ReachBase());
 			Assert.True(EngineLoop.Click("_menuButton"));
 			Assert.True(run.RunUntil(() => EngineLoop.Click("_statisticButton/_button")));
-			Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.STATISTICS_WINDOW && EngineLoop.Click(tab)));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("46.StatisticsWindow(Clone)")?.activeInHierarchy == true));
+			Assert.Equal(new[] { "ContentEconomics" }, new[] { "ContentEconomics", "ContentMilitary", "ContentHero", "ContentPower" }.Where(p => EngineLoop.Find(p).activeInHierarchy));
+			Assert.True(EngineLoop.Click(tab));
 		}
 
 		private static string Text(string name)
 		{
 			return EngineLoop.Find(name)?.GetComponent<Text>().text;
+		}
+
+		/// <summary>The shown rows of a list, each by its own name and value.</summary>
+		private static string[] Rows(string list)
+		{
+			return EngineLoop.Find(list).GetComponentsInChildren<ContainerStatisticsView>().Select(row => row.transform.Find("_txtName").GetComponent<Text>().text + " " + row.transform.Find("_txtValue").GetComponent<Text>().text).ToArray();
 		}
 
 		[Fact]
@@ -54,6 +65,33 @@ namespace Pirates.Tests.Social
 				Assert.Equal("128", ProfileTests.OpenProfile(run).transform.Find("_txtPower").GetComponent<Text>().text);
 				Assert.True(EngineLoop.Click("_instantUpgradeButton"));
 				Assert.True(run.RunUntil(() => Text("_powerPoints") == "138"));
+			}
+		}
+
+		[Fact]
+		public void TheHeroTabListsTheEnergyRowOnItsOwn()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "heroTab");
+				Assert.True(run.RunUntil(() => Rows("ContentHero/_itemsPool").Contains("hero_energy_quantity_by_default 50 units")));
+				Assert.Equal(2, Rows("ContentHero/_itemsPool").Length);
+			}
+		}
+
+		[Fact]
+		public void TheMilitaryGeneralInfoDetailsStayOpenWithEachRowOnItsOwn()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "militaryTab");
+				Assert.True(run.Click("ContentMilitary/_bottomPoolFactory/_prefab(Clone)/_btnItem"));
+				Assert.True(run.WaitWindow(WindowId.STATISTICS_DETAIL_WINDOW));
+				EngineLoop.RunFrames(5);
+
+				Assert.True(EngineLoop.Find("46.StatisticsDetailWindow(Clone)").activeInHierarchy);
+				Assert.Contains("tavern_capacity 10", Rows("_economyDetailsPoolFactory"));
+				Assert.Contains("march_max_quantity 1", Rows("_economyDetailsPoolFactory"));
 			}
 		}
 	}
