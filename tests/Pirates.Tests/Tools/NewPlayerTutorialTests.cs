@@ -119,17 +119,19 @@ namespace Pirates.Tests.Tools
 			var errors = new List<string>();
 			Application.LogCallback log = (text, stack, type) =>
 			{
-				// The march window's units (unit 1 level 4) and the enemy's base (JSON/enemyLocationBuildings) are read.
-				if (type == LogType.Exception && (text + stack).Contains("MarchCreateWindowMediator") || (text + stack).Contains("TutorialFightDataFactory"))
+				// No exception on the way (the march window's units, the troops' card's scroll, the hands), and the enemy's
+				// base (JSON/enemyLocationBuildings) is read.
+				if (type == LogType.Exception || (text + stack).Contains("TutorialFightDataFactory"))
 				{
 					errors.Add(text + "\n" + stack);
 				}
 			};
-			Application.logMessageReceived += log;
 			try
 			{
 				using (var run = NewPlayer())
 				{
+					// (Added once the run is made: its start clears the log handlers.)
+					Application.logMessageReceived += log;
 					Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Tutorial.TutorialCharacterInfoView>() != null));
 					var tutorial = run.Get<TutorialManager>();
 					var states = run.Get<GameStateManager>();
@@ -143,11 +145,15 @@ namespace Pirates.Tests.Tools
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_FillAllCellButtonComponent), () => tutorial.StepIndex == 5));
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_SendButtonComponent), () => tutorial.StepIndex >= 6));
 
-					// Step 7: the march arrives and the fight on the enemy's base opens; the troops' card is picked and
-					// the pirates are landed by taps on the shore, the rest land by themselves.
+					// Step 7: the march arrives and the fight on the enemy's base opens; the troops' card, which the arrow
+					// points at, is picked and the pirates are landed by taps on the shore, first in the ringed place, then
+					// (step 10) where the sliding hands show; the rest land by themselves.
 					Assert.True(run.RunUntil(() => tutorial.StepIndex == 7 && states.Current == GameState.ENEMY_BATTLE));
 					var battle = run.Get<global::Locations.LocationModel>().Current;
-					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.HUDEnemyBattleView_BattleItem), () => tutorial.StepIndex == 9));
+					Assert.True(run.RunUntil(() => EngineLoop.Find("TutorialArrowView(Clone)/_arrowOnTargetBehaviour/_arrow").activeInHierarchy));
+					Assert.True(TapUntil(run, () => EngineLoop.Click("_unitPrefab(Clone)/_button"), () => tutorial.StepIndex == 9));
+					Assert.True(TapUntil(run, () => TapBattle(battle, 45, 26), () => EngineLoop.Find("_unitPrefab(Clone)/_total").GetComponent<UnityEngine.UI.Text>().text != "100"));
+					Assert.True(run.RunUntil(() => EngineLoop.Find("TutorialHandsPool").GetComponentInChildren<Pirates.UI.Tutorial.TutorialSlideArrowView>() != null));
 					Assert.True(TapUntil(run, () => TapBattle(battle, 45, 26), () => tutorial.StepIndex == 11));
 
 					// The rest land by themselves (four squads of 1000, units 3, 5 and 2 at level 4) and the fight ends by a
