@@ -135,10 +135,12 @@ namespace UnityEngine
             return go;
         }
 
-        // GetComponent on a placeholder: the asked-for component is added, as the missing prefab would have held it.
+        // GetComponent on a placeholder: the asked-for component is added, as the missing prefab would have held it;
+        // a placeholder that holds a control (a Button) is not grown a second of another kind (a Slider).
         internal static Component AddAsked(GameObject go, Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type == typeof(Transform)) return null;
+            if (typeof(UI.Selectable).IsAssignableFrom(type) && go._components.Any(c => c is UI.Selectable)) return null;
             return Scene.AddComponent(go, type);
         }
 

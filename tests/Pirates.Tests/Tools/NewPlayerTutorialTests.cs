@@ -140,7 +140,10 @@ namespace Pirates.Tests.Tools
 					Assert.True(TapUntil(run, () => EngineLoop.Click("TutorialCharacterInfoView(Clone)/BtnAction/_button"), () => tutorial.StepIndex == 2));
 					Assert.True(TapUntil(run, () => EngineLoop.Click("TutorialCirclesPool/_prefab(Clone)/_btnAction"), () => tutorial.StepIndex == 3));
 
-					// Step 3: the enemy's base (not the player's own cell): attack, fill the march with all troops, send it.
+					// Step 3: the enemy's base (not the player's own cell), the arrow at its attack button: attack, fill the march
+					// with all troops, send it.
+					Func<bool> arrowShown = () => EngineLoop.Find("TutorialArrowView(Clone)/_arrowOnTargetBehaviour/_arrow")?.activeInHierarchy == true;
+					Assert.True(run.RunUntil(() => EngineLoop.Find("PlayerBasePopup(Clone)")?.activeInHierarchy == true && arrowShown()));
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MapPlayerBaseInfoWindowView_EnemyAttackButton), () => tutorial.StepIndex == 4));
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_FillAllCellButtonComponent), () => tutorial.StepIndex == 5));
 					Assert.True(TapUntil(run, () => TapLinked(run, UILinkKey.MarchCreateWindowView_SendButtonComponent), () => tutorial.StepIndex >= 6));
@@ -150,7 +153,7 @@ namespace Pirates.Tests.Tools
 					// (step 10) where the sliding hands show; the rest land by themselves.
 					Assert.True(run.RunUntil(() => tutorial.StepIndex == 7 && states.Current == GameState.ENEMY_BATTLE));
 					var battle = run.Get<global::Locations.LocationModel>().Current;
-					Assert.True(run.RunUntil(() => EngineLoop.Find("TutorialArrowView(Clone)/_arrowOnTargetBehaviour/_arrow").activeInHierarchy));
+					Assert.True(run.RunUntil(arrowShown));
 					Assert.True(TapUntil(run, () => EngineLoop.Click("_unitPrefab(Clone)/_button"), () => tutorial.StepIndex == 9));
 					Assert.True(TapUntil(run, () => TapBattle(battle, 45, 26), () => EngineLoop.Find("_unitPrefab(Clone)/_total").GetComponent<UnityEngine.UI.Text>().text != "100"));
 					Assert.True(run.RunUntil(() => EngineLoop.Find("TutorialHandsPool").GetComponentInChildren<Pirates.UI.Tutorial.TutorialSlideArrowView>() != null));
