@@ -250,13 +250,13 @@ namespace GameServer
 			get { return (JArray)Player["location"]["units"]["owned"]["inPool"]; }
 		}
 
-		/// <summary>The other player (type 1), deposit (2) or monster (3) at the coordinates, or null.</summary>
+		/// <summary>A player (type 1, the own base too), deposit (2) or monster (3) at the coordinates, or null.</summary>
 		private JToken CellAt(JToken coords, out int type)
 		{
 			var kinds = new[] { "users", "deposits", "npcs" };
 			for (type = 1; type <= kinds.Length; type++)
 			{
-				var cell = Map[kinds[type - 1]].FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
+				var cell = (type == 1 ? Map["users"].Append(UserCell()) : Map[kinds[type - 1]]).FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
 				if (cell != null)
 				{
 					return cell;

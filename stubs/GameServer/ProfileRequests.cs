@@ -71,14 +71,19 @@ namespace GameServer
 		[Request("applyItem", Order = 1)]
 		private void SendRating(Session session, JToken args)
 		{
+			session.Send("rating", new JObject { { "quantity", Power() } });
+		}
+
+		/// <summary>The player's power as the rating push counts it (also the player's own rating in the top).</summary>
+		private int Power()
+		{
 			var design = Design["initialization"];
 			var location = Player["location"];
 			var hero = location["heroInfo"];
-			var rating = location["buildings"].Sum(b => RatingPoints(design["buildings"], b["id"], b["level"]))
+			return location["buildings"].Sum(b => RatingPoints(design["buildings"], b["id"], b["level"]))
 				+ location["units"]["owned"]["totalAlive"].Sum(u => RatingPoints(design["units"], u["id"], u["level"]) * (int)u["count"])
 				+ location["cards"].Sum(c => RatingPoints(design["cards"], c["id"], c["level"]))
 				+ RatingPoints(design["units"], hero["unitId"], hero["level"]);
-			session.Send("rating", new JObject { { "quantity", rating } });
 		}
 
 		/// <summary>The ratingPoints of a design record's level (its levels listed from level 0), 0 where it has none.</summary>

@@ -112,7 +112,7 @@ namespace GameServer
 			get
 			{
 				var info = Player["userInfo"];
-				return new JObject { { "id", info["id"] }, { "name", info["name"] }, { "level", info["level"] }, { "rating", 0 }, { "status", 0 }, { "icon", info["icon"] }, { "premiumId", 0 } };
+				return new JObject { { "id", info["id"] }, { "name", info["name"] }, { "level", info["level"] }, { "rating", Power() }, { "status", 0 }, { "icon", info["icon"] }, { "premiumId", 0 } };
 			}
 		}
 

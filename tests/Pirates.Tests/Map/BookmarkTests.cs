@@ -12,11 +12,12 @@ namespace Pirates.Tests.Map
 	[Collection("Engine")]
 	public class BookmarkTests
 	{
-		/// <summary>The Rival's base bookmarked green as "Rival den", the wood deposit yellow with no comment; the bookmarks list opened.</summary>
+		/// <summary>The Rival's base bookmarked green as "Rival den", the wood deposit yellow and the player's own base with no comment; the bookmarks list opened.</summary>
 		private static void OpenBookmarks(StartRun run)
 		{
 			run.Server.Player["map"]["favorites"] = JArray.Parse("[{'coords': {'x': 360, 'y': 700}, 'createTime': 1, 'index': 2, 'comment': 'Rival den'},"
-				+ " {'coords': {'x': 353, 'y': 697}, 'createTime': 2, 'index': 3, 'comment': ''}]");
+				+ " {'coords': {'x': 353, 'y': 697}, 'createTime': 2, 'index': 3, 'comment': ''},"
+				+ " {'coords': {'x': 350, 'y': 700}, 'createTime': 3, 'index': 0, 'comment': ''}]");
 			run.OpenMap();
 			Assert.True(run.Click("Map - ArchipelagoHud(Clone)/_favouriteButton"));
 			Assert.True(run.WaitWindow(WindowId.MAP_FAVOURITES));
@@ -41,6 +42,7 @@ namespace Pirates.Tests.Map
 				OpenBookmarks(run);
 				Assert.Equal("Rival den", MapRun.TextOf(Row(1, "_bookmarkTitle")));
 				Assert.Equal("map_deposit_wood", MapRun.TextOf(Row(2, "_bookmarkTitle")));
+				Assert.Equal("Player", MapRun.TextOf(Row(3, "_bookmarkTitle")));
 				Assert.Equal("bookmark_frame_2", Frame(1));
 				Assert.Equal("bookmark_frame_3", Frame(2));
 			}
