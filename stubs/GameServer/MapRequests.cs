@@ -50,7 +50,7 @@ namespace GameServer
 				{ "baseName", BaseName },
 				{ "level", user["level"] },
 				{ "icon", user["icon"] },
-				{ "rating", Player["location"]["ownerInfo"]["rating"] },
+				{ "rating", Power() },
 				{ "commandCenterLevel", 1 },
 				{ "skinId", 1 },
 			};
