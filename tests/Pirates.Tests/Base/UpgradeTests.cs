@@ -43,7 +43,7 @@ namespace Pirates.Tests.Base
 			Assert.True(run.RunUntil(() => Common.Utilities.Logger.Current.Logs.Except(logged).Any(l => l.ToString().EndsWith("[Packet] buildingsUpgrade"))));
 		}
 
-		private static bool Shown(string name)
+		internal static bool Shown(string name)
 		{
 			var found = EngineLoop.Find(name);
 			return found != null && found.activeInHierarchy;

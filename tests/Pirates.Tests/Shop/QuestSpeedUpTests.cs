@@ -12,12 +12,6 @@ namespace Pirates.Tests.Shop
 	{
 		private const string Item = "_usualQuestsView/_container/QuestItem(Clone)/";
 
-		private static bool Shown(string name)
-		{
-			var found = EngineLoop.Find(name);
-			return found != null && found.activeInHierarchy;
-		}
-
 		[Fact]
 		public void AQuestSpedUpByABoughtItemIsDoneAndItsRewardTaken()
 		{
@@ -33,7 +27,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => EngineLoop.Find(Item + "_performButton") != null));
 				ShopRun.Settle(run, 100);
 				Assert.True(EngineLoop.Click(Item + "_performButton"));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestStart") && Shown(Item + "_speedUpButton")));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestStart") && Base.UpgradeTests.Shown(Item + "_speedUpButton")));
 
 				// The five minutes' speed-up, not owned: bought and used for its gems.
 				Assert.True(EngineLoop.Click(Item + "_speedUpButton"));
@@ -44,7 +38,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(ShopRun.Click(row.GetComponentsInChildren<UnityEngine.UI.Button>(true).First(b => b.name == "_buyItemButton").gameObject));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("accelerationProcess") && run.Server.ItemCount(1) == 450));
 
-				Assert.True(run.RunUntil(() => Shown(Item + "_rewardButton")));
+				Assert.True(run.RunUntil(() => Base.UpgradeTests.Shown(Item + "_rewardButton")));
 				Assert.True(EngineLoop.Click(Item + "_rewardButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestTakeRewards") && run.Server.ItemCount(4) == iron + 100));
 				Assert.Equal(iron + 100, run.Get<ItemManager>().UserStorage.GetItemValue(4, 1));

@@ -26,11 +26,6 @@ namespace Pirates.Tests.Social
 			Assert.True(EngineLoop.Click(tab));
 		}
 
-		private static string Text(string name)
-		{
-			return EngineLoop.Find(name)?.GetComponent<Text>().text;
-		}
-
 		/// <summary>The shown rows of a list, each by its own name and value.</summary>
 		private static string[] Rows(string list)
 		{
@@ -58,13 +53,13 @@ namespace Pirates.Tests.Social
 			using (var run = new StartRun())
 			{
 				OpenTab(run, "powerTab");
-				Assert.True(run.RunUntil(() => Text("ContentPower/_txtTotalPower") == "128" && Text("_powerPoints") == "128"));
+				Assert.True(run.RunUntil(() => MapRun.TextOf("ContentPower/_txtTotalPower") == "128" && MapRun.TextOf("_powerPoints") == "128"));
 
 				Assert.True(EngineLoop.Click("_closeButton"));
 				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow != WindowId.STATISTICS_WINDOW));
 				Assert.Equal("128", ProfileTests.OpenProfile(run).transform.Find("_txtPower").GetComponent<Text>().text);
 				Assert.True(EngineLoop.Click("_instantUpgradeButton"));
-				Assert.True(run.RunUntil(() => Text("_powerPoints") == "138"));
+				Assert.True(run.RunUntil(() => MapRun.TextOf("_powerPoints") == "138"));
 			}
 		}
 

@@ -11,11 +11,6 @@ namespace Pirates.Tests.Troops
 	[Collection("Engine")]
 	public class ResearchTests
 	{
-		private static string Text(string name)
-		{
-			return EngineLoop.Find(name).GetComponent<Text>().text;
-		}
-
 		private static int ServerCardLevel(StartRun run, int id)
 		{
 			lock (run.Server)
@@ -48,14 +43,14 @@ namespace Pirates.Tests.Troops
 			{
 				run.SetTime("Card", "ChangeLevel", 1, 1);
 				OpenMiningCard(run);
-				Assert.Equal("0", Text("_bonusPercentCurrentValueText"));
-				Assert.Equal("+ 5%", Text("_bonusPercentNextValueText"));
+				Assert.Equal("0", Map.MapRun.TextOf("_bonusPercentCurrentValueText"));
+				Assert.Equal("+ 5%", Map.MapRun.TextOf("_bonusPercentNextValueText"));
 
 				Assert.True(EngineLoop.Click("7.BonusUpgradeWindow(Clone)/_upgradeButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("researchStart")));
 				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1 && ServerCardLevel(run, 1) == 1));
 				EngineLoop.RunFrames(2);
-				Assert.Equal("5%", Text("_bonusPercentCurrentValueText"));
+				Assert.Equal("5%", Map.MapRun.TextOf("_bonusPercentCurrentValueText"));
 				Assert.Equal(1000 - 100, run.Server.ItemCount(3));
 			}
 		}
@@ -84,7 +79,7 @@ namespace Pirates.Tests.Troops
 				Assert.True(run.RunUntil(() => run.Requests.Contains("actionFinish")));
 				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1 && ServerCardLevel(run, 1) == 1));
 				EngineLoop.RunFrames(2);
-				Assert.Equal("5%", Text("_bonusPercentCurrentValueText"));
+				Assert.Equal("5%", Map.MapRun.TextOf("_bonusPercentCurrentValueText"));
 			}
 		}
 
