@@ -253,10 +253,15 @@ namespace GameServer
 		/// <summary>A player (type 1, the own base too), deposit (2) or monster (3) at the coordinates, or null.</summary>
 		private JToken CellAt(JToken coords, out int type)
 		{
+			type = 1;
+			if (JToken.DeepEquals(coords, UserCoords))
+			{
+				return UserCell();
+			}
 			var kinds = new[] { "users", "deposits", "npcs" };
 			for (type = 1; type <= kinds.Length; type++)
 			{
-				var cell = (type == 1 ? Map["users"].Append(UserCell()) : Map[kinds[type - 1]]).FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
+				var cell = Map[kinds[type - 1]].FirstOrDefault(c => JToken.DeepEquals(c["coords"], coords));
 				if (cell != null)
 				{
 					return cell;
