@@ -907,11 +907,19 @@ namespace GameServer
 			session.Send("changeName", new JObject { { "type", 0 }, { "currentName", name } });
 		}
 
-		/// <summary>The leaderboard asked for: the players (the player and the others) or the clans, by rating.</summary>
+		private const int TopCompetition = 3; // the client's TopType.Competition
+
+		/// <summary>The leaderboard asked for: the players (the player and the others) or the clans, by rating; in a competition's
+		/// board (param1 its objectId) the player's row carries that competition's points.</summary>
 		[Request("top")]
 		private void Top(Session session, JToken args)
 		{
-			var players = new[] { Me }.Concat(Player["others"].Cast<JObject>()).OrderByDescending(p => (int)p["rating"]).ToList();
+			var me = Me;
+			if ((int)args["type"] == TopCompetition)
+			{
+				me["rating"] = Player["competitions"].First(c => (int)c["objectId"] == (int)args["param1"])["rating"];
+			}
+			var players = new[] { me }.Concat(Player["others"].Cast<JObject>()).OrderByDescending(p => (int)p["rating"]).ToList();
 			var clans = Clans.OrderByDescending(c => (int)c["rating"]).ToList();
 			session.Send("top", new JObject
 			{

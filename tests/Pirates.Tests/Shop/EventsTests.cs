@@ -29,5 +29,25 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.EVENT_DETAILS && Object.FindObjectOfType<DetailEventWindowView>() != null));
 			}
 		}
+
+		[Fact]
+		public void TheCompetitionsRatingsRankThePlayerByHisPointsInIt()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_competitionButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CompetitionItemView>() != null));
+				Assert.True(EngineLoop.Click("_activeCompetitionsPoolFactory/_prefab(Clone)/_btnItem"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DetailEventWindowView>() != null));
+				var points = EngineLoop.Find("InfoTab/_txtPointsValue").GetComponent<UnityEngine.UI.Text>().text;
+				Assert.True(EngineLoop.Click("_ratingsToggle"));
+				Assert.True(run.RunUntil(() => Social.Ui.Live<LeaguePlayerRatingItemView>().Length == 2));
+				// The player's own row carries his points in the competition, as the info tab shows them, and ranks below the Rival's.
+				Assert.Equal(points, EngineLoop.Find("_goCurrentUserPositionContainer/_txtPoints").GetComponent<UnityEngine.UI.Text>().text);
+				var row = Social.Ui.Live<LeaguePlayerRatingItemView>().Single(r => r.transform.Find("_txtName").GetComponent<UnityEngine.UI.Text>().text == "Player");
+				Assert.Equal("2", row.transform.Find("_txtNumber").GetComponent<UnityEngine.UI.Text>().text);
+			}
+		}
 	}
 }
