@@ -89,5 +89,24 @@ namespace Pirates.Tests.Social
 				Assert.Contains("march_max_quantity 1", Rows("_economyDetailsPoolFactory"));
 			}
 		}
+
+		/// <summary>Food's details: each three-column block (the buildings, the troops' upkeep) shows its own name and value, and each row its middle column (the level, the count).</summary>
+		[Fact]
+		public void TheFoodDetailsThreeColumnBlocksShowTheirNameAndEachRowsMiddleColumn()
+		{
+			using (var run = new StartRun())
+			{
+				OpenTab(run, "economicsTab");
+				Assert.True(run.Click("ContentEconomics/_topPoolFactory/_prefab(Clone)/_btnItem"));
+				Assert.True(run.WaitWindow(WindowId.STATISTICS_DETAIL_WINDOW));
+				EngineLoop.RunFrames(5);
+
+				Assert.Equal("statistics: Food", MapRun.TextOf("46.StatisticsDetailWindow(Clone)/_title"));
+				Assert.Equal(new[] { "bldngs ", "res_troops_consuming -18" }, Rows("_threeColumnsItemsPoolFactory"));
+				Assert.Equal(new[] { "Farm 1 150", "unit_unit_bigbro_001 10 -10", "unit_unit_shooter_01 5 -5", "unit_keeker_001 3 -3" },
+					EngineLoop.Find("_threeColumnsItemsPoolFactory").GetComponentsInChildren<ThreeColumnsStatisticsView>().Where(row => row.name != "_header")
+						.Select(row => string.Join(" ", new[] { "_txtName", "_txtMiddleValue", "_txtValue" }.Select(t => row.transform.Find(t).GetComponent<Text>().text))));
+			}
+		}
 	}
 }
