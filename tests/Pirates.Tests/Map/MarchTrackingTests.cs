@@ -47,12 +47,19 @@ namespace Pirates.Tests.Map
 		}
 	
 		[Fact]
-		public void AnIncomingAttackShowsTheRedFrameOnTheBaseAndItsDetailsFromTheEnemyMarchesButton()
+		public void AnIncomingAttackShowsTheEnemyMarchesButtonOnTheMapAndTheRedFrameOnTheBaseWithItsDetailsFromTheButton()
 		{
 			using (var run = new StartRun())
 			{
-				Assert.True(run.ReachBase());
+				run.OpenMap();
+				// No enemy march yet: the enemy marches button shows neither on the map nor on the base.
+				Assert.False(EngineLoop.Find("Map - ArchipelagoHud(Clone)/_enemyMarchesButton").activeSelf);
+				Assert.False(EngineLoop.Find("Base - HudTop(Clone)/_enemyMarchesButton").activeSelf);
 				run.Server.EnemyAttack(2, Newtonsoft.Json.Linq.JArray.Parse("[{\"id\": 1, \"level\": 1, \"count\": 5}]"));
+				// The map's HUD shows it with its count; back on the base, it opens the march's details.
+				Assert.True(run.RunUntil(() => EngineLoop.Find("Map - ArchipelagoHud(Clone)/_enemyMarchesButton").activeSelf
+					&& MapRun.TextOf("_enemyMarchesNotificationText") == "1"));
+				Assert.True(run.Click("_exitButton"));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("BattleAttack - Frame(Clone)") != null && EngineLoop.Find("BattleAttack - Frame(Clone)").activeInHierarchy));
 				Assert.Equal(1, run.Get<MapUserMarchManager>().EnemyMarches.GetEnemyMarchesCount());
 
