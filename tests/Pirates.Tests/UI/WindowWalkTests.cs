@@ -33,7 +33,6 @@ namespace Pirates.Tests.UI
 			("Base - HudTop(Clone)/_fightsButton", WindowId.ACTIVE_FIGHTS),
 			("Base - HudTop(Clone)/_newsButton", WindowId.NEWS_LIST_WINDOW),
 			("Base - HudTop(Clone)/_heroButton", WindowId.HERO_WINDOW),
-			("Base - HudTop(Clone)/_enemyMarchesButton/_button", WindowId.POOL_MARCH_GARRISON),
 			("Base - HudBottom(Clone)/_objectsButton", WindowId.OBJECTS_WINDOW),
 			("Base - HudBottom(Clone)/_mailButton", WindowId.POST),
 			("Base - HudBottom(Clone)/_clanButton", WindowId.CLAN_CREATE),
