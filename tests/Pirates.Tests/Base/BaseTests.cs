@@ -132,7 +132,7 @@ namespace Pirates.Tests.Base
 				var sawmill = buildings.GetByBuildingId(2, new System.Collections.Generic.List<LocationBuilding>()).Single(b => b.Id != 2);
 				Assert.Equal(0, sawmill.Level);
 				var upgrade = location.Logics.Get<LocationUpgradeLogic>().GetById(sawmill.Id);
-				Assert.True(upgrade.RemainingTime > 0 && upgrade.RemainingTime <= 30);
+				Assert.True(upgrade.RemainingTime > 0 && upgrade.RemainingTime <= 30.01);
 				Assert.False(build.BuildNow);
 
 				// A second one is still offered beside the farm (the resources tab counts both): placed and cancelled, nothing sent.

@@ -26,8 +26,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => run.Requests.Contains("connectionSeriesTakeRewards")));
 				Assert.False(gifts.IsAvailableDailyGift);
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_dailyGiftButton") == null || !EngineLoop.Find("_dailyGiftButton").activeInHierarchy));
-				ShopRun.Settle(run, 200);
-				Assert.Equal(505, run.Server.ItemCount(1));
+				Assert.True(run.RunUntil(() => run.Server.ItemCount(1) == 505));
 			}
 		}
 
@@ -47,8 +46,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(EngineLoop.Click("_btnGetReward"));
 
 				Assert.True(run.RunUntil(() => run.Get<ItemManager>().UserStorage.GetItemValue(1, 1) == gems + 10));
-				ShopRun.Settle(run, 200);
-				Assert.Equal(510, run.Server.ItemCount(1));
+				Assert.True(run.RunUntil(() => run.Server.ItemCount(1) == 510));
 			}
 		}
 

@@ -29,8 +29,7 @@ namespace Pirates.Tests.Shop
 				Assert.Equal("news_welcome_description", EngineLoop.Find("_description").GetComponent<UnityEngine.UI.Text>().text);
 				Assert.True(run.RunUntil(() => run.Requests.Contains("readNews")));
 				Assert.Equal(0, news.UnreadCount);
-				ShopRun.Settle(run, 200);
-				Assert.True((bool)run.Server.Player["news"][0]["isRead"]);
+				Assert.True(run.RunUntil(() => (bool)run.Server.Player["news"][0]["isRead"]));
 			}
 		}
 	}

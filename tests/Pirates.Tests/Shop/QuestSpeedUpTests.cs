@@ -26,8 +26,10 @@ namespace Pirates.Tests.Shop
 				Assert.True(EngineLoop.Click("_taskButton"));
 				Assert.True(run.RunUntil(() => EngineLoop.Find(Item + "_performButton") != null));
 				ShopRun.Settle(run, 100);
+				var quest = run.Get<QuestManager>().GetQuest(2);
 				Assert.True(EngineLoop.Click(Item + "_performButton"));
-				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestStart") && Base.UpgradeTests.Shown(Item + "_speedUpButton")));
+				// The server's answer (its quest list) replaces the quest: a speed-up used before it would be lost.
+				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestStart") && run.Get<QuestManager>().GetQuest(2) != quest && Base.UpgradeTests.Shown(Item + "_speedUpButton")));
 
 				// The five minutes' speed-up, not owned: bought and used for its gems.
 				Assert.True(EngineLoop.Click(Item + "_speedUpButton"));

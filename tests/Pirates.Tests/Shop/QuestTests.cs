@@ -31,8 +31,7 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => run.Requests.Contains("timeQuestTakeRewards")));
 				Assert.Equal(gold + 100, run.Get<ItemManager>().UserStorage.GetItemValue(6, 1));
 				Assert.Null(run.Get<QuestManager>().GetQuest(1));
-				ShopRun.Settle(run, 200);
-				Assert.Equal(gold + 100, (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == 6)["count"]);
+				Assert.True(run.RunUntil(() => gold + 100 == (int)run.Server.Player["location"]["items"].First(item => (int)item["id"] == 6)["count"]));
 			}
 		}
 

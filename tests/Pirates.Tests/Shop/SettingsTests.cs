@@ -31,9 +31,8 @@ namespace Pirates.Tests.Shop
 
 				Assert.True(EngineLoop.Click("_musicSlider/_button"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("settings") && !run.Get<AudioManager>().MuteMusic));
-				ShopRun.Settle(run, 200);
+				Assert.True(run.RunUntil(() => (bool)run.Server.Player["userInfo"]["settings"]["music"]));
 				kept = run.Server.Player["userInfo"]["settings"].DeepClone();
-				Assert.True((bool)kept["music"]);
 			}
 
 			using (var run = new StartRun())

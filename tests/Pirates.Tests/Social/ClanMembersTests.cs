@@ -25,7 +25,7 @@ namespace Pirates.Tests.Social
 			Assert.True(run.RunUntil(() => clanTab.GetComponentsInChildren<ClanChatItemView>().Length == 1));
 			EngineLoop.RunFrames(2);
 			Assert.True(Ui.Click(clanTab.GetComponentsInChildren<ClanChatItemView>()[0], "_playerButton"));
-			Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1 && Ui.Live<PlayerMenuPopupElementView>().Length > 0));
+			Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1 && Ui.Live<PlayerMenuPopupElementView>().Length > 0 && run.Get<ClanManager>().GetClan(1) != null));
 			EngineLoop.RunFrames(2);
 			return Ui.Live<PlayerMenuPopupView>()[0];
 		}

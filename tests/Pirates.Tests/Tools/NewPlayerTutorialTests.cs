@@ -191,7 +191,7 @@ namespace Pirates.Tests.Tools
 						return run.Requests.Contains("tutorialFinished");
 					}));
 					Input.SetKey(KeyCode.Space, false);
-					Assert.True((bool)run.Server.Player["userInfo"]["tutorialFinished"]);
+					Assert.True(run.RunUntil(() => (bool)run.Server.Player["userInfo"]["tutorialFinished"]));
 					Assert.Empty(errors);
 				}
 			}
