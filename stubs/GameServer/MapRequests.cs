@@ -273,9 +273,13 @@ namespace GameServer
 		/// <summary>The map object at the coordinates: its march object info (MapMarchObjectInfo), or null.</summary>
 		private JObject ObjectAt(JToken coords)
 		{
+			if (JToken.DeepEquals(coords, UserCoords))
+			{
+				return null;
+			}
 			int type;
 			var cell = CellAt(coords, out type);
-			if (cell == null || JToken.DeepEquals(coords, UserCoords))
+			if (cell == null)
 			{
 				return null;
 			}
