@@ -47,7 +47,7 @@ namespace Pirates.Tests.Base
 
 				Assert.True(EngineLoop.Click(BaseTests.PathOf(Row(111).transform) + "/_buyWrapper/_buyItemButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("applyItem") && run.Server.ItemCount(2) == 1010));
-				Assert.Equal("1.01K", EngineLoop.Find("Resource - Hud(Clone)/_food/_resourceText").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.Equal("1.01K", Map.MapRun.TextOf("Resource - Hud(Clone)/_food/_resourceText"));
 			}
 		}
 	}

@@ -31,7 +31,7 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
 				Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
-				Assert.Equal("30", EngineLoop.Find("_instantUpgradeText").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.Equal("30", Map.MapRun.TextOf("_instantUpgradeText"));
 				Assert.True(EngineLoop.Click("_createImmediatelyButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft") && run.Server.ItemCount(1) == 470));
 				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(210).Count == 2));

@@ -40,11 +40,11 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CompetitionItemView>() != null));
 				Assert.True(EngineLoop.Click("_activeCompetitionsPoolFactory/_prefab(Clone)/_btnItem"));
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<DetailEventWindowView>() != null));
-				var points = EngineLoop.Find("InfoTab/_txtPointsValue").GetComponent<UnityEngine.UI.Text>().text;
+				var points = Map.MapRun.TextOf("InfoTab/_txtPointsValue");
 				Assert.True(EngineLoop.Click("_ratingsToggle"));
 				Assert.True(run.RunUntil(() => Social.Ui.Live<LeaguePlayerRatingItemView>().Length == 2));
 				// The player's own row carries his points in the competition, as the info tab shows them, and ranks below the Rival's.
-				Assert.Equal(points, EngineLoop.Find("_goCurrentUserPositionContainer/_txtPoints").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.Equal(points, Map.MapRun.TextOf("_goCurrentUserPositionContainer/_txtPoints"));
 				var row = Social.Ui.Live<LeaguePlayerRatingItemView>().Single(r => r.transform.Find("_txtName").GetComponent<UnityEngine.UI.Text>().text == "Player");
 				Assert.Equal("2", row.transform.Find("_txtNumber").GetComponent<UnityEngine.UI.Text>().text);
 			}

@@ -37,7 +37,7 @@ namespace Pirates.Tests.Social
 				var rival = Row("Rival");
 				Assert.True(rival.transform.Find("_gerb").gameObject.activeSelf);
 				// The player's row carries his power, as the HUD shows it.
-				Assert.Equal("128", EngineLoop.Find("_powerPoints").GetComponent<UnityEngine.UI.Text>().text);
+				Assert.Equal("128", Map.MapRun.TextOf("_powerPoints"));
 				Assert.Equal("128", Row("Player").transform.Find("_txtRating").GetComponent<UnityEngine.UI.Text>().text);
 			}
 		}
