@@ -109,7 +109,7 @@ public class AnimationMediator : MonoBehaviour {
 			// Сколько прошло с момента запуска анимации
 			float delta = curTime - _lastTime;
 			// Длина всей анимации
-			float animLength = (Length - _lengthOffset - OutDuration) / _currentState.speed;
+			float animLength = Length - _lengthOffset - OutDuration;
 			// The finish point comes early by the cross-fade offset and the fade-out so the next
 			// clip overlaps the current one. Example: Length 2, offset 0.25, OutDuration 0.5,
 			// speed 1 gives animLength 1.25.
@@ -195,7 +195,7 @@ public class AnimationMediator : MonoBehaviour {
 
 						// The offset is just over half the fade-in. Example: DurationInSpeed 0.4
 						// gives about 0.201, shortening the next end check by that much.
-						_lengthOffset = _currentFlow.DurationInSpeed / 1.99f;
+						_lengthOffset = durationIn / 1.99f;
 						// The fade length is the sum of both sides. Example: 0.3 in plus 0.2 out
 						// gives 0.5.
 						_animation.CrossFade(animationName, durationIn + durationOutN);
