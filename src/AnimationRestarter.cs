@@ -25,7 +25,7 @@ public class AnimationRestarter : MonoBehaviour
 		if (Animator!=null)
 		{
 			Animator.StopPlayback();
-			Animator.StartPlayback();
+			Animator.Play(Animator.GetCurrentAnimatorStateInfo(0).fullPathHash, 0, 0f);
 		}
 		
 		if (Animation!=null)

@@ -374,11 +374,25 @@ namespace UnityEngine
         public void Play(string stateName, int layer) { Enter(stateName); }
         public void Play(string stateName, int layer, float normalizedTime) { Enter(stateName); }
         public void Play(int stateNameHash) { currentState = stateNameHash.ToString(); }
+        public void Play(int stateNameHash, int layer, float normalizedTime)
+        {
+            if (currentState == null || currentState.GetHashCode() != stateNameHash) Play(stateNameHash);
+            else Enter(currentState);
+        }
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { fullPathHash = currentState == null ? 0 : currentState.GetHashCode() };
+        }
         public void CrossFade(string stateName, float transitionDuration) { Enter(stateName); }
         public void StartPlayback() { }
         public void StopPlayback() { }
         public void Stop() { }
         public void Update(float deltaTime) { }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public int fullPathHash { get; set; }
     }
 
     public sealed class ParticleSystem : Component
