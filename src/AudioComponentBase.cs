@@ -82,7 +82,15 @@ public class AudioComponentBase : MonoBehaviour {
         this.Play(AudioEventType.OnMouseDown);
     }
 
+    private void OnMouseDown() {
+        this.OnMouseDown((Collision)null);
+    }
+
     protected virtual void OnMouseUp(Collision target) {
         this.Play(AudioEventType.OnMouseUp);
+    }
+
+    private void OnMouseUp() {
+        this.OnMouseUp((Collision)null);
     }
 }
