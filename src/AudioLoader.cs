@@ -19,7 +19,7 @@ public class AudioLoader : MonoBehaviour
 		// One slot per entry in fileNames. DownLoadUrl writes a clip only into an index inside
 		// this range.
 		clipList = new AudioClip[fileNames.Length];
-		fullPath = Environment.GetFolderPath (Environment.SpecialFolder.Desktop);
+		fullPath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.Desktop), folderName);
 		if (!Directory.Exists (fullPath)) 
 		{
 			Directory.CreateDirectory (fullPath);
@@ -28,6 +28,10 @@ public class AudioLoader : MonoBehaviour
 		else if(fileNames==null) 
 		{
 			Logger.LogWarningFormat ("{0} is null.", "fileNames");
+		}
+		for (int i = 0; i < fileNames.Length; i++)
+		{
+			LoadAudioFile (Path.Combine (fullPath, fileNames [i]), i);
 		}
 	}
 
