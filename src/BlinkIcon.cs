@@ -93,6 +93,7 @@ public class BlinkIcon : MonoBehaviour
         if (materials == null)
         {
             GetIconMaterials();
+            materials = _iconMaterials;
         }
 
         float value = 0f;
