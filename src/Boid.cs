@@ -47,7 +47,7 @@ public class Boid
                 {
                     // Each close neighbour adds a unit vector pointing away from it, so the push
                     // does not grow as the neighbour gets closer.
-                    separation += (position - b.position) / (position - b.position).magnitude;
+                    separation += (position - b.position).normalized;
                     separationCount++;
                 }
             }
