@@ -71,6 +71,7 @@ public class BubbleInfoView : MonoBehaviour
 		{
 			margin = rootLeftEgde - itemRightEgde;
 		}
+		margin /= kX;
 		itemPosition.x += margin;
 		transform.position = itemPosition;
 
