@@ -28,8 +28,8 @@ public class BuildingUIController : ObjectUIController
         get { return building; }
         set
         {
-            // Only clearing to null detaches the handler from the current building.
-            if (value == null && building != null) building.VIEW_UPDATED -= HandleVIEW_UPDATED;
+            // The handler is detached from the current building before another is set.
+            if (building != null) building.VIEW_UPDATED -= HandleVIEW_UPDATED;
             building = value;
             if (building != null)
             {
@@ -158,7 +158,7 @@ public class BuildingUIController : ObjectUIController
 
     public void HideProductIcon(bool hideImmediatly = false)
     {
-        if (productButton == null || productButton.gameObject.transform.parent != null)
+        if (productButton == null)
         {
             return;
         }
