@@ -418,8 +418,7 @@ namespace CameraController.Logic
                 _startHeight = startHeight;
                 _endHeight = endHeight;
                 // Used as the denominator for ease progress. Example: 228 down to 190 gives 38.
-                // The else path only runs when the heights differ by more than 20, so this is
-                // never zero here.
+                // It is zero when start and end heights match; the ease then counts as complete.
                 _totalDistance = Mathf.Abs(_startHeight - _endHeight);
             }
         }
@@ -853,7 +852,9 @@ namespace CameraController.Logic
             int sign = camera.gameObject.transform.position.y >= targetHeight ? 1 : -1;
             Vector3 direction = camera.gameObject.transform.forward * sign;
 
-            var currentPercent = 1 - Mathf.Abs(targetHeight - camera.gameObject.transform.position.y) / _totalDistance;
+            var currentPercent = _totalDistance > 0
+                ? 1 - Mathf.Abs(targetHeight - camera.gameObject.transform.position.y) / _totalDistance
+                : 1;
             var smothFactor = GetSmothFactor(currentPercent);
 
             camera.transform.Translate(direction * 300 * Time.deltaTime * smothFactor);
@@ -991,7 +992,7 @@ namespace CameraController.Logic
         /// </summary>
         private void KeyUpHandler()
         {
-            if (!lockCamera || !lockCameraLocal)
+            if (!lockCamera && !lockCameraLocal)
             {
                 if (inputManager != null && scrollWheelZoom != null && Mathf.Approximately(inputManager.CurrentScrollWheel, 0) &&
                     inputManager.CurrentTouchCount == 0)
@@ -1016,7 +1017,7 @@ namespace CameraController.Logic
                 }
             }
 
-            if (!lockCamera || !lockCameraLocal)
+            if (!lockCamera && !lockCameraLocal)
             {
                 if (inputManager != null && touchPinch != null && inputManager.CurrentTouchCount == 0)
                 {
@@ -1304,7 +1305,7 @@ namespace CameraController.Logic
 
             var dir = GetTouchMagnitudeDiffPoint(touches[0], touches[1]);
 
-            if (!dir.HasValue)
+            if (!dir.HasValue || touchPointPositionCenter == null)
             {
                 return;
             }
