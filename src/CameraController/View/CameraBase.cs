@@ -164,6 +164,12 @@ namespace CameraController.View
 		/// </summary>
 		private bool CheckHorizont(float newHeight, Vector3 originPos, bool isUp)
 		{
+			if (inputManager.UpLeftFieldOfViewPoint == null || inputManager.MaxFieldOfViewPoint == null)
+			{
+				camera.transform.position = originPos;
+				return CanCamMoveLeftRight;
+			}
+
 			var upPoint = inputManager.UpLeftFieldOfViewPoint.Value;
 			var maxPoint = inputManager.MaxFieldOfViewPoint.Value;
 
@@ -185,6 +191,12 @@ namespace CameraController.View
 		/// </summary>
 		private bool CheckVertical(float newHeight, Vector3 originPos, bool isUp)
 		{
+			if (inputManager.UpLeftFieldOfViewPoint == null || inputManager.BottomRightFieldOfViewPoint == null)
+			{
+				camera.transform.position = originPos;
+				return CanCamMoveUpDown;
+			}
+
 			var upPoint = inputManager.UpLeftFieldOfViewPoint.Value;
 			var bottomPoint = inputManager.BottomRightFieldOfViewPoint.Value;
 
