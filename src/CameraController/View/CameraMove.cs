@@ -152,7 +152,7 @@ namespace CameraController.View
 				// every frame.
 				RecalculateTarget();
 			}
-			else if (pathLeft >= movingThreshold)
+			else if (currentDistance <= threshold)
 			{
 				newPoint = null;
 				OnTargetHandler();
