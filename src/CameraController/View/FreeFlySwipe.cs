@@ -232,9 +232,13 @@ namespace CameraController.View
 					break;
 				}
 
-				// After the checked step, the position is also Lerped toward the end point, so
-				// each frame moves by both.
-				freeFlyTransform.position = Vector3.Lerp(freeFlyTransform.position, endPoint, currentSpeed);
+				// After the checked step, the position is also Lerped toward the end point through
+				// the same border check, so each frame moves by both.
+				if (!MoveCamToPoint(Vector3.Lerp(freeFlyTransform.position, endPoint, currentSpeed)))
+				{
+					break;
+				}
+
 				yield return null;
 			}
 
