@@ -14,8 +14,8 @@ public class CircleRotation : MonoBehaviour
 
 	void Update()
 	{
-		// Offsets accumulate per frame; Frequency is in radians per second.
-		pos += new Vector3(Mathf.Sin(Time.time * Frequency) * Amplitude, Mathf.Cos(Time.time * Frequency) * Amplitude, 0f);
-		transform.localPosition = pos;
+		// Offset is applied to the start position; Frequency is in radians per second.
+		Vector3 offset = new Vector3(Mathf.Sin(Time.time * Frequency) * Amplitude, Mathf.Cos(Time.time * Frequency) * Amplitude, 0f);
+		transform.localPosition = pos + offset;
 	}
 }
