@@ -19,8 +19,10 @@ namespace Common.Data
 			{
 				if (x.id > y.id) {
 					return 1;
-				} else {
+				} else if (x.id < y.id) {
 					return -1;
+				} else {
+					return 0;
 				}
 			}
 		}

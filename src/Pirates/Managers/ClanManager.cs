@@ -689,8 +689,10 @@ namespace Pirates.Managers
 
 		private int SortMessages(ClanRotationMessageSummary a, ClanRotationMessageSummary b)
 		{
-			// Never returns 0, even for equal times, so the comparison is not consistent. Sorting
-			// is by elapsed time, largest first.
+			// Equal times compare as equal. Sorting is by elapsed time, largest first.
+			if(a.time == b.time)
+				return 0;
+
 			return a.time>b.time ? -1 : 1;
 		}
 
@@ -867,6 +869,9 @@ namespace Pirates.Managers
 
 		private int SortPurchases(ClanShopPurchaseSummary a, ClanShopPurchaseSummary b)
 		{
+			if(a.time == b.time)
+				return 0;
+
 			return a.time>b.time ? -1 : 1;
 		}
 

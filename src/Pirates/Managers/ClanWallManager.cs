@@ -134,8 +134,10 @@ namespace Pirates.Managers
 
 		private int SortMessages(ClanWallMessageSummary a, ClanWallMessageSummary b)
 		{
-			// Never returns 0, so equal times are ordered arbitrarily. The result is largest
-			// elapsed time first.
+			// Equal times compare as equal. The result is largest elapsed time first.
+			if(a.time == b.time)
+				return 0;
+
 			return a.time>b.time ? -1 : 1;
 		}
 
