@@ -89,7 +89,7 @@ namespace Common.Locations.Managers.PathSearcher.Astar
 			mGridX = (ushort)(mGrid.GetUpperBound(0) + 1);
 			mGridY = (ushort)(mGrid.GetUpperBound(1) + 1);
 			mGridXMinus1 = (ushort)(mGridX - 1);
-			mGridYLog2 = (ushort)Math.Log(mGridY, 2);
+			mGridYLog2 = (ushort)Math.Log(mGridX, 2);
 
 			if (Math.Log(mGridX, 2) != (int)Math.Log(mGridX, 2)||
 				Math.Log(mGridY, 2) != (int)Math.Log(mGridY, 2))
@@ -199,10 +199,16 @@ namespace Common.Locations.Managers.PathSearcher.Astar
 			mStopped = false;
 			mCloseNodeCounter = 0;
 			// Open and closed marks move up by 2 on each search, so marks left by earlier searches
-			// no longer match and mCalcGrid never needs clearing. Open stays odd and closed stays
-			// even.
+			// no longer match and mCalcGrid only needs clearing when the marks wrap around. Open
+			// stays odd and closed stays even.
 			mOpenNodeValue += 2;
 			mCloseNodeValue += 2;
+			if (mCloseNodeValue == 0)
+			{
+				Array.Clear(mCalcGrid, 0, mCalcGrid.Length);
+				mOpenNodeValue = 3;
+				mCloseNodeValue = 4;
+			}
 			mOpen.Clear();
 			mClose.Clear();
 
