@@ -302,9 +302,12 @@ namespace Common.Utilities.Console
 
             this._consoleWindow = null;
             this._consoleWindowInstance = null;
-            // Clears the static instance unconditionally, so destroying any activator leaves the
-            // static properties without a target.
-            _This = null;
+            // Clears the static instance only when this activator owns it, so destroying the
+            // registered activator leaves the static properties without a target.
+            if (_This == this)
+            {
+                _This = null;
+            }
         }
 
         /// <summary>
