@@ -16,15 +16,14 @@ namespace Common.Utilities.Console
 
         /// <summary>
         /// Builds the command with its parameter names: name "give" with parameters "gold" and
-        /// "amount" gives "/give gold amount". Aggregate without a seed throws when paramsData is
-        /// empty.
+        /// "amount" gives "/give gold amount". An empty paramsData gives just "/give".
         /// </summary>
         public string Command
         {
             get
             {
-                return COMMAND_START + name.ToString() + PARAMETR_SEPARATOR
-                    + paramsData.Select(x => x.Parametr).Aggregate((x, y) => x + PARAMETR_SEPARATOR + y);
+                return paramsData.Select(x => x.Parametr)
+                    .Aggregate(COMMAND_START + name.ToString(), (x, y) => x + PARAMETR_SEPARATOR + y);
             }
         }
     }
