@@ -224,6 +224,8 @@ namespace Common.Utilities.Console
         /// </summary>
         private void OnDestroy()
         {
+            Logger.OnAdded -= this.OnAdded;
+            ConsoleSelector.OnReady -= this.OnReady;
             this._commandText = null;
             this._filterText = null;
             this._FPSPanel = null;
@@ -597,10 +599,11 @@ namespace Common.Utilities.Console
         {
             if (IsAutoUpdateLogs && log != null && log.type == this._currentLoggerType)
             {
-                // The check reads the logger's count, not the displayed list, and drops the row
-                // from the list without destroying its object.
+                // The check reads the logger's count, not the displayed list, and drops the oldest
+                // row from the list after destroying its object.
                 if (Logger.Current.Logs.Length >= 256)
                 {
+                    DestroyObject(this._logs[0].gameObject);
                     this._logs.RemoveAt(0);
                 }
                 this.AddLog(log);
