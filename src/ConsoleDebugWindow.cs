@@ -455,7 +455,7 @@ public class ConsoleDebugWindow : MonoBehaviour
 						log.color = Color.black;
                     }
 					_logs.Add(log);
-					log.transform.SetParent(_scrollRect.content.transform, true);
+					log.transform.SetParent(_scrollRect.content.transform, false);
 				}
 			}
 
