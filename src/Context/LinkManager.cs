@@ -60,9 +60,9 @@ namespace Context
 			
 			foreach(var item in _links)
 			{
-				// IsSubclassOf is strict, so a link whose Type equals the argument is not
-				// returned.
-				if (item.Type.IsSubclassOf(type)) return item;
+				// IsSubclassOf is strict, so a link whose Type equals the argument is matched
+				// separately.
+				if (item.Type == type || item.Type.IsSubclassOf(type)) return item;
 			}
 
 			return null;
