@@ -21,9 +21,9 @@ public class CrowController : MonoBehaviour {
     }
 
     /// <summary>
-    /// The flag is ignored, so every call hides the GameObject, including the one from Awake.
+    /// Shows or hides the GameObject according to the flag; the call from Awake hides it.
     /// </summary>
     public void SetActive( bool flag ) {
-        this.gameObject.SetActive( false );
+        this.gameObject.SetActive( flag );
     }
 }
