@@ -404,6 +404,7 @@ public class GlobalInputController : LocationManager
         }
         if (!isCorrectTouch || isOverUI)
             return;
+        position = Input.GetTouch(0).position;
 
         // Points within 0.5 of the previous point count as stationary. previousPoint moves only on
         // a Moved touch.

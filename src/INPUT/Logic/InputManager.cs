@@ -133,6 +133,7 @@ namespace INPUT.Logic
 		{
 			InputHandler();
 			PinchHandler();
+			ScrollHandler();
 		}
 		/// <summary>
 		/// Down, pressed and up are checked separately, so a single began touch raises both down
@@ -257,9 +258,6 @@ namespace INPUT.Logic
 			OnPinchHandler(touchMagnitudeDiff, hit1.Value.point);
 			#endregion
 		}
-		/// <summary>
-		/// Not called from LateUpdate, so OnScrollWheel is never raised by this class.
-		/// </summary>
 		private void ScrollHandler()
 		{
 			RaycastHit? hit = GetRaycastHitOnLocationCollider(Input.mousePosition);
