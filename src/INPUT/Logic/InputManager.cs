@@ -106,10 +106,10 @@ namespace INPUT.Logic
 		}
 
 		/// <summary>
-		/// Nothing in this class assigns this, so the location-collider queries log an error and
-		/// return null until it is set.
+		/// Assigned in the inspector; the location-collider queries log an error and return null
+		/// until it is set.
 		/// </summary>
-		private Collider locationCollider;
+		[SerializeField] private Collider locationCollider;
 
 		private void Awake()
 		{
@@ -186,9 +186,8 @@ namespace INPUT.Logic
 		}
 		private void OnUpHandler()
 		{
-			// "Up" means no fingers at all, so it fires every frame with no touch while the ray
-			// hits something, not only on release.
-			bool flag = Input.touchCount == 0;
+			// "Up" means the first touch ended or was cancelled this frame, so it fires once on release.
+			bool flag = Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled);
 			Vector3 position = Vector3.zero;
 			if (Input.touchCount > 0)
 			{
@@ -198,8 +197,7 @@ namespace INPUT.Logic
 			if (!flag)
 				return;
 
-			// With no touches the position stays at zero, so this ray is cast from the bottom-left
-			// screen corner.
+			// The ray is cast from the position where the first touch was released.
 			RaycastHit? hit = GetRaycastHit(position);
 
 			if (hit.HasValue)
