@@ -96,7 +96,7 @@ namespace Integration
 			eventValue.Add("af_product", productName);
 			eventValue.Add("af_currency", currency);
 			// Only revenue is reported; the price argument is logged but not sent.
-			eventValue.Add("af_revenue", "" + revenue);
+			eventValue.Add("af_revenue", revenue.ToString(System.Globalization.CultureInfo.InvariantCulture));
 			eventValue.Add("af_quantity", "1");
 			AppsFlyer.trackRichEvent("af_purchase", eventValue);
 			Debug.Log("[AppsFlyerHelper] TrackPurchaseEvent productName - " + productName + " price - " + price + " revenue - " + revenue + " currency - " +currency);
