@@ -77,6 +77,9 @@ namespace Integration
 			// The stored id and name go before logout, so IsAuthenticated turns false at once.
 			_storageDataManager.Delete(Constants.StorageDataKeys.FacebookUserId);
 			_storageDataManager.Delete(Constants.StorageDataKeys.FacebookUserName);
+			_token = null;
+			_playerId = null;
+			_playerName = null;
 			FB.LogOut();
 		}
 		
