@@ -54,10 +54,11 @@ namespace Integration
 		{
 			var gameState = _gameStateManager.Current;
 
-			// Returns before clearing _proccesing, so a response during initialization leaves
-			// later calls only queuing.
+			// Clears _proccesing before returning, so a response during initialization lets
+			// later calls send a new request.
 			if (gameState == global::Pirates.Types.GameState.INITIALIZATION)
 			{
+				_proccesing = false;
 				return;
 			}
 
