@@ -6,7 +6,9 @@ namespace Integration
 {
 	public class TrackHandlers
 	{
+		[Inject]
 		private PlayerProfile _playerProfile;
+		[Inject]
 		private MobileTrackedManager _trackedManager;
 		private SocialManager _socialManager;
 
