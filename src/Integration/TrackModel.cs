@@ -33,9 +33,19 @@ namespace Integration
 		private static readonly string WaitEventKey = "wait_track_key";
 		private static readonly string SavedEventKey = "init_events_key";
 		private bool _initialized;
+		private bool _loaded;
 
 		public TrackModel()
 		{
+		}
+
+		private void EnsureLoaded()
+		{
+			if (_loaded)
+			{
+				return;
+			}
+			_loaded = true;
 			// Stored dictionaries load first; InitEvent then adds only the keys that are missing,
 			// so saved values survive.
 			_eventTracked = GetSaveDictionary(TrackedEventKey);
@@ -53,6 +63,7 @@ namespace Integration
 
 		public bool IsTracked([NotNull] string eventName)
 		{
+			EnsureLoaded();
 			bool trackValue;
 			_eventTracked.TryGetValue(eventName, out trackValue);
 			return trackValue;
@@ -60,6 +71,7 @@ namespace Integration
 
 		public bool IsWait([NotNull] string eventName)
 		{
+			EnsureLoaded();
 			bool waitValue;
 			_eventWait.TryGetValue(eventName, out waitValue);
 			return waitValue;
@@ -67,6 +79,7 @@ namespace Integration
 
 		public bool IsSaved([NotNull] string eventName)
 		{
+			EnsureLoaded();
 			bool saveValue;
 			_eventSaved.TryGetValue(eventName, out saveValue);
 			return saveValue;
@@ -124,6 +137,7 @@ namespace Integration
 
 		public void TrackEvent(string eventName, bool value)
 		{
+			EnsureLoaded();
 			// Unknown names are not added, but the dictionary is still saved.
 			if (_eventTracked.ContainsKey(eventName))
 			{
@@ -135,6 +149,7 @@ namespace Integration
 
 		public void WaitEvent(string eventName, bool value = true, bool sendToServer = true)
 		{
+			EnsureLoaded();
 			if (_eventWait.ContainsKey(eventName))
 			{
 				_eventWait[eventName] = value;
@@ -151,6 +166,7 @@ namespace Integration
 
 		public void SaveEvent(string eventName, bool value)
 		{
+			EnsureLoaded();
 			if (_eventSaved.ContainsKey(eventName))
 			{
 				_eventSaved[eventName] = value;
@@ -178,6 +194,7 @@ namespace Integration
 		public void Reset()
 		{
 			Logger.Log("[TrackModel] Reset");
+			EnsureLoaded();
 			// Keys come from the tracked set only, and each setter also writes its dictionary to
 			// storage, once per key.
 			_initialized = false;
