@@ -196,7 +196,7 @@ public class LocationBoatLogic : Locations.Logics.LocationLogic
             _unitManager.Remove(sendedUnit.Id);
 
             // The boat leaves only after the last walking and pending unit has boarded.
-            if (_unitWhoMoveToSendPoint.Count == 0 && _sendUnits.Count == 0)
+            if (_unitWhoMoveToSendPoint.Count == 0 && _sendUnits.Count == 0 && _unitsWhoCameToSendPoint.Count == 0)
             {
                 _sendDonateBoat.BoatComponent.MoveBoatToLandingZone();
                 _sendDonateBoat.BoatComponent.BoatCameToLandingPoint += OnBoatCameToLandingPosition;
@@ -357,6 +357,7 @@ public class LocationBoatLogic : Locations.Logics.LocationLogic
         _unitsWhoCameToSendPoint.Clear();
         _unitWhoMoveToSendPoint.Clear();
         _battleLogic = null;
+        _locationModel.SelectLocation -= ShowEnemyBoats;
         if (_busyBoat != null)
         {
             _busyBoat.BoatComponent.BoatFinishedLanding -= BoatFinishedLanding;
