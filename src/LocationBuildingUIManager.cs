@@ -74,6 +74,10 @@ public class LocationBuildingUIManager : LocationManager
 
         // Replaces the injected build manager, so Dispose unsubscribes only from the most recent
         // one.
+        if (_buildManager != null)
+        {
+            _buildManager.BUILD -= BuildManagerOnBuild;
+        }
         _buildManager = obj.Managers.Get<LocationBuildManager>();
         if (_buildManager == null)
         {
