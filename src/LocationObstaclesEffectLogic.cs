@@ -50,8 +50,7 @@ public class LocationObstaclesEffectLogic : LocationLogic
     // освобождение
     public override void Dispose()
     {
-        // BattleLogic.Loaded is never unsubscribed here, so the handler can still run after
-        // Dispose.
+        // Every event subscription made in Initialize is removed here.
         if (_locationDowngradeLogic)
             _locationDowngradeLogic.CHANGE -= LocationDowngradeLogic_CHANGE;
         if (_downGradingObstacles != null)
@@ -61,6 +60,8 @@ public class LocationObstaclesEffectLogic : LocationLogic
 
         if (Location)
             Location.Loaded -= Location_Loaded;
+        if (_battleLogic)
+            _battleLogic.Loaded -= BattleLogic_Loaded;
     }
 
     // метод на изменение в логике сноса
