@@ -328,6 +328,10 @@ public class LocationPreloaderManager_old : Managers.Manager
 
     public void SetActive(bool flag)
     {
+        if (!flag)
+        {
+            _isCloudPreloaderClose = false;
+        }
     }
 
     public void ReStartPreloader()
