@@ -508,6 +508,7 @@ public class LocationEffectLogic : LocationLogic
             }
         }
         _collection.Clear();
+        LogicTick -= LocationEffectLogic_LogicTick;
     }
 
     protected override void Initialize()

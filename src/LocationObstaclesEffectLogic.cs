@@ -62,6 +62,7 @@ public class LocationObstaclesEffectLogic : LocationLogic
             Location.Loaded -= Location_Loaded;
         if (_battleLogic)
             _battleLogic.Loaded -= BattleLogic_Loaded;
+        LogicTick -= LocationTrashEffectLogic_LogicTick;
     }
 
     // метод на изменение в логике сноса

@@ -47,6 +47,7 @@ public class LocationTrashEffectLogic : LocationLogic
             _locationDowngradeLogic.CHANGE -= LocationDowngradeLogic_CHANGE;
         if (_downGradingTrash != null)
             _downGradingTrash.Clear();
+        LogicTick -= LocationTrashEffectLogic_LogicTick;
     }
     
     // метод на удаление здания
