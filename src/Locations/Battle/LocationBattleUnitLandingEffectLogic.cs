@@ -74,13 +74,19 @@ namespace Locations.Battle
         private static readonly Stack<UnitLandingEffect> Pool = new Stack<UnitLandingEffect>(16);
         
         /// <summary>
-        /// Only plays the unit's landing animation. Nothing here adds to _collection.
+        /// Plays the unit's landing animation and starts a timed landing effect tracked in _collection.
         /// </summary>
         public void ShowLanding(LocationUnit unit)
         {
             if (unit && Initialized && _enabled)
             {
                 unit.AnimationComponent.LandingAnimation();
+
+                var effect = Pool.Count > 0 ? Pool.Pop() : new UnitLandingEffect();
+                effect.Prefab = Prefab;
+                effect.Factory = _factory;
+                effect.Start(unit, time);
+                _collection.Add(effect);
             }
         }
         
