@@ -51,10 +51,10 @@ namespace Locations.Battle
                     }
                 }
 
-                for (var i = 0; i < count; i++)
+                for (var i = 0; i < _tempList.Count; i++)
                 {
-                    // If the asset failed, _tempList is shorter than count and indexing it would
-                    // throw.
+                    // If the asset failed, _tempList is shorter than count, so only its own
+                    // entries are disposed.
                     if (_tempList[i] != null)
                     {
                         _viewFactory.Dispose(_tempList[i]);
