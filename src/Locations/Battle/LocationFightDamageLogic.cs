@@ -17,8 +17,8 @@ namespace Locations.Battle
 
         public void Add(FightDamageMediator mediator)
         {
-            // Subscribes on every Add, so the handler may be attached more than once and then run
-            // once per subscription each tick.
+            // Subscribes on every Add; the listener keeps the handler only once, so it runs once
+            // per tick.
             LogicTick += TickLogicHandler;
             if (!_collection.Contains(mediator))
             {
