@@ -36,6 +36,10 @@ namespace Locations.Battle.Mediator
 
 		private LocationBullet _bullet2;
 
+		private bool _bulletCreated;
+
+		private bool _bullet2Created;
+
 		private Vector3 _from;
 
 		private Vector3 _from2;
@@ -50,15 +54,17 @@ namespace Locations.Battle.Mediator
 			{
 				return;
 			}
-			if (TotalSteps > 0 && LifeTime >= 0f && _bullet == null)
+			if (TotalSteps > 0 && LifeTime >= 0f && _bullet == null && !_bulletCreated)
 			{
 				_from = GetFrom();
 				_bullet = _bulletManager.Add(DamageId, _from);
+				_bulletCreated = true;
 			}
-			if (TotalSteps > 0 && LifeTime - _configuration.ShooterSecondBulletOffsetTime >= 0f && _bullet2 == null)
+			if (TotalSteps > 0 && LifeTime - _configuration.ShooterSecondBulletOffsetTime >= 0f && _bullet2 == null && !_bullet2Created)
 			{
 				_from2 = GetFrom2();
 				_bullet2 = _bulletManager.Add(DamageId, _from2);
+				_bullet2Created = true;
 			}
 		}
 
@@ -150,6 +156,8 @@ namespace Locations.Battle.Mediator
 				_bulletManager.Remove(_bullet2);
 				_bullet2 = null;
 			}
+			_bulletCreated = false;
+			_bullet2Created = false;
 			base.Dispose();
 			_damageLogic = null;
 			_bulletManager = null;
