@@ -445,6 +445,7 @@ namespace Locations.Battle.Mediator
 			
 			var selected = _battleLogic != null && _battleLogic.Selected != null && _battleLogic.Selected.Id == _actor.ActorId && _battleLogic.State != FightState.Ended;
 			
+			this.ShowSelection(selected);
 			this.AddSelectionChangeListener();
 		}
 		
