@@ -52,7 +52,8 @@ namespace Locations.Battle
 
         public IEnumerator<T> GetEnumerator()
         {
-            return (IEnumerator<T>) _matrix.GetEnumerator();
+            foreach (T item in _matrix)
+                yield return item;
         }
     }
 }
