@@ -31,9 +31,9 @@ namespace Locations.Battle
 
 		bool CheckUnitForDamage(TFightUnitBase unit)
 		{
-			// With ttAny or ttAir every unit passes, so an air-typed splash also strikes ground
-			// units; only ttGround filters, keeping ground movers alone.
-			var allowTargeting = _damagedActorsType == TTargetsType.ttAny || _damagedActorsType == TTargetsType.ttAir;
+			// With ttAny every unit passes; otherwise only units whose move type matches the
+			// target type are hit.
+			var allowTargeting = _damagedActorsType == TTargetsType.ttAny;
 			return allowTargeting || CompareMoveAndTargetsTypes(unit.MoveType, _damagedActorsType);
 		}
 
