@@ -25,7 +25,7 @@ namespace Locations.Battle
 				return;
 			}
 			// Затаившиеся обороны не стреляют до тех пор, пока остаётся в большинстве от своих обороны
-			if (FFightActors.InitialBuildingsCount <= FFightActors.GetBuildingsCount(TPreferredTarget.ptNone) * 2) {
+			if (FFightActors.GetBuildingsCount(TPreferredTarget.ptNone) * 2 <= FFightActors.InitialBuildingsCount) {
 				FIsInvisible = false;
 			}
 			if (FIsInvisible) {
