@@ -106,7 +106,7 @@ namespace Locations.Battle
     {
       // Attack and rage attack modifiers compound, so 20 and 10 give damage times 1.2 times 1.1,
       // which is 1.32.
-      return FInfoLevel.damage * (1 + _statsModifiers[TStatsModifier.smAttack]) * (1 + _statsModifiers[TStatsModifier.smRageAttack]);
+      return FInfoLevel.damage * (1 + _statsModifiers[TStatsModifier.smAttack] / 100.0) * (1 + _statsModifiers[TStatsModifier.smRageAttack] / 100.0);
     }
 
     protected override double GetHp()
@@ -247,7 +247,7 @@ namespace Locations.Battle
       double damageToUnit = damage;
       if (_statsModifiers[TStatsModifier.smDefense] > 0)
       {
-        damageToUnit *= 1 - _statsModifiers[TStatsModifier.smDefense] / SPEED_MULTIPLIER;
+        damageToUnit *= 1 - _statsModifiers[TStatsModifier.smDefense] / (double)SPEED_MULTIPLIER;
       }
 
       int prevAliveCount = AliveCount;
