@@ -114,7 +114,7 @@ namespace Locations.Battle
         {
             // How many zones are checked comes from the table, indexed by the current obstacle
             // count.
-            for (var i = 0; i < NOT_ACCEPTABLE_COUNT_BY_OBSTACLES[FObstaclesCount] - 1; i++)
+            for (var i = 0; i < NOT_ACCEPTABLE_COUNT_BY_OBSTACLES[FObstaclesCount]; i++)
             {
                 if (CheckInsideZone(ACoords, NOT_ACCEPTABLE_ZONES[i]))
                 {
