@@ -178,7 +178,8 @@ namespace Locations.Battle
 
         public IEnumerator<T> GetEnumerator()
 	    {
-			return ((IEnumerable<T>)FItems).GetEnumerator();
+			for (int i = 0; i < FCount; i++)
+				yield return FItems[(FTail + i) % FItems.Length];
 	    }
     }
 }
