@@ -93,9 +93,9 @@ namespace Locations.Battle
                 position--;
             }
             int actionsCount = _fightInfo.Actions.Count - position - 1;
-		    // More than 10 actions pushes the action to the next step. For example, 11 actions at
+		    // 10 or more actions push the action to the next step. For example, 10 actions at
 		    // step 40 give 41.
-		    if (actionsCount > MAX_ACTIONS_ON_STEP)
+		    if (actionsCount >= MAX_ACTIONS_ON_STEP)
 		    {
                 return lastAvailableStep + 1;
             }
