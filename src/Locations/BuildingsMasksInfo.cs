@@ -18,7 +18,7 @@ namespace Locations
         public class BuildingsMasksInfo
         {
             /// <summary>
-            /// For each bit mask from 0 to 254, lists the directions whose bits are set, or a
+            /// For each bit mask from 0 to 255, lists the directions whose bits are set, or a
             /// single 0 if none are.
             /// </summary>
             private readonly byte[][] FDirectionsByMasks;
@@ -36,9 +36,8 @@ namespace Locations
                 FBuildingAddMasks = new Dictionary<int, BuildingAddMasks>();
                 FBoundaryNearest = new Dictionary<int, SearchSquare[][]>();
                 
-                // With 255 entries the valid masks run from 0 to 254, so indexing with mask 255
-                // throws.
-                FDirectionsByMasks = new byte[255][];
+                // With 256 entries every byte mask from 0 to 255 has its own entry.
+                FDirectionsByMasks = new byte[256][];
                 for (int i = 0; i < FDirectionsByMasks.Length; i++)
                 {
                     int count = 0;
