@@ -345,8 +345,8 @@ namespace Locations.Components
 
 		private void GoToFreePoint(LocationUnit unit)
 		{
-			// With no free point the unit is still queued, and FindNewPath will swap it with a
-			// busy unit.
+			// With no free point the unit is still queued, and FindNewPath gives it a point
+			// only if one is free by then; it trades with no busy unit.
 			if (_free.Count == 0)
 			{
 				ChangeUnitPath(unit);
@@ -399,7 +399,7 @@ namespace Locations.Components
 			{
 				var busyUnit = _busy[UnityEngine.Random.Range(0, _busy.Count)];
 				// Two units trade camp points and both get a path, so no point is held twice.
-				if (busyUnit != unit)
+				if (busyUnit != unit && unit.Mover.CampLocalPoint != null)
 				{
 					var freePoint = busyUnit.Mover.CampLocalPoint;
 					var targetPoint = unit.Mover.CampLocalPoint;
