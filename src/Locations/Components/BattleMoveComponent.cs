@@ -83,7 +83,7 @@ namespace Locations.Components
 						_path[m] = b;
 					}
 				}
-				++m;
+				if (_path.Count > 0) ++m;
 				_path.RemoveRange(m, _path.Count - m);
 
 				CalculateRotation();
