@@ -56,6 +56,7 @@ namespace Locations.Components
 
         private readonly System.Random _random = new System.Random();
         private bool _moverComponentActive;
+        private int _pathRetries;
 
         /// <summary>
         /// Мин. время, которое юнит "проводит" у точки, прежде чем переместиться к следующей.
@@ -229,7 +230,8 @@ namespace Locations.Components
             {
                 _isDrag = true;
                // Unsubscribes so the unit does not pick new targets while its house moves.
-               _locationUnit.Mover.OnEndPath -= LocationUnitMoverOnEndPath;
+               if (_locationUnit != null)
+                   _locationUnit.Mover.OnEndPath -= LocationUnitMoverOnEndPath;
             }
         }
 
@@ -251,8 +253,11 @@ namespace Locations.Components
                 return;
             }
 
-            _locationUnit.Mover.OnEndPath += LocationUnitMoverOnEndPath;
-            SetHeroNewTarget(_locationUnit);
+            if (_locationUnit != null)
+            {
+                _locationUnit.Mover.OnEndPath += LocationUnitMoverOnEndPath;
+                SetHeroNewTarget(_locationUnit);
+            }
             _isDrag = false;
         }
 
@@ -294,6 +299,7 @@ namespace Locations.Components
             List<Point> path = _locationPathFinderManager.Find(unit.PositionF, newPosition, TempPointList);
             if (path != null)
             {
+                _pathRetries = 0;
                 if (!AnimationControllerValue)
                     AnimationControllerValue = true; 
                 
@@ -310,10 +316,14 @@ namespace Locations.Components
                         _animatoComponent.Attack();
                 }
             }
-            else
+            else if (++_pathRetries < _points.Count)
             {
                 // если по такому пути не попадаем, пытаемся найти другой путь.
                 LocationUnitMoverOnEndPath(unit);
+            }
+            else
+            {
+                _pathRetries = 0;
             }
         }
 
