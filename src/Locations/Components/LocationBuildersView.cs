@@ -290,6 +290,9 @@ namespace Locations.Components
         public override void Dispose() {
             _builderLogic.ATTACH -= OnAttachBuilder;
             _builderLogic.RETURN -= OnReturnBuilder;
+            _builderLogic.ADD_BUILDER -= OnBuilderAdd;
+            _builderLogic.REMOVE_BUILDER -= OnBuilderRemove;
+            _buildingManager.ADD -= OnBuildingAdd;
             
             _locationDragManager.DRAG -= OnBuildingDrag;
             _locationDragManager.STOP_DRAG -= OnBuildingDrag;
