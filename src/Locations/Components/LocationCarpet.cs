@@ -383,10 +383,13 @@ namespace Locations.Components
 					_carpet.SetActive(true);
 				}
 			}
+			if (!_carpet)
+			{
+				return;
+			}
 			if (!_renderer)
 			{
-				// If _carpet is null here, this line throws. Callers rely on UpdateView having run
-				// first.
+				// _carpet is set here, because the check above returns when there is no carpet.
 				_renderer = _carpet.GetComponent<Renderer>();
 			}
 			if (!_renderer)
