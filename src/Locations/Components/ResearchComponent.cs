@@ -368,6 +368,8 @@ namespace Locations.Components
                     {
                         continue;
                     }
+
+                    return true;
                 }
 
                 return false;
@@ -391,6 +393,8 @@ namespace Locations.Components
                     {
                         continue;
                     }
+
+                    return true;
                 }
 
                 return false;
