@@ -142,6 +142,7 @@ namespace Locations.Components
 			}
 
 			_targetWall = collection;
+			gameObject.SetActive(true);
 			transform.position = position;
 		}	
 
