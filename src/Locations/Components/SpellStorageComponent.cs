@@ -115,14 +115,13 @@ namespace Locations.Components
         }
 
         /// <summary>
-        /// Uses _total, which stays at zero here, so this value is zero or negative whenever spells
-        /// are owned.
+        /// Capacity from the building's level data minus the spells owned.
         /// </summary>
         public int Available
         {
             get
             {
-                return _total - _owned;
+                return Total - _owned;
             }
         }
 
