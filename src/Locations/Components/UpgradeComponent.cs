@@ -122,12 +122,15 @@ namespace Locations.Components
         {
             // Once the first block has created the dust, AddSmokeEffect returns at once because
             // _buildingDust is set.
-            if (LocationBuilding && !_buildingDust && _locationEffectLogic)
+            if (LocationBuilding && LocationBuilding.LocationObjecView && !_buildingDust && _locationEffectLogic)
             {
                 _buildingDust = _locationEffectLogic.GetDustEffect();
-                _buildingDust.transform.parent = LocationBuilding.transform;
-                _buildingDust.transform.localPosition = UnityEngine.Vector3.zero;
-                _buildingDust.LifeTime = RemainingTime;
+                if (_buildingDust)
+                {
+                    _buildingDust.transform.parent = LocationBuilding.LocationObjecView.transform;
+                    _buildingDust.transform.localPosition = UnityEngine.Vector3.zero;
+                    _buildingDust.LifeTime = RemainingTime;
+                }
             }
             AddSmokeEffect();
         }
