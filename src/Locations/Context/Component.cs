@@ -36,25 +36,25 @@ namespace Locations.Context
 
         private Entity _parent;
         /// <summary>
-        /// Always returns the default value: whatever the parent returns is discarded.
+        /// Returns the parent's component, or the default value when there is no parent.
         /// </summary>
         public virtual T GetComponent<T>() where T : Component
         {
             if (_parent != null)
             {
-                _parent.GetComponent<T>();
+                return _parent.GetComponent<T>();
             }
             return default(T);
         }
 
         /// <summary>
-        /// Always returns null, even when a parent is set.
+        /// Returns the parent's components, or null when there is no parent.
         /// </summary>
         public virtual T[] GetComponents<T>() where T : Component
         {
             if (_parent != null)
             {
-                _parent.GetComponents<T>();
+                return _parent.GetComponents<T>();
             }
             return null;
         }
@@ -72,7 +72,7 @@ namespace Locations.Context
         {
             if (_parent != null)
             {
-                _parent.GetComponentInChildren<T>();
+                return _parent.GetComponentInChildren<T>();
             }
             return default(T);
         }
@@ -81,7 +81,7 @@ namespace Locations.Context
         {
             if (_parent != null)
             {
-                _parent.GetComponentsInChildren<T>();
+                return _parent.GetComponentsInChildren<T>();
             }
             return null;
         }
