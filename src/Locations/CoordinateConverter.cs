@@ -43,6 +43,7 @@ namespace Locations
             _fieldStartPoint = fieldStartPoint;
             _cellSize = cellSize;
             _locationRotation = locationRotation;
+            Rotation = _locationRotation;
 
             _matrixLogicToWorl = Matrix4x4.TRS(_fieldStartPoint, Quaternion.Euler(0, _locationRotation, 0),
                 new Vector3(_cellSize, _cellSize, _cellSize));
