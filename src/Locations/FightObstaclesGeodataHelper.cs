@@ -86,9 +86,9 @@ namespace Locations
                 _parts[6].Add(new LocationZone(16, 32, 32, 16));
                 _parts[6].Add(new LocationZone(32, 16, 16, 16));
 
-                // This zone has a height of 29, so it ends at y = 44 instead of reaching the edge
+                // This zone has a height of 32, so it reaches the edge
                 // of the field.
-                _parts[7].Add(new LocationZone(32, 16, 16, 29));
+                _parts[7].Add(new LocationZone(32, 16, 16, 32));
             }
 
             private static void FillPart(LocationZones zones, TByteMatrix moveSquaresMask, byte value)
