@@ -254,6 +254,7 @@ namespace Locations
             set
             {
                 _buildingId = value;
+                BuildingInfo = _recordMap.GetBuildingRecord(value);
                 UpdateContent();
             }
         }
