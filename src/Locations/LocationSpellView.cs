@@ -22,8 +22,8 @@ namespace Locations
                 value = value <= 0 ? 0.1f : value;
 
                 // Scaling is relative: going from radius 2 to 4 gives 2, doubling current sizes.
-                // With _radius still 0 the ratio is infinite.
-                _changeValue = value / _radius;
+                // With _radius still 0 there is nothing to scale relative to, so the ratio is 1.
+                _changeValue = _radius > 0 ? value / _radius : 1f;
                 _radius = value;
 
                 UpdateRadius();
@@ -43,10 +43,12 @@ namespace Locations
             var effect = gameObject.GetComponent<ParticleSystem>();
             SetParticlesScale(effect, _changeValue);
 
-            // GetComponentsInChildren includes the root, so a root ParticleSystem is scaled twice.
+            // GetComponentsInChildren includes the root, which was scaled above, so it is skipped here.
             var childEffects = transform.GetComponentsInChildren<ParticleSystem>();
             foreach (var childEffect in childEffects)
             {
+                if (childEffect == effect)
+                    continue;
                 SetParticlesScale(childEffect, _changeValue);
             }
         }
