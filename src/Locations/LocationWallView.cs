@@ -88,7 +88,7 @@ namespace Locations
         /// </summary>
         public void SetThreeWalls()
         {
-            // All is not checked here, so it must be assigned too.
+            // All is optional here, as in the other variant setters.
             if (Left == null || Right == null)
                 return;
 
@@ -99,7 +99,7 @@ namespace Locations
 
             Left.SetActive(true);
             Right.SetActive(true);
-            All.SetActive(true);
+            if (All) { All.SetActive(true); }
 
             Left.transform.localPosition = new Vector3(2f, 0, 0);
             Right.transform.localPosition = new Vector3(0, 0, -2f);
