@@ -201,6 +201,8 @@ namespace Locations.Logics
                 {
                     _garrisonSlots[slotIndex] = slotInfo;
                 }
+
+                _slotCount = _garrisonSlots.Count;
             }
         }
         
