@@ -126,7 +126,7 @@ namespace Locations.Logics
 
         private void OnBuildingRemoveHandler(LocationBuilding building)
         {
-            if (building.Type == (Pirates.Types.ParentType) Pirates.Types.BuildingType.HeroHouse)
+            if (building.Type == (Pirates.Types.ParentType) Pirates.Types.BuildingType.HeroHouse && Contains(building.Id))
             {
                 Remove(building.Id);
             }
@@ -189,7 +189,10 @@ namespace Locations.Logics
                 if (!float.IsNaN(treatmentRemainingTime) && treatmentRemainingTime > 0)
                 {
                     component.Treat(treatmentRemainingTime);
-                    _collection.Add(component);
+                    if (!_collection.Contains(component))
+                    {
+                        _collection.Add(component);
+                    }
                     SendHeroToHeal(objectId);
                     _onAddListener.Invoke(objectId);
                 }
