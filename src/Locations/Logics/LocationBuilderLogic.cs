@@ -360,6 +360,9 @@ namespace Locations.Logics
 
 		public override void Dispose()
 		{
+			_timerManager.TICK -= TickHandler;
+			_bonusBuilder = null;
+
 			RemoveAll();
 
 			_onAttachListener.RemoveAll();

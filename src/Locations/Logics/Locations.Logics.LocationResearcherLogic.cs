@@ -185,6 +185,8 @@ namespace Locations.Logics
 
     public override void Dispose()
     {
+      this._timerManager.TICK -= new Action(this.TickHandler);
+      this._bonusResearcher = (ResearcherComponent) null;
       this.RemoveAll();
       this._onAdd.RemoveAll();
       this._onRemove.RemoveAll();
