@@ -195,8 +195,7 @@ namespace Locations.Logics
         public DowngradeComponent[] GetListByMinRemainingTime()
         {
             DowngradeComponent[] result = GetCollection();
-            // The comparers never return 0, even for equal times or the same element, so the order
-            // of ties is not stable.
+            // The sort is not stable, so equal times keep no guaranteed order.
             Array.Sort(result, CompareUpgradeAscending);
             return result;
         }
@@ -245,9 +244,9 @@ namespace Locations.Logics
             DowngradeComponent[] allComponents = GetCollection();
             if (allComponents != null && allComponents.Length > 0)
             {
-                // The type argument is not used; the filter always compares against the Trash
-                // type. An empty collection yields null, not an empty array.
-                components = allComponents.Where(x => x.LocationBuilding.Type == (ParentType)BuildingType.Trash).ToArray();
+                // The filter compares against the requested type. An empty collection yields
+                // null, not an empty array.
+                components = allComponents.Where(x => x.LocationBuilding.Type == (ParentType)type).ToArray();
             }
             return components;
         }
@@ -299,12 +298,12 @@ namespace Locations.Logics
 
         private static int CompareUpgradeAscending(DowngradeComponent x, DowngradeComponent y)
         {
-            return (x.RemainingTime > y.RemainingTime) ? 1 : -1;
+            return x.RemainingTime.CompareTo(y.RemainingTime);
         }
 
         private static int CompareUpgradeDescending(DowngradeComponent x, DowngradeComponent y)
         {
-            return (x.RemainingTime < y.RemainingTime) ? 1 : -1;
+            return y.RemainingTime.CompareTo(x.RemainingTime);
         }
     }
 }

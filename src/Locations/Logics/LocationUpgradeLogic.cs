@@ -518,12 +518,12 @@ namespace Locations.Logics
 
 		static int CompareUpgradeAscending(UpgradeComponent x, UpgradeComponent y)
 		{
-			return x.RemainingTime > y.RemainingTime ? 1 : -1;
+			return x.RemainingTime.CompareTo(y.RemainingTime);
 		}
 
 		static int CompareUpgradeDescending(UpgradeComponent x, UpgradeComponent y)
 		{
-			return x.RemainingTime < y.RemainingTime ? 1 : -1;
+			return y.RemainingTime.CompareTo(x.RemainingTime);
 		}
 
 		public void FinishAll()
