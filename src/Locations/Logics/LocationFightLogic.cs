@@ -173,6 +173,9 @@ namespace Locations.Logics
         public void Load(FightInfoRecord data, float elapsedSeconds)
         {
             DisposeFight();
+            LogicTick -= LogicTickHandler;
+            _fightStarted = false;
+            _lastFightState = FightState.Active;
             _time.Reset(elapsedSeconds);
             _logId = data.logId;
             _fightId = data.id;
