@@ -174,11 +174,12 @@ namespace Locations.Logics
             float time;
             var actual = 0;
             var current = 0;
-            foreach (var component in _collection)
+            for (; current < _collection.Count; current++)
             {
+                var component = _collection[current];
                 if (component != null)
                 {
-                    // actual counts kept entries, current counts visited non-null ones; a gap
+                    // actual counts kept entries, current is the index being visited; a gap
                     // means something was finished or nulled earlier.
                     if (actual != current)
                     {
@@ -190,15 +191,13 @@ namespace Locations.Logics
                     if (component.RemainingTime <= 0f || time >= component.FinishTime)
                     {
                         component.RemainingTime = 0f;
-                        // Finish nulls this entry through Remove; the index assignment keeps the
-                        // foreach enumerator valid.
+                        // Finish nulls this entry through Remove.
                         Finish(component.LocationObject.Id);
                     }
                     else
                     {
                         actual++;
                     }
-                    current++;
                 }
             }
             if (actual != current)
