@@ -578,6 +578,7 @@ namespace Locations.Logics
 			if (Initialized)
 			{
 				_vipManager.CHANGE -= OnVipManagerChange;
+				_clanHelpManager.HELP_ME -= ClanHelpHandler;
 				Location.Loaded -= LocationLoaded;
 				base.Dispose();
 				_collection.Clear();
