@@ -245,6 +245,7 @@ namespace Locations.Logics
         // The bonus researcher's research is paused before removal, so CheckPaused can hand it to
         // the main researcher once that one is free.
         this._researchCardLogic.Pause(bonusResearcher.ObjectId);
+        this._bonusResearcher = bonusResearcher;
         this.RemoveBonusResearcher();
       }
       else
