@@ -272,6 +272,8 @@ namespace Locations.Logics
             _buildingManager.REMOVE -= BuildingManagerRemoveHandler;
             _buildingManager.REMOVE_ALL -= BuildingManagerRemoveAllHandler;
 
+            _locationUpgradeLogic.CHANGE -= OnUpgradeLogicChange;
+
             LogicTick -= LogicHandler;
 
             _hourRateByResources.Clear();
