@@ -173,6 +173,7 @@ namespace Locations.Logics.Train
 				{
 					LocationBuilding building = _buildings.Get(element.buildingId);
 					train = building.GetOrAddComponent<TrainComponent>();
+					AddComponent(building, train);
 				}
 				train.AddElements(element);
 			}
