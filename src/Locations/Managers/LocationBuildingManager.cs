@@ -174,7 +174,7 @@ namespace Locations.Managers
 			foreach (BuildingMove buildingMove2 in array3)
 			{
 				locationBuilding = Get(buildingMove2.objectId);
-				if (!_geodata.InBounds(buildingMove2.coords, locationBuilding.Size) && _geodata.Available(buildingMove2.coords, locationBuilding.Size))
+				if (!_geodata.InBounds(buildingMove2.coords, locationBuilding.Size) || !_geodata.Available(buildingMove2.coords, locationBuilding.Size))
 				{
 					Move(array);
 					OnMoveError(collection);
@@ -185,11 +185,11 @@ namespace Locations.Managers
 			foreach (BuildingMove buildingMove3 in array4)
 			{
 				locationBuilding = Get(buildingMove3.objectId);
-				// Position is assigned before the availability check. On failure the rollback call
-				// assigns the old position again.
-				locationBuilding.Position = buildingMove3.coords;
-				if (_geodata.Available(locationBuilding.Position, locationBuilding.Size))
+				// Position is assigned only after the availability check. On failure the rollback call
+				// assigns the old position again to buildings already placed.
+				if (_geodata.Available(buildingMove3.coords, locationBuilding.Size))
 				{
+					locationBuilding.Position = buildingMove3.coords;
 					_geodata.Map(locationBuilding.Position, locationBuilding.Size, locationBuilding.ReservedSize, locationBuilding);
 					continue;
 				}
