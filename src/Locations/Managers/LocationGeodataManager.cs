@@ -110,7 +110,7 @@ namespace Locations.Managers {
                     for (int h = 0; h < size.height; h++) {
                         y = position.y + h;
                         item = _geodata[x, y];
-                        if (item != target) return false;
+                        if (item != null && item != target) return false;
                     }
                 }
                 return true;
@@ -256,7 +256,7 @@ namespace Locations.Managers {
             int cw, ch, c = -1;
             cw = begCell.x + 1;
             ch = begCell.y + 1;
-            while (cw >= offset || ch >= offset || ((cw <= cellsWidth && cw >= offset) || (ch <= cellsHeight && ch >= offset))) {
+            while (cw >= offset || ch >= offset || cw + c <= cellsWidth || ch + c <= cellsHeight) {
                 cw--;
                 ch--;
                 c += 2;
@@ -295,8 +295,8 @@ namespace Locations.Managers {
 
         /// <summary>
         /// The area starts one cell up and left of position, so a reserved size of size + 2
-        /// surrounds the footprint. Negative coordinates are clamped to 0, which makes edge cells
-        /// count twice. Counts never drop below zero.
+        /// surrounds the footprint. Coordinates outside the grid are clamped to its edge, which makes
+        /// edge cells count twice. Counts never drop below zero.
         /// </summary>
         protected void setReserved(Point position, Size reservedSize, bool hasChecked) {
             if (reservedSize.width <= 0 || reservedSize.height <= 0) return;
@@ -311,9 +311,11 @@ namespace Locations.Managers {
             for (var i = 0; i < w; i++) {
                 x = x0 + i;
                 if (x < 0) x = 0;
+                if (x > _reserved.GetUpperBound(0)) x = _reserved.GetUpperBound(0);
                 for (var j = 0; j < h; j++) {
                     y = y0 + j;
                     if (y < 0) y = 0;
+                    if (y > _reserved.GetUpperBound(1)) y = _reserved.GetUpperBound(1);
                     reserved = _reserved[x, y];
                     if (hasChecked) {
                         reserved++;
