@@ -199,13 +199,17 @@ namespace Locations.Managers
         }
 
         /// <summary>
-        /// Clearing the map and disposing the searcher happen together, so later calls to
-        /// AddBuilding go to the disposed searcher.
+        /// Clearing the map and replacing the searcher happen together, so later calls to
+        /// AddBuilding go to a fresh searcher.
         /// </summary>
         private void BuildingManagerOnRemoveAll()
         {
             _buildings.Clear();
             _pathSearcher.Dispose();
+            _pathSearcher = new PathSearcher
+            {
+                Random = new Random()
+            };
         }
 
         #endregion
