@@ -87,8 +87,29 @@ namespace UnityEngine
         }
 
         public int depth { get; set; }
+        public RenderTextureFormat format { get; set; }
         public bool Create() { return true; }
         public void Release() { }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
+        {
+            return new RenderTexture(width, height, depthBuffer) { format = format };
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp) { }
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32,
+        Depth,
+        Default
+    }
+
+    // No pixels are drawn here: a copy between textures does nothing.
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
     }
 
     public sealed class Sprite : Object

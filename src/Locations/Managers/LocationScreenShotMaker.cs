@@ -151,8 +151,11 @@ namespace Locations.Managers
                 return;
             }
 
-            // Source and destination are the same texture, so the effect is drawn in place.
-            ovelay.OnRenderImage(tex, tex);
+            // A temporary copy serves as the source, so the effect is drawn back into tex.
+            var source = RenderTexture.GetTemporary(tex.width, tex.height, 0, tex.format);
+            Graphics.Blit(tex, source);
+            ovelay.OnRenderImage(source, tex);
+            RenderTexture.ReleaseTemporary(source);
         }
 
         #endregion
