@@ -207,9 +207,12 @@ namespace Locations.Managers
                     _defeceCircleComponent.SetActiveDefenceCircle(target, true);
                 }
 
-                // Throws on a null target, since SetSelectComponent dereferences it
-                // unconditionally.
-                SetSelectComponent(_target);
+                // SetSelectComponent dereferences its argument, so it runs only for a non-null
+                // target.
+                if (_target != null)
+                {
+                    SetSelectComponent(_target);
+                }
 
 
                 OnSelect(target, collection, Location);
@@ -305,7 +308,7 @@ namespace Locations.Managers
 
         /// <summary>
         /// Returns true when the collection should count as changed. A same-length array missing
-        /// one of our members returns false, so that case is treated as unchanged.
+        /// one of our members returns true, so that case is treated as changed.
         /// </summary>
         private bool CheckCollection(LocationBuilding[] collection)
         {
@@ -318,11 +321,11 @@ namespace Locations.Managers
             {
                 if (!_collection.Contains(col))
                 {
-                    return false;
+                    return true;
                 }
             }
 
-            return true;
+            return false;
         }
 
         private void UnselectTargets(bool withEvent)
