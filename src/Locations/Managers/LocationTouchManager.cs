@@ -112,7 +112,7 @@ namespace Locations.Managers
                 // Reset at every touch start; OnMove sets it when the camera pans more than one
                 // logic unit, which turns the release into a pan rather than a tap.
                 _viewPositionChanged = false;
-                if (_touch != null)
+                if (_touch != null && building != null)
                 {
                     _touchId = target.TouchId;
                     _touchOffset.CopyFrom(target.LocalPosition);
@@ -350,6 +350,7 @@ namespace Locations.Managers
 
         public LocationTouchResult Set(PointF globalPosition)
         {
+            LocalPosition = null;
             GlobalPosition = globalPosition;
             return this;
         }
