@@ -54,8 +54,8 @@ namespace Locations.Managers
         public LocationUnit Add(int unitId, int level, float x, float y)
         {
             // Ids come from a counter that starts at zero on Initialize, so the first generated id
-            // is 1. Overloads that take an explicit objectId do not advance the counter, so a
-            // generated id can clash with one passed in earlier.
+            // is 1. Overloads that take an explicit objectId raise the counter to at least that id,
+            // so a generated id does not clash with one passed in earlier.
             _objectId++;
             return AddInternal<LocationUnit>(_objectId, unitId, level, x, y);
         }
@@ -112,6 +112,9 @@ namespace Locations.Managers
         /// </summary>
         protected T AddInternal<T>(int objectId, int unitId, int level, float x, float y, UnitActorType actorType = UnitActorType.None) where T : LocationUnit
         {
+            if (objectId > _objectId)
+                _objectId = objectId;
+
             T unit = Factory.Instantiate<T>();
             unit.SetContent(objectId, unitId, level);
             unit.ActorType = actorType;
