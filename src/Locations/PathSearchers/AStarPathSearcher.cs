@@ -41,7 +41,7 @@ namespace Locations.PathSearchers {
       // among equal-cost directions by the square.
       var dir = _buildingsMasksInfo.GetDirectionsByMask(_directions[square.x, square.y], square.x ^ square.y);
       notDetailedPath.AddEntry(square, dir);
-      while(_weights[square.x, square.y] != 0 && !_wallsMask[square.x, square.y]) {
+      while(_weights[square.x, square.y] != 0 && !_wallsMask[square.x, square.y] && dir != 0) {
         square = MoveDirection.GetNextSquare(dir, square);
         dir = _buildingsMasksInfo.GetDirectionsByMask(_directions[square.x, square.y], square.x ^ square.y);
         notDetailedPath.AddEntry(square, dir);
