@@ -67,7 +67,7 @@ namespace Locations.PathSearchers
         private void ProcessPoint(UnitPath AUnitPath)
         {
             byte DirCounter;
-            int MinIndex = -1, nx, ny;
+            int MinIndex = -1, BackIndex = -1, nx, ny;
             int MinWeight = int.MaxValue, LWeight = 0;
             OffsetInfo p;
             for (DirCounter = 0; DirCounter < OffsetInfo.Offsets.Length; DirCounter++)
@@ -84,6 +84,9 @@ namespace Locations.PathSearchers
                     if (FWallsMask[nx, ny])
                         LWeight += FWallWeight;
 
+                    if (AUnitPath.Count != 0 && p.AntiDirection == AUnitPath.Last.Direction)
+                        BackIndex = DirCounter;
+
                     // Refuses to step straight back along the previous entry so the walk does not
                     // bounce.
                     if (LWeight < MinWeight &&
@@ -94,6 +97,9 @@ namespace Locations.PathSearchers
                     }
                 }
             }
+            // In a dead end the only allowed move is straight back.
+            if (MinIndex == -1)
+                MinIndex = BackIndex;
             // If no direction is allowed MinIndex stays -1 and indexing throws.
             p = OffsetInfo.Offsets[MinIndex];
             AUnitPath.AddEntry(FTempX, FTempY, p.Direction);
