@@ -546,9 +546,9 @@ namespace Locations.PathSearchers
 			{
 				tmp = notDetailedPath.First;
 				// The last square's mask is ANDed with lastSquareEntries. An empty result gives
-				// type 0, and key FEndPointType << 4 has an entry.
+				// type 0, and the current quarter is used instead, which means staying put.
 				FLastEntryPointType = GetLastEntryPointType(moveSquaresMask[tmp.X, tmp.Y] & lastSquareEntries, random);
-				key = FEndPointType << 4 | FLastEntryPointType;
+				key = FEndPointType << 4 | (FLastEntryPointType != 0 ? FLastEntryPointType : FEndPointType);
                 val = FDetalizedOneSquarePath[key];
                 UInt32 FDirection = unchecked((UInt32)(val & (UInt32)MoveDirection.ALL));
                 AddPointToPath(unitPath, ref pOldDirection, (byte)FDirection, ref FLastPoint, ref pMoveCount, random);
