@@ -29,8 +29,8 @@ namespace Locations.PathSearchers
 
 			// (x, y) is the travel vector (dx, dy) turned a quarter-turn and scaled to length
 			// Range. For example dx=3, dy=4 gives y=round(4*3/5)=2 and x=-round(4*4*1/5)=-3.
-			Int32 y = MathHelper.Round(Range * Math.Abs(to.y - from.y) / Math.Sqrt(sqrLength));
-			Int32 x = -MathHelper.Round(Range * Math.Abs(to.x - from.x) * Math.Sign(to.y - from.y) / Math.Sqrt(sqrLength));
+			Int32 y = MathHelper.Round(Range * (to.x - from.x) * Math.Sign(to.y - from.y) / Math.Sqrt(sqrLength));
+			Int32 x = -MathHelper.Round(Range * Math.Abs(to.y - from.y) / Math.Sqrt(sqrLength));
 
 			if (id % 3 == 2)
 			{
