@@ -40,7 +40,7 @@ namespace Locations.PathSearchers
 		/// </summary>
 		public System.Int32 Next(System.Int32 range)
 		{
-			_fx = (A*_fx + C)%M;
+			_fx = ((A*_fx + C)%M + M)%M;
 			double vvalue = (1.0*_fx)/(4294967296.0);
 			double vresult = vvalue*range;
 			System.Int32 result = (System.Int32) vresult;
