@@ -76,8 +76,8 @@ namespace Locations.PathSearchers
                     if (FWallsMask[x1, y1])
                     {
                         Tmp += FWallWeight;
-                        // The first wall met is kept as a fallback target; FindTarget stops at the
-                        // end of that cost bucket.
+                        // The first wall met is kept as a fallback target in case no building
+                        // behind a wall is reached.
                         if (!FNearestWallFound)
                         {
                             FNearestWallFound = true;
@@ -109,7 +109,7 @@ namespace Locations.PathSearchers
         private void FindTarget()
         {
             // Stops once either target is found or the queue is empty.
-            while (!FTargetFound && !FNearestWallFound && FCellsQueue.MoveToNextDist())
+            while (!FTargetFound && FCellsQueue.MoveToNextDist())
             {
                 FCurrEntry = FCellsQueue.CurrEntry;
 

@@ -63,5 +63,32 @@ namespace Pirates.Tests.Locations
             // The way in is through a wall: the path ends on the ring, where the unit has to break it.
             Assert.Equal(new Point(28, 20), Square(path.Last()));
         }
+
+        [Fact]
+        public void AWallBreakerMakesForTheWallInFrontOfABuildingNotForALoneWallNearer()
+        {
+            var searcher = NewSearcher();
+            var objectId = 10;
+            for (int x = 28; x <= 36; x++)
+            {
+                for (int y = 16; y <= 24; y++)
+                {
+                    if (x == 28 || x == 36 || y == 16 || y == 24)
+                    {
+                        searcher.AddWall(Building(objectId++, TBuildingType.btWall, 1, x, y));
+                    }
+                }
+            }
+            searcher.AddWall(Building(objectId, TBuildingType.btWall, 1, 14, 12));
+            searcher.AddBuilding(Building(1, TBuildingType.btCommandCenter, 3, 31, 19), 1);
+
+            var path = searcher.GetNewPath(new Point(10 * 8 + 4, 20 * 8 + 4));
+            var target = new TTargetInfo();
+            searcher.FindPathAndTargetBuilding(path, 1, 1, TPreferredTarget.ptWall, target, false);
+
+            // The wall to break is one of the ring round the building, not the lone one on the way.
+            Assert.Equal(TActorType.atWall, target.TargetType);
+            Assert.Equal(28, target.TargetId & 0xFF);
+        }
     }
 }
