@@ -113,7 +113,7 @@ namespace Locations.Supports
                 if (collection != null)
                 {
                     var actions = GetActions(GameObjectType.Unit, GameActionType.Produce, location.actions);
-                    if (actions.Length > 0 && collection.Length > 0)
+                    if (actions != null && actions.Length > 0 && collection.Length > 0)
                     {
                         _locationUnitTrain.QueuePreinitializeTrain(collection, false,
                             actions.First().remainingTime);
@@ -134,7 +134,7 @@ namespace Locations.Supports
                 if (collection != null)
                 {
                     var actions = GetActions(GameObjectType.Unit, GameActionType.Recover, location.actions);
-                    if (actions.Length > 0 && collection.Length > 0)
+                    if (actions != null && actions.Length > 0 && collection.Length > 0)
                     {
                         _locationUnitTreatment.StartTreat(collection, false, actions.First().remainingTime);
                     }
