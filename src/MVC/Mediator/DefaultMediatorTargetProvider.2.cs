@@ -37,6 +37,7 @@ namespace MVC.Mediator
 				_target.UnMediate ();
 				// Target is cleared before the base disposes the created object.
 				_target.Target = default(T);
+				_target = null;
 			}
 			base.UnProvide ();
 		}
