@@ -26,9 +26,9 @@ namespace MVC.Mediator
 		public IMediatorMap<T> Target<TTypeTo> (IMediatorProvider<T> provider = null) where TTypeTo : class
 		{
 			// Disposes the previous target before replacing the provider. The expected type is set
-			// to T.
+			// to TTypeTo.
 			this.DisposeTarget ();
-			_expected = typeof(T);
+			_expected = typeof(TTypeTo);
 			_mediatorProvider = provider;
 			return this;
 		}
