@@ -9,8 +9,8 @@ namespace MVC.UI.Notification
 {
     /// <summary>
     /// Loads a notification prefab on demand, parents the instance under the notification UI layer
-    /// and hands it to the mediator. Unlike the window provider, Provide never clears _unprovided,
-    /// so once UnProvide has run, any later load is unloaded on arrival instead of being mediated.
+    /// and hands it to the mediator. Provide clears _unprovided, so a load that finishes after
+    /// UnProvide is unloaded on arrival until Provide is called again.
     /// </summary>
     public class NotificationPrefabProvider<T> : IMediatorProvider<T>, IDisposable where T : MonoBehaviour
     {
@@ -38,6 +38,7 @@ namespace MVC.UI.Notification
 
         public virtual void Provide(object mediator, Type expected)
         {
+            _unprovided = false;
             _mediator = (INotificationMediator<T>) mediator;
 
             LoadPrefab();
