@@ -105,13 +105,13 @@ namespace MVC.Unity
 		{
 			// A released copy is reused before a new one is instantiated; it was deactivated on
 			// release.
-			bool reused = _releaseStack.Count > 0;
-			GameObject instantiated;
-			if (reused)
+			GameObject instantiated = null;
+			while (instantiated == null && _releaseStack.Count > 0)
 			{
 				instantiated = _releaseStack.Pop();
 			}
-			else
+			bool reused = instantiated != null;
+			if (!reused)
 			{
 				instantiated = UnityEngine.Object.Instantiate(GetPrefab());
 			}
@@ -168,8 +168,8 @@ namespace MVC.Unity
 
 		private void LoadingCompleted(IAsyncLoader loader)
 		{
-			// A null asset moves on to the next loader; InvokeComplete below still runs before the
-			// next loader finishes.
+			// A null asset moves on to the next loader; InvokeComplete runs once the last loader
+			// finishes.
 			if(loader.Asset == null)
 			{
 				if(loader.Next != null)
@@ -178,6 +178,7 @@ namespace MVC.Unity
 					_asyncLoader = loader.Next;
 					_asyncLoader.Completed += LoadingCompleted;
 					_asyncLoader.Load(_taskScheduler, PrefabPath, _pathProvider.GetVersion(Name));
+					return;
 				}
 				else
 				{
@@ -191,7 +192,10 @@ namespace MVC.Unity
 		{
 			// Listeners are cleared after each completion, so the manager subscribes again on
 			// every new load.
-			_loadAsyncTask.Abort();
+			if (_loadAsyncTask != null)
+			{
+				_loadAsyncTask.Abort();
+			}
 			IsCompleted = true;
 			IsLoading = false;
             _completeListener.Invoke(this);
@@ -222,7 +226,10 @@ namespace MVC.Unity
 				 _asyncLoader.Unload(destroyInstances);
 			}
 			IsLoading = false;
-			_loadAsyncTask.Abort();
+			if (_loadAsyncTask != null)
+			{
+				_loadAsyncTask.Abort();
+			}
 		}
 
 		public void Release(GameObject gameObject)
