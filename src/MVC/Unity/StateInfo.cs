@@ -70,12 +70,6 @@ namespace MVC.Unity
 							findMemberName = member.Name;
 							break;
 						}
-						//what need by default
-						if (blank == null)
-						{
-							blank = new StateComponentInfo{Members = new List<StateMember>(), Component = component.Component};
-						}
-						blank.Members.Add(member.Copy());
 					}
 					if (findMemberName != null)
 					{
@@ -85,6 +79,15 @@ namespace MVC.Unity
 						}
 						// Only the member name is kept in the diff; its value is left empty.
 						filled.Members.Add(new StateMember{Name = findMemberName});
+					}
+					else if (stateInfo.Length > 0)
+					{
+						//what need by default
+						if (blank == null)
+						{
+							blank = new StateComponentInfo{Members = new List<StateMember>(), Component = component.Component};
+						}
+						blank.Members.Add(member.Copy());
 					}
 				}
 				
