@@ -72,6 +72,7 @@ namespace MVC.Unity
             _mediator = (IMediator<T>) mediator;
             _expected = expected;
 
+            _unprovided = false;
             _provided = true;
 
             LoadPrefab();
