@@ -26,6 +26,7 @@ namespace MVC.Unity
         private ResourceRequest _resourceAsync;
 
         private bool _unload;
+        private bool _loaded;
 
         public UnityMediatorPrefabProvider(string prefabPath, bool loadAsync)
         {
@@ -77,8 +78,8 @@ namespace MVC.Unity
 
         public void UnProvide()
         {
-            // While an async request exists, unloading only sets a flag that the polling task acts
-            // on when the load ends.
+            // While an async request is still loading, unloading only sets a flag that the polling
+            // task acts on when the load ends.
             if (_resourceAsync != null)
             {
                 UnloadAsync();
@@ -92,6 +93,14 @@ namespace MVC.Unity
         private void UnloadAsync()
         {
             _unload = true;
+
+            if (_loaded)
+            {
+                _loaded = false;
+                Resources.UnloadAsset(_resourceAsync.asset);
+                _resourceAsync = null;
+                Dispose();
+            }
         }
 
         private void SetResult()
@@ -139,11 +148,14 @@ namespace MVC.Unity
                 _result = (T) _resourceAsync.asset;
 
                 SetResult();
+                _loaded = true;
             }
         }
 
         private void LoadAsync()
         {
+            _loaded = false;
+            _unload = false;
             _resourceAsync = Resources.LoadAsync<T>(_prefabPath);
         }
 
