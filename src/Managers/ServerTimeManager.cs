@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 
 namespace Managers {
     /// <summary>
@@ -16,18 +17,18 @@ namespace Managers {
             get { return _serverTime; }
             set { 
                 _serverTime = value;
-                // Environment.TickCount is an int that wraps after about 24.9 days of uptime,
-                // which makes the elapsed time jump negative.
-                _startTime = Environment.TickCount;
+                // The Stopwatch timestamp is a 64-bit counter, so the elapsed time does not
+                // wrap with long uptime.
+                _startTime = Stopwatch.GetTimestamp();
             }
         }
         public double SecondsFromStart
         {
-            get { return (Environment.TickCount - _startTime)/1000d; }
+            get { return (Stopwatch.GetTimestamp() - _startTime)/Stopwatch.Frequency; }
         }
         public double DaysFromStart
         {
-            get { return (Environment.TickCount - _startTime)/86400000d; }
+            get { return (Stopwatch.GetTimestamp() - _startTime)/(Stopwatch.Frequency * 86400d); }
         }
         public double Now
         {
