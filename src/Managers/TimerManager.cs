@@ -15,6 +15,7 @@ namespace Managers
         public TimerManager (ITimer parent)
         {
             this._lastTime = this.GetTime ();
+            this._lastTick = System.Environment.TickCount;
             this._scaleTime = 1.0f;
             this._deltaTime = 0.0F;
             this._time = 0.0F;
@@ -90,6 +91,7 @@ namespace Managers
 
         private float _unscaledTime;
         private float _lastTime;
+        private int _lastTick;
         private float _deltaTime;
         private float _scaleTime;
         private float _time;
@@ -105,9 +107,11 @@ namespace Managers
         private void OnTick ()
         {
             float curTime = GetTime ();
-            // The difference is taken in float seconds; for example 2.000 to 2.016 gives 0.016,
-            // and at scale 0.5 the scaled step is 0.008.
-            float deltaTime = curTime - this._lastTime;
+            int curTick = System.Environment.TickCount;
+            // The difference is taken in integer milliseconds, then converted to seconds; for
+            // example 2000 to 2016 gives 0.016, and at scale 0.5 the scaled step is 0.008.
+            float deltaTime = unchecked (curTick - this._lastTick) / 1000.0f;
+            this._lastTick = curTick;
             this._unscaledTime += deltaTime;
             this._deltaTime = deltaTime * this.TimeScale;
             this._time += _deltaTime;
