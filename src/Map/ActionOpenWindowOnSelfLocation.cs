@@ -33,8 +33,8 @@ namespace Map
             {
                 if (_locationModel.User == null)
                 {
-                    // Subscribes to Loading but the handler removes itself from SelectLocation, so
-                    // this subscription stays attached.
+                    // Subscribes to Loading; the handler removes itself from it once the own
+                    // location arrives.
                     _locationModel.Loading += LocationModelOnSelectLocation;
                     _locationModel.LoadSelfLoacation(false);
 
@@ -66,6 +66,7 @@ namespace Map
             if (location.IsSelf)
             {
                 _locationModel.SelectLocation -= LocationModelOnSelectLocation;
+                _locationModel.Loading -= LocationModelOnSelectLocation;
                 OpenWindow();
             }
 
