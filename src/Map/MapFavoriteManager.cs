@@ -26,7 +26,7 @@ namespace Map
 
         public int Max { get { return _max; } }
 
-        public int Count { get { return _favorites.Length; } }
+        public int Count { get { return _favorites != null ? _favorites.Length : 0; } }
 
         public bool IsFavorite(Point coords)
         {
@@ -75,6 +75,8 @@ namespace Map
         {
             get
             {
+                if (_favorites == null) return _default;
+
                 return _favorites.OrderBy(e => e.createTime);
             }
         }
