@@ -19,6 +19,7 @@ namespace Map
 		private MapGrid _user;
 		private MapGrid _current;
 		private ITask _initializeTask;
+		private readonly object _gridLock = new object();
 
 		public MapGridManager(PlayerInfo playerInfo, MapWorldManager worldManager, MapManager mapManager, ITaskScheduler taskScheduler)
 		{
@@ -30,9 +31,13 @@ namespace Map
 			// The grids are built on a background task. InitializeGrid builds them synchronously
 			// if something needs them before that task has run.
 			this._initializeTask = taskScheduler.Execute(() => {
-				this._user = new MapGrid(playerInfo, worldManager, mapManager, taskScheduler);
-				this._view = new MapGrid(playerInfo, worldManager, mapManager, taskScheduler);
-				this._current = this._user;
+				lock (this._gridLock) {
+					if (this._user == null) {
+						this._user = new MapGrid(playerInfo, worldManager, mapManager, taskScheduler);
+						this._view = new MapGrid(playerInfo, worldManager, mapManager, taskScheduler);
+						this._current = this._user;
+					}
+				}
 			}, TaskThreadExecute.Background);
 
 			this._initializeTask.Complete += (task =>
@@ -48,12 +53,14 @@ namespace Map
 		{
 			// Only when the task is still pending and has not yet created the grids, so they are
 			// never built twice.
-			if (this._initializeTask != null && !this._initializeTask.IsCompleted && this._user == null) {
-				this._initializeTask.Abort();
-				this._user = new MapGrid(this._playerInfo, this._worldManager, this._mapManager, this._taskScheduler);
-				this._view = new MapGrid(this._playerInfo, this._worldManager, this._mapManager, this._taskScheduler);
-				this._current = this._user;
-				this._initializeTask = null;
+			lock (this._gridLock) {
+				if (this._initializeTask != null && !this._initializeTask.IsCompleted && this._user == null) {
+					this._initializeTask.Abort();
+					this._user = new MapGrid(this._playerInfo, this._worldManager, this._mapManager, this._taskScheduler);
+					this._view = new MapGrid(this._playerInfo, this._worldManager, this._mapManager, this._taskScheduler);
+					this._current = this._user;
+					this._initializeTask = null;
+				}
 			}
 		}
 
