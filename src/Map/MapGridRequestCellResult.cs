@@ -82,7 +82,7 @@ namespace Map
 		{
 			if (this._requests.Count == this._result.Count) {
 				foreach (var v in this._requests) {
-					if (!this._requests.Contains(v)) {
+					if (!this._result.Exists(c => c.Coords.Equals(v))) {
 						return false;
 					}
 				}
