@@ -14,10 +14,14 @@ namespace Map
 
         public void Execute(MapAttackingMarch data)
         {
-            // Assumes Get returns a manager for this serverId; then asks for a full march list so
-            // any supports are loaded too.
-            _mapMarchManager.Get(data.serverId).Set(data);
-            _serverRequest.mapGetMarches(data.serverId);
+            // A march for a server without a manager is skipped, as in MapMarchManager.Parse;
+            // otherwise a full march list is asked for so any supports are loaded too.
+            var manager = _mapMarchManager.Get(data.serverId);
+            if (manager != null)
+            {
+                manager.Set(data);
+                _serverRequest.mapGetMarches(data.serverId);
+            }
         }
     }
 }

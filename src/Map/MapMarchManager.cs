@@ -50,11 +50,10 @@ namespace Map {
 			return worldManager;
 		}
 		/// <summary>
-		/// Both accessors index the dictionary directly. If any manager exists but none for the
-		/// required server, this throws instead of returning null.
+		/// Both accessors return null when no manager exists for the required server.
 		/// </summary>
-		public MarchManager Current { get { return _worldMarches.Count != 0 ? _worldMarches[_worldManager.ServerId] : null; } }
-		public MarchManager User { get { return _worldMarches.Count != 0 ? _worldMarches[_worldManager.UserServerId] : null; } }
+		public MarchManager Current { get { return Get(_worldManager.ServerId); } }
+		public MarchManager User { get { return Get(_worldManager.UserServerId); } }
 		
 		public override void Dispose() {
 			foreach (var worldMarches in _worldMarches.Values) {
@@ -68,9 +67,11 @@ namespace Map {
 		
 		public void Parse(MapWatchtower data) {
 			foreach (var attackingData in data.marches) {
-				// Get returns null for a server that has no manager, so this throws if that server
-				// was never visited.
-				Get(attackingData.serverId).Set(attackingData);
+				// Get returns null for a server that has no manager; such marches are skipped.
+				var marchManager = Get(attackingData.serverId);
+				if (marchManager != null) {
+					marchManager.Set(attackingData);
+				}
 			}
 		}
 
