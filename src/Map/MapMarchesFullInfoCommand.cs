@@ -13,9 +13,12 @@ namespace Map
         {
             foreach (var march in data.marches)
             {
-                // Unlike MapMarchCommand, there is no null check, so an unknown serverId throws
+                // Like MapMarchCommand, a march with an unknown serverId is skipped
                 // here.
-                _mapMarchManager.Get(march.serverId).Set(march);
+                var manager = _mapMarchManager.Get(march.serverId);
+                if (manager == null)
+                    continue;
+                manager.Set(march);
             }
         }
     }
