@@ -107,12 +107,11 @@ namespace Map
 			else
 			{
 				// Region data that is already cached completes synchronously, so Data may be set
-				// before this method returns null. The getter then overwrites that value with the
-				// returned null.
+				// before this method returns. The getter then keeps that value.
 				RequestCompleted(request.Data);
 			}
 
-			return null;
+			return _data;
 		}
 
 		private void RequestCompleted(MapRegion mapRegion)
