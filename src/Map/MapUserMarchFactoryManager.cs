@@ -191,6 +191,7 @@ namespace Map
 
 		private void LocationLoaded(Locations.Location location)
 		{
+			_locationModel.Loading -= LocationLoaded;
 			CreateFactory(location, _marchType, _targetCoords);
 		}
 
