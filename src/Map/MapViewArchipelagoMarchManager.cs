@@ -46,8 +46,8 @@ namespace Map
 
         /// <summary>
         /// Clear runs first because AddView uses Dictionary.Add, which throws on a duplicate march
-        /// id. Every call also adds the handlers again, so after each world change every event
-        /// reaches the handler one more time.
+        /// id. Every call adds the handlers again; the listeners keep each handler once, so each
+        /// event reaches the handler once.
         /// </summary>
         private void MapMarchManagerInitialize()
         {
