@@ -91,10 +91,11 @@ namespace Map
         }
 
         /// <summary>
-        /// The CHANGE handler stays subscribed after disposal.
+        /// The CHANGE handler is unsubscribed on disposal.
         /// </summary>
         public override void Dispose()
         {
+            _mapFavoriteManager.CHANGE -= MapFavoriteManagerOnChange;
             Clear();
         }
 

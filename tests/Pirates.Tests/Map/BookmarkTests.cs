@@ -3,6 +3,7 @@ using System.Linq;
 using Newtonsoft.Json.Linq;
 using Pirates.Managers;
 using Pirates.Tests.Start;
+using Pirates.Types;
 using UnityEngine;
 using Xunit;
 
@@ -72,6 +73,26 @@ namespace Pirates.Tests.Map
 				Assert.True(run.Click("NpcInfoPopup(Clone)/_favouriteButton"));
 				Assert.True(run.RunUntil(() => EngineLoop.Find("_color0") != null));
 				Assert.True(EngineLoop.Find("_color0").GetComponent<UnityEngine.UI.Toggle>().isOn);
+			}
+		}
+
+		[Fact]
+		public void ABookmarkSavedAfterTheMapIsLeftAndOpenedAgainShowsOneMarker()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				Assert.True(run.Click("_exitButton"));
+				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.PLAYER_BASE));
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
+				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				Assert.True(run.Click("_addButton/_button"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("Favourite (360, 700)") != null));
+				EngineLoop.RunFrames(10);
+				Assert.Single(Object.FindObjectsOfType<global::Utilities.ViewLoader>(), v => v.name == "Favourite (360, 700)");
 			}
 		}
 	}
