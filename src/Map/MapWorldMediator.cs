@@ -64,15 +64,19 @@ namespace Map
                 }
                 else
                 {
-                    // If the island is not loaded yet, the camera moves once it loads. A load that
-                    // yields a null view leaves the camera where it is.
-                    cellView.VIEW_UPDATED += (sender) =>
+                    // If the island is not loaded yet, the camera moves once it loads, and the
+                    // handler is removed then. A load that yields a null view leaves the camera
+                    // where it is.
+                    Action<ViewLoader> moveOnLoad = null;
+                    moveOnLoad = (sender) =>
                     {
-                        if (sender.View != null)
+                        if (sender.View != null && Target != null)
                         {
+                            cellView.VIEW_UPDATED -= moveOnLoad;
                             Target.MoveCameraTo(cellView.GetWorldPosition(), immediately);
                         }
                     };
+                    cellView.VIEW_UPDATED += moveOnLoad;
                 }
             };
 
