@@ -174,8 +174,8 @@ namespace Map
 
         /// <summary>
         /// Called both at start and again on every change to the unit pool. In either case it
-        /// subscribes its handlers once more, so each call needs its own Dispose, or else handlers
-        /// pile up.
+        /// subscribes its handlers again; the listeners keep each handler once, so one Dispose
+        /// undoes them.
         /// </summary>
         public void Resume(Location location, bool newFactory)
         {
@@ -725,8 +725,8 @@ namespace Map
 
         public void Dispose()
         {
-            // Must match the subscriptions made in Resume. Each Resume call needs a matching
-            // Dispose.
+            // Must match the subscriptions made in Resume. One Dispose undoes any number of
+            // Resume calls.
             _location.Get<LocationUnitCountLogic>().CHANGE -= OnPoolChange;
             _location.Get<LocationUpgradeLogic>().CHANGE -= LocationBuildingUpgradeChange;
             _mapHeroManager.CHANGE -= MapHeroManagerOnChange;
