@@ -55,8 +55,11 @@ public class MoveOnMouseClick : MonoBehaviour
 		if(destinationDistance < 0.5f)
 		{
 			moveSpeed = 0;
-			Animation.Stop();
-			Animation.Play("Stay");
+			if (!Animation.IsPlaying("Stay"))
+			{
+				Animation.Stop();
+				Animation.Play("Stay");
+			}
 		}
 		else if(destinationDistance > 0.5f)
 		{
