@@ -117,7 +117,10 @@ namespace Net
                     // The time is read before StopPing destroys the ping object.
                     int pingTime = _ping.time;
                     StopPing();
-                    OnInternetAvailable(pingTime);
+                    if (pingTime < 0)
+                        OnInternetIsNotAvailable();
+                    else
+                        OnInternetAvailable(pingTime);
                     return;
                 }
 
