@@ -596,13 +596,13 @@ namespace Net
 			if (Constants.Configuration.ASYNC_REQUESTS)
 			{
 				Locations.Logics.LocationBuilderLogic locationBuilderLogic = this._locationModel.Current.Logics.Get<Locations.Logics.LocationBuilderLogic>();
-				// With ASYNC_REQUESTS, resource 1 is credited by the price of the builder with the
-				// least time left; nothing is credited when there is no builder.
+				// With ASYNC_REQUESTS, resource 1 is debited by the price of the builder with the
+				// least time left; nothing is debited when there is no builder.
 				Locations.Logics.BuilderComponent builderWithMinRemainingTime = locationBuilderLogic.GetBuilderWithMinRemainingTime();
 				if (builderWithMinRemainingTime != null)
 				{
 					int count = Pirates.Utilities.PriceConvertor.PriceTime((int)builderWithMinRemainingTime.Time.RemainingTime);
-					this._itemManager.GetStorage(this._playerProfile.PlayerInfo.UserId).IncreaseItemValue(1, count, 1);
+					this._itemManager.GetStorage(this._playerProfile.PlayerInfo.UserId).DecreaseItemValue(1, count, 1);
 				}
 			}
 		}
