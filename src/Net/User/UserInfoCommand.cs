@@ -52,7 +52,7 @@ namespace Net.User
             _tutorialManager.Parse(data);
 
             _shieldManager.TutorialFinishTime = data.tutorialFinishTime;
-            if (data.tutorialFinished)
+            if (data.tutorialFinished && _mobileTrackedManager)
                 _mobileTrackedManager.TutorialComplete();
             #endregion
 
