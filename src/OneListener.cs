@@ -86,13 +86,13 @@ public class InvokerOneListener<T> : IEnumerable<T>
         {
             // Stop, or removal of every entry, ends the pass early. Compaction is skipped and the
             // holes stay until a later full pass.
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
             }
             var value = _list[index];
-            if (object.ReferenceEquals(value, default(T)))
+            if (EqualityComparer<T>.Default.Equals(value, default(T)))
                 continue;
             if (newIndex != index)
             {
@@ -104,7 +104,7 @@ public class InvokerOneListener<T> : IEnumerable<T>
                 Invoker(value);
             ++newIndex;
         }
-        if (newIndex != index)
+        if (newIndex != index && _list.Count >= count)
         {
             count = _list.Count;
             while (index < count)
@@ -255,7 +255,7 @@ public class OneListener : IEnumerable<Action>
         {
             // An early exit leaves the list part-compacted, with every moved-from slot already
             // nulled.
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
@@ -276,7 +276,7 @@ public class OneListener : IEnumerable<Action>
         }
         // Example: [A, null, B] where A adds C mid-pass. B moves to 1, leaving newIndex 2 and
         // oldIndex 3. The tail loop moves C from 3 to 2, and RemoveRange(3, 1) leaves [A, B, C].
-        if (newIndex != oldIndex)
+        if (newIndex != oldIndex && _list.Count >= count)
         {
             count = _list.Count;
             while (oldIndex < count)
@@ -411,7 +411,7 @@ public class OneListener<T> : IEnumerable<Action<T>>
         var index = 0;
         for (; index < count; ++index)
         {
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
@@ -427,7 +427,7 @@ public class OneListener<T> : IEnumerable<Action<T>>
             action(value);
             ++newIndex;
         }
-        if (newIndex != index)
+        if (newIndex != index && _list.Count >= count)
         {
             count = _list.Count;
             while (index < count)
@@ -551,7 +551,7 @@ public class OneListener<T1, T2> : IEnumerable<Action<T1, T2>>
         var index = 0;
         for (; index < count; ++index)
         {
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
@@ -567,7 +567,7 @@ public class OneListener<T1, T2> : IEnumerable<Action<T1, T2>>
             action(value1, value2);
             ++newIndex;
         }
-        if (newIndex != index)
+        if (newIndex != index && _list.Count >= count)
         {
             count = _list.Count;
             while (index < count)
@@ -690,7 +690,7 @@ public class OneListener<T1, T2, T3> : IEnumerable<Action<T1, T2, T3>>
         var index = 0;
         for (; index < count; ++index)
         {
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
@@ -706,7 +706,7 @@ public class OneListener<T1, T2, T3> : IEnumerable<Action<T1, T2, T3>>
             action(value1, value2, value3);
             ++newIndex;
         }
-        if (newIndex != index)
+        if (newIndex != index && _list.Count >= count)
         {
             count = _list.Count;
             while (index < count)
@@ -829,7 +829,7 @@ public class OneListener<T1, T2, T3, T4> : IEnumerable<Action<T1, T2, T3, T4>>
         var index = 0;
         for (; index < count; ++index)
         {
-            if (_count == 0 || _stoped)
+            if (_count == 0 || _stoped || _list.Count < count)
             {
                 _stoped = false;
                 return;
@@ -845,7 +845,7 @@ public class OneListener<T1, T2, T3, T4> : IEnumerable<Action<T1, T2, T3, T4>>
             action(value1, value2, value3, value4);
             ++newIndex;
         }
-        if (newIndex != index)
+        if (newIndex != index && _list.Count >= count)
         {
             count = _list.Count;
             while (index < count)
