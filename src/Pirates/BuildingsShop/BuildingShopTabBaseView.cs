@@ -68,7 +68,7 @@ namespace Pirates.BuildingsShop
             {
                 Vector3 originalPos = _container.transform.localPosition;
                 RectTransform rect = focusItem.gameObject.GetComponent<RectTransform>();
-                Vector3 fixedVectorPos = new Vector3(originalPos.x, -(focusItem.transform.localPosition.y + rect.rect.height / 2), originalPos.z);
+                Vector3 fixedVectorPos = new Vector3(originalPos.x, -(focusItem.transform.localPosition.y - rect.rect.height / 2), originalPos.z);
                 _container.transform.localPosition = fixedVectorPos;
             }
         }
