@@ -366,7 +366,9 @@ namespace Pirates.GuiMenu {
         }
 
         private void StopDragManager(DragBuilding[] buildings) {
-            Show();
+            if (_target != null) {
+                Show();
+            }
         }
 
         private void UnselectBuildingHandler(LocationBuilding target, LocationBuilding[] collection, Location location) {
