@@ -38,6 +38,7 @@ namespace Pirates.GuiMenu {
         }
 
         public void Provide(object mediator, Type expected) {
+            _unprovided = false;
             _mediator = (IGuiMenuMediator<T>)mediator;
             LoadPrefab();
         }
