@@ -56,6 +56,7 @@ namespace Pirates.Managers
 
         public override void Dispose()
         {
+            _cardManager.OnResearch -= ResearchHandler;
             base.Dispose();
         }
     }
