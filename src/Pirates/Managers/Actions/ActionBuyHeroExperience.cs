@@ -72,6 +72,7 @@ namespace Pirates.Managers.Actions
             {
                 // Closing the window succeeds only if the hero reached the required level; with a
                 // requirement of 5 and level 4 the result is false.
+                Unsubscribe();
                 Complete(_heroManager.Level >= _requirementLevel);
             }
         }
@@ -80,7 +81,14 @@ namespace Pirates.Managers.Actions
         {
             // Any experience change counts as success, whether or not the required level was
             // reached.
+            Unsubscribe();
             Complete(true);
+        }
+
+        private void Unsubscribe()
+        {
+            _heroManager.OnChangeExperience -= HeroManagerOnOnChangeExperience;
+            _windowsManager.HIDE -= WindowsManagerOnHide;
         }
     }
 }
