@@ -65,6 +65,10 @@ namespace Pirates.Managers.Actions
                 {
                     Complete(false);
                 }
+                else
+                {
+                    Complete(true);
+                }
             }
             _path = null;
         }
