@@ -71,6 +71,10 @@ namespace Pirates.Managers.Actions
                 {
                     Complete(false);
                 }
+                else
+                {
+                    Complete(true);
+                }
             }
 
 
