@@ -63,14 +63,14 @@ namespace Pirates.Managers.Actions
             {
                 // When short, queues the spend action that returns to the window given by id. The
                 // completion handler is not called here.
-                AddAction(new ActionSpendResource(1, priceResource.value, new PathWindow { Id = (WindowId)_windowID }, null));
+                AddAction(new ActionSpendResource(priceResource.id, priceResource.value, new PathWindow { Id = (WindowId)_windowID }, null));
 
             }
             else
             {
                 // When funds are sufficient, the decrease is queued and the handler gets the image
                 // id straight away.
-                AddAction(new DecreaseResources(1, priceResource.value, 1));
+                AddAction(new DecreaseResources(priceResource.id, priceResource.value, 1));
                 _onCompleateHandler.SafeInvoke(_imageId);
             }
 
