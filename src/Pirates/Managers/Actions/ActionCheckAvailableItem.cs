@@ -38,7 +38,8 @@ namespace Pirates.Managers.Actions
                 return true;
             }
 
-            // When short, Do still returns true with nothing queued.
+            // When short, the action fails with nothing queued.
+            Complete(false);
             return true;
         }
     }
