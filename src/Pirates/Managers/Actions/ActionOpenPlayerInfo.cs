@@ -59,14 +59,15 @@ namespace Pirates.Managers.Actions
                 return true;
             }
 
-            // Any profile event completes the action, and the window opens with the id from the
-            // event, not with _userId.
+            // Only the profile event for _userId completes the action and opens the window.
             _userProfileManager.UserProfileReceived += OnUserProfileReceived;
             return false;
         }
 
         private void OnUserProfileReceived(int userId)
         {
+            if (userId != _userId)
+                return;
             OpenWindow(userId);
             Complete();
         }
