@@ -45,8 +45,8 @@ namespace Pirates.Managers.Actions
 
                 unitsTreatLogic.StartTreat(_unitsPack, _instant);
             }
-            // Returns false on every path, even after treatment has started.
-            return false;
+            // Returns true on every path, so the action completes as soon as treatment has started.
+            return true;
         }
     }
 }
