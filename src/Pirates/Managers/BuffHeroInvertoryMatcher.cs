@@ -59,7 +59,7 @@ namespace Pirates.Managers
 						{
 							// Worn items are looked up as HeroItem by id and level, so the same id
 							// at another level can give different buffs.
-							BuffRecord[] buffRecords = _buffRecordMap.GetBuffs(GameObjectType.HeroItem, buffData.id, buffData.level, match.Instant);
+							BuffRecord[] buffRecords = _buffRecordMap.GetBuffs(GameObjectType.HeroItem, buffData.id, buffData.level, match.Instant) ?? new BuffRecord[0];
 							if (buffRecords != null)
 							{
 								for (int m = buffRecords.Length, n = 0; n < m; n++)
@@ -71,8 +71,8 @@ namespace Pirates.Managers
 									}
 								}
 
-								// Runes are read only when the host item has buff records; an item
-								// with no records skips its runes too.
+								// Runes are read whether or not the host item has buff records
+								// of its own.
 								var runes = _heroInventoryManager.GetCompositeItems(itemInventoryId);
 								if (runes != null)
 								{
@@ -129,7 +129,7 @@ namespace Pirates.Managers
 						var buffData = _heroInventoryManager.GetInventoryItem(itemInventoryId);
 						if (buffData != null)
 						{
-							BuffRecord[] buffRecords = _buffRecordMap.GetBuffs(GameObjectType.HeroItem, buffData.id, buffData.level, match.Instant);
+							BuffRecord[] buffRecords = _buffRecordMap.GetBuffs(GameObjectType.HeroItem, buffData.id, buffData.level, match.Instant) ?? new BuffRecord[0];
 							if (buffRecords != null)
 							{
 								for (int m = buffRecords.Length, n = 0; n < m; n++)
