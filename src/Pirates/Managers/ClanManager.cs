@@ -304,13 +304,14 @@ namespace Pirates.Managers
 			}
 
 
-			// The loop keeps going after RemoveAt, so the element that slides into index i is
-			// skipped. Listeners are notified once for each removal.
+			// The loop keeps going after RemoveAt and steps back, so the element that slides into
+			// index i is checked too. Listeners are notified once for each removal.
 			for(int i=0;i<_invitations.Count;i++)
 			{
 				if(_invitations[i].sender.id==data.id)
 				{
 					_invitations.RemoveAt(i);
+					i--;
 					_invitationsListener.Invoke();
 				}
 			}
