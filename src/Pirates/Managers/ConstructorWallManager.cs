@@ -116,6 +116,10 @@ namespace Pirates.Managers
             }
 
             var geometryPosition = _inputController.GetRaycastHit(touch.Position);
+            if (!geometryPosition.HasValue)
+            {
+                return _lastPoint;
+            }
             position = _locationModel.Current.Get<CoordinateConverter>()
                 .GameWorldPoingToLogic(geometryPosition.Value.point);
             return (Point)position;
@@ -217,6 +221,14 @@ namespace Pirates.Managers
             _selectmanager.SELECT -= SelectHandler;
             _selectmanager.UNSELECT -= UnselectHandler;
             _inputController.OnTouch -= TouchHandler;
+
+            RemovePreviewBuildings();
+            RemoveTempWalls();
+            if (_startedDragTemp)
+            {
+                _startedDragTemp = false;
+                _viewManager.LockCamera = false;
+            }
 
             _tempWalls.Clear();
         }
