@@ -72,7 +72,7 @@ namespace Pirates.Managers
             {
                 // Only the first cause is used; an empty collection would leave item null.
                 InfoUpgradeCauseItemView item = view.CausesCollection.Values.FirstOrDefault();
-                if (null != item.MoveToButton)
+                if (null != item && null != item.MoveToButton)
                 {
                     base.OnLinkAdded(item.MoveToButton);
                 }
