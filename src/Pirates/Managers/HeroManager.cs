@@ -354,9 +354,9 @@ namespace Pirates.Managers
                 return -1;
             }
             set {
-                // Once hp equals MaxHPValue, this setter ignores every new value, including lower
-                // ones, so regrowth stops at full.
-                if (_heroInfo != null && !_heroInfo.hp.Equals(value) && _heroInfo.hp != MaxHPValue)
+                // Writes that would not change the clamped value are ignored, so regrowth stops
+                // at full without notifying.
+                if (_heroInfo != null && !_heroInfo.hp.Equals(Mathf.Clamp(value, 0, MaxHPValue)))
                 {
                     _heroInfo.hp = value;
                     // The stored value is kept within 0..MaxHPValue, so an overshooting tick lands
@@ -499,8 +499,9 @@ namespace Pirates.Managers
                 if( _heroInfo != null ) {
                     // Reading clamps the stored experience to the last level's threshold and
                     // writes the clamped value back into the summary.
-                    if( _heroInfo.experience > MaxHeroExpirience ) {
-                        _heroInfo.experience = MaxHeroExpirience;
+                    var maxExperience = MaxHeroExpirience;
+                    if( maxExperience >= 0 && _heroInfo.experience > maxExperience ) {
+                        _heroInfo.experience = maxExperience;
                     }
                     return _heroInfo.experience;
                 }
@@ -515,7 +516,8 @@ namespace Pirates.Managers
                 if( _heroInfo != null && _heroInfo.experience != value ) {
                     // The level is recomputed before the experience event fires, so the level
                     // listeners, including the level-up window, run first.
-                    _heroInfo.experience = MaxHeroExpirience > value ? value : MaxHeroExpirience;
+                    var maxExperience = MaxHeroExpirience;
+                    _heroInfo.experience = maxExperience < 0 || maxExperience > value ? value : maxExperience;
                     UpdateLevel();
                     _experienceChange.Invoke();
                 }
