@@ -103,6 +103,7 @@ namespace Pirates.Managers
             _locationModel.SelectLocation -= OnSelectLocation;
             _mapUserMarchManager.INITIALIZE_EVENT -= OnInitializeMarchManagerEvent;
             _stateManager.CHANGE -= StateManagerOnChange;
+            _timer.TICK -= TimerOnTick;
 
             if (_mapUserMarchManager.EnemyMarches != null)
             {
