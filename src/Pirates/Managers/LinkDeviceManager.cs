@@ -84,6 +84,7 @@ namespace Pirates.Managers
                 var mySprite = Sprite.Create(texture2D,
                     new Rect(0.0f, 0.0f, texture.width, texture.height),
                     Vector2.zero);
+                Destroy(texture);
                 // The callback runs inside the using block, before the WWW object is disposed.
                 if (method != null)
                     method(mySprite);
