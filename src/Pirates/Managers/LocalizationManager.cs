@@ -166,6 +166,10 @@ namespace Pirates.Managers
                 {
                     ChangeProvider(storage);
                 }
+                else
+                {
+                    StopLoadProvider();
+                }
                 ChangeLanguage();
             }
         }

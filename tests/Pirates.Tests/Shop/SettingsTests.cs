@@ -65,5 +65,35 @@ namespace Pirates.Tests.Shop
 				Assert.Equal("de", (string)run.Server.Player["userInfo"]["settings"]["language"]);
 			}
 		}
+
+		[Fact]
+		public void ALanguageChosenAndThenTheCurrentOneAgainBeforeItLoadsLeavesTheCurrentOne()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				OpenSettings(run);
+				// The server answers nothing while its lock is held, so German is still loading when English is chosen back.
+				lock (run.Server)
+				{
+					ChooseLanguage(run, "Deutsch");
+					ChooseLanguage(run, "English");
+				}
+
+				Assert.True(run.RunUntil(() => run.Requests.Contains("getLanguage")));
+				ShopRun.Settle(run, 300);
+				Assert.Equal("news", run.Get<LocalizationManager>().Get("news"));
+			}
+		}
+
+		private static void ChooseLanguage(StartRun run, string name)
+		{
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_languageButton/_btnAction")));
+			Assert.True(run.RunUntil(() => Object.FindObjectsOfType<SettingsLanguageButtonView>().Count() > 2));
+			ShopRun.Settle(run, 100);
+			var button = Object.FindObjectsOfType<SettingsLanguageButtonView>().Select(view => view.transform.Find("_btnAction"))
+				.First(b => b != null && b.parent.Find("_languageName").GetComponent<UnityEngine.UI.Text>().text == name);
+			Assert.True(ShopRun.Click(button.gameObject));
+		}
 	}
 }
