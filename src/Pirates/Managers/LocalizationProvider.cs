@@ -255,7 +255,7 @@ namespace Pirates.Managers
         /// </summary>
         public void Retain(object value)
         {
-            if (_isMapValid == false)
+            if (_isMapValid == false && _maped == false)
             {
                 string language = string.IsNullOrEmpty(_languageKey) ? LocalizationManager.kDefault : _languageKey;
                 global::Net.LanguageSummary languageSummary = _cacheManager.LoadLanguages().FirstOrDefault(temp => temp.language.Equals(language));
