@@ -203,6 +203,7 @@ namespace Pirates.Managers
 			var model = new BuildingCapacityStatistic(type);
 			list.Add(model);
 			var buildings = _locationModel.User.Get<LocationBuildingManager>().GetByType(buildingType,ListPool<LocationBuilding>.Pop());
+			var filledIds = new HashSet<int>();
 			foreach (var building in buildings)
 			{
 				model.Buildings.Add(new MilitaryBuildingStatistic
@@ -210,9 +211,11 @@ namespace Pirates.Managers
 					Name = building.BuildingInfo.name,
 					Capacity = building.BuildingLevelInfo.capacity,
 				});
-				// Bonuses are looked up for each building's id, so two buildings of the same type
-				// append their bonus rows twice.
-				FillBuffs(model.Bonuses, gameObjectType, GameActionType.Undefined, BuffType.Capacity, building.BuildingId);
+				// Bonuses are looked up once for each distinct building id.
+				if (filledIds.Add(building.BuildingId))
+				{
+					FillBuffs(model.Bonuses, gameObjectType, GameActionType.Undefined, BuffType.Capacity, building.BuildingId);
+				}
 			}
 			ListPool.Push(buildings);
 		}
