@@ -33,6 +33,9 @@ namespace Pirates.Managers
             _totalTime = data.mutePeriod * 60;
             // Replaces the whole list and throws if users is null.
             _mutedUsers = data.users.ToList();
+            int now = (int)TimeManager.unscaledTime;
+            foreach (ChatMutedUserSummary user in _mutedUsers)
+                user.remainingTime += now;
         }
 
         public void AddMuteUser(int userId)
