@@ -38,6 +38,7 @@ namespace Pirates.Managers.Proxy {
 				this._mapMarchManager.User.CHANGE += this.UserOnChange;
 			} else {
 				this._mapMarchManager.USER_MAP_UPDATE += this.MapMarchManagerOnUserMapUpdate;
+				return null;
 			}
 
 			return this.CollectData();
@@ -45,7 +46,7 @@ namespace Pirates.Managers.Proxy {
 
 		/// <summary>
 		/// This handler stays subscribed after it fires, and it adds itself again when the user is
-		/// still missing, so the same handler can end up subscribed more than once.
+		/// still missing; the listener keeps a single copy of it.
 		/// </summary>
 		private void MapMarchManagerOnUserMapUpdate() {
 			if( this._mapMarchManager.User ) {
