@@ -222,6 +222,7 @@ namespace Pirates.Managers
 
 		public override void Dispose()
 		{
+			_timer.TICK -= TICK_Handler;
 			base.Dispose();
 			TICK -= TICK_Handler;
 		}
@@ -482,7 +483,7 @@ namespace Pirates.Managers
 
 			// The check is read before the expiry is overwritten, so OnDataUpdated fires only when
 			// the previous list had expired, or on the very first parse.
-			bool firstParce = UpdateQuestsRemainingTime < 0;
+			bool firstParce = _questsRemainingTime == null || UpdateQuestsRemainingTime < 0;
 			_questsRemainingTime = rowData.remainingTime + (int)UnscaladeTime;
 
 			if (rowData.quests == null)
