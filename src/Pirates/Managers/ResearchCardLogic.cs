@@ -280,8 +280,7 @@ namespace Pirates.Managers
 
             CheckFreeCompleteTime();
 
-            // Start adds OnTick again on every Add, so the timer can end up holding several copies
-            // of the handler.
+            // Start keeps a single OnTick handler on the timer, however often Add is called.
             Start();
         }
 
