@@ -603,6 +603,11 @@ namespace Pirates.Managers
                 return;
             }
             
+            if (this._userItems == null)
+            {
+                this._userItems = new List<ItemLevelCount>();
+            }
+
             foreach (ItemLevelCount item in newUserItems)
             {
                 if (newUserItems == null)
