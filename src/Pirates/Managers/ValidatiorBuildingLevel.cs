@@ -45,7 +45,8 @@ namespace Pirates.Managers
             // Example: required 2, current Landscape building at 3 is invalid; a non-Landscape
             // building at 3 is valid. If no building matched, _requirementBuilding may still hold
             // one from an earlier call.
-            if (result.CurrentItemRecord.value < result.RequirementItemRecord.value ||
+            if (result.CurrentItemRecord == null ||
+                result.CurrentItemRecord.value < result.RequirementItemRecord.value ||
                 CheckLandscape(_requirementBuilding, result.CurrentItemRecord, result.RequirementItemRecord))
             {
                 result.IsValid = false;
@@ -62,7 +63,7 @@ namespace Pirates.Managers
 
         protected override RequirementItemRecord GetCurrentItem()
         {
-            // Returns null here, so Validate will throw reading CurrentItemRecord.value.
+            // Returns null here, so Validate reports the requirement as not met.
             if (_locationModel.Current == null)
             {
                 Common.Utilities.Logger.LogException(new System.NullReferenceException());
