@@ -296,7 +296,7 @@ namespace Pirates.Managers
                     HideAllMediatorsInQueue();
                     return false;
                 }
-                _isNeedToHideAllMediators = false;
+                _isNeedToHideAllMediators = needToRemoveChain;
                 OpenFromQueue(newW.Id, _idMap.Get(newW.Id), newW.data, lastWindowInChain);
                 return true;
             }
@@ -320,6 +320,7 @@ namespace Pirates.Managers
                 mediator.WithPath = !lastWindowInChain;
                 mediator.Initialization(id, _currentLayer, data);
                 mediator.Show();
+                ShowMediator(mediator);
                 _open.Invoke(id);
             }
         }
