@@ -74,6 +74,10 @@ namespace Pirates.ObjectsWindow {
 			_data = array;
             if (addItemImmediate)
             {
+                StopAllCoroutines();
+                if(_scrollRect) {
+                    _scrollRect.inertia = true;
+                }
                 foreach (ObjectData obj in array)
                 {
                     AddItem(obj);
@@ -230,6 +234,12 @@ namespace Pirates.ObjectsWindow {
 		private IEnumerator AddItemsLazy (ObjectData[] collection, int index,int itemToAddPerIteration = 1) {
 			if (collection.IsNullOrEmpty () || 
 			    !collection.IsIndexInRange(index)) {
+				RemoveUseLessObj ();
+				_isDataSet = true;
+				_contentWrapper.localPosition = _scrollPosition;
+				if(_scrollRect) {
+					_scrollRect.inertia = true;
+				}
 				yield break;
 			}
 
@@ -407,6 +417,7 @@ namespace Pirates.ObjectsWindow {
 						view.CleanChestsView ();
                         view.OnItemClick -= OnItemClick;
                         view.PutInPool ();
+						_content.Remove (view);
 					}
 					// _data must drop the item too, or NeedToUpdate would compare against a stale
 					// array.
