@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: UnityEngine.EventSystems (the EventSystem, pointer events, input modules, UIBehaviour).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine.EventSystems
 {
@@ -91,12 +92,26 @@ namespace UnityEngine.EventSystems
         }
 
         public void UpdateModules() { }
+
+        // The stand-in has no graphic raycasters (interface objects are reached by name): nothing is hit.
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+    }
+
+    public struct RaycastResult
+    {
+        public GameObject gameObject { get; set; }
     }
 
     public abstract class BaseInputModule : UIBehaviour
     {
         public abstract void Process();
         public virtual bool IsPointerOverGameObject(int pointerId) { return false; }
+        protected EventSystem eventSystem { get { return GetComponent<EventSystem>(); } }
+
+        protected static RaycastResult FindFirstRaycast(List<RaycastResult> candidates)
+        {
+            return candidates.FirstOrDefault(c => c.gameObject != null);
+        }
     }
 
     public abstract class PointerInputModule : BaseInputModule

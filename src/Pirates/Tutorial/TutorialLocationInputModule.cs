@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
@@ -24,31 +25,35 @@ namespace Pirates.Tutorial
 		}
 
 		/// <summary>
-		/// When the blocker sits on the mask layer, it is taken out of raycasting and Process runs
-		/// again, so the pointer hit reflects what lies beneath it. It is then restored and
-		/// processed once more.
+		/// When the blocker sits on the mask layer, it is taken out of raycasting and the pointer is
+		/// raycast again, so the pointer hit reflects what lies beneath it. It is then restored.
 		/// </summary>
 		public override bool IsPointerOverGameObject( int pointerId )
 		{
 			if ( ImgTutorialBlocker.gameObject.layer == kMaskLayer )
 			{
 				ImgTutorialBlocker.raycastTarget = false;
-				Process();
 			}
 
 			var lastPointerEventData = GetLastPointerEventData( pointerId );
 			var result = false;
 			if ( lastPointerEventData != null )
 			{
+				var hit = lastPointerEventData.pointerEnter;
+				if ( ImgTutorialBlocker.gameObject.layer == kMaskLayer )
+				{
+					var raycastResults = new List<RaycastResult>();
+					eventSystem.RaycastAll( lastPointerEventData, raycastResults );
+					hit = FindFirstRaycast( raycastResults ).gameObject;
+				}
 				// A hit on any object on the mask layer counts as not being over UI.
-				result = lastPointerEventData.pointerEnter != null &&
-					!lastPointerEventData.pointerEnter.layer.Equals( kMaskLayer );
+				result = hit != null &&
+					!hit.layer.Equals( kMaskLayer );
 			}
 
 			if ( ImgTutorialBlocker.gameObject.layer == kMaskLayer )
 			{
 				ImgTutorialBlocker.raycastTarget = true;
-				Process();
 			}
 
 			return result;
