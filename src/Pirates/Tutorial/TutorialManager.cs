@@ -340,6 +340,7 @@ namespace Pirates.Tutorial
 
 			if ( _stepIndex >= TutorialConfig.Steps.Length )
 			{
+				RemoveAllListeners();
 				return;
 			}
 
