@@ -163,6 +163,8 @@ namespace Pirates.UI
 
             _bubbleMediator.Unmediate();
 
+            _chatMediator.UnMediate();
+
             _windowsManager.HIDE -= OnWindowsManagerChange;
             _windowsManager.WINDOW_DISPLAYED -= OnWindowsManagerChange;
 
