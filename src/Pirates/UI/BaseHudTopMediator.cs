@@ -127,7 +127,7 @@ namespace Pirates.UI
 			_activeFightsManager.CHANGED += ActiveFightsManagerOnChanged;
 			OnChangeUnitId();
 
-			OnDailyGiftAvailabilityChanged();
+			if (_giftsManager) OnDailyGiftAvailabilityChanged();
 
 			// The bubble mediator is injected before Mediate so its own dependencies are set when
 			// it binds to the view.
@@ -180,6 +180,7 @@ namespace Pirates.UI
 			Target.GAME_CENTER -= GAME_CENTER;
 
 			_locationModel.SelectLocation -= OnLocationLoaded;
+			if (_builderLogic != null) _builderLogic.CHANGE -= OnBUilderLogicChange;
 
 			_incomingMarchesHudManager.ON_INCOMING_MARCH_TIMER_CHANGED -= OnIncomingAttackTimerChanged;
 
@@ -294,6 +295,7 @@ namespace Pirates.UI
 			// the previous builder logic and flag as they were.
 			if(location.IsSelf)
 			{
+				if (_builderLogic != null) _builderLogic.CHANGE -= OnBUilderLogicChange;
 				_builderLogic = location.Logics.Get<Locations.Logics.LocationBuilderLogic>();
 				// The flag caches visibility so TICK formats the builder time only while the bonus
 				// builder still has time left (lifetime greater than 0).
