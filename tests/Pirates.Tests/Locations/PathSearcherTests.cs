@@ -43,10 +43,9 @@ namespace Pirates.Tests.Locations
             Assert.Contains(path, p => p.y >= 22 * 8 || p.y < 18 * 8);
         }
 
-        [Fact]
-        public void WalledOffTargetIsNotReachedThePathStopsAtTheWall()
+        /// <summary>A ring of walls round the squares 29..35, 17..23; gives the next free object id.</summary>
+        private static int AddWallRing(PathSearcher searcher)
         {
-            var searcher = NewSearcher();
             var objectId = 10;
             for (int x = 28; x <= 36; x++)
             {
@@ -58,6 +57,14 @@ namespace Pirates.Tests.Locations
                     }
                 }
             }
+            return objectId;
+        }
+
+        [Fact]
+        public void WalledOffTargetIsNotReachedThePathStopsAtTheWall()
+        {
+            var searcher = NewSearcher();
+            AddWallRing(searcher);
 
             List<Point> path = searcher.FindGroundPathToSmth(new Point(10 * 8 + 4, 20 * 8 + 4), new Point(32, 20));
             // The way in is through a wall: the path ends on the ring, where the unit has to break it.
@@ -68,17 +75,7 @@ namespace Pirates.Tests.Locations
         public void AWallBreakerMakesForTheWallInFrontOfABuildingNotForALoneWallNearer()
         {
             var searcher = NewSearcher();
-            var objectId = 10;
-            for (int x = 28; x <= 36; x++)
-            {
-                for (int y = 16; y <= 24; y++)
-                {
-                    if (x == 28 || x == 36 || y == 16 || y == 24)
-                    {
-                        searcher.AddWall(Building(objectId++, TBuildingType.btWall, 1, x, y));
-                    }
-                }
-            }
+            var objectId = AddWallRing(searcher);
             searcher.AddWall(Building(objectId, TBuildingType.btWall, 1, 14, 12));
             searcher.AddBuilding(Building(1, TBuildingType.btCommandCenter, 3, 31, 19), 1);
 
