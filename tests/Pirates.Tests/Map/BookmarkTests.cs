@@ -85,11 +85,7 @@ namespace Pirates.Tests.Map
 				Assert.True(run.Click("_exitButton"));
 				Assert.True(run.RunUntil(() => run.Get<GameStateManager>().Current == GameState.PLAYER_BASE));
 				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
-				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
-				Assert.True(run.Click("_addButton/_button"));
+				run.BookmarkBase(360, 700);
 				Assert.True(run.RunUntil(() => EngineLoop.Find("Favourite (360, 700)") != null));
 				EngineLoop.RunFrames(10);
 				Assert.Single(Object.FindObjectsOfType<global::Utilities.ViewLoader>(), v => v.name == "Favourite (360, 700)");

@@ -55,6 +55,16 @@ namespace Pirates.Tests.Map
 			EngineLoop.RunFrame();
 		}
 
+		/// <summary>Tap the player's base at the cell and save it as a bookmark from its popup.</summary>
+		public static void BookmarkBase(this StartRun run, int x, int y)
+		{
+			run.TapCell(x, y);
+			Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+			Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
+			Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+			Assert.True(run.Click("_addButton/_button"));
+		}
+
 		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
 		public static void SendMarch(this StartRun run, int x, int y, WindowId popup, string button)
 		{

@@ -81,11 +81,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("PlayerBasePopup(Clone)/_favouriteButton"));
-				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
-				Assert.True(run.Click("_addButton/_button"));
+				run.BookmarkBase(360, 700);
 				Assert.True(run.WaitRequest("mapAddFavorite"));
 				Assert.True(run.Get<MapFavoriteManager>().IsFavorite(new Point(360, 700)));
 				Assert.True(run.RunUntil(() => run.Server.Player["map"]["favorites"].Any(f => (int)f["coords"]["x"] == 360)));
