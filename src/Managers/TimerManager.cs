@@ -14,7 +14,6 @@ namespace Managers
 
         public TimerManager (ITimer parent)
         {
-            this._lastTime = this.GetTime ();
             this._lastTick = System.Environment.TickCount;
             this._scaleTime = 1.0f;
             this._deltaTime = 0.0F;
@@ -90,7 +89,6 @@ namespace Managers
         #region Private
 
         private float _unscaledTime;
-        private float _lastTime;
         private int _lastTick;
         private float _deltaTime;
         private float _scaleTime;
@@ -106,7 +104,6 @@ namespace Managers
         /// </summary>
         private void OnTick ()
         {
-            float curTime = GetTime ();
             int curTick = System.Environment.TickCount;
             // The difference is taken in integer milliseconds, then converted to seconds; for
             // example 2000 to 2016 gives 0.016, and at scale 0.5 the scaled step is 0.008.
@@ -115,20 +112,12 @@ namespace Managers
             this._unscaledTime += deltaTime;
             this._deltaTime = deltaTime * this.TimeScale;
             this._time += _deltaTime;
-            this._lastTime = curTime;
 
             if (this.Enabled)
             {
                 this._tickCount ++;
                 this._tickListener.Invoke ();
             }
-        }
-
-        private float GetTime ()
-        {
-            // Environment.TickCount is in whole milliseconds and wraps around, and float seconds
-            // get coarser as the value grows.
-            return System.Environment.TickCount / 1000.0f;
         }
 
         public override void Dispose ()
