@@ -72,7 +72,6 @@ namespace Pirates.Managers.Actions
             {
                 // Closing the window succeeds only if the hero reached the required level; with a
                 // requirement of 5 and level 4 the result is false.
-                Unsubscribe();
                 Complete(_heroManager.Level >= _requirementLevel);
             }
         }
@@ -81,12 +80,12 @@ namespace Pirates.Managers.Actions
         {
             // Any experience change counts as success, whether or not the required level was
             // reached.
-            Unsubscribe();
             Complete(true);
         }
 
-        private void Unsubscribe()
+        public override void Dispose()
         {
+            base.Dispose();
             _heroManager.OnChangeExperience -= HeroManagerOnOnChangeExperience;
             _windowsManager.HIDE -= WindowsManagerOnHide;
         }
