@@ -51,13 +51,7 @@ namespace Pirates.Tests.Shop
 			{
 				Assert.True(run.ReachBase());
 				OpenSettings(run);
-				Assert.True(EngineLoop.Click("_languageButton/_btnAction"));
-				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<SettingsLanguageButtonView>().Count() > 2));
-				ShopRun.Settle(run, 100);
-
-				var german = Object.FindObjectsOfType<SettingsLanguageButtonView>().Select(view => view.transform.Find("_btnAction"))
-					.First(button => button != null && button.parent.Find("_languageName").GetComponent<UnityEngine.UI.Text>().text == "Deutsch");
-				Assert.True(ShopRun.Click(german.gameObject));
+				ChooseLanguage(run, "Deutsch");
 
 				Assert.True(run.RunUntil(() => run.Get<LocalizationManager>().Get("news") == "Neuigkeiten"));
 				Assert.Contains("getLanguage", run.Requests);
