@@ -274,6 +274,14 @@ namespace DG.Tweening
 		}
 	}
 
+	public static class TweenExtensions
+	{
+		public static void Kill(this Tween t, bool complete = false)
+		{
+			t.Kill(complete);
+		}
+	}
+
 	public static class ShortcutExtensions
 	{
 		public static Tweener DOMoveX(this Transform target, float endValue, float duration)

@@ -711,7 +711,7 @@ namespace Pirates.UI
 		{
 			if (_tweener != null)
 			{
-				DOTween.Kill(_tweener.id);
+				_tweener.Kill();
 				_tweener = null;
 			}
 			Current = 0;
@@ -748,7 +748,7 @@ namespace Pirates.UI
 		{
 			if (_tweener != null)
 			{
-				DOTween.Kill(_tweener.id);
+				_tweener.Kill();
 				_tweener = null;
 			}
 			Current = 0;
