@@ -295,6 +295,7 @@ namespace Pirates.UI.Components
                 yield break;
             }
             
+            _leafs.Clear();
             int index = 0;
             while (index < data.Count)
             {
@@ -412,6 +413,8 @@ namespace Pirates.UI.Components
                     {
                         MVC.Log.Exception(new NullReferenceException());
                         yield return null;
+                        index++;
+                        continue;
                     }
                     var instance = Instantiate(connectionPrefab);
                     if (instance != null)
