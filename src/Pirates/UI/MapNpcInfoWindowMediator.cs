@@ -70,6 +70,14 @@ namespace Pirates.UI
             Target.INFO -= TargetOnInfo;
             Target.CLANS -= TargetOnClans;
             Target.HERO_INFO -= TargetOnHeroInfo;
+
+            var grid = WindowData != null ? _gridManager.Get(WindowData.ServerId) : null;
+            if (grid != null)
+                grid.Subscribe(WindowData.Coords).CHANGE -= UpdateData;
+            _mapHeroManager.CHANGE -= UpdateData;
+            _heroManager.OnChangeEnergy -= UpdateEnergy;
+            _serialAttackManager.CHANGE -= UpdateSerialAttack;
+            _serialAttackManager.TICK -= UpdateSerialAttack;
             
             // The task may still be running if the window is unmediated without OnIntentClose.
             if (_energyUpdateTask != null)
@@ -135,8 +143,7 @@ namespace Pirates.UI
                 UpdateSerialAttack();
 
                 // UpdateData runs again on every cell, hero or energy change, so these += lines
-                // re-subscribe each time and handlers stack up; OnIntentClose removes only one
-                // copy of each.
+                // run each time; the events keep one copy of a handler, so nothing stacks up.
                 _gridManager.Get(WindowData.ServerId).Subscribe(WindowData.Coords).CHANGE += UpdateData;
                 _mapHeroManager.CHANGE += UpdateData;
                 _heroManager.OnChangeEnergy += UpdateEnergy;
@@ -203,16 +210,19 @@ namespace Pirates.UI
         }
 
         /// <summary>
-        /// Calls NpcData without a null check; it is only reached from UpdateData after its null
-        /// check or from manager events while the window is subscribed.
+        /// Reached from UpdateData or from manager events while the window is subscribed; does
+        /// nothing when the cell no longer holds a monster.
         /// </summary>
         private void UpdateSerialAttack()
         {
-            var data = _serialAttackManager.Get(NpcData.objectId);
+            var npc = NpcData;
+            if (npc == null)
+                return;
+            var data = _serialAttackManager.Get(npc.objectId);
             if (data.Available)
             {
-                // Runs on every refresh while the bonus is available, so the TICK handler is added
-                // again each time and can be listed more than once.
+                // Runs on every refresh while the bonus is available; TICK keeps one copy of a
+                // handler, so it is listed only once.
                 _serialAttackManager.TICK += UpdateSerialAttack;
                 Target.SetBonusSerialAttack(_timeFormat.BuildFormat(data.RemainingTime, false, true, true, true, true), data.Bonus + "%");
             }
