@@ -57,6 +57,8 @@ namespace Pirates.UI.Mediators
 
             Target.ITEM_CLICK -= OnItemClicked;
             Target.BTN_INFO_CLICK -= OnBtnInfoClicked;
+            _mapUserMarchManager.ClanAssaults.MARCHES_CHANGED -= OnMarchesChanged;
+            _mapUserMarchManager.ClanAssaults.MARCH_CHANGED -= OnMarchChanged;
         }
 
         public override void ShowStart()
@@ -77,9 +79,10 @@ namespace Pirates.UI.Mediators
         {
             base.HideStart();
 
-            // Only the timer is unsubscribed on hide. The march events stay attached after the
-            // window is hidden.
+            // The timer and the march events are unsubscribed on hide.
             _timer.TICK -= OnTimerTick;
+            _mapUserMarchManager.ClanAssaults.MARCHES_CHANGED -= OnMarchesChanged;
+            _mapUserMarchManager.ClanAssaults.MARCH_CHANGED -= OnMarchChanged;
         }
 
         private void OnMarchChanged(Map.AssaultClanData data)
