@@ -56,7 +56,7 @@ namespace Pirates.UI.Mediators
             Target.Model = _model;
             // Removes the handler before adding it, so opening the popup again never subscribes
             // twice.
-            if (_model.AvailableTime > 0)
+            if (_model != null && _model.AvailableTime > 0)
             {
                 _timer.TICK -= TimerOnTick;
                 _timer.TICK += TimerOnTick;
@@ -84,8 +84,7 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Returns null when there is no chest data; ShowStart then reads AvailableTime from null
-        /// and throws.
+        /// Returns null when there is no chest data; ShowStart then starts no countdown.
         /// </summary>
         private CaptainChestUpPopupModel GetModel()
         {
