@@ -138,9 +138,9 @@ namespace Pirates.UI.Mediators
 			if (dataModel.AvaibleItems == 0 && shopCount != null && shopCount.Count > 0 && shopCount[0] != null)
 			{
 				var shopItem = _itemsMap.GetItemByIdAndLevel(shopCount[0].id, shopCount[0].level);
-				// The argument order differs from the owned case. The shop level goes into the
-				// third argument and 1 into the second.
-				_itemLevelCount = new ItemLevelCount(shopCount[0].id, 1, shopCount[0].level);
+				// The argument order matches the owned case. The shop level goes into the
+				// second argument and 1 into the third.
+				_itemLevelCount = new ItemLevelCount(shopCount[0].id, shopCount[0].level, 1);
 				if (shopItem != null)
 				{
 					dataModel.Price = _thingsManager.GetPrice(shopItem.id, shopItem.level);

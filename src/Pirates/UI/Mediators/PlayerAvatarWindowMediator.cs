@@ -169,7 +169,7 @@ namespace Pirates.UI.Mediators
 			{
 				if (shopItems[0] != null)
 				{
-					_item = new ItemLevelCount(shopItems[0].id, 1, shopItems[0].level);
+					_item = new ItemLevelCount(shopItems[0].id, shopItems[0].level, 1);
 					data.CrystallCost = GetPrice(new ItemRecord
 					{
 						id = shopItems[0].id,
