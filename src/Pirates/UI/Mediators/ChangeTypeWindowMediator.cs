@@ -176,7 +176,7 @@ namespace Pirates.UI.Mediators
                 var timeToUpgrade = time.time;
                 timeToUpgrade = buffSpeed.CalculateTime(timeToUpgrade);
                 timeToUpgrade = buffTime.CalculateToInt(timeToUpgrade);
-                var instantTime = buffSpeed.CalculateTime(timeToUpgrade);
+                var instantTime = timeToUpgrade;
 
                 Target.SetChangeTypeTime(_timeFormat.BuildFormat(instantTime, false, true, true, true, true));
             }
