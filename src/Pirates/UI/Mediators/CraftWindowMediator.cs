@@ -230,14 +230,14 @@ namespace Pirates.UI.Mediators
             /// </summary>
             private int Comparison(CraftItemInfo x, CraftItemInfo y)
             {
-                // Strict comparisons: an item exactly at the hero level matches neither of the
-                // first two checks and is handled by the block below.
-                if (x.HeroLevel < _heroManager.Level && y.HeroLevel > _heroManager.Level)
+                // An item exactly at the hero level counts as at or below it in the first two
+                // checks, so it always comes before any item above the hero level.
+                if (x.HeroLevel <= _heroManager.Level && y.HeroLevel > _heroManager.Level)
                 {
                     return -1;       
                 }
 
-                if (x.HeroLevel > _heroManager.Level && y.HeroLevel < _heroManager.Level)
+                if (x.HeroLevel > _heroManager.Level && y.HeroLevel <= _heroManager.Level)
                 {
                     return 1;
                 }
