@@ -407,7 +407,10 @@ namespace Pirates.UI.Mediators
             else
             {
                 _cardManager.OnChange -= CauseCheakTickHandler;
+                var count = _currentUnitCount;
                 CheckUnit();
+                OnUnitCountChange(count);
+                _view.SetCurrentUnitCount(count);
             }
         }
 
@@ -482,8 +485,8 @@ namespace Pirates.UI.Mediators
             return upgradeResourceRequirements;
         }
         /// <summary>
-        /// Removes every subscription made by CheckUnit. Since CheckUnit may run several times,
-        /// single removals may leave earlier storage or fight subscriptions in place.
+        /// Removes every subscription made by CheckUnit. CheckUnit may run several times, but these
+        /// events keep one copy of a handler, so single removals are enough.
         /// </summary>
         public void Dispose()
         {
