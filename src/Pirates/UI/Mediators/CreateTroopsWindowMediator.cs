@@ -119,7 +119,8 @@ namespace Pirates.UI.Mediators
             // shows 1, and a Count of 5 shows 5.
             _conditionalContainer.SetData(_data.UnitId, _data.UnitLevel, _data.Count > 0 ? _data.Count : 1);
             _parametersContainer.SetData(_data.UnitId, _data.UnitLevel);
-            _topContainer.SetTotalUnitCountValue(_locationUnitCountLogic.GetUnitCountByIdAndLevel(_data.UnitId, _data.UnitLevel));
+            if (location.IsSelf)
+                _topContainer.SetTotalUnitCountValue(_locationUnitCountLogic.GetUnitCountByIdAndLevel(_data.UnitId, _data.UnitLevel));
             _unitTypeContainer.SetData(_data.UnitId, _data.UnitLevel);
             
             // Texts are localized only when the language differs from the one last applied.
@@ -139,10 +140,13 @@ namespace Pirates.UI.Mediators
         public override void HideEnd()
         {
             base.HideEnd();
-            _locationUnitCountLogic.CHANGE -= OnUnitCountLogicChange;
-            _trainLogic.START_TRAIN -= OnTrainLogicStart;
-            _trainLogic.FINISH_TRAIN -= OnTrainLogicFinish;
-            _trainLogic.CANCEL_TRAIN -= OnTrainLOgicCancel;
+            if (_trainLogic != null && _locationUnitCountLogic != null)
+            {
+                _locationUnitCountLogic.CHANGE -= OnUnitCountLogicChange;
+                _trainLogic.START_TRAIN -= OnTrainLogicStart;
+                _trainLogic.FINISH_TRAIN -= OnTrainLogicFinish;
+                _trainLogic.CANCEL_TRAIN -= OnTrainLOgicCancel;
+            }
             // The chosen count is read before Dispose and stored in the window data. A later show
             // with the same data restores it through the check in ShowEnd.
             _data.Count = _conditionalContainer.SelectUnitCount;
