@@ -102,7 +102,7 @@ namespace Pirates.UI.Mediators
 			CreateUnitsWindowData data = (CreateUnitsWindowData)Data;
 			Location location = _locationModel.Current;
 
-			// Any other location closes the window. Validate still runs afterwards, and it reads
+			// Any other location closes the window and returns before Validate, which reads
 			// _trainLogic.
 			if (location.IsSelf)
 			{
@@ -119,6 +119,7 @@ namespace Pirates.UI.Mediators
 			else
 			{
 				Close(false);
+				return;
 			}
 
 			Validate();
