@@ -145,13 +145,17 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Throws when the item is not in the inventory, so callers reach it only for a real
-        /// ObjectId.
+        /// A view-only item (ObjectId of -1) reports level 0; otherwise the level comes from the
+        /// inventory item.
         /// </summary>
         private int Level
         {
             get
             {
+                if(!InventoryObject)
+                {
+                    return 0;
+                }
                 var temp = _inventoryManager.GetInventoryItem(ObjectId);
                 return temp.level;
             }
