@@ -400,7 +400,7 @@ namespace Pirates.UI.Mediators
         {
             if (index > 0)
             {
-                _ratingsModel.LeagueIndex = _infoModel.LeagueIndex;
+                OnLeaguesTabChangedEvent(_infoModel.LeagueIndex);
                 Target.RatingsTab.Model = _ratingsModel;
             }
         }
