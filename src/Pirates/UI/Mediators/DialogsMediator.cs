@@ -287,7 +287,7 @@ namespace Pirates.UI.Mediators
             {
                 Id = item.id,
                 IconSprite = _spriteManager.GetSprite(item.talker.icon),
-                Title = item.talker.name,
+                Title = _localizationManager.Get(item.talker.name),
                 Description = item.text,
                 Date = _timeFormat.DateFormat2(item.time),
                 Time = _timeFormat.DateFormat(item.time, "HH:mm"),
