@@ -223,10 +223,9 @@ namespace Pirates.UI.Mediators
 			
 			_currentUnitId = id;
 			_currentUnitLevel = level;
-			// Matches the count SetUnit shows for a new unit. Reselecting the unit already in the
-			// slot shows that slot's count in the panel while this value is set to 1, and the two
-			// stay out of step until the slider or the plus/minus buttons fire.
-			_currentCount = 1;
+			// Matches the count SetUnit shows: 1 for a new unit, or the slot's count when the unit
+			// already in the slot is reselected.
+			_currentCount = (_startUnitId != -1 && id == _startUnitId && level == _startUnitLevel) ? _startUnitCount : 1;
 		}
 		
 		private void OnSliderChange(int value)
