@@ -100,8 +100,8 @@ namespace Pirates.UI.Mediators
 				_locationUnitPool = currentLocation.Logics.Get<LocationUnitPool>();
 				_locationGarrisonLogic = currentLocation.Logics.Get<LocationGarrisonLogic>();
 				
-				// Changes to the pool or the garrison rebuild the lists. HideEnd unsubscribes,
-				// which assumes ShowEnd ran with data; if it did not, those fields are null.
+				// Changes to the pool or the garrison rebuild the lists. HideEnd unsubscribes
+				// only when these fields have been assigned.
 				_locationUnitPool.PARCE += OnGarrisonLogicChange;
 				_locationGarrisonLogic.PARCE += OnGarrisonLogicChange;
 				
@@ -127,8 +127,10 @@ namespace Pirates.UI.Mediators
 		{
 			base.HideEnd();
 			
-			_locationUnitPool.PARCE -= OnGarrisonLogicChange;
-			_locationGarrisonLogic.PARCE -= OnGarrisonLogicChange;
+			if (_locationUnitPool != null)
+				_locationUnitPool.PARCE -= OnGarrisonLogicChange;
+			if (_locationGarrisonLogic != null)
+				_locationGarrisonLogic.PARCE -= OnGarrisonLogicChange;
 			_activeFightsManager.CHANGED -= CheckUserUnderAttack;
 		}
 		

@@ -81,8 +81,7 @@ namespace Pirates.UI.Mediators
 			
 			_data = (GarrisonWindowData)Data;
 			Location currentLoc = _locationModel.Current;
-			// HideEnd unsubscribes unconditionally, so it relies on this branch having run during
-			// the matching ShowEnd.
+			// HideEnd unsubscribes only when the location logic fields below have been assigned.
 			if (_data != null && currentLoc != null && currentLoc.IsSelf)
 			{
 				_garrison = _data.Garrison;
@@ -124,8 +123,10 @@ namespace Pirates.UI.Mediators
 		{
 			base.HideEnd();
 			
-			_locationSlotCountLogic.SLOT_COUNT_CHANGE -= OnLocationSlotCountChange;
-			_locationGarrisonLogic.PARCE -= OnLocationGarrisonLogicChange;
+			if (_locationSlotCountLogic != null)
+				_locationSlotCountLogic.SLOT_COUNT_CHANGE -= OnLocationSlotCountChange;
+			if (_locationGarrisonLogic != null)
+				_locationGarrisonLogic.PARCE -= OnLocationGarrisonLogicChange;
 			
 			_activeFightsManager.CHANGED -= ValidateGrayscaleButtons;
 		}
