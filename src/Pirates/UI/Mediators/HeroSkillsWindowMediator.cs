@@ -230,8 +230,8 @@ namespace Pirates.UI.Mediators
 
 		/// <summary>
 		/// Back pops the current card. It reopens the previous card, or closes the window if the
-		/// stack would be left empty. OpenCard pushes that previous card again, so it appears in
-		/// Path twice.
+		/// stack would be left empty. The previous card is taken off before OpenCard pushes it
+		/// again, so it appears in Path once.
 		/// </summary>
 		protected override void Back()
 		{
@@ -252,7 +252,8 @@ namespace Pirates.UI.Mediators
 				return;
 			}
 
-			OpenCard(prevItemData.id);
+			Path.RemoveAt(Path.Count - 1);
+			OpenCard(prevItemData.id, prevItemData.level);
 		}
 
 		private void OnSkillUpgradeHandler(int id)
@@ -506,7 +507,7 @@ namespace Pirates.UI.Mediators
 		private void StartUpgradeBuilding(int id)
 		{
 			int level = 0;
-			List<ValidationResult> validationResultList = GetRequirements(id, RequirementType.Building);
+			List<ValidationResult> validationResultList = GetRequirements(this.CardId, RequirementType.Building);
 
 			foreach(ValidationResult validationResult in validationResultList)
 			{
