@@ -25,8 +25,8 @@ namespace Pirates.UI.Mediators
         [Inject] private ItemManager _itemManager;
         
         /// <summary>
-        /// Reused across shows; WindowData overwrites every field except Gems, which keeps its last
-        /// value when no reward record is found.
+        /// Reused across shows; WindowData overwrites every field, and Gems is reset to zero when no
+        /// reward record is found.
         /// </summary>
         private IncreaseHeroLevelData _windowData = new IncreaseHeroLevelData();
         private LocalizationData _localizationData = new LocalizationData();
@@ -71,6 +71,8 @@ namespace Pirates.UI.Mediators
 
                 // Only the first record and its first item are used, for example a record with
                 // items [gems x50, gold x10] shows and pays 50.
+                _gemsReward = null;
+                _windowData.Gems = 0;
                 ActionsRewardRecord[] records = _actionRewardsRecordMap.GetRecords(_matchActionRecord);
                 if (!records.IsNullOrEmpty())
                 {
