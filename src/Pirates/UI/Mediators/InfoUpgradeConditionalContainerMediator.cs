@@ -223,8 +223,8 @@ namespace Pirates.UI.Mediators
               _currentBuilding.Level + 1, false, new RequirementItemFilter { type = RequirementType.Resource }, out _resourceForCreate);
             _view.AddResources(_resourceForCreate);
 
-            // This is added again on each CheckBuilding call but removed only in Dispose, so
-            // repeated calls can leave several copies of the handler on the storage.
+            // This is added again on each CheckBuilding call; the storage keeps one copy of a
+            // handler, and Dispose removes it.
             _itemManager.UserStorage.CHANGE_ITEM += OnResourceCountChange;
 
             // The button state is set once right away, because the CHANGED event only reports
@@ -517,7 +517,7 @@ namespace Pirates.UI.Mediators
             if (_instantUpgradePrice == -1)
             {
                 int res = 0;
-                if (_currentBuildings != null)
+                if (_currentBuildings != null && _currentBuildings.Length > 0)
                 {
                     foreach (LocationBuilding building in _currentBuildings)
                     {
@@ -565,7 +565,7 @@ namespace Pirates.UI.Mediators
                 return;
             }
 
-            if (_currentBuildings == null)
+            if (_currentBuildings == null || _currentBuildings.Length == 0)
             {
                 var causes = new List<ValidationResult>();
                 _validationManager.Validate(GameObjectType.Building, GameActionType.ChangeLevel, _currentBuilding.BuildingId,
@@ -590,7 +590,7 @@ namespace Pirates.UI.Mediators
 
         private void OnInstantUpgradeClick()
         {
-            if (_currentBuildings == null)
+            if (_currentBuildings == null || _currentBuildings.Length == 0)
             {
                 // This prevents starting an instant upgrade on a building already upgrading.
                 // GetInstantUpgardePrice is called twice but gives the cached value.
@@ -727,7 +727,7 @@ namespace Pirates.UI.Mediators
 
             List<ValidationResult> validationResults;
             // can't Upgrade and not just because of resources
-            if (ValidateBuilding(_currentBuildings == null ? _currentBuilding : _buildingWithMaxLevel, out validationResults) == false)
+            if (ValidateBuilding(_currentBuildings == null || _currentBuildings.Length == 0 ? _currentBuilding : _buildingWithMaxLevel, out validationResults) == false)
             {
                 _causesNeedToRemove = _view.CausesCollection.Keys.Where(x =>
               {

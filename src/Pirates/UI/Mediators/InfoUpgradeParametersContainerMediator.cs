@@ -48,8 +48,8 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// The section is filled only for a single building; when a selection array is passed, the
-        /// section is hidden instead of filled.
+        /// The section is filled only for a single building; when a non-empty selection array is
+        /// passed, the section is hidden instead of filled.
         /// </summary>
         public void SetData(LocationBuilding currentBuilding, LocationBuilding[] buildings)
         {
@@ -62,7 +62,7 @@ namespace Pirates.UI.Mediators
             // stay in the collections until UnmediateProgressBars or UnmediateText runs.
             _view.Clear();
 
-            if (buildings == null)
+            if (buildings == null || buildings.Length == 0)
             {
                 _view.Show();
                 AddProgressBars(currentBuilding.BuildingInfo.InfoProgress);
