@@ -151,9 +151,9 @@ namespace Pirates.UI.Mediators
 
             if (_collection != null && _collection.Count > 0)
             {
-                // Matches by id only, so with several levels of one id the count comes from the
-                // first entry after sorting, which is the highest level.
-                var find = _collection.Where(i => (i != null && i.id == itemId));
+                // Matches by id and level, so with several levels of one id the count comes from
+                // the entry at the clicked level.
+                var find = _collection.Where(i => (i != null && i.id == itemId && i.level == itemLevel));
                 if (find != null && find.Count() > 0)
                 {
                     var itemLevelCount = find.FirstOrDefault();
