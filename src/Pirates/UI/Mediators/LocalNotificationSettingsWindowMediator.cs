@@ -38,6 +38,7 @@ namespace Pirates.UI.Mediators
             // is already present.
             _mediatorCollection.Clear ();
             SetBaseData ();
+            _currentLanguage = null;
         }
 
         public override void UnMediate ()
@@ -52,7 +53,7 @@ namespace Pirates.UI.Mediators
             base.ShowEnd ();
 
             // The current settings are applied on every show; the localisation runs only when the
-            // language has changed since the last show.
+            // language has changed since the last show or the rows were rebuilt.
             SetCurrentSettings ();
 
             if (_currentLanguage != _localizationManager.Language)
