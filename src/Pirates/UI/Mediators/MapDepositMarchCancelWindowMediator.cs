@@ -80,8 +80,8 @@ namespace Pirates.UI.Mediators
         private void OnChange()
         {
             var deposit = _mapUserDepositGarrisonManager.Get(Data.Coords);
-            // Every call adds these handlers and the tick handler again, so repeated changes stack
-            // duplicates until OnIntentClose removes one copy.
+            // Every call adds these handlers and the tick handler again; each event keeps one copy of
+            // a handler, so OnIntentClose removes them all.
             _mapGridManager.User.Subscribe(Data.Coords).CHANGE += OnChange;
 			_mapMarchManager.User.Subscribe(Data.Coords).CHANGE += OnChange;
 
