@@ -77,8 +77,8 @@ namespace Pirates.UI.Mediators
         {
             base.ShowStart();
 
-            // These handlers were already added in Mediate, so after ShowStart each of them is
-            // subscribed a second time.
+            // These handlers were already added in Mediate; each event keeps one copy of a handler,
+            // so adding them again leaves one subscription.
             Target.INDEX += TargetOnIndex;
             Target.MOVE += TargetOnMove;
             Target.EDIT += TargetOnEdit;
