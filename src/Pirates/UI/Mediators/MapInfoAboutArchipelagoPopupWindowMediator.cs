@@ -88,8 +88,10 @@ namespace Pirates.UI.Mediators
 
 		private void MapWorldManagerOnUpdateServer(int serverId)
 		{
-			// Any server update triggers this, not only the shown one, so the window data is
-			// replaced with whatever server id was reported.
+			// Any server update triggers this, not only the shown one, so updates for other
+			// servers are ignored.
+			if (serverId != WindowData.ServerId)
+				return;
 			var server = _mapWorldManager.Get(serverId);
 			WindowData.Set(server.id, server.name, server.count, server.created, server.icon);
 			UpdateData();
