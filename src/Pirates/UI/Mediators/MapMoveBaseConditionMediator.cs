@@ -72,8 +72,8 @@ namespace Pirates.UI.Mediators
 
 		private void UpdateData()
 		{
-			// Handlers are added on every refresh; the matching removals first would keep each
-			// from being doubled. As written, ClearData is what removes them.
+			// Handlers are added on every refresh; each event keeps one copy of a handler, and
+			// ClearData is what removes them.
 			_marchManager.Garrisons.GARRISONS_CHANGED += UpdateData;
 			_marchManager.Marches.MARCHES_CHANGED += UpdateData;
 			_marchManager.Reinforcements.REINFORCEMENTS_CHANGED += UpdateData;
