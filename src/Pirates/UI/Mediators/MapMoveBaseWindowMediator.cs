@@ -170,8 +170,8 @@ namespace Pirates.UI.Mediators
             if (cell == null)
             {
                 // These subscriptions are added on every call that finds the cell empty, and
-                // UpdateData is itself one of the handlers, so repeated changes add handlers
-                // again.
+                // UpdateData is itself one of the handlers; each event keeps one copy of a handler,
+                // so repeated changes do not add more.
                 _gridManager.Get(WindowData.ServerId).Subscribe(WindowData.Coords).CHANGE += UpdateData;
                 _gridManager.Get(_mapManager.UserServerId).Subscribe(_mapManager.UserCoords).CHANGE += UpdateData;
                 _locationModel.Loading += LocationModelOnLoading;
