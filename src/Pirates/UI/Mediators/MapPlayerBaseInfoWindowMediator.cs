@@ -268,8 +268,8 @@ namespace Pirates.UI.Mediators
                 OnException(null);
                 return;
             }
-            // Subscribes on every call, including each call from OnChangeMapCell, while
-            // OnIntentClose removes it once.
+            // Subscribes on every call, including each call from OnChangeMapCell; the event keeps
+            // one copy of a handler, so the one removal in OnIntentClose clears it.
             grid.Subscribe(WindowData.Coords).CHANGE += OnChangeMapCell;
 
             var user = MapUser;
