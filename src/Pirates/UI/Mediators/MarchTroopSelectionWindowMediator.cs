@@ -87,6 +87,7 @@ namespace Pirates.UI.Mediators
 			if (Data.Mode == MarchTroopSelectionMode.Add)
 			{
 				Target.ButtonCreate = _localizationManager.Get(UIText.CREATE_SQUAD);
+				_slotIndex = -1;
 				Unselect();
 			}
 			else
