@@ -119,15 +119,14 @@ namespace Pirates.UI.Mediators
             
             Target.PreloaderContainer.SetActive(false);
 
-            // A clan whose only member is the local player shows the no-members view and leaves
-            // _userCollection unset, so a search then has no list to filter.
+            _userCollection = clanData.members;
+
+            // A clan whose only member is the local player shows the no-members view.
             if (clanData.members.Length == 1 && clanData.members[0].id == _playerInfo.UserId)
             {
                 this.SetForeverAloneMod();
                 return;
             }
-            
-            _userCollection = clanData.members;
             
             this.SetPlayersViewMode();
             this.AddClanMembers(clanData.members);
@@ -262,6 +261,7 @@ namespace Pirates.UI.Mediators
                 return;
             }
             
+            this.SetPlayersViewMode();
             this.AddClanMembers(clanMemberCollection);
         }
 
