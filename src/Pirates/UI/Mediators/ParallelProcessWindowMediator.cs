@@ -123,10 +123,10 @@ namespace Pirates.UI.Mediators
         {
             get
             {
-                if(NeedCalculateFinish)
+                if(NeedCalculateFinish && _remainingTimeComponent != null)
                 {
-                    // Throws if a building window opened without finding its job, because
-                    // _remainingTimeComponent is still null then.
+                    // A building window opened without finding its job falls back to remaining
+                    // time, because _remainingTimeComponent is still null then.
                     return _remainingTimeComponent.CanComplete;
                 }
                 return RemainingTime <= 0;
@@ -231,6 +231,7 @@ namespace Pirates.UI.Mediators
 
             _data = Data as ParallelProcessWindowData;
             _setClanHelp = false;
+            _remainingTimeComponent = null;
 
             var location = _locationModel.Current;
 
@@ -418,7 +419,14 @@ namespace Pirates.UI.Mediators
             }
 
             //ACCELERATE THE REMAINING TIME
-            _actionManager.AddAction(new AccelerationAction(_data.ObjectId, _data.ObjectType, _data.ActionType, _remainingTimeComponent, null, -1));
+            else if(GameObjectType == GameObjectType.HeroItem)
+            {
+                _actionManager.AddAction(new AccelerationAction(_data.ObjectId, _data.ObjectType, _data.ActionType, CraftComponent, null, -1));
+            }
+            else
+            {
+                _actionManager.AddAction(new AccelerationAction(_data.ObjectId, _data.ObjectType, _data.ActionType, _remainingTimeComponent, null, -1));
+            }
             Close(false);
         }
 
@@ -475,12 +483,11 @@ namespace Pirates.UI.Mediators
 
             }
 
-            // Uses _remainingTimeComponent directly, so it throws on crafts when no component was
-            // set.
-            Target.SetSliderValue(-_remainingTimeComponent.RemainingTime);
+            // Uses RemainingTime, which reads the craft component for crafts.
+            Target.SetSliderValue(-RemainingTime);
 
             // Closes itself and stops ticking when the job ends while the window is open.
-            if (_remainingTimeComponent.RemainingTime <= 0)
+            if (RemainingTime <= 0)
             {
                 Close(false);
                 RemoveCallbaks();
