@@ -95,6 +95,7 @@ namespace Pirates.UI.Mediators
             Target.ButtonText = _localizationManager.Get(UIText.Send);
 
             Target.Clear();
+            TalkerId = UserId;
 
             // A positive id means a dialog already exists. Its messages are requested from the
             // server, and OnReceive runs once CHANGE_MESSAGES fires. With no dialog, the tab is
