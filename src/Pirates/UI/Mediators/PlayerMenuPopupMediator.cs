@@ -240,6 +240,9 @@ namespace Pirates.UI.Mediators
             var isUserInClan = _windowData.ClanId != _playerInfo.ClanId && _windowData.ClanId > -1;
             var isInvitationSended = _clanManager.IsInvitationSended(_windowData.UserId);
 
+            if (element == null)
+                return;
+
             element.IsActive = !isUserInClan && !isInvitationSended;
             element.SetChanged();
         }
