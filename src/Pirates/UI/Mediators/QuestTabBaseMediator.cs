@@ -306,6 +306,11 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private int GetSortIndex(ItemRecord record1)
         {
+            if (record1 == null)
+            {
+                return 5;
+            }
+
             switch (record1.actionType)
             {
                 case ItemActionType.HeroExp:
@@ -329,7 +334,7 @@ namespace Pirates.UI.Mediators
 
         /// <summary>
         /// Resources within one group are ordered by id so the order is stable; other groups keep
-        /// no tie-break. Expects both records to exist in the items map.
+        /// no tie-break. A reward missing from the items map sorts with anything else.
         /// </summary>
         private int ResourceComparer(QuestReward x1, QuestReward x2)
         {
@@ -337,7 +342,7 @@ namespace Pirates.UI.Mediators
             var item2 = this._itemsMap.GetItemByIdAndLevel(x2.id, x2.level);
 
             var r = GetSortIndex(item1).CompareTo(GetSortIndex(item2));
-            if (r == 0 && item1.type == ItemTypes.Resource)
+            if (r == 0 && item1 != null && item1.type == ItemTypes.Resource)
             {
                 return x1.id.CompareTo(x2.id);
             }
