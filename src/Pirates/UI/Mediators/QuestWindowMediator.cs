@@ -300,8 +300,8 @@ namespace Pirates.UI.Mediators
             }
 
             var itemCollection = new List<QuestItemData>();
-            // Collection is enumerated without a null check here, unlike in OnStartSetData.
-            foreach (QuestItemData item in _questManager.Collection)
+            // A null collection is treated as empty here, as in OnStartSetData.
+            foreach (QuestItemData item in _questManager.Collection ?? new QuestItemData[0])
             {
                 if (item == false || item.Type != _defaultOrLastSelectedTab) continue;
                 itemCollection.Add(item);
