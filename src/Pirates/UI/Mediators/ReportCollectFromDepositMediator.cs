@@ -173,7 +173,7 @@ namespace Pirates.UI.Mediators
         private void PostManagerOnChangeReports(MapActionReportSummary report)
         {
             ReportInfo info = _reportConfigurator.GetInfo(report.type, report.state);
-            bool hasLoot = report.type == ReportInfo.type && info.failed == IsFailed;
+            bool hasLoot = ReportInfo != null && report.type == ReportInfo.type && info.failed == IsFailed;
 
             if (report.details != null && hasLoot)
             {

@@ -175,6 +175,7 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void PostManagerOnChangeReports(MapActionReportSummary report)
         {
+            if (Report == null) return;
             var info = _reportConfigurator.GetInfo(report.type, report.state);
             bool isHelpResource = report.type == ReportInfo.type && info.failed == IsFailed;
             if (report.details != null && isHelpResource)

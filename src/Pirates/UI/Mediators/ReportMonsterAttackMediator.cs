@@ -252,7 +252,7 @@ namespace Pirates.UI.Mediators {
         /// </summary>
         private void PostManagerOnChangeReports(MapActionReportSummary report) {
             ReportInfo info = _reportConfigurator.GetInfo(report.type, report.state);
-            bool failed = report.type == ReportInfo.type && info.failed == IsFailed;
+            bool failed = ReportInfo != null && report.type == ReportInfo.type && info.failed == IsFailed;
             if (report.details != null && failed) {
                 SetReport(report);
             }

@@ -215,8 +215,8 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void PostManagerOnChangeReports(MapActionReportSummary report)
         {
-            // ReportInfo is null when Report is null. In that case this comparison throws.
-            bool rightWindow = report.type == ReportInfo.type &&
+            // ReportInfo is null when Report is null; no report is shown then, so none matches.
+            bool rightWindow = ReportInfo != null && report.type == ReportInfo.type &&
                                _reportConfigurator.GetInfo(report.type, report.state).failed == IsFailed;
 
             if (report.details != null && rightWindow)

@@ -200,9 +200,9 @@ namespace Pirates.UI.Mediators {
         private void PostManagerOnChangeReports(MapActionReportSummary report)
         {
             ReportInfo info = _reportConfigurator.GetInfo(report.type, report.state);
-            // ReportInfo is the property for the currently shown report, so this comparison is
-            // null-dereferenced if Report is null.
-            bool checkType = report.type == ReportInfo.type && info.failed == IsFailed;
+            // ReportInfo is the property for the currently shown report, and null if Report is
+            // null.
+            bool checkType = ReportInfo != null && report.type == ReportInfo.type && info.failed == IsFailed;
             if (report.details != null && checkType) {
                 SetReport(report);
             }

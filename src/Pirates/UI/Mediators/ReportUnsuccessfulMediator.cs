@@ -306,7 +306,7 @@ namespace Pirates.UI.Mediators
         private void PostManagerOnChangeReports(MapActionReportSummary report)
         {
             var reportInfo = _reportConfigurator.GetInfo(report.type, report.state);
-            bool sameReport = report.type == ReportInfo.type && reportInfo.failed == IsFailed;
+            bool sameReport = ReportInfo != null && report.type == ReportInfo.type && reportInfo.failed == IsFailed;
 
             if (report.details != null && sameReport)
             {
