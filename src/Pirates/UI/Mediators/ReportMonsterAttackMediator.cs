@@ -580,8 +580,9 @@ namespace Pirates.UI.Mediators {
                 MapNpcRecord npcRecord = _mapNpcRecordMap.Get(npcData.id);
                 if (npcRecord == null) {
                     Log.Exception(new NullReferenceException("no npc with id " + npcData.id));
+                    return null;
                 }
-                // npcRecord is dereferenced here even after the log above.
+                // npcRecord is known to be present here.
                 float maxValue = npcRecord.GetLevel(npcData.level).hp;
                 var initialHp = npcData.initialHp - npcData.damage;
                 float initialPercent = npcData.initialHp / maxValue * 100f;
@@ -629,7 +630,7 @@ namespace Pirates.UI.Mediators {
         /// <summary>
         /// The bar spans only the current level: from the threshold GetMaxHeroExperience(level) to
         /// that of level + 1. With thresholds 1000 and 1500, experience 1100 and expChange 200, the
-        /// current value is 1300, the range is 500, Value is 300 and SecondValue is 500.
+        /// current value is 1300, the range is 500, Value is 300 and SecondValue is 100.
         /// </summary>
         private ProgressBarEntity HeroExperienceProgress {
             get {
@@ -651,7 +652,7 @@ namespace Pirates.UI.Mediators {
                     Value = valueDiff,
                     SecondMinValue = 0,
                     SecondMaxValue = minRangeMax,
-                    SecondValue = valueDiff + playerData.hero.expChange
+                    SecondValue = playerData.hero.experience - previousLevelValue
                 };
                 return result;
             }
@@ -939,10 +940,10 @@ namespace Pirates.UI.Mediators {
         /// </summary>
         private PlayerReportData PlayerData {
             get {
-                if (Details == null) {
+                if (Details == null || Details.players == null) {
                     return null;
                 }
-                // Details.players is not null-checked here, unlike in
+                // Details.players is null-checked here, as in
                 // TargetOnOnPlayerCoordinatesClick.
                 PlayerReportData player = Details.players.FirstOrDefault();
                 return player;

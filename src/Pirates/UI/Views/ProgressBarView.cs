@@ -15,6 +15,11 @@ namespace Pirates.UI.Views
 
 		public void SetData (Entity.ProgressBarEntity data)
 		{
+			// A bar with no data is shown empty.
+			if (data == null) {
+				SetNullContent ();
+				return;
+			}
 			Label = data.Label;
 			// Range is set before the value because Slider clamps its value to the current min and
 			// max; setting Value first would clamp it against the old range.
