@@ -307,8 +307,7 @@ namespace Pirates.UI.Mediators
 
         private void OnKilledUnitManagerChange()
         {
-            _topContainer.Clear();
-            _progressBarContainer.Clear();
+            Clear();
             // Rows are rebuilt from the new killed-unit list after clearing, so stale selections
             // do not survive.
             _progressBarContainer.SetWoundedUnits(_locationKilledUnitManager.Collection);
