@@ -194,9 +194,12 @@ namespace Pirates.UI.Mediators
 
         private void ItemActionLinkHandler()
         {
+            if (CraftComponent == null)
+            {
+                return;
+            }
             PathWindow window = new PathWindow(Id, Data);
-            // Reads CraftComponent.ObjectId without a null check, so the link is expected to be
-            // reachable only while a craft exists.
+            // Does nothing when no craft component exists yet.
             var data = new ThingCraftWindowData {Data = _craftManager.GetCraftInfo(CraftComponent.ObjectId)};
             _windowManager.Open(Managers.WindowId.THING_CRAFT_WINDOW, data, window);
         }
