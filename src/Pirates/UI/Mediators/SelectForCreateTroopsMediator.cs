@@ -77,7 +77,7 @@ namespace Pirates.UI.Mediators
             var location = _locationModel.Current;
 
             // Only the player's own location is used. Anywhere else, Show returns before
-            // subscribing, so Hide would use logic fields that were never assigned.
+            // subscribing, so Hide has nothing to remove while the logic fields are unassigned.
             if (location != null && location.IsSelf)
             {
                 _resourceLogic = location.Logics.Get<ResourceLogic>();
@@ -109,7 +109,10 @@ namespace Pirates.UI.Mediators
 
         public void Hide()
         {
-            _locationUnitTrainLogic.FINISH_TRAIN -= OnFinishTrain;
+            if (_locationUnitTrainLogic != null)
+            {
+                _locationUnitTrainLogic.FINISH_TRAIN -= OnFinishTrain;
+            }
         }
 
         private void ValidateItems()
