@@ -60,8 +60,11 @@ namespace Pirates.UI.Mediators
 			_topContainer.SetresourceForSend(CalculateResourceWithTax(0));
 			_topContainer.SetMarchTimeToUser(_mapResourceManager.GetTimeResourceMarch(_data.Coords));
 			Target.BottomContainer.SetMaxResourceValue(_maxSendResourceCount.FormatWhite());
-			// This reads _marketBuilding even when the lookup found no market.
-			Target.BottomContainer.SetUpgradeMarketText(_localizationManager.Get((_marketBuilding.Level >= _marketBuilding.BuildingInfo.MaxLevel) ? "max_lvl_reached" : "market_increase_max_quantity"));
+			// The upgrade text is set only when a market building is known.
+			if (_marketBuilding != null)
+			{
+				Target.BottomContainer.SetUpgradeMarketText(_localizationManager.Get((_marketBuilding.Level >= _marketBuilding.BuildingInfo.MaxLevel) ? "max_lvl_reached" : "market_increase_max_quantity"));
+			}
 			// The content stays hidden behind the preloader until the recipient's profile arrives.
 			HideView();
 			// Subscribe before sending the request, so a reply that comes back at once is still
