@@ -115,10 +115,9 @@ namespace Pirates.UI.Mediators
                         break;
                 }
 
-                // A message of unknown type ends the loop, so later messages are not shown and the
-                // preloader stays visible.
+                // A message of unknown type is skipped and the remaining messages are still shown.
                 if (item == null)
-                    return;
+                    continue;
 
                 item.SetId(userMessage.id);
                 item.SetType(type);
