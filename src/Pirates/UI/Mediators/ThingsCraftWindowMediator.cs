@@ -666,7 +666,10 @@ namespace Pirates.UI.Mediators
 				OkButtonText = _localizationManager.Get(UIText.OK),
 				State = ConfirmationWindowData.ConfirmationState.YES_NO,
 				CallAction = () => {
-					_actionManager.AddAction (new ActionCancelCraft (ItemId));
+					var component = CraftComponent;
+					if (component != null) {
+						_actionManager.AddAction (new ActionCancelCraft (component.ObjectId));
+					}
 				}
 			};
 			_windowManager.Open (WindowId.CONFIRMATION_WINDOW, data);
