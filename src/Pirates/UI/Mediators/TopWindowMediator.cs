@@ -110,10 +110,10 @@ namespace Pirates.UI.Mediators
             {
                 var summary = _model.MyRatingModel.GetRatings().FirstOrDefault(
                     temp => temp.ratingType == (int)rating.RatingType);
-                if (summary == null) { continue; }
+                if (summary == null) { index++; continue; }
 
-                // index is not advanced for skipped rows, so after a skip later summaries are
-                // written into earlier rows of the list.
+                // index is advanced for skipped rows too, so each summary is written into the row
+                // it matched.
                 _model.MyRatingModel.Ratings[index].Number = summary.number;
                 _model.MyRatingModel.Ratings[index].Value = summary.value;
                 _model.MyRatingModel.Ratings[index].SetChanged();
