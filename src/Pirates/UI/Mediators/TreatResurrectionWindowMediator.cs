@@ -80,8 +80,8 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Window data chooses the tab and any preselected units. With no data the heal tab is only
-        /// marked selected, and neither mediator's Show is called.
+        /// Window data chooses the tab and any preselected units. With no data the heal tab is
+        /// selected, and the tab click that SelectTab raises shows it with no preselected units.
         /// </summary>
         public override void ShowEnd()
         {
