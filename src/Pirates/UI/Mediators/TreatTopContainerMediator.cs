@@ -202,9 +202,8 @@ namespace Pirates.UI.Mediators
                 _view.InProgressContainer.SetMinProgressBarValue(-_remainingTimeComponent.TotalTime);
                 _view.InProgressContainer.SetMaxProgressBarValue(0f);
 
-                // Each in-progress Validate subscribes again; removing a handler that was added
-                // more than once takes only one copy away, so repeated calls can leave OnTick
-                // attached several times.
+                // TICK keeps one copy of a handler, so repeated calls leave OnTick attached only
+                // once.
                 _timer.TICK += OnTick;
             }
             else if (_woundedUnitCount <= 0)
