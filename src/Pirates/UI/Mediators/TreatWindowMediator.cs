@@ -133,7 +133,7 @@ namespace Pirates.UI.Mediators
         /// <summary>
         /// A null treatUnits means no preselection; the queue is then filled from a running
         /// treatment if there is one. Treatment logic is only fetched for the player's own
-        /// location, yet the lines after that block use it regardless.
+        /// location, and the lines after that block use it only there too.
         /// </summary>
         public void Show(CommonData.ItemLevelCount[] treatUnits)
         {
@@ -164,7 +164,7 @@ namespace Pirates.UI.Mediators
             {
                 SetSelectedUnits(treatUnits);
             }
-            else if (_queue.Count != _treatLogic.Collection.Length && _treatLogic.RemainingTime > 0)
+            else if (location.IsSelf && _queue.Count != _treatLogic.Collection.Length && _treatLogic.RemainingTime > 0)
             {
                 SetTrainChain(_treatLogic.Collection);
                 _progressBarContainer.Visible(false);
@@ -172,7 +172,10 @@ namespace Pirates.UI.Mediators
 
             // Validate reads the wounded-unit manager and treatment logic, so it must come after
             // they are fetched above.
-            Validate();
+            if (location.IsSelf)
+            {
+                Validate();
+            }
 
             // Text is relocalized only when the language changed since the last Show.
             if(_currentLanguage != _localizationManager.Language)
