@@ -38,7 +38,7 @@ namespace Pirates.UI.Mediators
 			
 			data.currrentPoints = points;
 			data.minPoints = _vipManager.GetPointsForLevel(currentLevel, VIPType.Gold);
-			data.maxPoints = _vipManager.GetPointsForLevel(currentLevel + 1, VIPType.Gold);
+			data.maxPoints = _vipManager.GetPointsForLevel(currentLevel >= _vipManager.MaxGoldLevels ? currentLevel : currentLevel + 1, VIPType.Gold);
 			data.ActivateButtonLbl = _vipManager.IsActive ? _vipEntitys.VipExtend : _vipEntitys.VipActivate;
 			data.GoldMaxLevel = _vipManager.MaxGoldLevels;
 			data.SilverMaxLevel = _vipManager.MaxSilverLevels;

@@ -163,9 +163,10 @@ namespace Pirates.UI.Mediators {
             entity.levelCount = _vipManager.MaxLevelsCount;
             entity.currrentPoints = _vipManager.Points;
             entity.minPoints = _vipManager.GetPointsForLevel(entity.currentLevel);
-            // The upper bound is the threshold of the next level. For example, at level 3 the bar
+            // The upper bound is the threshold of the next level, or the level's own threshold at
+            // the last level. For example, at level 3 the bar
             // runs from the points for level 3 to the points for level 4.
-            entity.maxPoints = _vipManager.GetPointsForLevel(entity.currentLevel + 1);
+            entity.maxPoints = _vipManager.GetPointsForLevel(entity.currentLevel >= _vipManager.MaxLevelsCount ? entity.currentLevel : entity.currentLevel + 1);
             // Reads the _vipEntitys field rather than the property, so it relies on ShowStart
             // having filled the cache before Open runs; if Open runs first, this line throws on a
             // null field.
