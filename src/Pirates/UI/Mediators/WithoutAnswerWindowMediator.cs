@@ -88,8 +88,8 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// This handler has no try/catch and reads chain.anotherUser before checking it for null,
-        /// so a chain with no sender throws here. It also answers any chain change, not only the
+        /// This handler has no try/catch and checks chain.anotherUser for null before reading it.
+        /// It also answers any chain change, not only the
         /// one whose id this window asked for.
         /// </summary>
         void OnMailChainChangeHandler(MailChainSummary chain)
@@ -98,8 +98,9 @@ namespace Pirates.UI.Mediators
             _currentChain = chain;
             for (int i = 0; i < chain.messages.Length; i++)
             {
-                Message message = new Message(chain.anotherUser.level.ToString(), chain.anotherUser.name, null,
-                    chain.anotherUser.clanInfo != null ? chain.anotherUser.clanInfo.name : null,
+                Message message = new Message(chain.anotherUser != null ? chain.anotherUser.level.ToString() : null,
+                    chain.anotherUser != null ? chain.anotherUser.name : null, null,
+                    chain.anotherUser != null && chain.anotherUser.clanInfo != null ? chain.anotherUser.clanInfo.name : null,
                     _timeFormat.BuildTimeForMessage(chain.messages[i].time), chain.messages[i].text,
                     GetMessageType(chain.type), chain.messages[i].id);
                 // A null view is skipped and never tracked.
