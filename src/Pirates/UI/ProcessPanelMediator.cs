@@ -271,9 +271,8 @@ namespace Pirates.UI
 
         private void OnToggleClick(bool flag)
         {
-            // OR-ing with the current value means this call can widen the view but never narrow
-            // it.
-            _progressPanelView.WideView = flag | _progressPanelView.WideView; 
+            // The view width follows the toggle state, so this call can both widen and narrow it.
+            _progressPanelView.WideView = flag; 
             if (_locationSelectManager != null)
             {
                 if (flag)
