@@ -40,7 +40,7 @@ namespace Pirates.UI.SendResourceWindow
 
         private void OnItemSelect(ILockSliderGroup selectItem)
         {
-            // When the last tick saw at least one touch, press and release events leave
+            // When the last tick saw more than one touch, press and release events leave
             // interactability unchanged.
             if (_oneTouch) {
                 return;
@@ -62,8 +62,8 @@ namespace Pirates.UI.SendResourceWindow
         }
 
         private void OnTick() {
-            // True whenever one or more fingers are on screen.
-            _oneTouch = Input.touchCount >= 1;
+            // True whenever more than one finger is on screen.
+            _oneTouch = Input.touchCount > 1;
         }
     }
 }
