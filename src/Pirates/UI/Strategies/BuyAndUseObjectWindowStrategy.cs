@@ -71,8 +71,8 @@ namespace Pirates.UI.Strategies
             ItemTypes itemType = windowData.ItemType;
             string category = windowData.CategoryName;
 
-            // Returns null when the player owns no items, even if the shop has buyable ones.
-            if (_thingsManager.UserItems.IsNullOrEmpty() || _thingsManager.ShopItems == null || _itemsMap == null) return null;
+            // Returns null when the inventory or shop list is missing.
+            if (_thingsManager.UserItems == null || _thingsManager.ShopItems == null || _itemsMap == null) return null;
 
             var userItems = _thingsManager.UserItems.Where(item => item != null).ToArray();
             var shopItems = _thingsManager.ShopItems.Where(item => item != null).ToArray();
@@ -93,8 +93,8 @@ namespace Pirates.UI.Strategies
                 {
                     if (itemType != record.type) continue;
                 }
-                // With no resource filter, items granting nothing are listed directly. When items
-                // is null, the else branch below iterates it.
+                // With no resource filter, items granting nothing are listed directly. Items with
+                // a null list are skipped.
                 if (resourceId == -1 && record.items != null && record.items.Length == 0)
                 {
                     var obj = CreateObjDataByItemRecord(itemLevelCount);
@@ -103,7 +103,7 @@ namespace Pirates.UI.Strategies
                         itemsData.Add(obj);
                     }
                 }
-                else
+                else if (record.items != null)
                 {
                     foreach (var item in record.items)
                     {
@@ -156,6 +156,7 @@ namespace Pirates.UI.Strategies
                             continue;
                         }
                     }
+                    if (record.items == null) continue;
                     foreach (var item in record.items)
                     {
                         if (item == null) continue;
