@@ -61,8 +61,8 @@ namespace Pirates.UI.Tutorial
 		public override Rect Rect { get { return (this._component as RectTransform).rect; } }
 
 		/// <summary>
-		/// Only when both pivot axes differ from 0.5 is half the world size added, moving a corner
-		/// pivot toward the centre; other pivots return the transform position as is.
+		/// When either pivot axis differs from 0.5 the offset to the rect's world centre is added;
+		/// a centred pivot returns the transform position as is.
 		/// </summary>
 		public override Vector3 position
 		{
@@ -74,16 +74,13 @@ namespace Pirates.UI.Tutorial
 					return Vector3.zero;
 				}
 				Vector3 pos = Vector3.zero;
-				if (transform.pivot.x != 0.5f)
+				if (transform.pivot.x != 0.5f || transform.pivot.y != 0.5f)
 				{
-					if (transform.pivot.y != 0.5f)
-					{
-						Vector3[] corners = new Vector3[4];
-						transform.GetWorldCorners(corners);
-						Rect r = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x,
-							corners[2].y - corners[0].y);
-						pos = new Vector3(r.width * .5f, r.height * .5f);
-					}
+					Vector3[] corners = new Vector3[4];
+					transform.GetWorldCorners(corners);
+					Rect r = new Rect(corners[0].x, corners[0].y, corners[2].x - corners[0].x,
+						corners[2].y - corners[0].y);
+					pos = new Vector3(r.center.x, r.center.y, transform.position.z) - transform.position;
 				}
 				return (transform.position + pos);
 			}
