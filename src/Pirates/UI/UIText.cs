@@ -78,7 +78,7 @@ namespace Pirates.UI
 		/// The value is used exactly as written. Any lookup through this field finds only a table
 		/// entry spelled the same way.
 		/// </summary>
-		public static readonly string ResourceBuild = "esource_build"; 
+		public static readonly string ResourceBuild = "resource_build"; 
 
 		public static readonly string Radius = "radius";
 
@@ -669,7 +669,7 @@ namespace Pirates.UI
 		/// <summary>
 		/// The value is used exactly as written, including its last character. Lookups are exact.
 		/// </summary>
-		public static string ClanAutoKick = "clan_auto_kick ";
+		public static string ClanAutoKick = "clan_auto_kick";
 		public static readonly string NO_AVAILLABLE_TROOPS = "no_availlable_troops";
 		public static readonly string TROOPS_CREATE_IN_TAVERN = "troops_create_in_tavern";
 		public static readonly string MARCH_CANCEL_UP = "march_cancel_up";
@@ -1119,7 +1119,7 @@ namespace Pirates.UI
 		/// <summary>
 		/// The value is used exactly as written, including its last character. Lookups are exact.
 		/// </summary>
-		public const string ClanAttackWin = "clan_attack_win ";
+		public const string ClanAttackWin = "clan_attack_win";
 		public const string ClanAttackLose = "clan_attack_lose";
 		public const string ClanDefenseWin = "clan_defense_win";
 		public const string ClanDefenseLose = "clan_defense_lose";

@@ -103,9 +103,7 @@ namespace Pirates.UI.Windows
             entity.Items = list;
 
             var item = new ClanBattleItemEntity();
-            // The key is passed with a trailing space exactly as written; the lookup uses that
-            // string.
-            item.Title = _localization.Get("clan_attack_win ");
+            item.Title = _localization.Get("clan_attack_win");
             item.AttackName = "Attack Name";
             item.DefenceName = "Defence Name";
             item.VS = "VS TODO";
