@@ -100,8 +100,8 @@ namespace Pirates.UI.Views
             {
                 if (item == null)
                     continue;
-                // Only the component is destroyed; the row GameObject stays in the wrapper.
-                PullObj(item);
+                // The whole row GameObject is destroyed and removed from the wrapper.
+                PullObj(item.gameObject);
             }
 
             _items.Clear();
