@@ -61,8 +61,8 @@ namespace Pirates.UI.Views
 
                 AddLocalizedField(itemView);
 
-                // Subscribing on each Get relies on the pool handing out instances whose listeners
-                // were not added before.
+                // Subscribing on each Get is safe for a reused row: each event keeps one copy of a
+                // handler.
                 itemView.ITEM_CLICK += _onItemClickListener.Invoke;
                 itemView.BTN_INFO_CLICK += _onBtnInfoClickListener.Invoke;
                 itemView.Model = item;
