@@ -122,6 +122,7 @@ namespace Pirates.UI.Views
 			GetUseLessContent();
 			if (addItemImmediate)
 			{
+				StopAllCoroutines();
 				foreach (var itemData in data.ItemsData.ObjectsData)
 				{
 					if (itemData == null) continue;
@@ -217,7 +218,11 @@ namespace Pirates.UI.Views
 		/// </summary>
 		private IEnumerator AddItemsLazy(ObjectData[] collection, int index, int itemToAddPerIteration = 1)
 		{
-			if (collection.IsNullOrEmpty() || !collection.IsIndexInRange(index)) yield break;
+			if (collection.IsNullOrEmpty() || !collection.IsIndexInRange(index))
+			{
+				ClearUselessItems();
+				yield break;
+			}
 			for (var i = index; i < index + itemToAddPerIteration; i++)
 			{
 				if (i >= collection.Length) break;
