@@ -52,12 +52,14 @@ namespace Pirates.UI.Views
             // Added on enable and cleared on disable so reopening the pooled window never stacks
             // duplicate click handlers.
             _btnGetReward.onClick.AddListener(OnBtnGetRewardHandler);
+            _btnClose.onClick.AddListener(OnBtnCloseHandler);
         }
 
         protected override void OnDisable()
         {
             base.OnDisable();
             _btnGetReward.onClick.RemoveAllListeners();
+            _btnClose.onClick.RemoveAllListeners();
         }
 
         public override IEnumerable<ALocalizedField> LocalizedFields { get { return GetComponentsInChildren<ALocalizedField>(true); } }
