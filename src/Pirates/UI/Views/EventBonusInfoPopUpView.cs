@@ -48,7 +48,7 @@ namespace Pirates.UI.Views
             // Listeners are added on enable and removed on disable, so a view that is enabled
             // again does not double its handlers.
             _btnReturn.onClick.AddListener (OnCloseBtnHandler);
-            _btnAction.AddClickListener(OnBtnActionClicked);
+            if (null != _btnAction) { _btnAction.AddClickListener(OnBtnActionClicked); }
         }
 
         protected override void OnDisable()
@@ -56,7 +56,7 @@ namespace Pirates.UI.Views
             base.OnDisable();
 
             _btnReturn.onClick.RemoveAllListeners();
-            _btnAction.RemoveClickListener(OnBtnActionClicked);
+            if (null != _btnAction) { _btnAction.RemoveClickListener(OnBtnActionClicked); }
         }
 
         public override IEnumerable<ALocalizedField> LocalizedFields
