@@ -71,6 +71,9 @@ namespace Pirates.UI.Views
         {
             _slot = slot;
             _emptyMode = emptyMode;
+            // A pooled item may return with a press sequence still open; a new one starts clean.
+            _itemWasPressed = false;
+            _needRemove = false;
 
             _itemLevelCount = new ItemLevelCount(id, level, 0);
 
@@ -184,6 +187,12 @@ namespace Pirates.UI.Views
                 else
                 {
                     Common.Utilities.Logger.Log("fdg");
+
+                    if (_needRemove)
+                    {
+                        CalculateRemove();
+                        _needRemove = false;
+                    }
                 }
             }
             else
