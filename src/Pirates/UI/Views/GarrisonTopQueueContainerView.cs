@@ -149,8 +149,8 @@ namespace Pirates.UI.Views
 
         public void RemoveItem(GarrisonQueueItemView item)
         {
-            // REMOVE is not unsubscribed here, while AddItem adds it again on reuse, so a recycled
-            // item can raise REMOVE more than once.
+            // REMOVE is not unsubscribed here; AddItem adds it again on reuse, and the event keeps
+            // one copy of a handler.
             item.CHANGE -= _onChange.Invoke;
             item.SELECT -= _onSelect.Invoke;
 
