@@ -1005,7 +1005,7 @@ namespace Pirates.UI.Views
         /// </summary>
         private void ClearLinks()
         {
-            HeroSkillsWindowLinkView[] allLinks = _container.GetComponentsInChildren<HeroSkillsWindowLinkView>();
+            HeroSkillsWindowLinkView[] allLinks = _container.GetComponentsInChildren<HeroSkillsWindowLinkView>(true);
             // The loop iterates over a copied list, so destroying the links does not change the
             // collection being walked.
             List<HeroSkillsWindowLinkView> linkList = new List<HeroSkillsWindowLinkView>(allLinks);
