@@ -342,19 +342,20 @@ namespace Pirates.UI.Views
             // рисуем элементы
             for (Int32 i = 0; i < _entity.Items.Count; i++)
             {
-                // A slot that already exists is reused whatever its kind, so a chest entry may
-                // land on a plain item view left from the previous lot. Only the component types
-                // the prefabs carry decide what fits.
-                if (_entity.Items[i] is Entity.ChestDetailesEntity)
+                // A slot that already exists is reused only when its kind matches the entry;
+                // otherwise it is parked and a view of the right kind takes its place. Only the
+                // component types the prefabs carry decide what fits.
+                Boolean isChest = _entity.Items[i] is Entity.ChestDetailesEntity;
+                Transform slot = _scrollTransform.childCount > i ? _scrollTransform.GetChild(i) : null;
+                if (slot != null && (slot.GetComponent<ChestDetailesView>() != null) != isChest)
                 {
-                    if (_scrollTransform.childCount <= i)
-                    {
-                        AddChest();
-                    }
+                    slot.SetParent(_poolTransform, false);
+                    slot = null;
                 }
-                else if (_scrollTransform.childCount <= i)
+                if (slot == null)
                 {
-                    AddItem();
+                    slot = isChest ? AddChest() : AddItem();
+                    slot.SetSiblingIndex(i);
                 }
 
                 // Chest views are expected to expose ItemDetailView as well, since every slot is
