@@ -96,7 +96,7 @@ namespace Pirates.UI.Views
 
             // Extra entries beyond the available buttons are dropped, and buttons beyond the
             // entries are hidden below.
-            int size = Mathf.Min(entity.MaterialIcons.Length, _materials.Length);
+            int size = entity.MaterialIcons == null ? 0 : Mathf.Min(entity.MaterialIcons.Length, _materials.Length);
             int i = 0;
             for (; i < size; i++)
             {
