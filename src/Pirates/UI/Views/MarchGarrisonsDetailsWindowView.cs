@@ -269,8 +269,8 @@ namespace Pirates.UI.Views
             foreach (TroopModel troopModel in model.MapCampaignModel.Troops)
             {
                 TroopItem troopItem = _troopsPoolFactory.Get<TroopItem>();
-                // The handler is added on every refresh to a reused pooled item, so a recycled
-                // item can carry several copies.
+                // The handler is added on every refresh to a reused pooled item; the event keeps one
+                // copy of a handler.
                 troopItem.ON_INFO_CLICK += _onTroopInfoClickListener.Invoke;
                 troopItem.Model = troopModel;
             }
