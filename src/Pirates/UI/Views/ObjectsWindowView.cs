@@ -334,7 +334,7 @@ namespace Pirates.UI.Views
 
             // An already filled scroll is left as it is. ResetData clears this flag so the scroll
             // is filled again.
-            if (_currentScroll.IsDataSet)
+            if (_currentScroll && _currentScroll.IsDataSet)
             {
                 return;
             }
