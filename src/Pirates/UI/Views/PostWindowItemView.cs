@@ -103,8 +103,11 @@ namespace Pirates.UI.Views
 		public void Select(bool value)
 		{
 			// Ticks the row in code without raising OnCheck.
-			MuteToggle = true;
-			Selected = value;
+			if(Selected != value)
+			{
+				MuteToggle = true;
+				Selected = value;
+			}
 		}
 
 		public void UpdateSize()
