@@ -322,7 +322,7 @@ namespace Pirates.UI.Views
 
         /// <summary>
         /// Also called from Dispose, so it has to work on a row in any state. It reads _data for
-        /// the timer text, so SetData must have run first.
+        /// the timer text only once SetData has run.
         /// </summary>
         public void SetPerformMode()
         {
@@ -349,7 +349,8 @@ namespace Pirates.UI.Views
                 _performTimer.transform.parent.gameObject.SetActive(true);
                 _performTimer.gameObject.SetActive(true);
                 // Before the quest starts, this shows the full quest length.
-                _performTimer.text = _data.MaxQuestValueFormatted;
+                if (_data != null)
+                    _performTimer.text = _data.MaxQuestValueFormatted;
             }
         }
 
