@@ -114,8 +114,8 @@ namespace Pirates.UI.Views
 
         public void SetUnitsData(UnitWindowData[] data)
         {
-            // With no units, the troops label and the hint are hidden and the old rows stay in
-            // place.
+            // With no units, the troops label and the hint are hidden and the old rows go back
+            // to the pool.
             bool hasUnits = !data.IsNullOrEmpty();
 
             if (_troopsLostLbl)
@@ -134,6 +134,7 @@ namespace Pirates.UI.Views
             
             if (!hasUnits)
             {
+                CleanCollection();
                 return;
             }
             
