@@ -940,14 +940,7 @@ namespace Pirates.UI.Views
             var count = (data?.Count ?? 0);
             for (; index < count; index++)
             {
-                // A null entry is logged and skipped, but its slot still counts in index. The grid
-                // position is not advanced for it, so the next reward takes its place.
                 var entity = data?.ElementAtOrDefault(index);
-                if (entity == null)
-                {
-                    Log.Exception(new NullReferenceException("entity == null"));
-                    continue;
-                }
 
                 // The pool is grown only when the index has no existing child. An existing child
                 // is cleared with Dispose before it receives new data.
@@ -973,6 +966,17 @@ namespace Pirates.UI.Views
                 }
                 else
                     children[index].Dispose();
+
+                // A null entry is logged and skipped, but its slot still counts in index and keeps
+                // a hidden pool item. The grid position is not advanced for it, so the next reward
+                // takes its place.
+                if (entity == null)
+                {
+                    Log.Exception(new NullReferenceException("entity == null"));
+                    if (index < children.Count)
+                        children[index].gameObject.SetActive(false);
+                    continue;
+                }
 
                 // rowNumber is the column here, 0 or 1. Using the example widths, the second
                 // column starts at 20 + 275 + 10 = 305, which is x = 305 - 300 = 5 from the

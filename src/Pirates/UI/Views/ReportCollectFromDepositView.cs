@@ -514,13 +514,6 @@ namespace Pirates.UI.Views
             for (; i < count; i++)
             {
                 var entity = data == null ? null : data.ElementAtOrDefault(i);
-                if (entity == null)
-                {
-                    // A null entry is logged and skipped, but its index is still consumed, so the
-                    // slot it would have filled keeps whatever view was there before.
-                    Debug.Exception(new NullReferenceException("entity == null"));
-                    continue;
-                }
 
                 if (children.Count <= i)
                 {
@@ -546,6 +539,16 @@ namespace Pirates.UI.Views
                     // A reused view is cleared before SetData so nothing from the previous report
                     // stays on it.
                     children[i].Dispose();
+                }
+
+                if (entity == null)
+                {
+                    // A null entry is logged and skipped, but its index is still consumed and its
+                    // slot keeps a hidden view, so later rewards stay in step with children.
+                    Debug.Exception(new NullReferenceException("entity == null"));
+                    if (i < children.Count)
+                        children[i].gameObject.SetActive(false);
+                    continue;
                 }
 
                 // rowNumber is the column within a line (0 or 1); each step right is one reward

@@ -399,12 +399,6 @@ namespace Pirates.UI.Views {
       int count = data != null ? data.Count : 0;
       for (i = 0; i < count; i += 1) {
         ReportRewardEntity entity = (data != null ? data.ElementAtOrDefault(i) : null);
-        // A null entry is logged and skipped. Its slot index is still used, so the matching pooled
-        // item keeps its old state.
-        if (entity == null) {
-          Log.Exception(new NullReferenceException("entity == null"));
-          continue;
-        }
 
         if (list.Count <= i) {
           GameObject requirementItem = Instantiate(_rewardPrefab) as GameObject;
@@ -420,6 +414,16 @@ namespace Pirates.UI.Views {
         } else {
           // A reused item is cleared before new data is set on it.
           list[i].Dispose();
+        }
+
+        // A null entry is logged and skipped. Its slot index is still used and keeps a hidden
+        // pooled item, so later rewards stay in step with the list.
+        if (entity == null) {
+          Log.Exception(new NullReferenceException("entity == null"));
+          if (i < list.Count) {
+            list[i].gameObject.SetActive(false);
+          }
+          continue;
         }
 
         // rowNumber really counts the column (0 or 1). Positions are measured from the container

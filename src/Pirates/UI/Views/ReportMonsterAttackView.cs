@@ -618,14 +618,6 @@ namespace Pirates.UI.Views
 			while (index < count)
 			{
 				ReportTrophyEntity entity = data.ElementAtOrDefault(index);
-				// A null entry is logged and skipped, so the view at that slot keeps its previous
-				// state.
-				if (entity == null)
-				{
-					MVC.Log.Exception(new System.NullReferenceException("entity == null"));
-					index += 1;
-					continue;
-				}
 
 				if (children.Count <= index)
 				{
@@ -649,6 +641,17 @@ namespace Pirates.UI.Views
 					// A reused view is cleared first, so it starts from an empty state before
 					// taking new data.
 					children[index].Dispose();
+				}
+
+				// A null entry is logged and skipped; its slot keeps a hidden view, so later
+				// entries stay in step with children.
+				if (entity == null)
+				{
+					MVC.Log.Exception(new System.NullReferenceException("entity == null"));
+					if (index < children.Count)
+						children[index].gameObject.SetActive(false);
+					index += 1;
+					continue;
 				}
 
 				children[index].gameObject.SetActive(true);

@@ -1127,11 +1127,6 @@ namespace Pirates.UI.Views
 			for (i = 0; i < dataCount; ++i)
 			{
 				var entity = data != null ? data.ElementAtOrDefault(i) : null;
-				if (entity == null)
-				{
-					Log.Exception(new System.NullReferenceException("entity == null"));
-					continue;
-				}
 
 				// Existing children are reused by index and a new one is made only when the pool
 				// runs short. If the prefab lacks a ReportRewardView, nothing is added, and the
@@ -1159,6 +1154,16 @@ namespace Pirates.UI.Views
 					// A reused child is cleared before new data is set, so nothing from the
 					// previous report is left in it.
 					children[i].Dispose();
+				}
+
+				// A null entry still takes a pool slot, kept hidden, so later rewards stay in step
+				// with children.
+				if (entity == null)
+				{
+					Log.Exception(new System.NullReferenceException("entity == null"));
+					if (i < children.Count)
+						children[i].gameObject.SetActive(false);
+					continue;
 				}
 
 				// rowNumber is the horizontal slot (0 or 1) and columnNumber is the vertical line,
