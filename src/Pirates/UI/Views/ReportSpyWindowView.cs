@@ -1106,9 +1106,9 @@ namespace Pirates.UI.Views
 
 			// Rewards are laid out two per row, so the row count is the item count divided by two,
 			// rounded up. Example: 5 rewards give 3 rows.
-			int remainderOfTheDivision = data.Count % 2;
+			int remainderOfTheDivision = (data != null ? data.Count : 0) % 2;
 
-			int columnCount = data.Count / 2;
+			int columnCount = (data != null ? data.Count : 0) / 2;
 			if (remainderOfTheDivision > 0)
 			{
 				++columnCount;
@@ -1120,8 +1120,7 @@ namespace Pirates.UI.Views
 
 			int i = 0;
 
-			// The null check here comes too late to help, because data.Count is already read
-			// above.
+			// A null list counts as empty, as in the row count above.
 			int dataCount = data != null ? data.Count : 0;
 
 			for (i = 0; i < dataCount; ++i)
@@ -1361,9 +1360,9 @@ namespace Pirates.UI.Views
 
 			// If _troopsInRow is zero or less, these lines divide by zero or give a wrong layout,
 			// so it must stay positive.
-			int remainderOfTheDivision = data.Count % _troopsInRow;
+			int remainderOfTheDivision = (data != null ? data.Count : 0) % _troopsInRow;
 
-			int columnCount = data.Count / _troopsInRow;
+			int columnCount = (data != null ? data.Count : 0) / _troopsInRow;
 			if (remainderOfTheDivision > 0)
 			{
 				++columnCount;
