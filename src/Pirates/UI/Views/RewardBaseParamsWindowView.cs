@@ -30,8 +30,9 @@ namespace Pirates.UI.Views
         protected override void OnEnable()
         {
             base.OnEnable();
-            // The base height is captured on enable and reused each time Show resizes the window.
-            _height = _windowContent.rect.height;
+            // The base height is captured on the first enable and reused each time Show resizes the window.
+            if (_height == 0)
+                _height = _windowContent.rect.height;
         }
 
         public void Show(List<BuffReward> buffs, List<BuyCost> goods)
@@ -74,6 +75,7 @@ namespace Pirates.UI.Views
             }
 
             // Final height is the base height plus the preferred height of the rows.
+            LayoutRebuilder.ForceRebuildLayoutImmediate(_content.transform as RectTransform);
             _windowContent.sizeDelta = new Vector2(_windowContent.rect.width, _height + _content.preferredHeight);
         }
     }
