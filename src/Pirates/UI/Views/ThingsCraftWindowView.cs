@@ -597,7 +597,7 @@ namespace Pirates.UI.Views
 			get
 			{
 				if (this._createButtonShader != null)
-					return !this._createButtonShader.IsDisable;
+					return this._createButtonShader.IsDisable;
 				return false;
 			}
 			set
