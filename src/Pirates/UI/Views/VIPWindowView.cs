@@ -375,7 +375,10 @@ namespace Pirates.UI.Views
 				}
 
 
-				if (i < _levelIcons.Length && _levelIcons[i] == null)
+				if (i >= _levelIcons.Length)
+					break;
+
+				if (_levelIcons[i] == null)
 				{
 					var view = Instantiate(_levelIcon);
 					if (!view) continue;
