@@ -41,9 +41,9 @@ namespace Pirates.UI.Windows
 		        {Map.AssaultStatus.GoesToTarget, _localizationManager.Get("storm_time_to_travel")}
 	        };
 
-			// The status label is looked up twice: labelMap already holds localized text, and that
-			// text is passed to Get again as a key.
-			result.TimerTitleLabel = _localizationManager.Get(labelMap[data.Status]);
+			// The status label is looked up once: labelMap already holds localized text, and that
+			// text is used as it is.
+			result.TimerTitleLabel = labelMap[data.Status];
 
 			UpdateAssaultProgress(result);
         }
