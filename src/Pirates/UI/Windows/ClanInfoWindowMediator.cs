@@ -117,8 +117,9 @@ namespace Pirates.UI.Windows
             // from the last redraw.
             _summary = _clanManager.GetClan(InfoData.ClanId);
 
-            // With no summary the view keeps whatever content it had and _clanId keeps its old
-            // value.
+            _clanId = InfoData.ClanId;
+
+            // With no summary the view keeps whatever content it had until the clan info arrives.
             if (_summary == null)
             {
                 UnityEngine.Debug.Log("Clan Info not set Clan Id or no clanInfo summary");
@@ -126,8 +127,6 @@ namespace Pirates.UI.Windows
             }
 
             Target.TitleLabel = _summary.name;
-            
-            _clanId = InfoData.ClanId;
 
             entity.GerbEntity = _gerbManager.GetGerb(_summary.icon);
         
