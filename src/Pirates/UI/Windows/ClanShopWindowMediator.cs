@@ -95,7 +95,10 @@ namespace Pirates.UI.Windows
             var storage = _itemManager.GetStorage(_playerProfile.PlayerInfo.UserId);
             // The storage is fetched again in HideStart, so the same user id must give the same
             // storage object for the unsubscribe to match.
-            storage.CHANGE += ChangeItemsHandler;
+            if (storage != null)
+            {
+                storage.CHANGE += ChangeItemsHandler;
+            }
         }
 
         public override void HideStart()
@@ -106,7 +109,10 @@ namespace Pirates.UI.Windows
             _clanManager.SHOP_PURCHASE -= ShopPurchaseHandler;
 
             var storage = _itemManager.GetStorage(_playerProfile.PlayerInfo.UserId);
-            storage.CHANGE -= ChangeItemsHandler;
+            if (storage != null)
+            {
+                storage.CHANGE -= ChangeItemsHandler;
+            }
 
             Target.ClearScroll();
         }
