@@ -76,8 +76,8 @@ namespace Pirates.UI.Windows
         }
 
         /// <summary>
-        /// Subscribes to the manager's events on every call, and HELPS calls Show again, so each
-        /// HELPS adds another set of handlers until Hide runs once per Show.
+        /// Subscribes to the manager's events on every call, and HELPS calls Show again; each
+        /// event keeps one copy of a handler, so one Hide removes them.
         /// </summary>
         public void Show()
         {
