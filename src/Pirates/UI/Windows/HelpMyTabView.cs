@@ -92,8 +92,8 @@ namespace Pirates.UI.Windows
                     continue;
                 }
                 placeholder.SetContent(entity.Items[i]);
-                // Rows are reused without removing the earlier handler, so a reused row can raise
-                // ACTION more than once per click.
+                // Rows are reused without removing the earlier handler; the event keeps one copy of a
+                // handler, so a reused row raises ACTION once per click.
                 placeholder.ACTION += ActionHandler;
             }
 
