@@ -34,8 +34,7 @@ namespace Pirates.UI.Windows
                 return;
             }
 
-            // The title is always the "completed" text; TitleKey is not read.
-            Target.TitleLabel = _localization.Get("completed");
+            Target.TitleLabel = _localization.Get(InfoData.TitleKey);
             Target.SetContent(_localization.Get(InfoData.MessageTopKey), _localization.Get(InfoData.MessageBottomKey), _localization.Get(InfoData.ButtonLabel));
         }
 
