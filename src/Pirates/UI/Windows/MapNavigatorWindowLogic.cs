@@ -236,7 +236,7 @@ namespace Pirates.UI.Windows
 			result.SetChanged();
 			// Returns false only for a trip marked returned whose time is used up; callers can
 			// drop it from the list.
-			return !result.IsReturned || result.Info.DurationTime - result.CurrentTime >= 0;
+			return !result.IsReturned || result.Info.DurationTime - result.CurrentTime > 0;
 		}
 		#endregion
 
