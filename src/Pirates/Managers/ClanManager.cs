@@ -308,7 +308,7 @@ namespace Pirates.Managers
 			// index i is checked too. Listeners are notified once for each removal.
 			for(int i=0;i<_invitations.Count;i++)
 			{
-				if(_invitations[i].sender.id==data.id)
+				if(_invitations[i].sender!=null && _invitations[i].sender.id==data.id)
 				{
 					_invitations.RemoveAt(i);
 					i--;
@@ -535,7 +535,7 @@ namespace Pirates.Managers
 			{
 				// One reject request is sent for each matching invitation, so duplicate senders
 				// produce duplicate requests.
-				if(_invitations[i].sender.id==clanId)
+				if(_invitations[i].sender!=null && _invitations[i].sender.id==clanId)
 				{
 					_serverRequest.clanRejectInvitation(clanId);
 				}

@@ -96,12 +96,17 @@ namespace Pirates.UI.Windows
 		}
 
 		/// <summary>
-		/// A single new invitation is appended without rebuilding, but the item is not
-		/// null-checked, so the view receives null when the sender is missing.
+		/// A single new invitation is appended without rebuilding; an invitation without a
+		/// sender is skipped.
 		/// </summary>
 		private void InvitationHandler(ClanInvitationSummary invitation)
 		{
-			_view.AddItem(CreateItem(invitation));
+			var item = CreateItem(invitation);
+			if(item == null)
+			{
+				return;
+			}
+			_view.AddItem(item);
 		}
 
 		/// <summary>
