@@ -409,7 +409,7 @@ namespace Pirates.Managers
 			for(int i=0;i<_joinRequests.Count;i++)
 			{
 				// Matches on receiver.id, while invitations are matched on sender.id.
-				if(_joinRequests[i].receiver.id ==data.id)
+				if(_joinRequests[i].receiver!=null && _joinRequests[i].receiver.id ==data.id)
 				{
 					_joinRequests.RemoveAt(i);
 					_clanRevokeRequestListener.Invoke();

@@ -95,8 +95,8 @@ namespace Pirates.UI.Windows
 			}
 			_view.SetContent(content);
 
-			// Show runs again on each REVOKE_REQUEST, so it unsubscribes first to keep
-			// RequestHandler attached only once.
+			// Show runs again on each REVOKE_REQUEST; the event keeps one copy of a handler, so
+			// RequestHandler stays attached only once.
 			_clanManager.REVOKE_REQUEST += RequestHandler;
 		}
 
@@ -130,7 +130,11 @@ namespace Pirates.UI.Windows
 		{
 			for(int i = 0; i < _clanManager.JoinRequests.Count; i++)
 			{
-				// Unlike Show, this reads receiver without a null check.
+				// Like Show, requests without a receiver are skipped.
+				if(_clanManager.JoinRequests[i] == null || _clanManager.JoinRequests[i].receiver == null)
+				{
+					continue;
+				}
 				if(_clanManager.JoinRequests[i].receiver.id == clanId)
 				{
 					return _clanManager.JoinRequests[i].receiver;
