@@ -73,6 +73,8 @@ namespace Pirates.UI.Windows
 		public override void Hide()
 		{
 			base.Hide();
+			_inboxMediator.Hide();
+			_sendedMediator.Hide();
 			if(Data != null)
 			{
 				// The next time the window opens, it starts on the inbox again.
