@@ -25,7 +25,8 @@ namespace Pirates.UI.Windows
 		public string Invite;
 		public string Request;
 		/// <summary>
-		/// True means the join and request buttons are drawn in grayscale; they stay clickable.
+		/// True means the join and request buttons keep their normal colors (the view hands the
+		/// inverse to its shader switch); they stay clickable.
 		/// </summary>
 		public bool Grayscale;
 		public bool JoinActive;

@@ -122,7 +122,7 @@ namespace Pirates.UI.Windows
 
 			if(_shaderSwitcherJoin)
 			{
-				// Switch receives the inverse of Grayscale, so true selects normal colors.
+				// Switch greys out on true and receives the inverse of Grayscale, so true keeps normal colors.
 				_shaderSwitcherJoin.Switch(!entity.Grayscale);
 			}
 			if(_shaderSwitcherInvite)

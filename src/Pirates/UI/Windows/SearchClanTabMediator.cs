@@ -133,8 +133,9 @@ namespace Pirates.UI.Windows
 				entity.JoinActive = !(summaryClan.type == ClanType.ClanInvitation);
 				entity.RequestActive = !entity.JoinActive;
 
-				// Buttons are shown in color only when the player already has a guild or the guild
-				// is closed. Clicks in those cases are rejected in JoinHandler, not here.
+				// Buttons are grayed out when the player already has a guild or the guild is closed
+				// (the item view hands the inverse of Grayscale to its shader switch). Clicks in those
+				// cases are rejected in JoinHandler, not here.
 				entity.Grayscale = !(hasClan || summaryClan.type == ClanType.ClanClose);
 				list.Add(entity);
 			}
