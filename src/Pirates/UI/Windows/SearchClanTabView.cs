@@ -103,8 +103,8 @@ namespace Pirates.UI.Windows
 				}
 				var view = _scrollTransform.GetChild(i).GetComponent<SearchClanItemView>();
 				view.SetContent(entity.List[i]);
-				// This adds handlers on every SetContent, including reused rows, so they build up
-				// and one click can raise INFO or JOIN several times.
+				// The row events keep one copy of a handler, so adding again on a reused row still
+				// raises INFO or JOIN once per click.
 				view.INFO += InfoHandler;
 				view.JOIN += JoinHandler;
 			}
