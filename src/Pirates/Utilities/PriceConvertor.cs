@@ -46,7 +46,7 @@ namespace Pirates.Utilities
       int num = 0;
       foreach (int resource in resources)
         num += PriceConvertor.PriceResource(resource);
-      return MathHelper.Round((double) num + (double) PriceConvertor.PriceTime(time) * 1.1);
+      return MathHelper.Round((double) (num + PriceConvertor.PriceTime(time)) * 1.1);
     }
 
     public static ItemCount GetObstacleRemovingAward(int buildingId, int objectId)
