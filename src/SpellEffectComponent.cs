@@ -57,6 +57,10 @@ public class SpellEffectComponent : MonoBehaviour {
             return;
         }
 
+        if (_hialEffectComponent) {
+            _hialEffectComponent.LifeTime = 0.5f;
+        }
+
         _hialEffectComponent = LocationEffectLogic.GetEffectObject(_healEffect);
 
         if (!_hialEffectComponent) {
@@ -73,6 +77,10 @@ public class SpellEffectComponent : MonoBehaviour {
     public void SetAggresionView() {
         if (_renderers == null) {
             return;
+        }
+
+        if (_originShaders == null) {
+            GetOriginShaders();
         }
 
         foreach (var item in _renderers) {
