@@ -253,8 +253,8 @@ public class TabEmptyView : MonoBehaviour
             if(_questTimer)
                 _questTimer.SetActive(false);
 
-            if (_questTimer)
-                _questTimer.SetActive(false);
+            if (_warning)
+                _warning.SetActive(false);
         }
         else
         {
