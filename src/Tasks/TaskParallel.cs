@@ -13,7 +13,7 @@ namespace Tasks
         public TaskParallel (IEnumerable<ITask> tasks)
         {
             _tasks = new List<ITask> (tasks);
-            _enumerator = GetEnumerator (tasks);
+            _enumerator = GetEnumerator (_tasks.ToArray ());
         }
 
         #endregion
@@ -49,7 +49,8 @@ namespace Tasks
             task.Aborted -= Task_Aborted;
             task.Complete -= Task_Complete;
 
-            // This may run on another thread than the one that reads _tasks.Count.
+            // The scheduler raises Complete and Aborted on the tick thread, which also reads
+            // _tasks.Count.
             _tasks.Remove (task);
         }
         
