@@ -168,7 +168,7 @@ namespace Tasks
                     
                     enumeratorWrapper.Task.SetData (Task.Markers.TaskStateMarker, TaskState.Completed);
                     // Checked again after SetData; if the state did not become Completed, the
-                    // entry keeps its slot unstepped and startIndex does not move.
+                    // entry keeps its slot unstepped and its slot is counted as kept.
                     if (enumeratorWrapper.Task.State == TaskState.Completed)
                     {
                         _syncList [startIndex] = null;
@@ -180,6 +180,10 @@ namespace Tasks
                         {
                             _logger.Exception (ex);
                         }
+                    }
+                    else
+                    {
+                        startIndex ++;
                     }
                 }
                 
