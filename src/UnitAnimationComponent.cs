@@ -245,7 +245,7 @@ public class UnitAnimationComponent : AnimationComponentBase
 
         // Maps elapsed time to a normalized start inside one Attack cycle. For a 1.5 s clip and 4
         // s passed, two loops are dropped: 1 s remains, so playback starts at 0.67.
-        if (passedTime > 0f)
+        if (passedTime > 0f && Animator)
         {
             foreach (AnimationState state in Animator.animationClips)
             {
