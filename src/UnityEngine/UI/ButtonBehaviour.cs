@@ -19,20 +19,27 @@ namespace UnityEngine.UI
         Action<ButtonBehaviour> _onClick;
 
         /// <summary>
-        /// Each add also registers OnBtnClicked with the Button, and each remove unregisters it, so
-        /// the two lists stay paired.
+        /// The first handler added registers OnBtnClicked with the Button once, and removing the
+        /// last handler unregisters it.
         /// </summary>
         public event Action<ButtonBehaviour> OnClick
         {
             add
             {
+                bool wasEmpty = null == this._onClick;
                 this._onClick += value;
-                this.onClick.AddListener(OnBtnClicked);
+                if (wasEmpty && null != this._onClick)
+                {
+                    this.onClick.AddListener(OnBtnClicked);
+                }
             }
             remove
             {
                 this._onClick -= value;
-                this.onClick.RemoveListener(OnBtnClicked);
+                if (null == this._onClick)
+                {
+                    this.onClick.RemoveListener(OnBtnClicked);
+                }
             }
         }
 
