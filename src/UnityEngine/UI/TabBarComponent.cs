@@ -91,7 +91,6 @@ namespace UnityEngine.UI
 					// A selected object that is not in the list yields index -1, which turns every
 					// toggle and panel off.
 					SelectedTabIndex = _toggles.IndexOf(current.GetComponent<Toggle>());
-					OnEnable();
 
 				}
 			}
