@@ -17,7 +17,7 @@ namespace Utilities
 
 		public static Vector2 WorldPositionToCanvas(this RectTransform canvas, Vector3 worldPosition, Camera camera)
 		{
-			Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(Camera.main, worldPosition);
+			Vector2 screenPos = RectTransformUtility.WorldToScreenPoint(camera, worldPosition);
 			// The result is screen pixels shifted by half the canvas size.
 			return screenPos - canvas.sizeDelta / 2;
 		}
