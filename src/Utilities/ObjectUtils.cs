@@ -7,6 +7,9 @@ namespace Utilities
 {
   public class ObjectUtils
   {
+    [ThreadStatic]
+    private static ArrayList inspecting;
+
     /// <summary>
     /// Builds a multi-line text dump of value, indenting each nested level by three spaces.
     /// </summary>
@@ -77,23 +80,38 @@ namespace Utilities
       else
       {
         // Other objects list their public fields first, then their public properties, each one
-        // recursed.
-        FieldInfo[] fields = type.GetFields();
-        string str3 = str2 + "\n";
-        foreach (FieldInfo fieldInfo in fields)
+        // recursed. An object already being listed further up prints as "<recursive>".
+        if (inspecting == null)
+          inspecting = new ArrayList();
+        foreach (object parent in inspecting)
         {
-          string str4 = ObjectUtils.Inspect(fieldInfo.GetValue(obj), space + "   ", Convert.ToString(fieldInfo.Name));
-          string str5 = str3 + str4;
-          str3 = str5 + "\n";
+          if (object.ReferenceEquals(parent, obj))
+            return str2 + "<recursive>";
         }
-        PropertyInfo[] properties = type.GetProperties();
-        foreach (PropertyInfo propertyInfo in properties)
+        inspecting.Add(obj);
+        try
         {
-          string str4 = ObjectUtils.Inspect(propertyInfo.GetValue(obj, BindingFlags.Default, (Binder) null, (object[]) null, (System.Globalization.CultureInfo) null), space + "   ", Convert.ToString(propertyInfo.Name));
-          string str5 = str3 + str4;
-          str3 = str5 + "\n";
+          FieldInfo[] fields = type.GetFields();
+          string str3 = str2 + "\n";
+          foreach (FieldInfo fieldInfo in fields)
+          {
+            string str4 = ObjectUtils.Inspect(fieldInfo.GetValue(obj), space + "   ", Convert.ToString(fieldInfo.Name));
+            string str5 = str3 + str4;
+            str3 = str5 + "\n";
+          }
+          PropertyInfo[] properties = type.GetProperties();
+          foreach (PropertyInfo propertyInfo in properties)
+          {
+            string str4 = ObjectUtils.Inspect(propertyInfo.GetValue(obj, BindingFlags.Default, (Binder) null, (object[]) null, (System.Globalization.CultureInfo) null), space + "   ", Convert.ToString(propertyInfo.Name));
+            string str5 = str3 + str4;
+            str3 = str5 + "\n";
+          }
+          str2 = str3;
         }
-        str2 = str3;
+        finally
+        {
+          inspecting.RemoveAt(inspecting.Count - 1);
+        }
       }
       return str2;
     }
