@@ -193,7 +193,9 @@ namespace Utilities
     {
       string serialized = this.Serialize(value);
       yield return (object) new TaskMainThread();
-      PlayerPrefs.SetString(key, serialized);
+      object current;
+      if (this._cache.TryGetValue(key, out current) && object.ReferenceEquals(current, value))
+        PlayerPrefs.SetString(key, serialized);
     }
 
     /// <summary>
