@@ -135,8 +135,9 @@ namespace Utilities
                     tabletValue = strTab;
                     break;
                 case VType.Vector:
-                    phoneValue = vecPhone;
-                    tabletValue = vecTab;
+                    Type vecType = _propertyInfo != null ? _propertyInfo.PropertyType : (_fieldInfo != null ? _fieldInfo.FieldType : null);
+                    phoneValue = vecType == typeof(Vector2) ? (object)(Vector2)vecPhone : vecType == typeof(Vector3) ? (object)(Vector3)vecPhone : vecPhone;
+                    tabletValue = vecType == typeof(Vector2) ? (object)(Vector2)vecTab : vecType == typeof(Vector3) ? (object)(Vector3)vecTab : vecTab;
                     break;
                 case VType.Bounds:
                     phoneValue = boundPhone;
