@@ -95,6 +95,27 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void TheSquadsOwnPiratesChosenAgainAndConfirmedKeepTheirCount()
+		{
+			using (var run = new StartRun())
+			{
+				var garrison = GarrisonPirates(run);
+
+				Assert.True(ShowsGarrison(run, 1));
+				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
+				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+				EngineLoop.RunFrames(10);
+				// The pirates' row (the first) chosen again, and the squad confirmed as it stands.
+				Assert.True(run.ClickIn<GarrisonSelectTroopsUnitItemView>(0, "_button"));
+				Assert.True(EngineLoop.Click("_addUnitsButton"));
+				Assert.True(ShowsGarrison(run, 1));
+				Assert.Equal(3, garrison.GetSlotUnitCount(0));
+				Assert.Equal(3, Garrisoned(run, 4, 1));
+				Assert.Equal(7, run.Owned("inPool", 1));
+			}
+		}
+
+		[Fact]
 		public void ASquadSwappedForArchersSendsThePiratesBackAndADismissedOneLeavesTheGarrisonEmpty()
 		{
 			using (var run = new StartRun())
