@@ -175,6 +175,38 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void TheBusyBarracksSpeedUpOpensOneSpeedUpWindowThatGoesBackToTheTraining()
+		{
+			using (var run = new StartRun())
+			{
+				OpenPirateTraining(run);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1));
+
+				Assert.True(EngineLoop.Click("36.CreateTroopsWindow(Clone)/_backButton"));
+				Assert.True(run.WaitFor<SelectForCreateTroopsWindowView>());
+				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<CreateUnitsItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
+				Object.FindObjectsOfType<CreateUnitsItemView>().First(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy).name = "archers";
+				Assert.True(EngineLoop.Click("archers/_buttonComponent"));
+				var windows = run.Get<IWindowsManager>();
+				Assert.True(run.RunUntil(() => windows.CurrentWindowData is CreateTroopsWindowData data && data.UnitId == 2));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+				Assert.True(run.WaitFor<ParallelProcessWindowView>());
+				EngineLoop.RunFrames(2);
+
+				Assert.True(EngineLoop.Click("BuilderIsBusyPopup(Clone)/_accelerateButton"));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.BUY_AND_USE_OBJECT && Object.FindObjectOfType<BuyAndUseObjectView>() != null));
+				EngineLoop.RunFrames(5);
+				// One speed-up window was opened, so one step back leaves it for the training window.
+				Assert.True(EngineLoop.Click("13.BuyUseObjectWindow(Clone)/_backButton"));
+				EngineLoop.RunFrames(5);
+				Assert.Equal(WindowId.CREATE_UNIT, windows.CurrentWindow);
+				Assert.True(windows.CurrentWindowData is CreateTroopsWindowData back && back.UnitId == 2);
+			}
+		}
+
+		[Fact]
 		public void ATrainingTheServerRefusesIsUndoneByReloadingTheBase()
 		{
 			using (var run = new StartRun())
