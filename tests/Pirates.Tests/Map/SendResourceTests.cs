@@ -13,6 +13,29 @@ namespace Pirates.Tests.Map
 	public class SendResourceTests
 	{
 		[Fact]
+		public void TheMarketsSearchShowsTheClanmateItFindsAfterASearchThatFoundNone()
+		{
+			using (var run = new StartRun())
+			{
+				Social.ClanHelpTests.JoinClan(run);
+				Assert.True(run.ReachBase());
+				// The market (building 13) lists the clanmates to send resources to.
+				Assert.True(Troops.TroopsRun.TapAndChoose(run, 13, "MarketButton"));
+				Assert.True(run.WaitWindow(WindowId.MARKET));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_playersContainer") != null && EngineLoop.Find("_playersContainer").activeInHierarchy));
+
+				Assert.True(EngineLoop.Type("_inputField", "Nobody"));
+				Assert.True(run.Click("_searchButton"));
+				Assert.False(EngineLoop.Find("_playersContainer").activeInHierarchy);
+				Assert.True(EngineLoop.Type("_inputField", "Riv"));
+				Assert.True(run.Click("_searchButton"));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Find("_playersContainer").activeInHierarchy);
+				Assert.Equal("Rival", MapRun.TextOf("_itemPrefab(Clone)/_userName"));
+			}
+		}
+
+		[Fact]
 		public void WoodSentToAnotherPlayerFromHisBasesPopupLeavesTheStockAndSails()
 		{
 			using (var run = new StartRun())
