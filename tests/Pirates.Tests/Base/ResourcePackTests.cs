@@ -36,6 +36,24 @@ namespace Pirates.Tests.Base
 		}
 
 		[Fact]
+		public void APlayerWhoOwnsNoItemIsStillOfferedTheWoodPackForSale()
+		{
+			using (var run = new StartRun())
+			{
+				// Only the resources are left in the stock: the player owns no item.
+				foreach (var item in run.Server.Player["location"]["items"].Where(i => (int)i["id"] > 100).ToList())
+				{
+					item.Remove();
+				}
+				Assert.True(run.ReachBase());
+				Assert.Empty(run.Get<ThingsManager>().UserItems);
+				Assert.True(EngineLoop.Click("Resource - Hud(Clone)/_wood/_resourceButton"));
+				Assert.True(run.RunUntil(() => run.Get<IWindowsManager>().CurrentWindow == WindowId.BUY_AND_USE_OBJECT && Row(110) != null));
+				Assert.False(Row(110).ObjectData.IsBelongToPlayer);
+			}
+		}
+
+		[Fact]
 		public void ATrainingShortOfFoodListsTheFoodPackForSaleAndItsFoodComesWithIt()
 		{
 			using (var run = new StartRun())

@@ -1,4 +1,6 @@
+using System.Collections.Concurrent;
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using Pirates.Managers;
 using Pirates.Tests.Start;
 using UnityEngine;
@@ -36,6 +38,43 @@ namespace Pirates.Tests.Hero
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft") && run.Server.ItemCount(1) == 470));
 				Assert.True(run.RunUntil(() => inventory.GetInventoryItems(210).Count == 2));
 				Assert.Equal(2, run.Server.Player["location"]["heroInventory"]["inventory"].Count(i => (int)i["id"] == 210));
+			}
+		}
+
+		[Fact]
+		public void TheCancelInTheSwordsCraftWindowCancelsTheRuneThatIsBeingCrafted()
+		{
+			using (var run = new StartRun())
+			{
+				var cancels = new ConcurrentQueue<JToken>();
+				run.Server.REQUEST += (name, args) => { if (name == "actionCancel") cancels.Enqueue(args); };
+				// A rune's craft, started before, is running.
+				((JArray)run.Server.Player["location"]["actions"]).Add(Newtonsoft.Json.Linq.JObject.FromObject(new
+				{
+					objectType = "HeroItem", actionType = "Produce", objectId = 211, param = 1, remainingTime = 600, isMain = true, active = true,
+				}));
+				Assert.True(run.ReachBase());
+				var windows = run.Get<IWindowsManager>();
+
+				Assert.True(EngineLoop.Click("_menuButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("53.MenuWindow(Clone)/_forgeButton/_button")));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("_prefab(Clone)/_button")));
+				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
+				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+				Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+
+				// The sword's window shows the rune's craft; its cancel, confirmed.
+				Assert.True(EngineLoop.Click("_cancelButton"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.ConfirmationWindowView>() != null));
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_confirmationButton"));
+				Assert.True(run.RunUntil(() => !cancels.IsEmpty));
+				JToken args;
+				Assert.True(cancels.TryPeek(out args));
+				Assert.Equal(211, (int)args["objectId"]);
 			}
 		}
 

@@ -65,5 +65,22 @@ namespace Pirates.Tests.Map
 				Assert.Equal(30, run.Get<MapUserMarchManager>().Marches.GetAllMarches().Single().DurationTime);
 			}
 		}
+
+		[Fact]
+		public void APlayerWithNoMarketStillOpensTheSendingWindow()
+		{
+			using (var run = new StartRun())
+			{
+				run.Server.Player["location"]["buildings"].Single(b => (int)b["id"] == 13).Remove();
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_clanHelpButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.SEND_RESOURCE));
+				// The window asks for the recipient and shows its sliders once he is known.
+				Assert.True(run.WaitRequest("userProfile"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
+			}
+		}
 	}
 }
