@@ -69,5 +69,24 @@ namespace Pirates.Tests.Shop
 				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CaptainChestUpPopupView>() == null || !Object.FindObjectOfType<CaptainChestUpPopupView>().gameObject.activeInHierarchy));
 			}
 		}
+
+		[Fact]
+		public void TheCaptainsChestWhileItCountsDownClosesWithItsCloseButton()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				var gifts = run.Get<GiftsManager>();
+				Assert.True(EngineLoop.Click("_captainsChestButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_btnGetReward") != null && EngineLoop.Find("_btnGetReward").activeInHierarchy));
+				Assert.True(EngineLoop.Click("_btnGetReward"));
+				Assert.True(run.RunUntil(() => gifts.CaptainChestRemainingTime > 0 && Object.FindObjectOfType<CaptainChestUpPopupView>() == null));
+
+				Assert.True(EngineLoop.Click("_captainsChestButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("CaptainChestUpPopup(Clone)/_btnClose") != null && EngineLoop.Find("CaptainChestUpPopup(Clone)/_btnClose").activeInHierarchy));
+				Assert.True(EngineLoop.Click("CaptainChestUpPopup(Clone)/_btnClose"));
+				Assert.True(run.RunUntil(() => Object.FindObjectOfType<CaptainChestUpPopupView>() == null));
+			}
+		}
 	}
 }
