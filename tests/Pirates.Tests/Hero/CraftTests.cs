@@ -12,27 +12,30 @@ namespace Pirates.Tests.Hero
 	[Collection("Engine")]
 	public class CraftTests
 	{
+		/// <summary>The menu's forge button, the smithy's "craft" entry and the weapon type, then the craft list's row for the
+		/// sword: its "create" button opens the sword's craft window.</summary>
+		private static void OpenTheSwordsCraftWindow(StartRun run)
+		{
+			var windows = run.Get<IWindowsManager>();
+			Assert.True(EngineLoop.Click("_menuButton"));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("53.MenuWindow(Clone)/_forgeButton/_button")));
+			Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("_prefab(Clone)/_button")));
+			Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
+			Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+			Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+		}
+
 		[Fact]
 		public void TheSmithyCraftsTheSwordAtOnceIntoTheHerosInventory()
 		{
 			using (var run = new StartRun())
 			{
 				Assert.True(run.ReachBase());
-				var windows = run.Get<IWindowsManager>();
 				var inventory = run.Get<HeroInventoryManager>();
-
-				// The menu's forge button, then the smithy's "craft" entry and the weapon type.
-				Assert.True(EngineLoop.Click("_menuButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("53.MenuWindow(Clone)/_forgeButton/_button")));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_prefab(Clone)/_button")));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
-
-				// The craft list's row for the sword, its "create" button, opens its craft window.
-				Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
-				Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+				OpenTheSwordsCraftWindow(run);
 				Assert.Equal("30", Map.MapRun.TextOf("_instantUpgradeText"));
 				Assert.True(EngineLoop.Click("_createImmediatelyButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("craft") && run.Server.ItemCount(1) == 470));
@@ -54,17 +57,7 @@ namespace Pirates.Tests.Hero
 					objectType = "HeroItem", actionType = "Produce", objectId = 211, param = 1, remainingTime = 600, isMain = true, active = true,
 				}));
 				Assert.True(run.ReachBase());
-				var windows = run.Get<IWindowsManager>();
-
-				Assert.True(EngineLoop.Click("_menuButton"));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("53.MenuWindow(Clone)/_forgeButton/_button")));
-				Assert.True(run.RunUntil(() => Object.FindObjectOfType<Pirates.UI.Views.SmithyWindowView>() != null));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("_prefab(Clone)/_button")));
-				Assert.True(run.RunUntil(() => EngineLoop.Click("weaponTypeButton")));
-				Assert.True(run.RunUntil(() => windows.CurrentWindow == WindowId.CRAFT_WINDOW));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("CraftItemView(Clone)/_itemName")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
-				Assert.True(EngineLoop.Click("CraftItemView(Clone)/_characteristics/_buttonCreate"));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("_craftThingTitle")?.GetComponent<UnityEngine.UI.Text>().text == "hero_sword"));
+				OpenTheSwordsCraftWindow(run);
 
 				// The sword's window shows the rune's craft; its cancel, confirmed.
 				Assert.True(EngineLoop.Click("_cancelButton"));

@@ -12,6 +12,19 @@ namespace Pirates.Tests.Map
 	[Collection("Engine")]
 	public class SendResourceTests
 	{
+		/// <summary>The Rival's base tapped on the map, its popup's clan-help button: the sending window asks for the recipient
+		/// and shows its sliders once he is known.</summary>
+		private static void OpenTheRivalsSendingWindow(StartRun run)
+		{
+			run.OpenMap();
+			run.TapCell(360, 700);
+			Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+			Assert.True(run.Click("_clanHelpButton/_button"));
+			Assert.True(run.WaitWindow(WindowId.SEND_RESOURCE));
+			Assert.True(run.WaitRequest("userProfile"));
+			Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
+		}
+
 		[Fact]
 		public void TheMarketsSearchShowsTheClanmateItFindsAfterASearchThatFoundNone()
 		{
@@ -42,13 +55,7 @@ namespace Pirates.Tests.Map
 			{
 				var sent = new ConcurrentQueue<JToken>();
 				run.Server.REQUEST += (name, args) => { if (name == "mapAddResourcesMarch") sent.Enqueue(args); };
-				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("_clanHelpButton/_button"));
-				Assert.True(run.WaitWindow(WindowId.SEND_RESOURCE));
-				Assert.True(run.WaitRequest("userProfile"));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
+				OpenTheRivalsSendingWindow(run);
 
 				EngineLoop.Find("_wood/_slider").GetComponent<UnityEngine.UI.Slider>().value = 300;
 				var time = MapRun.TextOf("_topContainer/_campaignDuringValue");
@@ -72,14 +79,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.Server.Player["location"]["buildings"].Single(b => (int)b["id"] == 13).Remove();
-				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("_clanHelpButton/_button"));
-				Assert.True(run.WaitWindow(WindowId.SEND_RESOURCE));
-				// The window asks for the recipient and shows its sliders once he is known.
-				Assert.True(run.WaitRequest("userProfile"));
-				Assert.True(run.RunUntil(() => EngineLoop.Find("_wood/_slider") != null && EngineLoop.Find("_wood/_slider").activeInHierarchy));
+				OpenTheRivalsSendingWindow(run);
 			}
 		}
 	}

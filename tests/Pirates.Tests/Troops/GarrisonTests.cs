@@ -32,6 +32,15 @@ namespace Pirates.Tests.Troops
 		}
 
 		/// <summary>Taps the barrack, opens its garrison and puts in a squad of pirates (the unit chosen first) with three.</summary>
+		/// <summary>Once the garrison shows (the server's answers counted), its squad's edit button opens the troops' choice.</summary>
+		private void EditSquad(StartRun run, int answers)
+		{
+			Assert.True(ShowsGarrison(run, answers));
+			Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
+			Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
+			EngineLoop.RunFrames(10);
+		}
+
 		private GarrisonComponent GarrisonPirates(StartRun run)
 		{
 			Assert.True(run.ReachBase());
@@ -71,19 +80,13 @@ namespace Pirates.Tests.Troops
 			{
 				var garrison = GarrisonPirates(run);
 
-				Assert.True(ShowsGarrison(run, 1));
-				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
-				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
-				EngineLoop.RunFrames(10);
+				EditSquad(run, 1);
 				Assert.True(EngineLoop.Click("_editUnitContainerl/_addButton"));
 				Assert.True(EngineLoop.Click("_addUnitsButton"));
 				Assert.True(run.RunUntil(() => Garrisoned(run, 4, 1) == 4));
 				Assert.Equal(6, run.Owned("inPool", 1));
 
-				Assert.True(ShowsGarrison(run, 2));
-				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
-				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
-				EngineLoop.RunFrames(10);
+				EditSquad(run, 2);
 				Assert.True(EngineLoop.Click("_editUnitContainerl/_removeButton"));
 				Assert.True(EngineLoop.Click("_editUnitContainerl/_removeButton"));
 				Assert.True(EngineLoop.Click("_addUnitsButton"));
@@ -101,10 +104,7 @@ namespace Pirates.Tests.Troops
 			{
 				var garrison = GarrisonPirates(run);
 
-				Assert.True(ShowsGarrison(run, 1));
-				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
-				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
-				EngineLoop.RunFrames(10);
+				EditSquad(run, 1);
 				// The pirates' row (the first) chosen again, and the squad confirmed as it stands.
 				Assert.True(run.ClickIn<GarrisonSelectTroopsUnitItemView>(0, "_button"));
 				Assert.True(EngineLoop.Click("_addUnitsButton"));
@@ -121,10 +121,7 @@ namespace Pirates.Tests.Troops
 			using (var run = new StartRun())
 			{
 				var garrison = GarrisonPirates(run);
-				Assert.True(ShowsGarrison(run, 1));
-				Assert.True(EngineLoop.Click("_container/_unitProgressBarPrefab(Clone)/_editButton"));
-				Assert.True(run.WaitFor<GarrisonSelectTroopsWindowView>());
-				EngineLoop.RunFrames(10);
+				EditSquad(run, 1);
 				Assert.True(run.ClickIn<GarrisonSelectTroopsUnitItemView>(1, "_button"));
 				Assert.True(EngineLoop.Click("_addUnitsButton"));
 				Assert.True(run.RunUntil(() => run.Requests.Contains("unitsSwap") && Garrisoned(run, 4, 2) > 0));

@@ -147,26 +147,33 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
+		/// <summary>Pirates in training, then the archers' training asked for at the busy barrack: its popup shows.</summary>
+		private static IWindowsManager AskArchersAtTheBusyBarrack(StartRun run)
+		{
+			OpenPirateTraining(run);
+			Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+			Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1));
+
+			Assert.True(EngineLoop.Click("36.CreateTroopsWindow(Clone)/_backButton"));
+			Assert.True(run.WaitFor<SelectForCreateTroopsWindowView>());
+			// The archers' row (unit 2) of the barrack's list.
+			Assert.True(run.RunUntil(() => Object.FindObjectsOfType<CreateUnitsItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
+			Object.FindObjectsOfType<CreateUnitsItemView>().First(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy).name = "archers";
+			Assert.True(EngineLoop.Click("archers/_buttonComponent"));
+			var windows = run.Get<IWindowsManager>();
+			Assert.True(run.RunUntil(() => windows.CurrentWindowData is CreateTroopsWindowData data && data.UnitId == 2));
+			EngineLoop.RunFrames(2);
+			Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
+			Assert.True(run.WaitFor<ParallelProcessWindowView>());
+			return windows;
+		}
+
 		[Fact]
 		public void WhileTheBarrackTrainsPiratesArchersAreNotAskedForAndTheBusyBarrackIsShown()
 		{
 			using (var run = new StartRun())
 			{
-				OpenPirateTraining(run);
-				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
-				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1));
-
-				Assert.True(EngineLoop.Click("36.CreateTroopsWindow(Clone)/_backButton"));
-				Assert.True(run.WaitFor<SelectForCreateTroopsWindowView>());
-				// The archers' row (unit 2) of the barrack's list.
-				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<CreateUnitsItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
-				Object.FindObjectsOfType<CreateUnitsItemView>().First(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy).name = "archers";
-				Assert.True(EngineLoop.Click("archers/_buttonComponent"));
-				var windows = run.Get<IWindowsManager>();
-				Assert.True(run.RunUntil(() => windows.CurrentWindowData is CreateTroopsWindowData data && data.UnitId == 2));
-				EngineLoop.RunFrames(2);
-				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
-				Assert.True(run.WaitFor<ParallelProcessWindowView>());
+				AskArchersAtTheBusyBarrack(run);
 				EngineLoop.RunFrames(5);
 				Assert.Single(run.Requests, "unitsTrain");
 				Assert.Equal(0, run.Owned("training", 2));
@@ -179,20 +186,7 @@ namespace Pirates.Tests.Troops
 		{
 			using (var run = new StartRun())
 			{
-				OpenPirateTraining(run);
-				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
-				Assert.True(run.RunUntil(() => run.Owned("training", 1) == 1));
-
-				Assert.True(EngineLoop.Click("36.CreateTroopsWindow(Clone)/_backButton"));
-				Assert.True(run.WaitFor<SelectForCreateTroopsWindowView>());
-				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<CreateUnitsItemView>().Any(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy)));
-				Object.FindObjectsOfType<CreateUnitsItemView>().First(v => v.ObjectId == 2 && v.gameObject.activeInHierarchy).name = "archers";
-				Assert.True(EngineLoop.Click("archers/_buttonComponent"));
-				var windows = run.Get<IWindowsManager>();
-				Assert.True(run.RunUntil(() => windows.CurrentWindowData is CreateTroopsWindowData data && data.UnitId == 2));
-				EngineLoop.RunFrames(2);
-				Assert.True(EngineLoop.Click("_upgradeContainer/_upgradeButton"));
-				Assert.True(run.WaitFor<ParallelProcessWindowView>());
+				var windows = AskArchersAtTheBusyBarrack(run);
 				EngineLoop.RunFrames(2);
 
 				Assert.True(EngineLoop.Click("BuilderIsBusyPopup(Clone)/_accelerateButton"));
