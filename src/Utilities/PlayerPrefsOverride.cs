@@ -80,10 +80,10 @@ namespace Utilities
     public bool Delete(string key)
     {
       // The result reflects PlayerPrefs only, checked before deletion.
-      bool flag = PlayerPrefs.HasKey(key);
+      bool hadKey = PlayerPrefs.HasKey(key);
       PlayerPrefs.DeleteKey(key);
       this._cache.Remove(key);
-      return flag;
+      return hadKey;
     }
 
     public bool Has(string key)
@@ -130,34 +130,34 @@ namespace Utilities
     {
       object obj;
       if (this._cache.TryGetValue(key, out obj))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>() { Result = (T) obj };
+        return new PlayerPrefsOverride.AsyncResult<T>() { Result = (T) obj };
       if (!PlayerPrefs.HasKey(key))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>() { Result = defaultValue };
+        return new PlayerPrefsOverride.AsyncResult<T>() { Result = defaultValue };
       Type type = typeof (T);
       if (type == typeof (int))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
+        return new PlayerPrefsOverride.AsyncResult<T>()
         {
           Result = (T) (object) PlayerPrefs.GetInt(key)
         };
       if (type == typeof (string))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
+        return new PlayerPrefsOverride.AsyncResult<T>()
         {
           Result = (T) (object) PlayerPrefs.GetString(key)
         };
       if (type == typeof (bool))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
+        return new PlayerPrefsOverride.AsyncResult<T>()
         {
           Result = (T) (object) (PlayerPrefs.GetInt(key) != 0)
         };
       if (type == typeof (float))
-        return (IPrefsGetAsyncResult<T>) new PlayerPrefsOverride.AsyncResult<T>()
+        return new PlayerPrefsOverride.AsyncResult<T>()
         {
           Result = (T) (object) PlayerPrefs.GetFloat(key)
         };
       PlayerPrefsOverride.AsyncResult<T> async = new PlayerPrefsOverride.AsyncResult<T>();
       // The read starts on the main thread because Unity's PlayerPrefs calls belong there.
-      this._scheduler.Execute((IEnumerator) this.ReadAsync<T>(async, key), TaskThreadExecute.Main);
-      return (IPrefsGetAsyncResult<T>) async;
+      this._scheduler.Execute(this.ReadAsync<T>(async, key), TaskThreadExecute.Main);
+      return async;
     }
 
     public void SetAsync(string key, object value)
@@ -192,7 +192,7 @@ namespace Utilities
     private IEnumerator SaveAsync(string key, object value)
     {
       string serialized = this.Serialize(value);
-      yield return (object) new TaskMainThread();
+      yield return new TaskMainThread();
       object current;
       if (this._cache.TryGetValue(key, out current) && object.ReferenceEquals(current, value))
         PlayerPrefs.SetString(key, serialized);
@@ -205,9 +205,9 @@ namespace Utilities
     private IEnumerator ReadAsync<T>(PlayerPrefsOverride.AsyncResult<T> async, string key)
     {
       string prefs = PlayerPrefs.GetString(key);
-      yield return (object) new TaskBackgroundThread();
+      yield return new TaskBackgroundThread();
       var result = this.Deserialize<T>(prefs);
-      yield return (object) new TaskMainThread();
+      yield return new TaskMainThread();
       async.Result = result;
     }
 
@@ -228,9 +228,7 @@ namespace Utilities
         {
           this._result = value;
           this.IsCompleted = true;
-          System.Action<T> completed = this.Completed;
-          T result = value;
-          ActionExtentions.SafeInvoke<T>(completed, result);
+          ActionExtentions.SafeInvoke<T>(this.Completed, value);
         }
       }
 

@@ -26,8 +26,7 @@ namespace Utilities
     {
       if (this._dictionary.ContainsKey(key))
       {
-        object obj = this.Deserialize<T>(this._dictionary[key]);
-        return (T) obj;
+        return this.Deserialize<T>(this._dictionary[key]);
       }
       return defaultValue;
     }
@@ -96,10 +95,10 @@ namespace Utilities
     /// </summary>
     public IPrefsGetAsyncResult<T> GetAsync<T>(string key, T defaultValue)
     {
-      T obj = this.Get<T>(key, defaultValue);
-      return (IPrefsGetAsyncResult<T>) new PlayerPrefsUnsaved.AsyncResult<T>()
+      T value = this.Get<T>(key, defaultValue);
+      return new PlayerPrefsUnsaved.AsyncResult<T>()
       {
-        Result = obj
+        Result = value
       };
     }
 
