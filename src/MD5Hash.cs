@@ -20,8 +20,7 @@ public class MD5Hash
     {
       stringBuilder.Append(hash[index].ToString("x2"));
     }
-    string str1 = stringBuilder.ToString();
-    return str1;
+    return stringBuilder.ToString();
   }
 
   public static bool VerifyMd5Hash(string input, string hash)
@@ -30,7 +29,6 @@ public class MD5Hash
       MD5Hash._md5Hash = MD5.Create();
     string md5Hash = MD5Hash.GetMd5Hash(input);
     // The comparison ignores case, so an uppercase hex hash also matches.
-    StringComparer ordinalIgnoreCase = StringComparer.OrdinalIgnoreCase;
-    return ordinalIgnoreCase.Compare(md5Hash, hash) == 0;
+    return StringComparer.OrdinalIgnoreCase.Compare(md5Hash, hash) == 0;
   }
 }
