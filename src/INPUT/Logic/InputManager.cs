@@ -149,14 +149,14 @@ namespace INPUT.Logic
 		private void OnDownHandler()
 		{
 			// Only a touch that began this frame and is not over UI counts as a press.
-			bool flag = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && !GlobalInputController.IsOverUI;
+			bool isDown = Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began && !GlobalInputController.IsOverUI;
 			Vector3 position = Vector3.zero;
 			if (Input.touchCount > 0)
 			{
 				position = Input.GetTouch(0).position;
 			}
 			Touch[] touches = Input.touches;
-			if (!flag)
+			if (!isDown)
 				return;
 
 			RaycastHit? hit = GetRaycastHit(position);
@@ -168,14 +168,14 @@ namespace INPUT.Logic
 		}
 		private void OnPressedHandler()
 		{
-			bool flag = Input.touchCount > 0 && !GlobalInputController.IsOverUI;
+			bool isPressed = Input.touchCount > 0 && !GlobalInputController.IsOverUI;
 			Vector3 position = Vector3.zero;
 			if (Input.touchCount > 0)
 			{
 				position = Input.GetTouch(0).position;
 			}
 			Touch[] touches = Input.touches;
-			if (!flag)
+			if (!isPressed)
 				return;
 
 			RaycastHit? hit = GetRaycastHit(position);
@@ -187,14 +187,14 @@ namespace INPUT.Logic
 		private void OnUpHandler()
 		{
 			// "Up" means the first touch ended or was cancelled this frame, so it fires once on release.
-			bool flag = Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled);
+			bool isUp = Input.touchCount > 0 && (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled);
 			Vector3 position = Vector3.zero;
 			if (Input.touchCount > 0)
 			{
 				position = Input.GetTouch(0).position;
 			}
 			Touch[] touches = Input.touches;
-			if (!flag)
+			if (!isUp)
 				return;
 
 			// The ray is cast from the position where the first touch was released.
@@ -230,7 +230,7 @@ namespace INPUT.Logic
 
 			Touch zero = Input.GetTouch(0);
 			Touch one = Input.GetTouch(1); // two fingers
-			RaycastHit? hit1;
+			RaycastHit? midpointHit;
 			// Skips frames where neither finger moved, and frames where either finger just landed
 			// and has no usable previous position.
 			if (zero.phase != TouchPhase.Moved && one.phase != TouchPhase.Moved)
@@ -245,15 +245,15 @@ namespace INPUT.Logic
 
 			// Half the finger distance from finger zero toward finger one gives the midpoint, e.g.
 			// (100,0) and (300,0) give (200,0).
-			float num = UnityEngine.Vector3.Distance(zero.position, one.position) / 2.0f;
-			Vector3 point = Vector3.MoveTowards(zero.position, one.position, num);
+			float halfDistance = UnityEngine.Vector3.Distance(zero.position, one.position) / 2.0f;
+			Vector3 point = Vector3.MoveTowards(zero.position, one.position, halfDistance);
 
-			hit1 = GetRaycastHitOnLocationCollider(point);
+			midpointHit = GetRaycastHitOnLocationCollider(point);
 
-			if (!hit1.HasValue)
+			if (!midpointHit.HasValue)
 				return;
 
-			OnPinchHandler(touchMagnitudeDiff, hit1.Value.point);
+			OnPinchHandler(touchMagnitudeDiff, midpointHit.Value.point);
 			#endregion
 		}
 		private void ScrollHandler()
