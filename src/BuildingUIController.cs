@@ -492,9 +492,9 @@ public class BuildingUIController : ObjectUIController
         base.HideAllControlls();
     }
 
-    void SetActiveWrappers(bool flag)
+    void SetActiveWrappers(bool active)
     {
-        UnityEngine.Debug.LogFormat("<color=olive><size=15><b>SetActiveWrappers{0}</b></size></color>", flag);
+        UnityEngine.Debug.LogFormat("<color=olive><size=15><b>SetActiveWrappers{0}</b></size></color>", active);
 
         if (_controllsWrapper == null)
         {
@@ -508,7 +508,7 @@ public class BuildingUIController : ObjectUIController
                 continue;
             }
 
-            gameObject.SetActive(flag);
+            gameObject.SetActive(active);
         }
     }
 

@@ -45,17 +45,17 @@ public class GroupSwitcher : MonoBehaviour
 	/// <summary>
 	/// Null entries are skipped, and the inactive group always gets the opposite flag.
 	/// </summary>
-	public void Switch(bool flag)
+	public void Switch(bool active)
 	{
 		foreach (var item in GroupActive) {
 			if (item) {
-				item.SetActive (flag);
+				item.SetActive (active);
 			}
 		}
 
 		foreach (var item in GroupDeactive) {
 			if (item) {
-				item.SetActive (!flag);
+				item.SetActive (!active);
 			}
 		}
 	}

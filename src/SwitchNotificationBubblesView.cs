@@ -76,18 +76,18 @@ public class SwitchNotificationBubblesView : MonoBehaviour
     /// <summary>
     /// The bubbles can be assigned independently; either one may be absent.
     /// </summary>
-    private void OnValueChanged(bool flag)
+    private void OnValueChanged(bool isOn)
     {
         if (_notStartedButton)
         {
-            _notStartedButton.SetCustomSprite = flag ? _activeSpriteRed : _disabledSpriteRed;
-            _notStartedButton.SetTextColor = flag ? _activeColor : _disabledColor;
+            _notStartedButton.SetCustomSprite = isOn ? _activeSpriteRed : _disabledSpriteRed;
+            _notStartedButton.SetTextColor = isOn ? _activeColor : _disabledColor;
         }
 
         if (_compleateButton)
         {
-            _compleateButton.SetCustomSprite = flag ? _activeSpriteBlue : _disabledSpriteBlue;
-            _compleateButton.SetTextColor = flag ? _activeColor : _disabledColor;
+            _compleateButton.SetCustomSprite = isOn ? _activeSpriteBlue : _disabledSpriteBlue;
+            _compleateButton.SetTextColor = isOn ? _activeColor : _disabledColor;
         }
     }
 }
