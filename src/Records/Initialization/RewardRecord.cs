@@ -35,9 +35,9 @@ namespace Records.Initialization {
             switch (type) {
                 case 1:
                     if (param2 == -1) {
-                        var array = _designData.BuildingRecordMap
-                            .GetBuildingRecords((ParentType)BuildingType.ResourceMine);
-                        foreach (var building in array)
+                        var buildingRecords = _designData.BuildingRecordMap
+                            .GetBuildingRecords(BuildingType.ResourceMine);
+                        foreach (var building in buildingRecords)
                             result.Add(building.id);
                     }
                     else {
@@ -47,9 +47,9 @@ namespace Records.Initialization {
                     break;
                 case 2:
                     if (param2 == -1) {
-                        var array = _designData.BuildingRecordMap
-                            .GetBuildingRecords((ParentType)BuildingType.Barrack);
-                        foreach (var building in array)
+                        var buildingRecords = _designData.BuildingRecordMap
+                            .GetBuildingRecords(BuildingType.Barrack);
+                        foreach (var building in buildingRecords)
                             result.Add(building.id);
                     }
                     else {
@@ -59,9 +59,9 @@ namespace Records.Initialization {
                     break;
                 case 11:
                     if (param2 == -1) {
-                        var array = _designData.BuildingRecordMap
-                            .GetBuildingRecords((ParentType)BuildingType.Market);
-                        foreach (var building in array)
+                        var buildingRecords = _designData.BuildingRecordMap
+                            .GetBuildingRecords(BuildingType.Market);
+                        foreach (var building in buildingRecords)
                             result.Add(building.id);
                     }
                     else {
