@@ -34,7 +34,7 @@ namespace Supports
             
             int arraySize = time.Length;
 
-            int[] num = new int[arraySize];
+            int[] counts = new int[arraySize];
             double[] d = new double[arraySize];
 
             string s = string.Empty;
@@ -44,7 +44,7 @@ namespace Supports
             for (int i = 0, shown = 0; i < arraySize && shown < 2; i++)
             {
                 d[i] = 0;
-                num[i] = 0;
+                counts[i] = 0;
 
                 if (seconds >= time[i])
                 {
@@ -52,12 +52,12 @@ namespace Supports
                     // on every call, so the replacement does not carry over.
                     measures[i] = localizationManager.Get(measures[i]);
                     // Takes the whole multiple of this unit. Example: 3725 at the hour step gives
-                    // d=3600 and num=1, leaving 125.
+                    // d=3600 and counts=1, leaving 125.
                     d[i] = seconds - seconds % time[i];
-                    num[i] = (int)Math.Floor(d[i] / time[i]);
+                    counts[i] = (int)Math.Floor(d[i] / time[i]);
                     seconds -= d[i];
                     
-                    var str = num[i] + measures[i];
+                    var str = counts[i] + measures[i];
                     s += (s == string.Empty) ? str : " " + str;
                     shown++;
                 }
