@@ -44,7 +44,7 @@ public class LocationPreloaderManager_old : Managers.Manager
 
     private bool _isPreloaderStart;
     private bool _isHidPreloader;
-    private bool _preloaderTextLoсk;
+    private bool _preloaderTextLock;
 
     private void OnReloadPreloaderEndHandler()
     {
@@ -393,7 +393,7 @@ public class LocationPreloaderManager_old : Managers.Manager
     public void LoadingBaseInfo()
     {
         SetPreloaderText("help_00");
-        _preloaderTextLoсk = true;
+        _preloaderTextLock = true;
     }
 
     #endregion

@@ -10,13 +10,10 @@ namespace Net.Summary {
 		public ConnectionSeriesInfoSummary() {
 		}
 
-		/// <summary>
-		/// The parameter name uses a non-Latin first letter, so it differs from the field it fills.
-		/// </summary>
-		public ConnectionSeriesInfoSummary(int day, int points, int сrystals) {
+		public ConnectionSeriesInfoSummary(int day, int points, int crystals) {
 			this.day = day;
 			this.points = points;
-			crystals = сrystals;
+			this.crystals = crystals;
 		}
 
 		/// <summary>
