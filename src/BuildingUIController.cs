@@ -466,14 +466,14 @@ public class BuildingUIController : ObjectUIController
         };
     }
 
-    public void EnableApplyButton(bool flag)
+    public void EnableApplyButton(bool enable)
     {
         if (buttons == null || buttons.Length == 0 || buttons[0] == null)
         {
             return;
         }
 
-        buttons[0].Enable = flag;
+        buttons[0].Enable = enable;
     }
 
     public void ShowResourceFlyLabel(float quatityGoods)

@@ -23,7 +23,7 @@ public class CrowController : MonoBehaviour {
     /// <summary>
     /// Shows or hides the GameObject according to the flag; the call from Awake hides it.
     /// </summary>
-    public void SetActive( bool flag ) {
-        this.gameObject.SetActive( flag );
+    public void SetActive( bool active ) {
+        this.gameObject.SetActive( active );
     }
 }

@@ -46,10 +46,10 @@ public class DecorationEffectComponent : LocationObjectEffectComponent {
     /// <summary>
     /// Toggles the waterfall-stopping stone; does nothing if none is assigned.
     /// </summary>
-    public void ShowAdditionalElement(bool flag) {
+    public void ShowAdditionalElement(bool show) {
         if (!_stoneWaterFalls) {
             return;
         }
-        _stoneWaterFalls.SetActive(flag);
+        _stoneWaterFalls.SetActive(show);
     }
 }

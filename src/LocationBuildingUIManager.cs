@@ -263,7 +263,7 @@ public class LocationBuildingUIManager : LocationManager
             _locationBuildingUIModel.Dispose(buildingUI);
     }
 
-    public void HideAllBuildingUI(bool flag)
+    public void HideAllBuildingUI(bool hide)
     {
         if(_objInUse == null)
         {
@@ -273,9 +273,9 @@ public class LocationBuildingUIManager : LocationManager
 
         foreach (ObjectUIController itm in _objInUse)
         {
-            if (itm != null && itm.IsHiden != flag)
+            if (itm != null && itm.IsHiden != hide)
             {
-                itm.IsHiden = flag;
+                itm.IsHiden = hide;
             }
         }
     }

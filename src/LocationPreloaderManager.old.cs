@@ -326,9 +326,9 @@ public class LocationPreloaderManager_old : Managers.Manager
     {
     }
 
-    public void SetActive(bool flag)
+    public void SetActive(bool active)
     {
-        if (!flag)
+        if (!active)
         {
             _isCloudPreloaderClose = false;
         }

@@ -213,7 +213,7 @@ public class LocationSeaGullManager : MonoBehaviour
     /// Shows or hides each roamer's model without stopping the flock. Entries that are null, or
     /// that have no model, are skipped.
     /// </summary>
-    private void SetActiveGulls(FlockController _folkController, bool flag)
+    private void SetActiveGulls(FlockController _folkController, bool active)
     {
         if (!_folkController)
         {
@@ -227,7 +227,7 @@ public class LocationSeaGullManager : MonoBehaviour
             {
                 continue;
             }
-            item._model.SetActive(flag);
+            item._model.SetActive(active);
         }
     }
 

@@ -74,7 +74,7 @@ public class ScreenShotMaker
         return enabeled.ToArray();
     }
 
-    private void SetActiveEffects(UnityStandardAssets.ImageEffects.PostEffectsBase[] effects, bool flag)
+    private void SetActiveEffects(UnityStandardAssets.ImageEffects.PostEffectsBase[] effects, bool enable)
     {
         if (effects == null || effects.Length == 0)
             return;
@@ -83,7 +83,7 @@ public class ScreenShotMaker
             // Unity's bool operator skips components destroyed between collection and now.
             if (!item)
                 continue;
-            item.enabled = flag;
+            item.enabled = enable;
         }
     }
 }

@@ -195,7 +195,7 @@ public class TrapEffectComponent : LocationObjectEffectComponent
         SetActiveParticle(_wick, true);
     }
 
-    private void SetActiveParticle(ParticleSystem particle, bool flag)
+    private void SetActiveParticle(ParticleSystem particle, bool play)
     {
         if (!particle)
         {
@@ -204,7 +204,7 @@ public class TrapEffectComponent : LocationObjectEffectComponent
 
         // Clearing first drops leftover particles so the new play or stop state shows at once.
         particle.Clear();
-        if (flag)
+        if (play)
         {
             particle.Play(true);
         }
