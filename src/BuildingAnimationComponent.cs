@@ -348,13 +348,13 @@ public class BuildingAnimationComponent : AnimationComponentBase
         // Drawn only while the fallback attack path holds a target, because StopAttack clears it.
         if (_attackTarget)
         {
-            Locations.LocationObjectView view1 = LocationObject.LocationObjecView;
-            Locations.LocationObjectView view2 = _attackTarget.LocationObjecView;
+            Locations.LocationObjectView ownView = LocationObject.LocationObjecView;
+            Locations.LocationObjectView targetView = _attackTarget.LocationObjecView;
 
-            if (view1 && view2)
+            if (ownView && targetView)
             {
                 Gizmos.color = Color.magenta;
-                Gizmos.DrawLine(view1.transform.position, view2.transform.position);
+                Gizmos.DrawLine(ownView.transform.position, targetView.transform.position);
             }
         }
     }

@@ -86,8 +86,8 @@ public class LocationBoatLogic : Locations.Logics.LocationLogic
             }
 
             
-            Transform position1 = _pointManager.GetCapitanBoatPosition();
-            _sendDonateBoat = _boatManager.Add<LocationBoat>(position1, "hero_boat");
+            Transform capitanBoatPosition = _pointManager.GetCapitanBoatPosition();
+            _sendDonateBoat = _boatManager.Add<LocationBoat>(capitanBoatPosition, "hero_boat");
             if (_sendDonateBoat)
             {
                 _sendDonateBoat.BoatComponent.SetDirections(_pointManager.SendUnitDonateDirection(), _pointManager.SendUnitReturnDonateDirection());

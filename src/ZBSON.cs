@@ -12,16 +12,14 @@ public class ZBSON
     {
         // Decompression runs before deserialization, so corrupt or non-zlib input fails here.
         byte[] data = ZlibStream.UncompressBuffer(bytes);
-        T obj = BinaryJSON.BinaryJSON.Read<T>(data);
-        return obj;
+        return BinaryJSON.BinaryJSON.Read<T>(data);
     }
 
 
     static public byte[] Write(object value)
     {
         byte[] data = BinaryJSON.BinaryJSON.Write(value);
-        byte[] bytes = ZlibStream.CompressBuffer(data);
-        return bytes;
+        return ZlibStream.CompressBuffer(data);
     }
 
 }

@@ -20,10 +20,10 @@ namespace Utilities
             // The log base 1024 picks the unit. 1536 gives place 1 and 1.5 gives "1.5KB".
             // long.MinValue cannot be passed to Math.Abs and throws.
             int place = Convert.ToInt32(Math.Floor(Math.Log(bytes, 1024)));
-            double num = Math.Round(bytes / Math.Pow(1024, place), 1);
+            double amount = Math.Round(bytes / Math.Pow(1024, place), 1);
             // The sign comes back from the input, so -2048 gives "-2KB". The number is formatted
             // in the current culture.
-            return (Math.Sign(byteCount) * num).ToString() + suf[place];
+            return (Math.Sign(byteCount) * amount).ToString() + suf[place];
         }
 
         public static string SubstrSymbols(string text)
