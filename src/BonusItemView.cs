@@ -20,20 +20,20 @@ public class BonusItemView : MonoBehaviour
 		{
 			return;
 		}
-		if ((bool)_icon)
+		if (_icon)
 		{
 			// Hide the icon when the bonus has none.
 			_icon.enabled = null != bonus.Icon;
 		}
-		if ((bool)_icon)
+		if (_icon)
 		{
 			_icon.SetSprite(bonus.Icon);
 		}
-		if ((bool)_name)
+		if (_name)
 		{
 			_name.text = bonus.Name;
 		}
-		if ((bool)_value)
+		if (_value)
 		{
 			_value.text = bonus.Value;
 		}

@@ -21,7 +21,7 @@ public class EnumerableReadOnlyCollectionPool<T>
     {
       EnumerableReadOnlyCollectionPool<T>.Enumerable enumerable = EnumerableReadOnlyCollectionPool<T>.Stack.Pop();
       enumerable.SetTarget(list);
-      return (IEnumerable<T>) enumerable;
+      return enumerable;
     }
     return new EnumerableReadOnlyCollectionPool<T>.Enumerable().SetTarget(list);
   }
@@ -46,7 +46,7 @@ public class EnumerableReadOnlyCollectionPool<T>
 
     IEnumerator IEnumerable.GetEnumerator()
     {
-      return (IEnumerator) this._enumerator;
+      return this._enumerator;
     }
 
     public EnumerableReadOnlyCollectionPool<T>.Enumerable SetTarget(ReadOnlyCollection<T> list)
@@ -59,7 +59,7 @@ public class EnumerableReadOnlyCollectionPool<T>
 
     public IEnumerator<T> GetEnumerator()
     {
-      return (IEnumerator<T>) this._enumerator;
+      return this._enumerator;
     }
   }
 
@@ -78,7 +78,7 @@ public class EnumerableReadOnlyCollectionPool<T>
     {
       get
       {
-        return (object) this._list[this._index - 1];
+        return this._list[this._index - 1];
       }
     }
 
@@ -115,7 +115,7 @@ public class EnumerableReadOnlyCollectionPool<T>
 
     public void Dispose()
     {
-      this._list = (ReadOnlyCollection<T>) null;
+      this._list = null;
       this._index = 0;
     }
 

@@ -144,7 +144,7 @@ namespace Animations
             float restTime      = _totalTime - _currentTime;
             // Time past the end of this cycle is carried into the next one by the call at the end.
             // E.g. total 1, current 0.8, step 0.5 give rest 0.2 and carry 0.3.
-            float carryOverTime = time > restTime ? time - restTime : (float)0;
+            float carryOverTime = time > restTime ? time - restTime : 0f;
             _currentTime += time;
 
             if (_currentTime <= 0) return; // the delay is not over yet
