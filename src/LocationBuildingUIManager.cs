@@ -155,7 +155,7 @@ public class LocationBuildingUIManager : LocationManager
         // defBuildingType 1 also registers the cannon-specific key.
         if (locationBuilding.IsBuildingNew)
         {
-            if (locationBuilding.BuildingInfo.BuildingType == TBuildingType.btDefense && locationBuilding.BuildingInfo.defBuildingType == 1)
+            if (locationBuilding.BuildingInfo.BuildingType == TBuildingType.btDefense && locationBuilding.BuildingInfo.defBuildingType == (int)Locations.Battle.TDefBuildingType.fbtCannon)
             {
                 _uiLinkStorageManager.Link(UILinkKey.BuildingUIController_Defence_Cannon_ApplyButton,locationBuilding.UIController.ApplyButton());
             }

@@ -294,10 +294,10 @@ public class LocationEffectLogic : LocationLogic
         switch (resourceId)
         {
             // Only resource ids 6 and 3 have a burst; any other resource shows nothing.
-            case 6:
+            case (int)Pirates.Types.ResourceType.GOLD:
                 effectPrefab = fight ? _coinsResourceFightPrefab : _coinsResourcePrefab;
                 break;
-            case 3:
+            case (int)Pirates.Types.ResourceType.WOOD:
                 effectPrefab = fight ? _woodResourceFightPrefab : _woodResourcePrefab;
                 break;
             default:

@@ -31,21 +31,21 @@ namespace ReportAfterFight.Data
             {
                 switch (item.id)
                 {
-                    case 2:
+                    case (int)Pirates.Types.ResourceType.FOOD:
                         // With duplicate ids the last entry wins, since each match overwrites
                         // rather than adds.
                         Food = item.count;
                         break;
-                    case 3:
+                    case (int)Pirates.Types.ResourceType.WOOD:
                         Wood = item.count;
                         break;
-                    case 4:
+                    case (int)Pirates.Types.ResourceType.IRON:
                         Iron = item.count;
                         break;
-                    case 5:
+                    case (int)Pirates.Types.ResourceType.STONE:
                         Stone = item.count;
                         break;
-                    case 6:
+                    case (int)Pirates.Types.ResourceType.GOLD:
                         Gold = item.count;
                         break;
                 }
