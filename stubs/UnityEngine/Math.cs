@@ -548,10 +548,10 @@ namespace UnityEngine
 
         public bool Raycast(Ray ray, out float enter)
         {
-            var a = Vector3.Dot(ray.direction, normal);
-            var num = -Vector3.Dot(ray.origin, normal) - distance;
-            if (Math.Abs(a) < 1e-9f) { enter = 0f; return false; }
-            enter = num / a;
+            var alongNormal = Vector3.Dot(ray.direction, normal);
+            var toPlane = -Vector3.Dot(ray.origin, normal) - distance;
+            if (Math.Abs(alongNormal) < 1e-9f) { enter = 0f; return false; }
+            enter = toPlane / alongNormal;
             return enter > 0f;
         }
     }
