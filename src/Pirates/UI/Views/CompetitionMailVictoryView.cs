@@ -111,8 +111,8 @@ namespace Pirates.UI.Views
 		{
 			// Passing true includes inactive children, so items hidden by an earlier call are
 			// found and reused.
-			CompetitionRewardItemView[] array = _bonusesContainer.GetComponentsInChildren<CompetitionRewardItemView>(true);
-			List<CompetitionRewardItemView> children = new List<CompetitionRewardItemView>(array);
+			CompetitionRewardItemView[] existingViews = _bonusesContainer.GetComponentsInChildren<CompetitionRewardItemView>(true);
+			List<CompetitionRewardItemView> children = new List<CompetitionRewardItemView>(existingViews);
 			
 			int index = 0;
 
@@ -157,14 +157,14 @@ namespace Pirates.UI.Views
 
 			// Only items that existed before this call can be left over, so the loop walks the
 			// original array and not the grown list.
-			while(index < array.Length)
+			while(index < existingViews.Length)
 			{
-				CompetitionRewardItemView obj = array[index];
-				obj.Dispose();
+				CompetitionRewardItemView view = existingViews[index];
+				view.Dispose();
 				// Resetting the position keeps a hidden item from holding a stale offset when it
 				// is reused later.
-				obj.transform.localPosition = Vector3.zero;
-				obj.gameObject.SetActive(value: false);
+				view.transform.localPosition = Vector3.zero;
+				view.gameObject.SetActive(value: false);
 				index++;
 			}
 			

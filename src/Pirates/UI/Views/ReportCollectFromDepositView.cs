@@ -474,8 +474,8 @@ namespace Pirates.UI.Views
         {
             // Views already under the container are reused in index order; only indexes past the
             // existing children get a new prefab instance.
-            var array = this._rewardsContainer.GetComponentsInChildren<ReportRewardView>(true);
-            var children = new List<ReportRewardView>(array);
+            var existingViews = this._rewardsContainer.GetComponentsInChildren<ReportRewardView>(true);
+            var children = new List<ReportRewardView>(existingViews);
             // Collapses the container before layout so a shorter list does not keep the previous
             // height; the final height is applied after the loop.
             this.SetMinHeight(this._rewardsContainer, 0);
@@ -580,10 +580,10 @@ namespace Pirates.UI.Views
             this.SetMinHeight(this._rewardsContainer, totalHeight);
 
             // i equals count here; every pre-existing view past the list is cleared, recentred and
-            // hidden. Newly created views are never in array.
-            while (i < array.Length)
+            // hidden. Newly created views are never in existingViews.
+            while (i < existingViews.Length)
             {
-                var view = array[i];
+                var view = existingViews[i];
                 view.Dispose();
                 view.transform.localPosition = Vector3.zero;
                 view.gameObject.SetActive(false);
@@ -597,8 +597,8 @@ namespace Pirates.UI.Views
 
         private IEnumerator SetUnitsData(List<ReportUnitEntity> data)
         {
-            var array = this._lostUnitsContainer.GetComponentsInChildren<ReportUnitView>(true);
-            var children = new List<ReportUnitView>(array);
+            var existingViews = this._lostUnitsContainer.GetComponentsInChildren<ReportUnitView>(true);
+            var children = new List<ReportUnitView>(existingViews);
             SetMinHeight(this._lostUnitsContainer, 0);
             var i = 0;
             var rowNumber = 0;
@@ -685,9 +685,9 @@ namespace Pirates.UI.Views
 
             // Hides leftover pooled unit views beyond the new count; these keep their place in the
             // hierarchy for the next report.
-            while (i < array.Length)
+            while (i < existingViews.Length)
             {
-                var view = array[i];
+                var view = existingViews[i];
                 view.Dispose();
                 view.transform.localPosition = Vector3.zero;
                 view.gameObject.SetActive(false);
