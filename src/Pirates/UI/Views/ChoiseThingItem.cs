@@ -237,12 +237,12 @@ namespace Pirates.UI.Views
                 // reset before refilling.
                 if (paramViewList.Count <= index)
                 {
-                    var obj = Instantiate(_paramPrefab);
+                    var paramObject = Instantiate(_paramPrefab);
                     // If Instantiate returns null, nothing is added to the list, and the SetData
                     // below then indexes past its end.
-                    if (obj != null)
+                    if (paramObject != null)
                     {
-                        var paramView = obj.GetComponent<ChoiceThingsParamView>();
+                        var paramView = paramObject.GetComponent<ChoiceThingsParamView>();
                         if (paramView != null)
                         {
                             // Setting parent through the transform keeps the world position; the
@@ -295,10 +295,10 @@ namespace Pirates.UI.Views
             {
                 if (iconViewList.Count <= index)
                 {
-                    var obj = Instantiate(_iconPrefab);
-                    if (obj != null)
+                    var iconObject = Instantiate(_iconPrefab);
+                    if (iconObject != null)
                     {
-                        var iconView = obj.GetComponent<ChoiceThingsIconView>();
+                        var iconView = iconObject.GetComponent<ChoiceThingsIconView>();
                         if (iconView != null)
                         {
                             iconView.transform.parent = _iconContainer.transform;

@@ -28,15 +28,15 @@ namespace Pirates.UI.Views
             {
                 // The selected list passes a running index starting at 1 to Get, while the other
                 // list uses the call with no index.
-                NavigatorBonusView item1 = _selectedPoolFactory.Get<NavigatorBonusView>(index++);
-                AddLocalizedField(item1);
-                item1.Model = item;
+                NavigatorBonusView bonusView = _selectedPoolFactory.Get<NavigatorBonusView>(index++);
+                AddLocalizedField(bonusView);
+                bonusView.Model = item;
             }
             foreach (var item in model.ContentAllLevels)
             {
-                NavigatorBonusView item1 = _allPoolFactory.Get<NavigatorBonusView>();
-                AddLocalizedField(item1);
-                item1.Model = item;
+                NavigatorBonusView bonusView = _allPoolFactory.Get<NavigatorBonusView>();
+                AddLocalizedField(bonusView);
+                bonusView.Model = item;
             }
             // Instances left over from a larger earlier model are hidden rather than destroyed.
             _selectedPoolFactory.HideUnusedInstances();

@@ -55,10 +55,10 @@ namespace Pirates.UI.Views
 		    {
 				if (listItemViews.Count <= i)
 				{
-					var obj = Instantiate(_prefab);
-					if (obj != null)
+					var itemObject = Instantiate(_prefab);
+					if (itemObject != null)
 					{
-						var itemView = obj.GetComponent<ResearchWindowItemView>();
+						var itemView = itemObject.GetComponent<ResearchWindowItemView>();
 						if (itemView != null)
 						{
 							itemView.transform.SetParent(_container.transform, false);
