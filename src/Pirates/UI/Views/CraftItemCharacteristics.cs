@@ -141,16 +141,16 @@ namespace Pirates.UI.Views
 				item.OnClickInfo += OnClickInfoCharacteristicHandler;
 				item.OnClickPlus += OnClickAddCharacteristicHandler;
 			}
-			int num = i;
+			int keptCount = i;
 			for (; i < _items.Count; i++)
 			{
 				CraftItemCharacteristic item = _items[i];
 				item.Dispose();
 				Factory.Release(item.gameObject);
 			}
-			// Removes exactly the released tail, from index num to the end; with no extras the
+			// Removes exactly the released tail, from index keptCount to the end; with no extras the
 			// count is zero.
-			_items.RemoveRange(num, _items.Count - num);
+			_items.RemoveRange(keptCount, _items.Count - keptCount);
 		}
 		
 		/// <summary>

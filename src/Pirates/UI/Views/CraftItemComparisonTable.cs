@@ -52,16 +52,16 @@ namespace Pirates.UI.Views
 			int index = 0;
 			Clear();
 			// Key 0 gets a row but never any values, so it stays empty and sends no info clicks.
-			foreach (int kvp in data.Buffs.Keys)
+			foreach (int key in data.Buffs.Keys)
 			{
 				CharacteristicsTableItemView item = _buffItem.GetInstance<CharacteristicsTableItemView>();
 				item.transform.SetParent(_containerTransform, false);
 				_items.Add(item);
 
 				Dictionary<int, string> values = null;
-				if (kvp != 0)
+				if (key != 0)
 				{
-					data.Buffs.TryGetValue(kvp, out values);
+					data.Buffs.TryGetValue(key, out values);
 				}
 				// values[0] is the row title and values[index + 1] the first cell; index is never
 				// incremented, so every row shows key 1 in cell 0. A missing key 0 or 1 throws
