@@ -265,16 +265,16 @@ namespace Pirates.UI
                 UpdateEnergyTime();
 
                 var count = _mapEnergyManager.GetNpcAttackCount(npc.id, npc.level);
-                var cost1 = _mapEnergyManager.GetNpcAttackShotPrice(npc.id, npc.level, 1);
+                var simpleAttackEnergy = _mapEnergyManager.GetNpcAttackShotPrice(npc.id, npc.level, 1);
                 // The second button's price is the larger of the two-shot price and the energy the
                 // monster can still absorb.
-                var cost2 = Mathf.Max(_mapEnergyManager.GetNpcAttackShotPrice(npc.id, npc.level, 2), _mapEnergyManager.GetNpcEnergyAvailable(npc.id, npc.level));
+                var powerAttackEnergy = Mathf.Max(_mapEnergyManager.GetNpcAttackShotPrice(npc.id, npc.level, 2), _mapEnergyManager.GetNpcEnergyAvailable(npc.id, npc.level));
                 // The serial attack count shown is never below 2, even when the hero can afford
                 // fewer attacks; the button is disabled by PowerAttackAvailable in that case
                 // instead.
-                var cost22 = Mathf.Max(2, count);
+                var powerAttackCount = Mathf.Max(2, count);
 
-                Target.UpdateAttackEnergy(cost1.ToString(), cost2.ToString(), cost22.ToString());
+                Target.UpdateAttackEnergy(simpleAttackEnergy.ToString(), powerAttackEnergy.ToString(), powerAttackCount.ToString());
 
                 // Single attack needs at least one affordable attack and the player's own server;
                 // serial attack needs at least two.

@@ -40,12 +40,12 @@ namespace Pirates.UI.Views
 
             // Progress is measured inside the current level. Example: current 150 with min 100 and
             // max 300 shows 50\200 and a slider at 0.25.
-            long exp1 = exp.CurrentPoint - exp.MinLevelPoint;
-            long exp2 = exp.MaxLevelPoint - exp.MinLevelPoint;
+            long levelProgress = exp.CurrentPoint - exp.MinLevelPoint;
+            long levelSpan = exp.MaxLevelPoint - exp.MinLevelPoint;
 
-            _txtExpHero.text = string.Format(kProgressFormat, exp1, exp2);
+            _txtExpHero.text = string.Format(kProgressFormat, levelProgress, levelSpan);
             // A zero span, as at the cap, shows a full bar instead of dividing by zero.
-            _sldExpHero.value = exp2 != 0 ? (float)exp1/exp2 : 1;
+            _sldExpHero.value = levelSpan != 0 ? (float)levelProgress/levelSpan : 1;
             _txtHeroLevel.text = level.ToString();
 
             // The level group is hidden when there is no next level.
