@@ -146,12 +146,12 @@ namespace Pirates.UI
 
         private void AddItem(int id, int value)
         {
-            var i = Target.AddResourceItem(id);
-            if (i == null)
+            var itemView = Target.AddResourceItem(id);
+            if (itemView == null)
             {
                 return;
             }
-            i.SetResourceValue(Pirates.Utilities.PriceFormat.Format(value));
+            itemView.SetResourceValue(Pirates.Utilities.PriceFormat.Format(value));
         }
 
         private void OnItemValueChange(int id, int value)
@@ -175,7 +175,7 @@ namespace Pirates.UI
             }
         }
 
-        private void OnResourceClick(int obj)
+        private void OnResourceClick(int resourceId)
         {
             if (_windowsManager == null)
             {
@@ -183,14 +183,14 @@ namespace Pirates.UI
             }
             // Premium opens the gem shop. Any other resource opens the buy-and-use window sorted
             // by increasing nominal value.
-            if (obj == (int)Static.Premium)
+            if (resourceId == (int)Static.Premium)
             {
                 _windowsManager.Open(Pirates.Managers.WindowId.SHOP_GEMS);
                 return;
             }
-            _selectedResource = obj;
+            _selectedResource = resourceId;
             var buyAndUseObjectData = new Pirates.UI.WindowsData.BuyAndUseObjectData();
-            buyAndUseObjectData.ResourceID = obj;
+            buyAndUseObjectData.ResourceID = resourceId;
             buyAndUseObjectData.ActionType = global::Types.ItemActionType.AddCrates;
             buyAndUseObjectData.Title = "buy_resources";
             buyAndUseObjectData.State = Pirates.UI.WindowsData.ViewState.None;

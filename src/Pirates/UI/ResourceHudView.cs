@@ -87,9 +87,9 @@ namespace Pirates.UI
             }
         }
 
-        private void OnResourceClick(int obj)
+        private void OnResourceClick(int resourceId)
         {
-            _onResourceButtonClick.Invoke(obj);
+            _onResourceButtonClick.Invoke(resourceId);
         }
 	}
 }
