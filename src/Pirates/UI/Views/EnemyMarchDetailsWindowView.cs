@@ -162,9 +162,9 @@ namespace Pirates.UI.Views
             _marchersPoolFactory.HideUnusedInstances();
         }
         
-        private void ShowElementsByAccessLevel(EnemyMarchDetailType flag)
+        private void ShowElementsByAccessLevel(EnemyMarchDetailType accessLevel)
         {
-            var hasPlayerAccess = flag.HasFlag(EnemyMarchDetailType.Player);
+            var hasPlayerAccess = accessLevel.HasFlag(EnemyMarchDetailType.Player);
             _marchItem.BtnDetails.gameObject.SetActive(hasPlayerAccess);
         }
 

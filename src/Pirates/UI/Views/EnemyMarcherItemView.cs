@@ -231,34 +231,34 @@ namespace Pirates.UI.Views
         /// Maps access flags to visibility; warnings show where a lower level is known but the next
         /// is not.
         /// </summary>
-        private void ShowElementsByAccessLevel(EnemyMarchDetailType flag)
+        private void ShowElementsByAccessLevel(EnemyMarchDetailType accessLevel)
         {
-            var hasPlayerAccess = flag.HasFlag(EnemyMarchDetailType.Player);
+            var hasPlayerAccess = accessLevel.HasFlag(EnemyMarchDetailType.Player);
             _btnInfo.gameObject.SetActive(hasPlayerAccess);
 
             // Without troop access the troops warning replaces the troop list.
-            _goTroopsWarning.SetActive(!flag.HasFlag(EnemyMarchDetailType.Troops));
+            _goTroopsWarning.SetActive(!accessLevel.HasFlag(EnemyMarchDetailType.Troops));
 
             // The hero warning shows either with troops but no hero, or with only the total troop
             // number.
-            var showHeroWarningContainer = flag.HasFlag(EnemyMarchDetailType.Troops) && !flag.HasFlag(EnemyMarchDetailType.Hero);
-            showHeroWarningContainer = showHeroWarningContainer || flag.HasFlag(EnemyMarchDetailType.TotalTroopsNumber) && !flag.HasFlag(EnemyMarchDetailType.Troops);
+            var showHeroWarningContainer = accessLevel.HasFlag(EnemyMarchDetailType.Troops) && !accessLevel.HasFlag(EnemyMarchDetailType.Hero);
+            showHeroWarningContainer = showHeroWarningContainer || accessLevel.HasFlag(EnemyMarchDetailType.TotalTroopsNumber) && !accessLevel.HasFlag(EnemyMarchDetailType.Troops);
             _goHeroWarningContainer.SetActive(showHeroWarningContainer);
 
-            _troopsPoolFactory.gameObject.SetActive(flag.HasFlag(EnemyMarchDetailType.Troops));
+            _troopsPoolFactory.gameObject.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Troops));
 
-            _goHeroContainer.SetActive(flag.HasFlag(EnemyMarchDetailType.Hero));
+            _goHeroContainer.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Hero));
             
-            _bonusesPoolFactory.gameObject.SetActive(flag.HasFlag(EnemyMarchDetailType.Bonuses));
+            _bonusesPoolFactory.gameObject.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Bonuses));
 
-            _goHeroBonusesWarning.SetActive(flag.HasFlag(EnemyMarchDetailType.Bonuses) && !flag.HasFlag(EnemyMarchDetailType.HeroBonuses));
-            _heroBonusesPoolFactory.gameObject.SetActive(flag.HasFlag(EnemyMarchDetailType.HeroBonuses));
+            _goHeroBonusesWarning.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Bonuses) && !accessLevel.HasFlag(EnemyMarchDetailType.HeroBonuses));
+            _heroBonusesPoolFactory.gameObject.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.HeroBonuses));
 
-            _heroHeader.SetActive(flag.HasFlag(EnemyMarchDetailType.TotalTroopsNumber));
-            _bonusesHeader.SetActive(flag.HasFlag(EnemyMarchDetailType.Bonuses));
+            _heroHeader.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.TotalTroopsNumber));
+            _bonusesHeader.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Bonuses));
             // The hero bonuses header follows the bonuses flag, not the hero bonuses flag, so its
             // warning can sit under it.
-            _heroBonusesHeader.SetActive(flag.HasFlag(EnemyMarchDetailType.Bonuses));
+            _heroBonusesHeader.SetActive(accessLevel.HasFlag(EnemyMarchDetailType.Bonuses));
         }
 
         /// <summary>
