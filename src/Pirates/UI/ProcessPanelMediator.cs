@@ -269,13 +269,13 @@ namespace Pirates.UI
             }
         }
 
-        private void OnToggleClick(bool flag)
+        private void OnToggleClick(bool isOn)
         {
             // The view width follows the toggle state, so this call can both widen and narrow it.
-            _progressPanelView.WideView = flag; 
+            _progressPanelView.WideView = isOn; 
             if (_locationSelectManager != null)
             {
-                if (flag)
+                if (isOn)
                 {
                     _locationSelectManager.SaveState();
                     _locationSelectManager.Unselect(false);

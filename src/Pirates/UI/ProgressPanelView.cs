@@ -74,7 +74,7 @@ namespace Pirates.UI
             }
         }
 
-        private void OnToggleClickHandler(bool flag)
+        private void OnToggleClickHandler(bool isOn)
         {
             if (_stopToggleEvent)
             {
@@ -82,7 +82,7 @@ namespace Pirates.UI
             }
             if (OnToggleClick != null)
             {
-                OnToggleClick(flag);
+                OnToggleClick(isOn);
             }
         }
 
@@ -410,29 +410,29 @@ namespace Pirates.UI
         /// and returns; that set fires this method again, so the final layout and event run once
         /// both toggles agree.
         /// </summary>
-        private void ToggleSwitch(bool flag)
+        private void ToggleSwitch(bool isOn)
         {
-            if (_switchToggle && _switchToggle.isOn != flag)
+            if (_switchToggle && _switchToggle.isOn != isOn)
             {
-                _switchToggle.isOn = flag;
+                _switchToggle.isOn = isOn;
                 return;
             }
-            if (_switchToggleWide && _switchToggleWide.isOn != flag)
+            if (_switchToggleWide && _switchToggleWide.isOn != isOn)
             {
-                _switchToggleWide.isOn = flag;
+                _switchToggleWide.isOn = isOn;
                 return;
             }
-            if (!flag)
+            if (!isOn)
             {
                 if (_scrollRect)
                 {
                     _scrollRect.gameObject.SetActive(false);
                 }
-                OnToggleClickHandler(flag);
+                OnToggleClickHandler(isOn);
                 return;
             }
             UpdateView();
-            OnToggleClickHandler(flag);
+            OnToggleClickHandler(isOn);
         }
         private void UpdateView()
         {

@@ -439,27 +439,27 @@ namespace Pirates.UI.Views
 
         #region Toggles
 
-        private void OnShopToggleClick(bool flag)
+        private void OnShopToggleClick(bool isOn)
         {
             // Toggles fire on both on and off. The guard lets only the change away from the other
             // tab refresh the content.
             if (!_isMyItemOpen) { return; }
 
-            _isMyItemOpen = !flag;
+            _isMyItemOpen = !isOn;
             SetTogglesContent(false);
         }
 
-        private void OnMyObjectsToggleClick(bool flag)
+        private void OnMyObjectsToggleClick(bool isOn)
         {
             if (_isMyItemOpen) { return; }
 
-            _isMyItemOpen = flag;
+            _isMyItemOpen = isOn;
             SetTogglesContent(false);
         }
 
-        private void OnChestToggleClick(bool flag)
+        private void OnChestToggleClick(bool isOn)
         {
-            // The flag is ignored. When the old toggle goes off, its handler sees its own index
+            // isOn is ignored. When the old toggle goes off, its handler sees its own index
             // and returns, so only the newly selected toggle switches the rubric.
             if (_rubricksIndex == 0) { return; }
 
@@ -467,7 +467,7 @@ namespace Pirates.UI.Views
             SetTogglesContent(false);
         }
 
-        private void OnResourcesToggleClick(bool flag)
+        private void OnResourcesToggleClick(bool isOn)
         {
             if (_rubricksIndex == 1) { return; }
 
@@ -475,7 +475,7 @@ namespace Pirates.UI.Views
             SetTogglesContent(false);
         }
 
-        private void OnBoostToggleClick(bool flag)
+        private void OnBoostToggleClick(bool isOn)
         {
             if (_rubricksIndex == 2) { return; }
 
@@ -483,7 +483,7 @@ namespace Pirates.UI.Views
             SetTogglesContent(false);
         }
 
-        private void OnArmyToggleClick(bool flag)
+        private void OnArmyToggleClick(bool isOn)
         {
             if (_rubricksIndex == 3) { return; }
 
@@ -491,7 +491,7 @@ namespace Pirates.UI.Views
             SetTogglesContent(false);
         }
 
-        private void OnOthersToggleClick(bool flag)
+        private void OnOthersToggleClick(bool isOn)
         {
             if (_rubricksIndex == 4) { return; }
 
