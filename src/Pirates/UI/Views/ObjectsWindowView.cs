@@ -461,41 +461,41 @@ namespace Pirates.UI.Views
         {
             // isOn is ignored. When the old toggle goes off, its handler sees its own index
             // and returns, so only the newly selected toggle switches the rubric.
-            if (_rubricksIndex == 0) { return; }
+            if (_rubricksIndex == (int)Rubric.Chest) { return; }
 
-            _rubricksIndex = 0;
+            _rubricksIndex = (int)Rubric.Chest;
             SetTogglesContent(false);
         }
 
         private void OnResourcesToggleClick(bool isOn)
         {
-            if (_rubricksIndex == 1) { return; }
+            if (_rubricksIndex == (int)Rubric.Resource) { return; }
 
-            _rubricksIndex = 1;
+            _rubricksIndex = (int)Rubric.Resource;
             SetTogglesContent(false);
         }
 
         private void OnBoostToggleClick(bool isOn)
         {
-            if (_rubricksIndex == 2) { return; }
+            if (_rubricksIndex == (int)Rubric.Boost) { return; }
 
-            _rubricksIndex = 2;
+            _rubricksIndex = (int)Rubric.Boost;
             SetTogglesContent(false);
         }
 
         private void OnArmyToggleClick(bool isOn)
         {
-            if (_rubricksIndex == 3) { return; }
+            if (_rubricksIndex == (int)Rubric.Army) { return; }
 
-            _rubricksIndex = 3;
+            _rubricksIndex = (int)Rubric.Army;
             SetTogglesContent(false);
         }
 
         private void OnOthersToggleClick(bool isOn)
         {
-            if (_rubricksIndex == 4) { return; }
+            if (_rubricksIndex == (int)Rubric.Other) { return; }
 
-            _rubricksIndex = 4;
+            _rubricksIndex = (int)Rubric.Other;
             SetTogglesContent(false);
         }
         #endregion
