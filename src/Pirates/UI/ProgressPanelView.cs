@@ -134,8 +134,7 @@ namespace Pirates.UI
                 }
                 // Done and hidden items stay in the list, so the count filters them out rather
                 // than using the list length.
-                var countProcess = _processItems.Where(i => i != null && !i.IsDone && !i.IsHidden).Count();
-                return countProcess;
+                return _processItems.Where(i => i != null && !i.IsDone && !i.IsHidden).Count();
             }
         }
 

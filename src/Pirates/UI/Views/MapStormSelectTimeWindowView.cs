@@ -78,9 +78,7 @@ namespace Pirates.UI.Views
             {
                 // Returns -1 when no toggle is on; with a toggle group allowing none selected this
                 // can happen.
-                int result = Array.FindIndex(_toggles, s => s.Selected);
-
-                return result;
+                return Array.FindIndex(_toggles, s => s.Selected);
             }
         }
         

@@ -48,8 +48,7 @@ namespace Pirates.UI.WindowsData
         /// </summary>
         public object Clone() 
         {
-            object clone = this.MemberwiseClone();
-            return clone;
+            return this.MemberwiseClone();
         }
 
         public QuestItemData() { }
