@@ -42,7 +42,7 @@ namespace Pirates.UI.Views
 		public GarrisonPBView AddView()
 		{
 			GarrisonPBView item = null;
-			item = (Instantiate(_unitProgressBarPrefab) as GameObject).GetComponent<GarrisonPBView>();
+			item = Instantiate(_unitProgressBarPrefab).GetComponent<GarrisonPBView>();
 
 			// Every row gets both its visible layout parent and its hidden pool parent for moving
 			// between them.

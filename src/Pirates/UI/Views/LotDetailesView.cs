@@ -420,7 +420,7 @@ namespace Pirates.UI.Views
                     return transform;
                 }
             }
-            GameObject go = Instantiate(_prefabItem) as GameObject;
+            GameObject go = Instantiate(_prefabItem);
             go.transform.SetParent(_scrollTransform, false);
             return go.transform;
         }
@@ -439,7 +439,7 @@ namespace Pirates.UI.Views
                     return transform;
                 }
             }
-            GameObject go = Instantiate(_prefabChest) as GameObject;
+            GameObject go = Instantiate(_prefabChest);
             go.transform.SetParent(_scrollTransform, false);
             return go.transform;
         }

@@ -401,7 +401,7 @@ namespace Pirates.UI.Views {
         ReportRewardEntity entity = (data != null ? data.ElementAtOrDefault(i) : null);
 
         if (list.Count <= i) {
-          GameObject requirementItem = Instantiate(_rewardPrefab) as GameObject;
+          GameObject requirementItem = Instantiate(_rewardPrefab);
           if (requirementItem != null) {
             ReportRewardView itemResource = requirementItem.GetComponent<ReportRewardView>();
             if (itemResource != null) {

@@ -744,7 +744,7 @@ namespace Pirates.UI.Views
                 // items and 2 entries, 2 are reused and 3 hidden below.
                 if (childrenList.Count <= index)
                 {
-                    GameObject instance = Instantiate(_bonusPrefab) as GameObject;
+                    GameObject instance = Instantiate(_bonusPrefab);
                     if (instance != null)
                     {
                         ReportBonusView view = instance.GetComponent<ReportBonusView>();
@@ -808,7 +808,7 @@ namespace Pirates.UI.Views
             {
                 if (childrenList.Count <= index)
                 {
-                    GameObject instance = Instantiate(_lostUnitPrefab) as GameObject;
+                    GameObject instance = Instantiate(_lostUnitPrefab);
                     if (instance != null)
                     {
                         ReportUnitView view = instance.GetComponent<ReportUnitView>();

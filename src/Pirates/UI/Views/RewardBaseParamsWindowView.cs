@@ -55,7 +55,7 @@ namespace Pirates.UI.Views
             {
                 var param = new ServerRewardWindowParamsItemEntity(buff);
                 MVC.Log.Info(Channel.DescriptionThing, string.Format("[RewardBaseParamsWindowView] Show: {0}", param.title.Get()));
-                var obj = Instantiate(_item.gameObject) as GameObject;
+                var obj = Instantiate(_item.gameObject);
                 obj.transform.SetParent(_content.transform);
                 obj.transform.localScale = Vector3.one;
                 var view = obj.GetComponent<ServerRewardWindowParamsView>();
@@ -67,7 +67,7 @@ namespace Pirates.UI.Views
             {
                 var param = new ServerRewardWindowParamsItemEntity(good);
                 MVC.Log.Info(Channel.DescriptionThing, string.Format("[RewardBaseParamsWindowView] Show: {0}", param.title.Get()));
-                var obj = Instantiate(_item.gameObject) as GameObject;
+                var obj = Instantiate(_item.gameObject);
                 obj.transform.SetParent(_content.transform);
                 obj.transform.localScale = Vector3.one;
                 var view = obj.GetComponent<ServerRewardWindowParamsView>();

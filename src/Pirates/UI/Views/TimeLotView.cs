@@ -207,7 +207,7 @@ namespace Pirates.UI.Views
                 // here, once per instance, so reuse never double-subscribes.
                 if (_items.Count <= i)
                 {
-                    var itemGameobject = UnityEngine.Object.Instantiate(_lotItemPrefab, _scrollTransform, false) as GameObject;
+                    var itemGameobject = UnityEngine.Object.Instantiate(_lotItemPrefab, _scrollTransform, false);
                     _items.Add(itemGameobject.GetComponent<LotItemView>());
                     _items[i].CLICK += InfoHandler;
                 }

@@ -30,7 +30,7 @@ namespace Pirates.UI.Windows
 				// of items.
 				if (_list.Count <= i)
 				{
-					GameObject newObject = GameObject.Instantiate(_prefabObject) as GameObject;
+					GameObject newObject = GameObject.Instantiate(_prefabObject);
 					newObject.transform.SetParent(_scrollTransform, false);
 					_list.Add(newObject.GetComponent<ClanStatisticItemView>());
 				}

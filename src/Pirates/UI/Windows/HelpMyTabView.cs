@@ -81,7 +81,7 @@ namespace Pirates.UI.Windows
                     }
                     else
                     {
-                        GameObject item = Instantiate(_prefabObject) as GameObject;
+                        GameObject item = Instantiate(_prefabObject);
                         item.transform.SetParent(_scrollTransform, false);
                     }
                 }
@@ -108,7 +108,7 @@ namespace Pirates.UI.Windows
             }
             else
             {
-                GameObject item = Instantiate(_prefabObject) as GameObject;
+                GameObject item = Instantiate(_prefabObject);
                 item.transform.SetParent(_scrollTransform, false);
             }
 

@@ -146,7 +146,7 @@ namespace Pirates.UI.Windows
                     }
                     else
                     {
-                        GameObject item = Instantiate(_prefabObject) as GameObject;
+                        GameObject item = Instantiate(_prefabObject);
                         item.transform.SetParent(_scrollTransform, false);
                     }
                 }
@@ -173,7 +173,7 @@ namespace Pirates.UI.Windows
             }
             else
             {
-                GameObject item = Instantiate(_prefabObject) as GameObject;
+                GameObject item = Instantiate(_prefabObject);
                 item.transform.SetParent(_scrollTransform, false);
             }
 
