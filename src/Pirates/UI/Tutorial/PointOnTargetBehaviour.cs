@@ -112,7 +112,7 @@ namespace Pirates.UI.Tutorial
 			position.x /= canvas.pixelRect.width;
 			position.y /= canvas.pixelRect.height;
 			// Height is scaled by the screen aspect so the hole stays round.
-			float ratio = (((float)_mainCamera.pixelHeight) / ((float)_mainCamera.pixelWidth));
+			float ratio = (((float)_mainCamera.pixelHeight) / _mainCamera.pixelWidth);
 			float h = k * ratio;
 			position.x = Mathf.Lerp(0.5f, 0.5f - k, position.x);
 			position.y = Mathf.Lerp(0.5f, 0.5f - h, position.y);

@@ -50,8 +50,8 @@ namespace Pirates.UI.Views
 
             // Ratio in double then cast, e.g. 250 of 1000 experience gives 0.25; if NextExperience
             // is 0 the division yields infinity or NaN instead of throwing.
-            _sldrExpirence.value = (float)((double)model.Experience / (double)model.NextExperience);
-            _sldrExpirenceMax.value = (float)((double)model.Experience / (double)model.NextExperience);
+            _sldrExpirence.value = (float)((double)model.Experience / model.NextExperience);
+            _sldrExpirenceMax.value = (float)((double)model.Experience / model.NextExperience);
 
             // Level and experience texts are only updated for the visible variant; the hidden one
             // keeps older text.

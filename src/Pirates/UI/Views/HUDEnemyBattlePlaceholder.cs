@@ -114,7 +114,7 @@ namespace Pirates.UI.Views
 			if (entity.IsHero)
 			{
 				// TotalHp must be nonzero for heroes or the ratio becomes NaN or infinity.
-				HeroHpPercent = (float)entity.Hp/(float) entity.TotalHp;
+				HeroHpPercent = (float)entity.Hp/entity.TotalHp;
 			}
 		}
 

@@ -170,7 +170,7 @@ namespace Pirates.UI.Views
 				_hpLabel.text = GetFormatedValue(value);
                 if (_hpProgress)
                 {
-                    _hpProgress.fillAmount = (float)value / (float)maxLevel * _maxCircleProgressFillValue;
+                    _hpProgress.fillAmount = (float)value / maxLevel * _maxCircleProgressFillValue;
                 }
 			}
 			if (_maxHpLabel != null)
@@ -186,7 +186,7 @@ namespace Pirates.UI.Views
 				_energyLabel.text = GetFormatedValue(value);
                 if (_energyProgress)
                 {
-                    _energyProgress.fillAmount = (float)value / (float)maxLevel * _maxCircleProgressFillValue;
+                    _energyProgress.fillAmount = (float)value / maxLevel * _maxCircleProgressFillValue;
                 }
 			}
 			if (_maxEnergyLabel != null)
@@ -206,7 +206,7 @@ namespace Pirates.UI.Views
 				_experienceLabel.text = GetFormatedValue(value);
                 if (_experienceProgress)
                 {
-                    _experienceProgress.fillAmount = ((float)(value - maxPreviousLevel)) / ((float)(maxLevel - maxPreviousLevel)) * _maxCircleProgressFillValue;
+                    _experienceProgress.fillAmount = ((float)(value - maxPreviousLevel)) / (maxLevel - maxPreviousLevel) * _maxCircleProgressFillValue;
                 }
 			}
 			if (_maxExperienceLabel != null)

@@ -32,7 +32,7 @@ namespace Pirates.UI.Views
 
 			// Hp is clamped to 0..1; for example, 250 of 1000 shows 25%. A MaxHp of 0 yields NaN
 			// or infinity before clamping.
-			var fillAmount = Mathf.Clamp01((float)model.NpcInfo.Hp / (float)model.NpcInfo.MaxHp);
+			var fillAmount = Mathf.Clamp01((float)model.NpcInfo.Hp / model.NpcInfo.MaxHp);
 
 			_sldProgressHp.value = fillAmount;
 			_txtProgressHp.text = string.Format("{0:N0}%", fillAmount * 100f);
