@@ -140,10 +140,10 @@ namespace Pirates.UI.Views
             var result = tableView.Get<LeagueClanRatingItemView>() as LeagueRatingItemView;
             if (null == result)
             {
-                result = tableView.Create<LeagueClanRatingItemView>() as LeagueRatingItemView;
+                result = tableView.Create<LeagueClanRatingItemView>();
                 // Localization hookup and the click subscription run once, when the cell is
                 // created, so a reused cell is never subscribed twice.
-                _localeazableCreated.SafeInvoke(result as Component);
+                _localeazableCreated.SafeInvoke(result);
                 result.ON_INFO_CLICK += _onInfoClickListener.Invoke;
             }
 
@@ -156,8 +156,8 @@ namespace Pirates.UI.Views
             var result = tableView.Get<LeaguePlayerRatingItemView>() as LeagueRatingItemView;
             if (null == result)
             {
-                result = tableView.Create<LeaguePlayerRatingItemView>() as LeagueRatingItemView;
-                _localeazableCreated.SafeInvoke(result as Component);
+                result = tableView.Create<LeaguePlayerRatingItemView>();
+                _localeazableCreated.SafeInvoke(result);
                 result.ON_INFO_CLICK += _onInfoClickListener.Invoke;
             }
 

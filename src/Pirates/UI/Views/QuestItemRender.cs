@@ -185,7 +185,7 @@ namespace Pirates.UI.Views
                 // Sets the slider to the remaining time as it is, while UpdateProgress shows
                 // maxValue minus remaining, so the bar runs in opposite directions until the first
                 // UpdateProgress call.
-                _progressSlider.value = (float)data.RemainingTime;
+                _progressSlider.value = data.RemainingTime;
             }
             if(_performButtonShaderSwitcher)
             _performButtonShaderSwitcher.Switch(!data.IsActive);
@@ -368,7 +368,7 @@ namespace Pirates.UI.Views
             if (_progressSlider)
             {
                 _progressSlider.gameObject.SetActive(true);
-                _progressSlider.value = (float)_data.RemainingTime;
+                _progressSlider.value = _data.RemainingTime;
             }
 
             if (_rewardButton)

@@ -332,7 +332,7 @@ namespace Pirates.UI.Windows
 			// set either way.
 			model.IsContainsOwner = data.OwnerId > 0;
 			model.OwnerIcon = _spriteManager.GetSprite ( data.OwnerIcon );
-			model.ResourcesLeft = PriceFormat.Format ( ( decimal )data.ResourcesLeft );
+			model.ResourcesLeft = PriceFormat.Format ( data.ResourcesLeft );
 			model.Name = _localizationManager.Get ( data.Name );
 			model.LevelName = data.Level.ToString ();
 			model.ResourceIcon = IconByResource ( data.ResourceId );
