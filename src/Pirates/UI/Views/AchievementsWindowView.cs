@@ -81,9 +81,9 @@ namespace Pirates.UI.Views
             }
         }
 
-        private void OnGetRewardButtonClick(Achievement obj)
+        private void OnGetRewardButtonClick(Achievement achievement)
         {
-            _onAchieveGet.Invoke(obj);
+            _onAchieveGet.Invoke(achievement);
         }
 
         private T GetObj<T>(T prefab) where T : UnityEngine.Object

@@ -347,9 +347,9 @@ namespace Pirates.UI.Views
             }
         }
 
-        private void OnItemClick(ObjectData obj)
+        private void OnItemClick(ObjectData objectData)
         {
-            _OnObjectClick.Invoke(obj);
+            _OnObjectClick.Invoke(objectData);
         }
         private void InitializeScroll()
         {
