@@ -540,14 +540,14 @@ namespace Pirates.UI.Components
 
             point = new Point();
 
-            if (data.id == 10)
+            if (data.id == (int)ConnectionBackgroundType.Side)
             {
                 // Side connection (id 10). At position 1 and level 1: x = 355 - 10 - 163 = 182, y
                 // = 564 + 186 = 750.
                 point.x = data.position * (_item_width + _spacingX) - _spacingX - _sideItemXOffset;
                 point.y = data.level * (_item_height + _spacingY) + _sideItemYOffset;
             }
-            else if (data.id == 1 || data.id == 11)
+            else if (data.id == (int)ConnectionBackgroundType.Top || data.id == (int)ConnectionBackgroundType.TwoTwoLitte)
             {
                 // Top connections (id 1 or 11). At position 1 and level 1: x = 355 - 10 - 172 -
                 // 172 = 1, y = 564 - 51 = 513.
