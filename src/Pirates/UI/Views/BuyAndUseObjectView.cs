@@ -78,7 +78,7 @@ namespace Pirates.UI.Views
 
 			// HeroHP shares the hero energy panel, so it maps to slot 3; other states use their
 			// enum value as the slot.
-			var state = data.State == ViewState.HeroHP ? 3 : (int) data.State;
+			var state = data.State == ViewState.HeroHP ? (int)ViewState.HeroEnergy : (int) data.State;
 			var isIndexInRange = elementsToShow.IsIndexInRange(state);
 			if(isIndexInRange)
 			elementsToShow[state] = true;
