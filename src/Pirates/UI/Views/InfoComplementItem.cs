@@ -298,10 +298,10 @@ namespace Pirates.UI.Views
             {
                 if (_button != null)
                 {
-                    var value = _button.GetComponent<ShaderSwitcher>();
-                    if (value != null)
+                    var shaderSwitcher = _button.GetComponent<ShaderSwitcher>();
+                    if (shaderSwitcher != null)
                     {
-                        return value.IsDisable;
+                        return shaderSwitcher.IsDisable;
                     }
                 }
                 return false;
@@ -310,10 +310,10 @@ namespace Pirates.UI.Views
             {
                 if (_button != null)
                 {
-                    var val = _button.GetComponent<ShaderSwitcher>();
-                    if (val != null)
+                    var shaderSwitcher = _button.GetComponent<ShaderSwitcher>();
+                    if (shaderSwitcher != null)
                     {
-                        val.IsDisable = value;
+                        shaderSwitcher.IsDisable = value;
                     }
                 }
             }
