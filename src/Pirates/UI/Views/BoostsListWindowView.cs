@@ -60,8 +60,7 @@ namespace Pirates.UI.Views
             {
                 if (i >= _items.Count)
                 {
-                    var value = GetItem();
-                    _items.Add(value);
+                    _items.Add(GetItem());
                 }
 
                 if (!_items[i])
@@ -123,16 +122,16 @@ namespace Pirates.UI.Views
             if (!_boostItemView)
                 return null;
 
-            var value = Instantiate(_boostItemView);
-            if (!value)
+            var itemView = Instantiate(_boostItemView);
+            if (!itemView)
                 return null;
 
-            _itemWrapper.gameObject.AddChild(value.gameObject);
-            value.transform.localScale = Vector3.one;
+            _itemWrapper.gameObject.AddChild(itemView.gameObject);
+            itemView.transform.localScale = Vector3.one;
 
-            value.OnItemClick += OnItemHandler;
+            itemView.OnItemClick += OnItemHandler;
 
-            return value;
+            return itemView;
         }
 
         private void OnItemHandler(string type)
