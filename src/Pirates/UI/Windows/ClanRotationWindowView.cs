@@ -76,27 +76,24 @@ namespace Pirates.UI.Windows
                 case ClanRotationTabId.INBOX:
                     if (_toggleInbox != null && !_toggleInbox.isOn)
                     {
-                        bool value = true;
-                        _toggleInbox.isOn = value;
-                        return value;
+                        _toggleInbox.isOn = true;
+                        return true;
                     }
                     break;
 
                 case ClanRotationTabId.SENDED:
                     if (_toggleSended != null && !_toggleSended.isOn)
                     {
-                        bool value = true;
-                        _toggleSended.isOn = value;
-                        return value;
+                        _toggleSended.isOn = true;
+                        return true;
                     }
                     break;
 
                 case ClanRotationTabId.ROTATION:
                     if (_toggleRotations != null && !_toggleRotations.isOn)
                     {
-                        bool value = true;
-                        _toggleRotations.isOn = value;
-                        return value;
+                        _toggleRotations.isOn = true;
+                        return true;
                     }
                     break;
             }
