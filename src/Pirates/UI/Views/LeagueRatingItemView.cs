@@ -110,10 +110,10 @@ namespace Pirates.UI.Views {
             _onInfoClickListener.SafeInvoke(Model.Id, Model.IsClan);
         }
 
-        private void OnOpenedChanged(bool arg) {
+        private void OnOpenedChanged(bool isOpened) {
             // Expanded state is kept on the model so it survives the cell being reused for another
             // row.
-            Model.IsOpened = arg;
+            Model.IsOpened = isOpened;
             OnRectTransformDimensionsChange();
         }
     }
