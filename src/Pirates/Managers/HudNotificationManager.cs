@@ -289,24 +289,24 @@ namespace Pirates.Managers
 				return;
 			}
 
-			HudMessage messageOfType = GetMessageOfType(NotificationType.ItemBought);
-			HudMessage messageOfType2 = GetMessageOfType(NotificationType.ItemUsed);
-			HudMessage messageOfType3 = GetMessageOfType(NotificationType.ChestReward);
+			HudMessage boughtMessage = GetMessageOfType(NotificationType.ItemBought);
+			HudMessage usedMessage = GetMessageOfType(NotificationType.ItemUsed);
+			HudMessage chestMessage = GetMessageOfType(NotificationType.ChestReward);
 
-			if (messageOfType && messageOfType2 && _messages.Count == 2)
+			if (boughtMessage && usedMessage && _messages.Count == 2)
 			{
-				_messages.Remove(messageOfType);
+				_messages.Remove(boughtMessage);
 			}
 
-			if (messageOfType && messageOfType2 && _messages.Count > 2)
+			if (boughtMessage && usedMessage && _messages.Count > 2)
 			{
-				_messages.Remove(messageOfType2);
-				_messages.Remove(messageOfType);
+				_messages.Remove(usedMessage);
+				_messages.Remove(boughtMessage);
 			}
 
-			if (messageOfType3 && messageOfType3.Resources.IsNullOrEmpty())
+			if (chestMessage && chestMessage.Resources.IsNullOrEmpty())
 			{
-				_messages.Remove(messageOfType3);
+				_messages.Remove(chestMessage);
 			}
 		}
 
@@ -323,26 +323,26 @@ namespace Pirates.Managers
 				return;
 			}
 
-			HudMessage messageOfType = GetMessageOfType(NotificationType.ItemBought);
-			HudMessage messageOfType2 = GetMessageOfType(NotificationType.ItemUsed);
+			HudMessage boughtMessage = GetMessageOfType(NotificationType.ItemBought);
+			HudMessage usedMessage = GetMessageOfType(NotificationType.ItemUsed);
 
-			if (messageOfType == null && messageOfType2 == null)
+			if (boughtMessage == null && usedMessage == null)
 			{
-				HudMessage hudMessage = null;
-				foreach (HudMessage hudMessage2 in _messages)
+				HudMessage lastShown = null;
+				foreach (HudMessage message in _messages)
 				{
-					if (hudMessage2 == null)
+					if (message == null)
 					{
 						continue;
 					}
 
 					// Only the previous shown notice is compared, so the sequence A, A, B, A shows
 					// A, B, A and not A, B.
-					bool flag = hudMessage == null || hudMessage.Type != hudMessage2.Type;
-					if (flag)
+					bool isNewType = lastShown == null || lastShown.Type != message.Type;
+					if (isNewType)
 					{
-						hudMessage = hudMessage2;
-						ShowNotificationHandler(hudMessage2);
+						lastShown = message;
+						ShowNotificationHandler(message);
 					}
 				}
 
@@ -352,10 +352,10 @@ namespace Pirates.Managers
 
 			// When a purchase or item use is in the batch, the final notice is treated as the one
 			// that sums up the batch, and all the others are dropped.
-			HudMessage hudMessage3 = _messages[_messages.Count - 1];
-			if (hudMessage3 != null)
+			HudMessage lastMessage = _messages[_messages.Count - 1];
+			if (lastMessage != null)
 			{
-				ShowNotificationHandler(hudMessage3);
+				ShowNotificationHandler(lastMessage);
 			}
 
 			_messages.Clear();
@@ -443,14 +443,14 @@ namespace Pirates.Managers
 				return;
 			}
 
-			bool flag = IsChestContainsItems(rewards);
-			if (flag)
+			bool containsItems = IsChestContainsItems(rewards);
+			if (containsItems)
 			{
 				// With five rewards of which one is a thing, two slots are shown. With one reward,
 				// one slot is shown.
-				int num = (rewards.Length > _maxChestRewardLenghth) ? _maxChestRewardLenghth : rewards.Length;
-				message.Resources = new ResourceItem[num];
-				for (int i = 0; i < num; i++)
+				int slotCount = (rewards.Length > _maxChestRewardLenghth) ? _maxChestRewardLenghth : rewards.Length;
+				message.Resources = new ResourceItem[slotCount];
+				for (int i = 0; i < slotCount; i++)
 				{
 					// Null rewards, and rewards with no item record, leave a null slot at their
 					// index rather than shifting later rewards forward, so readers of Resources
@@ -503,10 +503,10 @@ namespace Pirates.Managers
 			}
 			// The bounds and null checks repeat what the finder guarantees. The finder returns -1
 			// or the index of a non-null entry.
-			int num = FindRuneOrMaterialIndex(rewards);
-			if (num != -1 && num < rewards.Length && rewards[num] != null)
+			int runeOrMaterialIndex = FindRuneOrMaterialIndex(rewards);
+			if (runeOrMaterialIndex != -1 && runeOrMaterialIndex < rewards.Length && rewards[runeOrMaterialIndex] != null)
 			{
-				ItemRecord itemByIdAndLevel = _itemsMap.GetItemByIdAndLevel(rewards[num].id, rewards[num].level);
+				ItemRecord itemByIdAndLevel = _itemsMap.GetItemByIdAndLevel(rewards[runeOrMaterialIndex].id, rewards[runeOrMaterialIndex].level);
 				if (itemByIdAndLevel != null)
 				{
 					message.Resources = new ResourceItem[1];
@@ -521,24 +521,24 @@ namespace Pirates.Managers
 
 			// At most six rewards are shown. Slots keep their input index, so a skipped reward
 			// leaves a null slot.
-			int num2 = (rewards.Length > _maxRewardLenghth) ? _maxRewardLenghth : rewards.Length;
-			message.Resources = new ResourceItem[num2];
-			for (int i = 0; i < num2; i++)
+			int slotCount = (rewards.Length > _maxRewardLenghth) ? _maxRewardLenghth : rewards.Length;
+			message.Resources = new ResourceItem[slotCount];
+			for (int i = 0; i < slotCount; i++)
 			{
 				if (rewards[i] == null)
 				{
 					continue;
 				}
 
-				ItemRecord itemByIdAndLevel2 = _itemsMap.GetItemByIdAndLevel(rewards[i].id, rewards[i].level);
-				if (itemByIdAndLevel2 == null)
+				ItemRecord itemRecord = _itemsMap.GetItemByIdAndLevel(rewards[i].id, rewards[i].level);
+				if (itemRecord == null)
 				{
 					continue;
 				}
 
 				message.Resources[i] = new ResourceItem
 				{
-					Icon = _spriteManager.GetSprite(itemByIdAndLevel2.icon),
+					Icon = _spriteManager.GetSprite(itemRecord.icon),
 					Quantity = rewards[i].count
 				};
 			}
@@ -555,10 +555,10 @@ namespace Pirates.Managers
 				return;
 			}
 
-			int num = FindRuneOrMaterialIndex(rewards);
-			if (num != -1 && num < rewards.Length && rewards[num] != null)
+			int runeOrMaterialIndex = FindRuneOrMaterialIndex(rewards);
+			if (runeOrMaterialIndex != -1 && runeOrMaterialIndex < rewards.Length && rewards[runeOrMaterialIndex] != null)
 			{
-				ItemRecord itemByIdAndLevel = _itemsMap.GetItemByIdAndLevel(rewards[num].id, rewards[num].level);
+				ItemRecord itemByIdAndLevel = _itemsMap.GetItemByIdAndLevel(rewards[runeOrMaterialIndex].id, rewards[runeOrMaterialIndex].level);
 				if (itemByIdAndLevel != null)
 				{
 					message.Resources = new ResourceItem[1];
@@ -571,39 +571,39 @@ namespace Pirates.Managers
 				return;
 			}
 
-			int num2 = (rewards.Length > _maxRewardLenghth) ? _maxRewardLenghth : rewards.Length;
+			int slotCount = (rewards.Length > _maxRewardLenghth) ? _maxRewardLenghth : rewards.Length;
 			// Four rewards give six slots: 0 to 3 for items, 4 for experience, 5 for rating. Eight
 			// rewards are capped at six, giving eight slots.
-			message.Resources = new ResourceItem[num2 + 2];
-			for (int i = 0; i < num2; i++)
+			message.Resources = new ResourceItem[slotCount + 2];
+			for (int i = 0; i < slotCount; i++)
 			{
 				if (rewards[i] == null)
 				{
 					continue;
 				}
 
-				ItemRecord itemByIdAndLevel2 = _itemsMap.GetItemByIdAndLevel(rewards[i].id, rewards[i].level);
-				if (itemByIdAndLevel2 == null)
+				ItemRecord itemRecord = _itemsMap.GetItemByIdAndLevel(rewards[i].id, rewards[i].level);
+				if (itemRecord == null)
 				{
 					continue;
 				}
 
 				message.Resources[i] = new ResourceItem
 				{
-					Icon = _spriteManager.GetSprite(itemByIdAndLevel2.icon),
+					Icon = _spriteManager.GetSprite(itemRecord.icon),
 					Quantity = rewards[i].count
 				};
 			}
 
-			// Slots num2 and num2 + 1 are always written, so the extra two entries are never null,
+			// Slots slotCount and slotCount + 1 are always written, so the extra two entries are never null,
 			// even when item slots are.
-			message.Resources[num2] = new ResourceItem
+			message.Resources[slotCount] = new ResourceItem
 			{
 				Icon = _spriteManager.GetSprite("boost_hero"),
 				Quantity = exp
 			};
 
-			message.Resources[num2 + 1] = new ResourceItem
+			message.Resources[slotCount + 1] = new ResourceItem
 			{
 				Icon = _spriteManager.GetSprite("competition_icon_09"),
 				Quantity = rating
@@ -701,14 +701,14 @@ namespace Pirates.Managers
 		/// Wraps the localized text in a rich-text color tag. The UI label must have rich text
 		/// enabled or the tags show up as text.
 		/// </summary>
-		private string GetColoredLocolizedText(string str)
+		private string GetColoredLocolizedText(string key)
 		{
-			return string.Format("<color=white>{0}</color>", _localizationManager.Get(str));
+			return string.Format("<color=white>{0}</color>", _localizationManager.Get(key));
 		}
 
-		private string GetColoredText(string str)
+		private string GetColoredText(string text)
 		{
-			return string.Format("<color=white>{0}</color>", str);
+			return string.Format("<color=white>{0}</color>", text);
 		}
 
 		#endregion
@@ -1079,7 +1079,7 @@ namespace Pirates.Managers
 		/// A true flag marks a skill and false a research. The level is read after the research
 		/// completes, so it is the new level.
 		/// </summary>
-		private void CardManagerOnResearch(int id, bool value)
+		private void CardManagerOnResearch(int id, bool isSkill)
 		{
 			CardRecord item = _cardRecordMap.GetItemById(id);
 			if (item == null)
@@ -1088,7 +1088,7 @@ namespace Pirates.Managers
 			}
 
 			NotificationType type = NotificationType.ResearchUpgrdCompleted;
-			if (value)
+			if (isSkill)
 			{
 				type = NotificationType.SkillUpgrdCompleted;
 			}
@@ -1140,8 +1140,8 @@ namespace Pirates.Managers
 
 			// Category matching is by exact string. A chest whose record has no contents falls
 			// through to the item-used check.
-			bool flag = _thingsManager.GetItemCategory(obj.id) == "items_chests";
-			if (flag && !itemByIdAndLevel.items.IsNullOrEmpty())
+			bool isChest = _thingsManager.GetItemCategory(obj.id) == "items_chests";
+			if (isChest && !itemByIdAndLevel.items.IsNullOrEmpty())
 			{
 				ShowMessage(new HudMessage
 				{
@@ -1151,8 +1151,8 @@ namespace Pirates.Managers
 				return;
 			}
 
-			bool flag2 = (itemByIdAndLevel.actionType != ItemActionType.ExpansionHeroEquipment && itemByIdAndLevel.actionType != ItemActionType.ChangeHeroName && itemByIdAndLevel.actionType != ItemActionType.ChangeHeroImage && itemByIdAndLevel.actionType != ItemActionType.PremiumTime) && itemByIdAndLevel.actionType != ItemActionType.MapChangeCoords;
-			if (flag2)
+			bool showsItemUsed = (itemByIdAndLevel.actionType != ItemActionType.ExpansionHeroEquipment && itemByIdAndLevel.actionType != ItemActionType.ChangeHeroName && itemByIdAndLevel.actionType != ItemActionType.ChangeHeroImage && itemByIdAndLevel.actionType != ItemActionType.PremiumTime) && itemByIdAndLevel.actionType != ItemActionType.MapChangeCoords;
+			if (showsItemUsed)
 			{
 				ShowMessage(new HudMessage
 				{
@@ -1203,8 +1203,8 @@ namespace Pirates.Managers
 			}
 
 			ItemRecord itemByIdAndLevel = _itemsMap.GetItemByIdAndLevel(obj.id, obj.level);
-			bool flag = itemByIdAndLevel != null && (itemByIdAndLevel.actionType == ItemActionType.AdditionalBuilder || itemByIdAndLevel.actionType == ItemActionType.AdditionalResearch || itemByIdAndLevel.actionType == ItemActionType.AdditionalHero);
-			if (flag)
+			bool isSlotItem = itemByIdAndLevel != null && (itemByIdAndLevel.actionType == ItemActionType.AdditionalBuilder || itemByIdAndLevel.actionType == ItemActionType.AdditionalResearch || itemByIdAndLevel.actionType == ItemActionType.AdditionalHero);
+			if (isSlotItem)
 			{
 				return;
 			}
@@ -1558,7 +1558,7 @@ namespace Pirates.Managers
 
 			List<IdLevelCount> list = new List<IdLevelCount>();
 
-			bool flag = false;
+			bool merged = false;
 			foreach (IdLevelCount item in goods)
 			{
 				if (item == null)
@@ -1566,10 +1566,10 @@ namespace Pirates.Managers
 					continue;
 				}
 
-				flag = false;
-				foreach (var item2 in list)
+				merged = false;
+				foreach (var listed in list)
 				{
-					if (item2 == null)
+					if (listed == null)
 					{
 						continue;
 					}
@@ -1577,22 +1577,22 @@ namespace Pirates.Managers
 					// The reference check keeps an entry from matching itself. The loop does not
 					// stop at the first match, but because merged items never enter the list, the
 					// list holds at most one entry per id and level.
-					if (item != item2 && item.id == item2.id && item.level == item2.level)
+					if (item != listed && item.id == listed.id && item.level == listed.level)
 					{
-						flag = true;
-						item2.count += item.count;
+						merged = true;
+						listed.count += item.count;
 					}
 				}
 
-				if (!flag)
+				if (!merged)
 				{
 					list.Add(item);
 				}
 			}
 
-			int num = (list.Count > _maxCraftRewardLenghth) ? _maxCraftRewardLenghth : list.Count;
-			hudMessage.Resources = new ResourceItem[num];
-			for (int i = 0; i < num; i++)
+			int slotCount = (list.Count > _maxCraftRewardLenghth) ? _maxCraftRewardLenghth : list.Count;
+			hudMessage.Resources = new ResourceItem[slotCount];
+			for (int i = 0; i < slotCount; i++)
 			{
 				if (list[i] == null)
 				{
@@ -2381,24 +2381,24 @@ namespace Pirates.Managers
 			message.Title = _localizationManager.Get("notif_11");
 
 			DesignationsRecord designationsRecord = _designationsRecordMap.GetDesignationById("clan_help_points_reward");
-			int num;
-			if (int.TryParse(designationsRecord.value, out num))
+			int points;
+			if (int.TryParse(designationsRecord.value, out points))
 			{
 				// A missing ItemInfo, or a count of 0 or less, counts as a single help.
-				num *= (message.ItemInfo == null) ? 1 : Mathf.Max(1, message.ItemInfo.count);
+				points *= (message.ItemInfo == null) ? 1 : Mathf.Max(1, message.ItemInfo.count);
 
-				ItemRecord itemRecord = _itemsMap.GetByTypes(ItemTypes.LoyaltyPoints).FirstOrDefault();
-				ItemRecord itemRecord2 = _itemsMap.GetByTypes(ItemTypes.ClanPoints).FirstOrDefault();
+				ItemRecord loyaltyPointsItem = _itemsMap.GetByTypes(ItemTypes.LoyaltyPoints).FirstOrDefault();
+				ItemRecord clanPointsItem = _itemsMap.GetByTypes(ItemTypes.ClanPoints).FirstOrDefault();
 
-				if (itemRecord == null || itemRecord2 == null)
+				if (loyaltyPointsItem == null || clanPointsItem == null)
 				{
 					return;
 				}
 
 				AddToQuestMessageReward(message, new IdLevelCount[]
 				{
-					new IdLevelCount { id = itemRecord.id, count = num, level = itemRecord.level },
-					new IdLevelCount { id = itemRecord2.id, count = num, level = itemRecord2.level }
+					new IdLevelCount { id = loyaltyPointsItem.id, count = points, level = loyaltyPointsItem.level },
+					new IdLevelCount { id = clanPointsItem.id, count = points, level = clanPointsItem.level }
 				});
 			}
 
