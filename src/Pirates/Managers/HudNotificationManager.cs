@@ -1796,11 +1796,11 @@ namespace Pirates.Managers
 				},
 				{
 					NotificationType.ChangeHeroNameSucсess,
-					ChangeHeroNameSucсess
+					ChangeHeroNameSuccess
 				},
 				{
 					NotificationType.ChangeAvatarSucсess,
-					ChangeAvatarSucсess
+					ChangeAvatarSuccess
 				},
 				{
 					NotificationType.ArtifactEquipped,
@@ -2210,7 +2210,7 @@ namespace Pirates.Managers
 			message.Icon = _spriteManager.GetSprite("notif_arrow");
 		}
 
-		private void ChangeHeroNameSucсess(HudMessage message)
+		private void ChangeHeroNameSuccess(HudMessage message)
 		{
 			if (!message || _localizationManager == null)
 			{
@@ -2221,7 +2221,7 @@ namespace Pirates.Managers
 			message.Icon = _spriteManager.GetSprite("notif_arrow");
 		}
 
-		private void ChangeAvatarSucсess(HudMessage message)
+		private void ChangeAvatarSuccess(HudMessage message)
 		{
 			if (!message || _localizationManager == null)
 			{

@@ -5,7 +5,7 @@ namespace Pirates.Net.Summary
 	/// <summary>
 	/// Reward granted at one check point.
 	/// </summary>
-	public class СheckPointInfo
+	public class CheckPointInfo
 	{
 		public ItemLevelCount rewards;
 	}
