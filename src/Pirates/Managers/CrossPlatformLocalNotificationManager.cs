@@ -127,25 +127,25 @@ namespace Pirates.Managers
             // at the start of each one.
             _sendTime = 0f;
             _sendNotification = null;
-            float num = CalculateBuildingConstruct();
+            float constructTime = CalculateBuildingConstruct();
             // A time of 0 means nothing is running; the earliest positive time wins. Example:
             // construct 0, upgrade 300 and change type 120 sends BUILDING_CHANGE_TYPE at 120.
-            if (num > 0f && (_sendTime == 0f || num < _sendTime))
+            if (constructTime > 0f && (_sendTime == 0f || constructTime < _sendTime))
             {
                 _sendNotification = LocalNotificationIds.BUILDING_CONSTRUCT;
-                _sendTime = num;
+                _sendTime = constructTime;
             }
-            float num2 = CalculateBuildingUpgrade();
-            if (num2 > 0f && (_sendTime == 0f || num2 < _sendTime))
+            float upgradeTime = CalculateBuildingUpgrade();
+            if (upgradeTime > 0f && (_sendTime == 0f || upgradeTime < _sendTime))
             {
                 _sendNotification = LocalNotificationIds.BUILDING_UPGRADE;
-                _sendTime = num2;
+                _sendTime = upgradeTime;
             }
-            float num3 = CalculateBuildingChangeType();
-            if (num3 > 0f && (_sendTime == 0f || num3 < _sendTime))
+            float changeTypeTime = CalculateBuildingChangeType();
+            if (changeTypeTime > 0f && (_sendTime == 0f || changeTypeTime < _sendTime))
             {
                 _sendNotification = LocalNotificationIds.BUILDING_CHANGE_TYPE;
-                _sendTime = num3;
+                _sendTime = changeTypeTime;
             }
             if (_sendNotification != null)
             {
@@ -162,17 +162,17 @@ namespace Pirates.Managers
             }
             _sendTime = 0f;
             _sendNotification = null;
-            float num = CalculateUnitsTrain();
-            if (num > 0f && (_sendTime == 0f || num < _sendTime))
+            float trainTime = CalculateUnitsTrain();
+            if (trainTime > 0f && (_sendTime == 0f || trainTime < _sendTime))
             {
                 _sendNotification = LocalNotificationIds.CREATE_TROOPS;
-                _sendTime = num;
+                _sendTime = trainTime;
             }
-            float num2 = CalculateUnitsHeal();
-            if (num2 > 0f && (_sendTime == 0f || num2 < _sendTime))
+            float healTime = CalculateUnitsHeal();
+            if (healTime > 0f && (_sendTime == 0f || healTime < _sendTime))
             {
                 _sendNotification = LocalNotificationIds.HEAL_TROOPS;
-                _sendTime = num2;
+                _sendTime = healTime;
             }
             if (_sendNotification != null)
             {
@@ -194,19 +194,19 @@ namespace Pirates.Managers
             Dictionary<int, IActionTimeComponent> collection = _craftLogic.Collection;
             if (collection != null && collection.Count > 0)
             {
-                float num = 0f;
+                float shortestTime = 0f;
                 foreach (KeyValuePair<int, IActionTimeComponent> item in collection)
                 {
                     float remainingTime = item.Value.RemainingTime;
-                    if (remainingTime > 0f && (remainingTime < num || num == 0f))
+                    if (remainingTime > 0f && (remainingTime < shortestTime || shortestTime == 0f))
                     {
-                        num = remainingTime;
+                        shortestTime = remainingTime;
                     }
                 }
-                if (num > 0f)
+                if (shortestTime > 0f)
                 {
                     _sendNotification = LocalNotificationIds.CRAFT_THINGS;
-                    _sendTime = num;
+                    _sendTime = shortestTime;
                 }
             }
             if (_sendNotification != null)
@@ -227,19 +227,19 @@ namespace Pirates.Managers
             Dictionary<int, IActionTimeComponent> collection = _researchCardLogic.Collection;
             if (collection != null && collection.Count > 0)
             {
-                float num = 0f;
+                float shortestTime = 0f;
                 foreach (KeyValuePair<int, IActionTimeComponent> item in collection)
                 {
                     float remainingTime = item.Value.RemainingTime;
-                    if (remainingTime > 0f && (remainingTime < num || num == 0f))
+                    if (remainingTime > 0f && (remainingTime < shortestTime || shortestTime == 0f))
                     {
-                        num = remainingTime;
+                        shortestTime = remainingTime;
                     }
                 }
-                if (num > 0f)
+                if (shortestTime > 0f)
                 {
                     _sendNotification = LocalNotificationIds.RESEARCH_KNOWLEDGE;
-                    _sendTime = num;
+                    _sendTime = shortestTime;
                 }
             }
             if (_sendNotification != null)

@@ -188,19 +188,19 @@ namespace Pirates.Managers
 					AddInventoryItem(item, false);
 				}
 				IdLevelCount[] crafting = data.crafting;
-				foreach (IdLevelCount item2 in crafting)
+				foreach (IdLevelCount craftingItem in crafting)
 				{
-					AddCraftingItem(item2, false);
+					AddCraftingItem(craftingItem, false);
 				}
 				CompositeSummary[] composite = data.composite;
-				foreach (CompositeSummary item3 in composite)
+				foreach (CompositeSummary compositeItem in composite)
 				{
-					AddCompositeItem(item3, false);
+					AddCompositeItem(compositeItem, false);
 				}
 				EquipmentSummary[] equipment = data.equipment;
-				foreach (EquipmentSummary item4 in equipment)
+				foreach (EquipmentSummary equipmentItem in equipment)
 				{
-					AddEquipmentItem(item4, false);
+					AddEquipmentItem(equipmentItem, false);
 				}
 				_onChange.Invoke();
 			}

@@ -40,7 +40,7 @@ namespace Pirates.Managers
 
         public void AddMuteUser(int userId)
         {
-            ChatMutedUserSummary item = _mutedUsers.Find(item1 => item1.id == userId);
+            ChatMutedUserSummary item = _mutedUsers.Find(mutedUser => mutedUser.id == userId);
             if (item != null)
             {
                 // Muting again restarts the full period from now rather than extending it.
@@ -63,7 +63,7 @@ namespace Pirates.Managers
         /// </summary>
         public bool IsMutedUser(int userId)
         {
-            ChatMutedUserSummary item = _mutedUsers.Find(item1 => item1.id == userId);
+            ChatMutedUserSummary item = _mutedUsers.Find(mutedUser => mutedUser.id == userId);
             if (item != null)
             {
                 var time = item.remainingTime - (int) TimeManager.unscaledTime;

@@ -66,7 +66,7 @@ namespace Pirates.Managers
                 return;
             }
             
-            var item = _collection.FirstOrDefault(item1 => item1.id == id);
+            var item = _collection.FirstOrDefault(news => news.id == id);
             if (item == null)
             {
                 return;

@@ -504,7 +504,7 @@ namespace Pirates.Managers
                 return;
             }
             
-            var itemsByIdLevel = this._userItems.Where(item1 => item1.id == Item.ID && item1.level == Item.Level);
+            var itemsByIdLevel = this._userItems.Where(userItem => userItem.id == Item.ID && userItem.level == Item.Level);
             if (itemsByIdLevel == null || itemsByIdLevel.Count() == 0)
             {
                 return;
@@ -615,7 +615,7 @@ namespace Pirates.Managers
                     continue;
                 }
 
-                var flag = false;
+                var merged = false;
                 
                 foreach (ItemLevelCount userItem in this._userItems)
                 {
@@ -627,12 +627,12 @@ namespace Pirates.Managers
                     if (userItem.id == item.id && userItem.level == item.level)
                     {
                         userItem.count += item.count;
-                        flag = true;
+                        merged = true;
                         break;
                     }
                 }
 
-                if (!flag)
+                if (!merged)
                 {
                     this._userItems.Add(item);
                 }
