@@ -17,7 +17,7 @@ namespace Pirates.Utilities
     /// </summary>
     public static int PriceTime(int timeSeconds)
     {
-      return timeSeconds > 0 ? Mathf.Max(1, MathHelper.Round(1.2 * (double) Mathf.Pow(10f, Mathf.Log((float) timeSeconds / 60f, 20f)))) : 0;
+      return timeSeconds > 0 ? Mathf.Max(1, MathHelper.Round(1.2 * Mathf.Pow(10f, Mathf.Log(timeSeconds / 60f, 20f)))) : 0;
     }
 
     public static int PriceTime(float timeSeconds)
@@ -32,21 +32,21 @@ namespace Pirates.Utilities
         return resource;
       // Cost = max(1, round(5^(log10(resource) − 1))). For example, 1000 gives 5^2 = 25. Values of
       // zero or less are returned unchanged.
-      return Mathf.Max(1, MathHelper.Round((double) Mathf.Pow(5f, Mathf.Log((float) resource) / Mathf.Log(10f) - 1f)));
+      return Mathf.Max(1, MathHelper.Round(Mathf.Pow(5f, Mathf.Log(resource) / Mathf.Log(10f) - 1f)));
     }
 
     public static int PriceInstantUpgrade(int resource, int time = 0)
     {
       // Adds a 10% surcharge to the summed resource and time prices.
-      return MathHelper.Round((double) (PriceConvertor.PriceResource(resource) + PriceConvertor.PriceTime(time)) * 1.1);
+      return MathHelper.Round((PriceConvertor.PriceResource(resource) + PriceConvertor.PriceTime(time)) * 1.1);
     }
 
     public static int PriceInstantUpgrade(int[] resources, int time = 0)
     {
-      int num = 0;
+      int resourcesPrice = 0;
       foreach (int resource in resources)
-        num += PriceConvertor.PriceResource(resource);
-      return MathHelper.Round((double) (num + PriceConvertor.PriceTime(time)) * 1.1);
+        resourcesPrice += PriceConvertor.PriceResource(resource);
+      return MathHelper.Round((resourcesPrice + PriceConvertor.PriceTime(time)) * 1.1);
     }
 
     public static ItemCount GetObstacleRemovingAward(int buildingId, int objectId)
