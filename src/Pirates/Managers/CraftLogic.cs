@@ -280,11 +280,11 @@ namespace Pirates.Managers
         {
             if (_collection.ContainsKey(objectId))
             {
-                var obj = _collection[objectId];
-                if (obj != null)
+                var actionTimeObject = _collection[objectId];
+                if (actionTimeObject != null)
                 {
-                    obj.IsFinish = true;
-                    obj.RemainingTime = 0.0f;
+                    actionTimeObject.IsFinish = true;
+                    actionTimeObject.RemainingTime = 0.0f;
                 }
 
                 _collection.Remove(objectId);
@@ -330,13 +330,13 @@ namespace Pirates.Managers
 
         public void AddAcceleration(int objectId, float time)
         {
-            var obj = GetById(objectId);
-            if (obj != null)
+            var actionTimeObject = GetById(objectId);
+            if (actionTimeObject != null)
             {
                 // RemainingTime and FinishTime both shift by the same amount to stay consistent.
                 // The result can go negative, and the next tick then finishes the craft.
-                obj.RemainingTime -= time;
-                obj.FinishTime -= time;
+                actionTimeObject.RemainingTime -= time;
+                actionTimeObject.FinishTime -= time;
 
                 _onAccelerate.Invoke(objectId);
                 _onChange.Invoke();

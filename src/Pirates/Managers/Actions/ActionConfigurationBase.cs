@@ -54,9 +54,9 @@ namespace Pirates.Managers.Actions
             return (ActionRequirement)Activator.CreateInstance(type);
         }
 
-        private static long Key(int first, int second, bool flag)
+        private static long Key(int first, int second, bool isValid)
         {
-            return ((long)first << 33) | ((long)(uint)second << 1) | (flag ? 1L : 0L);
+            return ((long)first << 33) | ((long)(uint)second << 1) | (isValid ? 1L : 0L);
         }
     }
 }
