@@ -387,7 +387,7 @@ namespace Pirates.UI.Mediators
 
             // Ratios are against the max level, so at max level the first bar reads 1; a max-level
             // value of 0 gives infinity or NaN as float division.
-            float pbValue = (float)currentLevel.damage / (float)maxLevel.damage;
+            float pbValue = (float)currentLevel.damage / maxLevel.damage;
             _view.SetProgressBarValue(pbValue);
             _view.SetFirstText(currentLevel.damage.ToString());
 
@@ -401,7 +401,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.damage / (float)maxLevel.damage;
+                float pbSecondValue = (float)nextLevel.damage / maxLevel.damage;
                 // Example: damage 40 now and 55 next gives the text "+15"; with max 100 the bars
                 // read 0.40 and 0.55.
                 int change = nextLevel.damage - currentLevel.damage;
@@ -426,7 +426,7 @@ namespace Pirates.UI.Mediators
             BuildingLevelRecord nextLevel = buildingRecord.GetLevel(currentBuilding.Level + 1);
             BuildingLevelRecord maxLevel = buildingRecord.GetLevel(buildingRecord.MaxLevel);
 
-            float pbValue = (float)currentLevel.capacity / (float)maxLevel.capacity;
+            float pbValue = (float)currentLevel.capacity / maxLevel.capacity;
             _view.SetProgressBarValue(pbValue);
             _view.SetFirstText(currentLevel.capacity.ToString());
 
@@ -438,7 +438,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.capacity / (float)maxLevel.capacity;
+                float pbSecondValue = (float)nextLevel.capacity / maxLevel.capacity;
                 int change = nextLevel.capacity - currentLevel.capacity;
 
                 _view.SetSecondProgressBarValue(pbSecondValue);
@@ -491,7 +491,7 @@ namespace Pirates.UI.Mediators
             BuildingLevelRecord nextLevel = buildingRecord.GetLevel(currentBuilding.Level + 1);
             BuildingLevelRecord maxLevel = buildingRecord.GetLevel(buildingRecord.MaxLevel);
 
-            float pbValue = (float)currentLevel.capacity / (float)maxLevel.capacity;
+            float pbValue = (float)currentLevel.capacity / maxLevel.capacity;
             _view.SetProgressBarValue(pbValue);
             _view.SetFirstText(currentLevel.capacity.ToString());
 
@@ -503,7 +503,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.capacity / (float)maxLevel.capacity;
+                float pbSecondValue = (float)nextLevel.capacity / maxLevel.capacity;
                 int change = nextLevel.capacity - currentLevel.capacity;
 
                 _view.SetSecondProgressBarValue(pbSecondValue);
@@ -531,7 +531,7 @@ namespace Pirates.UI.Mediators
             BuildingLevelRecord nextLevel = buildingRecord.GetLevel(currentBuilding.Level + 1);
             BuildingLevelRecord maxLevel = buildingRecord.GetLevel(buildingRecord.MaxLevel);
 
-            float pbValue = (float)currentLevel.damage / (float)maxLevel.damage;
+            float pbValue = (float)currentLevel.damage / maxLevel.damage;
             _view.SetProgressBarValue(pbValue);
             _view.SetFirstText(currentLevel.damage.ToString());
 
@@ -543,7 +543,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.damage / (float)maxLevel.damage;
+                float pbSecondValue = (float)nextLevel.damage / maxLevel.damage;
                 int change = nextLevel.damage - currentLevel.damage;
 
                 _view.SetSecondProgressBarValue(pbSecondValue);
@@ -566,7 +566,7 @@ namespace Pirates.UI.Mediators
             BuildingLevelRecord nextLevel = buildingRecord.GetLevel(currentBuilding.Level + 1);
             BuildingLevelRecord maxLevel = buildingRecord.GetLevel(buildingRecord.MaxLevel);
 
-            float pbValue = (float)currentLevel.damage / (float)maxLevel.damage;
+            float pbValue = (float)currentLevel.damage / maxLevel.damage;
             _view.SetProgressBarValue(pbValue);
             _view.SetFirstText(currentLevel.damage.ToString());
 
@@ -578,7 +578,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.damage / (float)maxLevel.damage;
+                float pbSecondValue = (float)nextLevel.damage / maxLevel.damage;
                 int change = nextLevel.damage - currentLevel.damage;
 
                 _view.SetSecondProgressBarValue(pbSecondValue);
@@ -646,7 +646,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)_nextLevel.hitpoints / (float)_maxLevel.hitpoints;
+                float pbSecondValue = (float)_nextLevel.hitpoints / _maxLevel.hitpoints;
                 int change = _nextLevel.hitpoints - _currentLevel.hitpoints;
                 
                 _view.SetSeparatorChar("+");
@@ -679,7 +679,7 @@ namespace Pirates.UI.Mediators
 
             // calculate PB for current value
             float full = start.param - maxLevel.param >= 0 ? start.param - maxLevel.param : maxLevel.param - start.param;
-            float difference = (float)start.param - (float)currentLevel.param;
+            float difference = (float)start.param - currentLevel.param;
             // Example: fees 20% at level 1, 10% at max and 16% now give full 10, difference 4 and
             // a bar of 0.4.
             float pbFirstValue = difference / full;
@@ -726,7 +726,7 @@ namespace Pirates.UI.Mediators
             BuildingLevelRecord nextLevel = buildingRecord.GetLevel(currentBuilding.Level + 1);
             BuildingLevelRecord maxLevel = buildingRecord.GetLevel(buildingRecord.MaxLevel);
             
-            float pbValue = (float)currentLevel.param / (float)maxLevel.param;
+            float pbValue = (float)currentLevel.param / maxLevel.param;
             _view.SetProgressBarValue(pbValue);
 
             _view.SetFirstText(currentLevel.param.ToString());
@@ -739,7 +739,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                float pbSecondValue = (float)nextLevel.param / (float)maxLevel.param;
+                float pbSecondValue = (float)nextLevel.param / maxLevel.param;
                 int change = nextLevel.param - currentLevel.param;
 
                 _view.SetSecondProgressBarValue(pbSecondValue);

@@ -54,7 +54,7 @@ namespace Pirates.Managers
                 ++level;
             }
 
-            var currentPercent = (float)level / (float)CompleteValue * 100f;
+            var currentPercent = (float)level / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             if (currentPercent > 100)

@@ -51,7 +51,7 @@ namespace Pirates.Managers
                 ++opened;
             }
 
-            var currentPercent = (float)opened / (float)CompleteValue * 100f;
+            var currentPercent = (float)opened / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             if (currentPercent > 100)

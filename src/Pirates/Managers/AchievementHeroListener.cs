@@ -35,7 +35,7 @@ namespace Pirates.Managers
                 ++level;
             }
 
-            var currentPercent = (float)level / (float)CompleteValue * 100f;
+            var currentPercent = (float)level / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             // Levels above the goal also exceed 100% without the bump.

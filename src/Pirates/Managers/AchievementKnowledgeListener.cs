@@ -34,7 +34,7 @@ namespace Pirates.Managers
                 ++listLevels;
             }
 
-            var currentPercent = (float)listLevels / (float)CompleteValue * 100f;
+            var currentPercent = (float)listLevels / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             if (currentPercent > 100)

@@ -44,7 +44,7 @@ namespace Pirates.Managers
                 ++minelistLevel;
             }
 
-            var currentPercent = (float)minelistLevel / (float)CompleteValue * 100f;
+            var currentPercent = (float)minelistLevel / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             if (currentPercent > 100)

@@ -43,7 +43,7 @@ namespace Pirates.Managers
                 ++soljerCount;
             }
 
-            var currentPercent = (float)soljerCount / (float)CompleteValue * 100f;
+            var currentPercent = (float)soljerCount / CompleteValue * 100f;
             PlayGameServices.SetStepAchievement(AchievementId, (int)currentPercent);
 
             // The count can drop again later, but once disposed the listener no longer reports.

@@ -477,8 +477,8 @@ namespace Pirates.Managers
 				if(_helps[i].userId == _playerInfo.UserId)
 					continue;
 
-				userIds.Add((int)_helps[i].userId);
-				requestIds.Add((long)_helps[i].requestId);
+				userIds.Add(_helps[i].userId);
+				requestIds.Add(_helps[i].requestId);
 			}
 
 			// Local requests stay until the server answers; only CHANGE is raised now.

@@ -28,7 +28,7 @@ namespace Pirates.Mediators
             var currLevel = buildingInfo.GetLevel(currentBuilding.Level);
             var nextLevel = buildingInfo.GetLevel(currentBuilding.Level + 1);
             var maxLevel = buildingInfo.GetLevel(buildingInfo.MaxLevel);
-            var progressBarValue = (float)currLevel.hourlyRate / (float)maxLevel.hourlyRate;
+            var progressBarValue = (float)currLevel.hourlyRate / maxLevel.hourlyRate;
 
 			string hourText = _localizationManager.Get(UI.UIText.Per_Hour);
 
@@ -43,7 +43,7 @@ namespace Pirates.Mediators
             }
             else
             {
-                var secondProgressBarValue = (float)nextLevel.hourlyRate / (float)maxLevel.hourlyRate;
+                var secondProgressBarValue = (float)nextLevel.hourlyRate / maxLevel.hourlyRate;
                 var diff = nextLevel.hourlyRate - currLevel.hourlyRate;
                 _view.SetSecondProgressBarValue(secondProgressBarValue);
                 _view.SetSeparatorChar("+");

@@ -16,7 +16,7 @@ namespace Pirates.Utilities
     {
       if (!Input.GetKeyUp(KeyCode.Numlock))
         return;
-      if ((bool) this._showed)
+      if (this._showed)
         this.Close();
       else
         this.Show();
