@@ -149,8 +149,7 @@ namespace Pirates.Managers
 				// non-numeric value throws FormatException.
 				if(_maxClanMembers==0)
 				{
-					string str = _designations.GetDesignationById("clan_max_members").value;
-					_maxClanMembers = int.Parse(str);
+					_maxClanMembers = int.Parse(_designations.GetDesignationById("clan_max_members").value);
 				}
 
 				return _maxClanMembers;

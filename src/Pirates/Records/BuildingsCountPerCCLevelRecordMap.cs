@@ -60,19 +60,19 @@ namespace Pirates.Records
         {
             var maxLimit = GetLimit(buildingId, ccLevel);
 
-            var index2 = ccLevel;
-            var index = GetIndex(buildingId, index2);
+            var level = ccLevel;
+            var index = GetIndex(buildingId, level);
             while (_map != null && _map.ContainsKey(index))
             {
                 if (_map[index] <= maxLimit)
                 {
-                    index2++;
-                    index = GetIndex(buildingId, index2);
+                    level++;
+                    index = GetIndex(buildingId, level);
                 }
-                else return index2;
+                else return level;
             }
 
-            if (index2 > _ccMaxLevel) return _ccMaxLevel;
+            if (level > _ccMaxLevel) return _ccMaxLevel;
 
             return -1;
         }
