@@ -27,7 +27,7 @@ namespace Pirates.Managers.Actions
             if (location.IsSelf)
             {
                 // Unlike the other cancels, the request is sent only on the player's own location.
-                _serverRequest.actionCancel((int)Types.GameObjectType.Unit, 7, 0);
+                _serverRequest.actionCancel((int)Types.GameObjectType.Unit, (int)Types.GameActionType.Recover, 0);
                 var locationWoundedUnitManager = location.Managers.Get<LocationWoundedUnitManager>();
 
                 var unitTrainLogic = location.Logics.Get<LocationUnitTreatmentLogic>();
