@@ -1026,9 +1026,9 @@ namespace Pirates.Managers
 				return;
 			}
 
-			BuildingRecord buildingRecord = _buildingRecordMap.GetBuildingRecord(oldID);
-			BuildingRecord buildingRecord2 = _buildingRecordMap.GetBuildingRecord(newID);
-			if (buildingRecord == null || buildingRecord2 == null)
+			BuildingRecord oldRecord = _buildingRecordMap.GetBuildingRecord(oldID);
+			BuildingRecord newRecord = _buildingRecordMap.GetBuildingRecord(newID);
+			if (oldRecord == null || newRecord == null)
 			{
 				return;
 			}
@@ -1036,8 +1036,8 @@ namespace Pirates.Managers
 			ShowMessage(new HudMessage
 			{
 				Type = NotificationType.BldngChTypeCompleted,
-				Title = buildingRecord.name,
-				Description = buildingRecord2.name
+				Title = oldRecord.name,
+				Description = newRecord.name
 			});
 		}
 
@@ -1307,15 +1307,15 @@ namespace Pirates.Managers
 			});
 		}
 
-		private void OnRuneExtracted(int arg1, int arg2)
+		private void OnRuneExtracted(int id, int level)
 		{
 			ShowMessage(new HudMessage
 			{
 				Type = NotificationType.RuneExtractSuccess,
 				ItemInfo = new IdLevelCount
 				{
-					id = arg1,
-					level = arg2
+					id = id,
+					level = level
 				}
 			});
 		}
