@@ -362,8 +362,7 @@ namespace Pirates.Managers
 
         public ItemRecord[] GetItemsRecordsByType(ItemTypes type, ItemActionType actionType)
         {
-            ItemRecord[] ids = this._itemsMap.GetByTypes(type, actionType);
-            return ids;
+            return this._itemsMap.GetByTypes(type, actionType);
         }
 
         public Dictionary<int, int> GetItemsByType(int type, ItemActionType actionType, int level = 1)

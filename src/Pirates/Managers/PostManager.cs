@@ -661,7 +661,7 @@ namespace Pirates.Managers
             }
             set
             {
-                if ((object)this._talker != (object)value)
+                if (this._talker != value)
                 {
                     this._talker = value;
                     this._onChangeTalker.Invoke();
