@@ -821,7 +821,7 @@ namespace Pirates.Managers
 			{
 				// Only item id 4001 updates prowess. This writes the field directly and notifies
 				// listeners, the same as the setter.
-				if(items[i].id == 4001)
+				if(items[i].id == ItemId.ProwessPoints)
 				{
 					_clanProwess = items[i].count;
 					_clanProwessListener.Invoke(_clanProwess);

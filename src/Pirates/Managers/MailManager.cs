@@ -203,14 +203,14 @@ namespace Pirates.Managers
                 bool isInvite = false;
                 // Unread type 5 mail is not counted when it names this player as anotherUser, in
                 // the player's own clan, while ClanStatus is 4.
-                if (!mail.isRead && mail.type == 5)
+                if (!mail.isRead && mail.type == MailType.CLAN_LEAD_MESSAGE)
                 {
                     isInvite = mail.anotherUser != null &&
                     mail.anotherUser.clanInfo != null &&
                     mail.anotherUser.id == _playerProfile.PlayerInfo.UserId &&
                     _playerProfile.PlayerInfo.HasClan &&
                     mail.anotherUser.clanInfo.id == _playerProfile.PlayerInfo.ClanId &&
-                    _playerProfile.PlayerInfo.ClanStatus == 4;
+                    _playerProfile.PlayerInfo.ClanStatus == global::Types.ClanMemberStatus.LEADER;
                 }
 
                 if (!mail.isRead && !isInvite)

@@ -352,7 +352,7 @@ namespace Pirates.Managers
 							{
 								// Item 4001 is reported in the reward event but not added to local
 								// storage.
-								if (reward.id != 4001)
+								if (reward.id != ItemId.ProwessPoints)
 								{
 									_itemManager.UserStorage.IncreaseItemValue(reward.id, reward.count, reward.level);
 								}

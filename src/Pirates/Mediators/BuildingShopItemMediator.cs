@@ -115,7 +115,7 @@ namespace Pirates.Mediators
 
             // Only defence buildings with defBuildingType 1 register their build button for UI
             // linking.
-            if (BuildingRecord.BuildingType == TBuildingType.btDefense && BuildingRecord.defBuildingType == 1)
+            if (BuildingRecord.BuildingType == TBuildingType.btDefense && BuildingRecord.defBuildingType == (int)TDefBuildingType.fbtCannon)
             {
                 _uiLinkStorageManager.Link(UILinkKey.BuildingShopItemView_Defence_Cannon_BuildButton, _view.BuildButton);
             }

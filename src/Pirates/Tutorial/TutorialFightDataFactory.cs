@@ -159,7 +159,7 @@ namespace Pirates.Tutorial
 				return new FightItemRecord[0];
 
 			var buildingsManager = _locationModel.User.Managers.Get<LocationBuildingManager>();
-			IEnumerable<LocationBuilding> towersInfos = buildingsManager.GetByType(BuildingType.Defence).Where( temp => temp.BuildingInfo.defBuildingType == 1 );
+			IEnumerable<LocationBuilding> towersInfos = buildingsManager.GetByType(BuildingType.Defence).Where( temp => temp.BuildingInfo.defBuildingType == (int)TDefBuildingType.fbtCannon );
 			var result = new List<FightItemRecord>();
 			foreach( var info in towersInfos )
 				result.Add( CreateUnit( 1, 0, _playerInfo.UserId, 20, info.ObjectId ) );

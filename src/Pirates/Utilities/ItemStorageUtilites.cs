@@ -32,7 +32,7 @@ namespace Pirates.Utilities
 
 
 			// Resource id 1 is added without the warehouse cap.
-			if (resourceId == 1) {
+			if (resourceId == (int)Types.ResourceType.Gems) {
 				storage.IncreaseItemValue(resourceId, count, 1);
 			} else {
                 WarehouseLogic warehouseLogic = _locationModel.Current.Get<WarehouseLogic>();

@@ -41,7 +41,7 @@ namespace Pirates.Managers.Actions
 			}
 
 			// Status 1 is the lowest rank, so it cannot be lowered further.
-			if(targetUserStatus == 1)
+			if(targetUserStatus == ClanMemberStatus.MEMBER)
 			{
 				_notification.NotifyError("err_clan_promote_min");
 				Complete(false);

@@ -85,7 +85,7 @@ namespace Pirates.Managers.Actions
         {
             // Resource id 1 is compared against the permit's buy price. The popup reopens once the
             // balance reaches that price.
-            if (resourceId == 1 && resourceCount >= Price)
+            if (resourceId == (int)ResourceType.Gems && resourceCount >= Price)
             {
                 ShowPopup();
             }

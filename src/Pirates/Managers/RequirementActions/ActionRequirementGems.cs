@@ -12,7 +12,7 @@ namespace Pirates.Managers.RequirementActions
 
         public override bool Do()
         {
-            if (RequirementItemRecord.id == 1)
+            if (RequirementItemRecord.id == (int)Types.ResourceType.Gems)
             {
 
                 // The current window and its data are saved, so that view can be reopened after

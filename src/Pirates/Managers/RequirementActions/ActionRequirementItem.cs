@@ -22,7 +22,7 @@ namespace Pirates.Managers.RequirementActions
         public override bool Do()
         {
             // Only requirement id 1 is handled; any other id adds nothing and still returns true.
-            if (RequirementItemRecord.id == 1)
+            if (RequirementItemRecord.id == (int)Types.ResourceType.Gems)
             {
                 // The second argument 1 is the value used when the storage has no entry for the
                 // id.
