@@ -263,12 +263,12 @@ namespace Pirates.Managers
 			{
 				// Points are credited only while today's total is under the cap; one help may push
 				// the total past it.
-				int dailyPoints = _itemManager.UserStorage.GetItemValue(4001, 1);
+				int dailyPoints = _itemManager.UserStorage.GetItemValue(ItemId.ProwessPoints, 1);
 
 				if(dailyPoints < MaxDaylyPoints)
 				{
-					_itemManager.UserStorage.IncreaseItemValue(4002, RewardByHelp, 1);
-					_itemManager.UserStorage.IncreaseItemValue(4001, RewardByHelp, 1);
+					_itemManager.UserStorage.IncreaseItemValue(ItemId.LoyalityPoints, RewardByHelp, 1);
+					_itemManager.UserStorage.IncreaseItemValue(ItemId.ProwessPoints, RewardByHelp, 1);
 				}
 
 				for(int i = _helps.Count - 1; i >= 0; --i)

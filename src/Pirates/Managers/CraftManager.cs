@@ -74,7 +74,7 @@ namespace Pirates.Managers
                 foreach (RequirementItemInfo requirement in requirenments)
                 {
                     // Item id 1 is left out of the level counts.
-                    if (requirement.Type == RequirementType.Item && requirement.Id != 1)
+                    if (requirement.Type == RequirementType.Item && requirement.Id != (int)ResourceType.Gems)
                     {
                         int remaining = requirement.Value;
                         Dictionary<int, int> itemLevels = _itemManager.UserStorage.GetItemLevelValue(requirement.Id);

@@ -43,7 +43,7 @@ namespace Pirates.Managers.Actions
 		public override bool Do()
 		{
 			// Item id 1 at level 1 is read as the gem balance.
-			int gems = _itemManager.UserStorage.GetItemValue(1, 1);
+			int gems = _itemManager.UserStorage.GetItemValue((int)Types.ResourceType.Gems, 1);
 			if (gems < _price)
 			{
 				ConfirmationWindowData data = new ConfirmationWindowData(
