@@ -1,9 +1,6 @@
 namespace Pirates.Managers
 {
-    /// <summary>
-    /// The С in the type name is Cyrillic; a Latin C spelling names a different type.
-    /// </summary>
-    public enum TopСharacteristicFilterType
+    public enum TopCharacteristicFilterType
     {
         None,
         Attack,
