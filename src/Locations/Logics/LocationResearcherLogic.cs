@@ -277,16 +277,16 @@ namespace Locations.Logics
     {
       get
       {
-        int num = 0;
+        int freeCount = 0;
         using (List<ResearcherComponent>.Enumerator enumerator = this._researchers.GetEnumerator())
         {
           while (enumerator.MoveNext())
           {
             if (!enumerator.Current.Busy)
-              ++num;
+              ++freeCount;
           }
         }
-        return num;
+        return freeCount;
       }
     }
 

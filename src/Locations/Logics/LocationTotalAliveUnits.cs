@@ -69,7 +69,7 @@ namespace Locations.Logics
       foreach (ItemLevelCount itemLevelCount1 in units)
       {
         ItemLevelCount idLevelCount = itemLevelCount1;
-        ItemLevelCount itemLevelCount2 = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
+        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
         {
           if (x.id == idLevelCount.id)
             return x.level == idLevelCount.level;
@@ -77,18 +77,18 @@ namespace Locations.Logics
         }));
         // Each new entry is a copy, so the incoming arrays are never changed when counts are added
         // later.
-        if (itemLevelCount2 == null)
+        if (existing == null)
           this._collection.Add(new ItemLevelCount(idLevelCount.id, idLevelCount.level, idLevelCount.count));
         else
-          itemLevelCount2.count += idLevelCount.count;
+          existing.count += idLevelCount.count;
       }
       this._onChange.Invoke();
     }
 
     public void RemoveUnits(int id, int level, int count)
     {
-      bool flag = false;
-      ItemLevelCount itemLevelCount1 = (ItemLevelCount) null;
+      bool removeEntry = false;
+      ItemLevelCount entryToRemove = (ItemLevelCount) null;
       using (List<ItemLevelCount>.Enumerator enumerator = this._collection.GetEnumerator())
       {
         while (enumerator.MoveNext())
@@ -101,15 +101,15 @@ namespace Locations.Logics
             current.count -= count;
             if (current.count <= 0)
             {
-              flag = true;
-              itemLevelCount1 = current;
+              removeEntry = true;
+              entryToRemove = current;
               break;
             }
           }
         }
       }
-      if (flag)
-        this._collection.Remove(itemLevelCount1);
+      if (removeEntry)
+        this._collection.Remove(entryToRemove);
       this._onChange.Invoke();
     }
 
@@ -134,26 +134,26 @@ namespace Locations.Logics
 
     public int GetUnitCountById(int unitId)
     {
-      int num = 0;
+      int count = 0;
       for (int index = 0; index < this._collection.Count; ++index)
       {
         if (this._collection[index].id == unitId)
-          num += this._collection[index].count;
+          count += this._collection[index].count;
       }
-      return num;
+      return count;
     }
 
     public int TotalUnitCount
     {
       get
       {
-        int num = 0;
+        int total = 0;
         using (List<ItemLevelCount>.Enumerator enumerator = this._collection.GetEnumerator())
         {
           while (enumerator.MoveNext())
-            num += enumerator.Current.count;
+            total += enumerator.Current.count;
         }
-        return num;
+        return total;
       }
     }
 
@@ -166,16 +166,16 @@ namespace Locations.Logics
       foreach (ItemLevelCount itemLevelCount1 in units)
       {
         ItemLevelCount idLevelCount = itemLevelCount1;
-        ItemLevelCount itemLevelCount2 = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
+        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
         {
           if (x.id == idLevelCount.id)
             return x.level == idLevelCount.level;
           return false;
         }));
-        if (itemLevelCount2 == null)
+        if (existing == null)
           this._collection.Add(new ItemLevelCount(idLevelCount.id, idLevelCount.level, idLevelCount.count));
         else
-          itemLevelCount2.count += idLevelCount.count;
+          existing.count += idLevelCount.count;
       }
       this._onChange.Invoke();
     }

@@ -105,8 +105,8 @@ namespace Locations.Logics
 
     public void RemoveUnits(int id, int level, int count)
     {
-      bool flag = false;
-      int num = Int2HashCode.GetHashCode(id, level);
+      bool removeEntry = false;
+      int hashCode = Int2HashCode.GetHashCode(id, level);
       // A full scan that only matches one key; the entry is removed after the loop because a
       // Dictionary cannot change while it is being enumerated.
       using (Dictionary<int, ItemLevelCount>.Enumerator enumerator = this._collection.GetEnumerator())
@@ -114,16 +114,16 @@ namespace Locations.Logics
         while (enumerator.MoveNext())
         {
           KeyValuePair<int, ItemLevelCount> current = enumerator.Current;
-          if (current.Key == num)
+          if (current.Key == hashCode)
           {
             current.Value.count -= count;
             if (current.Value.count <= 0)
-              flag = true;
+              removeEntry = true;
           }
         }
       }
-      if (flag)
-        this._collection.Remove(num);
+      if (removeEntry)
+        this._collection.Remove(hashCode);
       this._onChange.Invoke();
     }
 
@@ -142,24 +142,24 @@ namespace Locations.Logics
 
     public int GetUnitCountByIdAndLevel(int unitId, int unitLevel)
     {
-      int num = 0;
+      int count = 0;
       ItemLevelCount itemLevelCount;
       if (this._collection.TryGetValue(Int2HashCode.GetHashCode(unitId, unitLevel), out itemLevelCount))
-        num = itemLevelCount.count;
-      return num;
+        count = itemLevelCount.count;
+      return count;
     }
 
     public int TotalUnitCount
     {
       get
       {
-        int num = 0;
+        int total = 0;
         using (Dictionary<int, ItemLevelCount>.ValueCollection.Enumerator enumerator = this._collection.Values.GetEnumerator())
         {
           while (enumerator.MoveNext())
-            num += enumerator.Current.count;
+            total += enumerator.Current.count;
         }
-        return num;
+        return total;
       }
     }
 

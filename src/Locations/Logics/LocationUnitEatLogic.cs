@@ -131,14 +131,14 @@ namespace Locations.Logics
 
     private void OnTotalAliveUnitsChange()
     {
-      double num = 0.0;
+      double total = 0.0;
       // Goes through a pooled copy of the collection, so the live list is not enumerated directly.
       foreach (ItemLevelCount itemLevelCount in ListPool.Enumerable<ItemLevelCount>(this._locationTotalAliveUnits.Collection))
       {
         double upkeep = (double) this._unitRecord.GetById(itemLevelCount.id).GetLevelInfo(itemLevelCount.level).upkeep;
-        num += upkeep * (double) itemLevelCount.count;
+        total += upkeep * (double) itemLevelCount.count;
       }
-      this._totalFoodConsumption = num;
+      this._totalFoodConsumption = total;
     }
 
     public override void Dispose()

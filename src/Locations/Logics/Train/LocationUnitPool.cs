@@ -201,16 +201,16 @@ namespace Locations.Logics.Train
     {
       get
       {
-        int num = 0;
+        int slots = 0;
         using (Dictionary<int, ItemLevelCount>.ValueCollection.Enumerator enumerator = this._pool.Values.GetEnumerator())
         {
           while (enumerator.MoveNext())
           {
             if (this._unitRecordMap.GetById(enumerator.Current.id).type != UnitType.utKeeker)
-              ++num;
+              ++slots;
           }
         }
-        return num;
+        return slots;
       }
     }
   }
