@@ -56,7 +56,7 @@ namespace Locations
       instance.PositionF = LocationSpellLogic.HelpPoint;
       // Dictionary.Add throws on a duplicate objectId, and the new instance has already been
       // created by then.
-      this._collection.Add(objectId, (LocationSpell) instance);
+      this._collection.Add(objectId, instance);
       return instance;
     }
 

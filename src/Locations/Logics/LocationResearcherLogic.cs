@@ -90,7 +90,7 @@ namespace Locations.Logics
       {
         if (this._bonusResearcher != null)
           return this._bonusResearcher;
-        return this._researchers.FirstOrDefault<ResearcherComponent>((Func<ResearcherComponent, bool>) (x => !x.IsMain));
+        return this._researchers.FirstOrDefault<ResearcherComponent>(x => !x.IsMain);
       }
     }
 
@@ -172,7 +172,7 @@ namespace Locations.Logics
 
     public void Detach(int objectId)
     {
-      ResearcherComponent researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>((Func<ResearcherComponent, bool>) (x => x.ObjectId == objectId));
+      ResearcherComponent researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>(x => x.ObjectId == objectId);
       if (researcherComponent != null)
       {
         // The researcher stays in the list after Dispose; only its assignment is released, so it
@@ -186,7 +186,7 @@ namespace Locations.Logics
     public override void Dispose()
     {
       this._timerManager.TICK -= new Action(this.TickHandler);
-      this._bonusResearcher = (ResearcherComponent) null;
+      this._bonusResearcher = null;
       this.RemoveAll();
       this._onAdd.RemoveAll();
       this._onRemove.RemoveAll();
@@ -215,14 +215,14 @@ namespace Locations.Logics
       if (this._bonusResearcher.ObjectId != 0)
       {
         IActionTimeComponent actionTimeComponent = this._researchCardLogic.GetById(this._bonusResearcher.ObjectId);
-        if (actionTimeComponent != null && (double) actionTimeComponent.RemainingTime > 0.0)
+        if (actionTimeComponent != null && actionTimeComponent.RemainingTime > 0.0)
           actionTimeComponent.Paused = true;
       }
       if (this._researchers.Contains(this._bonusResearcher))
         this._researchers.Remove(this._bonusResearcher);
-      Common.Utilities.Logger.Log((object) "RemoveBonusResearcher");
+      Common.Utilities.Logger.Log("RemoveBonusResearcher");
       this._onRemove.Invoke(this._bonusResearcher);
-      this._bonusResearcher = (ResearcherComponent) null;
+      this._bonusResearcher = null;
       this._onChange.Invoke();
       this.CheckPaused();
     }
@@ -237,7 +237,7 @@ namespace Locations.Logics
         // Remaining time is recomputed from the timer manager's clock on each tick, so it never
         // drifts from FinishTime.
         bonusResearcher.RemainingTime = bonusResearcher.FinishTime - this._timerManager.Time;
-        if ((double) bonusResearcher.RemainingTime > 0.0)
+        if (bonusResearcher.RemainingTime > 0.0)
           return;
         // The handler unsubscribes once the bonus time runs out, or when there is no bonus
         // researcher, so an expired bonus stops costing a tick.
@@ -296,9 +296,9 @@ namespace Locations.Logics
       {
         // The main researcher is preferred, so the expiring bonus one is used only when the main
         // one is busy.
-        ResearcherComponent researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>((Func<ResearcherComponent, bool>) (x => x.IsMain && !x.Busy));
+        ResearcherComponent researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>(x => x.IsMain && !x.Busy);
         if (researcherComponent == null)
-          researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>((Func<ResearcherComponent, bool>) (x => !x.IsMain && !x.Busy));
+          researcherComponent = this._researchers.FirstOrDefault<ResearcherComponent>(x => !x.IsMain && !x.Busy);
         return researcherComponent;
       }
     }

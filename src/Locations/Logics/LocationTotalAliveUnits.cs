@@ -66,15 +66,14 @@ namespace Locations.Logics
 
     public void AddUnitsFromThing(ItemLevelCount[] units)
     {
-      foreach (ItemLevelCount itemLevelCount1 in units)
+      foreach (ItemLevelCount idLevelCount in units)
       {
-        ItemLevelCount idLevelCount = itemLevelCount1;
-        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
+        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>(x =>
         {
           if (x.id == idLevelCount.id)
             return x.level == idLevelCount.level;
           return false;
-        }));
+        });
         // Each new entry is a copy, so the incoming arrays are never changed when counts are added
         // later.
         if (existing == null)
@@ -88,7 +87,7 @@ namespace Locations.Logics
     public void RemoveUnits(int id, int level, int count)
     {
       bool removeEntry = false;
-      ItemLevelCount entryToRemove = (ItemLevelCount) null;
+      ItemLevelCount entryToRemove = null;
       using (List<ItemLevelCount>.Enumerator enumerator = this._collection.GetEnumerator())
       {
         while (enumerator.MoveNext())
@@ -123,12 +122,12 @@ namespace Locations.Logics
 
     public int GetUnitCountByIdAndLevel(int unitId, int unitLevel)
     {
-      ItemLevelCount itemLevelCount = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
+      ItemLevelCount itemLevelCount = this._collection.FirstOrDefault<ItemLevelCount>(x =>
       {
         if (x.id == unitId)
           return x.level == unitLevel;
         return false;
-      }));
+      });
       return itemLevelCount == null ? 0 : itemLevelCount.count;
     }
 
@@ -163,15 +162,14 @@ namespace Locations.Logics
     /// </summary>
     private void OnUnitsCountChange(ItemLevelCount[] units)
     {
-      foreach (ItemLevelCount itemLevelCount1 in units)
+      foreach (ItemLevelCount idLevelCount in units)
       {
-        ItemLevelCount idLevelCount = itemLevelCount1;
-        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>((Func<ItemLevelCount, bool>) (x =>
+        ItemLevelCount existing = this._collection.FirstOrDefault<ItemLevelCount>(x =>
         {
           if (x.id == idLevelCount.id)
             return x.level == idLevelCount.level;
           return false;
-        }));
+        });
         if (existing == null)
           this._collection.Add(new ItemLevelCount(idLevelCount.id, idLevelCount.level, idLevelCount.count));
         else

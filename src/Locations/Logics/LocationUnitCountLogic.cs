@@ -167,7 +167,7 @@ namespace Locations.Logics
     {
       get
       {
-        return (IEnumerable<ItemLevelCount>) this._collection.Values;
+        return this._collection.Values;
       }
     }
 

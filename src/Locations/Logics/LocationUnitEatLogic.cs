@@ -103,14 +103,14 @@ namespace Locations.Logics
           ItemLevelCount idLevelCount = collection[index];
           // upkeep is per unit for that level. For example, an upkeep of 2 with a count of 5 gives
           // 10 before the buff.
-          double upkeep = (double) this._unitRecord.GetById(idLevelCount.id).GetLevelInfo(idLevelCount.level).upkeep;
+          double upkeep = this._unitRecord.GetById(idLevelCount.id).GetLevelInfo(idLevelCount.level).upkeep;
           statisticArray[index] = new LocationUnitEatLogic.Statistic()
           {
             id = idLevelCount.id,
             level = idLevelCount.level,
             count = idLevelCount.count,
-            upkeep = upkeep * (double)idLevelCount.count,
-            upkeepBuffed = buffValue.Calculate(upkeep * (double)idLevelCount.count)
+            upkeep = upkeep * idLevelCount.count,
+            upkeepBuffed = buffValue.Calculate(upkeep * idLevelCount.count)
           };
         }
         return statisticArray;
@@ -135,8 +135,8 @@ namespace Locations.Logics
       // Goes through a pooled copy of the collection, so the live list is not enumerated directly.
       foreach (ItemLevelCount itemLevelCount in ListPool.Enumerable<ItemLevelCount>(this._locationTotalAliveUnits.Collection))
       {
-        double upkeep = (double) this._unitRecord.GetById(itemLevelCount.id).GetLevelInfo(itemLevelCount.level).upkeep;
-        total += upkeep * (double) itemLevelCount.count;
+        double upkeep = this._unitRecord.GetById(itemLevelCount.id).GetLevelInfo(itemLevelCount.level).upkeep;
+        total += upkeep * itemLevelCount.count;
       }
       this._totalFoodConsumption = total;
     }
