@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Pirates.Tests.Hero
 {
-	/// <summary>Issue 12, jobs 8 and 9: boosts and their bonus, VIP.</summary>
+	/// <summary>Boosts and their bonus, VIP.</summary>
 	[Collection("Engine")]
 	public class BoostVipTests
 	{

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Pirates.Tests.Hero
 {
-	/// <summary>Issue 12, job 7 (craft at the smithy) and job 6's combining of components, also at the smithy.</summary>
+	/// <summary>Craft at the smithy, and the combining of components, also at the smithy.</summary>
 	[Collection("Engine")]
 	public class CraftTests
 	{

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Pirates.Tests.Hero
 {
-	/// <summary>Issue 12, job 5: the hero's avatar and its health, from the hero window.</summary>
+	/// <summary>The hero's avatar and its health, from the hero window.</summary>
 	[Collection("Engine")]
 	public class HeroLookAndHealthTests
 	{

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Pirates.Tests.Hero
 {
-	/// <summary>The hero's jobs (issue 12, jobs 5 and 6): the hero window, experience, skills, name; equipment and runes.</summary>
+	/// <summary>The hero: the hero window, experience, skills, name; equipment and runes.</summary>
 	[Collection("Engine")]
 	public class HeroTests
 	{
