@@ -91,20 +91,20 @@ namespace Map
 
 		private static bool LineIntersectsLine(Vector2 l1p1, Vector2 l1p2, Vector2 l2p1, Vector2 l2p2)
 		{
-			float num = (l1p1.y - l2p1.y) * (l2p2.x - l2p1.x) - (l1p1.x - l2p1.x) * (l2p2.y - l2p1.y);
-			float num2 = (l1p2.x - l1p1.x) * (l2p2.y - l2p1.y) - (l1p2.y - l1p1.y) * (l2p2.x - l2p1.x);
+			float numerator = (l1p1.y - l2p1.y) * (l2p2.x - l2p1.x) - (l1p1.x - l2p1.x) * (l2p2.y - l2p1.y);
+			float denominator = (l1p2.x - l1p1.x) * (l2p2.y - l2p1.y) - (l1p2.y - l1p1.y) * (l2p2.x - l2p1.x);
 			// A zero denominator means the lines are parallel or collinear; that counts as no hit
 			// even when they overlap.
-			if (num2 == 0f)
+			if (denominator == 0f)
 			{
 				return false;
 			}
-			float num3 = num / num2;
-			num = (l1p1.y - l2p1.y) * (l1p2.x - l1p1.x) - (l1p1.x - l2p1.x) * (l1p2.y - l1p1.y);
-			float num4 = num / num2;
+			float alongFirst = numerator / denominator;
+			numerator = (l1p1.y - l2p1.y) * (l1p2.x - l1p1.x) - (l1p1.x - l2p1.x) * (l1p2.y - l1p1.y);
+			float alongSecond = numerator / denominator;
 			// Both parameters must lie in [0,1], so the crossing is on both segments and not only
 			// on the infinite lines.
-			if (num3 < 0f || num3 > 1f || num4 < 0f || num4 > 1f)
+			if (alongFirst < 0f || alongFirst > 1f || alongSecond < 0f || alongSecond > 1f)
 			{
 				return false;
 			}
@@ -114,28 +114,28 @@ namespace Map
 		private static bool Intersects(Vector2 a1, Vector2 a2, Vector2 b1, Vector2 b2, out Vector2 intersection)
 		{
 			intersection = Vector2.zero;
-			Vector2 p = a2 - a1;
-			Vector2 p2 = b2 - b1;
-			float num = p.x * p2.y - p.y * p2.x;
+			Vector2 directionA = a2 - a1;
+			Vector2 directionB = b2 - b1;
+			float cross = directionA.x * directionB.y - directionA.y * directionB.x;
 			// Parallel or collinear segments give no intersection point.
-			if (num == 0f)
+			if (cross == 0f)
 			{
 				return false;
 			}
-			Vector2 p3 = b1 - a1;
-			float num2 = (p3.x * p2.y - p3.y * p2.x) / num;
-			if (num2 < 0f || num2 > 1f)
+			Vector2 offset = b1 - a1;
+			float alongA = (offset.x * directionB.y - offset.y * directionB.x) / cross;
+			if (alongA < 0f || alongA > 1f)
 			{
 				return false;
 			}
-			float num3 = (p3.x * p.y - p3.y * p.x) / num;
-			if (num3 < 0f || num3 > 1f)
+			float alongB = (offset.x * directionA.y - offset.y * directionA.x) / cross;
+			if (alongB < 0f || alongB > 1f)
 			{
 				return false;
 			}
-			// num2 is the fraction along a1→a2 where the segments meet, so the point lies on the
+			// alongA is the fraction along a1→a2 where the segments meet, so the point lies on the
 			// route.
-			intersection = a1 + num2 * p;
+			intersection = a1 + alongA * directionA;
 			return true;
 		}
 
@@ -144,37 +144,37 @@ namespace Map
 			// Views from the last pass are parked in _marked so Draw can reuse them through
 			// InstantiateCell; whatever is not reused is released by DeleteMark at the end.
 			Mark();
-			Vector3 v = _converter.ToWorldVector3(From);
-			Vector3 v2 = _converter.ToWorldVector3(To);
+			Vector3 fromWorld = _converter.ToWorldVector3(From);
+			Vector3 toWorld = _converter.ToWorldVector3(To);
 			// The z axis is negated to match the camera rect's orientation; Draw(Vector2, Vector2)
 			// negates it back before placing cells.
-			Vector2 vector = new Vector2(v.x, 0f - v.z);
-			Vector2 vector2 = new Vector2(v2.x, 0f - v2.z);
+			Vector2 fromFlat = new Vector2(fromWorld.x, 0f - fromWorld.z);
+			Vector2 toFlat = new Vector2(toWorld.x, 0f - toWorld.z);
 			Rect camView = _mediator.GetCamView();
-			bool num = camView.Contains(vector);
-			bool flag = camView.Contains(vector2);
-			if (num && flag)
+			bool fromInView = camView.Contains(fromFlat);
+			bool toInView = camView.Contains(toFlat);
+			if (fromInView && toInView)
 			{
-				Draw(v, v2);
+				Draw(fromWorld, toWorld);
 			}
 			else
 			{
 				// Each edge of the camera rect is tested against the route; two hits mean the
 				// route crosses the view, one hit means one end lies inside.
 				_points.Clear();
-				if (Intersects(new Vector2(camView.x, camView.y), new Vector2(camView.x, camView.y + camView.height), vector, vector2, out var intersection))
+				if (Intersects(new Vector2(camView.x, camView.y), new Vector2(camView.x, camView.y + camView.height), fromFlat, toFlat, out var intersection))
 				{
 					_points.Add(intersection);
 				}
-				if (Intersects(new Vector2(camView.x, camView.y), new Vector2(camView.x + camView.width, camView.y), vector, vector2, out intersection))
+				if (Intersects(new Vector2(camView.x, camView.y), new Vector2(camView.x + camView.width, camView.y), fromFlat, toFlat, out intersection))
 				{
 					_points.Add(intersection);
 				}
-				if (Intersects(new Vector2(camView.x + camView.width, camView.y), new Vector2(camView.x + camView.width, camView.y + camView.height), vector, vector2, out intersection))
+				if (Intersects(new Vector2(camView.x + camView.width, camView.y), new Vector2(camView.x + camView.width, camView.y + camView.height), fromFlat, toFlat, out intersection))
 				{
 					_points.Add(intersection);
 				}
-				if (Intersects(new Vector2(camView.x, camView.y + camView.height), new Vector2(camView.x + camView.width, camView.y + camView.height), vector, vector2, out intersection))
+				if (Intersects(new Vector2(camView.x, camView.y + camView.height), new Vector2(camView.x + camView.width, camView.y + camView.height), fromFlat, toFlat, out intersection))
 				{
 					_points.Add(intersection);
 				}
@@ -186,13 +186,13 @@ namespace Map
 				}
 				else if (_points.Count == 1)
 				{
-					if (num)
+					if (fromInView)
 					{
-						Draw(vector, _points[0]);
+						Draw(fromFlat, _points[0]);
 					}
 					else
 					{
-						Draw(_points[0], vector2);
+						Draw(_points[0], toFlat);
 					}
 				}
 			}
@@ -211,24 +211,23 @@ namespace Map
 			// The angle comes from the whole march From/To, not the clipped ends, so every arrow
 			// keeps the route's heading even when only part of it is drawn.
 			_angel = Point.Angle(From, To);
-			float f = Point.Distance(_converter.ToMap(fromV3), _converter.ToMap(toV3));
+			float length = Point.Distance(_converter.ToMap(fromV3), _converter.ToMap(toV3));
 			// Four cells per map unit of visible length, rounded; a visible stretch 2.6 units long
 			// gives 10 steps and, with both ends, 11 cells. Under one eighth of a unit rounds to
 			// zero and nothing is drawn.
-			int num = Mathf.RoundToInt(f * 4f);
-			float num2 = num;
-			if (num <= 0)
+			int steps = Mathf.RoundToInt(length * CountPerCell);
+			if (steps <= 0)
 			{
 				return;
 			}
-			// The loop runs to num inclusive so both ends get a cell; _cells and _views grow in
+			// The loop runs to steps inclusive so both ends get a cell; _cells and _views grow in
 			// step, so a cell index always matches its view slot.
-			for (int i = 0; i <= num; i++)
+			for (int i = 0; i <= steps; i++)
 			{
-				Vector3 vector = Vector3.Lerp(fromV3, toV3, (float)i / num2);
-				_cells.Add(vector);
+				Vector3 cell = Vector3.Lerp(fromV3, toV3, (float)i / steps);
+				_cells.Add(cell);
 				_views.Add(null);
-				UpdateCell(vector, i);
+				UpdateCell(cell, i);
 			}
 		}
 
@@ -356,10 +355,10 @@ namespace Map
 
 		private bool IsValidByCamera(Vector3 position)
 		{
-			Vector3 vector = _mediator.Camera.WorldToViewportPoint(position);
+			Vector3 viewportPoint = _mediator.Camera.WorldToViewportPoint(position);
 			// The point counts only when it is in front of the camera (z > 0) and inside the 0..1
 			// viewport square on both axes.
-			if (vector.z > 0f && vector.x >= 0f && vector.x <= 1f && vector.y >= -0f && vector.y <= 1f)
+			if (viewportPoint.z > 0f && viewportPoint.x >= 0f && viewportPoint.x <= 1f && viewportPoint.y >= -0f && viewportPoint.y <= 1f)
 			{
 				return true;
 			}
@@ -416,8 +415,7 @@ namespace Map
 			{
 				// Progress is clamped to 0..1 so an overdue march stays at its target; a TotalTime
 				// of zero would make the ratio NaN or infinite.
-				Vector2 result = Vector2.Lerp(_mapMarch.From, _mapMarch.To, Mathf.Clamp01(_mapMarch.PassedTime / _mapMarch.TotalTime));
-				return result;
+				return Vector2.Lerp(_mapMarch.From, _mapMarch.To, Mathf.Clamp01(_mapMarch.PassedTime / _mapMarch.TotalTime));
 			}
 		}
 
@@ -462,33 +460,33 @@ namespace Map
 			{
 				position = DVector3.Lerp(fromV, toV, _mapMarch.Progress);
 			}
-			float num = Point.Angle(_mapMarch.From, _mapMarch.To);
+			float angle = Point.Angle(_mapMarch.From, _mapMarch.To);
 			// The integer part goes to the outer transform and the fractional part to the inner
 			// one, so large double coordinates keep their float precision.
-			DVector3 localPosition = position.AsInteger();
-			DVector3 localPosition2 = position.AsDecimal();
-			_innerTransform.localPosition = (Vector3)localPosition2;
-			base.transform.localPosition = (Vector3)localPosition;
+			DVector3 integerPart = position.AsInteger();
+			DVector3 fractionalPart = position.AsDecimal();
+			_innerTransform.localPosition = fractionalPart;
+			base.transform.localPosition = integerPart;
 			// 57.29578 is degrees per radian; Point.Angle gives radians.
-			_angel = Quaternion.Euler(0f, 57.29578f * num, 0f);
+			_angel = Quaternion.Euler(0f, 57.29578f * angle, 0f);
 			if (View != null)
 			{
 				View.transform.localRotation = _angel;
 			}
 		}
 
-		private void GetDatas(Point from, Point to, out DVector3 fromV2, out DVector3 toV2)
+		private void GetDatas(Point from, Point to, out DVector3 fromV, out DVector3 toV)
 		{
-			DVector3 dVector = _converter.ToWorldDVector3(from);
-			DVector3 dVector2 = _converter.ToWorldDVector3(to);
+			DVector3 fromCentre = _converter.ToWorldDVector3(from);
+			DVector3 toCentre = _converter.ToWorldDVector3(to);
 			// Each end is pushed 0.8 island radii toward the other, so the ship travels between
 			// island edges rather than centres.
-			double num = Angle(dVector, dVector2);
-			double angleRad = Angle(dVector2, dVector);
-			DVector3 dVector3 = PolarRad(0.8f * _converter.Radius, num);
-			DVector3 dVector4 = PolarRad(0.8f * _converter.Radius, angleRad);
-			fromV2 = dVector + dVector3;
-			toV2 = dVector2 + dVector4;
+			double angleToTarget = Angle(fromCentre, toCentre);
+			double angleToOrigin = Angle(toCentre, fromCentre);
+			DVector3 fromShift = PolarRad(0.8f * _converter.Radius, angleToTarget);
+			DVector3 toShift = PolarRad(0.8f * _converter.Radius, angleToOrigin);
+			fromV = fromCentre + fromShift;
+			toV = toCentre + toShift;
 		}
 
 		public static double Angle(DVector3 from, DVector3 to)
