@@ -155,50 +155,48 @@ namespace Locations.Managers
 			}
 			// Holds each building's position before the move. It is the input for the rollback
 			// call.
-			BuildingMove[] array = new BuildingMove[collection.Length];
-			LocationBuilding[] array2 = new LocationBuilding[collection.Length];
-			int num = 0;
+			BuildingMove[] previousMoves = new BuildingMove[collection.Length];
+			LocationBuilding[] buildings = new LocationBuilding[collection.Length];
+			int index = 0;
 			LocationBuilding locationBuilding;
 			foreach (BuildingMove buildingMove in collection)
 			{
 				locationBuilding = Get(buildingMove.objectId);
-				array2[num] = locationBuilding;
+				buildings[index] = locationBuilding;
 				Point position = locationBuilding.Position;
-				array[num] = new BuildingMove(buildingMove.objectId, position);
-				num++;
+				previousMoves[index] = new BuildingMove(buildingMove.objectId, position);
+				index++;
 				// All moving buildings are unmapped before any is placed. This lets buildings in
 				// the same batch take over each other's cells, such as in a swap.
 				_geodata.Unmap(position, locationBuilding.Size, locationBuilding.ReservedSize);
 			}
-			BuildingMove[] array3 = collection;
-			foreach (BuildingMove buildingMove2 in array3)
+			foreach (BuildingMove buildingMove in collection)
 			{
-				locationBuilding = Get(buildingMove2.objectId);
-				if (!_geodata.InBounds(buildingMove2.coords, locationBuilding.Size) || !_geodata.Available(buildingMove2.coords, locationBuilding.Size))
+				locationBuilding = Get(buildingMove.objectId);
+				if (!_geodata.InBounds(buildingMove.coords, locationBuilding.Size) || !_geodata.Available(buildingMove.coords, locationBuilding.Size))
 				{
-					Move(array);
+					Move(previousMoves);
 					OnMoveError(collection);
 					return;
 				}
 			}
-			BuildingMove[] array4 = collection;
-			foreach (BuildingMove buildingMove3 in array4)
+			foreach (BuildingMove buildingMove in collection)
 			{
-				locationBuilding = Get(buildingMove3.objectId);
+				locationBuilding = Get(buildingMove.objectId);
 				// Position is assigned only after the availability check. On failure the rollback call
 				// assigns the old position again to buildings already placed.
-				if (_geodata.Available(buildingMove3.coords, locationBuilding.Size))
+				if (_geodata.Available(buildingMove.coords, locationBuilding.Size))
 				{
-					locationBuilding.Position = buildingMove3.coords;
+					locationBuilding.Position = buildingMove.coords;
 					_geodata.Map(locationBuilding.Position, locationBuilding.Size, locationBuilding.ReservedSize, locationBuilding);
 					continue;
 				}
-				Move(array);
+				Move(previousMoves);
 				OnMoveError(collection);
 				return;
 			}
 			// MOVE receives the buildings in the same order as the requested moves.
-			OnMove(array2);
+			OnMove(buildings);
 		}
 
 		public LocationBuilding Add(int objectId, int buildingId, int level, int x, int y, BuildingFlag flag = BuildingFlag.Default)
@@ -266,9 +264,9 @@ namespace Locations.Managers
 			}
 			// The per-type lists are emptied but kept in the dictionary, so AddToCollection reuses
 			// them.
-			foreach (List<LocationBuilding> value in _buildingByType.Values)
+			foreach (List<LocationBuilding> bucket in _buildingByType.Values)
 			{
-				value.Clear();
+				bucket.Clear();
 			}
 			// REMOVE_ALL fires before Collection is cleared. Listeners can still enumerate the
 			// buildings, but they are already disposed.
@@ -373,9 +371,9 @@ namespace Locations.Managers
 			foreach (BuildingRecord item in buildingRecordsByBaseId)
 			{
 				List<LocationBuilding> byBuildingId = GetByBuildingId(item.id, ListPool<LocationBuilding>.Pop());
-				foreach (LocationBuilding item2 in byBuildingId)
+				foreach (LocationBuilding building in byBuildingId)
 				{
-					result.Add(item2);
+					result.Add(building);
 				}
 				ListPool.Push<LocationBuilding>(byBuildingId);
 			}
@@ -579,13 +577,13 @@ namespace Locations.Managers
 			_buildingByObjectId.Add(building.Id, building);
 			_collection.Add(building);
 			// The type bucket is created on first use with room for 32 entries.
-			int value = building.Type.Value;
-			if (!_buildingByType.TryGetValue(value, out var value2))
+			int type = building.Type.Value;
+			if (!_buildingByType.TryGetValue(type, out var bucket))
 			{
-				value2 = new List<LocationBuilding>(32);
-				_buildingByType.Add(value, value2);
+				bucket = new List<LocationBuilding>(32);
+				_buildingByType.Add(type, bucket);
 			}
-			value2.Add(building);
+			bucket.Add(building);
 		}
 
 		/// <summary>
@@ -596,10 +594,10 @@ namespace Locations.Managers
 		{
 			_buildingByObjectId.Remove(building.Id);
 			_collection.Remove(building);
-			int value = building.Type.Value;
-			if (_buildingByType.TryGetValue(value, out var value2))
+			int type = building.Type.Value;
+			if (_buildingByType.TryGetValue(type, out var bucket))
 			{
-				value2.Remove(building);
+				bucket.Remove(building);
 			}
 		}
 
@@ -616,16 +614,16 @@ namespace Locations.Managers
 			{
 				return;
 			}
-			List<LocationBuilding> value = _buildingByType.GetValue(locationBuilding.Type.Value);
-			if (value != null && value.Contains(locationBuilding))
+			List<LocationBuilding> currentBucket = _buildingByType.GetValue(locationBuilding.Type.Value);
+			if (currentBucket != null && currentBucket.Contains(locationBuilding))
 			{
-				value.Remove(locationBuilding);
-				if (!_buildingByType.TryGetValue(type, out var value2))
+				currentBucket.Remove(locationBuilding);
+				if (!_buildingByType.TryGetValue(type, out var targetBucket))
 				{
-					value2 = new List<LocationBuilding>(32);
-					_buildingByType.Add(type, value2);
+					targetBucket = new List<LocationBuilding>(32);
+					_buildingByType.Add(type, targetBucket);
 				}
-				value2.Add(locationBuilding);
+				targetBucket.Add(locationBuilding);
 			}
 		}
 
@@ -639,9 +637,9 @@ namespace Locations.Managers
 			{
 				_factory.Dispose(building);
 			}
-			foreach (List<LocationBuilding> value in _buildingByType.Values)
+			foreach (List<LocationBuilding> bucket in _buildingByType.Values)
 			{
-				value.Clear();
+				bucket.Clear();
 			}
 			_buildingByObjectId.Clear();
 			_collection.Clear();
