@@ -153,32 +153,32 @@ namespace Locations.Logics
             SortList(list, 0, list.Count - 1);
             while (list.Count > 0)
             {
-                int num = list.Count;
+                int count = list.Count;
                 int total = list[0].Total;
                 // Once the remainder fits in the smallest level, it is split evenly and rounded,
                 // which ends the loop.
-                if (owned <= total * num)
+                if (owned <= total * count)
                 {
-                    for (int i = 0; i < num; i++)
+                    for (int i = 0; i < count; i++)
                     {
-                        list[i].Capacity = Mathf.Round((float)owned / (float)num);
+                        list[i].Capacity = Mathf.Round((float)owned / count);
                     }
                     list.Clear();
                     continue;
                 }
-                owned -= total * num;
-                int num2 = 0;
+                owned -= total * count;
+                int kept = 0;
                 int j = 0;
-                for (; j < num; j++)
+                for (; j < count; j++)
                 {
                     IWarehouse warehouse = list[j];
                     if (warehouse != null)
                     {
                         // Compacts the survivors to the front while walking the list, so the nulls
                         // left by full warehouses end up at the tail.
-                        if (num2 != j)
+                        if (kept != j)
                         {
-                            list[num2] = list[j];
+                            list[kept] = list[j];
                             list[j] = null;
                         }
                         warehouse.Capacity = total;
@@ -187,19 +187,19 @@ namespace Locations.Logics
                             list[j] = null;
                             continue;
                         }
-                        num2++;
+                        kept++;
                     }
                 }
-                if (num2 != j)
+                if (kept != j)
                 {
-                    num = list.Count;
-                    while (j < num)
+                    count = list.Count;
+                    while (j < count)
                     {
-                        list[num2++] = list[j++];
+                        list[kept++] = list[j++];
                     }
                     // Trims the tail of nulls and full entries so the next pass sees only
                     // warehouses with room left.
-                    list.RemoveRange(num2, list.Count - num2);
+                    list.RemoveRange(kept, list.Count - kept);
                 }
             }
         }
@@ -210,36 +210,36 @@ namespace Locations.Logics
         /// </summary>
         private static void SortList(IList<IWarehouse> array, int left, int right)
         {
-            int num = left;
-            int num2 = right;
-            IWarehouse warehouse = array[(left + right) / 2];
+            int low = left;
+            int high = right;
+            IWarehouse pivot = array[(left + right) / 2];
             do
             {
-                while (array[num].Total < warehouse.Total)
+                while (array[low].Total < pivot.Total)
                 {
-                    num++;
+                    low++;
                 }
-                while (array[num2].Total > warehouse.Total)
+                while (array[high].Total > pivot.Total)
                 {
-                    num2--;
+                    high--;
                 }
-                if (num <= num2)
+                if (low <= high)
                 {
-                    IWarehouse warehouse2 = array[num];
-                    array[num] = array[num2];
-                    array[num2] = warehouse2;
-                    num++;
-                    num2--;
+                    IWarehouse swapped = array[low];
+                    array[low] = array[high];
+                    array[high] = swapped;
+                    low++;
+                    high--;
                 }
             }
-            while (num < num2);
-            if (left < num2)
+            while (low < high);
+            if (left < high)
             {
-                SortList(array, left, num2);
+                SortList(array, left, high);
             }
-            if (num < right)
+            if (low < right)
             {
-                SortList(array, num, right);
+                SortList(array, low, right);
             }
         }
     }
