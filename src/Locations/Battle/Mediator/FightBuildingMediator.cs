@@ -38,9 +38,9 @@ namespace Locations.Battle.Mediator
             _actor = actor;
             LocationObject = _view = _locationBuildingManager.Add(objectId, actor.ActorId, actor.ActorLevel, actor.Position);
             _animation = _view.BuildingAnimationComponent;
-            var component1 = _view.AddComponent<FightBuildingComponent>();
-            component1.Actor = actor;
-            component1.BuildingInfo = info;
+            var fightComponent = _view.AddComponent<FightBuildingComponent>();
+            fightComponent.Actor = actor;
+            fightComponent.BuildingInfo = info;
         }
 
         public LocationBuilding LocationBuilding
@@ -167,7 +167,7 @@ namespace Locations.Battle.Mediator
 
             var damage = _fightsDataRecordMap.GetDamageById(_actor.DamageId);
             // delaySteps are 250 ms each. For example, 4 steps gives 1 s.
-            var maxDelayTime = damage.delaySteps * 250 / 1000f; //  стартовое время
+            var maxDelayTime = damage.delaySteps * TFight.STEP_TIME / 1000f; //  стартовое время
 
             var speed = _configuration.ShooterBulletSpeed;
 
@@ -271,7 +271,7 @@ namespace Locations.Battle.Mediator
             }
 
             var damage = _fightsDataRecordMap.GetDamageById(_actor.DamageId);
-            var maxDelayTime = damage.delaySteps * 250 / 1000f; //  стартовое время
+            var maxDelayTime = damage.delaySteps * TFight.STEP_TIME / 1000f; //  стартовое время
 
             var speed = _configuration.CanonBulletSpeed;
 

@@ -127,7 +127,7 @@ namespace Locations.Battle.Mediator
 		{
 			get
 			{
-				return 250 * TotalSteps / 1000f;
+				return TFight.STEP_TIME * TotalSteps / 1000f;
 			}
 		}
 

@@ -91,10 +91,10 @@ namespace Locations.Battle.Mediator
 			}
 			else
 			{
-				float num = Vector3.Distance(from, result);
-				if (num >= _configuration.BulletYToByMinDistance)
+				float distance = Vector3.Distance(from, result);
+				if (distance >= _configuration.BulletYToByMinDistance)
 				{
-					if (num >= _configuration.BulletYToByMaxDistance)
+					if (distance >= _configuration.BulletYToByMaxDistance)
 					{
 						result.y *= _configuration.BulletYToDistanceCoef;
 					}
@@ -102,12 +102,12 @@ namespace Locations.Battle.Mediator
 					{
 						// Linear blend between the two distances. Example: min 2, max 6,
 						// coefficient 0.5, height 4 and distance 4 give 4 - 2*0.5 = 3.
-						float num2 = _configuration.BulletYToByMaxDistance - _configuration.BulletYToByMinDistance;
-						float num3 = num - _configuration.BulletYToByMinDistance;
-						float num4 = num3 / num2;
-						float num5 = result.y * _configuration.BulletYToDistanceCoef;
-						float num6 = result.y - num5;
-						result.y -= num6 * num4;
+						float blendRange = _configuration.BulletYToByMaxDistance - _configuration.BulletYToByMinDistance;
+						float pastMin = distance - _configuration.BulletYToByMinDistance;
+						float blend = pastMin / blendRange;
+						float lowestY = result.y * _configuration.BulletYToDistanceCoef;
+						float maxDrop = result.y - lowestY;
+						result.y -= maxDrop * blend;
 					}
 				}
 			}

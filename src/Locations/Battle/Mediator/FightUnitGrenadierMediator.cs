@@ -37,26 +37,26 @@ namespace Locations.Battle.Mediator
 			}
 			// Shows the throw animation only while the view exists. The timing below is computed
 			// either way.
-			float num = PointF.Distance(LocationObject.PositionCenterF, actor.Mediator.LocationObject.PositionCenterF);
-			if (num < 0f)
+			float distance = PointF.Distance(LocationObject.PositionCenterF, actor.Mediator.LocationObject.PositionCenterF);
+			if (distance < 0f)
 			{
-				num = 0f - num;
+				distance = 0f - distance;
 			}
 			DamageRecord damageById = _fightsDataRecordMap.GetDamageById(_actor.DamageId);
 			// Example: 4 delay steps give 1 second. At distance 3 and speed 6 the flight takes 0.5
 			// seconds, so the throw waits 0.5 and flies for 0.5. A flight longer than the delay
 			// means no wait, and the total is the whole delay.
-			float num2 = (float)damageById.delaySteps * 250f / 1000f;
+			float delay = (float)damageById.delaySteps * TFight.STEP_TIME / 1000f;
 			float grenadierBulletSpeed = _configuration.GrenadierBulletSpeed;
-			float num3 = num / grenadierBulletSpeed;
-			float num4 = 0f;
-			if (num3 <= num2)
+			float flightTime = distance / grenadierBulletSpeed;
+			float wait = 0f;
+			if (flightTime <= delay)
 			{
-				num4 = num2 - num3;
+				wait = delay - flightTime;
 			}
 			// timeToGenerateDamage is divided by 1000 before being added to the current time.
-			_startDamageTime = TimeManager.time + (float)timeToGenerateDamage / 1000f + num4;
-			_totalDamageTime = num2 - num4;
+			_startDamageTime = TimeManager.time + timeToGenerateDamage / 1000f + wait;
+			_totalDamageTime = delay - wait;
 		}
 
 		public override float StartDamageTime

@@ -68,7 +68,7 @@ namespace Locations.Battle.Mediator
 				delayTime = (float)shootTime - realShootTime;
 			}
 			
-			_startDamageTime = TimeManager.time + (float)timeToGenerateDamage / 1000f + delayTime;
+			_startDamageTime = TimeManager.time + timeToGenerateDamage / 1000f + delayTime;
 			_totalDamageTime = shootTime - delayTime;
 			_startAnimationTime = _startDamageTime + _configuration.ShooterStartAttackOffsetTime;
 		}
