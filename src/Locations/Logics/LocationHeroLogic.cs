@@ -251,7 +251,7 @@ namespace Locations.Logics
                     LocationBuildingManager buildingManager = location.Managers.Get<LocationBuildingManager>();
                     // The list comes from a pool and is pushed back on every path inside this
                     // branch.
-                    var buildingList = buildingManager.GetByBuildingId(1, ListPool<LocationBuilding>.Pop());
+                    var buildingList = buildingManager.GetByBuildingId(Types.BuildingId.TownHall, ListPool<LocationBuilding>.Pop());
                     LocationBuilding building = buildingList.FirstOrDefault();
                     if (building != null)
                     {

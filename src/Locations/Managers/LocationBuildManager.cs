@@ -444,10 +444,10 @@ namespace Locations.Managers
             ListPool.Push(list);
 
             // Building id 1 is assumed to exist; its level selects the limit. With none present,
-            // list2[0] throws.
-            List<LocationBuilding> list2 = _buildingManager.GetByBuildingId(1, ListPool<LocationBuilding>.Pop());
-            int limit = _buildingsCountPerCcLevelRecordMap.GetLimit(buildingId, list2[0].Level); // get limit by current CC building id & level.
-            ListPool.Push(list2);
+            // townHalls[0] throws.
+            List<LocationBuilding> townHalls = _buildingManager.GetByBuildingId(Types.BuildingId.TownHall, ListPool<LocationBuilding>.Pop());
+            int limit = _buildingsCountPerCcLevelRecordMap.GetLimit(buildingId, townHalls[0].Level); // get limit by current CC building id & level.
+            ListPool.Push(townHalls);
 
             return count < limit;
         }
