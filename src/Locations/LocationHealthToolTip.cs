@@ -141,9 +141,9 @@ namespace Locations
             
         private void LateUpdate()
         {
-            var obj = View;
+            var view = View;
 
-            if (obj != null)
+            if (view != null)
             {
                 if (_forceUpdate || _locationObject.Location.CameraChanged || _invalid)
                 {
@@ -181,20 +181,20 @@ namespace Locations
 
         private void UpdateVisibile()
         {
-            var obj = View;
+            var view = View;
 
-            if (obj)
+            if (view)
             {
                 if (_isHasHp && _isVisible)
                 {
-                    if (!obj.activeSelf)
+                    if (!view.activeSelf)
                     {
-                        obj.SetActive(true);
+                        view.SetActive(true);
                     }
                 }
-                else if (obj.activeSelf)
+                else if (view.activeSelf)
                 {
-                    obj.SetActive(false);
+                    view.SetActive(false);
                 }
             }
         }

@@ -80,7 +80,7 @@ namespace Map
         /// <summary>
         /// Runs on every move event with no throttle, unlike the cell loading.
         /// </summary>
-        private void TargetOnMove(Vector2 vector2)
+        private void TargetOnMove(Vector2 position)
         {
             foreach (var item in _cellViews)
             {

@@ -43,7 +43,7 @@ namespace Map
             _context.MOVE_STOPED += TargetOnMoveStoped;
         }
 
-        private void TargetOnMoveStoped(Vector2 vector2)
+        private void TargetOnMoveStoped(Vector2 position)
         {
             foreach (var marche in _marches.Values)
             {
@@ -51,7 +51,7 @@ namespace Map
             }   
         }
 
-        private void TargetOnMove(Vector2 vector2)
+        private void TargetOnMove(Vector2 position)
         {
             // Limits visibility updates to about one every 15 ms while the camera moves; stopping
             // always updates them.

@@ -26,13 +26,13 @@ namespace Map
             _mediator.CLICK += TargetOnClick;
         }
 
-        private void TargetOnClick(Vector3 vector3)
+        private void TargetOnClick(Vector3 position)
         {
             // While one island is animating, further clicks are ignored, so only one completion
             // handler is ever attached at a time.
             if (!_clickLock)
             {
-                _selected = HitTest(vector3);
+                _selected = HitTest(position);
                 if (_selected)
                 {
                     // Input to the "world" event system stays off until the animation completes or

@@ -71,7 +71,7 @@ namespace Locations.Battle
         /// </summary>
         public virtual void CheckTarget()
         {
-            bool flag = false;
+            bool dropTarget = false;
             TActorType targetType = FTargetInfo.TargetType;
             if (targetType != TActorType.atDefenseUnit)
             {
@@ -81,7 +81,7 @@ namespace Locations.Battle
                     {
                         // A wall target is dropped only when a path update is pending, so the
                         // route past it gets chosen again.
-                        flag = FNeedUpdatePath;
+                        dropTarget = FNeedUpdatePath;
                     }
                 }
                 else
@@ -91,15 +91,15 @@ namespace Locations.Battle
                     // if the path must be updated.
                     if (FNeedUpdatePath && FIsMoving || !FFightActors.Buildings.TryGetValue(FTargetInfo.TargetId, out fBuilding) || fBuilding.IsInvisible)
                     {
-                        flag = true;
+                        dropTarget = true;
                     }
                 }
             }
             else
             {
-                flag = !CheckDefenseUnit(FTargetInfo.TargetId);
+                dropTarget = !CheckDefenseUnit(FTargetInfo.TargetId);
             }
-            if (flag)
+            if (dropTarget)
             {
                 ResetTarget();
             }

@@ -103,40 +103,40 @@ namespace Locations.Logics
 		public void NextTimeMultiplier()
 		{
 			// A speed not in the list, such as 0 after Pause, restarts at 1x.
-			int num = Array.IndexOf(_timeMultipliers, TimeMultiplier);
-			if (num == -1)
+			int index = Array.IndexOf(_timeMultipliers, TimeMultiplier);
+			if (index == -1)
 			{
-				num = 0;
+				index = 0;
 			}
 			else
 			{
-				num++;
-				if (num >= _timeMultipliers.Length)
+				index++;
+				if (index >= _timeMultipliers.Length)
 				{
-					num = 0;
+					index = 0;
 				}
 			}
-			TimeMultiplier = _timeMultipliers[num];
+			TimeMultiplier = _timeMultipliers[index];
 		}
 
 		public void PrevTimeMultiplier()
 		{
 			// The speed is cast to int before lookup, so a fractional timeScale is not found and
 			// falls back to 1x.
-			int num = Array.IndexOf<float>(_timeMultipliers, (int)TimeMultiplier);
-			if (num == -1)
+			int index = Array.IndexOf<float>(_timeMultipliers, (int)TimeMultiplier);
+			if (index == -1)
 			{
-				num = 0;
+				index = 0;
 			}
 			else
 			{
-				num--;
-				if (num < 0)
+				index--;
+				if (index < 0)
 				{
-					num = _timeMultipliers.Length - 1;
+					index = _timeMultipliers.Length - 1;
 				}
 			}
-			TimeMultiplier = _timeMultipliers[num];
+			TimeMultiplier = _timeMultipliers[index];
 		}
 
 		public float TimeMultiplier
