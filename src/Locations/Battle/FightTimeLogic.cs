@@ -22,15 +22,15 @@ namespace Locations.Battle
 				_lastTime = TimeManager.unscaledTime;
 				return false;
 			}
-			float num = TimeManager.unscaledTime;
-			_passedTime += (num - _lastTime) * TimeManager.timeScale;
-			_lastTime = num;
-			bool result = _passedTime >= 0.25f;
+			float now = TimeManager.unscaledTime;
+			_passedTime += (now - _lastTime) * TimeManager.timeScale;
+			_lastTime = now;
+			bool result = _passedTime >= TFight.STEP_SECOND_TIME;
 			if (result)
 			{
 				// The remainder is kept, so 0.3 s gives one step and carries 0.05 s; at most one
 				// step is returned per call.
-				_passedTime -= 0.25f;
+				_passedTime -= TFight.STEP_SECOND_TIME;
 			}
 			return result;
 		}
