@@ -309,11 +309,11 @@ namespace Locations
 						locationObjectComponent.DisposeComponent();
 						locationObjectComponent.Dispose();
 					}
-					foreach (LocationObjectComponent locationObjectComponent2 in components)
+					foreach (LocationObjectComponent locationObjectComponent in components)
 					{
-						if (!locationObjectComponent2.DontDestroy)
+						if (!locationObjectComponent.DontDestroy)
 						{
-							Object.DestroyImmediate(locationObjectComponent2);
+							Object.DestroyImmediate(locationObjectComponent);
 						}
 					}
 					this._hasComponents = false;

@@ -1068,16 +1068,15 @@ namespace Map
 			{
 				return;
 			}
-			int num = 0;
-			MapServer[] array = collection;
-			foreach (MapServer cell in array)
+			int maxId = 0;
+			foreach (MapServer cell in collection)
 			{
-				num = System.Math.Max(cell.id, num);
+				maxId = System.Math.Max(cell.id, maxId);
 				AddCell(cell);
 			}
 			// Ids above the highest known server, up to 40, get placeholder cells; when the
 			// collection is null no cells are made at all.
-			for (int i = num + 1; i <= 40; i++)
+			for (int i = maxId + 1; i <= 40; i++)
 			{
 				AddCell(i);
 			}

@@ -200,9 +200,9 @@ namespace Map {
 			var sequence = _mapMarchManager.User.GetMarches(_playerInfo.UserId).Where(m => m.Status == MarchStatus.Standing && !m.AnyType(MarchType.Fight, MarchType.Scouting));
 			
 			foreach (var march in sequence) {
-				var obj = GetData(march);
-				if (obj != null)
-					data.Add(obj);
+				var marchData = GetData(march);
+				if (marchData != null)
+					data.Add(marchData);
 			}
 			
 			return data;

@@ -282,12 +282,12 @@ namespace Locations.Logics
                     foreach (var record in camp.Value.Collection(tmp))
                     {
                         var isAdded = false;
-                        foreach (var record2 in total)
+                        foreach (var existing in total)
                         {
-                            if (record2.id != record.id) continue;
+                            if (existing.id != record.id) continue;
                             
                             isAdded = true;
-                            record2.quantity += record.quantity;
+                            existing.quantity += record.quantity;
                             break;
                         }
 

@@ -387,7 +387,7 @@ namespace Locations.Managers
 				result = new List<LocationBuilding>(8);
 			}
 			int i = 0;
-			for (int num = buildingIds.Length; i < num; i++)
+			for (int count = buildingIds.Length; i < count; i++)
 			{
 				GetByBuildingId(buildingIds[i], result);
 			}
@@ -427,7 +427,7 @@ namespace Locations.Managers
 				result = new List<LocationBuilding>(8);
 			}
 			int i = 0;
-			for (int num = types.Length; i < num; i++)
+			for (int count = types.Length; i < count; i++)
 			{
 				GetByType(types[i], result);
 			}
@@ -442,13 +442,13 @@ namespace Locations.Managers
 		public int GetTotalCapacity(BuildingType type)
 		{
 			List<LocationBuilding> list = GetByType(type, ListPool<LocationBuilding>.Pop());
-			int num = 0;
+			int total = 0;
 			foreach (LocationBuilding item in list)
 			{
-				num += item.BuildingLevelInfo.capacity;
+				total += item.BuildingLevelInfo.capacity;
 			}
 			ListPool<LocationBuilding>.Push(list);
-			return num;
+			return total;
 		}
 
 		/// <summary>
@@ -461,10 +461,10 @@ namespace Locations.Managers
 			{
 				result = new List<LocationBuilding>();
 			}
-			_buildingByType.TryGetValue(type, out var value);
-			if (value != null && value.Count != 0)
+			_buildingByType.TryGetValue(type, out var bucket);
+			if (bucket != null && bucket.Count != 0)
 			{
-				result.AddRange(value);
+				result.AddRange(bucket);
 			}
 			return result;
 		}

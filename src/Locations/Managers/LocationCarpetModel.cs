@@ -48,10 +48,10 @@ namespace Locations.Managers
 		/// </summary>
 		public GameObject Get(Size size)
 		{
-			int num = size.width - 1;
-			if (num >= 0 && num < _carpets.Length)
+			int index = size.width - 1;
+			if (index >= 0 && index < _carpets.Length)
 			{
-				return _factory.Instantiate(_carpets[num]);
+				return _factory.Instantiate(_carpets[index]);
 			}
 			return null;
 		}

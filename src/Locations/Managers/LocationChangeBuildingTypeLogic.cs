@@ -372,11 +372,10 @@ namespace Locations.Managers
 			{
 				return;
 			}
-			foreach (ChangeBuildingTypeComponent value in _objectIds.Values)
+			foreach (ChangeBuildingTypeComponent component in _objectIds.Values)
 			{
-				float num = 0f;
-				num = _buffManager.GetBuffValue(GameObjectType.Building, GameActionType.Complete, value.BuildingId, value.Level, BuffType.Time, false).Calculate(_actionFinishFreeTime);
-				value.SetFinishFreeTime(num);
+				float finishFreeTime = _buffManager.GetBuffValue(GameObjectType.Building, GameActionType.Complete, component.BuildingId, component.Level, BuffType.Time, false).Calculate(_actionFinishFreeTime);
+				component.SetFinishFreeTime(finishFreeTime);
 			}
 		}
 

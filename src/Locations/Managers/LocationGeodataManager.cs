@@ -172,15 +172,15 @@ namespace Locations.Managers {
         /// offset and size - offset are included.
         /// </summary>
         public bool IsOffsetZone(Point position) {
-            var p1 = position.x >= 0 && !(position.x > _bounds.offset);
-            var p2 = position.x <= _bounds.width && !(position.x < _bounds.width - _bounds.offset);
-            var p3 = p1 || p2;
+            var nearXStart = position.x >= 0 && !(position.x > _bounds.offset);
+            var nearXEnd = position.x <= _bounds.width && !(position.x < _bounds.width - _bounds.offset);
+            var xInBand = nearXStart || nearXEnd;
 
-            var p4 = position.y >= 0 && !(position.y > _bounds.offset);
-            var p5 = position.y <= _bounds.height && !(position.y < _bounds.height - _bounds.offset);
-            var p6 = p4 || p5;
+            var nearYStart = position.y >= 0 && !(position.y > _bounds.offset);
+            var nearYEnd = position.y <= _bounds.height && !(position.y < _bounds.height - _bounds.offset);
+            var yInBand = nearYStart || nearYEnd;
 
-            return p3 || p6;
+            return xInBand || yInBand;
         }
 
         public T Get<T>(Point point) where T : class {

@@ -279,25 +279,25 @@ namespace Locations.Managers
         {
             if (_saveState != null)
             {
-                var obj = _buildingManager.Get(_saveState.targetObjectId);
+                var target = _buildingManager.Get(_saveState.targetObjectId);
                 LocationBuilding[] col = null;
                 if (_saveState.collectionObjectId != null)
                 {
                     // Ids whose buildings no longer exist are dropped; if none remain the
                     // selection is restored with no collection.
-                    var col2 = _buildingManager.GetList(ListPool<LocationBuilding>.Pop(), _saveState.collectionObjectId);
-                    if (col2.Count != 0)
+                    var foundBuildings = _buildingManager.GetList(ListPool<LocationBuilding>.Pop(), _saveState.collectionObjectId);
+                    if (foundBuildings.Count != 0)
                     {
-                        col = col2.ToArray();
+                        col = foundBuildings.ToArray();
                     }
 
-                    ListPool.Push(col2);
+                    ListPool.Push(foundBuildings);
                 }
 
                 // Cleared before Select so a cancelled or repeated Select cannot restore the same
                 // state again.
                 ResetState();
-                Select(obj, col);
+                Select(target, col);
             }
         }
 

@@ -268,8 +268,8 @@ namespace Locations.Battle.Mediator
 			gravity = 0f - gravity;
 			float totalTime = TotalTime;
 			float lifeTime = LifeTime;
-			float num = (to.y - from.y - gravity * (totalTime * totalTime) / 2f) / totalTime;
-			return from.y + num * lifeTime + gravity * (lifeTime * lifeTime) / 2f;
+			float startSpeed = (to.y - from.y - gravity * (totalTime * totalTime) / 2f) / totalTime;
+			return from.y + startSpeed * lifeTime + gravity * (lifeTime * lifeTime) / 2f;
 		}
 
 		public virtual void OnRemove()
