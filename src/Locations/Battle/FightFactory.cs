@@ -88,8 +88,7 @@ namespace Locations.Battle
 		{
 			if (actions != null && actions.Length > 0)
 			{
-				FightActionRecord[] array = actions;
-				foreach (FightActionRecord action in array)
+				foreach (FightActionRecord action in actions)
 				{
 				}
 			}
@@ -110,7 +109,7 @@ namespace Locations.Battle
 			{
 				// Factories are fetched from the context by type, so one set is disposed no matter
 				// how many fights were made.
-				IDisposable[] array = new IDisposable[]
+				IDisposable[] disposables = new IDisposable[]
 				{
 					_fightContext.Get<FightBuildingMediatorFactory>(),
 					_fightContext.Get<FightUnitMediatorFactory>(),
@@ -118,7 +117,7 @@ namespace Locations.Battle
 					_fightContext.Get<FightSpellMediatorFactory>(),
 					_fightContext.Get<LocationActorsObjectId>()
 				};
-				foreach (IDisposable disposable in array)
+				foreach (IDisposable disposable in disposables)
 				{
 					if (disposable != null)
 					{

@@ -524,10 +524,9 @@ namespace Locations.Managers
 			}
 			bool isOne = buildingsIds.Length == 1;
 			List<int> list = new List<int>();
-			int[] array = buildingsIds;
-			foreach (int num in array)
+			foreach (int objectId in buildingsIds)
 			{
-				LocationBuilding locationBuilding = Get(num);
+				LocationBuilding locationBuilding = Get(objectId);
 				if (!(locationBuilding == null))
 				{
 					locationBuilding.RemainingShots = locationBuilding.BuildingLevelInfo.capacity;
