@@ -182,8 +182,8 @@ namespace Locations.Components
 				PointFHelper.CopyFrom(_path[_path.Count - 1]);
 
 				// The path is in eighth-units, so dividing by 8 gives a logic position.
-				PointFHelper.x /= (float) 8;
-				PointFHelper.y /= (float) 8;
+				PointFHelper.x /= PathSearchers.PathSearchConstants.SquareSize;
+				PointFHelper.y /= PathSearchers.PathSearchConstants.SquareSize;
 				_locationUnit.PositionF = PointFHelper;
 			}
 		}
@@ -284,7 +284,7 @@ namespace Locations.Components
 
 			var locationUnit = _locationUnit;
 
-			_currentPosition.SetTo(locationUnit.PositionF.x * (float)8, locationUnit.PositionF.y * (float)8);
+			_currentPosition.SetTo(locationUnit.PositionF.x * PathSearchers.PathSearchConstants.SquareSize, locationUnit.PositionF.y * PathSearchers.PathSearchConstants.SquareSize);
 
 			// a is the distance left to spend this frame; it can step past several points when a
 			// frame is long.
@@ -320,8 +320,8 @@ namespace Locations.Components
 					var point = _path[0];
 					_currentPosition.SetTo(point.x, point.y);
 				}
-				_currentPosition.x /= (float)8;
-				_currentPosition.y /= (float)8;
+				_currentPosition.x /= PathSearchers.PathSearchConstants.SquareSize;
+				_currentPosition.y /= PathSearchers.PathSearchConstants.SquareSize;
 				locationUnit.PositionF = _currentPosition;
 				ListPool<PointF>.Push(_path);
 				_path = null;
@@ -336,8 +336,8 @@ namespace Locations.Components
 			}
 			else
 			{
-				_currentPosition.x /= (float)8;
-				_currentPosition.y /= (float)8;
+				_currentPosition.x /= PathSearchers.PathSearchConstants.SquareSize;
+				_currentPosition.y /= PathSearchers.PathSearchConstants.SquareSize;
 				locationUnit.PositionF = _currentPosition;
 			}
 		}
@@ -403,14 +403,14 @@ namespace Locations.Components
 					var two = _path[i + 1];
 
 					TempPoint.CopyFrom(one);
-					TempPoint.x /= 8;
-					TempPoint.y /= 8;
+					TempPoint.x /= PathSearchers.PathSearchConstants.SquareSize;
+					TempPoint.y /= PathSearchers.PathSearchConstants.SquareSize;
 
 					var firstWorldPosition = _coordinateConverter.LogicToGameWorldPoint(TempPoint);
 
 					TempPoint.CopyFrom(two);
-					TempPoint.x /= 8;
-					TempPoint.y /= 8;
+					TempPoint.x /= PathSearchers.PathSearchConstants.SquareSize;
+					TempPoint.y /= PathSearchers.PathSearchConstants.SquareSize;
 
 					var nextWorldPosition = _coordinateConverter.LogicToGameWorldPoint(TempPoint);
 
@@ -428,14 +428,14 @@ namespace Locations.Components
 					var two = _fullPath[i + 1];
 
 					TempPoint.CopyFrom(one);
-					TempPoint.x /= 8;
-					TempPoint.y /= 8;
+					TempPoint.x /= PathSearchers.PathSearchConstants.SquareSize;
+					TempPoint.y /= PathSearchers.PathSearchConstants.SquareSize;
 
 					var firstWorldPosition = _coordinateConverter.LogicToGameWorldPoint(TempPoint);
 
 					TempPoint.CopyFrom(two);
-					TempPoint.x /= 8;
-					TempPoint.y /= 8;
+					TempPoint.x /= PathSearchers.PathSearchConstants.SquareSize;
+					TempPoint.y /= PathSearchers.PathSearchConstants.SquareSize;
 
 					var nextWorldPosition = _coordinateConverter.LogicToGameWorldPoint(TempPoint);
 
@@ -463,8 +463,8 @@ namespace Locations.Components
 			// Index 0 is the final point because the path is reversed; the unit jumps there
 			// without raising EndPath.
 			var point = _path[0];
-			point.x /= 8;
-			point.y /= 8;
+			point.x /= PathSearchers.PathSearchConstants.SquareSize;
+			point.y /= PathSearchers.PathSearchConstants.SquareSize;
 			_locationUnit.PositionF = point;
 
 			ListPool<PointF>.Push(_path);
