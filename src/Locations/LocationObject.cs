@@ -257,7 +257,7 @@ namespace Locations
 				}
 				// Reuses one PointF instance, so callers holding an earlier result will see it
 				// change. For example, position (2,3) with size 2x4 gives a center of (3,5).
-				return this._positionCenter.SetTo(this._positionF.x + (float)this.Size.width / 2f, this._positionF.y + (float)this.Size.height / 2f);
+				return this._positionCenter.SetTo(this._positionF.x + this.Size.width / 2f, this._positionF.y + this.Size.height / 2f);
 			}
 		}
 		
@@ -286,8 +286,8 @@ namespace Locations
 			set
 			{
 				this._position = value;
-				this._positionF.x = (float)value.x;
-				this._positionF.y = (float)value.y;
+				this._positionF.x = value.x;
+				this._positionF.y = value.y;
 				if (this.Converter != null)
 				{
 					base.transform.position = this.Converter.LogicToGameWorldPoint((PointF)this._position);
@@ -336,7 +336,7 @@ namespace Locations
 		public virtual bool HitTest(PointF localPosition, bool skip = false)
 		{
 			// The edges count as inside. A point with x equal to the width still hits.
-			return skip || (localPosition.x >= 0f && localPosition.x <= (float)this.Size.width && localPosition.y >= 0f && localPosition.y <= (float)this.Size.height);
+			return skip || (localPosition.x >= 0f && localPosition.x <= this.Size.width && localPosition.y >= 0f && localPosition.y <= this.Size.height);
 		}
 		
 		public IHealth Health { get; protected set; }

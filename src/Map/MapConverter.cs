@@ -52,7 +52,7 @@ namespace Map
 		}
 
 		public float CellHeight {
-			get { return (float)SQRT32 * (CellWidth); }
+			get { return SQRT32 * (CellWidth); }
 		}
 		#endregion
 

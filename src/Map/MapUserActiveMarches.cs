@@ -137,7 +137,7 @@ namespace Map
 		        EnemyUserId = march.TargetId,
 		        AvatarEnemy = march.TargetIcon,
 		        Coordinates = march.Status == MarchStatus.GoBack ? march.From : march.To,
-		        CreatedTime =(float)TimeManager.unscaledTime - march.PassedTime,
+		        CreatedTime =TimeManager.unscaledTime - march.PassedTime,
 		        DurationTime = march.TotalTime,
 		        Id = march.MarchId,
 		        Resources = GetResources(march.Resources),

@@ -249,7 +249,7 @@ namespace Map
 		        Id = march.MarchId,
 		        AvatarEnemy = _playerInfo.UserAvatar,
 		        Coordinates = march.Owner.coords,
-		        CreatedTime = (float) TimeManager.unscaledTime - march.PassedTime,
+		        CreatedTime = TimeManager.unscaledTime - march.PassedTime,
 		        DetalizationLevel = detalizationLevel,
 		        DurationTime = march.TotalTime,
 		        Sender = new MapCampaignPlayerData

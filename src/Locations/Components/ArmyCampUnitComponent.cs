@@ -268,7 +268,7 @@ namespace Locations.Components
 			_geodata.Clear();
 			// Index 0 and the far edge are skipped, and the inner 3..6 square, which is 1.5..3 in
 			// local units, is left open. For a square size of 4 this gives 7×7−16 = 33 points.
-			var size = LocationBuilding.SquareSize * (float)ArmyCampGeodataSize;
+			var size = LocationBuilding.SquareSize * ArmyCampGeodataSize;
 			for (float i = 1; i < size; i++)
 			{
 				for (float j = 1; j < size; j++)

@@ -404,7 +404,7 @@ namespace Locations.Components
         {
             // Linear interpolation truncated toward zero, e.g. start (0,0), end (4,2), arg 3 gives
             // 1.5 → 1.
-            float result = (((float)(arg- start.x)) / ((float)(end.x - start.x))) * (end.y - start.y) + start.y;
+            float result = (((float)(arg- start.x)) / (end.x - start.x)) * (end.y - start.y) + start.y;
             return (int)result;
         }
 		
@@ -470,7 +470,7 @@ namespace Locations.Components
                     var range = rightJumpBound - leftJumpBound;
                     for (int j = leftJumpBound; j <= rightJumpBound; j++) {
                         var localIndex = j - leftJumpBound;
-                        var sinArgument = (float)localIndex / (float)range;
+                        var sinArgument = (float)localIndex / range;
                         heightPath[j] = _walkHeight + jumpingHeigth * Mathf.Sin(Mathf.PI * sinArgument);
                     }
                     leftJumpBound = -1;

@@ -36,7 +36,7 @@ namespace Locations.Components
 		/// </summary>
 		void ChangeHandler (LocationObject locationObject)
 		{
-			var locationBuilding = (LocationBuilding)(object)locationObject;
+			var locationBuilding = (LocationBuilding)locationObject;
 			ResourceId = locationBuilding.BuildingInfo.resourceId;
 		}
 

@@ -121,7 +121,7 @@ namespace Locations.Components
             }
             // Recovery speed is in HP per minute, so this gives seconds. Example: 600 HP at 120
             // HP/min gives 300 s.
-            _totalTime = ((float)TotalHp / (float)RecoverySpeed) * 60f;
+            _totalTime = ((float)TotalHp / RecoverySpeed) * 60f;
         }
 
         public int TotalHp

@@ -409,7 +409,7 @@ namespace Locations.Managers
 					ChangeBuildingTypeComponent changeTypeComponent = GetChangeTypeComponent(summary.action.objectId);
 					if (changeTypeComponent)
 					{
-						int val = (int)(changeTypeComponent.RemainingTime * 0.01f * (float)diffCount);
+						int val = (int)(changeTypeComponent.RemainingTime * 0.01f * diffCount);
 						val = Math.Max(val, 60);
 						changeTypeComponent.FinishTime -= val;
 					}

@@ -118,7 +118,7 @@ namespace Locations.Battle.Mediator
 		{
 			// No guard for MaxHp of zero: float division then gives NaN or infinity instead of
 			// throwing.
-			get { return (float)_actor.CurrHp / (float)_actor.MaxHp; }
+			get { return (float)_actor.CurrHp / _actor.MaxHp; }
 		}
 		
 		public int Hitpoints

@@ -65,7 +65,7 @@ namespace Locations.Battle.Mediator
 			// it starts 0.6 s later and takes 0.4 s.
 			if (realShootTime <= shootTime)
 			{
-				delayTime = (float)shootTime - realShootTime;
+				delayTime = shootTime - realShootTime;
 			}
 			
 			_startDamageTime = TimeManager.time + timeToGenerateDamage / 1000f + delayTime;
