@@ -613,7 +613,7 @@ namespace Map
 			set
 			{
 				// The optional UI fields are checked because a prefab may leave them unassigned.
-				if ((bool)_clanName)
+				if (_clanName)
 				{
 					_clanName.text = value;
 				}
@@ -624,7 +624,7 @@ namespace Map
 		{
 			set
 			{
-				if ((bool)_marker)
+				if (_marker)
 				{
 					_marker.SetSprite(value);
 				}
@@ -646,7 +646,7 @@ namespace Map
 		{
 			set
 			{
-				if ((bool)_crown)
+				if (_crown)
 				{
 					_crown.enabled = value;
 				}
@@ -655,11 +655,11 @@ namespace Map
 
 		public void SetActiveClanView(bool flag)
 		{
-			if ((bool)_clanName)
+			if (_clanName)
 			{
 				_clanName.gameObject.SetActive(flag);
 			}
-			if ((bool)_gerdView)
+			if (_gerdView)
 			{
 				_gerdView.gameObject.SetActive(flag);
 			}
@@ -846,7 +846,7 @@ namespace Map
 
 		private void LateUpdate()
 		{
-			if ((bool)_camera)
+			if (_camera)
 			{
 				// Tooltip ends follow their world anchors every frame after camera movement;
 				// nothing moves until SetData supplies a camera.

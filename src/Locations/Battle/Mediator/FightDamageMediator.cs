@@ -241,7 +241,7 @@ namespace Locations.Battle.Mediator
 		protected Vector3 GetPositionFromActor(TFightActor actor)
 		{
 			LocationObject locationObject = actor.Mediator.LocationObject;
-			if ((bool)locationObject.LocationObjecView && (bool)locationObject.LocationObjecView.SpawnPoint)
+			if (locationObject.LocationObjecView && locationObject.LocationObjecView.SpawnPoint)
 			{
 				return locationObject.LocationObjecView.SpawnPoint.position;
 			}
@@ -251,7 +251,7 @@ namespace Locations.Battle.Mediator
 		protected Vector3 GetPosition2FromActor(TFightActor actor)
 		{
 			LocationObject locationObject = actor.Mediator.LocationObject;
-			if ((bool)locationObject.LocationObjecView && (bool)locationObject.LocationObjecView.SpawnPoint2)
+			if (locationObject.LocationObjecView && locationObject.LocationObjecView.SpawnPoint2)
 			{
 				return locationObject.LocationObjecView.SpawnPoint2.position;
 			}

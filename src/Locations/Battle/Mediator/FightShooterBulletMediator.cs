@@ -87,7 +87,7 @@ namespace Locations.Battle.Mediator
 		protected override void MoveToTarget(int step, float deltaTime)
 		{
 			CreateBullet();
-			if (base.RemainingTime >= 0f && (bool)_bullet)
+			if (base.RemainingTime >= 0f && _bullet)
 			{
 				float ratio = Ratio;
 				Vector3 to = GetTo();
@@ -103,7 +103,7 @@ namespace Locations.Battle.Mediator
 			{
 				RemoveBullet1();
 			}
-			if (RemainingTime2 >= 0f && (bool)_bullet2)
+			if (RemainingTime2 >= 0f && _bullet2)
 			{
 				float ratio2 = Ratio2;
 				// Both bullets aim at the same point; only the start position differs.
@@ -146,12 +146,12 @@ namespace Locations.Battle.Mediator
 		/// </summary>
 		public override void Dispose()
 		{
-			if ((bool)_bullet)
+			if (_bullet)
 			{
 				_bulletManager.Remove(_bullet);
 				_bullet = null;
 			}
-			if ((bool)_bullet2)
+			if (_bullet2)
 			{
 				_bulletManager.Remove(_bullet2);
 				_bullet2 = null;
@@ -177,7 +177,7 @@ namespace Locations.Battle.Mediator
 
 		private void RemoveBullet1()
 		{
-			if ((bool)_bullet)
+			if (_bullet)
 			{
 				ShowBlowEffect();
 				_bulletManager.Remove(_bullet);
@@ -187,7 +187,7 @@ namespace Locations.Battle.Mediator
 
 		private void RemoveBullet2()
 		{
-			if ((bool)_bullet2)
+			if (_bullet2)
 			{
 				ShowBlowEffect();
 				_bulletManager.Remove(_bullet2);

@@ -38,7 +38,7 @@ namespace Locations.Battle.Mediator
 		{
 			get
 			{
-				if ((bool)_view)
+				if (_view)
 				{
 					return _view.Position;
 				}
@@ -46,7 +46,7 @@ namespace Locations.Battle.Mediator
 			}
 			set
 			{
-				if ((bool)_view)
+				if (_view)
 				{
 					_view.Position = value;
 				}
@@ -61,7 +61,7 @@ namespace Locations.Battle.Mediator
 		{
 			get
 			{
-				if ((bool)_view)
+				if (_view)
 				{
 					return _view.PositionF;
 				}
@@ -69,7 +69,7 @@ namespace Locations.Battle.Mediator
 			}
 			set
 			{
-				if ((bool)_view)
+				if (_view)
 				{
 					_view.PositionF = value;
 				}
@@ -90,7 +90,7 @@ namespace Locations.Battle.Mediator
 			set
 			{
 				_range = value;
-				if ((bool)_view)
+				if (_view)
 				{
 					_view.Range = value;
 				}

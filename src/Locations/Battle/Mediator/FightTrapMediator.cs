@@ -27,7 +27,7 @@ namespace Locations.Battle.Mediator
 			set
 			{
 				base.Invisible = value;
-				if (!value && (bool)_view && _actor.ActorId == 26)
+				if (!value && _view && _actor.ActorId == 26)
 				{
 					_audioManager.Play("sound_building_attack_" + _actor.ActorId, AudioClipChannel.Sound);
 				}
@@ -43,7 +43,7 @@ namespace Locations.Battle.Mediator
 			if (_actor.ActorId == 27)
 			{
 				LocationBuilding locationBuilding = _actor.Mediator.LocationObject as LocationBuilding;
-				if ((bool)locationBuilding && (bool)locationBuilding.EffectComponent)
+				if (locationBuilding && locationBuilding.EffectComponent)
 				{
 					locationBuilding.EffectComponent.Attack();
 				}

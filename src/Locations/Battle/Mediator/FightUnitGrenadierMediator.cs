@@ -31,7 +31,7 @@ namespace Locations.Battle.Mediator
 
 		public override void Attack(TFightActor actor, int timeToGenerateDamage = 0, int timeToNextAttack = 0)
 		{
-			if ((bool)_view)
+			if (_view)
 			{
 				_animation.Attack(actor.Mediator.LocationObject, -1, -1);
 			}
