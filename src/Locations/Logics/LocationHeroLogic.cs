@@ -101,7 +101,7 @@ namespace Locations.Logics
             LocationBuilding building = _buildingManager.Get(objectId);
             if (building != null)
             {
-                return building.BuildingId == 1;
+                return building.BuildingId == Types.BuildingId.TownHall;
             }
 
             return false;
@@ -124,7 +124,7 @@ namespace Locations.Logics
                     HeroInfo.buildingId = objectId;
                     _serverRequest.heroChangeBuilding(objectId);
                 }
-                else if ((objectId == BuildingId) && (value == false) && (building.BuildingId != 1))
+                else if ((objectId == BuildingId) && (value == false) && (building.BuildingId != Types.BuildingId.TownHall))
                 {
                     PushHeroToDefaultBuilding();
                 }

@@ -362,7 +362,7 @@ namespace Locations.Logics
 
 			// Capacity is the sum over every building with id 12; with none it is 0. The pooled
 			// list goes back to ListPool after use.
-			var buildings = _buildingManager.GetByBuildingId(12,
+			var buildings = _buildingManager.GetByBuildingId(Types.BuildingId.Healer,
                 ListPool<LocationBuilding>.Pop());
 
 			foreach (var locationBuilding in buildings)

@@ -128,7 +128,7 @@ namespace Locations.Logics
 			{
 				// Buildings with ids 1 and 15 open their own windows; every other building opens
 				// the generic upgrade info window.
-				if (location.BuildingId == 1)
+				if (location.BuildingId == Types.BuildingId.TownHall)
 				{
 					_windowsManager.Open(WindowId.PERSONAL_ACCOUNT,
 	                        new PersonalAccountWindowData(location, PersonalAccountWindowTab.Info, false));
