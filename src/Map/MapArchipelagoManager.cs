@@ -40,10 +40,10 @@ namespace Map
             {
                 if (_gridManager.Current.Player != null)
                 {
-                    Point cell1 = _gridManager.Current.Player.coords;
-                    Point cell2 = _lookCell;
+                    Point playerCell = _gridManager.Current.Player.coords;
+                    Point lookCell = _lookCell;
 
-                    float dist = _mapManager.Distance(cell1, cell2);
+                    float dist = _mapManager.Distance(playerCell, lookCell);
                     // Distance is rounded to a whole cell count; -1 means there is no player base
                     // on the current grid.
                     return System.Math.Abs(Mathf.RoundToInt(dist));

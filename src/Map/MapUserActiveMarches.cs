@@ -129,7 +129,7 @@ namespace Map
 		        Troops = GetTroops(march.Units),
 		        UserId = _playerInfo.UserId,
 		    };
-		    MarchData march1 = new MarchData
+		    return new MarchData
 		    {
 		        Type = march.Type,
 		        Sender = player,
@@ -145,7 +145,6 @@ namespace Map
 		        IsAutoAttack = march.MarchFightMode == MarchFightMode.Fast,
 		        IsWaitingForAttack = march.Status == MarchStatus.Standing,
 		    };
-		    return march1;
 		}
 
 		/// <summary>

@@ -68,9 +68,9 @@ namespace Locations.Logics
 			}
 			else
 			{
-				FightInfoRecord fightInfo2 = _battleLogic.FightInfo;
-				fightInfo2.playType = FightPlayType.Replay;
-				_locationModel.Load(fightInfo2, true);
+				FightInfoRecord fightInfo = _battleLogic.FightInfo;
+				fightInfo.playType = FightPlayType.Replay;
+				_locationModel.Load(fightInfo, true);
 			}
 		}
 
