@@ -55,8 +55,7 @@ namespace Locations
         public Vector3 LogicToGameWorldPoint(PointF point)
         {
             var logicPoint = new Vector3(point.x, 0, point.y);
-            var result = _matrixLogicToWorl.MultiplyPoint(logicPoint);
-            return result;
+            return _matrixLogicToWorl.MultiplyPoint(logicPoint);
         }
 
         /// <summary>

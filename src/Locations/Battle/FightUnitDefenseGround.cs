@@ -20,8 +20,7 @@ namespace Locations.Battle
         {
             TFightUnitBase fAttackUnit;
             // A unit standing on a wall never retargets, so it keeps its current target there.
-            bool result = !FPathSearcher.CheckUnitOnWall(FCoords) && (!FFightActors.AttackUnits.TryGetValue(FTargetInfo.TargetId, out fAttackUnit) || fAttackUnit.Invisible || !MathHelper.CoordsInRange(FCoords, fAttackUnit.Coords, FRange));
-            return result;
+            return !FPathSearcher.CheckUnitOnWall(FCoords) && (!FFightActors.AttackUnits.TryGetValue(FTargetInfo.TargetId, out fAttackUnit) || fAttackUnit.Invisible || !MathHelper.CoordsInRange(FCoords, fAttackUnit.Coords, FRange));
         }
 
         protected override bool AttackAvailable()

@@ -76,8 +76,7 @@ namespace Locations.Battle
 
 		protected TDamageType GetDamageType()
 		{
-			TDamageType result = FDamageInfo.type;
-			return result;
+			return FDamageInfo.type;
 		}
 
 		protected void SetStartStep(int step)
