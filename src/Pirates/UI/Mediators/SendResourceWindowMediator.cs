@@ -176,13 +176,13 @@ namespace Pirates.UI.Mediators
 				_resourcesForSend.Add(id, count);
 			}
 			_totalCount = 0;
-			foreach (int num in _resourcesForSend.Values)
+			foreach (int sendCount in _resourcesForSend.Values)
 			{
-				_totalCount += num;
+				_totalCount += sendCount;
 			}
 			if (_totalCount > _maxSendResourceCount)
 			{
-				int num2 = _totalCount - _maxSendResourceCount;
+				int overflow = _totalCount - _maxSendResourceCount;
 				Dictionary<int, int> resourcePrecentValues = GetResourcePrecentValues(id);
 				_totalDecreaseValue = 0;
 				_resourceForDecrease.Clear();
@@ -191,72 +191,72 @@ namespace Pirates.UI.Mediators
 				// 15 from each.
 				if (count < _maxSendResourceCount)
 				{
-					foreach (KeyValuePair<int, int> keyValuePair in resourcePrecentValues)
+					foreach (KeyValuePair<int, int> resourcePercent in resourcePrecentValues)
 					{
-						int num3 = (int)Math.Round(num2 * (keyValuePair.Value / 100f));
-						_resourceForDecrease.Add(keyValuePair.Key, num3);
-						_totalDecreaseValue += num3;
+						int rowDecrease = (int)Math.Round(overflow * (resourcePercent.Value / 100f));
+						_resourceForDecrease.Add(resourcePercent.Key, rowDecrease);
+						_totalDecreaseValue += rowDecrease;
 					}
 					// Rounding may leave the split short or over. The largest-share row absorbs
 					// the difference. A key of 0 marks "none picked yet", so a resource with id 0
 					// would never be picked.
-					if (_totalDecreaseValue < num2)
+					if (_totalDecreaseValue < overflow)
 					{
-						int num4 = num2 - _totalDecreaseValue;
-						KeyValuePair<int, int> keyValuePair2 = new KeyValuePair<int, int>();
-						foreach (KeyValuePair<int, int> keyValuePair3 in resourcePrecentValues)
+						int shortfall = overflow - _totalDecreaseValue;
+						KeyValuePair<int, int> largestPercent = new KeyValuePair<int, int>();
+						foreach (KeyValuePair<int, int> resourcePercent in resourcePrecentValues)
 						{
-							if (keyValuePair2.Key == 0)
+							if (largestPercent.Key == 0)
 							{
-								keyValuePair2 = keyValuePair3;
+								largestPercent = resourcePercent;
 							}
-							else if (keyValuePair3.Value > keyValuePair2.Value)
+							else if (resourcePercent.Value > largestPercent.Value)
 							{
-								keyValuePair2 = keyValuePair3;
+								largestPercent = resourcePercent;
 							}
 						}
-						_resourceForDecrease[keyValuePair2.Key] += num4;
+						_resourceForDecrease[largestPercent.Key] += shortfall;
 					}
-					else if (_totalDecreaseValue > num2)
+					else if (_totalDecreaseValue > overflow)
 					{
-						int num5 = _totalDecreaseValue - num2;
-						KeyValuePair<int, int> keyValuePair4 = new KeyValuePair<int, int>();
-						foreach (KeyValuePair<int, int> keyValuePair5 in resourcePrecentValues)
+						int excess = _totalDecreaseValue - overflow;
+						KeyValuePair<int, int> largestPercent = new KeyValuePair<int, int>();
+						foreach (KeyValuePair<int, int> resourcePercent in resourcePrecentValues)
 						{
-							if (keyValuePair4.Key == 0)
+							if (largestPercent.Key == 0)
 							{
-								keyValuePair4 = keyValuePair5;
+								largestPercent = resourcePercent;
 							}
-							else if (keyValuePair5.Value > keyValuePair4.Value)
+							else if (resourcePercent.Value > largestPercent.Value)
 							{
-								keyValuePair4 = keyValuePair5;
+								largestPercent = resourcePercent;
 							}
 						}
-						_resourceForDecrease[keyValuePair4.Key] -= num5;
+						_resourceForDecrease[largestPercent.Key] -= excess;
 					}
 				}
 				else if (count >= _maxSendResourceCount)
 				{
-					foreach (KeyValuePair<int, int> keyValuePair6 in _resourcesForSend)
+					foreach (KeyValuePair<int, int> resourceForSend in _resourcesForSend)
 					{
-						if (keyValuePair6.Key != id)
+						if (resourceForSend.Key != id)
 						{
-							_resourceForDecrease.Add(keyValuePair6.Key, keyValuePair6.Value);
+							_resourceForDecrease.Add(resourceForSend.Key, resourceForSend.Value);
 						}
 					}
 				}
-				foreach (KeyValuePair<int, int> keyValuePair7 in _resourceForDecrease)
+				foreach (KeyValuePair<int, int> decrease in _resourceForDecrease)
 				{
 					// Both the row view and the local dictionary are decreased, so the recount
 					// that follows matches what is shown.
-					_pbContainerMediator.DecreiceResource(keyValuePair7.Key, keyValuePair7.Value);
-					_resourcesForSend[keyValuePair7.Key] -= keyValuePair7.Value;
+					_pbContainerMediator.DecreiceResource(decrease.Key, decrease.Value);
+					_resourcesForSend[decrease.Key] -= decrease.Value;
 				}
 			}
 			_totalCount = 0;
-			foreach (int num6 in _resourcesForSend.Values)
+			foreach (int sendCount in _resourcesForSend.Values)
 			{
-				_totalCount += num6;
+				_totalCount += sendCount;
 			}
 			SetCurrentResoureToTopContainer(_totalCount);
 		}
@@ -264,19 +264,19 @@ namespace Pirates.UI.Mediators
 		private Dictionary<int, int> GetResourcePrecentValues(int addedResource)
 		{
 			_resourcePercentArray.Clear();
-			int num = 0;
-			foreach (KeyValuePair<int, int> keyValuePair in _resourcesForSend)
+			int otherTotal = 0;
+			foreach (KeyValuePair<int, int> resourceForSend in _resourcesForSend)
 			{
-				if (keyValuePair.Key != addedResource)
+				if (resourceForSend.Key != addedResource)
 				{
-					num += keyValuePair.Value;
+					otherTotal += resourceForSend.Value;
 				}
 			}
-			foreach (KeyValuePair<int, int> keyValuePair2 in _resourcesForSend)
+			foreach (KeyValuePair<int, int> resourceForSend in _resourcesForSend)
 			{
-				if (keyValuePair2.Key != addedResource)
+				if (resourceForSend.Key != addedResource)
 				{
-					_resourcePercentArray.Add(keyValuePair2.Key, GetProcentFromValue(keyValuePair2.Value, num));
+					_resourcePercentArray.Add(resourceForSend.Key, GetProcentFromValue(resourceForSend.Value, otherTotal));
 				}
 			}
 			return _resourcePercentArray;
