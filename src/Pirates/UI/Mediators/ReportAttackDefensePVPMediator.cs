@@ -246,8 +246,8 @@ namespace Pirates.UI.Mediators
 			// A changed report replaces the shown one only if it has the same type and the same
 			// failed state as the current report, and only once its details have arrived. Reports
 			// of another kind belong to a different window.
-			bool flag = report.type == this.ReportInfo.type && info.failed == IsFailed;
-			if(report.details != null && flag)
+			bool isSameKind = report.type == this.ReportInfo.type && info.failed == IsFailed;
+			if(report.details != null && isSameKind)
 			{
 				SetReport(report);
 			}
@@ -378,8 +378,8 @@ namespace Pirates.UI.Mediators
 		private void CheckToReport(MapActionReportSummary report)
 		{
 			ReportInfo info = _reportConfigurator.GetInfo(report.type, report.state);
-			bool flag = report.type == this.ReportInfo.type && info.failed == IsFailed;
-			if(report.details != null && flag)
+			bool isSameKind = report.type == this.ReportInfo.type && info.failed == IsFailed;
+			if(report.details != null && isSameKind)
 			{
 				SetReport(report);
 				_postManager.ReadReport(report.id, false);
@@ -681,10 +681,10 @@ namespace Pirates.UI.Mediators
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						string text1 = PriceFormat.FormatMax3Symbols(itemReportInfo.dead);
+						string deadText = PriceFormat.FormatMax3Symbols(itemReportInfo.dead);
 						// A count of -1 marks an unknown troop number and is shown as "???".
 						// Losses are always shown.
-						string text2 = itemReportInfo.count == -1 ? "???" : PriceFormat.FormatMax3Symbols(itemReportInfo.count);
+						string countText = itemReportInfo.count == -1 ? "???" : PriceFormat.FormatMax3Symbols(itemReportInfo.count);
 						string icon = "player_avatar_icon_0";
 						string localizableKeyUnitName = string.Empty;
 						int trainPosition = -1;
@@ -707,7 +707,7 @@ namespace Pirates.UI.Mediators
 							Id = itemReportInfo.id,
 							Level = itemReportInfo.level,
 							TrainPosition = trainPosition,
-							Title = "<color=#e73434>" + text1 + "</color>/" + text2,
+							Title = "<color=#e73434>" + deadText + "</color>/" + countText,
 							IconSprite = _spriteManager.GetSprite(icon),
 							FormattedMessage = TextReportFormat.NameAndLossesFormat(_localizationManager.Get(localizableKeyUnitName), TextReportFormat.UnitsLossesInfoFormat(itemReportInfo.dead, itemReportInfo.count, true)),
 						});
@@ -728,10 +728,10 @@ namespace Pirates.UI.Mediators
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						string text1 = PriceFormat.FormatMax3Symbols(itemReportInfo.dead);
+						string deadText = PriceFormat.FormatMax3Symbols(itemReportInfo.dead);
 						// A count of -1 means the troop number is unknown. The same fallback and
 						// ordering rules apply as for the right side.
-						string text2 = itemReportInfo.count == -1 ? "???" : PriceFormat.FormatMax3Symbols(itemReportInfo.count);
+						string countText = itemReportInfo.count == -1 ? "???" : PriceFormat.FormatMax3Symbols(itemReportInfo.count);
 						string tempAvatar = "player_avatar_icon_0";
 						string localizableKeyUnitName = string.Empty;
 						int trainPosition = -1;
@@ -752,7 +752,7 @@ namespace Pirates.UI.Mediators
 							Id = itemReportInfo.id,
 							Level = itemReportInfo.level,
 							TrainPosition = trainPosition,
-							Title = "<color=#e73434>" + text1 + "</color>/" + text2,
+							Title = "<color=#e73434>" + deadText + "</color>/" + countText,
 							IconSprite = _spriteManager.GetSprite(tempAvatar),
 							FormattedMessage = TextReportFormat.NameAndLossesFormat(_localizationManager.Get(localizableKeyUnitName), TextReportFormat.UnitsLossesInfoFormat(itemReportInfo.dead, itemReportInfo.count, true)),
 						});
@@ -1014,7 +1014,7 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				int num = 0;
+				int totalCount = 0;
 				List<PlayerReportData> leftPlayers = LeftPlayers;
 				foreach(PlayerReportData playerReportData in leftPlayers)
 				{
@@ -1022,10 +1022,10 @@ namespace Pirates.UI.Mediators
 					{
 						// Total troop count across all left-side players, used as the maximum of
 						// the losses bar.
-						num += itemReportInfo.count;
+						totalCount += itemReportInfo.count;
 					}
 				}
-				return num;
+				return totalCount;
 			}
 		}
 
@@ -1033,16 +1033,16 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				int num = 0;
+				int totalCount = 0;
 				List<PlayerReportData> rightPlayers = RightPlayers;
 				foreach(PlayerReportData playerReportData in rightPlayers)
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						num += itemReportInfo.count;
+						totalCount += itemReportInfo.count;
 					}
 				}
-				return num;
+				return totalCount;
 			}
 		}
 
@@ -1050,7 +1050,7 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				int num = 0;
+				int totalDead = 0;
 				List<PlayerReportData> leftPlayers = LeftPlayers;
 				foreach(PlayerReportData playerReportData in leftPlayers)
 				{
@@ -1058,10 +1058,10 @@ namespace Pirates.UI.Mediators
 					{
 						// Total dead across all left-side players, used as the current value of
 						// the losses bar.
-						num += itemReportInfo.dead;
+						totalDead += itemReportInfo.dead;
 					}
 				}
-				return num;
+				return totalDead;
 			}
 		}
 
@@ -1069,16 +1069,16 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				int num = 0;
+				int totalDead = 0;
 				List<PlayerReportData> rightPlayers = RightPlayers;
 				foreach(PlayerReportData playerReportData in rightPlayers)
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						num += itemReportInfo.dead;
+						totalDead += itemReportInfo.dead;
 					}
 				}
-				return num;
+				return totalDead;
 			}
 		}
 
@@ -1086,25 +1086,25 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				bool flag = false;
-				int num1 = 0;
-				int num2 = 0;
+				bool isCountUnknown = false;
+				int totalDead = 0;
+				int totalCount = 0;
 				List<PlayerReportData> leftPlayers = LeftPlayers;
 				foreach(PlayerReportData playerReportData in leftPlayers)
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						num1 += itemReportInfo.dead;
-						num2 += itemReportInfo.count;
+						totalDead += itemReportInfo.dead;
+						totalCount += itemReportInfo.count;
 						// If any unit's count is -1, the total is shown as "???". The dead total
 						// is always shown.
 						if (itemReportInfo.count == -1)
 						{
-							flag = true;
+							isCountUnknown = true;
 						}
 					}
 				}
-				return "<color=#e73434>" + PriceFormat.FormatWhite(num1) + "</color>/" + (flag ? "???" : PriceFormat.FormatWhite(num2));
+				return "<color=#e73434>" + PriceFormat.FormatWhite(totalDead) + "</color>/" + (isCountUnknown ? "???" : PriceFormat.FormatWhite(totalCount));
 			}
 		}
 
@@ -1112,24 +1112,24 @@ namespace Pirates.UI.Mediators
 		{
 			get
 			{
-				bool flag = false;
-				int num1 = 0;
-				int num2 = 0;
+				bool isCountUnknown = false;
+				int totalDead = 0;
+				int totalCount = 0;
 				List<PlayerReportData> rightPlayers = RightPlayers;
 				foreach(PlayerReportData playerReportData in rightPlayers)
 				{
 					foreach(ItemReportInfo itemReportInfo in playerReportData.units)
 					{
-						num1 += itemReportInfo.dead;
-						num2 += itemReportInfo.count;
+						totalDead += itemReportInfo.dead;
+						totalCount += itemReportInfo.count;
 						// Same unknown-count rule as the left total.
 						if(itemReportInfo.count == -1)
 						{
-							flag = true;
+							isCountUnknown = true;
 						}
 					}
 				}
-				return "<color=#e73434>" + PriceFormat.FormatWhite(num1) + "</color>/" + (flag ? "???" : PriceFormat.FormatWhite(num2));
+				return "<color=#e73434>" + PriceFormat.FormatWhite(totalDead) + "</color>/" + (isCountUnknown ? "???" : PriceFormat.FormatWhite(totalCount));
 			}
 		}
 
