@@ -586,27 +586,27 @@ namespace Pirates.UI.Mediators
 				return null;
 			}
 
-			List<ItemLevelCount> items1 = this._thingsManager.GetUserItemsByActionType(ItemActionType.ResetTimeQuests, questType);
-			List<ItemLevelCount> items2 = this._thingsManager.GetShopItemsByActionType(ItemActionType.ResetTimeQuests, questType);
+			List<ItemLevelCount> userItems = this._thingsManager.GetUserItemsByActionType(ItemActionType.ResetTimeQuests, questType);
+			List<ItemLevelCount> shopItems = this._thingsManager.GetShopItemsByActionType(ItemActionType.ResetTimeQuests, questType);
 
 			int count = 0;
 			ItemLevelCount result = null;
-			if (items1 != null && items1.Count > 0)
+			if (userItems != null && userItems.Count > 0)
 			{
 
-				IEnumerable<int> enumerable = from i in items1 where i != null select i.count;
+				IEnumerable<int> enumerable = from i in userItems where i != null select i.count;
 				if (enumerable != null)
 				{
 					count = enumerable.ToArray().Sum();
 				}
-				result = items1.FirstOrDefault();
+				result = userItems.FirstOrDefault();
 				// Writes the total straight into the first stack returned by the things manager.
 				result.count = count;
 			}
 
-			if (count == 0 && items2 != null && items2.Count > 0)
+			if (count == 0 && shopItems != null && shopItems.Count > 0)
 			{
-				var item = items2.FirstOrDefault();
+				var item = shopItems.FirstOrDefault();
 				result = new ItemLevelCount(item.id, item.level, 0);
 			}
 
@@ -719,33 +719,33 @@ namespace Pirates.UI.Mediators
             }
 
             // Keeps each row's reward visibility on the new data before it is applied.
-            foreach (var item1 in data)
+            foreach (var item in data)
             {
-                if (!item1)
+                if (!item)
                 {
                     continue;
                 }
 
-                if (!this.View.Collection.ContainsKey(item1.Id))
+                if (!this.View.Collection.ContainsKey(item.Id))
                 {
                     continue;
                 }
 
-                if (this.View.Collection[item1.Id] != null
-                    && this.View.Collection[item1.Id].Data != null)
+                if (this.View.Collection[item.Id] != null
+                    && this.View.Collection[item.Id].Data != null)
                 {
-                    item1.IsRewardsVisible = this.View.Collection[item1.Id].Data.IsRewardsVisible;
+                    item.IsRewardsVisible = this.View.Collection[item.Id].Data.IsRewardsVisible;
                 }
             }
 
-            foreach (var item1 in data)
+            foreach (var item in data)
             {
-                if (!item1)
+                if (!item)
                 {
                     continue;
                 }
 
-                if (!this.View.Collection.ContainsKey(item1.Id))
+                if (!this.View.Collection.ContainsKey(item.Id))
                 {
                     return true;
                 }
