@@ -419,30 +419,30 @@ namespace Pirates.UI.Mediators
 				Interactable = false,
 			};
             overlay.items = new List<ThingsCraftItemEntity>();
-			foreach (var item1 in Requirements) {
-				if (item1.Type != RequirementType.Item) {
+			foreach (var requirement in Requirements) {
+				if (requirement.Type != RequirementType.Item) {
 					continue;
 				}
-				if (item1.Id != id) {
+				if (requirement.Id != id) {
 					continue;
 				}
-				itemValues = _itemManager.UserStorage.GetItemLevelValue (item1.Id);
+				itemValues = _itemManager.UserStorage.GetItemLevelValue (requirement.Id);
 				for (int lev = maxLevel; lev > 0; lev--) {
 					var tempcount = DictionaryExtension.GetValue(itemValues, lev);
 					if (itemValues.ContainsKey (lev) && tempcount > 0) {
 						// A level already used by another slot, with only one piece owned, is
 						// hidden so the same piece cannot go into two slots. The current slot's
 						// own level is left out of this check, so it is always shown.
-						var slotData = _slots.FirstOrDefault (x => x.id == item1.Id && x.level == lev && x.level != level);
+						var slotData = _slots.FirstOrDefault (x => x.id == requirement.Id && x.level == lev && x.level != level);
 						if (slotData != null && tempcount == 1) {
 							continue;
 						}
 						overlay.items.Add (new ThingsCraftItemEntity () {
-							Id = item1.Id,
+							Id = requirement.Id,
 							Index = slotIndex,
 							Level = lev,
 							Count = tempcount.ToString (),
-							Icon = item1.Icon,
+							Icon = requirement.Icon,
 							Back = _colorLevelItemConfigurator.GetInfo (lev).sprite,
 							IconEnable = true,
 							BackEnable = true,
