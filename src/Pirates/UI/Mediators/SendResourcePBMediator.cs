@@ -67,29 +67,29 @@ namespace Pirates.UI.Mediators
 		{
 			// Adding is clamped to the max: with a count of 90, a step of 20 and a max of 100, the
 			// result is 100.
-			int num = _count + count <= _maxCount ? _count + count : _maxCount;
-			SetNewValue(num);
-			_view.SetSliderValue(num);
+			int newCount = _count + count <= _maxCount ? _count + count : _maxCount;
+			SetNewValue(newCount);
+			_view.SetSliderValue(newCount);
 		}
 
 		public void OnRemoveClick(int count)
 		{
 			// A step that would reach zero or below leaves the count unchanged instead of
 			// clamping: with a count of 5 and a step of 5, it stays 5.
-			int num = _count - count > 0 ? _count - count : _count;
-			SetNewValue(num);
-			_view.SetSliderValue(num);
+			int newCount = _count - count > 0 ? _count - count : _count;
+			SetNewValue(newCount);
+			_view.SetSliderValue(newCount);
 		}
 
 		public void OnSliderChange(float value)
 		{
-			int num = (int)value;
+			int newCount = (int)value;
 			// The slider is whole-number, so the cast drops nothing. The flag forces one update
 			// even when the value matches the current count.
-			if (num != _count || _sliderChangeMaxValue)
+			if (newCount != _count || _sliderChangeMaxValue)
 			{
 				_sliderChangeMaxValue = false;
-				SetNewValue(num);
+				SetNewValue(newCount);
 			}
 		}
 
@@ -99,19 +99,19 @@ namespace Pirates.UI.Mediators
 		/// </summary>
 		private void SetNewValue(int count)
 		{
-			int num = 0;
+			int clampedCount = 0;
 			if (count > _maxCount)
 			{
-				num = _maxCount;
-				_view.SetSliderValue(num);
+				clampedCount = _maxCount;
+				_view.SetSliderValue(clampedCount);
 			}
 			else
 			{
-				num = count;
+				clampedCount = count;
 			}
-			if (_count != num)
+			if (_count != clampedCount)
 			{
-				_count = num;
+				_count = clampedCount;
 				_view.SetSelectResourceValue(_count);
 				_onResourceChange.Invoke(_resourceId, _count);
 				ValidateGrayscaleButton();
