@@ -321,18 +321,18 @@ namespace Pirates.UI.Mediators
                 switch (this.DataType)
                 {
                     case SystemMessageType.CHECKPOINT_PASSED:
-                        var format1 = _localizationManager.Get(this.IsClan
+                        var checkpointFormat = _localizationManager.Get(this.IsClan
                             ? "competition_mail_check_clan"
                             : "competition_mail_check");
                         // Format arguments: {0} is points and {1} is the competition title; win
                         // messages also add {2} for the position. Each value is colored red.
-                        text = string.Format(format1, "<color=#e73434>" + this.Points + "</color>", "<color=#e73434>" + this.CompetitionTitle + "</color>");
+                        text = string.Format(checkpointFormat, "<color=#e73434>" + this.Points + "</color>", "<color=#e73434>" + this.CompetitionTitle + "</color>");
                         break;
                     case SystemMessageType.COMPETITION_WIN:
-                        var format2 = _localizationManager.Get(this.IsClan
+                        var winFormat = _localizationManager.Get(this.IsClan
                             ? "competition_mail_win_clan"
                             : "competition_mail_win");
-                        text = string.Format(format2, "<color=#e73434>" + this.Points + "</color>", "<color=#e73434>" + this.CompetitionTitle + "</color>", "<color=#e73434>" + this.Position + "</color>");
+                        text = string.Format(winFormat, "<color=#e73434>" + this.Points + "</color>", "<color=#e73434>" + this.CompetitionTitle + "</color>", "<color=#e73434>" + this.Position + "</color>");
                         break;
                 }
 
