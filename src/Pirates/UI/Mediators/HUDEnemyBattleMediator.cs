@@ -254,8 +254,8 @@ namespace Pirates.UI.Mediators
 		private void FightLogicOnFightItemsChanged(FightItemInfo info)
 		{
 			// Changes for items filtered out of the current list give -1 and are ignored.
-			int num = _currentCollection.IndexOf(info);
-			if (num != -1)
+			int index = _currentCollection.IndexOf(info);
+			if (index != -1)
 			{
 				bool hero = info is FightHeroInfo;
 				bool isCurrentUser = info.OwnerId == _battleLogic.AttackerMember.Id;
@@ -264,12 +264,12 @@ namespace Pirates.UI.Mediators
 				// health bar can show zero.
 				if ((info.Count == 0 && !hero) || (info.Count == 0 && hero && !isCurrentUser))
 				{
-					RemoveAt(num);
+					RemoveAt(index);
 				}
 				else
 				{
 					ValidateSliderValue();
-					Target.UpdateCount(num, info.Count.ToString());
+					Target.UpdateCount(index, info.Count.ToString());
 					SetSelect();
 				}
 			}
