@@ -70,8 +70,8 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                int num = Parse(value);
-                if (num > _mapManager.MaxServerId || num <= 0)
+                int serverId = Parse(value);
+                if (serverId > _mapManager.MaxServerId || serverId <= 0)
                 {
                     Target.SetError();
                 }
@@ -97,15 +97,15 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                int num = Parse(value);
-                if (num > _mapManager.MaxServerId || num <= 0)
+                int serverId = Parse(value);
+                if (serverId > _mapManager.MaxServerId || serverId <= 0)
                 {
                     Target.SetError();
                     Target.SetDescription(_localization.Get(UIText.ERR_ARCH_SEARCH_2));
                 }
                 else
                 {
-                    _mapManager.NavigateTo(num, false);
+                    _mapManager.NavigateTo(serverId, false);
                     this.Close(false);
                 }
             }
