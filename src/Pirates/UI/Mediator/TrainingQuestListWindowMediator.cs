@@ -193,7 +193,7 @@ namespace Pirates.UI.Mediator
         /// </summary>
         private void AddItems(TrainingQuestGroupItemView groupItem, GuideRecord[] questList, bool showPickUpButton = false)
         {
-            int num = 0;
+            int addedCount = 0;
             if ((questList != null) && (questList.Length > 0))
             {
                 groupItem.gameObject.SetActive(true);
@@ -203,18 +203,18 @@ namespace Pirates.UI.Mediator
                     // would still be listed.
                     if ((record != null) && !ReferenceEquals(this._currectProxy.Current, record))
                     {
-                        num++;
-                        TrainingQuestItemView view2 = groupItem.AddItem();
-                        view2.SetId(record.id);
-                        view2.SetQuestDescription(this._currectProxy.GetTitle(record));
-                        view2.SetPickUpButtonText(this._localizationManager.Get("quest_get_reward"));
-                        view2.SetIcon(this._spriteManager.GetSprite(record.image), record.objectType == GameObjectType.Card ? ImageOverride.Type.ByHeight : ImageOverride.Type.ByWidth, record.objectType == GameObjectType.Building);
-                        view2.SetPrespectiveAsset(record.objectType == GameObjectType.Card);
-                        view2.PickUpState(showPickUpButton);
+                        addedCount++;
+                        TrainingQuestItemView itemView = groupItem.AddItem();
+                        itemView.SetId(record.id);
+                        itemView.SetQuestDescription(this._currectProxy.GetTitle(record));
+                        itemView.SetPickUpButtonText(this._localizationManager.Get("quest_get_reward"));
+                        itemView.SetIcon(this._spriteManager.GetSprite(record.image), record.objectType == GameObjectType.Card ? ImageOverride.Type.ByHeight : ImageOverride.Type.ByWidth, record.objectType == GameObjectType.Building);
+                        itemView.SetPrespectiveAsset(record.objectType == GameObjectType.Card);
+                        itemView.PickUpState(showPickUpButton);
                     }
                 }
             }
-            groupItem.gameObject.SetActive(num > 0);
+            groupItem.gameObject.SetActive(addedCount > 0);
         }
 
         /// <summary>
@@ -222,31 +222,31 @@ namespace Pirates.UI.Mediator
         /// </summary>
         private string GetItemDescriprion(GuideRecord record)
         {
-            string str = string.Empty;
+            string description = string.Empty;
             switch (record.objectType)
             {
                 case GameObjectType.Building:
                 {
-                    BuildingRecord record3 = this._buildingRecordMap.GetBuildingRecord(record.objectId);
+                    BuildingRecord buildingRecord = this._buildingRecordMap.GetBuildingRecord(record.objectId);
                     // The format gets the localized building name as {0} and the object level as
                     // {1}.
-                    str = string.Format(this._localizationManager.Get(record.description), this._localizationManager.Get(record3.name), record.objectLevel);
+                    description = string.Format(this._localizationManager.Get(record.description), this._localizationManager.Get(buildingRecord.name), record.objectLevel);
                     break;
                 }
                 case GameObjectType.Unit:
                     // Units have only a count argument, for example "Train {0} units" with
                     // objectsCount 5.
-                    str = string.Format(this._localizationManager.Get(record.description), record.objectsCount);
+                    description = string.Format(this._localizationManager.Get(record.description), record.objectsCount);
                     break;
 
                 case GameObjectType.Card:
                 {
-                    CardRecord record2 = this._cardMap.GetItemById(record.objectId);
-                    str = string.Format(this._localizationManager.Get(record.description), this._localizationManager.Get(record2.name), record.objectLevel);
+                    CardRecord cardRecord = this._cardMap.GetItemById(record.objectId);
+                    description = string.Format(this._localizationManager.Get(record.description), this._localizationManager.Get(cardRecord.name), record.objectLevel);
                     break;
                 }
             }
-            return str;
+            return description;
         }
 
         private void OnQuestInfoClick(int id)
