@@ -222,11 +222,11 @@ namespace Pirates.UI.Mediators
         {
             if (produce)
             {
-                foreach (ResurrectPBMediator mediator2 in this._mediatorCollection.Values)
+                foreach (ResurrectPBMediator mediator in this._mediatorCollection.Values)
                 {
-                    mediator2.SetTreatMaxCapacity(this._maxTreatCapacity);
-                    mediator2.SetCurrentTreatCapacity(this._currentTreatCapacity);
-                    mediator2.Validate();
+                    mediator.SetTreatMaxCapacity(this._maxTreatCapacity);
+                    mediator.SetCurrentTreatCapacity(this._currentTreatCapacity);
+                    mediator.Validate();
                 }
                 if (this._lock != produce)
                 {
@@ -241,11 +241,11 @@ namespace Pirates.UI.Mediators
                     this._lock = produce;
                     this.LockInterface(this._lock);
                 }
-                foreach (ResurrectPBMediator mediator3 in this._mediatorCollection.Values)
+                foreach (ResurrectPBMediator mediator in this._mediatorCollection.Values)
                 {
-                    mediator3.SetTreatMaxCapacity(this._maxTreatCapacity);
-                    mediator3.SetCurrentTreatCapacity(this._currentTreatCapacity);
-                    mediator3.Validate();
+                    mediator.SetTreatMaxCapacity(this._maxTreatCapacity);
+                    mediator.SetCurrentTreatCapacity(this._currentTreatCapacity);
+                    mediator.Validate();
                 }
             }
         }
