@@ -448,10 +448,10 @@ namespace Pirates.UI.Mediators
 						entity.Materials = new AsyncSprite[materials.Length];
 						for (int i = 0; i < materials.Length; i++)
 						{
-							ItemRecord itemRecord1 = _itemsMap.GetItemById(materials[i].id);
-							if (itemRecord1 != null)
+							ItemRecord materialRecord = _itemsMap.GetItemById(materials[i].id);
+							if (materialRecord != null)
 							{
-								entity.Materials[i] = _spriteManager.GetSprite(itemRecord1.icon);
+								entity.Materials[i] = _spriteManager.GetSprite(materialRecord.icon);
 							}
 							else
 							{
