@@ -130,7 +130,7 @@ namespace Pirates.UI.Mediators
 
             var temp = new List<TopUserSummary>(players);
             // isSelected is true for the entry whose user id equals the logged-in player's id.
-            var models = temp.ConvertAll(temp1 => CreateTopUserSummary(temp1, id));
+            var models = temp.ConvertAll(player => CreateTopUserSummary(player, id));
             TopUserSummaryModel current;
             // When the player ranks below 100 the entry is removed from the list and kept as
             // CurrentPlayer; otherwise CurrentPlayer is cleared.
@@ -174,7 +174,7 @@ namespace Pirates.UI.Mediators
             var id = _playerInfo.ClanId;
 
             var temp = new List<TopClanSummary>(clans);
-            var models = temp.ConvertAll(temp1 => CreateTopClanSummary(temp1, id));
+            var models = temp.ConvertAll(clan => CreateTopClanSummary(clan, id));
             TopClanSummaryModel current;
             _model.TopClansModel.PutItems(key, FilterTopItems(models, id, out current));
             _model.TopClansModel.CurrentClan = current;
