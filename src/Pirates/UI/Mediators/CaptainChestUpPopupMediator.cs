@@ -167,9 +167,9 @@ namespace Pirates.UI.Mediators
             }
         }
 
-        private void OnItemClick(ItemLevelCount arg1, RectTransform arg2)
+        private void OnItemClick(ItemLevelCount item, RectTransform itemTransform)
         {
-            Target.ShowInfoBubble(_itemManager.GetFormattedName(arg1), arg2);
+            Target.ShowInfoBubble(_itemManager.GetFormattedName(item), itemTransform);
         }
        
         /// <summary>
