@@ -160,15 +160,15 @@ namespace Pirates.UI.Mediators
         {
             get
             {
-                var num = 0;
+                var unreadCount = 0;
                 foreach (var item in _postManager.Dialogs)
                 {
                     if (SelectedIds.Contains(item.id) && !item.isRead)
                     {
-                        num++;
+                        unreadCount++;
                     }
                 }
-                return num;
+                return unreadCount;
             }
         }
         
