@@ -904,16 +904,16 @@ namespace Pirates.UI.Mediators
                 if (data == null || data.hero == null)
                     return null;
 
-                string str = string.Empty;
+                string iconName = string.Empty;
                 UnitRecord record = _unitRecordMap.GetById(data.hero.unitId);
                 if (record != null)
                 {
                     UnitLevelRecord levelInfo = record.GetLevelInfo(data.hero.level);
                     if (levelInfo != null)
-                        str = levelInfo.prefabQuestIcon;
+                        iconName = levelInfo.prefabQuestIcon;
                 }
 
-                return _spriteManager.GetSprite(str);
+                return _spriteManager.GetSprite(iconName);
             }
         }
 
@@ -925,16 +925,16 @@ namespace Pirates.UI.Mediators
                 if (data == null || data.hero == null)
                     return null;
 
-                string str = string.Empty;
+                string iconName = string.Empty;
                 UnitRecord record = _unitRecordMap.GetById(data.hero.unitId);
                 if (record != null)
                 {
                     UnitLevelRecord levelInfo = record.GetLevelInfo(data.hero.level);
                     if (levelInfo != null)
-                        str = levelInfo.prefabQuestIcon;
+                        iconName = levelInfo.prefabQuestIcon;
                 }
 
-                return _spriteManager.GetSprite(str);
+                return _spriteManager.GetSprite(iconName);
             }
         }
 
