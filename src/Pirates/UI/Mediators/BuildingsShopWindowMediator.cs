@@ -224,7 +224,7 @@ namespace Pirates.UI.Mediators
 			global::Locations.Managers.LocationBuildingManager locationBuildingManager = current.Managers.Get<global::Locations.Managers.LocationBuildingManager>();
 			// Building id 1 is treated as the town hall; byBuildingId[0] throws if the location
 			// has none.
-			List<global::Locations.LocationBuilding> byBuildingId = locationBuildingManager.GetByBuildingId(1, ListPool<global::Locations.LocationBuilding>.Pop());
+			List<global::Locations.LocationBuilding> byBuildingId = locationBuildingManager.GetByBuildingId(global::Types.BuildingId.TownHall, ListPool<global::Locations.LocationBuilding>.Pop());
 			this._townHall = byBuildingId[0];
 			// The pooled list goes back to the pool right after the first entry is read; keep no
 			// reference to it.

@@ -43,7 +43,7 @@ namespace Pirates.UI.Mediators
 			_buildingManager = _locationModel.Current.Managers.Get<LocationBuildingManager>();
 			// 13 is the building id used for the market here. If no market is found, the tax,
 			// capacity and _marketBuilding keep their previous values.
-			List<LocationBuilding> pop = _buildingManager.GetByBuildingId(13, ListPool<LocationBuilding>.Pop());
+			List<LocationBuilding> pop = _buildingManager.GetByBuildingId(global::Types.BuildingId.Market, ListPool<LocationBuilding>.Pop());
 			if (pop.Count != 0)
 			{
 				_marketBuilding = pop.First<LocationBuilding>();
