@@ -174,7 +174,7 @@ namespace Pirates.UI.Mediators
         {
             // Tab 0 maps to type 3 and every other tab to type 7, matching the materials and runes
             // tabs in the popup title logic.
-            ItemTypes type = (ItemTypes) (index == 0 ? 3 : 7);
+            ItemTypes type = index == 0 ? ItemTypes.Material : ItemTypes.Rune;
             _collection = _itemManager.UserStorage.GetItemsLevelByType((int)type);
             // Sorts the list returned by storage in place.
             _collection.Sort(Compare);
