@@ -287,7 +287,7 @@ namespace Pirates.UI.Mediators
 
             var itemInstantCost =
                 requirementInstantResources.GetFirst(
-                    x => x.id == 1 && x.type == RequirementType.Item);
+                    x => x.id == (int)ResourceType.CRYSTAL && x.type == RequirementType.Item);
 
             if (itemInstantCost != null)
             {
@@ -361,7 +361,7 @@ namespace Pirates.UI.Mediators
                     Close(false);
 
                     _actionManager.AddAction(
-                        new ActionSpendResource(1, _instantPrice,
+                        new ActionSpendResource((int)ResourceType.CRYSTAL, _instantPrice,
                                                   new PathWindow(Pirates.Managers.WindowId.INFO_UPGRADE, new InfoUpgradeWindowData(_data.Building, false)), 
                                                   new PathWindow(Pirates.Managers.WindowId.CHANGE_TYPE, new ChangeBuildingTypeData(_data.Building, _selectedBuildingId))), 
                         new ActionChangeBuildingType(_data.Building, _toBuildingId, true, _instantPrice));

@@ -420,10 +420,10 @@ namespace Pirates.UI.Mediators
         /// </summary>
         private void OnResourceCountChange(int id, int count)
         {
-            if(id == 2 && _currentResourceValue.ContainsKey(2))
+            if(id == (int)ResourceType.FOOD && _currentResourceValue.ContainsKey((int)ResourceType.FOOD))
             {
-                var resourceValue = _currentResourceValue.GetValue(2);
-                _view.UpdateResourceValidation(2, ValidResource(2, resourceValue));
+                var resourceValue = _currentResourceValue.GetValue((int)ResourceType.FOOD);
+                _view.UpdateResourceValidation((int)ResourceType.FOOD, ValidResource((int)ResourceType.FOOD, resourceValue));
             }
         }
 
@@ -439,7 +439,7 @@ namespace Pirates.UI.Mediators
             var baseInstanceCostRecord = _requirementRecordMap.Get(GameObjectType.Unit, GameActionType.Produce, _unitId, _unitLevel, true);
             // Only the item requirement with id 1 counts toward the instant price. If it is
             // absent, the base is 0 before the buff.
-            var item = baseInstanceCostRecord.GetFirst(i=>i.type == RequirementType.Item && i.id ==1);
+            var item = baseInstanceCostRecord.GetFirst(i=>i.type == RequirementType.Item && i.id ==(int)ResourceType.CRYSTAL);
             var baseValue = item != null? item.value: 0;
             var instantCostBuff = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Produce, BuffType.Cost, true);
             return instantCostBuff.CalculatePrice(baseValue);

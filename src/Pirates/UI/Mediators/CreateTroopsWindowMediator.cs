@@ -196,7 +196,7 @@ namespace Pirates.UI.Mediators
         {
             PathWindow path = new PathWindow(WindowId.CREATE_UNIT, new CreateTroopsWindowData(_data.UnitId, _data.UnitLevel));
             _actionManager.AddAction(new ActionBase[]{
-                                                        new ActionSpendResource(1, _conditionalContainer.InstantPrice, path),
+                                                        new ActionSpendResource((int)ResourceType.CRYSTAL, _conditionalContainer.InstantPrice, path),
                                                         new ActionProduceUnits(new global::Common.Data.ItemLevelCount(_data.UnitId, _data.UnitLevel, _conditionalContainer.SelectUnitCount), true)
                                                      });
         }

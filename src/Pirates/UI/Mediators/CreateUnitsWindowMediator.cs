@@ -397,7 +397,7 @@ namespace Pirates.UI.Mediators
 				foreach (RequirementItemRecord record in instants)
 				{
 					// Only requirement items with id 1 count toward the instant price.
-					if (record.id == 1)
+					if (record.id == (int)ResourceType.CRYSTAL)
 					{
 						_instantPrice += record.value * item.count;
 					}

@@ -107,12 +107,12 @@ namespace Pirates.UI.Mediators
 		{
 			// Resource 2 gets a suffixed production key and an extra troop consumption row; the
 			// cast below assumes resource 2 data is always FoodResourceStatisticData.
-			var sulfa = data.ResourceId == 2 ? "_h" : string.Empty;
+			var sulfa = data.ResourceId == (int)Pirates.Types.ResourceType.FOOD ? "_h" : string.Empty;
 			
 			result.GeneralItems.Add(BuildStatisticsValue("res_production_" + data.Name + sulfa,
 				CalculateProduction(data)));
 			
-			if (data.ResourceId == 2)
+			if (data.ResourceId == (int)Pirates.Types.ResourceType.FOOD)
 			{
 				result.GeneralItems.Add(BuildStatisticsValue("res_troops_consuming",
 					-CalculateTroopsConsuming((FoodResourceStatisticData)data)));
@@ -135,7 +135,7 @@ namespace Pirates.UI.Mediators
 			}
 
 			// Resource 6 never shows a vault row.
-			if (data.ResourceId != 6 && data.VaultBuilding != null)
+			if (data.ResourceId != (int)Pirates.Types.ResourceType.GOLD && data.VaultBuilding != null)
 			{
 				result.GeneralItems.Add(BuildBuilding(data.VaultBuilding, data.VaultBuilding.Capacity));
 			}

@@ -447,7 +447,7 @@ namespace Pirates.UI.Mediators
 				CallAction = delegate() {
 					// Item 1 in storage slot 1 is the currency compared against the price; with
 					// too little, the gem purchase flow starts and HP is not restored.
-					int gemCount = _itemManager.UserStorage.GetItemValue(1, 1);
+					int gemCount = _itemManager.UserStorage.GetItemValue((int)ResourceType.CRYSTAL, 1);
 
 					if (gemCount < price) 
 					{
@@ -456,7 +456,7 @@ namespace Pirates.UI.Mediators
 					else
 					{
 						_heroManager.HP = _heroManager.MaxHPValue;
-						_actionManager.AddAction(new Managers.Actions.DecreaseResources(1, price, 1));
+						_actionManager.AddAction(new Managers.Actions.DecreaseResources((int)ResourceType.CRYSTAL, price, 1));
 					}
 				},
 				State = ConfirmationWindowData.ConfirmationState.BUY_OF_CRYSTALS,

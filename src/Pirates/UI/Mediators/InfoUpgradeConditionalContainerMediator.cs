@@ -546,7 +546,7 @@ namespace Pirates.UI.Mediators
             RequirementItemRecord requirementItemRecord = null;
             if (instantUpgrade != null)
             {
-                requirementItemRecord = instantUpgrade.GetFirst(x => x.id == 1 && x.type == RequirementType.Item);
+                requirementItemRecord = instantUpgrade.GetFirst(x => x.id == (int)ResourceType.CRYSTAL && x.type == RequirementType.Item);
             }
             return requirementItemRecord != null ? requirementItemRecord.value : 0;
         }
@@ -595,14 +595,14 @@ namespace Pirates.UI.Mediators
                 // This prevents starting an instant upgrade on a building already upgrading.
                 // GetInstantUpgardePrice is called twice but gives the cached value.
                 if (!_upgradeLogic.Contains(_currentBuilding.ObjectId))
-                    _actionManager.AddAction(new ActionSpendResource(1, GetInstantUpgardePrice()),
+                    _actionManager.AddAction(new ActionSpendResource((int)ResourceType.CRYSTAL, GetInstantUpgardePrice()),
                         new ActionUpgradeBuilding(_currentBuilding.ObjectId, true, GetInstantUpgardePrice()));
             }
             else
             {
                 LocationBuilding[] buildings = _currentBuildings.Where(x => x.Level < x.BuildingInfo.MaxLevel).ToArray();
                 if (buildings != null && buildings.Length > 0)
-                    _actionManager.AddAction(new ActionSpendResource(1, GetInstantUpgardePrice()),
+                    _actionManager.AddAction(new ActionSpendResource((int)ResourceType.CRYSTAL, GetInstantUpgardePrice()),
                         new ActionUpgradeBuilding(buildings, true, GetInstantUpgardePrice()));
             }
         }

@@ -431,7 +431,7 @@ namespace Pirates.UI.Mediators
 				entity.Description = _localizationManager.Get(mapDepositRecordMapRecord.description);
 				entity.Level = _localizationManager.Get(UIText.Lvl_b) + ": " + data.level;
 				// Resource id 1 turns on the info button in the view.
-				entity.IsCrystalDeposit = mapDepositRecordMapRecord.resourceId == 1;
+				entity.IsCrystalDeposit = mapDepositRecordMapRecord.resourceId == (int)Pirates.Types.ResourceType.CRYSTAL;
 				ItemRecord itemRecord = _itemsMap.GetItemById(mapDepositRecordMapRecord.resourceId);
 				if (itemRecord != null)
 				{

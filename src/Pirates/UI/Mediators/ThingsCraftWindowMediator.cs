@@ -290,7 +290,7 @@ namespace Pirates.UI.Mediators
 		{
 			// Only the item with id 6 recolours the gold label; every other stock change comes
 			// through CHANGE_WITHOUT_RESOURCES.
-			if (id == 6) {
+			if (id == (int)ResourceType.GOLD) {
 				UpdateGold ();
 			}
 		}
@@ -558,7 +558,7 @@ namespace Pirates.UI.Mediators
 			_slots = new ItemLevelCount[SLOTS_COUNT];
             foreach (var item in Requirements)
             {
-                if (item.Type != RequirementType.Item || item.Id == 1)
+                if (item.Type != RequirementType.Item || item.Id == (int)ResourceType.CRYSTAL)
                 {
                     continue;
                 }
@@ -758,10 +758,10 @@ namespace Pirates.UI.Mediators
 					return false;
 				}
 				if (r.type == RequirementType.Item && !res.IsValid) {
-					if (r.id == 1) {
+					if (r.id == (int)ResourceType.CRYSTAL) {
 						_actionManager.AddAction (new ActionBase[]{ 
 			new ActionSpendResource(new ActionSpendData () {
-									ResourceId = 1,
+									ResourceId = (int)ResourceType.CRYSTAL,
 									ResourceCount = r.value,
 									WindowId = Id,
 									WindowData = Data,

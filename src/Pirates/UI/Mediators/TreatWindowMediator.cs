@@ -336,7 +336,7 @@ namespace Pirates.UI.Mediators
             }
 			
 			_actionManager.AddAction(new ActionBase[] {
-				new ActionSpendResource(1, _instantPrice, new PathWindow(WindowId.TREAT_RESURRECTION, new TreatResurrectionWindowData(units, TreatResurrestionTab.TREAT)), null),
+				new ActionSpendResource((int)ResourceType.CRYSTAL, _instantPrice, new PathWindow(WindowId.TREAT_RESURRECTION, new TreatResurrectionWindowData(units, TreatResurrestionTab.TREAT)), null),
 				new ActionTreatUnits(units, true) });
         }
 
@@ -614,7 +614,7 @@ namespace Pirates.UI.Mediators
                 IEnumerable<RequirementItemRecord> requirements = _requirementRecordMap.Get(GameObjectType.Unit, GameActionType.Recover, item.id, item.level, true).Get(RequirementType.Item);
                 foreach (RequirementItemRecord requirement in requirements)
                 {
-                    if (requirement.id == 1)
+                    if (requirement.id == (int)ResourceType.CRYSTAL)
                     {
                         _instantPrice += requirement.value * item.count;
                     }
