@@ -324,7 +324,7 @@ namespace Pirates.UI.Mediators {
 
             RequirementItemRecord requirementItemRecord = requirementActorRecords.items.FirstOrDefault();
             if(requirementItemRecord != null) {
-                return (int)requirementItemRecord.value;
+                return requirementItemRecord.value;
             }
 
             return 0;
@@ -343,7 +343,7 @@ namespace Pirates.UI.Mediators {
 
             RequirementItemRecord requirementItemRecord = requirementActorRecords.items.FirstOrDefault();
             if(requirementItemRecord != null) {
-                return (int)requirementItemRecord.value;
+                return requirementItemRecord.value;
             }
 
             return 0;

@@ -185,7 +185,7 @@ namespace Pirates.UI.Mediators
             {
                 var addTimeToArr = _activeFightsManager.GetAddTimeByFightId(fightID);
                 var fightingTime = fightStartTimeAgo + (TimeManager.unscaledTime - addTimeToArr);
-                var timeToEndFightWave = TIME_FOR_START_AUTO_LAND - (float)fightingTime;
+                var timeToEndFightWave = TIME_FOR_START_AUTO_LAND - fightingTime;
                 // Clamped so finished fights show zero instead of a negative time.
                 float timeToShow = timeToEndFightWave > 0 ? timeToEndFightWave : 0;
 

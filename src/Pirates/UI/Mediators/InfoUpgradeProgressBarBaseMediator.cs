@@ -97,7 +97,7 @@ namespace Pirates.UI.Mediators
             bool isMax = currentBuilding.Level >= currentBuilding.BuildingInfo.MaxLevel;
             // The max-level buff value is the divisor, so a max buff of zero gives NaN or
             // infinity.
-            var progressBarValue = (float)currLevelBuff.value / (float)maxLevelBuff.value;
+            var progressBarValue = currLevelBuff.value / maxLevelBuff.value;
             // Both percent buff kinds show a "%" suffix. Values are shown as absolute values, so
             // negative buffs display as positive.
             bool isPercent = currLevelBuff.valueType == BuffMathType.PERCENT || currLevelBuff.valueType == BuffMathType.MULT_PERCENT;
@@ -119,7 +119,7 @@ namespace Pirates.UI.Mediators
                 {
                     return;
                 }
-                var secondProgressBarValue = (float)nextLevelBuff.value / (float)maxLevelBuff.value;
+                var secondProgressBarValue = nextLevelBuff.value / maxLevelBuff.value;
                 // The difference of absolute values is truncated to int. For example, 12.5 and 15
                 // give "+2".
                 int diff = (int)(Math.Abs(nextLevelBuff.value) - Math.Abs(currLevelBuff.value));

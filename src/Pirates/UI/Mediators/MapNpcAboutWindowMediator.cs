@@ -87,7 +87,7 @@ namespace Pirates.UI.Mediators
                     entity.Description = _localization.Get(record.description);
 
                     // Current hp as a fraction of max hp for this level, used for the slider.
-                    entity.HealthProgress = (float) (npc.hp / (float) (record.GetLevel(npc.level).hp));
+                    entity.HealthProgress = npc.hp / (float) (record.GetLevel(npc.level).hp);
                     // Percent with two decimals: 0.12345 becomes 1234.5 after ×10000, then is
                     // rounded and divided by 100, giving 12.35%, assuming MathHelper.Round rounds
                     // to the nearest integer.

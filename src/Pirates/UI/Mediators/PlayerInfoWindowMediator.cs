@@ -251,7 +251,7 @@ namespace Pirates.UI.Mediators
 
             _actionManager.AddAction(
                 new ActionGotoMapCoordinates(
-                    (int)user.user.sectorInfo.id,
+                    user.user.sectorInfo.id,
                     user.user.sectorInfo.coords)
             );
         }
@@ -285,7 +285,7 @@ namespace Pirates.UI.Mediators
 
                 data.Remove("acrh");
 
-                data.Add("acrh", _mapWorldManager.GetNameByServerId((int)user.sectorInfo.id));
+                data.Add("acrh", _mapWorldManager.GetNameByServerId(user.sectorInfo.id));
             }
 
             // 1. VIP Status

@@ -130,7 +130,7 @@ namespace Pirates.UI.Mediators
 
             // Window data is re-read on every show, so reopening with new data rebuilds the whole
             // menu.
-            _windowData = (object)Data as PlayerMenuPopupData;
+            _windowData = Data as PlayerMenuPopupData;
 
             data.Player = new AvatarNameModel(_windowData.UserName, _spriteManager.GetSprite(_windowData.Avatar));
             data.Archipelago = _mapWorldManager.GetNameByServerId(_windowData.ServerId);
