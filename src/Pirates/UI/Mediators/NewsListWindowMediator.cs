@@ -90,7 +90,7 @@ namespace Pirates.UI.Mediators
             foreach (var newsData in this._data.News)
             {
                 // This uses the bool conversion on NewsData to skip empty entries.
-                if (!(bool) newsData)
+                if (!newsData)
                 {
                     continue;
                 }

@@ -61,7 +61,7 @@ namespace Pirates.UI.Mediators
        {
             base.HideEnd();
             
-            if ((bool)Target)
+            if (Target)
             {
                 Target.CleanContent();
             }
