@@ -301,7 +301,7 @@ namespace Pirates.UI.Mediators
 		/// </summary>
 		private int CalculateResourceTaxValue(int resourceCount)
 		{
-			return (int)Math.Round((double)(resourceCount / 100f * _taxValue), MidpointRounding.AwayFromZero);
+			return (int)Math.Round(resourceCount / 100f * _taxValue, MidpointRounding.AwayFromZero);
 		}
 
 		private void OnActiveFightsmanagerChange()
