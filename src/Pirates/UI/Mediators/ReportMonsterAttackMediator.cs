@@ -714,8 +714,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null || playerData.buffs == null) {
                     return false;
                 }
-                bool result = playerData.buffs.Length > 0;
-                return result;
+                return playerData.buffs.Length > 0;
             }
         }
         private string PlayerHeroExperienceBattle {
@@ -762,8 +761,7 @@ namespace Pirates.UI.Mediators {
                         icon = levelRecord.prefabQuestIcon;
                     }
                 }
-                AsyncSprite result = _spriteManager.GetSprite(icon);
-                return result;
+                return _spriteManager.GetSprite(icon);
             }
         }
         private string PlayerHeroName {
@@ -781,8 +779,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null) {
                     return false;
                 }
-                bool result = playerData.hero != null;
-                return result;
+                return playerData.hero != null;
             }
         }
         private string PlayerPowerLost {
@@ -818,8 +815,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null || playerData.user == null || playerData.user.clanInfo == null) {
                     return null;
                 }
-                GerbEntity gerb = _gerbManager.GetGerb(playerData.user.clanInfo.icon);
-                return gerb;
+                return _gerbManager.GetGerb(playerData.user.clanInfo.icon);
             }
         }
         private string PlayerClanTitle {
@@ -840,8 +836,7 @@ namespace Pirates.UI.Mediators {
                 if (npcData == null) {
                     return -1;
                 }
-                int level = npcData.level;
-                return level;
+                return npcData.level;
             }
         }
         private AsyncSprite PlayerAvatar {
@@ -850,8 +845,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null || playerData.user == null) {
                     return null;
                 }
-                AsyncSprite avatar = _spriteManager.GetSprite(playerData.user.icon);
-                return avatar;
+                return _spriteManager.GetSprite(playerData.user.icon);
             }
         }
         /// <summary>
@@ -863,8 +857,7 @@ namespace Pirates.UI.Mediators {
                 if (npcRecord == null) {
                     Log.Exception(new NullReferenceException("no npc record with id " + NpcId));
                 }
-                AsyncSprite npcAvatar = _spriteManager.GetSprite(npcRecord != null ? npcRecord.icon : string.Empty);
-                return npcAvatar;
+                return _spriteManager.GetSprite(npcRecord != null ? npcRecord.icon : string.Empty);
             }
         }
         private string PlayerFormatedCoords {
@@ -874,8 +867,7 @@ namespace Pirates.UI.Mediators {
                     return string.Empty;
                 }
                 Point coords = playerData.user.sectorInfo.coords;
-                var result = "x:" + coords.x + ", y:" + coords.y;
-                return result;
+                return "x:" + coords.x + ", y:" + coords.y;
             }
         }
         private string NpcFormatedCoords {
@@ -886,8 +878,7 @@ namespace Pirates.UI.Mediators {
                 }
                 var x = npcLocationData.coords.x;
                 var y = npcLocationData.coords.y;
-                var result = "x:" + x + ", y:" + y;
-                return result;
+                return "x:" + x + ", y:" + y;
             }
         }
         private string PlayerName {
@@ -896,8 +887,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null || playerData.user == null) {
                     return string.Empty;
                 }
-                string name = playerData.user.name;
-                return name;
+                return playerData.user.name;
             }
         }
         private string NpcName {
@@ -906,8 +896,7 @@ namespace Pirates.UI.Mediators {
                 if (npcLocationData == null) {
                     return string.Empty;
                 }
-                string name = npcLocationData.name;
-                return name;
+                return npcLocationData.name;
             }
         }
         private int PlayerId {
@@ -916,8 +905,7 @@ namespace Pirates.UI.Mediators {
                 if (playerData == null || playerData.user == null) {
                     return -1;
                 }
-                int id = playerData.user.id;
-                return id;
+                return playerData.user.id;
             }
         }
         /// <summary>
@@ -930,8 +918,7 @@ namespace Pirates.UI.Mediators {
                 if (npcData == null) {
                     return -1;
                 }
-                int id = npcData.id;
-                return id;
+                return npcData.id;
             }
         }
         /// <summary>
@@ -945,8 +932,7 @@ namespace Pirates.UI.Mediators {
                 }
                 // Details.players is null-checked here, as in
                 // TargetOnOnPlayerCoordinatesClick.
-                PlayerReportData player = Details.players.FirstOrDefault();
-                return player;
+                return Details.players.FirstOrDefault();
             }
         }
         private NpcData NpcData {
@@ -954,8 +940,7 @@ namespace Pirates.UI.Mediators {
                 if (Details == null) {
                     return null;
                 }
-                NpcData npc = Details.npc;
-                return npc;
+                return Details.npc;
             }
         }
         private string LocationName {
@@ -1023,8 +1008,7 @@ namespace Pirates.UI.Mediators {
                     return -1;
                 }
                 MapActionReportSummary report = _postManager.Reports.FirstOrDefault(x => x.id == Report.id);
-                int result = _postManager.Reports.IndexOf(report);
-                return result;
+                return _postManager.Reports.IndexOf(report);
             }
         }
         private ReportStateType State {
