@@ -115,7 +115,7 @@ public class BoatComponent : Locations.Components.LocationObjectComponent
 
   private void OnBuildingAdd(LocationBuilding building)
   {
-      if (building.Type == (ParentType) BuildingType.PirateGuild)
+      if (building.Type == BuildingType.PirateGuild)
       {
           // Unsubscribes so a later guild building does not replace the hall.
           _buildingManager.ADD -= OnBuildingAdd;

@@ -77,7 +77,7 @@ public class LocationObstaclesEffectLogic : LocationLogic
         if (downgradeComponent == null)
             return;
         if (downgradeComponent.LocationBuilding &&
-            downgradeComponent.LocationBuilding.Type != (ParentType) BuildingType.Landscape)
+            downgradeComponent.LocationBuilding.Type != BuildingType.Landscape)
             return;
         if (_downGradingObstacles == null)
             _downGradingObstacles = new List<DowngradeComponent>();
@@ -135,7 +135,7 @@ public class LocationObstaclesEffectLogic : LocationLogic
         if (!obj)
             return;
         // The first check already handles null, so only the type test matters here.
-        if (obj && obj.Type != (ParentType) BuildingType.Landscape)
+        if (obj && obj.Type != BuildingType.Landscape)
         {
             Logger.LogFormat("<color=olive><size=15><b>{0}</b></size></color>", "not obstacles");
             return; // не препятствие - не действуем

@@ -120,7 +120,7 @@ public class LocationSeaGullManager : MonoBehaviour
 
     private bool IsWar(State current)
     {
-        return current == (State)GameState.BATTLE;
+        return current == GameState.BATTLE;
     }
 
     private void FlyAway()
@@ -267,7 +267,7 @@ public class LocationSeaGullManager : MonoBehaviour
         {
             return;
         }
-        if (obj.Target && obj.Target.Type == (ParentType)BuildingType.Bastion)
+        if (obj.Target && obj.Target.Type == BuildingType.Bastion)
         {
             ScareSeaGull();
         }
@@ -289,7 +289,7 @@ public class LocationSeaGullManager : MonoBehaviour
             {
                 continue;
             }
-            if (item.building.Type == (ParentType)BuildingType.Bastion)
+            if (item.building.Type == BuildingType.Bastion)
             {
                 SetLandingPosition(item.building);
                 ScareSeaGull();

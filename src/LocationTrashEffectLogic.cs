@@ -60,7 +60,7 @@ public class LocationTrashEffectLogic : LocationLogic
             return;
         }
         // если это обломки
-        if (obj.Type == (ParentType) BuildingType.Trash)
+        if (obj.Type == BuildingType.Trash)
         {
             // загружаем эффект
             var effect = _locationEffectLogic.GetRubyEffect();
@@ -106,7 +106,7 @@ public class LocationTrashEffectLogic : LocationLogic
             // Only Trash is tracked; a component with no building passes the check and is added
             // too.
             if (downgradeComponent.LocationBuilding && downgradeComponent.LocationBuilding.Type !=
-                (ParentType) BuildingType.Trash)
+                BuildingType.Trash)
                 return;
             if (_downGradingTrash == null)
                 _downGradingTrash = new List<DowngradeComponent>();

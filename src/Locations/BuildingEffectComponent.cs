@@ -80,7 +80,7 @@ namespace Locations {
                 explosions.gameObject.transform.localScale = Vector3.one;
                 explosions.WillFallDown = false;
 
-                if (LocationBuilding.Type == (ParentType)BuildingType.Bastion) {
+                if (LocationBuilding.Type == BuildingType.Bastion) {
                     // Bastion explosion is 1.6 times normal size, e.g. scale (1,1,1) becomes
                     // (1.6,1.6,1.6).
                     explosions.gameObject.transform.localScale *= _bastionScaleFactor;

@@ -122,7 +122,7 @@ namespace Locations
 
 			// Mainmast uses a 2x2 area starting 1.5 in from its position, e.g. (10,10) becomes
 			// (11.5,11.5).
-			if (currentBuilding.Type == (Types.ParentType)Types.BuildingType.Mainmast)
+			if (currentBuilding.Type == Types.BuildingType.Mainmast)
 			{
 				_buildingCoords.x = currentBuilding.PositionF.x + 1.5f;
 				_buildingCoords.y = currentBuilding.PositionF.y + 1.5f;

@@ -309,15 +309,15 @@ namespace Net
 			{
 				Locations.LocationBuilding locationBuilding = this._locationModel.Current.Get<Locations.Managers.LocationBuildingManager>().Get(objectId);
 				// Decorations and trash each play their own removal sound; other types play none.
-				if (locationBuilding.Type == (Pirates.Types.ParentType)Pirates.Types.BuildingType.Decoration)
+				if (locationBuilding.Type == Pirates.Types.BuildingType.Decoration)
 				{
 					this._audioManager.Play("sound_remove_decor", Pirates.Managers.AudioClipChannel.Sound, 1f, false);
 				}
-				else if (locationBuilding.Type == (Pirates.Types.ParentType)Pirates.Types.BuildingType.Trash)
+				else if (locationBuilding.Type == Pirates.Types.BuildingType.Trash)
 				{
 					this._audioManager.Play("sound_remove_weed", Pirates.Managers.AudioClipChannel.Sound, 1f, false);
 				}
-				if (locationBuilding.Type == (Pirates.Types.ParentType)Pirates.Types.BuildingType.Decoration)
+				if (locationBuilding.Type == Pirates.Types.BuildingType.Decoration)
 				{
 					Common.Utilities.Logger.LogError("not implemet");
 				}

@@ -19,7 +19,7 @@ namespace Locations.Battle
 			{
 				return;
 			}
-			foreach (FightBuildingResourcesInfo buildingSlot in from info in resourcesInfos where useAll || info.type == (ParentType)BuildingType.Warehouse select info)
+			foreach (FightBuildingResourcesInfo buildingSlot in from info in resourcesInfos where useAll || info.type == BuildingType.Warehouse select info)
 			{
                 // Add throws if two entries share an objectId.
                 Add(buildingSlot.objectId, buildingSlot);

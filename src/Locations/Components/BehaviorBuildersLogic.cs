@@ -97,7 +97,7 @@ namespace Locations.Components
 		private void OnAddBuilding(LocationBuilding building)
 		{
 			// Landscape pieces are left out, so builders only walk to real buildings.
-			if (!_buildingList.ContainsKey(building.Id) && building.Type != (ParentType)BuildingType.Landscape)
+			if (!_buildingList.ContainsKey(building.Id) && building.Type != BuildingType.Landscape)
 			{
 				_buildingList.Add(building.Id, building);
 			}

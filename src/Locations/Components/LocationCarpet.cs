@@ -121,7 +121,7 @@ namespace Locations.Components
 				{
 					SetDragView();
 				}
-				else if (LocationBuilding !=null && LocationBuilding.Type == (global::Pirates.Types.ParentType)global::Pirates.Types.BuildingType.Landscape)
+				else if (LocationBuilding !=null && LocationBuilding.Type == global::Pirates.Types.BuildingType.Landscape)
 				{
 					// This return ends the whole loop, not just this entry, so later entries in
 					// the array are skipped.
@@ -228,7 +228,7 @@ namespace Locations.Components
 						i.building.UIController.EnableApplyButton(true);
 					}
 				}
-				else if (LocationBuilding !=null && LocationBuilding.Type == (global::Pirates.Types.ParentType)global::Pirates.Types.BuildingType.Landscape)
+				else if (LocationBuilding !=null && LocationBuilding.Type == global::Pirates.Types.BuildingType.Landscape)
 				{
 					// This return also ends the loop for the remaining entries.
 					if (!_viewSize)
@@ -348,7 +348,7 @@ namespace Locations.Components
 		{
 			// Non-decoration buildings narrower than 3 cells show a carpet only while they are
 			// dragged.
-			if (LocationBuilding !=null && LocationBuilding.Type != (global::Pirates.Types.ParentType)global::Pirates.Types.BuildingType.Decoration)
+			if (LocationBuilding !=null && LocationBuilding.Type != global::Pirates.Types.BuildingType.Decoration)
 			{
 				if ((LocationBuilding.Size.width < 3 && _carpet !=null))
 				{
@@ -463,7 +463,7 @@ namespace Locations.Components
 			{
 				return;
 			}
-			if (LocationBuilding && LocationBuilding.Type == (global::Pirates.Types.ParentType)global::Pirates.Types.BuildingType.Landscape)
+			if (LocationBuilding && LocationBuilding.Type == global::Pirates.Types.BuildingType.Landscape)
 			{
 				AddFakeCarpet();
 				if (_viewSize)
@@ -488,7 +488,7 @@ namespace Locations.Components
 			SetCarpetPosition(_carpet.transform);
 			// The visibility rule matches UnSetDragView: small non-decoration buildings start
 			// hidden.
-			_carpet.SetActive(!(LocationBuilding != null && LocationBuilding.Type != (global::Pirates.Types.ParentType)global::Pirates.Types.BuildingType.Decoration && LocationBuilding.Size.width < 3 && _carpet !=null));
+			_carpet.SetActive(!(LocationBuilding != null && LocationBuilding.Type != global::Pirates.Types.BuildingType.Decoration && LocationBuilding.Size.width < 3 && _carpet !=null));
 		}
 		
 		public void SetLayer(int layer)

@@ -118,7 +118,7 @@ namespace Locations.Logics
 
         private void OnBuildingAddHandler(LocationBuilding building)
         {
-            if (building.Type == (Pirates.Types.ParentType) Pirates.Types.BuildingType.HeroHouse)
+            if (building.Type == Pirates.Types.BuildingType.HeroHouse)
             {
                 Add(building.Id);
             }
@@ -126,7 +126,7 @@ namespace Locations.Logics
 
         private void OnBuildingRemoveHandler(LocationBuilding building)
         {
-            if (building.Type == (Pirates.Types.ParentType) Pirates.Types.BuildingType.HeroHouse && Contains(building.Id))
+            if (building.Type == Pirates.Types.BuildingType.HeroHouse && Contains(building.Id))
             {
                 Remove(building.Id);
             }

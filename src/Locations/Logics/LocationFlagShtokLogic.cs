@@ -37,7 +37,7 @@ namespace Locations.Logics
 
         private void OnBuildingAdd(LocationBuilding building)
         {
-            if (building.Type == (ParentType) BuildingType.PirateGuild)
+            if (building.Type == BuildingType.PirateGuild)
             {
                 building.VIEW_UPDATED += OnBuildingViewUpdate;
                 // Called once directly because the view may already exist when the building is

@@ -167,7 +167,7 @@ namespace Locations.Logics
         private void OnBuildingAdd(LocationBuilding building)
         {
             // Every building type except walls gets a garrison.
-            if (building.Type != (ParentType)BuildingType.Wall)
+            if (building.Type != BuildingType.Wall)
             {
                 var component = new GarrisonComponent(building.ObjectId);
                 // Dictionary.Add throws if the same ObjectId is added twice.

@@ -83,7 +83,7 @@ namespace Locations.Logics
         private void UpdateRechargeEffect(LocationBuilding building, bool playSound = true)
         {
             if (building &&
-                building.Type == (ParentType) BuildingType.Bomb &&
+                building.Type == BuildingType.Bomb &&
                 building.LocationObjecView &&
                 building.LocationObjecView.EffectComponent)
             {
@@ -108,7 +108,7 @@ namespace Locations.Logics
         {
             LocationBuilding building = beganEvent.Target;
             // Selecting a hidden mine is cancelled so it cannot be found by tapping.
-            if (building && building.Type == (ParentType) BuildingType.Bomb && !building.ActiveView)
+            if (building && building.Type == BuildingType.Bomb && !building.ActiveView)
             {
                 beganEvent.Cancel();
             }
@@ -116,7 +116,7 @@ namespace Locations.Logics
 
         private void BuildingManagerAddHandler(LocationBuilding building)
         {
-            if (building.Type == (ParentType) BuildingType.Bomb)
+            if (building.Type == BuildingType.Bomb)
             {
                 building.ActiveView = false;
             }

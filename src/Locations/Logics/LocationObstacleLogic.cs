@@ -228,7 +228,7 @@ namespace Locations.Logics
         /// </summary>
         private void OnBuildingRemoveHandler(LocationBuilding locationBuilding)
         {
-            if (locationBuilding.Type == (ParentType) BuildingType.Landscape)
+            if (locationBuilding.Type == BuildingType.Landscape)
             {
                 var component = locationBuilding.GetComponent<ObstacleComponent>();
                 UnityEngine.Object.Destroy(component);

@@ -204,7 +204,7 @@ namespace Locations.Logics
 					}
 
 					// Bombs are only upgraded in the player's own location.
-					if ((Location.IsSelf) || (!Location.IsSelf && building.Type != (Pirates.Types.ParentType)Pirates.Types.BuildingType.Bomb))
+					if ((Location.IsSelf) || (!Location.IsSelf && building.Type != Pirates.Types.BuildingType.Bomb))
 					{
 						var upgradeComponent = building.GetComponent<UpgradeComponent>() ?? building.AddComponent<UpgradeComponent>();
 

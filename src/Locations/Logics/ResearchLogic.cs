@@ -193,8 +193,8 @@ namespace Locations.Logics
 		/// </summary>
 		private void OnBuildingAddHandler(LocationBuilding building)
 		{
-			if (building.Type == (ParentType)BuildingType.Research ||
-                building.Type == (ParentType)BuildingType.Bastion)
+			if (building.Type == BuildingType.Research ||
+                building.Type == BuildingType.Bastion)
 			{
                 var component = building.AddComponent<ResearchComponent>();
 			    _researches.Add(building.Id, component);

@@ -71,7 +71,7 @@ namespace Locations.Logics
         {
             var building = _buildingManager.Get(objectId);
 
-            if (building.BuildingInfo.type == (ParentType)BuildingType.ResourceMine)
+            if (building.BuildingInfo.type == BuildingType.ResourceMine)
             {
                 CalculateMaxValues();
             }
@@ -87,7 +87,7 @@ namespace Locations.Logics
 
         private void BuildingManagerAddHandler(LocationBuilding building)
         {
-            if (building.Type == (ParentType)BuildingType.ResourceMine)
+            if (building.Type == BuildingType.ResourceMine)
             {
                 var resourceComponent = building.GetOrAddComponent<ResourceComponent>();
                 resourceComponent.ResourceId = building.BuildingInfo.resourceId;
@@ -97,7 +97,7 @@ namespace Locations.Logics
         }
         private void BuildingManagerRemoveHandler(LocationBuilding building)
         {
-            if (building.Type == (ParentType) BuildingType.ResourceMine)
+            if (building.Type == BuildingType.ResourceMine)
             {
                 _resourceMine.Remove(building.Id);
                 CalculateMaxValues();

@@ -128,7 +128,7 @@ namespace Locations.Logics
 		{
 			// Only markets get a storage, matching the add handler, so other building types are
 			// ignored here.
-			if (building.Type == (ParentType)BuildingType.Market)
+			if (building.Type == BuildingType.Market)
 			{
 				Object.Destroy(building.GetComponent<SpellStorageComponent>());
 				_storages.Remove(building.Id);
@@ -137,7 +137,7 @@ namespace Locations.Logics
 
 		private void OnBuildingAddHandler(LocationBuilding building)
 		{
-			if (building.Type == (ParentType)BuildingType.Market)
+			if (building.Type == BuildingType.Market)
 			{
 				var storage = building.AddComponent<SpellStorageComponent>();
 				// Dictionary.Add throws if the same building id is added twice without a remove in

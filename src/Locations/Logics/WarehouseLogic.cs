@@ -98,7 +98,7 @@ namespace Locations.Logics
         private void OnBuildingRemoveHandler(LocationBuilding locationBuilding)
         {
             // Only warehouse buildings own a WarehouseComponent; other removals are ignored.
-            if (locationBuilding.Type == (ParentType)BuildingType.Warehouse)
+            if (locationBuilding.Type == BuildingType.Warehouse)
             {
                 UnityEngine.Object.Destroy(locationBuilding.GetComponent<WarehouseComponent>());
                 _warehouses.Remove(locationBuilding.Id);
@@ -113,7 +113,7 @@ namespace Locations.Logics
 
         private void OnBuildingAddHandler(LocationBuilding building)
         {
-            if (building.Type == (ParentType)BuildingType.Warehouse)
+            if (building.Type == BuildingType.Warehouse)
             {
                 WarehouseComponent warehouseComponent = building.AddComponent<WarehouseComponent>();
                 // A new warehouse starts empty until the next redistribution fills it.

@@ -160,7 +160,7 @@ namespace Locations.Managers
                 TempBuildingList.Clear();
                 // When snapping a wall, the existing walls of that id are passed to the search,
                 // sorted by Id so the result does not depend on list order.
-                LocationObject[] initExceptions = snap && buildingRecord.type == (ParentType)BuildingType.Wall ? _buildingManager.GetByBuildingId(buildingId, TempBuildingList).Cast<LocationObject>().OrderBy((LocationObject obj) => obj.Id).ToArray() : null;
+                LocationObject[] initExceptions = snap && buildingRecord.type == BuildingType.Wall ? _buildingManager.GetByBuildingId(buildingId, TempBuildingList).Cast<LocationObject>().OrderBy((LocationObject obj) => obj.Id).ToArray() : null;
                 bool active = Location.Active;
                 // Active is forced to true for the search and then restored.
                 Location.Active = true;
@@ -225,7 +225,7 @@ namespace Locations.Managers
             end[1] = 50f;
             // Walls and bombs are placed in chains, so the camera only moves its focus point and
             // keeps the current zoom.
-            if (building.Type == (ParentType)BuildingType.Wall || building.Type == (ParentType)BuildingType.Bomb)
+            if (building.Type == BuildingType.Wall || building.Type == BuildingType.Bomb)
             {
                 cameraController.TakeFocusPoint(building.PositionCenter);
             }
@@ -312,12 +312,12 @@ namespace Locations.Managers
                     return;
                 }
 
-                if (type == (ParentType)BuildingType.Wall || type == (ParentType)BuildingType.Bomb)
+                if (type == BuildingType.Wall || type == BuildingType.Bomb)
                 {
                     _tempBuild = target;
                 }
 
-                if (type == (ParentType)BuildingType.Decoration) {
+                if (type == BuildingType.Decoration) {
                     _audioManager.Play("sound_building_placed_decor");
                 }
                 else {
@@ -332,7 +332,7 @@ namespace Locations.Managers
                 // count limit for the current command-centre level.
                 if (Constants.Configuration.ASYNC_REQUESTS)
                 {
-                    if (type == (ParentType)BuildingType.Wall || type == (ParentType)BuildingType.Bomb)
+                    if (type == BuildingType.Wall || type == BuildingType.Bomb)
                     {
                         if (CanBuildBuildingById(target.BuildingId))
                         {
@@ -348,7 +348,7 @@ namespace Locations.Managers
         {
             if (_tempBuild != null)
             {
-                if (_tempBuild.Type == (ParentType)BuildingType.Wall || _tempBuild.Type == (ParentType)BuildingType.Bomb)
+                if (_tempBuild.Type == BuildingType.Wall || _tempBuild.Type == BuildingType.Bomb)
                 {
                     _serverRequestManager.buildingBuild(_tempBuild.BuildingId, _tempBuild.Position, IncreaseLastObjectId(), false, 1);
                     if (CanBuildBuildingById(_tempBuild.BuildingId))

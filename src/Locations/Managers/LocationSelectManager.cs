@@ -190,7 +190,7 @@ namespace Locations.Managers
                     {
                         _selectArrowComponent.Validate(collection);
                     }
-                    else if (target != null && target.Type != (ParentType)BuildingType.Landscape && target.Type != (ParentType)BuildingType.Trash)
+                    else if (target != null && target.Type != BuildingType.Landscape && target.Type != BuildingType.Trash)
                     {
                         _selectArrowComponent.Validate(target);
                     }

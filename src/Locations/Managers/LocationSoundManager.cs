@@ -39,7 +39,7 @@ namespace Locations.Managers
                 return;
             }
 
-            if (building.Type == (ParentType)BuildingType.Decoration)
+            if (building.Type == BuildingType.Decoration)
             {
                 _audioManager.Play("sound_building_placed_decor", Pirates.Managers.AudioClipChannel.Sound);
             }

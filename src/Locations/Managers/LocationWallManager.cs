@@ -150,14 +150,14 @@ namespace Locations.Managers
 
         private void LocationBuildingManagerMove(LocationBuilding[] obj)
         {
-            bool exist = obj.Any(b => b.Type == (ParentType)BuildingType.Wall);
+            bool exist = obj.Any(b => b.Type == BuildingType.Wall);
             if (exist)
                 UpdateWall();
         }
 
         private void LocationBuildingManagerRemove(LocationBuilding obj)
         {
-            if (obj.Type == (ParentType)BuildingType.Wall)
+            if (obj.Type == BuildingType.Wall)
             {
                 UpdateWall();
             }
@@ -165,7 +165,7 @@ namespace Locations.Managers
 
         private void LocationBuildingManagerAdd(LocationBuilding obj)
         {
-             if (obj.Type == (ParentType)BuildingType.Wall)
+             if (obj.Type == BuildingType.Wall)
              {
                  var wall = obj.GetOrAddComponent<WallComponent>();
                  // Before the location is initialized only the component is added; LocationLoaded
@@ -193,7 +193,7 @@ namespace Locations.Managers
 
         public void UpdateWall(LocationBuilding building)
         {
-            if (building != null && building.Type == (ParentType)BuildingType.Wall)
+            if (building != null && building.Type == BuildingType.Wall)
             {
                 UpdateWallView(building);
                 // The neighbours on all four sides change their view too, so each one is
@@ -213,7 +213,7 @@ namespace Locations.Managers
         {
             foreach (LocationBuilding wall in walls)
             {
-                if (wall != null && wall.Type == (ParentType)BuildingType.Wall)
+                if (wall != null && wall.Type == BuildingType.Wall)
                 {
                     var view = wall.GetComponent<WallComponent>();
                     if (view != null)
@@ -250,12 +250,12 @@ namespace Locations.Managers
         private bool ContainsWallAt(Point position)
         {
             LocationBuilding building = _geodataManager.Get<LocationBuilding>(position);
-            return building != null && building.Type == (ParentType)BuildingType.Wall;
+            return building != null && building.Type == BuildingType.Wall;
         }
 
         private void UpdateWallView(LocationBuilding wall)
         {
-            if (wall != null && wall.Type == (ParentType)BuildingType.Wall)
+            if (wall != null && wall.Type == BuildingType.Wall)
             {
                 var view = wall.GetComponent<WallComponent>();
                 if (view != null)
@@ -364,7 +364,7 @@ namespace Locations.Managers
 
         public void SelectWallsRow(LocationBuilding target, SelectDirection direction = SelectDirection.Auto)
         {
-            if (target == null || target.Type != (ParentType)BuildingType.Wall)
+            if (target == null || target.Type != BuildingType.Wall)
                 return;
 
             LocationBuilding[] collection;

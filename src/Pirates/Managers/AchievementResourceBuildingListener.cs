@@ -57,7 +57,7 @@ namespace Pirates.Managers
         {
             var building = _buildingManager.Get(objectId);
             // Finished upgrades of other building types are ignored.
-            if (building.Type != (Types.ParentType)Types.BuildingType.ResourceMine)
+            if (building.Type != Types.BuildingType.ResourceMine)
             {
                 return;
             }

@@ -474,14 +474,14 @@ namespace Pirates.Managers
 
             // When the selected target is an already disposed wall, previews are rebuilt around
             // the previous selection.
-            if (target && target.Type == (ParentType)BuildingType.Wall && target.Disposed && _selectedBuilding)
+            if (target && target.Type == BuildingType.Wall && target.Disposed && _selectedBuilding)
             {
                 CreatePreviewWalls(_selectedBuilding);
                 return;
             }
 
             // Previews are offered only when exactly one wall is selected.
-            if (collection != null || target == null || target.Type != (ParentType)BuildingType.Wall)
+            if (collection != null || target == null || target.Type != BuildingType.Wall)
             {
                 return;
             }

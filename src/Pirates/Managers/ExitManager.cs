@@ -57,7 +57,7 @@ namespace Pirates.Managers
 					return;
 				}
 				
-				if ((MVC.State)_gameStateManager.Current == (MVC.State)GameState.PLAYER_BASE)
+				if (_gameStateManager.Current == GameState.PLAYER_BASE)
 				{
 					var data = new ConfirmationWindowData(
 						UIText.ExitUp,

@@ -114,7 +114,7 @@ namespace Pirates.Managers
 		private void UpgradeBuildingHandler (int objectId)
 		{
 			LocationBuilding _building = _buildingManager.Get (objectId);
-			if (_building.Type != (ParentType)BuildingType.Bastion)
+			if (_building.Type != BuildingType.Bastion)
 			{
 				return;
 			}

@@ -60,18 +60,18 @@ namespace Pirates.Managers {
            
             // The base track waits for the preloader; before that, entering the base plays
             // nothing.
-            if (current.Value == (State)GameState.PLAYER_BASE && _preloaderTrackerManager.Completed) {
+            if (current.Value == GameState.PLAYER_BASE && _preloaderTrackerManager.Completed) {
                 _audioManager.Play("music_main", AudioClipChannel.Music, 1, true);
-            } else if (current.Value == (State)GameState.BATTLE_DEFENSE) {
+            } else if (current.Value == GameState.BATTLE_DEFENSE) {
                 _audioManager.Play("music_defense", AudioClipChannel.Music, 1, true);
-            } else if (current.Value == (State)GameState.BATTLE) {
+            } else if (current.Value == GameState.BATTLE) {
                 _audioManager.Play("music_battle", AudioClipChannel.Music, 1, true);
-            } else if (current.Value == (State)GameState.ENEMY_BATTLE_SCOUT) {
+            } else if (current.Value == GameState.ENEMY_BATTLE_SCOUT) {
                 _audioManager.Play("music_scout", AudioClipChannel.Music, 1, true);
-            } else if (current.Value == (State)GameState.ENEMY_SCOUT) {
+            } else if (current.Value == GameState.ENEMY_SCOUT) {
                 // Enemy scout reuses the battle track, not the scout track.
                 _audioManager.Play("music_battle", AudioClipChannel.Music, 1, true);
-            } else if (current.Value == (State)GameState.MAP_ARCHIPELAGO) {
+            } else if (current.Value == GameState.MAP_ARCHIPELAGO) {
                 _audioManager.Play("music_map", AudioClipChannel.Music, 1, true);
             }
         }

@@ -112,7 +112,7 @@ namespace Pirates.Managers
         private bool CheckLandscape(LocationBuilding building, RequirementItemRecord currentItem,
             RequirementItemRecord requirementItem)
         {
-            return building != null && building.Type == (ParentType)BuildingType.Landscape &&
+            return building != null && building.Type == BuildingType.Landscape &&
                    currentItem.value > requirementItem.value;
         }
     }

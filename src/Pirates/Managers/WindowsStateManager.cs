@@ -25,7 +25,7 @@ namespace Pirates.Managers
         /// </summary>
         private void GameStateManagerOnEnter(State previous, State current, State next)
         {
-            if (next.Is((State)GameState.BATTLE))
+            if (next.Is(GameState.BATTLE))
             {
                 _windowsManager.CloseAll();
             }

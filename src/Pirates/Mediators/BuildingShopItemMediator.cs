@@ -426,7 +426,7 @@ namespace Pirates.Mediators
 
             if (!_validMaxBuildingCount)
             {
-                _notificationManager.NotifyError(_record.type == (ParentType)BuildingType.ResourceMine ? UIText.ERROR_MAX_QUANTITY_PRODUCTION_BUILDING : UIText.ERROR_BUILDING_LIMIT_FLOW);
+                _notificationManager.NotifyError(_record.type == BuildingType.ResourceMine ? UIText.ERROR_MAX_QUANTITY_PRODUCTION_BUILDING : UIText.ERROR_BUILDING_LIMIT_FLOW);
                 return;
             }
 

@@ -420,7 +420,7 @@ namespace Locations.Logics.Train
 		private void OnUpgardeManagerChange(int objectId)
 		{
 			// Upgrades of other building types do not change training capacity.
-			if (_buildingManager.Get(objectId).Type == (ParentType)BuildingType.Barrack)
+			if (_buildingManager.Get(objectId).Type == BuildingType.Barrack)
 			{
 				CalculateMaxTrainCapacity();
 			}

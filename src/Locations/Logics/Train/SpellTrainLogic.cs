@@ -74,7 +74,7 @@ namespace Locations.Logics.Train
 		protected override void OnBuildingAddHandler(LocationBuilding building)
 		{
 			base.OnBuildingAddHandler(building);
-			if (building.Type == (ParentType)BuildingType.Market)
+			if (building.Type == BuildingType.Market)
 			{
 				SpellTrainComponent train = building.GetOrAddComponent<SpellTrainComponent>();
 				this.AddComponent(building, train);

@@ -250,7 +250,7 @@ namespace Locations.Logics.Train
 		private void OnBuildingRemoveHandler(LocationBuilding locationBuilding)
 		{
 			// Only barrack removals are handled here.
-			if (locationBuilding.Type == (ParentType)BuildingType.Barrack)
+			if (locationBuilding.Type == BuildingType.Barrack)
 			{
 				UnityEngine.Object.Destroy(locationBuilding.GetComponent<UnitTrainComponent>());
 				_trains.Remove(locationBuilding.Id);

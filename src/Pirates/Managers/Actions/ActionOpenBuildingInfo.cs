@@ -83,10 +83,10 @@ namespace Pirates.Managers.Actions
 
                 // The first building's type decides the window. Bastion and Marquee each have
                 // their own upgrade window.
-                windowId = (building.BuildingInfo.type == (ParentType) BuildingType.Bastion)
+                windowId = (building.BuildingInfo.type == BuildingType.Bastion)
                     ? WindowId.PERSONAL_ACCOUNT
                     : windowId;
-                windowId = (building.BuildingInfo.type == (ParentType) BuildingType.Marquee)
+                windowId = (building.BuildingInfo.type == BuildingType.Marquee)
                     ? WindowId.MARQUEE_INFO
                     : windowId;
 

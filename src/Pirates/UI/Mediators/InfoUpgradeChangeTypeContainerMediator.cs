@@ -104,7 +104,7 @@ namespace Pirates.UI.Mediators
             
             // A barrack is busy while the location's training logic has time remaining; an
             // infirmary uses treatment logic instead.
-            if (currentBuilding.Type == (ParentType)BuildingType.Barrack)
+            if (currentBuilding.Type == BuildingType.Barrack)
             {
                 IRemainingTime train = currentBuilding.Location.Logics.Get<LocationUnitTrainLogic>();
                 if (train.RemainingTime > 0)
@@ -112,7 +112,7 @@ namespace Pirates.UI.Mediators
                     _buildingHasProcess = true;
                 }
             }
-            else if (currentBuilding.Type == (ParentType)BuildingType.Infirmary)
+            else if (currentBuilding.Type == BuildingType.Infirmary)
             {
                 IRemainingTime treatment = currentBuilding.Location.Logics.Get<LocationUnitTreatmentLogic>();
                 if (treatment.RemainingTime > 0)
@@ -127,11 +127,11 @@ namespace Pirates.UI.Mediators
             // types keep the default even when blocked.
             if (_buildingHasProcess || _isLastBuildingInChangeTypeGroup)
             {
-                if (currentBuilding.Type == (ParentType)BuildingType.Barrack)
+                if (currentBuilding.Type == BuildingType.Barrack)
                 {
                     title = "tavern_change_help";
                 }
-                else if (currentBuilding.Type == (ParentType)BuildingType.Infirmary)
+                else if (currentBuilding.Type == BuildingType.Infirmary)
                 {
                     title = "healer_change_help";
                 }

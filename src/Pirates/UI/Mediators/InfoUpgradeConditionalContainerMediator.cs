@@ -315,7 +315,7 @@ namespace Pirates.UI.Mediators
 
                             // add new
                             // if landscape
-                            if (builingRecord.type == (ParentType)BuildingType.Landscape &&
+                            if (builingRecord.type == BuildingType.Landscape &&
                                 validationResult.RequirementItemRecord.value == 0)
                             {
                                 AsyncSprite deleteIcon = _spriteManager.GetSprite("button_context_icon_16");
@@ -366,7 +366,7 @@ namespace Pirates.UI.Mediators
 
                     // Walls always show "Instant" in place of a duration. The +1 lines the display
                     // up with the tick handlers, which also add 1 to the remaining time.
-                    _view.SetUpgradeTime(_currentBuilding.BuildingInfo.type == (ParentType)BuildingType.Wall ? _localizationManager.Get(UIText.Instant)
+                    _view.SetUpgradeTime(_currentBuilding.BuildingInfo.type == BuildingType.Wall ? _localizationManager.Get(UIText.Instant)
                         : _timeFormat.BuildFormat(value+1, false, true, true, true, true));
                 }
             }

@@ -103,7 +103,7 @@ namespace Pirates.UI.Mediators
         {
             if (_windowData.CurrentBuildings != null && _windowData.CurrentBuildings.Length > 1) {
                 var firstBuilding = _windowData.CurrentBuildings.First();
-                if (firstBuilding.BuildingInfo.type == (ParentType)BuildingType.Wall) {
+                if (firstBuilding.BuildingInfo.type == BuildingType.Wall) {
                     Target.SetBuildingNameAndLevel(_localizationManager.Get(UIText.Walls), 0);
                 }
             } else {

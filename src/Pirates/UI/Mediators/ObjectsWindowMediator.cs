@@ -738,7 +738,7 @@ namespace Pirates.UI.Mediators
                 return;
             }
 
-            if(first.Type == (ParentType)BuildingType.Bastion && first.Level < maxChangeSectorLevel)
+            if(first.Type == BuildingType.Bastion && first.Level < maxChangeSectorLevel)
             {
                 SetData();
             }
