@@ -28,7 +28,7 @@ public class PreloaderCameraComponent : MonoBehaviour
     private void AdjustPreloaderCamera()
     {
         //Extra coefficient 10000, as calculations are not precise, but fast.
-        int screenproportion = (int)((float)Screen.width / (float)Screen.height * 10000);
+        int screenproportion = (int)((float)Screen.width / Screen.height * 10000);
 
         switch (screenproportion)
         {

@@ -34,7 +34,7 @@ public class ScreenSizeComponent : MonoBehaviour {
 
     private void CalculateScreen()
     {
-        _currentScreenAspectRation = (float)Screen.width / (float)Screen.height;
+        _currentScreenAspectRation = (float)Screen.width / Screen.height;
         _aspectRationFactor = _currentScreenAspectRation / _adjustedScreenAspectRation;
         // Screens wider than the reference are capped at 1.1 times it. Narrower screens scale down
         // without a lower bound.

@@ -21,7 +21,7 @@ namespace Pirates.UI.Mediator
 
             // Level 1 capacity over max level capacity, e.g. 500 / 2000 gives 0.25. A zero max
             // gives infinity or NaN.
-            float progress =  (float) settings.capacity / (float) maxLevelSettings.capacity;
+            float progress =  (float) settings.capacity / maxLevelSettings.capacity;
             _view.SetProgressBarValue(progress);
             _view.SetFirstText(settings.capacity.ToString());
             _view.SetSecondProgressBarValue(0F);

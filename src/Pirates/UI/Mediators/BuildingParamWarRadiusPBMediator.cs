@@ -34,7 +34,7 @@ namespace Pirates.UI.Mediators
             var maxLevel = buildingInfo.GetLevel(buildingInfo.MaxLevel);
             // A max-level radius of zero makes this float division yield NaN or infinity rather
             // than throw.
-            var progressBarValue = (float)currLevel.radius / (float)maxLevel.radius;
+            var progressBarValue = (float)currLevel.radius / maxLevel.radius;
             _view.SetProgressBarValue(progressBarValue);
             _view.SetFirstText(currLevel.radius.ToString());
 
@@ -48,7 +48,7 @@ namespace Pirates.UI.Mediators
             }
             else
             {
-                var secondProgressBarValue = (float)nextLevel.radius / (float)maxLevel.radius;
+                var secondProgressBarValue = (float)nextLevel.radius / maxLevel.radius;
                 var diff = nextLevel.radius - currLevel.radius;
                 _view.SetSecondProgressBarValue(secondProgressBarValue);
                 _view.SetSeparatorChar("+");

@@ -346,7 +346,7 @@ namespace Pirates.UI.Mediators
 					if (hero != null)
 						Target.UpdateHeroHpPercent(placeholderIndex, hero.HitpointsPercent);
 					else if (info.Count > 0)
-						Target.UpdateHeroHpPercent(placeholderIndex, (float) info.HeroHp / (float) HeroTotalHp(info));
+						Target.UpdateHeroHpPercent(placeholderIndex, (float) info.HeroHp / HeroTotalHp(info));
 					else
 						Target.UpdateHeroHpPercent(placeholderIndex, 0);
 				}
@@ -358,7 +358,7 @@ namespace Pirates.UI.Mediators
 			// Text shows only when the capped alive count is above 80% of the cap; with a cap of
 			// 50 that means 41 or more alive squads, and the shown number is 50 minus the uncapped
 			// alive count.
-			string squadLeftValue = (float)squadLeft / (float) _maxAvailableSquads > 0.8 ? string.Format("{0} {1}", _maxAvailableSquads - _fightLogic.CountAliveSquads, _localizationManager.Get("squads")) : string.Empty;
+			string squadLeftValue = (float)squadLeft / _maxAvailableSquads > 0.8 ? string.Format("{0} {1}", _maxAvailableSquads - _fightLogic.CountAliveSquads, _localizationManager.Get("squads")) : string.Empty;
 			Target.SquadsLeft = squadLeftValue;
 		}
 

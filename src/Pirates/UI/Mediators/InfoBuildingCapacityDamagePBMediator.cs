@@ -20,7 +20,7 @@ namespace Pirates.UI.Mediators
 
             // Level 1 damage as a share of max level damage, e.g. 20 / 80 gives 0.25. A max of
             // zero gives an infinite or NaN value.
-            float progress = (float)settings.damage / (float)maxLevelSettings.damage;
+            float progress = (float)settings.damage / maxLevelSettings.damage;
             this._view.SetProgressBarValue(progress);
             this._view.SetFirstText(settings.damage.ToString());
             // Clears the separator, second text and second bar so nothing is left over from an

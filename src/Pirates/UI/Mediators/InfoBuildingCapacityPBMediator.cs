@@ -46,7 +46,7 @@ namespace Pirates.UI.Mediators
 			if(settings == null || maxLevelSettings == null) return;
 			
 			// Level 1 capacity over max level capacity, e.g. 100 / 400 gives 0.25.
-			float progress =  (float) settings.capacity / (float) maxLevelSettings.capacity;
+			float progress =  (float) settings.capacity / maxLevelSettings.capacity;
 			_view.SetProgressBarValue(progress);
 			_view.SetFirstText(settings.capacity.ToString());
 			_view.SetSeparatorChar(string.Empty);

@@ -21,7 +21,7 @@ namespace Pirates.UI.Mediators
 
             // Level 1 damage over max level damage, e.g. 10 / 50 gives 0.2. A zero max gives
             // infinity or NaN.
-            float progress = (float)settings.damage / (float)maxLevelSettings.damage;
+            float progress = (float)settings.damage / maxLevelSettings.damage;
             this._view.SetProgressBarValue(progress);
             this._view.SetFirstText(settings.damage.ToString());
             this._view.SetSeparatorChar(string.Empty);

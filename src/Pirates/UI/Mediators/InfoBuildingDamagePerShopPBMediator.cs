@@ -20,7 +20,7 @@ namespace Pirates.UI.Mediators
             if (settings == null || maxLevelSettings == null) return;
 
             // Level 1 damage over max level damage. A zero max gives infinity or NaN.
-            float progress = (float)settings.damage / (float)maxLevelSettings.damage;
+            float progress = (float)settings.damage / maxLevelSettings.damage;
             this._view.SetProgressBarValue(progress);
             this._view.SetFirstText(settings.damage.ToString());
             this._view.SetSeparatorChar(string.Empty);

@@ -24,7 +24,7 @@ namespace Pirates.UI.Mediators
                 BuildingLevelRecord settings = buildingRecord.GetLevel(1);
                 BuildingLevelRecord maxLevelSettings = buildingRecord.GetLevel(buildingRecord.MaxLevel);
                 // Level 1 hit points over max level hit points, e.g. 300 / 1200 gives 0.25.
-                float progress = (float)settings.hitpoints / (float)maxLevelSettings.hitpoints;
+                float progress = (float)settings.hitpoints / maxLevelSettings.hitpoints;
                 this._view.SetProgressBarValue(progress);
                 this._view.SetFirstText(settings.hitpoints.ToString());
                 this._view.SetSeparatorChar(string.Empty);

@@ -21,7 +21,7 @@ namespace Pirates.UI.Mediators
 
             // Level 1 param over max level param, e.g. 5 / 20 gives 0.25. A zero max gives
             // infinity or NaN.
-            float progress = (float)settings.param / (float)maxLevelSettings.param;
+            float progress = (float)settings.param / maxLevelSettings.param;
             this._view.SetProgressBarValue(progress);
             this._view.SetFirstText(settings.param.ToString());
             this._view.SetSecondProgressBarValue(0F);

@@ -23,7 +23,7 @@ namespace Pirates.UI.Mediators
             if (settings == null || maxLevelSettings == null) return;
 
             // Level 1 radius over max level radius, e.g. 2 / 8 gives 0.25.
-            float progress = (float)settings.radius / (float)maxLevelSettings.radius;
+            float progress = (float)settings.radius / maxLevelSettings.radius;
             this._view.SetProgressBarValue(progress);
             this._view.SetFirstText(settings.radius.ToString());
             this._view.SetSecondProgressBarValue(0F);

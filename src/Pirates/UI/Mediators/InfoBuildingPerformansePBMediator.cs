@@ -19,7 +19,7 @@ namespace Pirates.UI.Mediators
 			// Level records are used with no null check here.
 			var settings = buildingRecord.GetLevel(1);
 			var maxLevelSettings = buildingRecord.GetLevel(buildingRecord.MaxLevel);
-			float progress = (float)settings.hourlyRate / (float)maxLevelSettings.hourlyRate;
+			float progress = (float)settings.hourlyRate / maxLevelSettings.hourlyRate;
 			this._view.SetProgressBarValue(progress);
 			var per_hour = _localizationManager.Get(UIText.Per_Hour);
 			// Number followed by the localized per hour suffix, e.g. "120 " plus the suffix.

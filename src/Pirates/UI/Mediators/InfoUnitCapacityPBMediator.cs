@@ -25,7 +25,7 @@ namespace Pirates.UI.Mediators
             int defaultParameter = (int)info.capacity;
             BuffValue buff = _buffManager.GetBuffValue(GameObjectType.Unit, record.id,unitLevel ,BuffType.Capacity, false);
             int resultParameter = buff.CalculateToInt(defaultParameter);
-            float firstvalue = (float)defaultParameter / (float)resultParameter;
+            float firstvalue = (float)defaultParameter / resultParameter;
             _view.SetProgressBarValue(firstvalue);
             _view.SetFirstText(info.capacity.ToString());
 

@@ -24,7 +24,7 @@ namespace Pirates.UI.Mediators
             int defaultParameter = info.defense;
             BuffValue buff = _buffManager.GetBuffValue(GameObjectType.Unit, record.id,unitLevel ,BuffType.ArmorBuff, false);
             int resultParameter = buff.CalculateToInt(defaultParameter);
-            float firstvalue = (float)defaultParameter / (float)resultParameter;
+            float firstvalue = (float)defaultParameter / resultParameter;
             _view.SetProgressBarValue(firstvalue);
             _view.SetFirstText(info.defense.ToString());
 

@@ -23,7 +23,7 @@ namespace Pirates.UI.Mediators
             int defaultParameter = info.hitpoints;
             BuffValue buff = _buffManager.GetBuffValue(GameObjectType.Unit, record.id, unitLevel,BuffType.HpBuff, false);
             int resultParameter = buff.CalculateToInt(defaultParameter);
-            float firstvalue =  (float)defaultParameter / (float)resultParameter;
+            float firstvalue =  (float)defaultParameter / resultParameter;
             _view.SetProgressBarValue(firstvalue);
             _view.SetFirstText(info.hitpoints.ToString());
 

@@ -26,7 +26,7 @@ namespace Pirates.UI.Mediators
             int resultParameter = buff.CalculateToInt(defaultParameter);
             // The bar is base over buffed. For example, 80 base and 100 buffed give 0.8 and show
             // "+20".
-            float firstvalue =  (float)defaultParameter / (float)resultParameter;
+            float firstvalue =  (float)defaultParameter / resultParameter;
             _view.SetProgressBarValue(firstvalue);
             _view.SetFirstText(info.marchSpeed.ToString());
 
