@@ -45,7 +45,7 @@ public class ComponentPool  {
                 }
             }
             //Свободные объекты закончились - создадим новый.
-            T component = GameObject.Instantiate( prefab ) as T;
+            T component = GameObject.Instantiate( prefab );
             list.Add(component);
             return component;//Return object
         }

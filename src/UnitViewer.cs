@@ -79,7 +79,7 @@ public class UnitViewer : MonoBehaviour
 		{
 			for (var i = 0; i < model.Count; i++)
 			{
-				var go = Instantiate(_parentPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+				var go = Instantiate(_parentPrefab, Vector3.zero, Quaternion.identity);
 				if (go != null)
 				{
 					go.transform.SetParent(transform);

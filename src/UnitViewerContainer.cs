@@ -10,7 +10,7 @@ public class UnitViewerContainer : MonoBehaviour
 
 	public GameObject CreateUnit(GameObject prefab, Vector3 position)
 	{
-		var go = Instantiate(prefab, position, Quaternion.identity) as GameObject;
+		var go = Instantiate(prefab, position, Quaternion.identity);
 		if (go == null)
 			return null;
 		go.transform.SetParent(transform);
