@@ -67,7 +67,7 @@ namespace Utilities
       foreach (Stack<GameObject> stack in this._pool.Values)
       {
         foreach (GameObject gameObject in stack)
-          UnityEngine.Object.Destroy((UnityEngine.Object) gameObject);
+          UnityEngine.Object.Destroy(gameObject);
         stack.Clear();
       }
       this._pool.Clear();

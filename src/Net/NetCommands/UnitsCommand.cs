@@ -21,9 +21,8 @@ namespace Net.NetCommands
             // Uses the user location, not the current one, so the data applies even while another
             // base is shown.
             Location cLocation = _locationModel.User;
-            // The cast to UnityEngine.Object applies Unity's null check, which also treats
-            // destroyed objects as null.
-            if ((Object) cLocation != null)
+            // Unity's null check also treats destroyed objects as null.
+            if (cLocation != null)
             {
                 LocationTotalAliveUnits totalAliveUnits = cLocation.Logics.Get<LocationTotalAliveUnits>();
                 LocationUnitPool unitPool = cLocation.Logics.Get<LocationUnitPool>();

@@ -37,7 +37,7 @@ namespace Net.NetCommands
             LocationUnitManager locationUnitManager = cLocation.Managers.Get<LocationUnitManager>();
 
             // Without the army camp logic nothing is removed.
-            if ((Object) armyCampLogic != null)
+            if (armyCampLogic != null)
             {
                 foreach (ObjectUnitLevelQuantity quantity in units)
                 {

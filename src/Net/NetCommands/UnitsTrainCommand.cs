@@ -20,7 +20,7 @@ namespace Net.NetCommands
                 return;
             Location cLocation = _locationModel.Current;
             // Requires a live, initialized location that is not IsSelf and has logics.
-            if ((Object) cLocation != null && cLocation.Initialized && !cLocation.IsSelf && cLocation.Logics != null)
+            if (cLocation != null && cLocation.Initialized && !cLocation.IsSelf && cLocation.Logics != null)
             {
                 LocationUnitTrainLogic trainLogic = cLocation.Logics.Get<LocationUnitTrainLogic>();
                 if (trainLogic)
