@@ -37,7 +37,7 @@ namespace Pirates.Managers
 
         private void Validate()
         {
-            var bastions = _buildingManager.GetByBuildingId(1);
+            var bastions = _buildingManager.GetByBuildingId(global::Types.BuildingId.TownHall);
             // With no fortress built yet there is nothing to report, and the listener keeps
             // waiting.
             if (bastions == null || bastions.Count == 0)
@@ -72,7 +72,7 @@ namespace Pirates.Managers
             }
 
             // Upgrades of any other building do not affect this achievement.
-            if (building.BuildingId != 1)
+            if (building.BuildingId != global::Types.BuildingId.TownHall)
             {
                 return;
             }
