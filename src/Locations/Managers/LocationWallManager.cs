@@ -91,7 +91,7 @@ namespace Locations.Managers
         private void BuildManagerOnBuildCancel(LocationBuilding target)
         {
             // Only buildings with id 17 trigger a full wall refresh here.
-            if (target.BuildingId != 17)
+            if (target.BuildingId != Types.BuildingId.Wall)
                 return;
 
             UpdateWall();
@@ -99,7 +99,7 @@ namespace Locations.Managers
 
         private void SelectManagerOnUnselect(LocationBuilding target, LocationBuilding[] collection, Location location)
         {
-            if (target.BuildingId != 17)
+            if (target.BuildingId != Types.BuildingId.Wall)
                 return;
 
             UpdateWall();
@@ -107,7 +107,7 @@ namespace Locations.Managers
 
         private void BuildManagerOnBuild(LocationBuilding locationBuilding)
         {
-            if (locationBuilding != null && locationBuilding.BuildingId == 17)
+            if (locationBuilding != null && locationBuilding.BuildingId == Types.BuildingId.Wall)
             {
                 // A freshly built piece starts as a single, unconnected view until the next
                 // refresh.

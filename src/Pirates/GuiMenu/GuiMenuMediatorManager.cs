@@ -359,7 +359,7 @@ namespace Pirates.GuiMenu {
 
         private void StartDragHandler(DragBuilding[] buildings) {
             // A multi-building drag that starts with building id 17 keeps the menu visible.
-            if (buildings != null && buildings.Length > 1 && buildings[0].building.BuildingId == 17) {
+            if (buildings != null && buildings.Length > 1 && buildings[0].building.BuildingId == global::Types.BuildingId.Wall) {
                 return;
             }
             Hide();
