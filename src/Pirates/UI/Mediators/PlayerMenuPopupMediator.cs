@@ -274,7 +274,7 @@ namespace Pirates.UI.Mediators
             var manager = _locationModel.User.Managers.Get<LocationBuildingManager>();
             // The entry needs at least one building with id 13 in the user's location. Without a
             // user location the resources entry is hidden.
-            var count = manager.GetCountByBuildingId(13);
+            var count = manager.GetCountByBuildingId(global::Types.BuildingId.Market);
 
             return count > 0;
         }
