@@ -1104,11 +1104,14 @@ namespace Pirates.UI.Views
 				halfContainerWidth = containerWidth >> 1; 
 			}
 
+			// A null list counts as empty.
+			int dataCount = data != null ? data.Count : 0;
+
 			// Rewards are laid out two per row, so the row count is the item count divided by two,
 			// rounded up. Example: 5 rewards give 3 rows.
-			int remainderOfTheDivision = (data != null ? data.Count : 0) % 2;
+			int remainderOfTheDivision = dataCount % 2;
 
-			int columnCount = (data != null ? data.Count : 0) / 2;
+			int columnCount = dataCount / 2;
 			if (remainderOfTheDivision > 0)
 			{
 				++columnCount;
@@ -1119,9 +1122,6 @@ namespace Pirates.UI.Views
 			int totalHeight = _rewardHeight * columnCount + _rewardYOffset * columnCount + _rewardBottomOffset * 2;
 
 			int i = 0;
-
-			// A null list counts as empty, as in the row count above.
-			int dataCount = data != null ? data.Count : 0;
 
 			for (i = 0; i < dataCount; ++i)
 			{
@@ -1358,11 +1358,13 @@ namespace Pirates.UI.Views
 
 			int notEnoughItemsOffset = 0;
 
+			int dataCount = data != null ? data.Count : 0;
+
 			// If _troopsInRow is zero or less, these lines divide by zero or give a wrong layout,
 			// so it must stay positive.
-			int remainderOfTheDivision = (data != null ? data.Count : 0) % _troopsInRow;
+			int remainderOfTheDivision = dataCount % _troopsInRow;
 
-			int columnCount = (data != null ? data.Count : 0) / _troopsInRow;
+			int columnCount = dataCount / _troopsInRow;
 			if (remainderOfTheDivision > 0)
 			{
 				++columnCount;
@@ -1372,8 +1374,6 @@ namespace Pirates.UI.Views
             // line plus the bottom offset. Example: y -60, width 100, height 120, offset 10, 2
             // lines, bottom 20 gives 60 - 50 + 260 + 20 = 290.
             int totalHeight = System.Math.Abs(_troopsYPosition) - startXOffset + (_troopsHeight * columnCount + _troopsOffset * columnCount) + _troopsBottomOffset;
-
-			int dataCount = data != null ? data.Count : 0;
 
 			// For display the element that is not enought by centering
 			if (dataCount < _troopsInRow)
