@@ -168,8 +168,9 @@ namespace Pirates.UI.Views
                 HeroSkillsTabEntity tab = data.ElementAtOrDefault(i);
 
                 // A null entry is skipped, but its index still counts, so its toggle keeps
-                // whatever it showed before.
-                if (tab == null)
+                // whatever it showed before; a missing one is still made, so later tabs keep their
+                // toggle's index.
+                if (tab == null && _toggles.Count > i)
                 {
                     continue;
                 }
@@ -201,7 +202,7 @@ namespace Pirates.UI.Views
 
                 HeroSkillsTabView tabView = toggle.GetComponentInChildren<HeroSkillsTabView>();
 
-                if (tabView != null)
+                if (tabView != null && tab != null)
                 {
                     tabView.gameObject.SetActive(true);
                     // This subscribes again on every SetData, even for a reused toggle.
