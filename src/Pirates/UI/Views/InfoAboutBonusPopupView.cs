@@ -77,8 +77,10 @@ namespace Pirates.UI.Views
             }
         }
 
-        private void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
+
             if (_closeBtn)
             {
                 _closeBtn.onClick.RemoveListener(OnCloseBtnHandler);
