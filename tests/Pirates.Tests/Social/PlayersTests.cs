@@ -54,6 +54,32 @@ namespace Pirates.Tests.Social
 		}
 
 		[Fact]
+		public void AMessageSentAfterTheProfilesDialogTabIsChosenAgainShowsInIt()
+		{
+			using (var run = new StartRun())
+			{
+				Assert.True(run.ReachBase());
+				Assert.True(EngineLoop.Click("_chatButton"));
+				TapChatSender(run, "Rival");
+				Assert.True(run.RunUntil(() => Ui.Live<PlayerMenuPopupView>().Length == 1));
+				Assert.True(Ui.Click(Ui.Live<PlayerMenuPopupView>()[0], "_btnInfo"));
+				Assert.True(run.RunUntil(() => Ui.Live<PlayerInfoWindowView>().Length == 1));
+
+				// The dialog tab chosen, its toggle clicked off and then on again: the tab is chosen anew.
+				for (var i = 0; i < 3; i++)
+				{
+					Assert.True(EngineLoop.Click("dialogsTab"));
+					EngineLoop.RunFrames(2);
+				}
+				Assert.True(run.RunUntil(() => Ui.Live<PostDialogWindowView>().Length == 1));
+				Assert.True(EngineLoop.Type("_input", "Ahoy"));
+				Assert.True(Ui.Click(Ui.Live<PostDialogWindowView>()[0], "_button"));
+				Assert.True(run.RunUntil(() => run.Requests.Contains("mailSendMessage")));
+				Assert.True(run.RunUntil(() => Ui.Live<PostDialogOutboxMessageView>().Length == 1));
+			}
+		}
+
+		[Fact]
 		public void ATapOnThePlayersOwnChatMessageOpensHisProfileInsteadOfTheMenu()
 		{
 			using (var run = new StartRun())

@@ -163,9 +163,8 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Showing the new tab runs before hiding the previous one. Reselecting Dialog therefore
-        /// starts the dialog again and then hides it, which also drops its ADD_MESSAGE
-        /// subscription.
+        /// Showing the new tab runs before hiding the previous one. Reselecting Dialog starts the
+        /// dialog again and does not hide it, so it keeps its ADD_MESSAGE subscription.
         /// </summary>
         private void TabBarOnTabChangedEvent(int index)
         {
@@ -175,7 +174,7 @@ namespace Pirates.UI.Mediators
                 _dialogMediator.ShowStart();
             }
 
-            if (_previousIndex == (int)PlayerInfoTab.Dialogs)
+            if (_previousIndex == (int)PlayerInfoTab.Dialogs && index != (int)PlayerInfoTab.Dialogs)
             {
                 _dialogMediator.HideStart();
             }
