@@ -84,6 +84,34 @@ namespace Pirates.Tests.Troops
 		}
 
 		[Fact]
+		public void AResearchStillRunningCountsDownInItsTreeAfterAnotherOneIsDone()
+		{
+			using (var run = new StartRun())
+			{
+				// Two researches run at sign-in: the mining card's ends in a moment, the defense card's in ten minutes.
+				foreach (var research in new[] { new { id = 1, seconds = 2 }, new { id = 2, seconds = 600 } })
+				{
+					((Newtonsoft.Json.Linq.JArray)run.Server.Player["location"]["actions"]).Add(Newtonsoft.Json.Linq.JObject.FromObject(new
+					{
+						objectType = "Card", actionType = "ChangeLevel", objectId = research.id, param = 1, remainingTime = research.seconds, isMain = true, active = true,
+					}));
+				}
+				run.AddBuilding(9, 8, 14);
+				Assert.True(run.ReachBase());
+				Assert.True(run.TapAndChoose(9, "AcademyResearchesButton"));
+				Assert.True(run.WaitFor<ResearchWindowView>());
+				EngineLoop.RunFrames(2);
+				Assert.True(EngineLoop.Click("_prefab(Clone)#2/_button"));
+				Assert.True(run.WaitFor<ResearchTreeWindowView>());
+				Assert.True(run.RunUntil(() => Map.MapRun.TextOf("_researchProgressSliderText") != ""));
+
+				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1));
+				var left = Map.MapRun.TextOf("_researchProgressSliderText");
+				Assert.True(run.RunUntil(() => Map.MapRun.TextOf("_researchProgressSliderText") != left));
+			}
+		}
+
+		[Fact]
 		public void WithTooLittleWoodTheResearchIsNotAskedForAndTheWoodIsOfferedInstead()
 		{
 			using (var run = new StartRun())

@@ -211,9 +211,8 @@ namespace Pirates.UI.Mediators
 
         private void CardLogicOnComplete(int cardId)
         {
-            // After the first completion the ticks stop for every card, not just this one. Other
-            // running timers stop updating until the window is shown again.
-            ResearchCardLogic.TICK -= ResearchCardLogicOnTick;
+            // The ticks stop only once no research is left; other running timers keep updating.
+            if (!ResearchCardLogic.HasResearch) ResearchCardLogic.TICK -= ResearchCardLogicOnTick;
 
             if (Target == null)
             {
