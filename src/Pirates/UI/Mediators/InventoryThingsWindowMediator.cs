@@ -109,7 +109,7 @@ namespace Pirates.UI.Mediators
         {
             return new InventoryThingsItemModel
             {
-                Name = _localizationManager.Get(string.Format(_localizationManager.Get("slot_type_" + (int)slotType))),
+                Name = _localizationManager.Get("slot_type_" + (int)slotType),
                 Count = records.Count((x) => x.heroSlotType == slotType),
                 SlotType = slotType,
                 SlotId = _inventoryManager.GetAvaliableSlotId(slotType)
