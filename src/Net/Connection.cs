@@ -281,9 +281,6 @@ namespace Net
 
 		protected void OnConnect()
 		{
-			// Clearing here drops anything queued before the connection came up, so those sends
-			// are never written.
-			_sendQueue.Clear();
 			_connectedEvent.Invoker = handler => handler();
 			_connectedEvent.Invoke();
 		}

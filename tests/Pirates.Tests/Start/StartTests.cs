@@ -43,6 +43,20 @@ namespace Pirates.Tests.Start
 		}
 
 		[Fact]
+		public void ARequestSentBeforeTheLinkIsUpIsWrittenOnceItIs()
+		{
+			using (var run = new StartRun())
+			{
+				var connection = run.Get<global::Net.NetConnection>();
+				Assert.True(connection.ConnectionClient != null && !connection.Connected);
+				run.Get<global::Net.ServerRequest>().exception("start", "sent before the link is up");
+
+				Assert.True(run.RunUntil(() => run.Requests.Contains("exception")));
+				Assert.True(run.ReachBase());
+			}
+		}
+
+		[Fact]
 		public void AnErrorReplyGoesToErrorListenerWhichReloadsTheLocation()
 		{
 			using (var run = new StartRun())
