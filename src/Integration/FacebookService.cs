@@ -22,6 +22,8 @@ namespace Integration
 		public FacebookService(StorageDataManager storageDataManager)
 		{
 			_storageDataManager = storageDataManager;
+			_playerId = _storageDataManager.Get<string>(Constants.StorageDataKeys.FacebookUserId);
+			_playerName = _storageDataManager.Get<string>(Constants.StorageDataKeys.FacebookUserName);
 		}
 
 		private string _playerId;
