@@ -581,8 +581,8 @@ namespace Net
         }
 
         /// <summary>
-        /// Errors during shutdown are swallowed and the field is always cleared, so a new connect
-        /// starts with no socket.
+        /// Errors during shutdown are swallowed and the socket and its pending read are always
+        /// cleared, so a new connect starts with no socket and no read of the old one.
         /// </summary>
         private void CloseSocket()
         {
@@ -604,6 +604,7 @@ namespace Net
                 finally
                 {
                     _socket = null;
+                    _receiveAsyncResult = null;
                 }
             }
         }
