@@ -17,13 +17,14 @@ namespace Locations.Battle
 		public int count;
 		
 		/// <summary>
-		/// marchId is not copied, so the copy's marchId is 0.
+		/// Copies every field, marchId included.
 		/// </summary>
 		public FightItemRecord Copy()
 		{
 			return new FightItemRecord()
 			{
 				ownerId = this.ownerId,
+				marchId = this.marchId,
 				objectId = this.objectId,
 				position = this.position,
 				belongsTo = this.belongsTo,
