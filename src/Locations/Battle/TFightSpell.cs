@@ -39,15 +39,15 @@ namespace Locations.Battle
 		/// With a gap of 3, it applies at steps 1, 4, 7 and so on.
 		/// </summary>
 		public override void BeforeStepActions() {
+			// The flag set here is read by the boost and damage phases of the same step, so
+			// BeforeStepActions has to run before them.
+			_needApplyNow = _stepsToNextApply == 0;
 			if (_needApplyNow) {
 				_stepsToNextApply = SpellAction.stepsBetweenApplications;
 				_remainingStrikes -= 1;
 				FNeedRemove = _remainingStrikes == 0;
 			}
 			_stepsToNextApply -= 1;
-			// The flag set here is read by the boost and damage phases of the same step, so
-			// BeforeStepActions has to run before them.
-			_needApplyNow = _stepsToNextApply == 0;
 		}
 
 		public override void ActionsPerStep() {
