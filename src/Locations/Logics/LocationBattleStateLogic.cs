@@ -36,6 +36,14 @@ namespace Locations.Logics
             _netConnection.CLOSE += NetConnectionCloseHandler;
         }
 
+        public override void Dispose()
+        {
+            _fightLogic.FightStep -= FightStepHandler;
+            _fightLogic.FightItemsChanged -= FightItemsChangedHandler;
+            _netConnection.CLOSE -= NetConnectionCloseHandler;
+            base.Dispose();
+        }
+
         private void NetConnectionCloseHandler()
 	    {
             // A lost connection during a live attack drops the selection and switches to offline,
