@@ -34,6 +34,13 @@ namespace Locations.Logics
             _dragManager.STOP_DRAG += StopDragHandler;
         }
 
+        public override void Dispose()
+        {
+            _windowsManager.OPEN -= OnWindowsManagerOpen;
+            _dragManager.STOP_DRAG -= StopDragHandler;
+            base.Dispose();
+        }
+
         private void OnWindowsManagerOpen(WindowId id)
         {
             // Only drags that cannot be ended normally are forced to stop and lose their
