@@ -298,16 +298,18 @@ namespace Locations.Managers
             if (target != null) {
                 // The values are copied before Cancel disposes the temporary building.
                 int buildingId = target.BuildingId;
+                int level = target.Level;
                 Point position = target.Position;
+                Size size = target.Size;
                 ParentType type = target.Type;
                 Cancel();
                 // Stops when a builder is needed and none is free.
-                if (_builderLogic.NeedBuilder(buildingId, target.Level) && _builderLogic.Available <= 0) {
+                if (_builderLogic.NeedBuilder(buildingId, level) && _builderLogic.Available <= 0) {
                     Common.Utilities.Logger.Log("[LocationBuildManager][Apply] нет свободного билдера");
                     Cancel();
                     return;
                 }
-                if (!_geodata.Available(target)) {
+                if (!_geodata.Available(position, size)) {
                     Common.Utilities.Logger.Log("[LocationBuildManager][Apply] поставили не в положеном месте");
                     return;
                 }
@@ -321,10 +323,10 @@ namespace Locations.Managers
                     _audioManager.Play("sound_building_placed_decor");
                 }
                 else {
-                    _audioManager.Play("sound_building_placed_" + target.BuildingId);
+                    _audioManager.Play("sound_building_placed_" + buildingId);
                 }
 
-                _audioManager.Play("sound_building_placed_" + target.BuildingId);
+                _audioManager.Play("sound_building_placed_" + buildingId);
                 // The object id is increased before each request, so every build sends a fresh id.
                 _serverRequestManager.buildingBuild(buildingId, position, IncreaseLastObjectId(), false, 1);
 
@@ -334,7 +336,7 @@ namespace Locations.Managers
                 {
                     if (type == BuildingType.Wall || type == BuildingType.Bomb)
                     {
-                        if (CanBuildBuildingById(target.BuildingId))
+                        if (CanBuildBuildingById(buildingId))
                         {
                             Build(buildingId, 0, true);
                         }
