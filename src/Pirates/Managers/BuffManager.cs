@@ -543,11 +543,15 @@ namespace Pirates.Managers
         /// <summary>
         /// Subscribing to Loading happens once, because the flag is cleared after this call. Each
         /// own-location load adds building handlers again, so repeated loads of the same location
-        /// stack handlers.
+        /// stack handlers. An own location loaded before this call gets its handlers here.
         /// </summary>
         private void InitializeCache()
         {
             _locationModel.Loading += OnLocationLoaded;
+            if (_locationModel.User != null && _locationModel.User.Initialized)
+            {
+                OnLocationLoaded(_locationModel.User);
+            }
             CalculateCache();
         }
 
