@@ -39,7 +39,7 @@ namespace Map
                     // On a successful buy the move is queued; on failure nothing is queued.
                     _actionManager.AddAction(() =>
                     {
-                        _actionManager.AddAction(new ActionMapChangeCoords(_itemId, _coords, _serverId));
+                        _actionManager.AddAction(new ActionMapChangeCoords(_itemId, _itemLevel, _coords, _serverId));
                     }, () =>
                     {
                         return;
@@ -47,7 +47,7 @@ namespace Map
                 }
                 else
                 {
-                    _actionManager.AddAction(new ActionMapChangeCoords(_itemId, _coords, _serverId));
+                    _actionManager.AddAction(new ActionMapChangeCoords(_itemId, _itemLevel, _coords, _serverId));
                 }
             }
 

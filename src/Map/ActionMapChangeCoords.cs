@@ -19,13 +19,13 @@ namespace Map
         private readonly int _serverId;
         private readonly Common.Data.ItemLevelCount _item;
 
-        public ActionMapChangeCoords(int itemId, Point coords, int serverId)
+        public ActionMapChangeCoords(int itemId, int itemLevel, Point coords, int serverId)
         {
             _itemId = itemId;
             _coords = coords;
             _serverId = serverId;
-            // The request always uses level 1 and quantity 1, whatever level was bought.
-            _item = new Common.Data.ItemLevelCount(itemId, 1, 1);
+            // The request uses the item's own level and quantity 1.
+            _item = new Common.Data.ItemLevelCount(itemId, itemLevel, 1);
         }
 
         public override bool Do()
@@ -36,7 +36,7 @@ namespace Map
                 _serverRequest.mapChangeServer(_serverId, _coords, _item);
             else _serverRequest.mapChangeCoords(_coords, _serverId, _item);
                 
-            _thingsManager.UseItem(new Pirates.Managers.Item(){ ID=_itemId, Level = 1, Quantity = 1});
+            _thingsManager.UseItem(new Pirates.Managers.Item(){ ID=_itemId, Level = _item.level, Quantity = 1});
              _mapManager.MoveBase(_serverId, _coords);
 
             return base.Do();

@@ -30,6 +30,30 @@ namespace Pirates.Tests.Map
 		}
 	
 		[Fact]
+		public void ARelocationItemOfTheSecondLevelIsSentAndSpentAtItsLevel()
+		{
+			using (var run = new StartRun())
+			{
+				var sent = new System.Collections.Concurrent.ConcurrentQueue<Newtonsoft.Json.Linq.JToken>();
+				run.Server.REQUEST += (name, args) => { if (name == "mapChangeCoords") sent.Enqueue(args); };
+				run.Server.Design["initialization"]["items"].Single(i => (int)i["id"] == 121)["level"] = 2;
+				run.Server.Player["location"]["items"].Single(i => (int)i["id"] == 121)["level"] = 2;
+				run.OpenMap();
+				Assert.Equal(1, run.Get<ItemManager>().UserStorage.GetItemValue(121, 2));
+				run.TapCell(344, 704);
+				Assert.True(run.WaitWindow(WindowId.MAP_MOVE_BASE));
+				Assert.True(run.Click("_applyButton/_button"));
+				Assert.True(run.WaitRequest("mapChangeCoords"));
+
+				Newtonsoft.Json.Linq.JToken args;
+				Assert.True(sent.TryPeek(out args));
+				Assert.Equal(2, (int)args["item"]["level"]);
+				Assert.True(run.RunUntil(() => run.Get<MapManager>().UserCoords == new Point(344, 704)));
+				Assert.Equal(0, run.Get<ItemManager>().UserStorage.GetItemValue(121, 2));
+			}
+		}
+
+		[Fact]
 		public void WithAMarchUnderWayTheMoveShowsItsConditionsAndSendsNothing()
 		{
 			using (var run = new StartRun())
