@@ -115,6 +115,7 @@ namespace Map
         public Location Location { get { return _location; } }
 
         private bool _hero;
+        private bool _heroAvailable;
         private int _totalSize;
 
         /// <summary>
@@ -195,6 +196,7 @@ namespace Map
             // Only a fresh factory takes the hero by default. A resume caused by a pool change
             // keeps the player's choice.
             if(newFactory) Hero = HeroAvailable;
+            _heroAvailable = HeroAvailable;
             Ready = true;
             OnChange();
         }
@@ -265,18 +267,20 @@ namespace Map
 
         private void MapHeroManagerOnChange()
         {
-            // The flag only changes when it disagrees with availability. Otherwise HERO_CHANGED
-            // would fire on every hero manager event.
+            // The flag only changes when it disagrees with availability, and is turned on only
+            // when the hero has just come back, so a player's choice to leave him out stands.
+            // Otherwise HERO_CHANGED would fire on every hero manager event.
             if (Hero && !HeroAvailable)
             {
                 Hero = false;
                 _heroChangedListener.Invoke();
             }
-            else if (!Hero && HeroAvailable)
+            else if (!Hero && HeroAvailable && !_heroAvailable)
             {
                 Hero = true;
                 _heroChangedListener.Invoke();
             }
+            _heroAvailable = HeroAvailable;
         }
 
         /// <summary>

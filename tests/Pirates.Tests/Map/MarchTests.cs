@@ -101,6 +101,45 @@ namespace Pirates.Tests.Map
 		}
 
 		[Fact]
+		public void TheHeroLeftOutOfAMarchStaysOutWhenTheOtherHerosHuntComesHome()
+		{
+			using (var run = new StartRun())
+			{
+				// The hero's clone (item 164) is active: a second hero stays at home while the first hunts; the marquee sends
+				// two marches.
+				run.GiveHero(30);
+				run.Server.Design["initialization"]["buildings"].Single(b => (int)b["id"] == 6)["levels"][1]["param"] = 2;
+				var clone = run.Server.Design["initialization"]["items"].Single(i => (int)i["id"] == 203).DeepClone();
+				clone["id"] = 164;
+				((JArray)run.Server.Design["initialization"]["items"]).Add(clone);
+				((JArray)run.Server.Player["location"]["activeItems"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{id: 164, level: 1, totalTime: 3600}"));
+				((JArray)run.Server.Player["location"]["actions"]).Add(Newtonsoft.Json.Linq.JObject.Parse("{objectType: 'Item', actionType: 'Lifetime', objectId: 164, param: 1, remainingTime: 3600, isMain: true, active: true}"));
+				run.Server.MarchSecondsPerCell = 1.5;
+				run.OpenMap();
+				run.TapCell(348, 698);
+				Assert.True(run.WaitWindow(WindowId.MAP_NPC_INFO));
+				Assert.True(run.Click("_attackButton/_button"));
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().HeroUsed == 1));
+
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_enemyAttackButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				var factory = run.Get<MapUserMarchFactoryManager>().Factory;
+				Assert.True(run.RunUntil(() => factory.Hero));
+				Assert.True(run.Click("_heroToggle"));
+				Assert.False(factory.Hero);
+				Assert.Equal(1, run.Get<MapUserMarchManager>().HeroUsed);
+
+				// The hunt comes home: the hero manager tells of it, and the choice stands.
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().HeroUsed == 0));
+				EngineLoop.RunFrames(2);
+				Assert.False(factory.Hero);
+				Assert.False(EngineLoop.Find("_heroToggle").GetComponent<UnityEngine.UI.Toggle>().isOn);
+			}
+		}
+
+		[Fact]
 		public void AHuntWithoutTheHerosEnergyForItOpensTheNotEnoughEnergyWindowAndSendsNothing()
 		{
 			using (var run = new StartRun())

@@ -378,7 +378,8 @@ namespace Pirates.UI.Views
 
 		/// <summary>
 		/// Writes isOn directly, with no propagation guard, so this setter can raise HERO_TOGGLE
-		/// when the value changes.
+		/// when it switches the toggle off. It never switches it on: the hero's selection
+		/// (HeroSelected) does, so a hero the player left out stays out.
 		/// </summary>
 		public bool HeroAvailable
 		{
@@ -388,7 +389,7 @@ namespace Pirates.UI.Views
 				_heroAvailableContainer.SetActive(value);
 				_heroNotAvailableContainer.SetActive(!value);
 
-				_heroToggle.isOn = value;
+				_heroToggle.isOn = value && _heroToggle.isOn;
 				// Disabling the component keeps the toggle from being switched while no hero is
 				// available.
 				_heroToggle.enabled = value;
