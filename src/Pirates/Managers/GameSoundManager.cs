@@ -181,6 +181,7 @@ namespace Pirates.Managers
                 return;
             }
 
+            _location.Unload -= OnLocationUnload;
             _location.Logics.Get<LocationBattleLogic>().BattleEnd -= OnBattleEnd;
             _location.Logics.Get<LocationUnitTrainLogic>().START_TRAIN -= GetEventAndRemove("sound_taverna_placed")
                 .OnFired;
@@ -208,6 +209,15 @@ namespace Pirates.Managers
             SelectLocation(location);
         }
 
+        /// <summary>
+        /// The location's sounds are released before it is disposed, while its logics are still
+        /// there, so the next selection can add them again.
+        /// </summary>
+        private void OnLocationUnload(Location location)
+        {
+            UnselectLocation();
+        }
+
         private void SelectLocation(Location location)
         {
             UnselectLocation();
@@ -216,10 +226,8 @@ namespace Pirates.Managers
                 return;
             }
 
-            // After the first non-null location the manager stops listening, so later selections
-            // do not move the sounds to other locations.
-            _locationModel.SelectLocation -= OnSelectLocation;
             _location = location;
+            _location.Unload += OnLocationUnload;
             _location.Logics.Get<LocationBattleLogic>().BattleEnd += OnBattleEnd;
             _location.Logics.Get<LocationUnitTrainLogic>().START_TRAIN += AddEvent("sound_taverna_placed").OnFired;
             _location.Logics.Get<LocationUnitTrainLogic>().FINISH_TRAIN += AddEvent("sound_unit_trained_10").OnFired;
