@@ -20,17 +20,23 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
-		/// <summary>Taps the academy and opens the economy branch's mining card, as the player does.</summary>
-		private static void OpenMiningCard(StartRun run)
+		/// <summary>Taps the academy and opens the research tree of the branch whose button is named, as the player does.</summary>
+		private static void OpenTree(StartRun run, string branchButton)
 		{
 			run.AddBuilding(9, 8, 14);
 			Assert.True(run.ReachBase());
 			Assert.True(run.TapAndChoose(9, "AcademyResearchesButton"));
 			Assert.True(run.WaitFor<ResearchWindowView>());
 			EngineLoop.RunFrames(2);
-			Assert.True(EngineLoop.Click("_prefab(Clone)/_button"));
+			Assert.True(EngineLoop.Click(branchButton));
 			Assert.True(run.WaitFor<ResearchTreeWindowView>());
 			EngineLoop.RunFrames(2);
+		}
+
+		/// <summary>Opens the economy branch's tree and its mining card.</summary>
+		private static void OpenMiningCard(StartRun run)
+		{
+			OpenTree(run, "_prefab(Clone)/_button");
 			Assert.True(EngineLoop.Click("_researchItemPrefab(Clone)/_button"));
 			Assert.True(run.WaitFor<BonusUpgradeView>());
 			EngineLoop.RunFrames(2);
@@ -96,13 +102,7 @@ namespace Pirates.Tests.Troops
 						objectType = "Card", actionType = "ChangeLevel", objectId = research.id, param = 1, remainingTime = research.seconds, isMain = true, active = true,
 					}));
 				}
-				run.AddBuilding(9, 8, 14);
-				Assert.True(run.ReachBase());
-				Assert.True(run.TapAndChoose(9, "AcademyResearchesButton"));
-				Assert.True(run.WaitFor<ResearchWindowView>());
-				EngineLoop.RunFrames(2);
-				Assert.True(EngineLoop.Click("_prefab(Clone)#2/_button"));
-				Assert.True(run.WaitFor<ResearchTreeWindowView>());
+				OpenTree(run, "_prefab(Clone)#2/_button");
 				Assert.True(run.RunUntil(() => Map.MapRun.TextOf("_researchProgressSliderText") != ""));
 
 				Assert.True(run.RunUntil(() => run.Get<CardManager>().GetLevelById(1) == 1));
