@@ -327,6 +327,7 @@ namespace Pirates.Managers
 
                         break;
                     }
+                case AudioClipChannel.FX:
                 case AudioClipChannel.Effect:
                     {
                         if (!_channelSound.TryGetAudioSource(true, out source))
@@ -413,6 +414,7 @@ namespace Pirates.Managers
                 case AudioClipChannel.Sound:
                     result = _channelSound.IsPlaying(id);
                     break;
+                case AudioClipChannel.FX:
                 case AudioClipChannel.Effect:
                     result = _channelSound.IsPlaying(id);
                     break;
@@ -433,6 +435,7 @@ namespace Pirates.Managers
                 case AudioClipChannel.Sound:
                     _channelSound.Stop();
                     break;
+                case AudioClipChannel.FX:
                 case AudioClipChannel.Effect:
                     _channelSound.Stop();
                     break;
@@ -473,7 +476,6 @@ namespace Pirates.Managers
                     if (MuteSound)
                         return false;
                     break;
-                // FX is checked here but Play has no FX case, so such clips never play.
                 case AudioClipChannel.FX:
                     if (MuteFX)
                         return false;
