@@ -63,6 +63,19 @@ namespace UnityEngine.UI
             }
         }
 
+        /// <summary>
+        /// Base event subscription uses the Button on this object, else the serialized or found
+        /// one, which may sit on a child.
+        /// </summary>
+        protected override Button Button
+        {
+            get
+            {
+                Button button = base.Button;
+                return button != null ? button : this._button;
+            }
+        }
+
         public virtual Graphic image
         {
             get { return this._image; }
