@@ -144,7 +144,7 @@ namespace Common.Data
 			}
 		}
 
-		public static void DeleteAt (this ItemLevelCount[] collection, int id)
+		public static void DeleteAt (ref ItemLevelCount[] collection, int id)
 		{ 
 			int length = collection.Length;
 
