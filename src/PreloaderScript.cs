@@ -12,7 +12,7 @@ using Logger = Common.Utilities.Logger;
 public class PreloaderScript: MonoBehaviour
 {
     public string LevelToLoad;
-    public int ApplicationStartTime;
+    public long ApplicationStartTime;
 
     private AsyncOperation asyncOperation;
 

@@ -61,11 +61,11 @@ namespace Locations.Logics
             }
         }
 
-        public static int ApplicationStartTime
+        public static long ApplicationStartTime
         {
             get
             {
-                return (int)TimeSpan.FromTicks(_appStartTime.Ticks).TotalMilliseconds;
+                return (long)TimeSpan.FromTicks(_appStartTime.Ticks).TotalMilliseconds;
             }
         }
 
