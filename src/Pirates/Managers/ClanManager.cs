@@ -211,6 +211,9 @@ namespace Pirates.Managers
 			// so clans with equal ratings can come out in any order.
 			Array.Sort(data.items, new Comparison<global::Net.Summary.SearchClanSummary>(SortSearchRequests));
 
+			foreach (global::Net.Summary.SearchClanSummary item in data.items)
+				_clanSearch[item.id] = item;
+
 			_lastClanSearch = data;
 
 			_clanSearchListener.Invoke(data);
