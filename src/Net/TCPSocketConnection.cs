@@ -355,14 +355,22 @@ namespace Net
         }
 
         /// <summary>
-        /// The send exception is not caught here and surfaces on the I/O thread.
+        /// A send that fails once under way (the peer dropped the connection) is reported through
+        /// ERROR, as a send that fails to start is.
         /// </summary>
         private void OnSendCallback(IAsyncResult result)
         {
             var sock = result.AsyncState as Socket;
 
-            var count = sock.EndSend(result);
-            DebugTime.Track("NET-SENDED:" + count);
+            try
+            {
+                var count = sock.EndSend(result);
+                DebugTime.Track("NET-SENDED:" + count);
+            }
+            catch (Exception exception)
+            {
+                OnError(exception);
+            }
         }
 
         public void Dispose()

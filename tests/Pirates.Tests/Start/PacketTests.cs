@@ -1,5 +1,10 @@
+using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
 using Net;
 using Net.Logs;
 using Xunit;
@@ -47,6 +52,28 @@ namespace Pirates.Tests.Start
 			var packet = queue.Receive<JsonPacket>();
 			Assert.Equal("buildingBuild", packet.key);
 			Assert.Equal("ENotEnoughResources", packet.error);
+		}
+
+		[Fact]
+		public void ASendTheServerResetsMidwayIsReportedAsAnErrorAndTheGameRunsOn()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var client = new TCPSocketConnection(2097152);
+			var errors = new ConcurrentQueue<Exception>();
+			client.ERROR += errors.Enqueue;
+			client.Connect("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port);
+			using (var server = listener.AcceptSocket())
+			{
+				Assert.True(SpinWait.SpinUntil(() => client.Connected, 5000));
+				client.BeginReceive();
+				// More than both sockets' buffers hold, so the send is still under way when the server resets.
+				client.Send(new byte[64 * 1024 * 1024]);
+				server.LingerState = new LingerOption(true, 0);
+			}
+
+			Assert.True(SpinWait.SpinUntil(() => !errors.IsEmpty, 5000));
+			listener.Stop();
 		}
 	}
 }
