@@ -515,7 +515,18 @@ namespace Net
             // socket.
             if (sock != null && sock.Connected)
             {
-                var readSize = sock.EndReceive(result);
+                int readSize;
+                try
+                {
+                    readSize = sock.EndReceive(result);
+                }
+                catch (Exception exception)
+                {
+                    OnError(exception);
+                    Close();
+                    return;
+                }
+
                 if (readSize != 0)
                 {
                     var buffer = new byte[readSize];
