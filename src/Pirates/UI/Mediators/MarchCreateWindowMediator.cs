@@ -171,13 +171,13 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Bound to ADD, yet this subtracts, clamped at zero. With count 0 and value 1, the slot
-        /// stays at 0.
+        /// Bound to ADD: adds value to the slot count. EditSlot caps it by the free units and the
+        /// free capacity.
         /// </summary>
         private void TargetOnAdd(int index, int value)
         {
             MarchSlot slot = Factory.Get(index);
-            Factory.EditSlot(index, System.Math.Max(0, slot.count - value));
+            Factory.EditSlot(index, slot.count + value);
         }
 
 		/// <summary>
