@@ -162,12 +162,13 @@ namespace Pirates.UI.Mediators
         }
 
         /// <summary>
-        /// Bound to the view's REMOVE event, yet this adds value to the slot count.
+        /// Bound to the view's REMOVE event: subtracts value from the slot count, clamped at zero.
+        /// With count 0 and value 1, the slot stays at 0.
         /// </summary>
         private void TargetOnRemove(int index, int value)
         {
             MarchSlot slot = Factory.Get(index);
-            Factory.EditSlot(index, slot.count + value);
+            Factory.EditSlot(index, System.Math.Max(0, slot.count - value));
         }
 
         /// <summary>
