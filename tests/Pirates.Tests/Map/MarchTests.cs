@@ -140,6 +140,33 @@ namespace Pirates.Tests.Map
 		}
 
 		[Fact]
+		public void ASlotRowsAddAndRemoveButtonsRaiseAndLowerItsCountAndARedrawnRowsSliderKeepsTheCount()
+		{
+			using (var run = new StartRun())
+			{
+				run.OpenMap();
+				run.TapCell(360, 700);
+				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
+				Assert.True(run.Click("_enemyAttackButton/_button"));
+				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				Assert.True(run.Click("_placeholderPrefab(Clone)#1/_addButton"));
+				Assert.True(run.Click("_placeholderPrefab(Clone)#1/_addButton"));
+				Assert.Equal("2", MapRun.TextOf("_placeholderPrefab(Clone)#1/_count"));
+				Assert.True(run.Click("_placeholderPrefab(Clone)#1/_removeButton"));
+				Assert.Equal("1", MapRun.TextOf("_placeholderPrefab(Clone)#1/_count"));
+
+				// The first slot (10 units) is filled, then two more come home: the rows are drawn again from the pool, the
+				// first slot's on the row that last showed the second slot (5 units).
+				Assert.True(run.Click("_fillAllCellButton/_button"));
+				run.Server.Player["location"]["units"]["owned"]["inPool"].Single(u => (int)u["id"] == 1)["count"] = 12;
+				run.Server.Push("units", run.Server.Player["location"]["units"]);
+				Assert.True(run.RunUntil(() => MapRun.TextOf("_placeholderPrefab(Clone)#1/_maxValue") == "12"));
+				Assert.Equal("10", MapRun.TextOf("_placeholderPrefab(Clone)#1/_count"));
+				Assert.Equal(10, EngineLoop.Find("_placeholderPrefab(Clone)#1/_slider").GetComponent<UnityEngine.UI.Slider>().value);
+			}
+		}
+
+		[Fact]
 		public void AHuntWithoutTheHerosEnergyForItOpensTheNotEnoughEnergyWindowAndSendsNothing()
 		{
 			using (var run = new StartRun())

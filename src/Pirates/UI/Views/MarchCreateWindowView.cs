@@ -487,11 +487,11 @@ namespace Pirates.UI.Views
         public void UpdateSlotCount(int slotIndex, int count, int total)
         {
             var view = _views.First(v => v.SlotId == slotIndex);
-            view.Count = count;
             view.MaxValue = total.ToString();
             // The slider maximum follows the total available units, so a drag cannot go past what
-            // the player owns.
+            // the player owns. It is set before the count, which the slider clamps to its maximum.
             view.MaxSliderValue = total;
+            view.Count = count;
 
         }
 
@@ -505,9 +505,9 @@ namespace Pirates.UI.Views
             view.SlotId = slot.slotIndex;
             view.Title = slot.unitName;
             view.Icon = slot.unitIcon;
+            view.MaxSliderValue = slot.unitTotalCount;
             view.Count = slot.unitCount;
             view.MaxValue = slot.maxValue;
-            view.MaxSliderValue = slot.unitTotalCount;
             view.ADD += ViewOnAdd;
             view.REMOVE += ViewOnRemove;
             view.EDIT += ViewOnEdit;
