@@ -120,11 +120,7 @@ namespace Pirates.UI
 		public static readonly string Defence = "defence";
 		public static readonly string Economics = "economics";
 		public static readonly string Extraction = "extraction";
-		/// <summary>
-		/// The value is used exactly as written. A lookup with it finds only a table entry spelled
-		/// with the same characters.
-		/// </summary>
-		public static readonly string Caravan = "сaravan";
+		public static readonly string Caravan = "caravan";
 		public static readonly string Spy = "spy";
 		public static readonly string Spies = "spies";
 		public static readonly string Cancel = "cancel";

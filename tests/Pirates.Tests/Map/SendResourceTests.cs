@@ -74,6 +74,28 @@ namespace Pirates.Tests.Map
 		}
 
 		[Fact]
+		public void TheNavigatorNamesTheWoodSentToTheRivalACaravan()
+		{
+			using (var run = new StartRun())
+			{
+				// The marquee (building 6) lists the players 20 cells around the base.
+				foreach (var level in run.Server.Design["initialization"]["buildings"].Single(b => (int)b["id"] == 6)["levels"])
+				{
+					level["radius"] = 20;
+				}
+				OpenTheRivalsSendingWindow(run);
+				EngineLoop.Find("_wood/_slider").GetComponent<UnityEngine.UI.Slider>().value = 300;
+				Assert.True(run.Click("_topContainer/_sendButton"));
+				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().Marches.HasMarches));
+
+				run.Get<IWindowsManager>().CloseAll();
+				Assert.True(run.Click("_navigatorButton"));
+				Assert.True(run.RunUntil(() => EngineLoop.Find("_prefab(Clone)/_txtName") != null));
+				Assert.Equal("caravan", MapRun.TextOf("_prefab(Clone)/_txtName"));
+			}
+		}
+
+		[Fact]
 		public void APlayerWithNoMarketStillOpensTheSendingWindow()
 		{
 			using (var run = new StartRun())
