@@ -77,6 +77,25 @@ namespace Pirates.Tests.Map
 		}
 
 		[Fact]
+		public void ABookmarkRecolouredFromTheListKeepsItsComment()
+		{
+			using (var run = new StartRun())
+			{
+				var sent = new ConcurrentQueue<JToken>();
+				run.Server.REQUEST += (name, args) => { if (name == "mapUpdateFavorite") sent.Enqueue(args); };
+				OpenBookmarks(run);
+				Assert.True(run.Click(Row(1, "_editButton")));
+				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				Assert.True(run.Click("_color1"));
+				Assert.True(run.Click("_saveButton/_button"));
+
+				Assert.True(run.RunUntil(() => sent.Any()));
+				Assert.Equal(1, (int)sent.Single()["index"]);
+				Assert.Equal("Rival den", (string)sent.Single()["comment"]);
+			}
+		}
+
+		[Fact]
 		public void ABookmarkSavedAfterTheMapIsLeftAndOpenedAgainShowsOneMarker()
 		{
 			using (var run = new StartRun())

@@ -127,9 +127,8 @@ namespace Pirates.UI.Mediators
             {
                 var comment = Target.Comment;
 
-                // A comment equal to the stored one or to the localized prompt is saved as empty.
-                // An unchanged comment on edit therefore becomes empty too.
-                if (comment == _favoriteManager.GetComment(WindowData.Coords) || comment == _localization.Get(UIText.BOOKMARK_COMMENT_YOUR))
+                // A comment equal to the localized prompt is saved as empty.
+                if (comment == _localization.Get(UIText.BOOKMARK_COMMENT_YOUR))
                 {
                     comment = string.Empty;
                 }
