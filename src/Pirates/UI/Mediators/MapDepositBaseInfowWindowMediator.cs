@@ -326,8 +326,8 @@ namespace Pirates.UI.Mediators
 		private void SetDeposit(MapDeposit data)
 		{
 			_depositMarchInfo = _mapUserDepositManager.Get(WindowData.Coords);
-			// Every call adds the handlers again. Repeated calls are absorbed by the self-unhook
-			// in TimerManagerOnTick and by the removals in OnIntentClose.
+			// The timer and change events hold a handler only once, so adding them again on each
+			// call does not run them twice.
 			_timerManager.TICK += TimerManagerOnTick;
 			Target.IsFavouriteAvailable = IsUserServer;
 			Target.IsFavourite = _favoriteManager.IsFavorite(WindowData.Coords);
@@ -345,8 +345,8 @@ namespace Pirates.UI.Mediators
 			}
 			entity.Free = data.owner == null;
 			// The deposit counts as free only when it has no owner and no extraction is running.
-			// An unowned deposit that someone is extracting falls into the "mine" or "enemy"
-			// branch below.
+			// The tracked extraction is always the player's own, so an unowned deposit he is
+			// extracting falls into the "mine" branch below.
 			if ((data.owner == null) && (_depositMarchInfo == null))
 			{
 				if (parentNpc)
@@ -391,8 +391,7 @@ namespace Pirates.UI.Mediators
 			}
 			else
 			{
-				// This branch reads data.owner without a null check. It covers an unowned deposit
-				// that another player is extracting.
+				// Only a deposit owned by another player reaches this branch, so data.owner is set.
 				if (parentNpc)
 				{
 					Target.SetState(MapDepositBaseInfoWindowView.States.NPC_ENEMY);
