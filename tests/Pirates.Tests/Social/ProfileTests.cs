@@ -119,6 +119,23 @@ namespace Pirates.Tests.Social
 		}
 
 		[Fact]
+		public void WithAnAvatarNotInTheListNothingIsSelectedAndApplyKeepsTheItem()
+		{
+			using (var run = new StartRun())
+			{
+				// The player's icon is none of the listed avatars, so the window opens with none selected.
+				run.Server.Player["userInfo"]["icon"] = "icon_old";
+				GiveItem(run, 106);
+				var window = OpenAvatars(run);
+				Assert.True(Ui.Click(window, "_btnApply"));
+				EngineLoop.RunFrames(10);
+				Assert.DoesNotContain("changeIcon", run.Requests);
+				Assert.Equal("icon_old", run.Get<PlayerProfile>().PlayerInfo.UserAvatar);
+				Assert.True(Owns(run, 106));
+			}
+		}
+
+		[Fact]
 		public void TheBaseIsRenamedFromTheProfileForABaseNameItem()
 		{
 			using (var run = new StartRun())

@@ -77,8 +77,9 @@ namespace Pirates.UI.Mediators
 		#region Avatar
 		private void OnAvatarApplied(int imageId)
 		{
-			// Applying the avatar already in use is refused, so no item is spent for nothing.
-			if (_playerProfile.PlayerInfo.UserAvatar.Equals(ImageById(imageId)))
+			// Applying with nothing selected (-1) or the avatar already in use is refused, so no
+			// item is spent for nothing.
+			if (imageId == -1 || _playerProfile.PlayerInfo.UserAvatar.Equals(ImageById(imageId)))
 			{
 				_notificationManager.NotifyError(_localizationManager.Get("err_change_player_avatar"));
 				return;
