@@ -53,6 +53,22 @@ namespace Pirates.Tests.Troops
 			}
 		}
 
+		[Fact]
+		public void TheBastionsHealingDiscountLowersTheFoodTheTreatmentAsksFor()
+		{
+			using (var run = new StartRun())
+			{
+				// The design's bastion at level 1 halves the cost of healing; four wounded pirates at 5 food each.
+				((Newtonsoft.Json.Linq.JArray)run.Server.Design["initialization"]["buffs"]).Add(Newtonsoft.Json.Linq.JObject.Parse(
+					"{'id': 100, 'gameObject': 'Building', 'gameObjectId': 1, 'gameObjectParam': 1, 'actorType': 'Unit', 'actionType': 'Recover', 'actorId': 0, 'actorParam': 0, 'buffType': 'Cost', 'valueType': 'PERCENT', 'value': -50.0, 'buffId': 100, 'name': 'buff_heal_cost', 'heroRequired': false, 'icon': '', 'instant': false, 'formatType': 'None'}"));
+				OpenInfirmary(run);
+
+				Assert.True(EngineLoop.Click("_treatView/_topContainer/_queueSizeView/_addAllButton"));
+				EngineLoop.RunFrames(2);
+				Assert.Equal("10", Map.MapRun.TextOf("_treatView/_topContainer/_resourceContainer/_leftConatiner/_food/_price"));
+			}
+		}
+
 		/// <summary>The player's infirmary (building 12), tapped, and its Treatment button.</summary>
 		private static void OpenInfirmary(StartRun run)
 		{

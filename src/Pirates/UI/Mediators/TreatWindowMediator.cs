@@ -536,9 +536,8 @@ namespace Pirates.UI.Mediators
 
             foreach (CommonData.CreateUnitItemData item in _queue)
             {
-                // The cost buff is looked up under Revive, while the requirement records use
-                // Recover.
-                BuffValue buffValue = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Revive, BuffType.Cost);
+                // The cost buff is looked up under Recover, as the requirement records are.
+                BuffValue buffValue = _buffManager.GetBuffValue(GameObjectType.Unit, GameActionType.Recover, BuffType.Cost);
                 RequirementActorRecord unitCraftRecord = _requirementRecordMap.Get(GameObjectType.Unit, GameActionType.Recover, item.id, item.level);
 
                 if (unitCraftRecord == null)
