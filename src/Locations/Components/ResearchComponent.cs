@@ -150,11 +150,6 @@ namespace Locations.Components
 
         public void Finish()
         {
-            // Nothing is finished while a UI controller exists; the level is raised and the state
-            // reset only when UIController is null.
-            if (UIController != null)
-                return;
-            
             _levelManager.Finish(_type, _id);            
 
             Reset();
