@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using GameServer;
 using Newtonsoft.Json.Linq;
@@ -72,6 +73,12 @@ namespace Pirates.Tests.Start
 			EngineLoop.Quit();
 			EngineLoop.Reset();
 			Server.Stop();
+			// The billing stand-in's events are static: the run's purchase manager, subscribed once a process as the game
+			// starts once, would otherwise answer every later run in this process too (and log each answer).
+			foreach (var field in typeof(Unibill.Unibiller).GetFields(BindingFlags.Static | BindingFlags.NonPublic).Where(f => typeof(Delegate).IsAssignableFrom(f.FieldType)))
+			{
+				field.SetValue(null, null);
+			}
 		}
 	}
 }
