@@ -25,6 +25,17 @@ namespace Pirates.Tests.Map
 			EngineLoop.RunFrames(2);
 		}
 
+		/// <summary>The list opened and its first bookmark's editor open; the bookmark updates the game sends from then on.</summary>
+		private static ConcurrentQueue<JToken> EditFirstBookmark(StartRun run)
+		{
+			var sent = new ConcurrentQueue<JToken>();
+			run.Server.REQUEST += (name, args) => { if (name == "mapUpdateFavorite") sent.Enqueue(args); };
+			OpenBookmarks(run);
+			Assert.True(run.Click(Row(1, "_editButton")));
+			Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+			return sent;
+		}
+
 		private static string Row(int row, string part)
 		{
 			return "_content/BookmarkItem(Clone)#" + row + "/" + part;
@@ -54,11 +65,7 @@ namespace Pirates.Tests.Map
 		{
 			using (var run = new StartRun())
 			{
-				var sent = new ConcurrentQueue<JToken>();
-				run.Server.REQUEST += (name, args) => { if (name == "mapUpdateFavorite") sent.Enqueue(args); };
-				OpenBookmarks(run);
-				Assert.True(run.Click(Row(1, "_editButton")));
-				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				var sent = EditFirstBookmark(run);
 				Assert.True(run.RunUntil(() => EngineLoop.Type("_commentInput", "Rival home")));
 				Assert.True(run.Click("_saveButton/_button"));
 
@@ -81,11 +88,7 @@ namespace Pirates.Tests.Map
 		{
 			using (var run = new StartRun())
 			{
-				var sent = new ConcurrentQueue<JToken>();
-				run.Server.REQUEST += (name, args) => { if (name == "mapUpdateFavorite") sent.Enqueue(args); };
-				OpenBookmarks(run);
-				Assert.True(run.Click(Row(1, "_editButton")));
-				Assert.True(run.WaitWindow(WindowId.MAP_EDIT_FAVOURITE));
+				var sent = EditFirstBookmark(run);
 				Assert.True(run.Click("_color1"));
 				Assert.True(run.Click("_saveButton/_button"));
 

@@ -65,13 +65,19 @@ namespace Pirates.Tests.Map
 			Assert.True(run.Click("_addButton/_button"));
 		}
 
-		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
-		public static void SendMarch(this StartRun run, int x, int y, WindowId popup, string button)
+		/// <summary>Tap the cell and the popup's button, up to the march window.</summary>
+		public static void OpenMarchWindow(this StartRun run, int x, int y, WindowId popup, string button)
 		{
 			run.TapCell(x, y);
 			Assert.True(run.WaitWindow(popup));
 			Assert.True(run.Click(button + "/_button"));
 			Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+		}
+
+		/// <summary>Tap the cell, the popup's button, fill the march with troops and send it.</summary>
+		public static void SendMarch(this StartRun run, int x, int y, WindowId popup, string button)
+		{
+			run.OpenMarchWindow(x, y, popup, button);
 			Assert.True(run.Click("_fillAllCellButton/_button"));
 			Assert.True(run.Click("_sendButton/_button"));
 		}

@@ -45,10 +45,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("_enemyAttackButton/_button"));
-				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				run.OpenMarchWindow(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton");
 				Assert.True(run.Click("_sendButton/_button"));
 				Assert.True(run.RunUntil(() => Object.FindObjectsOfType<UnityEngine.UI.Text>().Any(t => t.text == "err_march_send")));
 				Assert.DoesNotContain("mapAddFightMarch", run.Requests);
@@ -121,10 +118,7 @@ namespace Pirates.Tests.Map
 				Assert.True(run.Click("_attackButton/_button"));
 				Assert.True(run.RunUntil(() => run.Get<MapUserMarchManager>().HeroUsed == 1));
 
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("_enemyAttackButton/_button"));
-				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				run.OpenMarchWindow(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton");
 				var factory = run.Get<MapUserMarchFactoryManager>().Factory;
 				Assert.True(run.RunUntil(() => factory.Hero));
 				Assert.True(run.Click("_heroToggle"));
@@ -145,10 +139,7 @@ namespace Pirates.Tests.Map
 			using (var run = new StartRun())
 			{
 				run.OpenMap();
-				run.TapCell(360, 700);
-				Assert.True(run.WaitWindow(WindowId.MAP_PLAYER_BASE_INFO));
-				Assert.True(run.Click("_enemyAttackButton/_button"));
-				Assert.True(run.WaitWindow(WindowId.MARCH_CREATE));
+				run.OpenMarchWindow(360, 700, WindowId.MAP_PLAYER_BASE_INFO, "_enemyAttackButton");
 				Assert.True(run.Click("_placeholderPrefab(Clone)#1/_addButton"));
 				Assert.True(run.Click("_placeholderPrefab(Clone)#1/_addButton"));
 				Assert.Equal("2", MapRun.TextOf("_placeholderPrefab(Clone)#1/_count"));
